@@ -1,0 +1,43 @@
+using System.Collections.Generic;
+using UnityEngine;
+using VeldaRia.Makinom;
+using VeldaRia.Makinom.Components;
+using VeldaRia.ORKFramework.UI;
+
+namespace VeldaRia.ORKFramework.Components
+{
+	/// <summary>
+	/// Lists the attributes of the defence modifier values held by the provider's user.
+	/// </summary>
+	[AddComponentMenu("ORK Framework/UI/HUD/Status/HUD Defence Modifier Attribute List")]
+	public class HUDDefenceModifierAttributeListContentComponent : BaseHUDListContentComponent<HUDDefenceModifierAttributeListSettings>
+	{
+		// MARK: BaseHUDListContentComponent
+		public override void UpdateContent()
+		{
+			if(this.contentProvider == null)
+			{
+				if(this.gameObject.activeSelf) this.gameObject.SetActive(false);
+				return;
+			}
+			// Only DefenceModifierValues are accepted; any other user type hides the list.
+			var attributes = this.contentProvider.User as DefenceModifierValues;
+			if(attributes != null)
+			{
+				if(!this.gameObject.activeSelf) this.gameObject.SetActive(true);
+				var content = this.settings.setting.GetDefenceModifierAttributes(attributes);
+				for(int i = 0; i < content.Count; i ++)
+				{
+					this.CreatePrefab(i, null, content[i]);
+				}
+				// Entries past content.Count are disabled so stale attributes do not remain
+				// visible.
+				this.DisablePrefabs(content.Count);
+			}
+			else
+			{
+				if(this.gameObject.activeSelf) this.gameObject.SetActive(false);
+			}
+		}
+	}
+}

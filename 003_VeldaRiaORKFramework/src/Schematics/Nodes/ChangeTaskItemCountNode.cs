@@ -1,0 +1,113 @@
+using System.Collections.Generic;
+using VeldaRia.Makinom;
+using VeldaRia.Makinom.Schematics;
+using VeldaRia.Makinom.Schematics.Nodes;
+
+namespace VeldaRia.ORKFramework.Schematics.Nodes
+{
+	/// <summary>
+	/// Change Task Item Count schematic node.
+	/// </summary>
+	[EditorHelp("Change Task Item Count", "Changes the current value of a task's item requirements.\n" +
+		"Which requirements are changed depends on the state of the task - inactive tasks will change their activate " +
+		"requirements, active tasks their finish and fail requirements.\n" +
+		"The quest has to be in the player's quest list.",
+		"")]
+	[NodeInfo("Game/Quest")]
+	public class ChangeTaskItemCountNode : BaseSchematicNode
+	{
+		/// <summary>
+		/// The task.
+		/// </summary>
+		public QuestTaskSelection taskSelection = new QuestTaskSelection();
+
+		[EditorSeparator]
+		/// <summary>
+		/// Flag for changing all items.
+		/// </summary>
+		[EditorHelp("All Items", "The count for all items will be changed.\n" +
+			"If disabled, only the count for a defined item will be changed.")]
+		public bool allItems = false;
+
+		/// <summary>
+		/// The item.
+		/// </summary>
+		[EditorHelp("Combatant", "Select the combatant that will be changed.\n" +
+	"Only enemy kills for a matching combatant will be changed.")]
+		[EditorCondition("allItems", false)]
+		[EditorEndCondition]
+		public ItemSelection item = new ItemSelection();
+
+		[EditorSeparator]
+		/// <summary>
+		/// The value.
+		/// </summary>
+		[EditorHelp("Value", "Define the value that will be used.")]
+		public FloatValue<SchematicObjectSelection> value = new FloatValue<SchematicObjectSelection>(1);
+		public FloatOperator countOperator = new FloatOperator();
+
+		/// <summary>
+		/// Executes this node.
+		/// </summary>
+		/// <param name="schematic">The schematic.</param>
+		public override void Execute(Schematic schematic)
+		{
+			// The float value is cast to int, which truncates toward zero: 2.7 becomes 2 and -1.5
+			// becomes -1. Every selected task gets this same change.
+			int change = (int)value.GetValue(schematic);
+			if (this.taskSelection.IsSingleTask)
+			{
+				this.UseTask(this.taskSelection.GetSingleTask(), change);
+			}
+			else
+			{
+				List<QuestTask> tasks = taskSelection.GetTasks();
+				for (int i = 0; i < tasks.Count; i++)
+				{
+					this.UseTask(tasks[i], change);
+				}
+			}
+			schematic.NodeFinished(this.next);
+		}
+
+		/// <summary>
+		/// Modifies the task.
+		/// </summary>
+		/// <param name="task">The task.</param>
+		/// <param name="change">The change.</param>
+		protected virtual void UseTask(QuestTask task, int change)
+		{
+			if (task != null)
+			{
+				if (this.allItems)
+				{
+					// Passing null instead of a shortcut applies the change to all item
+					// requirements of the task.
+					task.ChangeItemCount(null, change, this.countOperator);
+				}
+				else
+				{
+					// The item shortcut is created with the truncated change as its quantity. If
+					// none can be created, no count changes.
+					IShortcut shortcut = this.item.CreateShortcut(change);
+					if (shortcut != null)
+					{
+						task.ChangeItemCount(shortcut, change, this.countOperator);
+					}
+				}
+				// Runs for every non-null task, even when no count was changed.
+				task.CheckFinish();
+			}
+		}
+
+		/// <summary>
+		/// Gets the node details.
+		/// </summary>
+		/// <returns>The node details.</returns>
+		public override string GetNodeDetails()
+		{
+			return this.taskSelection + ": " + (this.allItems ? "All" : this.item.ToString()) + " "
+				+ this.countOperator + " " + this.value;
+		}
+	}
+}

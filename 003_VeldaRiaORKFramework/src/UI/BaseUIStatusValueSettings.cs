@@ -1,0 +1,19 @@
+using VeldaRia.Makinom;
+using VeldaRia.Makinom.UI;
+
+namespace VeldaRia.ORKFramework.UI
+{
+	public class BaseUIStatusValueSettings : BaseTypeData
+	{
+		public BaseUIStatusValueSettings()
+		{}
+
+		/// <summary>
+		/// Always null in this base; derived types may override it.
+		/// </summary>
+		public virtual object Get()
+		{
+			return null;
+		}
+	}
+}

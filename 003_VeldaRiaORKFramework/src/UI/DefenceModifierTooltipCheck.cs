@@ -1,0 +1,24 @@
+using VeldaRia.Makinom;
+
+namespace VeldaRia.ORKFramework.UI
+{
+	/// <summary>
+	/// Defence modifier wrapper tooltip check.
+	/// </summary>
+	[EditorSettingInfo ("Defence Modifier", "Tooltips from defence modifiers will be displayed.")]
+	public class DefenceModifierTooltipCheck : VeldaRia.Makinom.UI.BaseTooltipCheck
+	{
+		/// <summary>
+		/// Tests if the this tooltip check is valid.
+		/// </summary>
+		/// <returns><c>true</c>, if tooltip was checked, <c>false</c> otherwise.</returns>
+		/// <param name="content">Content.</param>
+		protected override bool CheckTooltip (object content)
+		{
+			// Settings and the HUD attribute wrapper are accepted directly, without unwrapping
+			// anything.
+			return content is DefenceModifierSetting || content is DefenceModifierAttributeSetting || 
+					content is HUDDefenceModifierAttributeWrapper;
+		}
+	}
+}
