@@ -872,6 +872,8 @@ namespace VeldaRia.ORKFramework
 		/// <param name="usedTargets">The targets.</param>
 		public virtual void PredetermineResults(bool useOnce, List<Combatant> usedTargets)
 		{
+			// Actions without calculation have nothing to predetermine.
+			this.predeterminedResults = null;
 		}
 
 		/// <summary>
