@@ -1,0 +1,96 @@
+using System.Collections.Generic;
+using UnityEngine;
+using VeldaRia.Makinom;
+
+namespace VeldaRia.ORKFramework
+{
+	/// <summary>
+	/// The escape action: the user tries to escape from the battle.
+	/// </summary>
+	/// <seealso cref="BaseAction"/>
+	public class EscapeAction : BaseAction
+	{
+		/// <summary>
+		/// Initializes a new instance of the <see cref="EscapeAction"/> class.
+		/// </summary>
+		/// <param name="user">The user.</param>
+		public EscapeAction(Combatant user)
+		{
+			this.user = user;
+			this.actionCost = ORK.Battle.System != null ? ORK.Battle.System.settings.GetEscapeActionCost(this.user) : 0;
+			this.originalActionCost = this.actionCost;
+			this.CheckActionAffiliation();
+		}
+
+		/// <summary>
+		/// Gets the name of the action.
+		/// </summary>
+		/// <returns>The name.</returns>
+		public override string GetName()
+		{
+			return ORK.BattleTexts.DummyEscapeAction.GetName();
+		}
+
+		/// <summary>
+		/// Checks if the action is the given action type.
+		/// </summary>
+		/// <param name="t">The action type.</param>
+		/// <returns>True, if the action is the given type.</returns>
+		public override bool IsType(ActionType t)
+		{
+			return ActionType.Escape == t;
+		}
+
+		/// <summary>
+		/// The action targets its user.
+		/// </summary>
+		/// <returns><c>false</c>, the user is the target.</returns>
+		public override bool TargetNone()
+		{
+			return false;
+		}
+
+		/// <summary>
+		/// Checks if the action can be used, escaping must be possible.
+		/// </summary>
+		/// <returns><c>true</c> if it can be used.</returns>
+		public override bool CanUse()
+		{
+			return base.CanUse() && (this.ignoreCanUse ||
+				(ORK.Battle.CanEscape && !this.user.Status.Effects.BlockEscape));
+		}
+
+		/// <summary>
+		/// Sets up the action: the user is the target and the battle animation is added.
+		/// </summary>
+		protected override void ActionStartSetup()
+		{
+			this.target = new List<Combatant>();
+			this.target.Add(this.user);
+			this.user.GetBattleAnimation(BattleAnimationType.Escape, ref this.schematics);
+		}
+
+		/// <summary>
+		/// Calculates the action: the escape chance of the user decides if it escapes.
+		/// </summary>
+		/// <param name="ts">The targets.</param>
+		/// <param name="damageFactor">The damage factor.</param>
+		/// <param name="calculationOptions">The calculation options.</param>
+		/// <param name="flyingTextTargetObject">The flying text object.</param>
+		/// <param name="notify">Called with the results.</param>
+		public override void Calculate(List<Combatant> ts, float damageFactor,
+			ActionCalculationOptions calculationOptions, GameObject flyingTextTargetObject,
+			ActionCalculationFinished notify)
+		{
+			if (this.user != null && !this.user.Status.IsDead &&
+				Maki.GameSettings.CheckRandom(this.user.Status.GetEscapeChance()))
+			{
+				this.user.Battle.Escape();
+			}
+			if (notify != null)
+			{
+				notify(new ActionResults());
+			}
+		}
+	}
+}
