@@ -1,5 +1,4 @@
 using VeldaRia.Makinom;
-using ORK;
 using UnityEngine;
 
 namespace VeldaRia.ORKFramework

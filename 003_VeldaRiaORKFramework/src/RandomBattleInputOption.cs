@@ -1,7 +1,6 @@
 using System;
 using VeldaRia.Makinom;
 using VeldaRia.Makinom.UI;
-using ORK;
 using UnityEngine;
 
 namespace VeldaRia.ORKFramework

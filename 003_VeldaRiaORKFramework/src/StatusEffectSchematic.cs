@@ -1,7 +1,6 @@
 using System;
 using VeldaRia.Makinom;
 using VeldaRia.Makinom.Schematics;
-using ORK;
 
 namespace VeldaRia.ORKFramework
 {

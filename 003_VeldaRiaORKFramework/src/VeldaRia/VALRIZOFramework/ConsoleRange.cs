@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using VeldaRia.Makinom;
 
-namespace VeldaRia.VALRIZOFramework
+namespace VeldaRia.ORKFramework
 {
 	/// <summary>
 	/// Describes distance settings for console texts.
@@ -39,9 +39,9 @@ namespace VeldaRia.VALRIZOFramework
 			// when alwaysPlayerGroup is set. Everyone else must be within maxDistance of the
 			// active group's leader, so with no leader only that bypass can pass.
 			return user != null &&
-				((this.alwaysPlayerGroup && user.Group == VALRIZO.Game.ActiveGroup) ||
-				(VALRIZO.Game.ActiveGroup.Leader != null && 
-				this.maxDistance.InRange(user.GameObject, VALRIZO.Game.ActiveGroup.Leader.GameObject)));
+				((this.alwaysPlayerGroup && user.Group == ORK.Game.ActiveGroup) ||
+				(ORK.Game.ActiveGroup.Leader != null && 
+				this.maxDistance.InRange(user.GameObject, ORK.Game.ActiveGroup.Leader.GameObject)));
 		}
 	}
 }

@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using VeldaRia.Makinom;
 
-namespace VeldaRia.VALRIZOFramework
+namespace VeldaRia.ORKFramework
 {
 	/// <summary>
 	/// Describes a console text used in combat.
@@ -71,9 +71,9 @@ namespace VeldaRia.VALRIZOFramework
 			if (this.enabled)
 			{
 				// console settings
-				if ((VALRIZO.ConsoleSettings.useCombatantConsoles ||
-					VALRIZO.Game.Console.Enabled) &&
-					VALRIZO.ConsoleSettings.actionRange.InRange(user))
+				if ((ORK.ConsoleSettings.useCombatantConsoles ||
+					ORK.Game.Console.Enabled) &&
+					ORK.ConsoleSettings.actionRange.InRange(user))
 				{
 					// text settings	
 					UIText ct = (UIText)this.text.Current;
@@ -87,14 +87,14 @@ namespace VeldaRia.VALRIZOFramework
 						"<targetname>", "<targetshortname>", "<targetdescription>", "<targeticon>", "<targetcustomcontent=",
 						"<targettypename>", "<targettypeshortname>", "<targettypedescription>", "<targettypeicon>", "<targettypecustomcontent=");
 					// battle console
-					if (VALRIZO.Game.Console.Enabled)
+					if (ORK.Game.Console.Enabled)
 					{
 						// The shared console and each combatant console receive the same resolved
 						// text.
-						VALRIZO.Game.Console.AddLine(ct.Text, (ConsoleTypeAsset)this.type);
+						ORK.Game.Console.AddLine(ct.Text, (ConsoleTypeAsset)this.type);
 					}
 					// combatant console
-					if (VALRIZO.ConsoleSettings.useCombatantConsoles)
+					if (ORK.ConsoleSettings.useCombatantConsoles)
 					{
 						// user is non-null here, since InRange returns false for a null user.
 						user.Console.AddLine(ct.Text, (ConsoleTypeAsset)this.type);

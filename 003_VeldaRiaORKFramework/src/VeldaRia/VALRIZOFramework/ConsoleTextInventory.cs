@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using VeldaRia.Makinom;
 
-namespace VeldaRia.VALRIZOFramework
+namespace VeldaRia.ORKFramework
 {
 	/// <summary>
 	/// Describes console texts for inventory.
@@ -63,8 +63,8 @@ namespace VeldaRia.VALRIZOFramework
 			// Unlike action texts, inventory texts have no distance check. They are skipped only
 			// when disabled or when neither the shared console nor combatant consoles are in use.
 			if (this.enabled && 
-				(VALRIZO.ConsoleSettings.useCombatantConsoles ||
-				VALRIZO.Game.Console.Enabled))
+				(ORK.ConsoleSettings.useCombatantConsoles ||
+				ORK.Game.Console.Enabled))
 			{
 				// text settings	
 				UIText ct = (UIText)this.text.Current;
@@ -72,19 +72,19 @@ namespace VeldaRia.VALRIZOFramework
 				ct.ReplaceContent(shortcut);
 				// ownInventoryOwnerNames picks the console's own name settings for <usernames>
 				// instead of the general combatant name list.
-				ct.Replace("<usernames>", VALRIZO.ConsoleSettings.ownInventoryOwnerNames ?
-					VALRIZO.ConsoleSettings.inventoryOwnerNames.GetName(owner) :
-					VALRIZO.TextDisplaySettings.combatantNameList.GetName(owner));
+				ct.Replace("<usernames>", ORK.ConsoleSettings.ownInventoryOwnerNames ?
+					ORK.ConsoleSettings.inventoryOwnerNames.GetName(owner) :
+					ORK.TextDisplaySettings.combatantNameList.GetName(owner));
 				// quantity is inserted exactly as given, so any number formatting is up to the
 				// caller.
 				ct.Replace("<quantity>", quantity);
 				// battle console
-				if (VALRIZO.Game.Console.Enabled)
+				if (ORK.Game.Console.Enabled)
 				{
-					VALRIZO.Game.Console.AddLine(ct.Text, (ConsoleTypeAsset)this.type);
+					ORK.Game.Console.AddLine(ct.Text, (ConsoleTypeAsset)this.type);
 				}
 				// combatant console
-				if (VALRIZO.ConsoleSettings.useCombatantConsoles)
+				if (ORK.ConsoleSettings.useCombatantConsoles)
 				{
 					owner.Console.AddLine(ct.Text, (ConsoleTypeAsset)this.type);
 				}
@@ -99,8 +99,8 @@ namespace VeldaRia.VALRIZOFramework
 		public void Print(List<Combatant> owners, IContent shortcut, string quantity)
 		{
 			if (this.enabled && 
-				(VALRIZO.ConsoleSettings.useCombatantConsoles ||
-				VALRIZO.Game.Console.Enabled))
+				(ORK.ConsoleSettings.useCombatantConsoles ||
+				ORK.Game.Console.Enabled))
 			{
 				// text settings	
 				UIText ct = (UIText)this.text.Current;
@@ -108,17 +108,17 @@ namespace VeldaRia.VALRIZOFramework
 				ct.ReplaceContent(shortcut);
 				// Same choice of name source as the single-owner overload, applied to the whole
 				// list.
-				ct.Replace("<usernames>", VALRIZO.ConsoleSettings.ownInventoryOwnerNames ?
-					VALRIZO.ConsoleSettings.inventoryOwnerNames.GetNames(owners) :
-					VALRIZO.TextDisplaySettings.combatantNameList.GetNames(owners));
+				ct.Replace("<usernames>", ORK.ConsoleSettings.ownInventoryOwnerNames ?
+					ORK.ConsoleSettings.inventoryOwnerNames.GetNames(owners) :
+					ORK.TextDisplaySettings.combatantNameList.GetNames(owners));
 				ct.Replace("<quantity>", quantity);
 				// battle console
-				if (VALRIZO.Game.Console.Enabled)
+				if (ORK.Game.Console.Enabled)
 				{
-					VALRIZO.Game.Console.AddLine(ct.Text, (ConsoleTypeAsset)this.type);
+					ORK.Game.Console.AddLine(ct.Text, (ConsoleTypeAsset)this.type);
 				}
 				// combatant console
-				if (VALRIZO.ConsoleSettings.useCombatantConsoles && owners != null)
+				if (ORK.ConsoleSettings.useCombatantConsoles && owners != null)
 				{
 					for (int n = 0; n < owners.Count; n++)
 					{
