@@ -45,6 +45,13 @@ namespace VeldaRia.ORKFramework
 	public delegate void QuestTaskFinished(QuestTaskSetting task);
 
 	/// <summary>
+	/// Callback used to check a quest task's requirements automatically.
+	/// </summary>
+	/// <param name="showNotification">Should a notification be shown?</param>
+	/// <param name="showConsole">Should a console message appear?</param>
+	public delegate void QuestAutoCheck(bool showNotification, bool showConsole);
+
+	/// <summary>
 	/// Callback used when an equipment slot of a combatant changed.
 	/// </summary>
 	/// <param name="combatant">The combatant.</param>

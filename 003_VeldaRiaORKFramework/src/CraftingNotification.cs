@@ -56,7 +56,7 @@ namespace VeldaRia.ORKFramework
 				}
 				UseContentIcon(recipe, content, title);
 				ORK.InventorySettings.notifications.queue.AddNotification(NotificationKeys.Inventory, CreateBox(
-                    content, title, this.showPortrait == true ? recipe.GetPortrait(this.portraitType) : null));
+                    content, title, this.showPortrait == true ? recipe.GetPortrait(this.portraitType) : null, null, Vector2.zero));
 			}
         }
 
@@ -92,7 +92,7 @@ namespace VeldaRia.ORKFramework
 						// Crafting notifications go into the inventory queue under the inventory
 						// key, sharing display and ordering with inventory changes.
 						ORK.InventorySettings.notifications.queue.AddNotification(NotificationKeys.Inventory, CreateBox(
-								content, title, this.showPortrait == true ? user.GetPortrait(this.portraitType) : null));
+								content, title, this.showPortrait == true ? user.GetPortrait(this.portraitType) : null, null, Vector2.zero));
 				}
 		}
     }

@@ -328,6 +328,15 @@ namespace VeldaRia.ORKFramework
 	}
 
 	/// <summary>
+	/// The kind of content a use block blocks.
+	/// </summary>
+	public enum UseBlockType
+	{
+		Ability,
+		Item
+	}
+
+	/// <summary>
 	/// What a use block blocks.
 	/// </summary>
 	public enum UseBlockScope
@@ -458,6 +467,86 @@ namespace VeldaRia.ORKFramework
 		All,
 		One,
 		Defined
+	}
+
+	/// <summary>
+	/// What a click on a class slot does.
+	/// </summary>
+	public enum ClassSlotHUDClickUseType
+	{
+		None,
+		Default,
+		Unequip,
+		Drag
+	}
+
+	/// <summary>
+	/// What a click on an AI behaviour slot does.
+	/// </summary>
+	public enum AIBehaviourSlotHUDClickUseType
+	{
+		None,
+		Unequip,
+		Drag
+	}
+
+	/// <summary>
+	/// What a click on an AI ruleset slot does.
+	/// </summary>
+	public enum AIRulesetSlotHUDClickUseType
+	{
+		None,
+		Unequip,
+		Drag
+	}
+
+	/// <summary>
+	/// The target of a combatant a HUD displays.
+	/// </summary>
+	public enum HUDCombatantTargetType
+	{
+		Selected,
+		LastTarget,
+		AttackedBy,
+		GroupTarget,
+		IndividualTarget
+	}
+
+	/// <summary>
+	/// The status values a HUD lists.
+	/// </summary>
+	public enum StatusValueListType
+	{
+		All,
+		Defined,
+		StatusType,
+		StatusValueType
+	}
+
+	/// <summary>
+	/// The modifiers a HUD lists.
+	/// </summary>
+	public enum ModifierListType
+	{
+		All,
+		Defined,
+		None,
+		Strength,
+		Weakness,
+		Recovery,
+		Immunity
+	}
+
+	/// <summary>
+	/// The modifier attributes a HUD lists.
+	/// </summary>
+	public enum ModifierAttributeListType
+	{
+		All,
+		Strength,
+		Weakness,
+		Recovery,
+		Immunity
 	}
 
 	#endregion

@@ -60,7 +60,7 @@ namespace VeldaRia.ORKFramework
 				// The portrait is read through an unchecked cast to IPortraitContent, so showing a
 				// portrait with an item that does not implement it throws.
 				ORK.InventorySettings.notifications.queue.AddNotification(NotificationKeys.Inventory, CreateBox(
-                    content, title, this.showPortrait == true ? ((IPortraitContent)item).GetPortrait(this.portraitType) : null));
+                    content, title, this.showPortrait == true ? ((IPortraitContent)item).GetPortrait(this.portraitType) : null, null, Vector2.zero));
 			}
         }
     }
