@@ -410,8 +410,9 @@ namespace VeldaRia.ORKFramework
 	public enum TemporaryAbilityRemoveType
 	{
 		None,
-		Time,
 		Turn,
+		Time,
+		BattleStart,
 		BattleEnd
 	}
 
