@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using VeldaRia.ORKFramework.AI;
-using VeldaRia.ORKFramework.UMM;
 using VeldaRia.Makinom;
 
 namespace VeldaRia.ORKFramework

@@ -5,7 +5,6 @@ using VeldaRia.ORKFramework.UI;
 using VeldaRia.ORKFramework.AI;
 using VeldaRia.Makinom;
 using VeldaRia.ORKFramework;
-using VeldaRia.ORKFramework.Formula;
 
 namespace VeldaRia.ORKFramework
 {

@@ -4,7 +4,6 @@ using VeldaRia.Makinom.DynamicEvaluation;
 using VeldaRia.Makinom.Notifications;
 using VeldaRia.Makinom.Schematics;
 using VeldaRia.Makinom.UI;
-using VeldaRia.ORKFramework.Localization;
 
 namespace VeldaRia.ORKFramework
 {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using VeldaRia.Makinom;
-using VeldaRia.ORKFramework.Formula;
 using UnityEngine;
 
 namespace VeldaRia.ORKFramework

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using VeldaRia.ORKFramework;
-using VeldaRia.ORKFramework.Math;
 using VeldaRia.Makinom;
 using VeldaRia.Makinom.Components;
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using VeldaRia.ORKFramework;
-using VeldaRia.ORKFramework.Math;
 using VeldaRia.Makinom;
 using VeldaRia.Makinom.Components;
 

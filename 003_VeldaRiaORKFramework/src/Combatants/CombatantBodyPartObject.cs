@@ -2,7 +2,6 @@ using System;
 using VeldaRia.Makinom;
 using VeldaRia.Makinom.Components;
 using VeldaRia.ORKFramework.Components;
-using VeldaRia.ORKFramework.Settings;
 using UnityEngine;
 
 namespace VeldaRia.ORKFramework.Combatants

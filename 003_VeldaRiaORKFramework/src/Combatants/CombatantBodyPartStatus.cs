@@ -1,6 +1,5 @@
 using VeldaRia.Makinom;
 using VeldaRia.ORKFramework.Components;
-using VeldaRia.ORKFramework.Settings;
 
 namespace VeldaRia.ORKFramework.Combatants
 {

@@ -7,24 +7,7 @@ using ORK = VeldaRia.ORKFramework;
 using VeldaRia.ORKFramework;
 using VeldaRia.ORKFramework.Schematics;
 using VeldaRia.ORKFramework.Schematics.Nodes;
-using VeldaRia.ORKFramework.Schematics.Nodes.Items;
-using VeldaRia.ORKFramework.Schematics.Nodes.Building;
-using VeldaRia.ORKFramework.Schematics.Nodes.CustomSettings.Save;
-using VeldaRia.ORKFramework.Schematics.Nodes.Higher.FlowControl;
-using VeldaRia.ORKFramework.Behavior.Action;
-using VeldaRia.ORKFramework.Conditions;
 using VeldaRia.ORKFramework.Components;
-using VeldaRia.ORKFramework.Controllers;
-using VeldaRia.ORKFramework.Items;
-using VeldaRia.ORKFramework.Crafting;
-using VeldaRia.ORKFramework.Drops;
-using VeldaRia.ORKFramework.EDialogues;
-using VeldaRia.ORKFramework.Quests;
-using VeldaRia.ORKFramework.Shops;
-using VeldaRia.ORKFramework.Builder;
-using VeldaRia.ORKFramework.Builder.EventBoardLists;
-using VeldaRia.ORKFramework.Builder.Lists;
-using VeldaRia.ORKFramework.Builder.Selection;
 
 namespace VeldaRia.ORKFramework.Schematics.Nodes
 {

@@ -4,8 +4,6 @@ using UnityEngine;
 using VeldaRia.Makinom;
 using VeldaRia.Makinom.Schematics;
 using VeldaRia.Makinom.Schematics.Nodes;
-using VeldaRia.ORKFramework.Options;
-using VeldaRia.ORKFramework.Schematics.Fields;
 
 namespace VeldaRia.ORKFramework.Schematics.Nodes
 {

@@ -1,5 +1,4 @@
 using VeldaRia.Makinom;
-using VeldaRia.ORKFramework.Schematics.Editor;
 using VeldaRia.Makinom.Schematics;
 using VeldaRia.Makinom.Schematics.Nodes;
 

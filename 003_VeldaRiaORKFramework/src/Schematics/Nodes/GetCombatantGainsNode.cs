@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using VeldaRia.Makinom;
-using VeldaRia.ORKFramework.Behaviour;
 using VeldaRia.ORKFramework.Components;
 using VeldaRia.Makinom.Schematics;
 using VeldaRia.Makinom.Schematics.Nodes;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using VeldaRia.Makinom;
-using VeldaRia.ORKFramework.Schematics.Editor;
 using VeldaRia.Makinom.Schematics;
 using VeldaRia.Makinom.Schematics.Nodes;
 

@@ -1,5 +1,4 @@
 using VeldaRia.ORKFramework;
-using VeldaRia.ORKFramework.Objects;
 using VeldaRia.Makinom;
 using VeldaRia.Makinom.Components;
 using VeldaRia.Makinom.Schematics;

@@ -1,6 +1,5 @@
 using VeldaRia.Makinom;
 using VeldaRia.Makinom.UI;
-using VeldaRia.ORKFramework.GUI;
 using System.Collections.Generic;
 
 namespace VeldaRia.ORKFramework.UI.Parts
