@@ -482,38 +482,6 @@ namespace VeldaRia.ORKFramework
 	}
 
 	/// <summary>
-	/// What a click on an AI behaviour slot does.
-	/// </summary>
-	public enum AIBehaviourSlotHUDClickUseType
-	{
-		None,
-		Unequip,
-		Drag
-	}
-
-	/// <summary>
-	/// What a click on an AI ruleset slot does.
-	/// </summary>
-	public enum AIRulesetSlotHUDClickUseType
-	{
-		None,
-		Unequip,
-		Drag
-	}
-
-	/// <summary>
-	/// The target of a combatant a HUD displays.
-	/// </summary>
-	public enum HUDCombatantTargetType
-	{
-		Selected,
-		LastTarget,
-		AttackedBy,
-		GroupTarget,
-		IndividualTarget
-	}
-
-	/// <summary>
 	/// The status values a HUD lists.
 	/// </summary>
 	public enum StatusValueListType
