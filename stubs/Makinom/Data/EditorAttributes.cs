@@ -502,3 +502,58 @@ namespace VeldaRia.Makinom
 		}
 	}
 }
+
+namespace VeldaRia.Makinom
+{
+	/// <summary>
+	/// When an editor callback is called, relative to its field.
+	/// </summary>
+	public enum EditorCallbackType
+	{
+		Before,
+		After,
+		BeforeEnd
+	}
+
+	/// <summary>
+	/// The kind of member a reflection field selects.
+	/// </summary>
+	public enum EditorReflectionFieldType
+	{
+		Component
+	}
+
+	/// <summary>
+	/// Calls a method of the data when the field is drawn.
+	/// </summary>
+	[AttributeUsage(AttributeTargets.All, AllowMultiple = true)]
+	public class EditorCallbackAttribute : Attribute
+	{
+		public string callbackName;
+
+		public EditorCallbackType type;
+
+		public EditorCallbackAttribute(string callbackName, EditorCallbackType type = EditorCallbackType.Before)
+		{
+			this.callbackName = callbackName;
+			this.type = type;
+		}
+	}
+
+	/// <summary>
+	/// A text field that selects a member (or component) of a type by name.
+	/// </summary>
+	[AttributeUsage(AttributeTargets.All, AllowMultiple = true)]
+	public class EditorReflectionFieldAttribute : Attribute
+	{
+		public EditorReflectionFieldType type;
+
+		public Type baseType;
+
+		public EditorReflectionFieldAttribute(EditorReflectionFieldType type, Type baseType)
+		{
+			this.type = type;
+			this.baseType = baseType;
+		}
+	}
+}

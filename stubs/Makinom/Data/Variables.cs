@@ -256,7 +256,7 @@ namespace VeldaRia.Makinom
 	/// <summary>
 	/// A variable key with its origin; changes variables of the origin's handlers.
 	/// </summary>
-	public class VariableSet<T> : VariableOrigin<T>
+	public partial class VariableSet<T> : VariableOrigin<T>
 	{
 		[EditorHelp("Variable Key", "The key of the variable.", "")]
 		public StringValue<T> key = new StringValue<T>();
