@@ -8,7 +8,7 @@ namespace VeldaRia.Makinom
 	/// <summary>
 	/// Keyed data: settings and save game data.
 	/// </summary>
-	public class DataObject
+	public partial class DataObject
 	{
 		private Dictionary<string, object> data = new Dictionary<string, object>();
 
