@@ -7,6 +7,19 @@ using System.Collections.Generic;
 namespace VeldaRia.Makinom
 {
 	/// <summary>
+	/// Where selected data is taken from. The stand-in keeps one selected data handler per call,
+	/// so every origin reads and changes the call's selected data.
+	/// </summary>
+	public enum SelectedDataOriginType
+	{
+		Default,
+		Main,
+		SelectedData,
+		OriginWriteable,
+		FormulaCall
+	}
+
+	/// <summary>
 	/// Keeps lists of selected objects per key.
 	/// </summary>
 	public partial class SelectedDataHandler
@@ -170,6 +183,9 @@ namespace VeldaRia.Makinom
 	/// </summary>
 	public partial class SelectedData<T> : BaseData
 	{
+		[EditorHelp("Origin", "Select where the selected data comes from.", "")]
+		public SelectedDataOriginType origin = SelectedDataOriginType.Default;
+
 		[EditorHelp("Selected Data Key", "The key the selected data is stored in.", "")]
 		public StringValue<T> key = new StringValue<T>();
 
@@ -180,6 +196,12 @@ namespace VeldaRia.Makinom
 		public SelectedData(string key)
 		{
 			this.key = new StringValue<T>(key);
+		}
+
+		public SelectedData(string key, SelectedDataOriginType origin)
+		{
+			this.key = new StringValue<T>(key);
+			this.origin = origin;
 		}
 
 		/// <summary>
@@ -254,6 +276,9 @@ namespace VeldaRia.Makinom
 	/// </summary>
 	public partial class SelectedDataChange<T> : BaseData
 	{
+		[EditorHelp("Origin", "Select where the selected data is changed.", "")]
+		public SelectedDataOriginType origin = SelectedDataOriginType.Default;
+
 		[EditorHelp("Selected Data Key", "The key the selected data is stored in.", "")]
 		public StringValue<T> key = new StringValue<T>();
 
@@ -267,6 +292,12 @@ namespace VeldaRia.Makinom
 		public SelectedDataChange(string key)
 		{
 			this.key = new StringValue<T>(key);
+		}
+
+		public SelectedDataChange(string key, SelectedDataOriginType origin)
+		{
+			this.key = new StringValue<T>(key);
+			this.origin = origin;
 		}
 
 		/// <summary>
