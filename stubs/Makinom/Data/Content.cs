@@ -316,23 +316,41 @@ namespace VeldaRia.Makinom
 	}
 
 	/// <summary>
-	/// Optionally overrides name, description and icon of a content.
+	/// Optionally overrides name, short name, description, icon and custom content of a content.
 	/// </summary>
 	public class OverrideLanguageContent : BaseData
 	{
 		[EditorHelp("Own Name", "Override the name.", "")]
 		public bool ownName = false;
 
+		[EditorCondition("ownName", true)]
+		[EditorEndCondition]
+		public LanguageData<TextContent> name = new LanguageData<TextContent>();
+
 		[EditorHelp("Own Short Name", "Override the short name.", "")]
 		public bool ownShortName = false;
+
+		[EditorCondition("ownShortName", true)]
+		[EditorEndCondition]
+		public LanguageData<TextContent> shortName = new LanguageData<TextContent>();
 
 		[EditorHelp("Own Description", "Override the description.", "")]
 		public bool ownDescription = false;
 
+		[EditorCondition("ownDescription", true)]
+		[EditorEndCondition]
+		public LanguageData<TextContent> description = new LanguageData<TextContent>();
+
 		[EditorHelp("Own Icon", "Override the icon.", "")]
 		public bool ownIcon = false;
 
-		public LanguageData<ContentInformation> languageContent = new LanguageData<ContentInformation>();
+		[EditorCondition("ownIcon", true)]
+		[EditorEndCondition]
+		public LanguageData<IconContent> icon = new LanguageData<IconContent>();
+
+		[EditorArray("Add Custom Content", "Adds custom content that overrides the content's custom content of the same key.", "",
+			"Remove", "Removes this custom content.", "")]
+		public CustomContentInformation[] customContent = new CustomContentInformation[0];
 
 		public OverrideLanguageContent()
 		{
@@ -343,32 +361,41 @@ namespace VeldaRia.Makinom
 		/// </summary>
 		public virtual string GetName(string name)
 		{
-			return this.ownName ? (string)this.languageContent.Current.name : name;
+			return this.ownName ? (string)this.name.Current : name;
 		}
 
+		/// <summary>
+		/// The overriding short name, or the given short name if it isn't overridden.
+		/// </summary>
 		public virtual string GetShortName(string shortName)
 		{
-			return this.ownShortName ? this.languageContent.Current.ShortName : shortName;
+			return this.ownShortName ? (string)this.shortName.Current : shortName;
 		}
 
+		/// <summary>
+		/// The overriding description, or the given description if it isn't overridden.
+		/// </summary>
 		public virtual string GetDescription(string description)
 		{
-			return this.ownDescription ? (string)this.languageContent.Current.description : description;
+			return this.ownDescription ? (string)this.description.Current : description;
 		}
 
-		public virtual Sprite GetIconSprite(Sprite sprite)
+		/// <summary>
+		/// The overriding custom content of the key, else the custom content of the key in the given list.
+		/// </summary>
+		public virtual string GetCustomContent(string contentKey, CustomContentInformation[] customContent)
 		{
-			return this.ownIcon ? this.languageContent.Current.icon.image.sprite : sprite;
-		}
-
-		public virtual Texture GetIconTexture(Texture texture)
-		{
-			return this.ownIcon ? this.languageContent.Current.icon.image.texture : texture;
-		}
-
-		public virtual string GetIconTextCode(string textCode)
-		{
-			return this.ownIcon ? this.languageContent.Current.icon.textCode : textCode;
+			if(this.customContent != null)
+			{
+				for(int i = 0; i < this.customContent.Length; i++)
+				{
+					if(this.customContent[i] != null && this.customContent[i].contentKey == contentKey)
+					{
+						return this.customContent[i].content.Current;
+					}
+				}
+			}
+			return CustomContentInformation.Get(contentKey, customContent);
 		}
 	}
 }

@@ -41,6 +41,14 @@ namespace VeldaRia.Makinom
 		}
 
 		/// <summary>
+		/// Stores an enum value under a key (by its name; Get reads it back into the enum).
+		/// </summary>
+		public void SetEnum<T>(string key, T value) where T : struct
+		{
+			this.data[key] = value.ToString();
+		}
+
+		/// <summary>
 		/// Stores an untyped value under a key.
 		/// </summary>
 		public void SetObject(string key, object value)

@@ -47,6 +47,10 @@ namespace VeldaRia.Makinom
 	/// </summary>
 	public interface ICustomTextCodes
 	{
+		/// <summary>
+		/// Replaces the own text codes in the text (variables are used for variable text codes).
+		/// </summary>
+		void ReplaceCustomTextCodes(ref string text, VariableHandler variables);
 	}
 
 	/// <summary>
