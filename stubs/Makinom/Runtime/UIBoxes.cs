@@ -1,0 +1,1131 @@
+// Stand-in for the base framework (VeldaRia.Makinom): UI boxes. A UI box keeps its content,
+// inputs, focus and open state and calls its control's callbacks (opened, closed, focus, accept,
+// cancel, input selection); its control ticks each frame through Maki.Instance. Nothing is drawn.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace VeldaRia.Makinom.UI
+{
+	/// <summary>
+	/// A UI element: a UI box or a HUD.
+	/// </summary>
+	public interface IUIBase
+	{
+		/// <summary>
+		/// True while the element is open (opening or opened).
+		/// </summary>
+		bool IsOpen
+		{
+			get;
+		}
+
+		/// <summary>
+		/// Closes the element.
+		/// </summary>
+		void Close();
+	}
+
+	/// <summary>
+	/// A UI box.
+	/// </summary>
+	public interface IUIBox : IUIBase
+	{
+		/// <summary>
+		/// The control of the box, its callbacks are called by the box.
+		/// </summary>
+		IUIBoxControl Control
+		{
+			get;
+			set;
+		}
+
+		/// <summary>
+		/// The box's settings.
+		/// </summary>
+		UIBoxSetting BoxSettings
+		{
+			get;
+		}
+
+		/// <summary>
+		/// The layout the box is placed with.
+		/// </summary>
+		UIBaseLayout Layout
+		{
+			get;
+			set;
+		}
+
+		/// <summary>
+		/// The box is used while the game is paused.
+		/// </summary>
+		bool InPause
+		{
+			get;
+			set;
+		}
+
+		/// <summary>
+		/// The object the box's content belongs to (e.g. a combatant).
+		/// </summary>
+		object SchematicContext
+		{
+			get;
+			set;
+		}
+
+		/// <summary>
+		/// The box can get the focus.
+		/// </summary>
+		bool IsFocusable
+		{
+			get;
+			set;
+		}
+
+		/// <summary>
+		/// The input ID of the box.
+		/// </summary>
+		int InputID
+		{
+			get;
+			set;
+		}
+
+		/// <summary>
+		/// The index of the selected input.
+		/// </summary>
+		int SelectedIndex
+		{
+			get;
+		}
+
+		/// <summary>
+		/// True while the box is closing or closed.
+		/// </summary>
+		bool IsClosingOrClosed
+		{
+			get;
+		}
+
+		/// <summary>
+		/// True while the box is visible.
+		/// </summary>
+		bool IsVisible
+		{
+			get;
+		}
+
+		/// <summary>
+		/// True while the box takes input.
+		/// </summary>
+		bool InControl
+		{
+			get;
+		}
+
+		/// <summary>
+		/// True when the box can be controlled (focused, opened and not blocked).
+		/// </summary>
+		bool IsControlable
+		{
+			get;
+		}
+
+		/// <summary>
+		/// True when the box has the focus.
+		/// </summary>
+		bool IsFocused
+		{
+			get;
+		}
+
+		/// <summary>
+		/// Opens the box.
+		/// </summary>
+		void Open();
+
+		/// <summary>
+		/// Opens the box after a delay in seconds.
+		/// </summary>
+		void Open(float delay);
+
+		/// <summary>
+		/// Closes the box without closing time.
+		/// </summary>
+		void CloseImmediately();
+
+		/// <summary>
+		/// Asks for the focus.
+		/// </summary>
+		void RequestFocus();
+
+		/// <summary>
+		/// True when the box is active (open and not closing).
+		/// </summary>
+		bool IsActive();
+
+		/// <summary>
+		/// Sets the title and content.
+		/// </summary>
+		void SetContent(UIContent title, UIContent content);
+
+		/// <summary>
+		/// Sets the header content.
+		/// </summary>
+		void SetHeaderContent(List<UIContent> headers);
+
+		/// <summary>
+		/// Sets the inputs (buttons, value inputs).
+		/// </summary>
+		void SetInputs<T>(List<T> inputs) where T : UIInputContent;
+
+		/// <summary>
+		/// Selects an input.
+		/// </summary>
+		void SelectInput(int index, bool playAudio);
+
+		/// <summary>
+		/// Sets the portrait.
+		/// </summary>
+		void SetPortrait(UIPortrait portrait);
+	}
+
+	/// <summary>
+	/// The control of a UI box: the box calls it when it opens, closes, gets or loses the focus
+	/// and when its ok or cancel button is used.
+	/// </summary>
+	public interface IUIBoxControl
+	{
+		/// <summary>
+		/// Called each frame while the box is focused and controlable; true blocks the box's own input.
+		/// </summary>
+		bool Tick(IUIBox origin);
+
+		/// <summary>
+		/// Called each frame while the box is not focused; true blocks the box's own input.
+		/// </summary>
+		bool UnfocusedTick(IUIBox origin);
+
+		/// <summary>
+		/// Called each frame while the box can't be controlled.
+		/// </summary>
+		bool NotControlableTick(IUIBox origin);
+
+		/// <summary>
+		/// The box was opened.
+		/// </summary>
+		void BoxOpened(IUIBox origin);
+
+		/// <summary>
+		/// The box was closed.
+		/// </summary>
+		void BoxClosed(IUIBox origin);
+
+		/// <summary>
+		/// The box got the focus.
+		/// </summary>
+		void FocusGained(IUIBox origin);
+
+		/// <summary>
+		/// The box lost the focus.
+		/// </summary>
+		void FocusLost(IUIBox origin);
+
+		/// <summary>
+		/// A click outside of the box.
+		/// </summary>
+		void OutOfBoxClicked(IUIBox origin);
+
+		/// <summary>
+		/// True when the ok button is shown.
+		/// </summary>
+		bool IsOkButtonVisible(IUIBox origin);
+
+		/// <summary>
+		/// True when the ok button can be used.
+		/// </summary>
+		bool IsOkButtonActive(IUIBox origin);
+
+		/// <summary>
+		/// The ok button was used.
+		/// </summary>
+		void Accepted(IUIBox origin);
+
+		/// <summary>
+		/// True when the cancel button is shown.
+		/// </summary>
+		bool IsCancelButtonVisible(IUIBox origin);
+
+		/// <summary>
+		/// True when the cancel button can be used.
+		/// </summary>
+		bool IsCancelButtonActive(IUIBox origin);
+
+		/// <summary>
+		/// The cancel button was used.
+		/// </summary>
+		void Canceled(IUIBox origin);
+	}
+
+	/// <summary>
+	/// The control of a UI box with inputs.
+	/// </summary>
+	public interface IUIBoxInput : IUIBoxControl
+	{
+		/// <summary>
+		/// An input was selected.
+		/// </summary>
+		void InputSelected(IUIBox origin, int index);
+
+		/// <summary>
+		/// An input was accepted.
+		/// </summary>
+		void InputAccepted(IUIBox origin, int index);
+	}
+
+	/// <summary>
+	/// The control of a UI box with tabs.
+	/// </summary>
+	public interface IUIBoxTab : IUIBoxInput
+	{
+		/// <summary>
+		/// A tab was accepted.
+		/// </summary>
+		void TabAccepted(IUIBox origin, int index);
+	}
+
+	/// <summary>
+	/// The control of a UI box that receives dropped content.
+	/// </summary>
+	public interface IUIBoxDrop : IUIBoxInput
+	{
+		/// <summary>
+		/// Dragged content was dropped on an input of the box, true when it was used.
+		/// </summary>
+		bool DropReceived(IUIBox origin, int index, DragInfo drag);
+	}
+
+	/// <summary>
+	/// The control of a UI box that is told before the box opens.
+	/// </summary>
+	public interface IUIBoxOpen : IUIBoxControl
+	{
+		/// <summary>
+		/// The box is opening.
+		/// </summary>
+		void BoxOpening(IUIBox origin);
+	}
+
+	/// <summary>
+	/// The control of a UI box whose inputs' values change.
+	/// </summary>
+	public interface IUIBoxInputChanged : IUIBoxInput
+	{
+		/// <summary>
+		/// The value of an input changed.
+		/// </summary>
+		void InputChanged(IUIBox origin, int index);
+	}
+
+	/// <summary>
+	/// The control of a UI box whose inputs can be sorted.
+	/// </summary>
+	public interface IUIBoxSortable : IUIBoxInput
+	{
+	}
+
+	/// <summary>
+	/// Where dragged content comes from.
+	/// </summary>
+	public interface IDragOrigin
+	{
+		/// <summary>
+		/// The content was dropped into the world, true when it was used.
+		/// </summary>
+		bool DroppedToWorld(Vector3 position, DragInfo drag);
+
+		/// <summary>
+		/// The content was dropped on an object, true when it was used.
+		/// </summary>
+		bool DroppedOnObject(object target, DragInfo drag);
+	}
+
+	/// <summary>
+	/// The open state of a UI box.
+	/// </summary>
+	public enum UIBoxState
+	{
+		Closed, Opening, Opened, Closing
+	}
+
+	/// <summary>
+	/// A UI box: keeps its content and state and calls its control. It ticks with Maki.Instance.
+	/// </summary>
+	public class UIBox : IUIBox
+	{
+		private UIBoxSetting settings;
+
+		private IUIBoxControl control;
+
+		private UIBoxState state = UIBoxState.Closed;
+
+		private float openDelay = 0;
+
+		private float time = 0;
+
+		private int selectedIndex = 0;
+
+		private List<UIInputContent> inputs = new List<UIInputContent>();
+
+		private List<UIContent> headers = new List<UIContent>();
+
+		/// <summary>
+		/// The box's title.
+		/// </summary>
+		public IContent Title;
+
+		/// <summary>
+		/// The box's text (info boxes).
+		/// </summary>
+		public UIText Text;
+
+		/// <summary>
+		/// The box's title content.
+		/// </summary>
+		public UIContent TitleContent;
+
+		/// <summary>
+		/// The box's content.
+		/// </summary>
+		public UIContent Content;
+
+		/// <summary>
+		/// The box's portrait.
+		/// </summary>
+		public UIPortrait Portrait;
+
+		/// <summary>
+		/// Closes the box after this time in seconds (0 or less: stays open).
+		/// </summary>
+		public float VisibilityTime = 0;
+
+		/// <summary>
+		/// The game object the box is placed at, or null.
+		/// </summary>
+		public GameObject ParentObject;
+
+		/// <summary>
+		/// The offset to the game object or screen position.
+		/// </summary>
+		public Vector3 Offset;
+
+		public UIBox(UIBoxSetting settings)
+		{
+			this.settings = settings != null ? settings : new UIBoxSetting();
+			this.IsFocusable = true;
+			this.InputID = Maki.Control.InputID;
+		}
+
+		public IUIBoxControl Control
+		{
+			get { return this.control; }
+			set { this.control = value; }
+		}
+
+		public UIBoxSetting BoxSettings
+		{
+			get { return this.settings; }
+		}
+
+		public UIBaseLayout Layout
+		{
+			get;
+			set;
+		}
+
+		public bool InPause
+		{
+			get;
+			set;
+		}
+
+		public object SchematicContext
+		{
+			get;
+			set;
+		}
+
+		public bool IsFocusable
+		{
+			get;
+			set;
+		}
+
+		public int InputID
+		{
+			get;
+			set;
+		}
+
+		/// <summary>
+		/// True when the box takes input (it has a control).
+		/// </summary>
+		public bool InControl
+		{
+			get { return this.control != null; }
+			set { }
+		}
+
+		/// <summary>
+		/// The open state.
+		/// </summary>
+		public UIBoxState State
+		{
+			get { return this.state; }
+		}
+
+		public int SelectedIndex
+		{
+			get { return this.selectedIndex; }
+		}
+
+		/// <summary>
+		/// The inputs of the box.
+		/// </summary>
+		public List<UIInputContent> Inputs
+		{
+			get { return this.inputs; }
+		}
+
+		/// <summary>
+		/// The header contents of the box.
+		/// </summary>
+		public List<UIContent> Headers
+		{
+			get { return this.headers; }
+		}
+
+		public bool IsOpen
+		{
+			get { return UIBoxState.Opening == this.state || UIBoxState.Opened == this.state; }
+		}
+
+		public bool IsClosingOrClosed
+		{
+			get { return UIBoxState.Closing == this.state || UIBoxState.Closed == this.state; }
+		}
+
+		public bool IsVisible
+		{
+			get { return this.IsOpen || UIBoxState.Closing == this.state; }
+		}
+
+		public bool IsFocused
+		{
+			get { return Maki.UI.Focus == this; }
+		}
+
+		public bool IsControlable
+		{
+			get
+			{
+				return UIBoxState.Opened == this.state && this.IsFocused &&
+					(!Maki.Game.Paused || this.InPause) && !Maki.Control.ChangingScene;
+			}
+		}
+
+		public bool IsActive()
+		{
+			return UIBoxState.Opened == this.state || UIBoxState.Opening == this.state;
+		}
+
+		public void Open()
+		{
+			this.Open(0);
+		}
+
+		public void Open(float delay)
+		{
+			if(this.IsOpen)
+			{
+				return;
+			}
+			this.openDelay = delay;
+			this.time = 0;
+			this.state = UIBoxState.Opening;
+			IUIBoxOpen opening = this.control as IUIBoxOpen;
+			if(opening != null)
+			{
+				opening.BoxOpening(this);
+			}
+			Maki.UI.BoxOpened(this);
+			Maki.Instance.Tick += this.Tick;
+			if(delay <= 0)
+			{
+				this.Opened();
+			}
+		}
+
+		/// <summary>
+		/// Opens the box without a control (e.g. an info box).
+		/// </summary>
+		public void Show()
+		{
+			this.Open(0);
+		}
+
+		private void Opened()
+		{
+			this.state = UIBoxState.Opened;
+			this.time = 0;
+			if(this.control != null)
+			{
+				this.control.BoxOpened(this);
+			}
+			if(this.IsFocusable && this.control != null)
+			{
+				this.RequestFocus();
+			}
+		}
+
+		public void Close()
+		{
+			if(this.IsOpen)
+			{
+				this.state = UIBoxState.Closing;
+				this.Closed();
+			}
+		}
+
+		public void CloseImmediately()
+		{
+			if(this.state != UIBoxState.Closed)
+			{
+				this.Closed();
+			}
+		}
+
+		private void Closed()
+		{
+			bool focused = this.IsFocused;
+			this.state = UIBoxState.Closed;
+			Maki.Instance.Tick -= this.Tick;
+			if(focused)
+			{
+				Maki.UI.Focus = null;
+				if(this.control != null)
+				{
+					this.control.FocusLost(this);
+				}
+			}
+			Maki.UI.BoxClosed(this);
+			if(this.control != null)
+			{
+				this.control.BoxClosed(this);
+			}
+		}
+
+		public void RequestFocus()
+		{
+			if(this.IsFocusable && this.IsOpen && !this.IsFocused && !Maki.UI.FocusBlocked)
+			{
+				IUIBox old = Maki.UI.Focus;
+				Maki.UI.Focus = this;
+				if(old != null && old.Control != null)
+				{
+					old.Control.FocusLost(old);
+				}
+				if(this.control != null)
+				{
+					this.control.FocusGained(this);
+				}
+			}
+		}
+
+		public void SetContent(UIContent title, UIContent content)
+		{
+			this.TitleContent = title;
+			this.Content = content;
+		}
+
+		public void SetHeaderContent(List<UIContent> headers)
+		{
+			this.headers = headers != null ? headers : new List<UIContent>();
+		}
+
+		public void SetInputs<T>(List<T> inputs) where T : UIInputContent
+		{
+			this.inputs.Clear();
+			if(inputs != null)
+			{
+				for(int i = 0; i < inputs.Count; i++)
+				{
+					this.inputs.Add(inputs[i]);
+				}
+			}
+			if(this.selectedIndex >= this.inputs.Count)
+			{
+				this.selectedIndex = this.inputs.Count > 0 ? this.inputs.Count - 1 : 0;
+			}
+		}
+
+		public void SelectInput(int index, bool playAudio)
+		{
+			if(index >= 0 && index < this.inputs.Count && index != this.selectedIndex)
+			{
+				this.selectedIndex = index;
+				if(playAudio)
+				{
+					Maki.UIBoxes.audio.PlayCursorMove();
+				}
+				IUIBoxInput input = this.control as IUIBoxInput;
+				if(input != null)
+				{
+					input.InputSelected(this, index);
+				}
+			}
+		}
+
+		public void SetPortrait(UIPortrait portrait)
+		{
+			this.Portrait = portrait;
+		}
+
+		/// <summary>
+		/// Uses the ok button (or the selected input) as the box's input would.
+		/// </summary>
+		public void Accept()
+		{
+			if(this.control == null)
+			{
+				return;
+			}
+			IUIBoxInput input = this.control as IUIBoxInput;
+			if(input != null && this.selectedIndex < this.inputs.Count)
+			{
+				if(this.inputs[this.selectedIndex].IsActive)
+				{
+					input.InputAccepted(this, this.selectedIndex);
+				}
+				else
+				{
+					Maki.UIBoxes.audio.PlayFail();
+				}
+			}
+			else if(this.control.IsOkButtonActive(this))
+			{
+				this.control.Accepted(this);
+			}
+		}
+
+		/// <summary>
+		/// Uses the cancel button as the box's input would.
+		/// </summary>
+		public void Cancel()
+		{
+			if(this.control != null && this.control.IsCancelButtonActive(this))
+			{
+				this.control.Canceled(this);
+			}
+		}
+
+		/// <summary>
+		/// The frame of the box: opening delay, visibility time, the control's ticks and the
+		/// accept and cancel keys.
+		/// </summary>
+		public void Tick()
+		{
+			float delta = this.InPause ? Time.unscaledDeltaTime : Maki.Game.DeltaTime;
+			if(UIBoxState.Opening == this.state)
+			{
+				this.time += delta;
+				if(this.time >= this.openDelay)
+				{
+					this.Opened();
+				}
+				return;
+			}
+			if(UIBoxState.Opened != this.state)
+			{
+				return;
+			}
+			if(this.VisibilityTime > 0)
+			{
+				this.time += delta;
+				if(this.time >= this.VisibilityTime)
+				{
+					this.Close();
+					return;
+				}
+			}
+			if(this.control == null)
+			{
+				return;
+			}
+			if(!this.IsFocused)
+			{
+				this.control.UnfocusedTick(this);
+			}
+			else if(!this.IsControlable)
+			{
+				this.control.NotControlableTick(this);
+			}
+			else if(!this.control.Tick(this))
+			{
+				UIBoxControlSettings keys = this.settings.Controls;
+				if(InputKey.GetButton(keys.acceptKey.StoredAsset, this.InputID) && Maki.Control.CheckAcceptAllowed())
+				{
+					this.Accept();
+				}
+				else if(InputKey.GetButton(keys.cancelKey.StoredAsset, this.InputID))
+				{
+					this.Cancel();
+				}
+			}
+		}
+	}
+
+	/// <summary>
+	/// The settings of a UI box: its controls and audio.
+	/// </summary>
+	public class UIBoxSetting : BaseIndexData
+	{
+		/// <summary>
+		/// Resets Unity's input axes when the box is used.
+		/// </summary>
+		public bool resetUnityInput = false;
+
+		/// <summary>
+		/// Uses its own controls instead of the default controls.
+		/// </summary>
+		public bool ownControls = false;
+
+		/// <summary>
+		/// The own controls.
+		/// </summary>
+		public UIBoxControlSettings controls = new UIBoxControlSettings();
+
+		/// <summary>
+		/// Uses its own audio instead of the default audio.
+		/// </summary>
+		public bool ownAudio = false;
+
+		/// <summary>
+		/// The own audio.
+		/// </summary>
+		public UIBoxAudioSettings audio = new UIBoxAudioSettings();
+
+		public UIBoxSetting()
+		{
+		}
+
+		/// <summary>
+		/// The controls in use.
+		/// </summary>
+		public UIBoxControlSettings Controls
+		{
+			get { return this.ownControls ? this.controls : Maki.UIBoxes.controls; }
+		}
+
+		/// <summary>
+		/// The audio in use.
+		/// </summary>
+		public UIBoxAudioSettings Audio
+		{
+			get { return this.ownAudio ? this.audio : Maki.UIBoxes.audio; }
+		}
+
+		/// <summary>
+		/// True when a box is active (open and not closing).
+		/// </summary>
+		public static bool IsActive(IUIBox box)
+		{
+			return box != null && box.IsActive();
+		}
+
+		/// <summary>
+		/// Lets a box be used while the game is paused.
+		/// </summary>
+		public static void UseInPauseMode(IUIBox box, bool inPause)
+		{
+			if(box != null)
+			{
+				box.InPause = inPause;
+			}
+		}
+	}
+
+	/// <summary>
+	/// The asset of a UI box's settings.
+	/// </summary>
+	public class UIBoxAsset : MakinomGenericAsset<UIBoxSetting>
+	{
+	}
+
+	/// <summary>
+	/// A selected UI box.
+	/// </summary>
+	public class UIBoxSelection : AssetSelection<UIBoxAsset>
+	{
+		/// <summary>
+		/// The box created last.
+		/// </summary>
+		protected IUIBox box;
+
+		public UIBoxSelection()
+		{
+		}
+
+		/// <summary>
+		/// The settings of the selected box.
+		/// </summary>
+		public UIBoxSetting Settings
+		{
+			get { return this.StoredAsset != null ? this.StoredAsset.Settings : null; }
+		}
+
+		/// <summary>
+		/// True while the box created last is open.
+		/// </summary>
+		public bool IsOpen
+		{
+			get { return this.box != null && this.box.IsOpen; }
+		}
+
+		/// <summary>
+		/// Creates a UI box with the selected settings.
+		/// </summary>
+		public IUIBox Create()
+		{
+			this.box = new UIBox(this.Settings);
+			return this.box;
+		}
+
+		/// <summary>
+		/// Creates a UI box with the selected settings, placed at a game object.
+		/// </summary>
+		public IUIBox Create(GameObject parent)
+		{
+			UIBox created = new UIBox(this.Settings);
+			created.ParentObject = parent;
+			this.box = created;
+			return created;
+		}
+
+		/// <summary>
+		/// Sets the content of the box created last.
+		/// </summary>
+		public void SetContent(UIContent title, UIContent content)
+		{
+			if(this.box != null)
+			{
+				this.box.SetContent(title, content);
+			}
+		}
+	}
+
+	/// <summary>
+	/// The layout of UI boxes (a menu screen or a layout asset).
+	/// </summary>
+	public abstract class UIBaseLayout
+	{
+		/// <summary>
+		/// The boxes placed with this layout.
+		/// </summary>
+		protected List<IUIBox> boxes = new List<IUIBox>();
+
+		/// <summary>
+		/// The screen layout (this layout).
+		/// </summary>
+		public virtual UIBaseLayout GetScreen()
+		{
+			return this;
+		}
+
+		/// <summary>
+		/// The layout used for boxes.
+		/// </summary>
+		public virtual UIBaseLayout GetLayout()
+		{
+			return this;
+		}
+
+		/// <summary>
+		/// Places a box with an offset.
+		/// </summary>
+		public virtual void SetBoxOffset(IUIBox box, Vector2 offset)
+		{
+			UIBox uiBox = box as UIBox;
+			if(uiBox != null)
+			{
+				uiBox.Offset = offset;
+			}
+		}
+
+		/// <summary>
+		/// Orders the boxes by their index.
+		/// </summary>
+		public virtual void Reorder()
+		{
+			this.boxes.RemoveAll(delegate(IUIBox box)
+			{
+				return box == null || box.IsClosingOrClosed;
+			});
+		}
+
+		/// <summary>
+		/// The content of a box changed.
+		/// </summary>
+		public virtual void ContentChanged(IUIBox box)
+		{
+			if(box != null && !this.boxes.Contains(box))
+			{
+				this.boxes.Add(box);
+			}
+		}
+	}
+
+	/// <summary>
+	/// A layout asset's settings.
+	/// </summary>
+	public class UILayout : UIBaseLayout
+	{
+	}
+
+	/// <summary>
+	/// A selected layout.
+	/// </summary>
+	public class UILayoutSelection : BaseData
+	{
+		/// <summary>
+		/// Uses a layout.
+		/// </summary>
+		public bool useLayout = false;
+
+		private UILayout layout = new UILayout();
+
+		/// <summary>
+		/// The layout, null when none is used.
+		/// </summary>
+		public UIBaseLayout GetScreen()
+		{
+			return this.useLayout ? this.layout : null;
+		}
+	}
+
+	/// <summary>
+	/// A selected UI box with a layout.
+	/// </summary>
+	public class UIBoxLayoutSelection : BaseData
+	{
+		/// <summary>
+		/// The UI box.
+		/// </summary>
+		public UIBoxSelection box = new UIBoxSelection();
+
+		/// <summary>
+		/// The layout.
+		/// </summary>
+		public UILayoutSelection layout = new UILayoutSelection();
+
+		public UIBoxLayoutSelection()
+		{
+		}
+
+		/// <summary>
+		/// Creates a UI box with the selected settings and layout.
+		/// </summary>
+		public IUIBox Create()
+		{
+			IUIBox created = this.box.Create();
+			created.Layout = this.layout.GetScreen();
+			return created;
+		}
+
+		/// <summary>
+		/// Creates a UI box with the selected settings and layout, placed at a game object.
+		/// </summary>
+		public IUIBox Create(GameObject parent)
+		{
+			IUIBox created = this.box.Create(parent);
+			created.Layout = this.layout.GetScreen();
+			return created;
+		}
+	}
+
+	/// <summary>
+	/// Dragged content: the content, where it comes from and its index.
+	/// </summary>
+	public class DragInfo
+	{
+		/// <summary>
+		/// The dragged content.
+		/// </summary>
+		public object Content;
+
+		/// <summary>
+		/// Where the content comes from.
+		/// </summary>
+		public IDragOrigin Origin;
+
+		/// <summary>
+		/// The UI element the content comes from.
+		/// </summary>
+		public IUIBase UIOrigin;
+
+		/// <summary>
+		/// The index of the content in its origin.
+		/// </summary>
+		public int Index = -1;
+
+		/// <summary>
+		/// The dragged content can be used.
+		/// </summary>
+		public bool IsActive = true;
+
+		/// <summary>
+		/// Shows the content's tooltip while dragging.
+		/// </summary>
+		public bool enableTooltip = false;
+
+		/// <summary>
+		/// The notifications of the drag.
+		/// </summary>
+		public DragNotificationSettings notification;
+
+		public DragInfo(object content, IDragOrigin origin, IUIBase uiOrigin, int index, bool isActive,
+			DragNotificationSettings notification)
+		{
+			this.Content = content;
+			this.Origin = origin;
+			this.UIOrigin = uiOrigin;
+			this.Index = index;
+			this.IsActive = isActive;
+			this.notification = notification;
+		}
+
+		/// <summary>
+		/// Uses the drag (ends it).
+		/// </summary>
+		public void Use()
+		{
+			if(Maki.UI.Drag.DragContent == this)
+			{
+				Maki.UI.Drag.EndDrag();
+			}
+		}
+	}
+
+	/// <summary>
+	/// The notifications shown while dragging.
+	/// </summary>
+	public class DragNotificationSettings : BaseData
+	{
+		/// <summary>
+		/// Shows a notification when a drag starts.
+		/// </summary>
+		public bool showNotification = false;
+	}
+}

@@ -1,0 +1,728 @@
+// Stand-in for the base framework (VeldaRia.Makinom): the contents shown by UI boxes and HUDs:
+// texts with text codes, contents (text, icon, portrait), inputs (buttons and value inputs) and
+// the settings that create them. The contents keep their texts and values; nothing is drawn.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using VeldaRia.Makinom.UI;
+
+namespace VeldaRia.Makinom
+{
+	/// <summary>
+	/// A text with text codes that are replaced (e.g. &lt;name&gt; by a content's name).
+	/// </summary>
+	public class UIText
+	{
+		/// <summary>
+		/// The text.
+		/// </summary>
+		public string text = "";
+
+		/// <summary>
+		/// The texture shown with the text, or null.
+		/// </summary>
+		public Texture texture;
+
+		/// <summary>
+		/// The sprite shown with the text, or null.
+		/// </summary>
+		public Sprite sprite;
+
+		public UIText()
+		{
+		}
+
+		public UIText(string text)
+		{
+			this.text = text != null ? text : "";
+		}
+
+		/// <summary>
+		/// A text for a call: the variable text codes are replaced with the call's or the given variables.
+		/// </summary>
+		public UIText(string text, IDataCall call, object actor, VariableHandler variables)
+		{
+			this.text = text != null ? text : "";
+			this.ReplaceSpecials(variables != null ? variables : (call != null ? call.Variables : null));
+		}
+
+		/// <summary>
+		/// The text.
+		/// </summary>
+		public string Text
+		{
+			get { return this.text; }
+			set { this.text = value != null ? value : ""; }
+		}
+
+		/// <summary>
+		/// True when the text is empty.
+		/// </summary>
+		public bool IsEmpty
+		{
+			get { return string.IsNullOrEmpty(this.text) && this.texture == null && this.sprite == null; }
+		}
+
+		/// <summary>
+		/// True when the text contains a text.
+		/// </summary>
+		public bool Contains(string value)
+		{
+			return value != null && this.text.Contains(value);
+		}
+
+		/// <summary>
+		/// Replaces a text code.
+		/// </summary>
+		public void Replace(string code, string value)
+		{
+			if(!string.IsNullOrEmpty(code))
+			{
+				this.text = this.text.Replace(code, value != null ? value : "");
+			}
+		}
+
+		/// <summary>
+		/// Replaces the text codes of a content's name, short name, description and icon.
+		/// </summary>
+		public void ReplaceContent(IContent content, string nameCode = "<name>", string shortNameCode = "<shortname>",
+			string descriptionCode = "<description>", string iconCode = "<icon>")
+		{
+			this.Replace(nameCode, content != null ? content.GetName() : "");
+			this.Replace(shortNameCode, content != null ? content.GetShortName() : "");
+			this.Replace(descriptionCode, content != null ? content.GetDescription() : "");
+			this.Replace(iconCode, content != null ? content.GetIconTextCode() : "");
+		}
+
+		/// <summary>
+		/// Replaces the special text codes: the global variables (&lt;var=key&gt;), the local
+		/// variables (&lt;localvar=key&gt;) and the extensions' codes.
+		/// </summary>
+		public void ReplaceSpecials(VariableHandler variables)
+		{
+			this.ReplaceVariables("<var=", Maki.Game.Variables);
+			if(variables != null)
+			{
+				this.ReplaceVariables("<localvar=", variables);
+			}
+			for(int i = 0; i < MakiExtensionCalls.TextHelper_ReplaceTextSpecials.Count; i++)
+			{
+				MakiExtensionCalls.TextHelper_ReplaceTextSpecials[i](this, variables);
+			}
+		}
+
+		private void ReplaceVariables(string code, VariableHandler variables)
+		{
+			int index = this.text.IndexOf(code);
+			while(index >= 0)
+			{
+				int end = this.text.IndexOf('>', index);
+				if(end < 0)
+				{
+					break;
+				}
+				string key = this.text.Substring(index + code.Length, end - index - code.Length);
+				string value = variables.ContainsString(key) ? variables.GetString(key) :
+					variables.ContainsInt(key) ? variables.GetInt(key).ToString() :
+					variables.ContainsFloat(key) ? variables.GetFloat(key).ToString() :
+					variables.ContainsBool(key) ? variables.GetBool(key).ToString() : "";
+				this.text = this.text.Substring(0, index) + value + this.text.Substring(end + 1);
+				index = this.text.IndexOf(code, index + value.Length);
+			}
+		}
+
+		/// <summary>
+		/// Takes the icon of a content as texture and sprite.
+		/// </summary>
+		public void UseContentIcons(IContent content)
+		{
+			if(content != null)
+			{
+				this.texture = content.GetIconTexture();
+				this.sprite = content.GetIconSprite();
+			}
+		}
+
+		public static implicit operator UIText(string text)
+		{
+			return new UIText(text);
+		}
+
+		public static implicit operator UIText(TextContent content)
+		{
+			return new UIText(content != null ? content.text : "");
+		}
+
+		public static implicit operator string(UIText text)
+		{
+			return text != null ? text.text : "";
+		}
+
+		public override string ToString()
+		{
+			return this.text;
+		}
+	}
+}
+
+namespace VeldaRia.Makinom.UI
+{
+	/// <summary>
+	/// A content shown in a UI box or HUD: a main text, an icon and a portrait.
+	/// </summary>
+	public class UIContent
+	{
+		/// <summary>
+		/// The main text.
+		/// </summary>
+		public UIText mainContent = new UIText();
+
+		/// <summary>
+		/// Additional texts (e.g. info and sub texts).
+		/// </summary>
+		public List<UIText> additionalContent = new List<UIText>();
+
+		/// <summary>
+		/// The content the texts come from, or null.
+		/// </summary>
+		public IContent Content;
+
+		/// <summary>
+		/// The portrait, or null.
+		/// </summary>
+		public UIPortrait Portrait;
+
+		/// <summary>
+		/// The object the content belongs to (e.g. a combatant).
+		/// </summary>
+		public object SchematicContext;
+
+		/// <summary>
+		/// The content can be used.
+		/// </summary>
+		public bool IsActive = true;
+
+		public UIContent()
+		{
+		}
+
+		public UIContent(string text)
+		{
+			this.mainContent = new UIText(text);
+		}
+
+		public UIContent(UIText text)
+		{
+			this.mainContent = text != null ? text : new UIText();
+		}
+
+		public UIContent(IContent content)
+		{
+			this.Content = content;
+			if(content != null)
+			{
+				this.mainContent = new UIText(content.GetName());
+				this.mainContent.UseContentIcons(content);
+			}
+		}
+
+		/// <summary>
+		/// The main text.
+		/// </summary>
+		public string Text
+		{
+			get { return this.mainContent.text; }
+		}
+
+		/// <summary>
+		/// True when the content has no text or icon.
+		/// </summary>
+		public bool IsEmpty
+		{
+			get { return this.mainContent.IsEmpty && this.additionalContent.Count == 0; }
+		}
+
+		/// <summary>
+		/// The number of texts.
+		/// </summary>
+		public int Count
+		{
+			get { return 1 + this.additionalContent.Count; }
+		}
+
+		/// <summary>
+		/// Replaces a text code in all texts.
+		/// </summary>
+		public void Replace(string code, string value)
+		{
+			this.mainContent.Replace(code, value);
+			for(int i = 0; i < this.additionalContent.Count; i++)
+			{
+				this.additionalContent[i].Replace(code, value);
+			}
+		}
+
+		/// <summary>
+		/// Replaces the text codes of a content in all texts.
+		/// </summary>
+		public void ReplaceContent(IContent content, string nameCode = "<name>", string shortNameCode = "<shortname>",
+			string descriptionCode = "<description>", string iconCode = "<icon>")
+		{
+			this.mainContent.ReplaceContent(content, nameCode, shortNameCode, descriptionCode, iconCode);
+			for(int i = 0; i < this.additionalContent.Count; i++)
+			{
+				this.additionalContent[i].ReplaceContent(content, nameCode, shortNameCode, descriptionCode, iconCode);
+			}
+		}
+
+		/// <summary>
+		/// Takes the icon of a content.
+		/// </summary>
+		public void UseContentIcons(IContent content)
+		{
+			this.mainContent.UseContentIcons(content);
+		}
+
+		/// <summary>
+		/// Adds an additional text.
+		/// </summary>
+		public void Add(UIText text)
+		{
+			if(text != null)
+			{
+				this.additionalContent.Add(text);
+			}
+		}
+
+		public override string ToString()
+		{
+			return this.mainContent.text;
+		}
+	}
+
+	/// <summary>
+	/// A portrait shown with a content (an image or a content's portrait).
+	/// </summary>
+	public class UIPortrait
+	{
+		/// <summary>
+		/// The image, or null.
+		/// </summary>
+		public Texture Image;
+
+		/// <summary>
+		/// The additional portraits shown with it.
+		/// </summary>
+		public List<UIPortrait> AdditionalPortraits = new List<UIPortrait>();
+
+		public UIPortrait(Texture image)
+		{
+			this.Image = image;
+		}
+
+		/// <summary>
+		/// Adds an additional portrait.
+		/// </summary>
+		public void AddAdditionalPortrait(UIPortrait portrait)
+		{
+			if(portrait != null)
+			{
+				this.AdditionalPortraits.Add(portrait);
+			}
+		}
+	}
+
+	/// <summary>
+	/// An input of a UI box (a button or a value input).
+	/// </summary>
+	public class UIInputContent : UIContent
+	{
+		/// <summary>
+		/// The tooltip of the input, or null.
+		/// </summary>
+		public IContent Tooltip;
+
+		/// <summary>
+		/// The content dragged from the input, or null.
+		/// </summary>
+		public object DragContent;
+
+		/// <summary>
+		/// The description shown for the input.
+		/// </summary>
+		public string Description = "";
+
+		/// <summary>
+		/// The input's highlight color.
+		/// </summary>
+		public Color HighlightColor = Color.white;
+
+		/// <summary>
+		/// The input can be dragged.
+		/// </summary>
+		public bool IsDragable = false;
+
+		/// <summary>
+		/// The input can be dragged while inactive.
+		/// </summary>
+		public bool DragInactive = false;
+
+		/// <summary>
+		/// Clicks needed to start a drag (0: none).
+		/// </summary>
+		public int ClickDragCount = 0;
+
+		/// <summary>
+		/// Sorting by drag is blocked.
+		/// </summary>
+		public bool BlockDragSort = false;
+
+		/// <summary>
+		/// Called to check if the input is active.
+		/// </summary>
+		public NotifyCheck ActiveStateCallback;
+
+		public UIInputContent()
+		{
+		}
+
+		public UIInputContent(string text) : base(text)
+		{
+		}
+
+		public UIInputContent(UIText text) : base(text)
+		{
+		}
+
+		public UIInputContent(IContent content) : base(content)
+		{
+		}
+
+		/// <summary>
+		/// True when the input can be dragged now.
+		/// </summary>
+		public bool CanDrag
+		{
+			get { return this.IsDragable && (this.IsActive || this.DragInactive) && this.DragContent != null; }
+		}
+
+		/// <summary>
+		/// The description of the input.
+		/// </summary>
+		public string GetDescription()
+		{
+			return this.Description;
+		}
+	}
+
+	/// <summary>
+	/// A button input.
+	/// </summary>
+	public class UIButtonInputContent : UIInputContent
+	{
+		/// <summary>
+		/// The shortcut the button shows, or null.
+		/// </summary>
+		public object Shortcut;
+
+		public UIButtonInputContent()
+		{
+		}
+
+		public UIButtonInputContent(string text) : base(text)
+		{
+		}
+
+		public UIButtonInputContent(UIText text) : base(text)
+		{
+		}
+
+		public UIButtonInputContent(IContent content) : base(content)
+		{
+		}
+	}
+
+	/// <summary>
+	/// A value input.
+	/// </summary>
+	public abstract class UIValueInputContent<T> : UIInputContent
+	{
+		/// <summary>
+		/// The value.
+		/// </summary>
+		public T Value;
+
+		/// <summary>
+		/// The value it started with.
+		/// </summary>
+		public T InitialValue;
+
+		public UIValueInputContent()
+		{
+		}
+
+		public UIValueInputContent(string text) : base(text)
+		{
+		}
+
+		/// <summary>
+		/// Sets the value and the initial value.
+		/// </summary>
+		public virtual void InitValue(T value)
+		{
+			this.Value = value;
+			this.InitialValue = value;
+		}
+	}
+
+	/// <summary>
+	/// An int value input.
+	/// </summary>
+	public class UIIntInputContent : UIValueInputContent<int>
+	{
+		/// <summary>
+		/// The lowest value.
+		/// </summary>
+		public int MinValue = int.MinValue;
+
+		/// <summary>
+		/// The highest value.
+		/// </summary>
+		public int MaxValue = int.MaxValue;
+
+		/// <summary>
+		/// The change of a horizontal input.
+		/// </summary>
+		public int ChangeHorizontal = 1;
+
+		/// <summary>
+		/// The change of a vertical input.
+		/// </summary>
+		public int ChangeVertical = 0;
+
+		/// <summary>
+		/// The value loops at the ends with horizontal input.
+		/// </summary>
+		public bool LoopHorizontal = false;
+
+		/// <summary>
+		/// The value loops at the ends with vertical input.
+		/// </summary>
+		public bool LoopVertical = false;
+
+		/// <summary>
+		/// The number format of the value.
+		/// </summary>
+		public string Formatting = "";
+
+		public UIIntInputContent()
+		{
+		}
+
+		public UIIntInputContent(string text) : base(text)
+		{
+		}
+	}
+
+	/// <summary>
+	/// A float value input.
+	/// </summary>
+	public class UIFloatInputContent : UIValueInputContent<float>
+	{
+		/// <summary>
+		/// The lowest value.
+		/// </summary>
+		public float MinValue = float.MinValue;
+
+		/// <summary>
+		/// The highest value.
+		/// </summary>
+		public float MaxValue = float.MaxValue;
+
+		/// <summary>
+		/// The value loops at the ends with horizontal input.
+		/// </summary>
+		public bool LoopHorizontal = false;
+
+		/// <summary>
+		/// The number format of the value.
+		/// </summary>
+		public string Formatting = "";
+
+		public UIFloatInputContent()
+		{
+		}
+
+		public UIFloatInputContent(string text) : base(text)
+		{
+		}
+	}
+
+	/// <summary>
+	/// A bool value input.
+	/// </summary>
+	public class UIBoolInputContent : UIValueInputContent<bool>
+	{
+		public UIBoolInputContent()
+		{
+		}
+
+		public UIBoolInputContent(string text) : base(text)
+		{
+		}
+	}
+
+	/// <summary>
+	/// A string value input.
+	/// </summary>
+	public class UIStringInputContent : UIValueInputContent<string>
+	{
+		public UIStringInputContent()
+		{
+		}
+
+		public UIStringInputContent(string text) : base(text)
+		{
+		}
+	}
+
+	/// <summary>
+	/// The text of a button in the settings.
+	/// </summary>
+	public class ContentInput : BaseData
+	{
+		/// <summary>
+		/// The button's text.
+		/// </summary>
+		public LanguageData<TextContent> content = new LanguageData<TextContent>();
+
+		public ContentInput()
+		{
+		}
+
+		public ContentInput(string text)
+		{
+			this.content = new LanguageData<TextContent>(new TextContent(text));
+		}
+
+		/// <summary>
+		/// Creates the button content.
+		/// </summary>
+		public UIButtonInputContent GetContent()
+		{
+			UIButtonInputContent button = new UIButtonInputContent(new UIText(this.content.Current));
+			button.mainContent.ReplaceSpecials(null);
+			return button;
+		}
+	}
+
+	/// <summary>
+	/// The content of a button in the settings: a text, an icon.
+	/// </summary>
+	public class ContentInputCustom : ContentInput
+	{
+		/// <summary>
+		/// The button's icon.
+		/// </summary>
+		public AssetSource<Sprite> icon = new AssetSource<Sprite>();
+
+		public ContentInputCustom()
+		{
+		}
+
+		public ContentInputCustom(string text) : base(text)
+		{
+		}
+
+		/// <summary>
+		/// Creates the button content.
+		/// </summary>
+		public new UIButtonInputContent GetContent()
+		{
+			UIButtonInputContent button = base.GetContent();
+			button.mainContent.sprite = this.icon.StoredAsset;
+			return button;
+		}
+	}
+
+	/// <summary>
+	/// The content of a custom button in the settings.
+	/// </summary>
+	public class ContentButtonCustom : ContentInputCustom
+	{
+		public ContentButtonCustom()
+		{
+		}
+
+		public ContentButtonCustom(string text) : base(text)
+		{
+		}
+	}
+
+	/// <summary>
+	/// How a button shows a content: a text with the content's text codes.
+	/// </summary>
+	public class ButtonContentLayout : BaseData
+	{
+		/// <summary>
+		/// The button's text, &lt;name&gt;, &lt;shortname&gt;, &lt;description&gt; and &lt;icon&gt;
+		/// are replaced by the content's.
+		/// </summary>
+		public LanguageData<TextContent> content = new LanguageData<TextContent>(new TextContent("<name>"));
+
+		/// <summary>
+		/// Shows the content's icon.
+		/// </summary>
+		public bool useIcon = true;
+
+		/// <summary>
+		/// Creates the button content of a content.
+		/// </summary>
+		public UIButtonInputContent GetContent(IContent content)
+		{
+			UIButtonInputContent button = new UIButtonInputContent(new UIText(this.content.Current));
+			button.Content = content;
+			button.mainContent.ReplaceContent(content);
+			if(this.useIcon)
+			{
+				button.mainContent.UseContentIcons(content);
+			}
+			return button;
+		}
+	}
+
+	/// <summary>
+	/// How a button shows a content, with values of a selection type.
+	/// </summary>
+	public class ButtonContentLayout<T> : ButtonContentLayout where T : IObjectSelection, new()
+	{
+	}
+
+	/// <summary>
+	/// A content with a text: a title or message of a UI box.
+	/// </summary>
+	public class ContentWithHUD : BaseData
+	{
+		/// <summary>
+		/// The text.
+		/// </summary>
+		public LanguageData<TextContent> content = new LanguageData<TextContent>();
+
+		public ContentWithHUD()
+		{
+		}
+
+		public ContentWithHUD(string text)
+		{
+			this.content = new LanguageData<TextContent>(new TextContent(text));
+		}
+
+		/// <summary>
+		/// Creates the content.
+		/// </summary>
+		public UIContent GetContent()
+		{
+			return new UIContent(new UIText(this.content.Current));
+		}
+	}
+}
