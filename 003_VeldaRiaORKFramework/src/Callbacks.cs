@@ -1,4 +1,3 @@
-using VeldaRia.Makinom.Types;
 
 namespace VeldaRia.ORKFramework
 {

@@ -1,7 +1,6 @@
 using System;
 using VeldaRia.Makinom;
 using VeldaRia.Makinom.Formulas;
-using VeldaRia.Makinom.Types;
 using VeldaRia.ORKFramework.Components;
 
 namespace VeldaRia.ORKFramework

@@ -1,7 +1,5 @@
 using UnityEngine;
 using VeldaRia.Makinom;
-using VeldaRia.Makinom.DynamicEvaluation;
-using VeldaRia.Makinom.Notifications;
 using VeldaRia.Makinom.Schematics;
 using VeldaRia.Makinom.UI;
 

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using VeldaRia.Makinom;
-using VeldaRia.Makinom.DynamicEvaluation;
-using VeldaRia.Makinom.Notifications;
 using VeldaRia.Makinom.Schematics;
 using VeldaRia.Makinom.UI;
 

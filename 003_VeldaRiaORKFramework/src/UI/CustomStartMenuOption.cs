@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using VeldaRia.Makinom;
-using VeldaRia.Makinom.Reflection;
 
 namespace VeldaRia.ORKFramework.UI
 {

@@ -4,7 +4,6 @@ using VeldaRia.ORKFramework;
 using VeldaRia.ORKFramework.UI;
 using VeldaRia.Makinom;
 using VeldaRia.Makinom.UI;
-using VeldaRia.Makinom.DataTypes;
 
 namespace VeldaRia.ORKFramework.UI
 {

@@ -2,7 +2,6 @@ using UnityEngine;
 using VeldaRia.ORKFramework.AI;
 using VeldaRia.ORKFramework.UI;
 using VeldaRia.Makinom;
-using VeldaRia.Makinom.Attributes;
 using VeldaRia.Makinom.UI;
 
 namespace VeldaRia.ORKFramework.UI

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using VeldaRia.Makinom;
-using VeldaRia.Makinom.Attributes;
 
 namespace VeldaRia.ORKFramework.UI
 {

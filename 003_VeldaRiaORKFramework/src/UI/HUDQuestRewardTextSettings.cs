@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using VeldaRia.Makinom;
-using VeldaRia.Makinom.Attributes;
 using VeldaRia.Makinom.UI;
 using VeldaRia.ORKFramework.UI;
 using UnityEngine;

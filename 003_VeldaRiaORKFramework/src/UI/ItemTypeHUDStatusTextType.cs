@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 
 using VeldaRia.Makinom;
-using VeldaRia.Makinom.Maki.Pooling;
+using static VeldaRia.Makinom.Maki.Pooling;
 
 using VeldaRia.ORKFramework;
 

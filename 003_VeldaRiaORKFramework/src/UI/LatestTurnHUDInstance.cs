@@ -1,6 +1,5 @@
 using VeldaRia.Makinom;
 using VeldaRia.Makinom.UI;
-using VeldaRia.Makinom.Setting;
 
 namespace VeldaRia.ORKFramework.UI
 {

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using VeldaRia.Makinom;
 using VeldaRia.Makinom.UI;
-using VeldaRia.Makinom.Setting;
 
 namespace VeldaRia.ORKFramework.UI
 {

@@ -1,5 +1,4 @@
 using VeldaRia.Makinom;
-using VeldaRia.Makinom.Setting;
 using VeldaRia.Makinom.UI;
 
 namespace VeldaRia.ORKFramework.UI

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using VeldaRia.Makinom;
-using VeldaRia.Makinom.Setting;
 using VeldaRia.Makinom.UI;
 
 namespace VeldaRia.ORKFramework.UI

@@ -3,40 +3,10 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using VeldaRia.Makinom.Formulas;
 
 namespace VeldaRia.Makinom.Formulas
 {
-	/// <summary>
-	/// The call of a formula: its user, target and the value it calculates.
-	/// </summary>
-	public class FormulaCall : DataCall
-	{
-		/// <summary>
-		/// The value of the calculation.
-		/// </summary>
-		public float result;
-
-		public FormulaCall(float initialValue, object user, object target) : base(user, target)
-		{
-			this.result = initialValue;
-		}
-
-		/// <summary>
-		/// The user's game object, or null.
-		/// </summary>
-		public override GameObject UserGameObject
-		{
-			get { return ComponentHelper.ToGameObject(this.User); }
-		}
-
-		/// <summary>
-		/// The target's game object, or null.
-		/// </summary>
-		public override GameObject TargetGameObject
-		{
-			get { return ComponentHelper.ToGameObject(this.Target); }
-		}
-	}
 
 	/// <summary>
 	/// A formula: nodes calculating a value.
@@ -67,13 +37,6 @@ namespace VeldaRia.Makinom.Formulas
 			}
 			return call.result;
 		}
-	}
-
-	/// <summary>
-	/// The asset of a formula.
-	/// </summary>
-	public class FormulaAsset : MakinomGenericAsset<Formula>
-	{
 	}
 
 	/// <summary>
@@ -176,5 +139,47 @@ namespace VeldaRia.Makinom.Formulas
 		{
 			return index == 0 ? "Success" : "Failed";
 		}
+	}
+}
+
+namespace VeldaRia.Makinom
+{
+	/// <summary>
+	/// The call of a formula: its user, target and the value it calculates.
+	/// </summary>
+	public class FormulaCall : DataCall
+	{
+		/// <summary>
+		/// The value of the calculation.
+		/// </summary>
+		public float result;
+
+		public FormulaCall(float initialValue, object user, object target) : base(user, target)
+		{
+			this.result = initialValue;
+		}
+
+		/// <summary>
+		/// The user's game object, or null.
+		/// </summary>
+		public override GameObject UserGameObject
+		{
+			get { return ComponentHelper.ToGameObject(this.User); }
+		}
+
+		/// <summary>
+		/// The target's game object, or null.
+		/// </summary>
+		public override GameObject TargetGameObject
+		{
+			get { return ComponentHelper.ToGameObject(this.Target); }
+		}
+	}
+
+	/// <summary>
+	/// The asset of a formula.
+	/// </summary>
+	public class FormulaAsset : MakinomGenericAsset<Formula>
+	{
 	}
 }

@@ -10,14 +10,17 @@ namespace VeldaRia.Makinom
 	{
 		/// <summary>
 		/// The game: running and pause state, time, global variables and the player.
+		/// Only static members; a file can import them with `using static`.
 		/// </summary>
-		public static class Game
+		public sealed class Game : GameCamera
 		{
+			private Game()
+			{
+			}
+
 			private static VariableHandler variables = new VariableHandler();
 
 			private static SelectedDataHandler selectedData = new SelectedDataHandler();
-
-			private static Camera camera;
 
 			private static bool paused = false;
 
@@ -67,15 +70,6 @@ namespace VeldaRia.Makinom
 			public static SelectedDataHandler SelectedData
 			{
 				get { return Game.selectedData; }
-			}
-
-			/// <summary>
-			/// The game's camera, Camera.main unless one is set.
-			/// </summary>
-			public static Camera Camera
-			{
-				get { return Game.camera != null ? Game.camera : Camera.main; }
-				set { Game.camera = value; }
 			}
 
 			/// <summary>
@@ -481,6 +475,24 @@ namespace VeldaRia.Makinom
 					Interactions.Selected = null;
 				}
 			}
+		}
+	}
+
+	/// <summary>
+	/// The game's camera. Declared on the base of Maki.Game: `using static Maki.Game` imports only
+	/// the members declared in Game, so Unity's Camera type keeps its name in such files.
+	/// </summary>
+	public abstract class GameCamera
+	{
+		private static Camera camera;
+
+		/// <summary>
+		/// The game's camera, Camera.main unless one is set.
+		/// </summary>
+		public static Camera Camera
+		{
+			get { return GameCamera.camera != null ? GameCamera.camera : Camera.main; }
+			set { GameCamera.camera = value; }
 		}
 	}
 }

@@ -1,6 +1,7 @@
 // Stand-in for the base framework (VeldaRia.Makinom): the handler component. Its Tick and GUITick
 // events fire each frame and GUI pass, its scene events when a scene is loaded.
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 namespace VeldaRia.Makinom
 {
@@ -30,6 +31,28 @@ namespace VeldaRia.Makinom
 		public event System.Action<string> SceneNameLoaded;
 
 		/// <summary>
+		/// Keeps the handler over scene loads and listens to the loaded scenes.
+		/// </summary>
+		protected virtual void Awake()
+		{
+			UnityEngine.Object.DontDestroyOnLoad(this.gameObject);
+			SceneManager.sceneLoaded += this.UnitySceneLoaded;
+		}
+
+		/// <summary>
+		/// Stops listening to the loaded scenes.
+		/// </summary>
+		protected virtual void OnDestroy()
+		{
+			SceneManager.sceneLoaded -= this.UnitySceneLoaded;
+		}
+
+		private void UnitySceneLoaded(Scene scene, LoadSceneMode mode)
+		{
+			this.FireSceneLoaded(scene.name);
+		}
+
+		/// <summary>
 		/// Runs the framework's frame: the control handlers, then the Tick event.
 		/// </summary>
 		protected virtual void Update()
@@ -46,7 +69,7 @@ namespace VeldaRia.Makinom
 		}
 
 		/// <summary>
-		/// Host-side: runs one frame of the framework (the Unity stand-in calls it through Update).
+		/// Host-side: runs one frame of the framework (EngineHost.Frame calls it through Update).
 		/// </summary>
 		public virtual void FireTick()
 		{
@@ -58,7 +81,7 @@ namespace VeldaRia.Makinom
 		}
 
 		/// <summary>
-		/// Host-side: runs one GUI pass of the framework (the Unity stand-in calls it through OnGUI).
+		/// Host-side: runs one GUI pass of the framework (EngineHost.GUI calls it through OnGUI).
 		/// </summary>
 		public virtual void FireGUITick()
 		{
@@ -69,7 +92,8 @@ namespace VeldaRia.Makinom
 		}
 
 		/// <summary>
-		/// Host-side: tells the framework that a scene was loaded, fires SceneLoaded and SceneNameLoaded.
+		/// Host-side: tells the framework that a scene was loaded, fires SceneLoaded and SceneNameLoaded
+		/// (SceneManager.LoadScene calls it through sceneLoaded).
 		/// </summary>
 		public virtual void FireSceneLoaded(string sceneName)
 		{

@@ -5,6 +5,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using VeldaRia.Makinom.Schematics;
 using VeldaRia.Makinom.Schematics.Nodes;
 using VeldaRia.Makinom.UI;
 
@@ -35,13 +36,6 @@ namespace VeldaRia.Makinom.Schematics
 		/// The schematic finished.
 		/// </summary>
 		void SchematicFinished(Schematic schematic);
-	}
-
-	/// <summary>
-	/// An object that starts its schematics by key.
-	/// </summary>
-	public interface IKeySchematicStarter
-	{
 	}
 
 	/// <summary>
@@ -870,40 +864,6 @@ namespace VeldaRia.Makinom.Schematics
 	}
 
 	/// <summary>
-	/// A key and the schematic it starts.
-	/// </summary>
-	public class KeySchematicSetting : BaseData
-	{
-		/// <summary>
-		/// The key.
-		/// </summary>
-		public string key = "";
-
-		/// <summary>
-		/// The schematic.
-		/// </summary>
-		public AssetSelection<MakinomSchematicAsset> schematic = new AssetSelection<MakinomSchematicAsset>();
-
-		/// <summary>
-		/// Starts the schematic, null without one.
-		/// </summary>
-		public Schematic StartSchematic(object machineObject, object startingObject, SelectedDataHandler selectedData,
-			VariableHandler localVariables, Notify finishedCallback)
-		{
-			return Schematic.Play(this.schematic.StoredAsset, this, null, machineObject, startingObject, true,
-				localVariables, selectedData, finishedCallback);
-		}
-
-		/// <summary>
-		/// True when a schematic is set.
-		/// </summary>
-		public bool HasSchematic(object machineObject)
-		{
-			return this.schematic.StoredAsset != null;
-		}
-	}
-
-	/// <summary>
 	/// The input ID a schematic uses: the global one, a fixed one or the one of an object.
 	/// </summary>
 	public class SchematicInputID : BaseData
@@ -949,22 +909,6 @@ namespace VeldaRia.Makinom.Schematics
 	}
 
 	/// <summary>
-	/// Starts a machine when a notification fires (e.g. a combatant's status changed).
-	/// </summary>
-	public abstract class BaseNotifyMachineStart : BaseTypeData
-	{
-		/// <summary>
-		/// Registers the notification for a machine object.
-		/// </summary>
-		public abstract void Register(GameObject machineObject, Notify notify);
-
-		/// <summary>
-		/// Unregisters the notification.
-		/// </summary>
-		public abstract void Unregister(GameObject machineObject, Notify notify);
-	}
-
-	/// <summary>
 	/// A global machine: a schematic that is called by key.
 	/// </summary>
 	public class GlobalMachine : BaseIndexData
@@ -995,11 +939,71 @@ namespace VeldaRia.Makinom.Schematics
 			return Schematic.Play(this.schematic.StoredAsset, this, null, user, target, false, null, null, finished);
 		}
 	}
+}
+
+namespace VeldaRia.Makinom
+{
+	/// <summary>
+	/// Starts a machine when a notification fires (e.g. a combatant's status changed).
+	/// </summary>
+	public abstract class BaseNotifyMachineStart : BaseTypeData
+	{
+		/// <summary>
+		/// Registers the notification for a machine object.
+		/// </summary>
+		public abstract void Register(GameObject machineObject, Notify notify);
+
+		/// <summary>
+		/// Unregisters the notification.
+		/// </summary>
+		public abstract void Unregister(GameObject machineObject, Notify notify);
+	}
+
+	/// <summary>
+	/// A key and the schematic it starts.
+	/// </summary>
+	public class KeySchematicSetting : BaseData
+	{
+		/// <summary>
+		/// The key.
+		/// </summary>
+		public string key = "";
+
+		/// <summary>
+		/// The schematic.
+		/// </summary>
+		public AssetSelection<MakinomSchematicAsset> schematic = new AssetSelection<MakinomSchematicAsset>();
+
+		/// <summary>
+		/// Starts the schematic, null without one.
+		/// </summary>
+		public Schematic StartSchematic(object machineObject, object startingObject, SelectedDataHandler selectedData,
+			VariableHandler localVariables, Notify finishedCallback)
+		{
+			return Schematic.Play(this.schematic.StoredAsset, this, null, machineObject, startingObject, true,
+				localVariables, selectedData, finishedCallback);
+		}
+
+		/// <summary>
+		/// True when a schematic is set.
+		/// </summary>
+		public bool HasSchematic(object machineObject)
+		{
+			return this.schematic.StoredAsset != null;
+		}
+	}
 
 	/// <summary>
 	/// The asset of a global machine.
 	/// </summary>
 	public class GlobalMachineAsset : MakinomGenericAsset<GlobalMachine>
+	{
+	}
+
+	/// <summary>
+	/// An object that starts its schematics by key.
+	/// </summary>
+	public interface IKeySchematicStarter
 	{
 	}
 }

@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using VeldaRia.Makinom.UI;
 
 namespace VeldaRia.Makinom.UI
 {
@@ -788,76 +789,6 @@ namespace VeldaRia.Makinom.UI
 	}
 
 	/// <summary>
-	/// The settings of a UI box: its controls and audio.
-	/// </summary>
-	public class UIBoxSetting : BaseIndexData
-	{
-		/// <summary>
-		/// Resets Unity's input axes when the box is used.
-		/// </summary>
-		public bool resetUnityInput = false;
-
-		/// <summary>
-		/// Uses its own controls instead of the default controls.
-		/// </summary>
-		public bool ownControls = false;
-
-		/// <summary>
-		/// The own controls.
-		/// </summary>
-		public UIBoxControlSettings controls = new UIBoxControlSettings();
-
-		/// <summary>
-		/// Uses its own audio instead of the default audio.
-		/// </summary>
-		public bool ownAudio = false;
-
-		/// <summary>
-		/// The own audio.
-		/// </summary>
-		public UIBoxAudioSettings audio = new UIBoxAudioSettings();
-
-		public UIBoxSetting()
-		{
-		}
-
-		/// <summary>
-		/// The controls in use.
-		/// </summary>
-		public UIBoxControlSettings Controls
-		{
-			get { return this.ownControls ? this.controls : Maki.UIBoxes.controls; }
-		}
-
-		/// <summary>
-		/// The audio in use.
-		/// </summary>
-		public UIBoxAudioSettings Audio
-		{
-			get { return this.ownAudio ? this.audio : Maki.UIBoxes.audio; }
-		}
-
-		/// <summary>
-		/// True when a box is active (open and not closing).
-		/// </summary>
-		public static bool IsActive(IUIBox box)
-		{
-			return box != null && box.IsActive();
-		}
-
-		/// <summary>
-		/// Lets a box be used while the game is paused.
-		/// </summary>
-		public static void UseInPauseMode(IUIBox box, bool inPause)
-		{
-			if(box != null)
-			{
-				box.InPause = inPause;
-			}
-		}
-	}
-
-	/// <summary>
 	/// The asset of a UI box's settings.
 	/// </summary>
 	public class UIBoxAsset : MakinomGenericAsset<UIBoxSetting>
@@ -1016,46 +947,6 @@ namespace VeldaRia.Makinom.UI
 	}
 
 	/// <summary>
-	/// A selected UI box with a layout.
-	/// </summary>
-	public class UIBoxLayoutSelection : BaseData
-	{
-		/// <summary>
-		/// The UI box.
-		/// </summary>
-		public UIBoxSelection box = new UIBoxSelection();
-
-		/// <summary>
-		/// The layout.
-		/// </summary>
-		public UILayoutSelection layout = new UILayoutSelection();
-
-		public UIBoxLayoutSelection()
-		{
-		}
-
-		/// <summary>
-		/// Creates a UI box with the selected settings and layout.
-		/// </summary>
-		public IUIBox Create()
-		{
-			IUIBox created = this.box.Create();
-			created.Layout = this.layout.GetScreen();
-			return created;
-		}
-
-		/// <summary>
-		/// Creates a UI box with the selected settings and layout, placed at a game object.
-		/// </summary>
-		public IUIBox Create(GameObject parent)
-		{
-			IUIBox created = this.box.Create(parent);
-			created.Layout = this.layout.GetScreen();
-			return created;
-		}
-	}
-
-	/// <summary>
 	/// Dragged content: the content, where it comes from and its index.
 	/// </summary>
 	public class DragInfo
@@ -1127,5 +1018,118 @@ namespace VeldaRia.Makinom.UI
 		/// Shows a notification when a drag starts.
 		/// </summary>
 		public bool showNotification = false;
+	}
+}
+
+namespace VeldaRia.Makinom
+{
+	/// <summary>
+	/// The settings of a UI box: its controls and audio.
+	/// </summary>
+	public class UIBoxSetting : BaseIndexData
+	{
+		/// <summary>
+		/// Resets Unity's input axes when the box is used.
+		/// </summary>
+		public bool resetUnityInput = false;
+
+		/// <summary>
+		/// Uses its own controls instead of the default controls.
+		/// </summary>
+		public bool ownControls = false;
+
+		/// <summary>
+		/// The own controls.
+		/// </summary>
+		public UIBoxControlSettings controls = new UIBoxControlSettings();
+
+		/// <summary>
+		/// Uses its own audio instead of the default audio.
+		/// </summary>
+		public bool ownAudio = false;
+
+		/// <summary>
+		/// The own audio.
+		/// </summary>
+		public UIBoxAudioSettings audio = new UIBoxAudioSettings();
+
+		public UIBoxSetting()
+		{
+		}
+
+		/// <summary>
+		/// The controls in use.
+		/// </summary>
+		public UIBoxControlSettings Controls
+		{
+			get { return this.ownControls ? this.controls : Maki.UIBoxes.controls; }
+		}
+
+		/// <summary>
+		/// The audio in use.
+		/// </summary>
+		public UIBoxAudioSettings Audio
+		{
+			get { return this.ownAudio ? this.audio : Maki.UIBoxes.audio; }
+		}
+
+		/// <summary>
+		/// True when a box is active (open and not closing).
+		/// </summary>
+		public static bool IsActive(IUIBox box)
+		{
+			return box != null && box.IsActive();
+		}
+
+		/// <summary>
+		/// Lets a box be used while the game is paused.
+		/// </summary>
+		public static void UseInPauseMode(IUIBox box, bool inPause)
+		{
+			if(box != null)
+			{
+				box.InPause = inPause;
+			}
+		}
+	}
+
+	/// <summary>
+	/// A selected UI box with a layout.
+	/// </summary>
+	public class UIBoxLayoutSelection : BaseData
+	{
+		/// <summary>
+		/// The UI box.
+		/// </summary>
+		public UIBoxSelection box = new UIBoxSelection();
+
+		/// <summary>
+		/// The layout.
+		/// </summary>
+		public UILayoutSelection layout = new UILayoutSelection();
+
+		public UIBoxLayoutSelection()
+		{
+		}
+
+		/// <summary>
+		/// Creates a UI box with the selected settings and layout.
+		/// </summary>
+		public IUIBox Create()
+		{
+			IUIBox created = this.box.Create();
+			created.Layout = this.layout.GetScreen();
+			return created;
+		}
+
+		/// <summary>
+		/// Creates a UI box with the selected settings and layout, placed at a game object.
+		/// </summary>
+		public IUIBox Create(GameObject parent)
+		{
+			IUIBox created = this.box.Create(parent);
+			created.Layout = this.layout.GetScreen();
+			return created;
+		}
 	}
 }

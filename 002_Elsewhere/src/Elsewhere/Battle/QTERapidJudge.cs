@@ -1,4 +1,4 @@
-using VeldaRia.Makinom.Maki.Game;
+using static VeldaRia.Makinom.Maki.Game;
 using UnityEngine;
 
 namespace Elsewhere.Battle

@@ -1,6 +1,5 @@
 using VeldaRia.Makinom;
 using VeldaRia.Makinom.Components;
-using VeldaRia.Makinom.Maki;
 
 namespace Elsewhere.UI
 {

@@ -1,5 +1,4 @@
-using VeldaRia.Makinom.Maki;
-using VeldaRia.Makinom.Maki.Game;
+using static VeldaRia.Makinom.Maki.Game;
 using System;
 using TMPro;
 using UnityEngine;

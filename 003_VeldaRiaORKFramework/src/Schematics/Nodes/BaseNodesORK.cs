@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using VeldaRia.Makinom;
-using VeldaRia.Makinom.IO;
 using VeldaRia.Makinom.Schematics;
 using VeldaRia.Makinom.Schematics.Nodes;
 using ORK = VeldaRia.ORKFramework;

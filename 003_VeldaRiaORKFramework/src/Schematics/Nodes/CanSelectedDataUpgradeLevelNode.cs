@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using VeldaRia.Makinom;
-using VeldaRia.Makinom.Maki;
 using VeldaRia.Makinom.Schematics;
 using VeldaRia.Makinom.Schematics.Nodes;
 using UnityEngine;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 
 using VeldaRia.Makinom;
-using VeldaRia.Makinom.Maki;
 using VeldaRia.Makinom.Schematics;
 using VeldaRia.Makinom.Schematics.Nodes;
 using UnityEngine;

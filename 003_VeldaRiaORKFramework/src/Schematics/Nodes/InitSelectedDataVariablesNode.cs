@@ -1,5 +1,4 @@
 using VeldaRia.Makinom;
-using VeldaRia.Makinom.Maki;
 using VeldaRia.Makinom.Schematics;
 using VeldaRia.Makinom.Schematics.Nodes;
 using UnityEngine;

@@ -1,7 +1,6 @@
 using VeldaRia.Makinom;
 using VeldaRia.Makinom.Schematics;
 using VeldaRia.Makinom.Schematics.Nodes;
-using VeldaRia.Makinom.Expressions;
 using VeldaRia.ORKFramework.UI;
 
 namespace VeldaRia.ORKFramework.Schematics.Nodes

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using VeldaRia.Makinom;
-using VeldaRia.Makinom.IO;
-using VeldaRia.Makinom.Maki;
 using VeldaRia.Makinom.Schematics;
 using VeldaRia.Makinom.Schematics.Nodes;
 

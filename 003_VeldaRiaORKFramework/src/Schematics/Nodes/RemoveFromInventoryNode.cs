@@ -4,7 +4,7 @@ using System.Text;
 using VeldaRia.Makinom;
 using VeldaRia.Makinom.Schematics;
 using VeldaRia.Makinom.Schematics.Nodes;
-using VeldaRia.Makinom.Maki.Pooling;
+using static VeldaRia.Makinom.Maki.Pooling;
 using UnityEngine;
 
 namespace VeldaRia.ORKFramework.Schematics.Nodes

@@ -4,7 +4,6 @@ using UnityEngine;
 using VeldaRia.Makinom;
 using VeldaRia.Makinom.Schematics;
 using VeldaRia.Makinom.Schematics.Nodes;
-using VeldaRia.Makinom.Expressions;
 
 namespace VeldaRia.ORKFramework.Schematics.Nodes
 {

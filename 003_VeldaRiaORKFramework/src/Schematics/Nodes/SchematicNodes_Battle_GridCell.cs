@@ -4,7 +4,7 @@ using VeldaRia.Makinom.Schematics;
 using VeldaRia.Makinom.Schematics.Nodes;
 using System.Collections.Generic;
 using VeldaRia.ORKFramework.Components;
-using VeldaRia.Makinom.Maki.Pooling;
+using static VeldaRia.Makinom.Maki.Pooling;
 
 namespace VeldaRia.ORKFramework.Schematics.Nodes
 {

@@ -3,7 +3,7 @@ using VeldaRia.Makinom.Schematics.Nodes;
 using VeldaRia.Makinom;
 using UnityEngine;
 using System.Collections.Generic;
-using VeldaRia.Makinom.Maki.Pooling;
+using static VeldaRia.Makinom.Maki.Pooling;
 using System.Text;
 using VeldaRia.ORKFramework.Components;
 

@@ -5,7 +5,6 @@ using VeldaRia.Makinom;
 using VeldaRia.Makinom.Schematics;
 using VeldaRia.Makinom.Schematics.Nodes;
 using UnityEngine;
-using VeldaRia.Makinom.Commands;
 
 namespace VeldaRia.ORKFramework.Schematics.Nodes
 {

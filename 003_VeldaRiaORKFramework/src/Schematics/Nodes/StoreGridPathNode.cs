@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using VeldaRia.Makinom;
-using VeldaRia.Makinom.Maki;
-using VeldaRia.Makinom.Maki.Extension;
 using VeldaRia.Makinom.Schematics;
 using VeldaRia.Makinom.Schematics.Nodes;
 using VeldaRia.ORKFramework.Components;

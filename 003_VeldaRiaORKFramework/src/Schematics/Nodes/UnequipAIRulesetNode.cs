@@ -3,7 +3,6 @@ using UnityEngine;
 using VeldaRia.Makinom;
 using VeldaRia.Makinom.Schematics;
 using VeldaRia.Makinom.Schematics.Nodes;
-using VeldaRia.Makinom.Expressions;
 using VeldaRia.ORKFramework.AI;
 
 namespace VeldaRia.ORKFramework.Schematics.Nodes

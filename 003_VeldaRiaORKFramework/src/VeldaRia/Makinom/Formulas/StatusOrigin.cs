@@ -1,5 +1,4 @@
 using VeldaRia.Makinom;
-using VeldaRia.Makinom.Types;
 using VeldaRia.ORKFramework;
 
 namespace VeldaRia.Makinom.Formulas

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using VeldaRia.Makinom;
-using VeldaRia.Makinom.FormulaNodes;
 using VeldaRia.ORKFramework;
 using VeldaRia.Makinom.Formulas;
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using VeldaRia.Makinom;
-using VeldaRia.Makinom.FormulaNodes;
 using VeldaRia.ORKFramework;
 using VeldaRia.Makinom.Formulas;
 
