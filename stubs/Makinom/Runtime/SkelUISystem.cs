@@ -20,21 +20,6 @@ namespace VeldaRia.Makinom
 	}
 
 	/// <summary>
-	/// FadeColorSettings.
-	/// </summary>
-	public class FadeColorSettings
-	{
-	}
-
-	/// <summary>
-	/// FadeType.
-	/// </summary>
-	public enum FadeType
-	{
-		Blink, Custom, GUI, Infinite, Linear
-	}
-
-	/// <summary>
 	/// FlyingText.
 	/// </summary>
 	public class FlyingText
@@ -45,13 +30,6 @@ namespace VeldaRia.Makinom
 	/// FlyingTextSettings.
 	/// </summary>
 	public class FlyingTextSettings
-	{
-	}
-
-	/// <summary>
-	/// IColorFadeable.
-	/// </summary>
-	public interface IColorFadeable
 	{
 	}
 
@@ -91,13 +69,6 @@ namespace VeldaRia.Makinom
 	}
 
 	/// <summary>
-	/// FadeColor.
-	/// </summary>
-	public class FadeColor
-	{
-	}
-
-	/// <summary>
 	/// FlyingTextPositionIndex.
 	/// </summary>
 	public class FlyingTextPositionIndex
@@ -115,13 +86,6 @@ namespace VeldaRia.Makinom
 	/// NavigationBarPointChanged.
 	/// </summary>
 	public class NavigationBarPointChanged
-	{
-	}
-
-	/// <summary>
-	/// ScreenFadeSettings.
-	/// </summary>
-	public class ScreenFadeSettings
 	{
 	}
 
