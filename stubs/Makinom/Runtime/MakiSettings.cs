@@ -141,7 +141,7 @@ namespace VeldaRia.Makinom
 		/// <summary>
 		/// The UI system that creates the UI's settings.
 		/// </summary>
-		public BaseUISystem settings = new BaseUISystem();
+		public BaseUISystem settings = new UnityUISystem();
 
 		/// <summary>
 		/// The center of the default screen.

@@ -98,14 +98,6 @@ namespace VeldaRia.Makinom.UI
 	}
 
 	/// <summary>
-	/// Where a cancel button is added to a list of buttons.
-	/// </summary>
-	public enum AddButtonType
-	{
-		None, First, Last, Back, Cancel
-	}
-
-	/// <summary>
 	/// Adds a cancel button to a list of buttons.
 	/// </summary>
 	public class AddCancelButton : BaseData
@@ -1389,5 +1381,16 @@ namespace VeldaRia.Makinom
 				}
 			}
 		}
+	}
+}
+
+namespace VeldaRia.Makinom
+{
+	/// <summary>
+	/// Where a cancel button is added to a list of buttons.
+	/// </summary>
+	public enum AddButtonType
+	{
+		None, First, Last, Back, Cancel
 	}
 }

@@ -1,0 +1,571 @@
+// Stand-in for the base framework (VeldaRia.Makinom): HUDs. A HUD setting creates a HUD instance
+// that ticks with Maki.Instance, opens its HUD while it is visible and closes it when not; HUDs
+// keep their user, position and open state. Nothing is drawn.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using VeldaRia.Makinom.Schematics;
+using VeldaRia.Makinom.UI;
+
+namespace VeldaRia.Makinom.UI
+{
+	/// <summary>
+	/// A HUD: shows content of a user.
+	/// </summary>
+	public interface IHUD : IUIBase
+	{
+		/// <summary>
+		/// The layout the HUD is placed with.
+		/// </summary>
+		UIBaseLayout Layout
+		{
+			get;
+			set;
+		}
+
+		/// <summary>
+		/// The user the HUD shows (e.g. a combatant).
+		/// </summary>
+		object User
+		{
+			get;
+			set;
+		}
+
+		/// <summary>
+		/// The offset on the screen.
+		/// </summary>
+		Vector2 ScreenOffset
+		{
+			get;
+			set;
+		}
+
+		/// <summary>
+		/// The base offset of the HUD.
+		/// </summary>
+		Vector2 BaseOffset
+		{
+			get;
+			set;
+		}
+
+		/// <summary>
+		/// The game object the HUD is placed at, or null.
+		/// </summary>
+		GameObject AtGameObject
+		{
+			get;
+			set;
+		}
+
+		/// <summary>
+		/// True while the cursor is over the HUD.
+		/// </summary>
+		bool IsCursorOver
+		{
+			get;
+		}
+
+		/// <summary>
+		/// Sets the user and input ID.
+		/// </summary>
+		void Init(object user, int inputID);
+
+		/// <summary>
+		/// Opens the HUD.
+		/// </summary>
+		void Open();
+
+		/// <summary>
+		/// The HUD is removed after closing.
+		/// </summary>
+		void SetRemoveAfterClose(bool remove);
+
+		/// <summary>
+		/// Places the HUD relative to another HUD.
+		/// </summary>
+		void SetRelativeTo(IHUD other, TextAnchor anchor);
+	}
+
+	/// <summary>
+	/// A HUD setting: the HUD type and how it's displayed.
+	/// </summary>
+	public class HUDSetting : BaseIndexData
+	{
+		/// <summary>
+		/// The HUD is displayed automatically (e.g. for each combatant).
+		/// </summary>
+		public bool autoDisplay = false;
+
+		/// <summary>
+		/// The input ID of the HUD.
+		/// </summary>
+		public SchematicInputID inputID = new SchematicInputID();
+
+		/// <summary>
+		/// The HUD type's settings.
+		/// </summary>
+		public BaseHUDSetting settings;
+
+		public HUDSetting()
+		{
+		}
+
+		/// <summary>
+		/// Creates the HUD's instance, null without a HUD type.
+		/// </summary>
+		public HUDInstance CreateInstance()
+		{
+			return this.settings != null ? this.settings.CreateInstance(this) : null;
+		}
+	}
+
+	/// <summary>
+	/// The HUDs of the project.
+	/// </summary>
+	public class HUDsHandler
+	{
+		private List<HUDSetting> huds = new List<HUDSetting>();
+
+		private List<HUDInstance> instances = new List<HUDInstance>();
+
+		/// <summary>
+		/// The number of HUDs.
+		/// </summary>
+		public int Count
+		{
+			get { return this.huds.Count; }
+		}
+
+		/// <summary>
+		/// The HUD at an index, or null.
+		/// </summary>
+		public HUDSetting Get(int index)
+		{
+			return index >= 0 && index < this.huds.Count ? this.huds[index] : null;
+		}
+
+		/// <summary>
+		/// Adds a HUD of the project; an auto displayed HUD creates its instance.
+		/// </summary>
+		public void Add(HUDSetting hud)
+		{
+			if(hud != null && !this.huds.Contains(hud))
+			{
+				this.huds.Add(hud);
+				if(hud.autoDisplay)
+				{
+					HUDInstance instance = hud.CreateInstance();
+					if(instance != null)
+					{
+						this.instances.Add(instance);
+					}
+				}
+			}
+		}
+	}
+
+	/// <summary>
+	/// A HUD type's settings: creates the HUD and its instance.
+	/// </summary>
+	public abstract class BaseHUDSetting : BaseTypeData
+	{
+		/// <summary>
+		/// Creates the HUD.
+		/// </summary>
+		public abstract IUIBase CreateHUD(HUDSetting settings);
+
+		/// <summary>
+		/// Creates the HUD's instance.
+		/// </summary>
+		public abstract HUDInstance CreateInstance(HUDSetting settings);
+	}
+
+	/// <summary>
+	/// The running instance of a HUD: ticks each frame, opens its HUD while visible.
+	/// </summary>
+	public abstract class HUDInstance
+	{
+		/// <summary>
+		/// The HUD's settings.
+		/// </summary>
+		protected HUDSetting settings;
+
+		/// <summary>
+		/// The instance's notifications are registered.
+		/// </summary>
+		protected bool isRegistered = false;
+
+		/// <summary>
+		/// The HUD is open.
+		/// </summary>
+		protected bool isOpen = false;
+
+		/// <summary>
+		/// The instance ticks (was called).
+		/// </summary>
+		protected bool isCalled = false;
+
+		/// <summary>
+		/// The call of the HUD's checks.
+		/// </summary>
+		protected DataCall call = new DataCall();
+
+		public HUDInstance()
+		{
+			Maki.Instance.Tick += this.Tick;
+		}
+
+		/// <summary>
+		/// The HUD's settings.
+		/// </summary>
+		public HUDSetting Settings
+		{
+			get { return this.settings; }
+		}
+
+		/// <summary>
+		/// Registers the instance's notifications.
+		/// </summary>
+		public abstract void Register();
+
+		/// <summary>
+		/// Unregisters the instance's notifications.
+		/// </summary>
+		public abstract void Unregister();
+
+		/// <summary>
+		/// The HUD under the cursor, or null.
+		/// </summary>
+		public abstract IUIBase GetCursorOver();
+
+		/// <summary>
+		/// The HUD.
+		/// </summary>
+		public abstract IUIBase GetHUD();
+
+		/// <summary>
+		/// True when the HUD is shown.
+		/// </summary>
+		protected abstract bool IsVisible();
+
+		/// <summary>
+		/// Opens the HUD.
+		/// </summary>
+		protected abstract void Open();
+
+		/// <summary>
+		/// Closes the HUD.
+		/// </summary>
+		protected abstract void Close();
+
+		/// <summary>
+		/// Called each frame while the HUD is visible.
+		/// </summary>
+		protected virtual void TickVisible()
+		{
+		}
+
+		/// <summary>
+		/// Opens or closes the HUD by its visibility; ticks it while visible.
+		/// </summary>
+		public virtual void Tick()
+		{
+			if(!this.isCalled)
+			{
+				return;
+			}
+			if(this.IsVisible())
+			{
+				if(!this.isOpen)
+				{
+					this.isOpen = true;
+					this.Open();
+				}
+				this.TickVisible();
+			}
+			else if(this.isOpen)
+			{
+				this.isOpen = false;
+				this.Close();
+			}
+		}
+
+		/// <summary>
+		/// Removes the instance: closes its HUD and stops ticking.
+		/// </summary>
+		public virtual void Remove()
+		{
+			Maki.Instance.Tick -= this.Tick;
+			this.Unregister();
+			if(this.isOpen)
+			{
+				this.isOpen = false;
+				this.Close();
+			}
+		}
+	}
+
+	/// <summary>
+	/// A condition of a HUD.
+	/// </summary>
+	public abstract class BaseHUDCondition : BaseTypeData
+	{
+		/// <summary>
+		/// True when the condition is met for a call.
+		/// </summary>
+		public abstract bool Check(DataCall call);
+	}
+
+	/// <summary>
+	/// The game state in which something is shown: while the game runs, paused, in a menu.
+	/// </summary>
+	public class GameStateCondition : BaseData
+	{
+		/// <summary>
+		/// Only while the game runs.
+		/// </summary>
+		public bool running = true;
+
+		/// <summary>
+		/// Also while the game is paused.
+		/// </summary>
+		public bool inPause = true;
+
+		/// <summary>
+		/// Also while player control is blocked.
+		/// </summary>
+		public bool controlBlocked = true;
+
+		public GameStateCondition()
+		{
+		}
+
+		/// <summary>
+		/// True when the game's state is met.
+		/// </summary>
+		public bool Check()
+		{
+			return (!this.running || Maki.Game.Running) &&
+				(this.inPause || !Maki.Game.Paused) &&
+				(this.controlBlocked || !Maki.Control.Blocked);
+		}
+	}
+
+	/// <summary>
+	/// An action done when a HUD is clicked.
+	/// </summary>
+	public abstract class BaseHUDClickAction : BaseTypeData
+	{
+		/// <summary>
+		/// Does the action, true when it was done.
+		/// </summary>
+		public abstract bool Click(IUIBase origin, DataCall call);
+	}
+
+	/// <summary>
+	/// A HUD element that receives dropped content.
+	/// </summary>
+	public interface IHUDDrop
+	{
+		/// <summary>
+		/// Content was dropped, true when it was used.
+		/// </summary>
+		bool DropReceived(IHUD origin, DragInfo drag);
+	}
+
+	/// <summary>
+	/// A value bar of a HUD.
+	/// </summary>
+	public interface IHUDValueBar
+	{
+		/// <summary>
+		/// Updates the bar.
+		/// </summary>
+		void UpdateContent();
+	}
+
+	/// <summary>
+	/// The value settings of a HUD's value bar.
+	/// </summary>
+	public interface IHUDValueBarSettings
+	{
+		/// <summary>
+		/// Unregisters a notification.
+		/// </summary>
+		void Unregister(DataCall call, Notify notify, ref List<VariableHandler> handlers);
+	}
+
+	/// <summary>
+	/// How the unused part of a value bar is filled.
+	/// </summary>
+	public enum ValueBarUnusedFillType
+	{
+		Auto, Empty, Full
+	}
+}
+
+namespace VeldaRia.Makinom
+{
+	/// <summary>
+	/// Content that can be previewed (e.g. a shortcut's use).
+	/// </summary>
+	public interface IPreviewable : IContent
+	{
+	}
+
+	public static partial class Maki
+	{
+		private static HUDsHandler huds = new HUDsHandler();
+
+		/// <summary>
+		/// The HUDs of the project.
+		/// </summary>
+		public static HUDsHandler HUDs
+		{
+			get { return Maki.huds; }
+		}
+	}
+}
+
+namespace VeldaRia.Makinom
+{
+	/// <summary>
+	/// The text settings of a HUD: registers the notifications of the values it shows.
+	/// </summary>
+	public interface IHUDTextSettings
+	{
+		/// <summary>
+		/// The time between updates (0: no time updates).
+		/// </summary>
+		float UpdateEvery
+		{
+			get;
+		}
+
+		/// <summary>
+		/// Registers a notification with the values shown.
+		/// </summary>
+		void Register(DataCall call, Notify notify, ref List<VariableHandler> unregisterHandlers, ref bool isTimeUpdate);
+
+		/// <summary>
+		/// Unregisters the notification.
+		/// </summary>
+		void Unregister(DataCall call, Notify notify, ref List<VariableHandler> unregisterHandlers);
+	}
+
+	/// <summary>
+	/// The asset of a HUD setting.
+	/// </summary>
+	public class HUDAsset : MakinomGenericAsset<HUDSetting>
+	{
+	}
+
+	/// <summary>
+	/// A HUD: keeps its user, position and open state.
+	/// </summary>
+	public class UIHUD : IHUD, IColorFadeable
+	{
+		private HUDSetting settings;
+
+		private bool isOpen = false;
+
+		private bool removeAfterClose = false;
+
+		/// <summary>
+		/// The HUD the position is relative to, or null.
+		/// </summary>
+		public IHUD RelativeTo;
+
+		/// <summary>
+		/// The anchor at the relative HUD.
+		/// </summary>
+		public TextAnchor RelativeAnchor;
+
+		/// <summary>
+		/// The input ID of the HUD.
+		/// </summary>
+		public int InputID;
+
+		public UIHUD(HUDSetting settings, object user)
+		{
+			this.settings = settings;
+			this.User = user;
+			this.TintColor = Color.white;
+		}
+
+		public UIHUD(HUDAsset asset, object user) : this(asset != null ? asset.Settings : null, user)
+		{
+		}
+
+		/// <summary>
+		/// The HUD's settings.
+		/// </summary>
+		public HUDSetting Settings
+		{
+			get { return this.settings; }
+		}
+
+		public UIBaseLayout Layout { get; set; }
+
+		public object User { get; set; }
+
+		public Vector2 ScreenOffset { get; set; }
+
+		public Vector2 BaseOffset { get; set; }
+
+		public GameObject AtGameObject { get; set; }
+
+		public Color TintColor { get; set; }
+
+		public bool IsOpen
+		{
+			get { return this.isOpen; }
+		}
+
+		/// <summary>
+		/// True when the HUD is removed after closing.
+		/// </summary>
+		public bool RemoveAfterClose
+		{
+			get { return this.removeAfterClose; }
+		}
+
+		public bool IsCursorOver
+		{
+			get { return Maki.UI.CursorOverBox == this; }
+		}
+
+		public void Init(object user, int inputID)
+		{
+			this.User = user;
+			this.InputID = inputID;
+		}
+
+		public void Open()
+		{
+			this.isOpen = true;
+		}
+
+		public void Close()
+		{
+			if(this.isOpen)
+			{
+				this.isOpen = false;
+				Maki.UI.BoxClosed(this);
+			}
+		}
+
+		public void SetRemoveAfterClose(bool remove)
+		{
+			this.removeAfterClose = remove;
+		}
+
+		public void SetRelativeTo(IHUD other, TextAnchor anchor)
+		{
+			this.RelativeTo = other;
+			this.RelativeAnchor = anchor;
+		}
+	}
+}
