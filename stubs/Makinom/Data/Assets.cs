@@ -105,8 +105,27 @@ namespace VeldaRia.Makinom
 		[SerializeField]
 		protected List<ScriptableObject> assets = new List<ScriptableObject>();
 
+		protected Dictionary<string, DataObject> settings = new Dictionary<string, DataObject>();
+
 		public MakinomProjectAsset()
 		{
+		}
+
+		/// <summary>
+		/// The stored data of a settings file, or null.
+		/// </summary>
+		public virtual DataObject GetSettings(string filename)
+		{
+			DataObject data;
+			return filename != null && this.settings.TryGetValue(filename, out data) ? data : null;
+		}
+
+		/// <summary>
+		/// Stores the data of a settings file.
+		/// </summary>
+		public virtual void SetSettings(string filename, DataObject data)
+		{
+			this.settings[filename] = data;
 		}
 
 		/// <summary>
@@ -273,67 +292,54 @@ namespace VeldaRia.Makinom
 	}
 
 	/// <summary>
-	/// Selects an asset; keeps the asset that was set.
+	/// The source of an asset (e.g. a prefab, audio clip or schematic): keeps the asset that was set
+	/// in the editor (or by code).
 	/// </summary>
-	public class AssetSelection<T> : BaseData where T : Object
+	public class AssetSource<T> : BaseData where T : Object
 	{
 		[SerializeField]
-		protected T asset;
+		protected T editorAsset;
 
-		public AssetSelection()
+		public AssetSource()
 		{
 		}
 
-		public AssetSelection(T asset)
+		public AssetSource(T asset)
 		{
-			this.asset = asset;
+			this.editorAsset = asset;
 		}
 
 		/// <summary>
-		/// The selected asset, or null.
+		/// The asset set in the editor (or by code).
+		/// </summary>
+		public virtual T EditorAsset
+		{
+			get { return this.editorAsset; }
+			set { this.editorAsset = value; }
+		}
+
+		/// <summary>
+		/// The asset, or null.
 		/// </summary>
 		public virtual T StoredAsset
 		{
-			get { return this.asset; }
-			set { this.asset = value; }
+			get { return this.editorAsset; }
 		}
 
 		/// <summary>
-		/// True if an asset is selected.
+		/// True if an asset is set.
 		/// </summary>
 		public virtual bool HasAsset
 		{
-			get { return this.asset != null; }
+			get { return this.editorAsset != null; }
 		}
 
 		/// <summary>
-		/// Selects the asset.
+		/// Sets the asset.
 		/// </summary>
 		public virtual void SetAsset(T asset)
 		{
-			this.asset = asset;
-		}
-
-		/// <summary>
-		/// True if the selected asset is the asset, or holds the settings.
-		/// </summary>
-		public virtual bool Is(object assetOrSettings)
-		{
-			if(this.asset == null || assetOrSettings == null)
-			{
-				return false;
-			}
-			if(object.ReferenceEquals(this.asset, assetOrSettings))
-			{
-				return true;
-			}
-			IMakinomGenericAsset generic = this.asset as IMakinomGenericAsset;
-			return generic != null && object.ReferenceEquals(generic.GetSettings(), assetOrSettings);
-		}
-
-		public static implicit operator T(AssetSelection<T> selection)
-		{
-			return selection != null ? selection.StoredAsset : null;
+			this.editorAsset = asset;
 		}
 
 		/// <summary>
@@ -342,9 +348,9 @@ namespace VeldaRia.Makinom
 		public override DataObject GetData()
 		{
 			DataObject data = new DataObject();
-			if(this.asset != null)
+			if(this.editorAsset != null)
 			{
-				data.Set("asset", this.asset);
+				data.Set("asset", this.editorAsset);
 			}
 			return data;
 		}
@@ -354,29 +360,123 @@ namespace VeldaRia.Makinom
 			T stored = null;
 			if(data != null && data.Get("asset", ref stored))
 			{
-				this.asset = stored;
+				this.editorAsset = stored;
 			}
 		}
 
 		public override string ToString()
 		{
-			return this.asset != null ? this.asset.ToString() : "None";
+			return this.editorAsset != null ? this.editorAsset.ToString() : "None";
 		}
 	}
 
 	/// <summary>
-	/// The source of an asset (a prefab, audio clip, schematic); keeps the asset that was set.
+	/// Selects an asset: the stored asset is the source's asset (read once and kept until reset).
 	/// </summary>
-	public class AssetSource<T> : AssetSelection<T> where T : Object
+	public class AssetSelection<T> : BaseData where T : Object
 	{
-		public AssetSource()
+		public AssetSource<T> source = new AssetSource<T>();
+
+		protected T storedAsset;
+
+		public AssetSelection()
 		{
 		}
 
-		public AssetSource(T asset) : base(asset)
+		public AssetSelection(T asset)
 		{
+			this.source.EditorAsset = asset;
 		}
 
+		/// <summary>
+		/// The source of the selected asset.
+		/// </summary>
+		public virtual AssetSource<T> Source
+		{
+			get
+			{
+				if(this.source == null)
+				{
+					this.source = new AssetSource<T>();
+				}
+				return this.source;
+			}
+		}
+
+		/// <summary>
+		/// The selected asset, or null.
+		/// </summary>
+		public virtual T StoredAsset
+		{
+			get
+			{
+				if(this.storedAsset == null)
+				{
+					this.storedAsset = this.Source.StoredAsset;
+				}
+				return this.storedAsset;
+			}
+		}
+
+		/// <summary>
+		/// True if an asset is selected.
+		/// </summary>
+		public virtual bool HasAsset
+		{
+			get { return this.StoredAsset != null; }
+		}
+
+		/// <summary>
+		/// Selects the asset.
+		/// </summary>
+		public virtual void SetAsset(T asset)
+		{
+			this.Source.EditorAsset = asset;
+			this.storedAsset = asset;
+		}
+
+		/// <summary>
+		/// Forgets the kept stored asset, the next StoredAsset reads the source again.
+		/// </summary>
+		public virtual void ResetStoredAsset()
+		{
+			this.storedAsset = null;
+		}
+
+		/// <summary>
+		/// True if the selected asset is the asset, or holds the settings.
+		/// </summary>
+		public virtual bool Is(object assetOrSettings)
+		{
+			T asset = this.StoredAsset;
+			if(asset == null || assetOrSettings == null)
+			{
+				return false;
+			}
+			if(object.ReferenceEquals(asset, assetOrSettings))
+			{
+				return true;
+			}
+			IMakinomGenericAsset generic = asset as IMakinomGenericAsset;
+			return generic != null && object.ReferenceEquals(generic.GetSettings(), assetOrSettings);
+		}
+
+		public static implicit operator T(AssetSelection<T> selection)
+		{
+			return selection != null ? selection.StoredAsset : null;
+		}
+
+		public override void SetData(DataObject data)
+		{
+			base.SetData(data);
+			this.storedAsset = null;
+		}
+
+		public override string ToString()
+		{
+			T asset = this.StoredAsset;
+			return asset != null ? asset.ToString() : "None";
+		}
 	}
 
 	/// <summary>

@@ -53,7 +53,24 @@ namespace VeldaRia.Makinom
 		}
 
 		/// <summary>
-		/// The value of the current language (the first language if the current one isn't set).
+		/// A language data with the value in the first language.
+		/// </summary>
+		public static implicit operator LanguageData<T>(T value)
+		{
+			return new LanguageData<T>(value);
+		}
+
+		/// <summary>
+		/// A language data with the text in the first language (for text contents).
+		/// </summary>
+		public static implicit operator LanguageData<T>(string text)
+		{
+			return new LanguageData<T>((T)System.Activator.CreateInstance(typeof(T), text));
+		}
+
+		/// <summary>
+		/// The value of the current language (the first language if the current one isn't set);
+		/// texts are returned as copies.
 		/// </summary>
 		public virtual T Current
 		{
@@ -63,8 +80,11 @@ namespace VeldaRia.Makinom
 				{
 					this.data = new T[] { new T() };
 				}
-				return LanguageControl.Current < this.data.Length && this.data[LanguageControl.Current] != null ?
+				T value = LanguageControl.Current < this.data.Length && this.data[LanguageControl.Current] != null ?
 					this.data[LanguageControl.Current] : this.data[0];
+				// texts are changed by their users (text codes are replaced), so a copy is returned
+				TextContent text = value as TextContent;
+				return text != null ? (T)(object)text.GetCopy() : value;
 			}
 		}
 
@@ -111,6 +131,68 @@ namespace VeldaRia.Makinom
 		public TextContent(string text)
 		{
 			this.text = text != null ? text : "";
+		}
+
+		/// <summary>
+		/// The text.
+		/// </summary>
+		public virtual string Text
+		{
+			get { return this.text; }
+			set { this.text = value != null ? value : ""; }
+		}
+
+		/// <summary>
+		/// A new text content with the same text.
+		/// </summary>
+		public virtual TextContent GetCopy()
+		{
+			return new TextContent(this.text);
+		}
+
+		/// <summary>
+		/// Replaces a text code with a value.
+		/// </summary>
+		public virtual void Replace(string code, string value)
+		{
+			if(!string.IsNullOrEmpty(code))
+			{
+				this.text = this.text.Replace(code, value != null ? value : "");
+			}
+		}
+
+		/// <summary>
+		/// Replaces the content's text codes: &lt;name&gt;, &lt;shortname&gt;, &lt;description&gt;,
+		/// &lt;icon&gt; and &lt;customcontent=KEY&gt;.
+		/// </summary>
+		public virtual void ReplaceContent(IContent content)
+		{
+			if(content == null)
+			{
+				return;
+			}
+			this.Replace("<name>", content.GetName());
+			this.Replace("<shortname>", content.GetShortName());
+			this.Replace("<description>", content.GetDescription());
+			this.Replace("<icon>", content.GetIconTextCode());
+			const string custom = "<customcontent=";
+			int index = this.text.IndexOf(custom, System.StringComparison.Ordinal);
+			while(index >= 0)
+			{
+				int end = this.text.IndexOf('>', index + custom.Length);
+				if(end < 0)
+				{
+					break;
+				}
+				string key = this.text.Substring(index + custom.Length, end - index - custom.Length);
+				string value = content.GetCustomContent(key);
+				if(value == null)
+				{
+					value = "";
+				}
+				this.text = this.text.Substring(0, index) + value + this.text.Substring(end + 1);
+				index = this.text.IndexOf(custom, index + value.Length, System.StringComparison.Ordinal);
+			}
 		}
 
 		public static implicit operator string(TextContent content)
@@ -173,6 +255,13 @@ namespace VeldaRia.Makinom
 
 		public TextImageContent(string text) : base(text)
 		{
+		}
+
+		public override TextContent GetCopy()
+		{
+			TextImageContent copy = new TextImageContent(this.text);
+			copy.image = this.image;
+			return copy;
 		}
 	}
 

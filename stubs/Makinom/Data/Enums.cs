@@ -117,8 +117,8 @@ namespace VeldaRia.Makinom
 	public enum RangeCheckType
 	{
 		None,
-		RangeInclusive,
-		RangeExclusive
+		InRange,
+		OutOfRange
 	}
 
 	/// <summary>

@@ -31,6 +31,20 @@ namespace VeldaRia.Makinom
 		}
 
 		/// <summary>
+		/// Creates a handler with a copy of the other handler's data.
+		/// </summary>
+		public SelectedDataHandler(SelectedDataHandler other)
+		{
+			if(other != null)
+			{
+				foreach(KeyValuePair<string, List<object>> pair in other.data)
+				{
+					this.data.Add(pair.Key, new List<object>(pair.Value));
+				}
+			}
+		}
+
+		/// <summary>
 		/// The used keys.
 		/// </summary>
 		public ICollection<string> Keys
@@ -255,6 +269,15 @@ namespace VeldaRia.Makinom
 			{
 				list.AddRange(found);
 			}
+		}
+
+		/// <summary>
+		/// The first stored object, or null.
+		/// </summary>
+		public virtual object GetSelectedDataSingle(IDataCall call)
+		{
+			List<object> list = this.GetData(call);
+			return list.Count > 0 ? list[0] : null;
 		}
 
 		/// <summary>

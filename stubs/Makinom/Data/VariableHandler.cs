@@ -59,8 +59,26 @@ namespace VeldaRia.Makinom
 
 		public event NotifyVariableListChanged FloatListChanged;
 
+		protected bool isGlobal = false;
+
 		public VariableHandler()
 		{
+		}
+
+		/// <summary>
+		/// Creates a handler, marked as global variables or not.
+		/// </summary>
+		public VariableHandler(bool isGlobal)
+		{
+			this.isGlobal = isGlobal;
+		}
+
+		/// <summary>
+		/// True if the handler holds global variables.
+		/// </summary>
+		public virtual bool IsGlobal
+		{
+			get { return this.isGlobal; }
 		}
 
 		/// <summary>

@@ -434,7 +434,7 @@ namespace VeldaRia.Makinom
 	/// <summary>
 	/// Base of sorting by a variable of the sorted variable sources.
 	/// </summary>
-	public abstract class BaseVariableSorter : IComparer<IVariableSource>
+	public abstract class BaseVariableSorter : IComparer<object>
 	{
 		protected string key;
 
@@ -446,10 +446,13 @@ namespace VeldaRia.Makinom
 			this.inverse = inverse;
 		}
 
-		public int Compare(IVariableSource x, IVariableSource y)
+		/// <summary>
+		/// Compares the variables of two variable sources (or variable handlers); ones without variables come last.
+		/// </summary>
+		public int Compare(object x, object y)
 		{
-			VariableHandler a = VariableTool.GetHandler(x);
-			VariableHandler b = VariableTool.GetHandler(y);
+			VariableHandler a = x as VariableHandler != null ? (VariableHandler)x : VariableTool.GetHandler(x as IVariableSource);
+			VariableHandler b = y as VariableHandler != null ? (VariableHandler)y : VariableTool.GetHandler(y as IVariableSource);
 			int result;
 			if(a == null || b == null)
 			{

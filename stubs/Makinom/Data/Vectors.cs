@@ -152,9 +152,18 @@ namespace VeldaRia.Makinom
 		{
 		}
 
+		[EditorHelp("Check Interval", "The time in seconds between range checks.", "")]
+		public float interval = 0;
+
 		public RangeValue(float range)
 		{
 			this.range = range;
+		}
+
+		public RangeValue(float range, float interval)
+		{
+			this.range = range;
+			this.interval = interval;
 		}
 
 		public virtual bool IsInfinity
@@ -180,6 +189,46 @@ namespace VeldaRia.Makinom
 		{
 			return this.infinite || (target != null &&
 				Vector3.Distance(position, target.transform.position) <= this.range);
+		}
+
+		/// <summary>
+		/// True if the position is in range of the other position.
+		/// </summary>
+		public virtual bool InRange(Vector3 position, Vector3 other)
+		{
+			return this.infinite || Vector3.Distance(position, other) <= this.range;
+		}
+
+		/// <summary>
+		/// Checks the range: no check, in range or out of range of the target.
+		/// </summary>
+		public virtual bool Check(RangeCheckType type, Vector3 position, GameObject target, IDataCall call)
+		{
+			if(type == RangeCheckType.InRange)
+			{
+				return this.InRange(position, target);
+			}
+			else if(type == RangeCheckType.OutOfRange)
+			{
+				return target != null && !this.InRange(position, target);
+			}
+			return true;
+		}
+
+		/// <summary>
+		/// Sets result to the in range state (out of range with invert).
+		/// </summary>
+		public virtual void CheckInRangeStatus(Vector3 position, Vector3 other, bool invert, ref bool result)
+		{
+			result = this.InRange(position, other) != invert;
+		}
+
+		/// <summary>
+		/// Sets result to the in range state of the game object (out of range with invert).
+		/// </summary>
+		public virtual void CheckInRangeStatus(Vector3 position, GameObject other, bool invert, ref bool result)
+		{
+			result = other != null && this.InRange(position, other) != invert;
 		}
 
 		public override string ToString()
