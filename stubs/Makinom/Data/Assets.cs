@@ -342,6 +342,11 @@ namespace VeldaRia.Makinom
 			this.editorAsset = asset;
 		}
 
+		public static implicit operator T(AssetSource<T> source)
+		{
+			return source != null ? source.StoredAsset : null;
+		}
+
 		/// <summary>
 		/// The asset is kept as it is (an asset isn't data): GetData/SetData pass it on.
 		/// </summary>
