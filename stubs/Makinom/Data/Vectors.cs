@@ -249,6 +249,34 @@ namespace VeldaRia.Makinom
 		}
 	}
 
+	/// <summary>
+	/// Sorts by one axis of a Vector3 variable.
+	/// </summary>
+	public class AxisVector3VariableSorter : BaseVariableSorter
+	{
+		protected AxisType axis;
+
+		public AxisVector3VariableSorter(string key, AxisType axis, bool inverse) : base(key, inverse)
+		{
+			this.axis = axis;
+		}
+
+		protected override int Compare(VariableHandler x, VariableHandler y)
+		{
+			Vector3 a = x.GetVector3(this.key);
+			Vector3 b = y.GetVector3(this.key);
+			if(this.axis == AxisType.X)
+			{
+				return a.x.CompareTo(b.x);
+			}
+			else if(this.axis == AxisType.Y)
+			{
+				return a.y.CompareTo(b.y);
+			}
+			return a.z.CompareTo(b.z);
+		}
+	}
+
 	public partial class VariableSet<T>
 	{
 		/// <summary>
