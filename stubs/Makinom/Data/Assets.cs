@@ -295,7 +295,7 @@ namespace VeldaRia.Makinom
 	/// The source of an asset (e.g. a prefab, audio clip or schematic): keeps the asset that was set
 	/// in the editor (or by code).
 	/// </summary>
-	public class AssetSource<T> : BaseData where T : Object
+	public class AssetSource<T> : BaseData where T : class
 	{
 		[SerializeField]
 		protected T editorAsset;
@@ -378,7 +378,7 @@ namespace VeldaRia.Makinom
 	/// <summary>
 	/// Selects an asset: the stored asset is the source's asset (read once and kept until reset).
 	/// </summary>
-	public class AssetSelection<T> : BaseData where T : Object
+	public class AssetSelection<T> : BaseData where T : class
 	{
 		public AssetSource<T> source = new AssetSource<T>();
 

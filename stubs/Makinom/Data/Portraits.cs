@@ -96,12 +96,10 @@ namespace VeldaRia.Makinom
 	/// <summary>
 	/// A portrait for a portrait type.
 	/// </summary>
-	public class PortraitWithType : BaseData
+	public class PortraitWithType : Portrait
 	{
 		[EditorHelp("Portrait Type", "Select the portrait type.", "")]
 		public AssetSelection<PortraitTypeAsset> portraitType = new AssetSelection<PortraitTypeAsset>();
-
-		public Portrait portrait = new Portrait();
 
 		public PortraitWithType()
 		{
@@ -110,7 +108,7 @@ namespace VeldaRia.Makinom
 		/// <summary>
 		/// The first portrait of the portrait type, or null.
 		/// </summary>
-		public static IPortrait GetPortrait(PortraitTypeAsset portraitType, PortraitWithType[] portrait)
+		public static PortraitWithType GetPortrait(PortraitTypeAsset portraitType, PortraitWithType[] portrait)
 		{
 			if(portrait != null)
 			{
@@ -118,7 +116,7 @@ namespace VeldaRia.Makinom
 				{
 					if(portrait[i] != null && portrait[i].portraitType.Is(portraitType))
 					{
-						return portrait[i].portrait;
+						return portrait[i];
 					}
 				}
 			}

@@ -70,6 +70,29 @@ namespace VeldaRia.Makinom.UI
 		}
 
 		/// <summary>
+		/// A UI content of the type (e.g. an input content) with the texts of the current language.
+		/// </summary>
+		public virtual T GetContent<T>() where T : UIContent, new()
+		{
+			T content = new T();
+			this.UpdateContent(content);
+			return content;
+		}
+
+		/// <summary>
+		/// Sets the texts of the current language to an existing UI content.
+		/// </summary>
+		public virtual void UpdateContent(UIContent content)
+		{
+			if(content != null)
+			{
+				content.mainContent = new UIText(this.text.Current.text);
+				content.additionalContent.Clear();
+				this.AddAdditional(content, null, null, null);
+			}
+		}
+
+		/// <summary>
 		/// The UI content of the current language for a user (the user's content codes are replaced).
 		/// </summary>
 		public virtual UIContent GetContent(object user)
