@@ -223,6 +223,29 @@ namespace UnityEngine
 		}
 	}
 
+	/// <summary>Loads image files into textures: the size is read from a PNG header; the pixels stay blank (no art is decoded here).</summary>
+	public static class ImageConversion
+	{
+		/// <summary>Sizes the texture from PNG data; false when the data is no PNG.</summary>
+		public static bool LoadImage(this Texture2D tex, byte[] data)
+		{
+			return LoadImage(tex, data, false);
+		}
+
+		/// <summary>Sizes the texture from PNG data; false when the data is no PNG.</summary>
+		public static bool LoadImage(this Texture2D tex, byte[] data, bool markNonReadable)
+		{
+			if(data == null || data.Length < 24 || data[0] != 0x89 || data[1] != (byte)'P' || data[2] != (byte)'N' || data[3] != (byte)'G')
+			{
+				return false;
+			}
+			int width = (data[16] << 24) | (data[17] << 16) | (data[18] << 8) | data[19];
+			int height = (data[20] << 24) | (data[21] << 16) | (data[22] << 8) | data[23];
+			tex.Reinitialize(width, height);
+			return true;
+		}
+	}
+
 	/// <summary>A render target: its size, nothing rendered.</summary>
 	public class RenderTexture : Texture
 	{
@@ -236,6 +259,14 @@ namespace UnityEngine
 		public RenderTexture(int width, int height, int depth, RenderTextureFormat format) : this(width, height, depth)
 		{
 			this.format = format;
+		}
+
+		public RenderTexture(RenderTexture textureToCopy) : this(textureToCopy.width, textureToCopy.height, textureToCopy.depth, textureToCopy.format)
+		{
+			this.antiAliasing = textureToCopy.antiAliasing;
+			this.useMipMap = textureToCopy.useMipMap;
+			this.filterMode = textureToCopy.filterMode;
+			this.wrapMode = textureToCopy.wrapMode;
 		}
 
 		public int depth { get; set; }

@@ -514,6 +514,12 @@ namespace UnityEngine
 			return Cast<T>(list);
 		}
 
+		public void GetComponentsInParent<T>(bool includeInactive, List<T> results)
+		{
+			results.Clear();
+			results.AddRange(this.GetComponentsInParent<T>(includeInactive));
+		}
+
 		public Component[] GetComponentsInParent(Type type)
 		{
 			return this.GetComponentsInParent(type, false);

@@ -270,6 +270,30 @@ namespace UnityEngine
 			return all.Length > 0 ? all[0] : null;
 		}
 
+		/// <summary>All live objects of the type on active game objects (in no set order).</summary>
+		public static T[] FindObjectsByType<T>(FindObjectsSortMode sortMode) where T : Object
+		{
+			return FindObjectsOfType<T>(false);
+		}
+
+		/// <summary>All live objects of the type, with those on inactive game objects if asked.</summary>
+		public static T[] FindObjectsByType<T>(FindObjectsInactive findObjectsInactive, FindObjectsSortMode sortMode) where T : Object
+		{
+			return FindObjectsOfType<T>(findObjectsInactive == FindObjectsInactive.Include);
+		}
+
+		/// <summary>The first live object of the type.</summary>
+		public static T FindFirstObjectByType<T>() where T : Object
+		{
+			return FindObjectOfType<T>();
+		}
+
+		/// <summary>A live object of the type.</summary>
+		public static T FindAnyObjectByType<T>() where T : Object
+		{
+			return FindObjectOfType<T>();
+		}
+
 		/// <summary>All live objects of the type (components of active game objects, or game objects).</summary>
 		public static T[] FindObjectsOfType<T>() where T : Object
 		{
@@ -318,6 +342,18 @@ namespace UnityEngine
 			}
 			return list.ToArray();
 		}
+	}
+
+	/// <summary>Whether FindObjectsByType sorts its result (never here).</summary>
+	public enum FindObjectsSortMode
+	{
+		None = 0, InstanceID = 1
+	}
+
+	/// <summary>Whether FindObjectsByType includes inactive objects.</summary>
+	public enum FindObjectsInactive
+	{
+		Exclude = 0, Include = 1
 	}
 
 	/// <summary>Editor flags of an object.</summary>
@@ -489,6 +525,11 @@ namespace UnityEngine
 		public T[] GetComponentsInParent<T>(bool includeInactive)
 		{
 			return this.owner.GetComponentsInParent<T>(includeInactive);
+		}
+
+		public void GetComponentsInParent<T>(bool includeInactive, List<T> results)
+		{
+			this.owner.GetComponentsInParent(includeInactive, results);
 		}
 
 		public Component[] GetComponentsInParent(Type type)
