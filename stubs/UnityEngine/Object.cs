@@ -228,7 +228,7 @@ namespace UnityEngine
 				copy.name = original.name + "(Clone)";
 				return copy;
 			}
-			Dictionary<Object, Object> map = new Dictionary<Object, Object>();
+			Dictionary<Object, Object> map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
 			GameObject clone = GameObject.CloneTree(source, map);
 			clone.name = source.name + "(Clone)";
 			if(parent != null)
@@ -656,9 +656,9 @@ namespace UnityEngine
 
 		private static Dictionary<(Type, string), MethodInfo> cache = new Dictionary<(Type, string), MethodInfo>();
 
-		internal static HashSet<Object> awoken = new HashSet<Object>();
+		internal static HashSet<Object> awoken = new HashSet<Object>(ReferenceEqualityComparer.Instance);
 
-		internal static HashSet<Object> started = new HashSet<Object>();
+		internal static HashSet<Object> started = new HashSet<Object>(ReferenceEqualityComparer.Instance);
 
 		public static MethodInfo Find(Type type, string name)
 		{

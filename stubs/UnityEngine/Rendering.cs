@@ -493,19 +493,12 @@ namespace UnityEngine
 	/// <summary>A camera: keeps its settings and maps between world, viewport and screen with plain projection math.</summary>
 	public class Camera : Behaviour
 	{
-		internal static List<Camera> all = new List<Camera>();
-
-		public Camera()
-		{
-			all.Add(this);
-		}
-
 		/// <summary>The first enabled camera tagged MainCamera.</summary>
 		public static Camera main
 		{
 			get
 			{
-				foreach(Camera c in all)
+				foreach(Camera c in FindObjectsOfType<Camera>())
 				{
 					if(c.isActiveAndEnabled && c.CompareTag("MainCamera"))
 					{
@@ -524,7 +517,7 @@ namespace UnityEngine
 
 		public static Camera[] allCameras
 		{
-			get { return all.FindAll(c => c.isActiveAndEnabled).ToArray(); }
+			get { return FindObjectsOfType<Camera>(); }
 		}
 
 		public static int allCamerasCount
