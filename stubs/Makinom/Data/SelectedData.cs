@@ -7,6 +7,19 @@ using System.Collections.Generic;
 namespace VeldaRia.Makinom
 {
 	/// <summary>
+	/// Where selected data is taken from. The stand-in keeps one selected data handler per call,
+	/// so every origin reads and changes the call's selected data.
+	/// </summary>
+	public enum SelectedDataOriginType
+	{
+		Default,
+		Main,
+		SelectedData,
+		OriginWriteable,
+		FormulaCall
+	}
+
+	/// <summary>
 	/// Keeps lists of selected objects per key.
 	/// </summary>
 	public partial class SelectedDataHandler
@@ -15,6 +28,20 @@ namespace VeldaRia.Makinom
 
 		public SelectedDataHandler()
 		{
+		}
+
+		/// <summary>
+		/// Creates a handler with a copy of the other handler's data.
+		/// </summary>
+		public SelectedDataHandler(SelectedDataHandler other)
+		{
+			if(other != null)
+			{
+				foreach(KeyValuePair<string, List<object>> pair in other.data)
+				{
+					this.data.Add(pair.Key, new List<object>(pair.Value));
+				}
+			}
 		}
 
 		/// <summary>
@@ -170,6 +197,9 @@ namespace VeldaRia.Makinom
 	/// </summary>
 	public partial class SelectedData<T> : BaseData
 	{
+		[EditorHelp("Origin", "Select where the selected data comes from.", "")]
+		public SelectedDataOriginType origin = SelectedDataOriginType.Default;
+
 		[EditorHelp("Selected Data Key", "The key the selected data is stored in.", "")]
 		public StringValue<T> key = new StringValue<T>();
 
@@ -180,6 +210,12 @@ namespace VeldaRia.Makinom
 		public SelectedData(string key)
 		{
 			this.key = new StringValue<T>(key);
+		}
+
+		public SelectedData(string key, SelectedDataOriginType origin)
+		{
+			this.key = new StringValue<T>(key);
+			this.origin = origin;
 		}
 
 		/// <summary>
@@ -236,6 +272,15 @@ namespace VeldaRia.Makinom
 		}
 
 		/// <summary>
+		/// The first stored object, or null.
+		/// </summary>
+		public virtual object GetSelectedDataSingle(IDataCall call)
+		{
+			List<object> list = this.GetData(call);
+			return list.Count > 0 ? list[0] : null;
+		}
+
+		/// <summary>
 		/// A single stored object, found by the get function.
 		/// </summary>
 		public virtual V GetSelectedDataSingle<V>(IDataCall call, Func<List<object>, V> get)
@@ -254,6 +299,9 @@ namespace VeldaRia.Makinom
 	/// </summary>
 	public partial class SelectedDataChange<T> : BaseData
 	{
+		[EditorHelp("Origin", "Select where the selected data is changed.", "")]
+		public SelectedDataOriginType origin = SelectedDataOriginType.Default;
+
 		[EditorHelp("Selected Data Key", "The key the selected data is stored in.", "")]
 		public StringValue<T> key = new StringValue<T>();
 
@@ -267,6 +315,12 @@ namespace VeldaRia.Makinom
 		public SelectedDataChange(string key)
 		{
 			this.key = new StringValue<T>(key);
+		}
+
+		public SelectedDataChange(string key, SelectedDataOriginType origin)
+		{
+			this.key = new StringValue<T>(key);
+			this.origin = origin;
 		}
 
 		/// <summary>
