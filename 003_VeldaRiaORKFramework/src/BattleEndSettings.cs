@@ -17,8 +17,15 @@ namespace VeldaRia.ORKFramework
 		public bool deadExp = false;
 
 		[EditorHelp("Dead Get Status Values", "Dead combatants get normal status value rewards.", "")]
-		[EditorEndFoldout]
 		public bool deadNormalSV = false;
+
+		[EditorHelp("Revive After Battle", "Dead combatants of the battle are revived when the battle ends.", "")]
+		[EditorSeparator]
+		public bool reviveAfterBattle = false;
+
+		[EditorHelp("Regenerate After Battle", "Living combatants of the battle are regenerated when the battle ends.", "")]
+		[EditorEndFoldout]
+		public bool regenerateAfterBattle = false;
 
 		[EditorArray("Add Loot Dialogue", "Adds a loot dialogue.", "", "Remove", "Removes this loot dialogue.", "")]
 		[EditorFoldout("Loot Dialogues", "The dialogues showing the battle gains.", "")]

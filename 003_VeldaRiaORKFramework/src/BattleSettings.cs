@@ -19,6 +19,10 @@ namespace VeldaRia.ORKFramework
 			"the random battle bonuses of the player group are added.", "")]
 		public FloatValue<GameObjectSelection> randomBattleFactor = new FloatValue<GameObjectSelection>(100);
 
+		[EditorHelp("Battle Range", "Combatants within this range of a combatant take part in its battle " +
+			"(e.g. as possible targets).", "")]
+		public RangeValue battleRange = new RangeValue(100);
+
 		[EditorHelp("Enemy Counter", "Select how enemies of the same kind are counted in their names.", "")]
 		public EnemyCounting enemyCounter = EnemyCounting.Letters;
 
