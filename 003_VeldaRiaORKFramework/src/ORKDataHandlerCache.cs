@@ -3,8 +3,8 @@ using VeldaRia.Makinom;
 namespace VeldaRia.ORKFramework
 {
 	/// <summary>
-	/// Loads the settings of the project's data on first use and keeps them, so every settings
-	/// object is loaded only once per cache.
+	/// Loads the settings of the project's data (Maki.Data.ProjectAsset) on first use and keeps
+	/// them, so every settings object is loaded only once per cache; ORK's start replaces the cache.
 	/// </summary>
 	public class ORKDataHandlerCache
 	{
@@ -98,20 +98,14 @@ namespace VeldaRia.ORKFramework
 		}
 
 		/// <summary>
-		/// Sets the data stored in the project under the settings' file name, if the project holds any;
-		/// otherwise the settings keep their defaults.
+		/// Creates a settings object that the project keeps no data file for: the project holds the
+		/// asset lists (abilities, items, ...), the single settings (game, battle, UI, ...) use their
+		/// defaults.
 		/// </summary>
-		/// <returns>The loaded settings.</returns>
-		/// <param name="settings">The settings to load.</param>
-		/// <param name="filename">The settings' file name in the project.</param>
-		private T Load<T>(T settings, string filename) where T : BaseData
+		/// <returns>The settings.</returns>
+		private T Create<T>() where T : BaseData, new()
 		{
-			DataObject data = this.Project != null ? this.Project.GetSettings(filename) : null;
-			if (data != null)
-			{
-				settings.SetData(data);
-			}
-			return settings;
+			return new T();
 		}
 
 		/// <summary>
@@ -198,7 +192,7 @@ namespace VeldaRia.ORKFramework
 			{
 				if (this.gameSettings == null)
 				{
-					this.gameSettings = this.Load(new ORKGameSettings(), "Game Settings");
+					this.gameSettings = this.Create<ORKGameSettings>();
 				}
 				return this.gameSettings;
 			}
@@ -213,7 +207,7 @@ namespace VeldaRia.ORKFramework
 			{
 				if (this.consoleSettings == null)
 				{
-					this.consoleSettings = this.Load(new ConsoleSettings(), "Console Settings");
+					this.consoleSettings = this.Create<ConsoleSettings>();
 				}
 				return this.consoleSettings;
 			}
@@ -228,7 +222,7 @@ namespace VeldaRia.ORKFramework
 			{
 				if (this.gameControls == null)
 				{
-					this.gameControls = this.Load(new ORKGameControlsSettings(), "Game Controls");
+					this.gameControls = this.Create<ORKGameControlsSettings>();
 				}
 				return this.gameControls;
 			}
@@ -243,7 +237,7 @@ namespace VeldaRia.ORKFramework
 			{
 				if (this.areaSettings == null)
 				{
-					this.areaSettings = this.Load(new AreaSettings(), "Area Settings");
+					this.areaSettings = this.Create<AreaSettings>();
 				}
 				return this.areaSettings;
 			}
@@ -408,7 +402,7 @@ namespace VeldaRia.ORKFramework
 			{
 				if (this.inventorySettings == null)
 				{
-					this.inventorySettings = this.Load(new InventorySettings(), "Inventory Settings");
+					this.inventorySettings = this.Create<InventorySettings>();
 				}
 				return this.inventorySettings;
 			}
@@ -513,7 +507,7 @@ namespace VeldaRia.ORKFramework
 			{
 				if (this.craftingSettings == null)
 				{
-					this.craftingSettings = this.Load(new CraftingSettings(), "Crafting Settings");
+					this.craftingSettings = this.Create<CraftingSettings>();
 				}
 				return this.craftingSettings;
 			}
@@ -738,7 +732,7 @@ namespace VeldaRia.ORKFramework
 			{
 				if (this.targetSettings == null)
 				{
-					this.targetSettings = this.Load(new BattleTargetSettings(), "Target Settings");
+					this.targetSettings = this.Create<BattleTargetSettings>();
 				}
 				return this.targetSettings;
 			}
@@ -753,7 +747,7 @@ namespace VeldaRia.ORKFramework
 			{
 				if (this.battleCamera == null)
 				{
-					this.battleCamera = this.Load(new BattleCameraSettings(), "Battle Camera");
+					this.battleCamera = this.Create<BattleCameraSettings>();
 				}
 				return this.battleCamera;
 			}
@@ -768,7 +762,7 @@ namespace VeldaRia.ORKFramework
 			{
 				if (this.battleSettings == null)
 				{
-					this.battleSettings = this.Load(new BattleSettings(), "Battle Settings");
+					this.battleSettings = this.Create<BattleSettings>();
 				}
 				return this.battleSettings;
 			}
@@ -783,7 +777,7 @@ namespace VeldaRia.ORKFramework
 			{
 				if (this.battleGridSettings == null)
 				{
-					this.battleGridSettings = this.Load(new BattleGridSettings(), "Battle Grid Settings");
+					this.battleGridSettings = this.Create<BattleGridSettings>();
 				}
 				return this.battleGridSettings;
 			}
@@ -798,7 +792,7 @@ namespace VeldaRia.ORKFramework
 			{
 				if (this.battleGridHighlights == null)
 				{
-					this.battleGridHighlights = this.Load(new BattleGridHighlightSettings(), "Battle Grid Highlights");
+					this.battleGridHighlights = this.Create<BattleGridHighlightSettings>();
 				}
 				return this.battleGridHighlights;
 			}
@@ -813,7 +807,7 @@ namespace VeldaRia.ORKFramework
 			{
 				if (this.battleSpots == null)
 				{
-					this.battleSpots = this.Load(new BattleSpotsSettings(), "Battle Spots");
+					this.battleSpots = this.Create<BattleSpotsSettings>();
 				}
 				return this.battleSpots;
 			}
@@ -828,7 +822,7 @@ namespace VeldaRia.ORKFramework
 			{
 				if (this.battleTexts == null)
 				{
-					this.battleTexts = this.Load(new BattleTextsSettings(), "Battle Texts");
+					this.battleTexts = this.Create<BattleTextsSettings>();
 				}
 				return this.battleTexts;
 			}
@@ -843,7 +837,7 @@ namespace VeldaRia.ORKFramework
 			{
 				if (this.battleEnd == null)
 				{
-					this.battleEnd = this.Load(new BattleEndSettings(), "Battle End");
+					this.battleEnd = this.Create<BattleEndSettings>();
 				}
 				return this.battleEnd;
 			}
@@ -858,7 +852,7 @@ namespace VeldaRia.ORKFramework
 			{
 				if (this.startMenu == null)
 				{
-					this.startMenu = this.Load(new StartMenuSettings(), "Start Menu");
+					this.startMenu = this.Create<StartMenuSettings>();
 				}
 				return this.startMenu;
 			}
@@ -873,7 +867,7 @@ namespace VeldaRia.ORKFramework
 			{
 				if (this.saveGameSettings == null)
 				{
-					this.saveGameSettings = this.Load(new ORKSaveGameSettings(), "Save Game Settings");
+					this.saveGameSettings = this.Create<ORKSaveGameSettings>();
 				}
 				return this.saveGameSettings;
 			}
@@ -888,7 +882,7 @@ namespace VeldaRia.ORKFramework
 			{
 				if (this.logSettings == null)
 				{
-					this.logSettings = this.Load(new LogSettings(), "Log Settings");
+					this.logSettings = this.Create<LogSettings>();
 				}
 				return this.logSettings;
 			}
@@ -948,7 +942,7 @@ namespace VeldaRia.ORKFramework
 			{
 				if (this.questSettings == null)
 				{
-					this.questSettings = this.Load(new QuestSettings(), "Quest Settings");
+					this.questSettings = this.Create<QuestSettings>();
 				}
 				return this.questSettings;
 			}
@@ -1008,7 +1002,7 @@ namespace VeldaRia.ORKFramework
 			{
 				if (this.textDisplaySettings == null)
 				{
-					this.textDisplaySettings = this.Load(new TextDisplaySettings(), "Text Display Settings");
+					this.textDisplaySettings = this.Create<TextDisplaySettings>();
 				}
 				return this.textDisplaySettings;
 			}
@@ -1023,7 +1017,7 @@ namespace VeldaRia.ORKFramework
 			{
 				if (this.cursorSettings == null)
 				{
-					this.cursorSettings = this.Load(new CursorSettings(), "Cursor Settings");
+					this.cursorSettings = this.Create<CursorSettings>();
 				}
 				return this.cursorSettings;
 			}
@@ -1038,7 +1032,7 @@ namespace VeldaRia.ORKFramework
 			{
 				if (this.uISettings == null)
 				{
-					this.uISettings = this.Load(new ORKUISettings(), "UI Settings");
+					this.uISettings = this.Create<ORKUISettings>();
 				}
 				return this.uISettings;
 			}
@@ -1053,7 +1047,7 @@ namespace VeldaRia.ORKFramework
 			{
 				if (this.notificationSettings == null)
 				{
-					this.notificationSettings = this.Load(new NotificationSettings(), "Notification Settings");
+					this.notificationSettings = this.Create<NotificationSettings>();
 				}
 				return this.notificationSettings;
 			}
@@ -1098,7 +1092,7 @@ namespace VeldaRia.ORKFramework
 			{
 				if (this.shortcutSettings == null)
 				{
-					this.shortcutSettings = this.Load(new ShortcutSettings(), "Shortcut Settings");
+					this.shortcutSettings = this.Create<ShortcutSettings>();
 				}
 				return this.shortcutSettings;
 			}
