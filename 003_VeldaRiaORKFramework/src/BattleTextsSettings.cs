@@ -1,5 +1,7 @@
 using UnityEngine;
 using VeldaRia.Makinom;
+using VeldaRia.Makinom.UI;
+using VeldaRia.ORKFramework.UI;
 
 namespace VeldaRia.ORKFramework
 {

@@ -1,5 +1,6 @@
 using VeldaRia.Makinom;
 using VeldaRia.ORKFramework.UI;
+using VeldaRia.Makinom.UI;
 
 namespace VeldaRia.ORKFramework
 {
