@@ -489,6 +489,7 @@ namespace VeldaRia.ORKFramework
 				}
 				else if (!this.battleEnd)
 				{
+					ORK.BattleGridSettings.Tick();
 					this.system.settings.Tick();
 					if (this.BattleTick != null)
 					{
