@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using VeldaRia.Makinom;
+using VeldaRia.Makinom.UI;
 using VeldaRia.ORKFramework.Combatants;
 
 namespace VeldaRia.ORKFramework
@@ -190,9 +191,14 @@ namespace VeldaRia.ORKFramework
 		/// <param name="group">The group the combatant belongs to.</param>
 		public Combatant(DataObject data, bool loadPosition, Group group)
 		{
-			CombatantSetting cs = ORK.Combatants.Get(data.GetString("guid"));
-			this.BaseInit(cs, group, false, false, true);
-			this.Init(data.GetInt("level", 1), data.GetInt("classLevel", 1), null, true, false, false, false, false, true);
+			string settingGUID = "";
+			int level = 1;
+			int classLevel = 1;
+			data.Get("guid", ref settingGUID);
+			data.Get("level", ref level);
+			data.Get("classLevel", ref classLevel);
+			this.BaseInit(ORK.Combatants.Get(settingGUID), group, false, false, true);
+			this.Init(level, classLevel, null, true, false, false, false, false, true);
 			this.LoadGame(data);
 			if (loadPosition)
 			{
@@ -1212,13 +1218,13 @@ namespace VeldaRia.ORKFramework
 		/// <param name="data">This combatant's data container.</param>
 		public virtual void LoadGame(DataObject data)
 		{
-			this.guid = data.GetString("combatantGUID", this.guid);
-			this.nameCount = data.GetString("nameCount", "");
-			this.renameableName = data.GetString("renameableName", "");
-			this.isTemporary = data.GetBool("isTemporary", false);
-			this.isPassive = data.GetBool("isPassive", false);
-			this.passiveMustDefeat = data.GetBool("passiveMustDefeat", false);
-			this.isAggressive = data.GetBool("isAggressive", this.isAggressive);
+			data.Get("combatantGUID", ref this.guid);
+			data.Get("nameCount", ref this.nameCount);
+			data.Get("renameableName", ref this.renameableName);
+			data.Get("isTemporary", ref this.isTemporary);
+			data.Get("isPassive", ref this.isPassive);
+			data.Get("passiveMustDefeat", ref this.passiveMustDefeat);
+			data.Get("isAggressive", ref this.isAggressive);
 			if (data.Contains<DataObject>("class"))
 			{
 				this.classHandler.LoadGame(data.GetFile("class"));

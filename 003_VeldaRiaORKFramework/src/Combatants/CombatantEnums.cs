@@ -30,15 +30,7 @@ namespace VeldaRia.ORKFramework
 	/// </summary>
 	public enum ModifierTraitType { None, Strength, Weakness, Immunity, Recovery }
 
-	/// <summary>
-	/// Which modifiers are listed.
-	/// </summary>
-	public enum ModifierListType { None, Defined, Strength, Weakness, Immunity, Recovery, All }
 
-	/// <summary>
-	/// Which modifier attributes are listed.
-	/// </summary>
-	public enum ModifierAttributeListType { All, Strength, Weakness, Immunity, Recovery }
 
 	/// <summary>
 	/// How attack and defence modifiers are combined.
@@ -50,10 +42,6 @@ namespace VeldaRia.ORKFramework
 	/// </summary>
 	public enum LevelUpType { None, Auto, Spend, Uses }
 
-	/// <summary>
-	/// Which status values are listed.
-	/// </summary>
-	public enum StatusValueListType { StatusValueType, StatusType, Defined, All }
 
 	/// <summary>
 	/// Where distribution points come from.
@@ -70,10 +58,6 @@ namespace VeldaRia.ORKFramework
 	/// </summary>
 	public enum PlayerControlType { None, Button, Mouse }
 
-	/// <summary>
-	/// What a click on a class slot HUD does.
-	/// </summary>
-	public enum ClassSlotHUDClickUseType { None, Default, Unequip, Drag }
 
 	/// <summary>
 	/// The state of a class slot in a HUD.

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using VeldaRia.Makinom;
 using VeldaRia.ORKFramework.Animations;
+using VeldaRia.ORKFramework.Combatants;
 
 namespace VeldaRia.ORKFramework
 {

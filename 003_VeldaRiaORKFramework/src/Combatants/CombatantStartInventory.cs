@@ -57,35 +57,4 @@ namespace VeldaRia.ORKFramework
 			}
 		}
 	}
-
-	/// <summary>
-	/// A class slot a combatant starts with.
-	/// </summary>
-	public class InitialClassSlot : BaseData
-	{
-		/// <summary>
-		/// The class slot.
-		/// </summary>
-		[EditorHelp("Class Slot", "Select the class slot that will be available.", "")]
-		public AssetSelection<ClassSlotAsset> classSlot = new AssetSelection<ClassSlotAsset>();
-
-		/// <summary>
-		/// Creates a new initial class slot.
-		/// </summary>
-		public InitialClassSlot()
-		{
-		}
-
-		/// <summary>
-		/// Makes the class slot available to the combatant.
-		/// </summary>
-		/// <param name="combatant">The combatant.</param>
-		public virtual void Use(Combatant combatant)
-		{
-			if (this.classSlot.StoredAsset != null)
-			{
-				combatant.Class.ChangeSlotAvailable(this.classSlot.StoredAsset.Settings, true, false, false);
-			}
-		}
-	}
 }
