@@ -39,4 +39,9 @@ namespace VeldaRia.ORKFramework
 	/// Notifies about something between two factions.
 	/// </summary>
 	public delegate void NotifyFaction2(FactionSetting faction, FactionSetting faction2);
+
+	/// <summary>
+	/// Notifies about a change of a group.
+	/// </summary>
+	public delegate void NotifyGroup(Group group);
 }
