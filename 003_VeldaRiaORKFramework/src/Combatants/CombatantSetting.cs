@@ -633,7 +633,7 @@ namespace VeldaRia.ORKFramework
 		{
 			for (int i = 0; i < this.conditionalPrefab.Length; i++)
 			{
-				this.conditionalPrefab[i].statusConditions.Register(combatant, notify);
+				this.conditionalPrefab[i].statusConditions.RegisterStatusChanges(combatant, notify);
 			}
 		}
 
