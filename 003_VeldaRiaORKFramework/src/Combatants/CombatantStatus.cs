@@ -47,9 +47,9 @@ namespace VeldaRia.ORKFramework.Combatants
 		protected StatusPreviewInformation bonus;
 
 		/// <summary>
-		/// The status preview (e.g. of an equipment change), null if no preview is shown.
+		/// The status preview (e.g. of a selected action or equipment), null if no preview is shown.
 		/// </summary>
-		protected StatusPreviewInformation statusPreview;
+		protected StatusPreview statusPreview;
 
 		/// <summary>
 		/// The attack modifier traits.
@@ -311,8 +311,19 @@ namespace VeldaRia.ORKFramework.Combatants
 		/// <param name="info">The bonuses.</param>
 		protected virtual int GetBonusValue(StatusValue value, StatusPreviewInformation info)
 		{
+			return this.GetBonusValue(value, info, value.GetBaseValue());
+		}
+
+		/// <summary>
+		/// Gets the value of a normal status value from a base value and the bonuses.
+		/// </summary>
+		/// <param name="value">The status value.</param>
+		/// <param name="info">The bonuses.</param>
+		/// <param name="baseValue">The base value.</param>
+		protected virtual int GetBonusValue(StatusValue value, StatusPreviewInformation info, int baseValue)
+		{
 			PreviewStatusValue bonus = info.statusValue[value.ID];
-			float result = (value.GetBaseValue() + bonus.value) * (1 + bonus.percentAdd / 100.0f) * bonus.percentMultiply;
+			float result = (baseValue + bonus.value) * (1 + bonus.percentAdd / 100.0f) * bonus.percentMultiply;
 			if (value.IsCombined() && value.Setting.combinedFormula.StoredAsset != null)
 			{
 				result = value.Setting.combinedFormula.StoredAsset.Settings.Calculate(
@@ -626,21 +637,60 @@ namespace VeldaRia.ORKFramework.Combatants
 
 		#region Preview
 		/// <summary>
-		/// True if a status preview is shown.
+		/// Gets the status preview of the selected action, equipment or class, null if none.
 		/// </summary>
-		public virtual bool HasStatusPreview
+		public virtual StatusPreview Preview
+		{
+			get { return this.statusPreview; }
+		}
+
+		/// <summary>
+		/// True if a status preview is available.
+		/// </summary>
+		public virtual bool PreviewAvailable
 		{
 			get { return this.statusPreview != null; }
 		}
 
 		/// <summary>
-		/// Gets the status bonuses with changed equipment or class slots (e.g. from a fake equip).
+		/// Called when the selected shortcut of the previews changed: the preview of its content for this combatant is used.
 		/// </summary>
-		/// <param name="info">The preview information with the changed equipment and class slots.</param>
-		/// <returns>The information with all bonuses.</returns>
-		public virtual StatusPreviewInformation GetStatusChanges(StatusPreviewInformation info)
+		/// <param name="selection">The selected preview, null if none.</param>
+		public virtual void SelectedShortcutChanged(PreviewSelection selection)
 		{
-			info.Clear();
+			this.statusPreview = selection != null && selection.Content != null ?
+				selection.Content.GetPreview(this.owner, selection) : null;
+			this.owner.Events.FireStatusPreviewChanged();
+		}
+
+		/// <summary>
+		/// Gets the combatant's bonuses with other equipment (e.g. when an equipment would be equipped).
+		/// </summary>
+		/// <param name="equipment">The equipment slots to use.</param>
+		public virtual StatusPreviewInformation GetStatusChanges(EquipmentSlot[] equipment)
+		{
+			StatusPreviewInformation info = new StatusPreviewInformation(this.owner);
+			info.equipment = equipment;
+			return this.GetStatusChanges(info);
+		}
+
+		/// <summary>
+		/// Gets the combatant's bonuses with other class slots (e.g. when a class would be equipped).
+		/// </summary>
+		/// <param name="classSlot">The class slots to use.</param>
+		public virtual StatusPreviewInformation GetStatusChanges(ClassSlot[] classSlot)
+		{
+			StatusPreviewInformation info = new StatusPreviewInformation(this.owner);
+			info.classSlot = classSlot;
+			return this.GetStatusChanges(info);
+		}
+
+		/// <summary>
+		/// Collects the bonuses into the information, using its equipment and class slots where set.
+		/// </summary>
+		/// <param name="info">The information.</param>
+		protected virtual StatusPreviewInformation GetStatusChanges(StatusPreviewInformation info)
+		{
 			this.owner.Setting.bonus.GetBonus(ref info);
 			if (!this.owner.Setting.replaceDefaultBonuses)
 			{
@@ -648,6 +698,10 @@ namespace VeldaRia.ORKFramework.Combatants
 			}
 			if (info.classSlot != null)
 			{
+				if (this.owner.Class.Current != null)
+				{
+					this.owner.Class.Current.GetStatusBonus(ref info);
+				}
 				for (int i = 0; i < info.classSlot.Length; i++)
 				{
 					if (info.classSlot[i] != null && info.classSlot[i].Equipped)
@@ -680,54 +734,37 @@ namespace VeldaRia.ORKFramework.Combatants
 		}
 
 		/// <summary>
-		/// Sets the preview values of all status values from the bonuses and shows the preview.
+		/// Creates the status preview of the bonuses: the status values the combatant would have.
 		/// </summary>
-		/// <param name="info">The bonuses of the preview.</param>
-		/// <returns>The information.</returns>
-		public virtual StatusPreviewInformation GetPreviewChanges(StatusPreviewInformation info)
+		/// <param name="info">The bonuses.</param>
+		public virtual StatusPreview GetPreviewChanges(StatusPreviewInformation info)
 		{
-			this.statusPreview = info;
+			StatusPreview preview = new StatusPreview(info);
 			for (int i = 0; i < this.statusValue.Length; i++)
 			{
-				if (this.statusValue[i].IsNormal())
-				{
-					int value = this.GetBonusValue(this.statusValue[i], info);
-					this.statusValue[i].SetPreview(value, this.statusValue[i].GetMaxValue());
-				}
-				else
-				{
-					this.statusValue[i].SetPreview(this.statusValue[i].GetValue(), this.statusValue[i].GetMaxValue());
-				}
+				int value = this.statusValue[i].IsNormal() ?
+					this.GetBonusValue(this.statusValue[i], info) : this.statusValue[i].GetValue();
+				preview.statusChanges.statusValueMin[i] = value;
+				preview.statusChanges.statusValueMax[i] = value;
 			}
-			this.owner.Events.FireStatusPreviewChanged();
-			return info;
+			return preview;
 		}
 
 		/// <summary>
-		/// Sets the preview values of the combined status values from the preview's status values.
+		/// Calculates the previewed values of the combined status values from the previewed base values.
 		/// </summary>
-		/// <param name="info">The bonuses of the preview.</param>
-		public virtual void PreviewCombinedStatusValues(StatusPreviewInformation info)
+		/// <param name="preview">The preview.</param>
+		public virtual void PreviewCombinedStatusValues(StatusPreview preview)
 		{
 			for (int i = 0; i < this.statusValue.Length; i++)
 			{
 				if (this.statusValue[i].IsCombined())
 				{
-					this.statusValue[i].SetPreview(this.GetBonusValue(this.statusValue[i], info),
-						this.statusValue[i].GetMaxValue());
+					preview.statusChanges.statusValueMin[i] = this.GetBonusValue(
+						this.statusValue[i], this.bonus, preview.statusChanges.statusValueMin[i]);
+					preview.statusChanges.statusValueMax[i] = this.GetBonusValue(
+						this.statusValue[i], this.bonus, preview.statusChanges.statusValueMax[i]);
 				}
-			}
-		}
-
-		/// <summary>
-		/// Hides the status preview.
-		/// </summary>
-		public virtual void ClearPreview()
-		{
-			if (this.statusPreview != null)
-			{
-				this.statusPreview = null;
-				this.owner.Events.FireStatusPreviewChanged();
 			}
 		}
 		#endregion

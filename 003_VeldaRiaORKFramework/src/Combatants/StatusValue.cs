@@ -56,16 +56,6 @@ namespace VeldaRia.ORKFramework
 		protected float displayValue = 0;
 
 		/// <summary>
-		/// The preview value (e.g. when an equipment would be equipped).
-		/// </summary>
-		protected int previewValue = 0;
-
-		/// <summary>
-		/// The preview maximum value.
-		/// </summary>
-		protected int previewMaxValue = 0;
-
-		/// <summary>
 		/// Counts the displayed value to the value.
 		/// </summary>
 		protected StatusValueFader fader;
@@ -848,56 +838,43 @@ namespace VeldaRia.ORKFramework
 
 		#region Preview
 		/// <summary>
-		/// Sets the preview value and preview maximum value.
+		/// Gets the previewed value (the lower previewed value of a change range), the value without a preview.
 		/// </summary>
-		/// <param name="value">The preview value.</param>
-		/// <param name="maxValue">The preview maximum value.</param>
-		public void SetPreview(int value, int maxValue)
-		{
-			this.previewValue = value;
-			this.previewMaxValue = maxValue;
-		}
-
-		/// <summary>
-		/// Gets the preview value (the value when no preview is available).
-		/// </summary>
-		/// <param name="limit">True, if limited to the preview maximum value.</param>
+		/// <param name="limit">True, if limited to the bounds.</param>
 		public int GetPreviewValue(bool limit)
 		{
-			if (!this.owner.Status.HasStatusPreview)
+			if (!this.owner.Status.PreviewAvailable)
 			{
 				return this.value;
 			}
-			return limit && this.previewValue > this.GetPreviewMaxValue() ? this.GetPreviewMaxValue() : this.previewValue;
+			int preview = this.owner.Status.Preview.statusChanges.statusValueMin[this.ID];
+			return limit ? this.Limit(preview) : preview;
 		}
 
 		/// <summary>
-		/// Gets the preview maximum value.
+		/// Gets the upper previewed value of a change range, the value without a preview.
+		/// </summary>
+		/// <param name="limit">True, if limited to the bounds.</param>
+		public int GetPreviewValueMax(bool limit)
+		{
+			if (!this.owner.Status.PreviewAvailable)
+			{
+				return this.value;
+			}
+			int preview = this.owner.Status.Preview.statusChanges.statusValueMax[this.ID];
+			return limit ? this.Limit(preview) : preview;
+		}
+
+		/// <summary>
+		/// Gets the previewed maximum value (consumables: the previewed value of their maximum status value).
 		/// </summary>
 		public int GetPreviewMaxValue()
 		{
-			if (!this.owner.Status.HasStatusPreview)
-			{
-				return this.GetMaxValue();
-			}
 			if (this.IsConsumable() && this.setting.maxStatus.StoredAsset != null)
 			{
 				return this.owner.Status.Get(this.setting.maxStatus.StoredAsset.Settings).GetPreviewValue(false);
 			}
-			return this.previewMaxValue;
-		}
-
-		/// <summary>
-		/// Gets the preview value of a consumable's maximum status value (else the preview value).
-		/// </summary>
-		/// <param name="limit">True, if limited to the preview maximum value.</param>
-		public int GetPreviewValueMax(bool limit)
-		{
-			if (this.IsConsumable())
-			{
-				return this.GetPreviewMaxValue();
-			}
-			return this.GetPreviewValue(limit);
+			return this.GetMaxValue();
 		}
 		#endregion
 
