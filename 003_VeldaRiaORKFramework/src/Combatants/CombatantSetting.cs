@@ -201,6 +201,13 @@ namespace VeldaRia.ORKFramework
 		public LearnAbilitySetting abilityDevelopment = new LearnAbilitySetting();
 
 		/// <summary>
+		/// The auto shortcut slots: new abilities and items are added to them.
+		/// </summary>
+		[EditorArray("Add Auto Shortcut Slots", "Adds auto shortcut slots.", "",
+			"Remove", "Removes the auto shortcut slots.", "", isCopy = true, isMove = true)]
+		public AutoShortcutSlots[] autoShortcutSlots = new AutoShortcutSlots[0];
+
+		/// <summary>
 		/// Replaces the default start inventory.
 		/// </summary>
 		[EditorHelp("Replace Default Start Inventory", "The default start inventory isn't added.", "")]
