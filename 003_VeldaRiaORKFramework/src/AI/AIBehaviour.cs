@@ -1,0 +1,249 @@
+using System.Collections.Generic;
+using VeldaRia.Makinom;
+using VeldaRia.ORKFramework.UI;
+
+namespace VeldaRia.ORKFramework.AI
+{
+	/// <summary>
+	/// An AI behaviour: equipped in a combatant's AI behaviour slot, its battle AIs decide the actions the combatant uses.
+	/// </summary>
+	[EditorLanguageExport("AIBehaviour")]
+	public class AIBehaviour : BaseLanguageDataWithSubType<AITypeAsset, AIType>, IPortraitContent
+	{
+		[EditorHelp("AI Type", "Select the AI type of this AI behaviour.", "")]
+		public AssetSelection<AITypeAsset> aiType = new AssetSelection<AITypeAsset>();
+
+		[EditorHelp("Battle AI", "The battle AIs used by the combatant, the first one finding an action is used.", "")]
+		[EditorFoldout("Battle AI Settings", "The battle AIs of this AI behaviour.", "")]
+		[EditorEndFoldout]
+		[EditorArray("Add Battle AI", "Adds a battle AI.", "", "Remove", "Removes the battle AI.", "", isCopy = true, isMove = true)]
+		public AssetSelection<BattleAIAsset>[] battleAI = new AssetSelection<BattleAIAsset>[0];
+
+		[EditorHelp("Item Type", "Select the primary item type of this AI behaviour.\nThe item type is used when listing AI behaviours in shops.", "")]
+		[EditorFoldout("AI Behaviour Settings", "Additional settings for this AI behaviour.", "")]
+		public AssetSelection<ItemTypeAsset> itemType = new AssetSelection<ItemTypeAsset>();
+
+		[EditorArray("Add Secondary Item Type", "Adds a secondary item type.", "", "Remove", "Removes the secondary item type.", "", isCopy = true, isMove = true)]
+		public AssetSelection<ItemTypeAsset>[] secondaryItemType = new AssetSelection<ItemTypeAsset>[0];
+
+		[EditorHelp("Use Quantity", "The AI behaviour is stacked in the inventory (has a quantity).", "")]
+		[EditorSeparator]
+		public bool useQuantity = false;
+
+		[EditorHelp("Keep Zero Quantity", "The AI behaviour stays in the inventory with a quantity of 0.", "")]
+		public ToggleSettingOverride keepZeroQuantity = ToggleSettingOverride.Inherit;
+
+		[EditorHelp("Equip Conditions", "Use conditions a combatant must meet to equip the AI behaviour.", "")]
+		public bool useEquipConditions = false;
+
+		[EditorCondition("useEquipConditions", true)]
+		[EditorEndCondition]
+		[EditorAutoInit]
+		public CombatantGeneralConditionSettings equipConditions;
+
+		[EditorFoldout("Price Settings", "The buy and sell prices of this AI behaviour.", "")]
+		[EditorEndFoldout(2)]
+		public PriceSettings price = new PriceSettings();
+
+		[EditorHelp("Own Shortcut UI", "Use a different shortcut UI setup for this AI behaviour.")]
+		[EditorFoldout("UI Settings", "Define UI related settings for this AI behaviour.", "")]
+		public bool ownShortcutUI = false;
+
+		[EditorCondition("ownShortcutUI", true)]
+		[EditorEndCondition]
+		[EditorAutoInit]
+		public UIShortcutSettings shortcutUI;
+
+		[EditorHelp("Own Number Format", "This AI behaviour uses its own quantity format.", "")]
+		public bool ownNumberFormat = false;
+
+		[EditorCondition("ownNumberFormat", true)]
+		[EditorEndCondition]
+		[EditorAutoInit]
+		public AdvancedNumberFormat quantityFormat;
+
+		[EditorArray("Add Portrait", "Adds a portrait.", "", "Remove", "Removes the portrait.", "", isCopy = true, isMove = true)]
+		public TypePrefabViewPortrait[] portrait = new TypePrefabViewPortrait[0];
+
+		[EditorArray("Add Custom Schematic", "Adds a custom schematic.", "", "Remove", "Removes the custom schematic.", "", isCopy = true, isMove = true)]
+		[EditorEndFoldout]
+		public KeySchematicSetting[] customSchematic = new KeySchematicSetting[0];
+
+		/// <summary>
+		/// Creates a new AI behaviour.
+		/// </summary>
+		public AIBehaviour()
+		{
+		}
+
+		/// <summary>
+		/// Creates a new AI behaviour.
+		/// </summary>
+		/// <param name="name">The name.</param>
+		public AIBehaviour(string name) : base(name)
+		{
+		}
+
+		/// <summary>
+		/// The AI type of this AI behaviour.
+		/// </summary>
+		public override AITypeAsset TypeAsset
+		{
+			get { return this.aiType.StoredAsset; }
+		}
+
+		/// <summary>
+		/// The primary item type, <c>null</c> if none.
+		/// </summary>
+		public virtual ItemType ItemType
+		{
+			get { return this.itemType.StoredAsset != null ? this.itemType.StoredAsset.Settings : null; }
+		}
+
+		/// <summary>
+		/// Checks if the primary or a secondary item type is the given item type.
+		/// </summary>
+		/// <param name="type">The item type.</param>
+		/// <param name="checkParent">Also check the parent types.</param>
+		/// <returns><c>true</c> if it is the item type.</returns>
+		public virtual bool IsItemType(ItemType type, bool checkParent)
+		{
+			ItemType primary = this.ItemType;
+			if (primary != null && primary.IsType(type, checkParent))
+			{
+				return true;
+			}
+			for (int i = 0; i < this.secondaryItemType.Length; i++)
+			{
+				if (this.secondaryItemType[i].StoredAsset != null &&
+					this.secondaryItemType[i].StoredAsset.Settings.IsType(type, checkParent))
+				{
+					return true;
+				}
+			}
+			return false;
+		}
+
+		/// <summary>
+		/// Adds the primary and secondary item types to a list (each only once).
+		/// </summary>
+		/// <param name="addToList">The list.</param>
+		public virtual void GetItemType(List<ItemType> addToList)
+		{
+			ItemType primary = this.ItemType;
+			if (primary != null && !addToList.Contains(primary))
+			{
+				addToList.Add(primary);
+			}
+			for (int i = 0; i < this.secondaryItemType.Length; i++)
+			{
+				if (this.secondaryItemType[i].StoredAsset != null &&
+					!addToList.Contains(this.secondaryItemType[i].StoredAsset.Settings))
+				{
+					addToList.Add(this.secondaryItemType[i].StoredAsset.Settings);
+				}
+			}
+		}
+
+		/// <summary>
+		/// Checks if a combatant can equip the AI behaviour.
+		/// </summary>
+		/// <param name="combatant">The combatant.</param>
+		/// <returns><c>true</c> if it can be equipped.</returns>
+		public virtual bool CanEquip(Combatant combatant)
+		{
+			return combatant != null && this.CheckEquipConditions(combatant);
+		}
+
+		/// <summary>
+		/// Checks the equip conditions of the AI behaviour.
+		/// </summary>
+		/// <param name="combatant">The combatant.</param>
+		/// <returns><c>true</c> if the conditions are met.</returns>
+		public virtual bool CheckEquipConditions(Combatant combatant)
+		{
+			return !this.useEquipConditions || this.equipConditions == null ||
+				this.equipConditions.Check(combatant);
+		}
+
+		/// <summary>
+		/// Gets the portrait for the given portrait type.
+		/// </summary>
+		/// <param name="portraitType">The portrait type.</param>
+		/// <returns>The portrait.</returns>
+		public IPortrait GetPortrait(PortraitTypeAsset portraitType)
+		{
+			return TypePrefabViewPortrait.GetPortrait(portraitType, this.portrait);
+		}
+
+		/// <summary>
+		/// Formats a quantity of this AI behaviour.
+		/// </summary>
+		/// <param name="value">The quantity.</param>
+		/// <returns>The formatted quantity.</returns>
+		public string FormatQuantity(int value)
+		{
+			return this.ownNumberFormat ? this.quantityFormat.FormatInt(value) :
+				ORK.TextDisplaySettings.numberFormatting.aiBehaviourQuantityFormat.FormatInt(value);
+		}
+
+		/// <summary>
+		/// Gets the custom schematic with the specified key, or null.
+		/// </summary>
+		/// <param name="callKey">The call key.</param>
+		/// <returns>The custom schematic.</returns>
+		public KeySchematicSetting GetCustomSchematic(string callKey)
+		{
+			for (int i = 0; i < this.customSchematic.Length; i++)
+			{
+				if (this.customSchematic[i].callKey == callKey)
+				{
+					return this.customSchematic[i];
+				}
+			}
+			return null;
+		}
+
+		/// <summary>
+		/// Gets an action from the battle AIs, the first one finding an action is used.
+		/// </summary>
+		/// <param name="call">The battle AI call.</param>
+		/// <returns>The action, <c>null</c> if no battle AI found one.</returns>
+		public virtual BaseAction GetAction(BattleAICall call)
+		{
+			for (int i = 0; i < this.battleAI.Length; i++)
+			{
+				if (this.battleAI[i].StoredAsset != null)
+				{
+					BaseAction action = this.battleAI[i].StoredAsset.Settings.GetAction(call);
+					if (action != null)
+					{
+						return action;
+					}
+				}
+			}
+			return null;
+		}
+	}
+
+	/// <summary>
+	/// The asset holding an AI behaviour.
+	/// </summary>
+	public class AIBehaviourAsset : MakinomGenericAssetWithType<AIBehaviour, AITypeAsset>
+	{
+		public AIBehaviourAsset()
+		{
+		}
+
+		/// <summary>
+		/// Name identifying the data type of this asset.
+		/// </summary>
+		public override string DataName
+		{
+			get
+			{
+				return "AI Behaviour";
+			}
+		}
+	}
+}

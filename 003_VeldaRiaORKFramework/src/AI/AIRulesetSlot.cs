@@ -1,0 +1,135 @@
+using VeldaRia.Makinom;
+
+namespace VeldaRia.ORKFramework.AI
+{
+	/// <summary>
+	/// A combatant's AI ruleset slot: holds the equipped AI ruleset.
+	/// </summary>
+	public class AIRulesetSlot
+	{
+		/// <summary>
+		/// The combatant owning the slot.
+		/// </summary>
+		protected Combatant owner;
+
+		/// <summary>
+		/// The index of the slot.
+		/// </summary>
+		protected int index = 0;
+
+		/// <summary>
+		/// The equipped AI ruleset, <c>null</c> if empty.
+		/// </summary>
+		protected AIRulesetShortcut equipped;
+
+		/// <summary>
+		/// The slot is highlighted (e.g. while dragging a AI ruleset in a HUD).
+		/// </summary>
+		protected bool isHighlighted = false;
+
+		/// <summary>
+		/// Creates a slot of a combatant.
+		/// </summary>
+		/// <param name="owner">The combatant.</param>
+		/// <param name="index">The index of the slot.</param>
+		public AIRulesetSlot(Combatant owner, int index)
+		{
+			this.owner = owner;
+			this.index = index;
+		}
+
+		/// <summary>
+		/// The combatant owning the slot.
+		/// </summary>
+		public Combatant Owner
+		{
+			get { return this.owner; }
+		}
+
+		/// <summary>
+		/// The index of the slot.
+		/// </summary>
+		public int Index
+		{
+			get { return this.index; }
+			set { this.index = value; }
+		}
+
+		/// <summary>
+		/// The equipped AI ruleset, <c>null</c> if empty.
+		/// </summary>
+		public AIRulesetShortcut AIRuleset
+		{
+			get { return this.equipped; }
+			set
+			{
+				if (this.equipped != value)
+				{
+					this.equipped = value;
+					this.owner.UI.FireChanged();
+				}
+			}
+		}
+
+		/// <summary>
+		/// A AI ruleset is equipped.
+		/// </summary>
+		public bool Equipped
+		{
+			get { return this.equipped != null; }
+		}
+
+		/// <summary>
+		/// The slot is blocked, nothing can be equipped or unequipped.
+		/// </summary>
+		public bool Blocked
+		{
+			get;
+			set;
+		}
+
+		/// <summary>
+		/// The slot is highlighted.
+		/// </summary>
+		public bool IsHighlighted
+		{
+			get { return this.isHighlighted; }
+		}
+
+		/// <summary>
+		/// Sets the highlight of the slot.
+		/// </summary>
+		/// <param name="highlighted">Highlighted or not.</param>
+		public virtual void SetHighlighted(bool highlighted)
+		{
+			if (this.isHighlighted != highlighted)
+			{
+				this.isHighlighted = highlighted;
+				this.owner.UI.FireChanged();
+			}
+		}
+
+		/// <summary>
+		/// Equips a AI ruleset in this slot.
+		/// </summary>
+		/// <param name="shortcut">The AI ruleset.</param>
+		public virtual void Equip(AIRulesetShortcut shortcut)
+		{
+			if (!this.Blocked && shortcut != null)
+			{
+				this.owner.AI.EquipAIRulesetAccess(shortcut.Setting, this.index, true, true, true);
+			}
+		}
+
+		/// <summary>
+		/// Unequips the AI ruleset of this slot.
+		/// </summary>
+		public virtual void Unequip()
+		{
+			if (!this.Blocked && this.Equipped)
+			{
+				this.owner.AI.UnequipAIRulesetSlotAccess(this.index, true, true);
+			}
+		}
+	}
+}
