@@ -62,7 +62,7 @@ namespace VeldaRia.ORKFramework
 				return false;
 			}
 			BattleRangeSetting battleRange = this.GetRange(user, call);
-			Combatant combatant = target.GetCombatant();
+			Combatant combatant = ORKComponentHelper.GetCombatant(target);
 			if (combatant != null)
 			{
 				return battleRange.InRange(user, combatant);
