@@ -110,7 +110,7 @@ namespace VeldaRia.ORKFramework
 			{
 				if (this.gridPath != null)
 				{
-					this.gridPath.ConsumeMoveCost(this.cell);
+					this.gridPath.ConsumeMoveCost(false);
 				}
 				this.user.Grid.SetMoveCell(this.cell);
 				if (!this.blockGridMoveStateChange)
