@@ -628,7 +628,7 @@ namespace VeldaRia.ORKFramework.UI.Parts
 		{
 			// On Exit the whole menu is closing, so the reference is only dropped and no other box
 			// is opened.
-			if(ORKFramework.MenuScreen.ClosingInfo.Exit == origin.ClosingInfo)
+			if(MenuScreen.ClosingInfo.Exit == origin.ClosingInfo)
 			{
 				if(this.box == origin)
 				{
@@ -648,7 +648,7 @@ namespace VeldaRia.ORKFramework.UI.Parts
 				if(this.box == origin)
 				{
 					this.box = null;
-					if(ORKFramework.MenuScreen.ClosingInfo.Default == origin.ClosingInfo)
+					if(MenuScreen.ClosingInfo.Default == origin.ClosingInfo)
 					{
 						// In One mode only one box is visible at a time, so closing the type box
 						// opens the ability box in its place.
@@ -665,7 +665,7 @@ namespace VeldaRia.ORKFramework.UI.Parts
 				else if(this.box2 == origin)
 				{
 					this.box2 = null;
-					if(ORKFramework.MenuScreen.ClosingInfo.Default == origin.ClosingInfo)
+					if(MenuScreen.ClosingInfo.Default == origin.ClosingInfo)
 					{
 						// ability upgrade details
 						if(MenuBoxDisplay.One == this.displayText && MenuDetailsBoxMode.None != this.upgradeBoxMode 
@@ -674,7 +674,7 @@ namespace VeldaRia.ORKFramework.UI.Parts
 							this.ShowDetails(true);
 						}
 					}
-					else if(ORKFramework.MenuScreen.ClosingInfo.Cancel == origin.ClosingInfo)
+					else if(MenuScreen.ClosingInfo.Cancel == origin.ClosingInfo)
 					{
 						if(MenuTypeDisplay.UIBox == this.typeDisplay && MenuBoxDisplay.One == this.display)
 						{
@@ -695,7 +695,7 @@ namespace VeldaRia.ORKFramework.UI.Parts
 						// Root comes from focusing the type box, so abilities reopen unfocused and
 						// focus returns to the types. Cancel goes back to the ability list with
 						// focus.
-						if(ORKFramework.MenuScreen.ClosingInfo.Root == origin.ClosingInfo)
+						if(MenuScreen.ClosingInfo.Root == origin.ClosingInfo)
 						{
 							this.ShowAbilities(false);
 							if(this.box != null)
@@ -703,7 +703,7 @@ namespace VeldaRia.ORKFramework.UI.Parts
 								this.box.RequestFocus();
 							}
 						}
-						else if(ORKFramework.MenuScreen.ClosingInfo.Cancel == origin.ClosingInfo)
+						else if(MenuScreen.ClosingInfo.Cancel == origin.ClosingInfo)
 						{
 							this.ShowAbilities(true);
 							this.box2.RequestFocus();
