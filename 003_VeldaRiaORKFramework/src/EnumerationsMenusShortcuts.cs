@@ -580,18 +580,28 @@ namespace VeldaRia.ORKFramework
 
 	/// <summary>
 	/// The display state of a research item.
+	/// The researchable state is also named Normal, None and Show by the research menus and UI.
 	/// </summary>
 	public enum ResearchDisplayType
 	{
-		None,
-		Normal,
-		Show,
+		/// The research item can be researched.
 		Researchable,
-		InResearch,
-		Complete,
-		RequirementsFail,
+		/// The research item can be researched.
+		Normal = Researchable,
+		/// The research item can be researched (no restriction applies).
+		None = Researchable,
+		/// The research item can be researched (shown as researchable).
+		Show = Researchable,
+		/// The research limit is reached (costs and requirements are valid).
+		LimitFail,
+		/// The costs can't be paid (requirements are valid).
 		CostsFail,
-		LimitFail
+		/// The requirements aren't met.
+		RequirementsFail,
+		/// The research item is being researched.
+		InResearch,
+		/// The research item is fully researched.
+		Complete
 	}
 
 	/// <summary>

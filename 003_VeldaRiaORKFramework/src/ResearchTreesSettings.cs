@@ -5,7 +5,7 @@ namespace VeldaRia.ORKFramework
 	/// <summary>
 	/// Settings class for research trees.
 	/// </summary>
-	public class ResearchTreesSettings : GenericAssetListSettings<ResearchTreeAsset, ResearchTree>
+	public class ResearchTreesSettings : GenericAssetListSettings<ResearchTreeAsset, ResearchTreeSetting>
 	{
 		public override string Filename
 		{
