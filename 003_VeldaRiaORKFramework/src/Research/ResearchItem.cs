@@ -644,6 +644,17 @@ namespace VeldaRia.ORKFramework
 		============================================================================
 		*/
 		/// <summary>
+		/// Gets the ID of the item (its index in the tree).
+		/// </summary>
+		public virtual int ID
+		{
+			get
+			{
+				return this.index;
+			}
+		}
+
+		/// <summary>
 		/// Gets the name of the item.
 		/// </summary>
 		/// <returns>The name.</returns>

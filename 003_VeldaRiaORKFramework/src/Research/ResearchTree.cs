@@ -354,6 +354,17 @@ namespace VeldaRia.ORKFramework
 		============================================================================
 		*/
 		/// <summary>
+		/// Gets the ID of the tree's settings.
+		/// </summary>
+		public virtual int ID
+		{
+			get
+			{
+				return this.setting.ID;
+			}
+		}
+
+		/// <summary>
 		/// Gets the name of the tree.
 		/// </summary>
 		/// <returns>The name.</returns>

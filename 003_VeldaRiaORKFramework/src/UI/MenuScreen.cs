@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using VeldaRia.Makinom;
+using VeldaRia.Makinom.Schematics;
 using VeldaRia.Makinom.UI;
 using VeldaRia.ORKFramework.UI.Parts;
 
@@ -401,7 +402,7 @@ namespace VeldaRia.ORKFramework.UI
 				}
 				if (tmpSchematic != null)
 				{
-					tmpSchematic.NodeFinished(-1);
+					tmpSchematic.Continue();
 				}
 				if (tmpStarter != null)
 				{
