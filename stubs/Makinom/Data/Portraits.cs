@@ -1,6 +1,7 @@
-// Stand-in for the base framework (VeldaRia.Makinom): portraits (sprite or texture),
+// Stand-in for the base framework (VeldaRia.Makinom): portraits (sprite, texture or UI system portrait),
 // portraits by portrait type and the settings that select them.
 using UnityEngine;
+using VeldaRia.Makinom.UI;
 
 namespace VeldaRia.Makinom
 {
@@ -12,6 +13,8 @@ namespace VeldaRia.Makinom
 		Sprite Sprite { get; }
 
 		Texture Texture { get; }
+
+		BaseUIPortraitSettings UISystemPortrait { get; }
 
 		/// <summary>
 		/// Prepares the portrait before it is shown.
@@ -55,6 +58,9 @@ namespace VeldaRia.Makinom
 		[EditorHelp("Texture", "The texture used as portrait.", "")]
 		public Texture texture;
 
+		[EditorHelp("UI System Portrait", "The UI system's portrait settings.", "")]
+		public BaseUIPortraitSettings uiSystemPortrait;
+
 		public Portrait()
 		{
 		}
@@ -67,6 +73,11 @@ namespace VeldaRia.Makinom
 		public virtual Texture Texture
 		{
 			get { return this.texture; }
+		}
+
+		public virtual BaseUIPortraitSettings UISystemPortrait
+		{
+			get { return this.uiSystemPortrait; }
 		}
 
 		public virtual void Init()
@@ -152,6 +163,72 @@ namespace VeldaRia.Makinom
 		public virtual IPortrait GetPortrait(IPortraitContent content)
 		{
 			return content != null ? content.GetPortrait(this.portraitType.StoredAsset) : null;
+		}
+	}
+	/// <summary>
+	/// The main portrait and additional portraits (by content ID) of a UI box.
+	/// </summary>
+	public class PortraitContent<T> : BaseData where T : IPortraitSelection, new()
+	{
+		/// <summary>
+		/// An additional portrait shown in the content ID's place.
+		/// </summary>
+		public class Additional : BaseData
+		{
+			[EditorHelp("Content ID", "The content ID of the portrait's place.", "")]
+			public string contentID = "";
+
+			public T content = new T();
+
+			public Additional()
+			{
+			}
+		}
+
+		public T mainPortrait = new T();
+
+		public Additional[] additionalPortrait = new Additional[0];
+
+		public PortraitContent()
+		{
+		}
+
+		public virtual UIPortrait GetPortrait()
+		{
+			UIPortrait portrait = PortraitContent<T>.ToUIPortrait(this.mainPortrait.GetPortrait());
+			for(int i = 0; i < this.additionalPortrait.Length; i++)
+			{
+				portrait.AddAdditionalPortrait(PortraitContent<T>.ToUIPortrait(this.additionalPortrait[i].content.GetPortrait()));
+			}
+			return portrait;
+		}
+
+		public virtual UIPortrait GetPortrait(IDataCall call)
+		{
+			UIPortrait portrait = PortraitContent<T>.ToUIPortrait(this.mainPortrait.GetPortrait(call));
+			for(int i = 0; i < this.additionalPortrait.Length; i++)
+			{
+				portrait.AddAdditionalPortrait(PortraitContent<T>.ToUIPortrait(this.additionalPortrait[i].content.GetPortrait(call)));
+			}
+			return portrait;
+		}
+
+		public virtual UIPortrait GetPortrait(IPortraitContent content)
+		{
+			UIPortrait portrait = PortraitContent<T>.ToUIPortrait(this.mainPortrait.GetPortrait(content));
+			for(int i = 0; i < this.additionalPortrait.Length; i++)
+			{
+				portrait.AddAdditionalPortrait(PortraitContent<T>.ToUIPortrait(this.additionalPortrait[i].content.GetPortrait(content)));
+			}
+			return portrait;
+		}
+
+		/// <summary>
+		/// The UI portrait showing a portrait's texture.
+		/// </summary>
+		protected static UIPortrait ToUIPortrait(IPortrait portrait)
+		{
+			return new UIPortrait(portrait != null ? portrait.Texture : null);
 		}
 	}
 }
