@@ -461,3 +461,35 @@ namespace VeldaRia.Makinom
 		}
 	}
 }
+
+namespace VeldaRia.Makinom
+{
+	/// <summary>
+	/// Reads data from XML text (as written by DataObject.ToXML).
+	/// </summary>
+	public class XMLParser
+	{
+		private string xml;
+
+		private AssetLookUp lookUp;
+
+		public XMLParser(string xml)
+		{
+			this.xml = xml;
+		}
+
+		public XMLParser(string xml, AssetLookUp lookUp)
+		{
+			this.xml = xml;
+			this.lookUp = lookUp;
+		}
+
+		/// <summary>
+		/// The data of the XML text.
+		/// </summary>
+		public DataObject Parse()
+		{
+			return DataObject.FromXML(this.xml, this.lookUp);
+		}
+	}
+}

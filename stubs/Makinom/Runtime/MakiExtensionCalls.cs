@@ -64,6 +64,11 @@ namespace VeldaRia.Makinom
 		public static List<Func<GameObject, ComponentScopeSingle, IContent>> ComponentHelper_GetContent = new List<Func<GameObject, ComponentScopeSingle, IContent>>();
 
 		/// <summary>
+		/// Gets the portrait of a value.
+		/// </summary>
+		public static List<Func<PortraitTypeAsset, object, IPortrait>> ComponentHelper_GetPortrait = new List<Func<PortraitTypeAsset, object, IPortrait>>();
+
+		/// <summary>
 		/// Called each frame by the control handler, with whether an interaction was used.
 		/// </summary>
 		public static List<Action<bool>> ControlHandler_Tick = new List<Action<bool>>();

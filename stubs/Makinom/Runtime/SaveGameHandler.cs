@@ -231,12 +231,12 @@ namespace VeldaRia.Makinom
 	/// <summary>
 	/// Encodes and decodes save game text; the stand-in keeps the text as it is.
 	/// </summary>
-	public class SecurityHandler
+	public static class SecurityHandler
 	{
 		/// <summary>
 		/// Returns the text to store for a save game.
 		/// </summary>
-		public virtual string SaveGame(string contents)
+		public static string SaveGame(string contents)
 		{
 			return contents;
 		}
@@ -244,7 +244,7 @@ namespace VeldaRia.Makinom
 		/// <summary>
 		/// Returns the save game text from stored text.
 		/// </summary>
-		public virtual string LoadGame(string contents)
+		public static string LoadGame(string contents)
 		{
 			return contents;
 		}
@@ -253,8 +253,6 @@ namespace VeldaRia.Makinom
 	public static partial class Maki
 	{
 		private static SaveGameHandler saveGame = new SaveGameHandler();
-
-		private static SecurityHandler securityHandler = new SecurityHandler();
 
 		/// <summary>
 		/// The save game slots.
@@ -265,11 +263,25 @@ namespace VeldaRia.Makinom
 		}
 
 		/// <summary>
-		/// The save game text encoding.
+		/// The save game text encoding (VeldaRia.Makinom.SecurityHandler).
 		/// </summary>
-		public static SecurityHandler SecurityHandler
+		public static class SecurityHandler
 		{
-			get { return Maki.securityHandler; }
+			/// <summary>
+			/// Returns the text to store for a save game.
+			/// </summary>
+			public static string SaveGame(string contents)
+			{
+				return VeldaRia.Makinom.SecurityHandler.SaveGame(contents);
+			}
+
+			/// <summary>
+			/// Returns the save game text from stored text.
+			/// </summary>
+			public static string LoadGame(string contents)
+			{
+				return VeldaRia.Makinom.SecurityHandler.LoadGame(contents);
+			}
 		}
 	}
 }

@@ -306,6 +306,11 @@ namespace VeldaRia.Makinom.UI
 	public class UIPortrait
 	{
 		/// <summary>
+		/// The portrait.
+		/// </summary>
+		public IPortrait Portrait;
+
+		/// <summary>
 		/// The image, or null.
 		/// </summary>
 		public Texture Image;
@@ -314,6 +319,11 @@ namespace VeldaRia.Makinom.UI
 		/// The additional portraits shown with it.
 		/// </summary>
 		public List<UIPortrait> AdditionalPortraits = new List<UIPortrait>();
+
+		public UIPortrait(IPortrait portrait)
+		{
+			this.Portrait = portrait;
+		}
 
 		public UIPortrait(Texture image)
 		{
