@@ -228,12 +228,85 @@ namespace VeldaRia.Makinom.UI
 		/// <summary>
 		/// Registers the instance's notifications.
 		/// </summary>
-		public abstract void Register();
+		public virtual void Register()
+		{
+			this.isRegistered = true;
+		}
 
 		/// <summary>
 		/// Unregisters the instance's notifications.
 		/// </summary>
-		public abstract void Unregister();
+		public virtual void Unregister()
+		{
+			this.isRegistered = false;
+		}
+
+		/// <summary>
+		/// The HUDs of the instance.
+		/// </summary>
+		public virtual List<IUIBase> GetHUDs()
+		{
+			List<IUIBase> list = new List<IUIBase>();
+			IUIBase hud = this.GetHUD();
+			if(hud != null)
+			{
+				list.Add(hud);
+			}
+			return list;
+		}
+
+		/// <summary>
+		/// True when an object is a user of the instance's HUDs.
+		/// </summary>
+		public virtual bool IsUser(object check)
+		{
+			List<IUIBase> huds = this.GetHUDs();
+			for(int i = 0; i < huds.Count; i++)
+			{
+				IHUD hud = huds[i] as IHUD;
+				if(hud != null && hud.User == check)
+				{
+					return true;
+				}
+			}
+			return false;
+		}
+
+		/// <summary>
+		/// Changes the user of the instance's HUD (add or set: the user, remove: no user).
+		/// </summary>
+		public virtual void ChangeUsers(object user, ListChangeType changeType)
+		{
+			IHUD hud = this.GetHUD() as IHUD;
+			if(hud != null)
+			{
+				if(ListChangeType.Remove == changeType)
+				{
+					if(hud.User == user)
+					{
+						hud.User = null;
+					}
+				}
+				else
+				{
+					hud.User = user;
+				}
+			}
+		}
+
+		/// <summary>
+		/// Changes the users of the instance's HUDs.
+		/// </summary>
+		public virtual void ChangeUsers(List<object> users, ListChangeType changeType)
+		{
+			if(users != null)
+			{
+				for(int i = 0; i < users.Count; i++)
+				{
+					this.ChangeUsers(users[i], changeType);
+				}
+			}
+		}
 
 		/// <summary>
 		/// The HUD under the cursor, or null.

@@ -29,16 +29,32 @@ namespace VeldaRia.Makinom
 	/// </summary>
 	public interface IObjectSelection
 	{
+	}
+
+	/// <summary>
+	/// An object selection that finds game objects.
+	/// </summary>
+	public abstract class BaseObjectSelection : BaseData, IObjectSelection
+	{
 		/// <summary>
 		/// Returns the selected game objects for a call.
 		/// </summary>
-		List<GameObject> GetGameObjects(IDataCall call);
+		public abstract List<GameObject> GetGameObjects(IDataCall call);
+
+		/// <summary>
+		/// The game objects of a selection for a call (none when it finds no game objects).
+		/// </summary>
+		public static List<GameObject> GetGameObjects(IObjectSelection selection, IDataCall call)
+		{
+			BaseObjectSelection objectSelection = selection as BaseObjectSelection;
+			return objectSelection != null ? objectSelection.GetGameObjects(call) : new List<GameObject>();
+		}
 	}
 
 	/// <summary>
 	/// The fields shared by the object selections: selected data, grids, root and child object.
 	/// </summary>
-	public abstract class BaseObjectSelection<T> : BaseData, IObjectSelection where T : IObjectSelection, new()
+	public abstract class BaseObjectSelection<T> : BaseObjectSelection where T : IObjectSelection, new()
 	{
 		/// <summary>
 		/// The selected data holding the objects (selected data type).
@@ -69,11 +85,6 @@ namespace VeldaRia.Makinom
 		/// Use a child object of the found game objects.
 		/// </summary>
 		public ChildObjectSettings childObject = new ChildObjectSettings();
-
-		/// <summary>
-		/// Returns the selected game objects for a call.
-		/// </summary>
-		public abstract List<GameObject> GetGameObjects(IDataCall call);
 
 		/// <summary>
 		/// Adds the game objects of the selected data.

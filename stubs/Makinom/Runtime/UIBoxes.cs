@@ -289,7 +289,7 @@ namespace VeldaRia.Makinom.UI
 	/// <summary>
 	/// The control of a UI box with tabs.
 	/// </summary>
-	public interface IUIBoxTab : IUIBoxInput
+	public interface IUIBoxTab : IUIBoxControl
 	{
 		/// <summary>
 		/// A tab was accepted.

@@ -347,100 +347,6 @@ namespace VeldaRia.Makinom.UI
 	}
 
 	/// <summary>
-	/// A notification queue: notifications of a key are shown one after another, up to a count at once.
-	/// </summary>
-	public class NotificationQueueSettings : BaseData
-	{
-		/// <summary>
-		/// How notifications are queued.
-		/// </summary>
-		public NotificationQueueType queueType = NotificationQueueType.Queue;
-
-		/// <summary>
-		/// The most notifications shown at once.
-		/// </summary>
-		public int maxDisplayCount = 1;
-
-		private Dictionary<string, List<IUIBox>> queues = new Dictionary<string, List<IUIBox>>();
-
-		public NotificationQueueSettings()
-		{
-		}
-
-		/// <summary>
-		/// How notifications are queued.
-		/// </summary>
-		public NotificationQueueType QueueType
-		{
-			get { return this.queueType; }
-		}
-
-		/// <summary>
-		/// The most notifications shown at once.
-		/// </summary>
-		public int MaxDisplayCount
-		{
-			get { return this.maxDisplayCount; }
-		}
-
-		/// <summary>
-		/// Adds a notification box: it opens when fewer than the most notifications of its key
-		/// are shown, else it waits until one closes.
-		/// </summary>
-		public void AddNotification(string key, IUIBox box)
-		{
-			if(box == null)
-			{
-				return;
-			}
-			List<IUIBox> queue;
-			if(!this.queues.TryGetValue(key, out queue))
-			{
-				queue = new List<IUIBox>();
-				this.queues.Add(key, queue);
-			}
-			queue.RemoveAll(delegate(IUIBox entry)
-			{
-				return entry.IsClosingOrClosed && entry != box;
-			});
-			if(NotificationQueueType.Replace == this.queueType)
-			{
-				for(int i = 0; i < queue.Count; i++)
-				{
-					queue[i].Close();
-				}
-				queue.Clear();
-			}
-			queue.Add(box);
-			Maki.UI.AddNotification(key, box);
-			int open = 0;
-			for(int i = 0; i < queue.Count; i++)
-			{
-				if(queue[i].IsOpen && queue[i] != box)
-				{
-					open++;
-				}
-			}
-			if(open < Math.Max(1, this.maxDisplayCount) && !Maki.UI.NotificationsPaused)
-			{
-				box.Open();
-			}
-			else
-			{
-				box.CloseImmediately();
-			}
-		}
-	}
-
-	/// <summary>
-	/// How notifications are queued.
-	/// </summary>
-	public enum NotificationQueueType
-	{
-		Queue, Replace, Add
-	}
-
-	/// <summary>
 	/// The background boxes shown behind a menu.
 	/// </summary>
 	public class UIBackgroundSettings : BaseData
@@ -562,9 +468,12 @@ namespace VeldaRia.Makinom.UI
 		}
 
 		/// <summary>
-		/// The filter's input.
+		/// The filter's input (its name).
 		/// </summary>
-		public abstract UIInputContent GetContent();
+		public virtual UIInputContent GetContent()
+		{
+			return new UIInputContent(this.ToString());
+		}
 
 		/// <summary>
 		/// True when an input is displayed with a filter input.
@@ -952,8 +861,8 @@ namespace VeldaRia.Makinom
 		/// </summary>
 		public bool Check(IDataCall call)
 		{
-			List<GameObject> from = this.fromObject.GetGameObjects(call);
-			List<GameObject> to = this.toObject.GetGameObjects(call);
+			List<GameObject> from = BaseObjectSelection.GetGameObjects(this.fromObject, call);
+			List<GameObject> to = BaseObjectSelection.GetGameObjects(this.toObject, call);
 			if(from.Count == 0 || to.Count == 0)
 			{
 				return false;
@@ -1392,5 +1301,102 @@ namespace VeldaRia.Makinom
 	public enum AddButtonType
 	{
 		None, First, Last, Back, Cancel
+	}
+}
+
+namespace VeldaRia.Makinom
+{
+	/// <summary>
+	/// A notification queue: notifications of a key are shown one after another, up to a count at once.
+	/// </summary>
+	public class NotificationQueueSettings : BaseData
+	{
+		/// <summary>
+		/// How notifications are queued.
+		/// </summary>
+		public NotificationQueueType queueType = NotificationQueueType.Queue;
+
+		/// <summary>
+		/// The most notifications shown at once.
+		/// </summary>
+		public int maxDisplayCount = 1;
+
+		private Dictionary<string, List<IUIBox>> queues = new Dictionary<string, List<IUIBox>>();
+
+		public NotificationQueueSettings()
+		{
+		}
+
+		/// <summary>
+		/// How notifications are queued.
+		/// </summary>
+		public NotificationQueueType QueueType
+		{
+			get { return this.queueType; }
+		}
+
+		/// <summary>
+		/// The most notifications shown at once.
+		/// </summary>
+		public int MaxDisplayCount
+		{
+			get { return this.maxDisplayCount; }
+		}
+
+		/// <summary>
+		/// Adds a notification box: it opens when fewer than the most notifications of its key
+		/// are shown, else it waits until one closes.
+		/// </summary>
+		public void AddNotification(string key, IUIBox box)
+		{
+			if(box == null)
+			{
+				return;
+			}
+			List<IUIBox> queue;
+			if(!this.queues.TryGetValue(key, out queue))
+			{
+				queue = new List<IUIBox>();
+				this.queues.Add(key, queue);
+			}
+			queue.RemoveAll(delegate(IUIBox entry)
+			{
+				return entry.IsClosingOrClosed && entry != box;
+			});
+			if(NotificationQueueType.Replace == this.queueType)
+			{
+				for(int i = 0; i < queue.Count; i++)
+				{
+					queue[i].Close();
+				}
+				queue.Clear();
+			}
+			queue.Add(box);
+			Maki.UI.AddNotification(key, box);
+			int open = 0;
+			for(int i = 0; i < queue.Count; i++)
+			{
+				if(queue[i].IsOpen && queue[i] != box)
+				{
+					open++;
+				}
+			}
+			if(open < Math.Max(1, this.maxDisplayCount) && !Maki.UI.NotificationsPaused)
+			{
+				box.Open();
+			}
+			else
+			{
+				box.CloseImmediately();
+			}
+		}
+	}
+
+	/// <summary>
+	/// How notifications are queued.
+	/// </summary>
+	public enum NotificationQueueType
+	{
+		Queue, Replace, Add
 	}
 }
