@@ -561,6 +561,11 @@ namespace VeldaRia.Makinom
 		/// </summary>
 		public int InputID;
 
+		/// <summary>
+		/// The HUD's game object (the prefab's instance), or null.
+		/// </summary>
+		public GameObject Prefab;
+
 		public UIHUD(HUDSetting settings, object user)
 		{
 			this.settings = settings;
@@ -619,6 +624,10 @@ namespace VeldaRia.Makinom
 		public void Open()
 		{
 			this.isOpen = true;
+			if(this.Prefab != null)
+			{
+				this.Prefab.SetActive(true);
+			}
 		}
 
 		public void Close()
@@ -627,6 +636,11 @@ namespace VeldaRia.Makinom
 			{
 				this.isOpen = false;
 				Maki.UI.BoxClosed(this);
+				if(this.removeAfterClose && this.Prefab != null)
+				{
+					UnityEngine.Object.Destroy(this.Prefab);
+					this.Prefab = null;
+				}
 			}
 		}
 

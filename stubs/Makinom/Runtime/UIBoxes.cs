@@ -191,6 +191,171 @@ namespace VeldaRia.Makinom.UI
 		/// Sets the portrait.
 		/// </summary>
 		void SetPortrait(UIPortrait portrait);
+
+		/// <summary>
+		/// The box takes the focus when it opens.
+		/// </summary>
+		bool FocusOnOpen
+		{
+			get;
+			set;
+		}
+
+		/// <summary>
+		/// The box is hidden (open, but not shown).
+		/// </summary>
+		bool IsHidden
+		{
+			get;
+			set;
+		}
+
+		/// <summary>
+		/// The typewriter effect of the box's text is blocked.
+		/// </summary>
+		bool BlockTypewriter
+		{
+			get;
+			set;
+		}
+
+		/// <summary>
+		/// The inputs can be sorted by dragging.
+		/// </summary>
+		bool CanDragSort
+		{
+			get;
+			set;
+		}
+
+		/// <summary>
+		/// The offset on the screen.
+		/// </summary>
+		Vector2 ScreenOffset
+		{
+			get;
+			set;
+		}
+
+		/// <summary>
+		/// The game object the box is placed at, or null.
+		/// </summary>
+		GameObject AtGameObject
+		{
+			get;
+			set;
+		}
+
+		/// <summary>
+		/// The content whose tooltip the box shows, or null.
+		/// </summary>
+		object Tooltip
+		{
+			get;
+			set;
+		}
+
+		/// <summary>
+		/// The extension shown in the box (e.g. a research tree), or null.
+		/// </summary>
+		object Extension
+		{
+			get;
+		}
+
+		/// <summary>
+		/// The open state.
+		/// </summary>
+		UIBoxState State
+		{
+			get;
+		}
+
+		/// <summary>
+		/// The index of the selected tab.
+		/// </summary>
+		int SelectedTab
+		{
+			get;
+		}
+
+		/// <summary>
+		/// True while the cursor is over the box.
+		/// </summary>
+		bool IsCursorOver
+		{
+			get;
+		}
+
+		/// <summary>
+		/// Sets the tab buttons.
+		/// </summary>
+		void SetTabButtons<T>(List<T> tabs) where T : UIInputContent;
+
+		/// <summary>
+		/// Selects a tab.
+		/// </summary>
+		void SelectTab(int index, bool playAudio);
+
+		/// <summary>
+		/// Sets the input components shown (instead of input contents).
+		/// </summary>
+		void SetInputList<T>(List<T> inputs) where T : Component;
+
+		/// <summary>
+		/// Adds an input at an index.
+		/// </summary>
+		void AddInput(int index, UIInputContent input);
+
+		/// <summary>
+		/// Removes all inputs.
+		/// </summary>
+		void ClearInputs();
+
+		/// <summary>
+		/// Removes the inputs from an index on.
+		/// </summary>
+		void ClearInputsFrom(int index);
+
+		/// <summary>
+		/// Highlights an input with a color.
+		/// </summary>
+		void HighlightInput(int index, bool highlight, Color color);
+
+		/// <summary>
+		/// The screen rectangle of an input.
+		/// </summary>
+		Rect GetInputBounds(int index);
+
+		/// <summary>
+		/// Places the box at a screen position.
+		/// </summary>
+		void SetScreenPosition(Vector2 position);
+
+		/// <summary>
+		/// Sets the extension shown in the box.
+		/// </summary>
+		void SetExtension(object extension);
+
+		/// <summary>
+		/// Closes the box after a time in seconds.
+		/// </summary>
+		void CloseAfter(float time);
+
+		/// <summary>
+		/// Lets the box handle an accept itself (e.g. finish its text), true when it did.
+		/// </summary>
+		bool ExternalAccept();
+
+		/// <summary>
+		/// True when the box's content is scrolled to the bottom.
+		/// </summary>
+		bool IsScrolledBottom();
+
+		/// <summary>
+		/// Scrolls the box's content to the bottom.
+		/// </summary>
+		void ScrollToBottom();
 	}
 
 	/// <summary>
@@ -382,6 +547,26 @@ namespace VeldaRia.Makinom.UI
 
 		private List<UIContent> headers = new List<UIContent>();
 
+		private List<UIInputContent> tabs = new List<UIInputContent>();
+
+		private List<Component> inputComponents = new List<Component>();
+
+		private Dictionary<int, Color> highlights = new Dictionary<int, Color>();
+
+		private int selectedTab = 0;
+
+		private object extension;
+
+		/// <summary>
+		/// The width of an input row on the screen.
+		/// </summary>
+		public const float InputWidth = 300;
+
+		/// <summary>
+		/// The height of an input row on the screen.
+		/// </summary>
+		public const float InputHeight = 30;
+
 		/// <summary>
 		/// The box's title.
 		/// </summary>
@@ -426,6 +611,7 @@ namespace VeldaRia.Makinom.UI
 		{
 			this.settings = settings != null ? settings : new UIBoxSetting();
 			this.IsFocusable = true;
+			this.FocusOnOpen = true;
 			this.InputID = Maki.Control.InputID;
 		}
 
@@ -433,6 +619,187 @@ namespace VeldaRia.Makinom.UI
 		{
 			get { return this.control; }
 			set { this.control = value; }
+		}
+
+		public bool FocusOnOpen { get; set; }
+
+		public bool IsHidden { get; set; }
+
+		public bool BlockTypewriter { get; set; }
+
+		public bool CanDragSort { get; set; }
+
+		public Vector2 ScreenOffset { get; set; }
+
+		public GameObject AtGameObject
+		{
+			get { return this.ParentObject; }
+			set { this.ParentObject = value; }
+		}
+
+		public object Tooltip { get; set; }
+
+		public object Extension
+		{
+			get { return this.extension; }
+		}
+
+		public int SelectedTab
+		{
+			get { return this.selectedTab; }
+		}
+
+		public bool IsCursorOver
+		{
+			get { return Maki.UI.CursorOverBox == this; }
+		}
+
+		/// <summary>
+		/// The tab buttons of the box.
+		/// </summary>
+		public List<UIInputContent> Tabs
+		{
+			get { return this.tabs; }
+		}
+
+		/// <summary>
+		/// The input components of the box.
+		/// </summary>
+		public List<Component> InputComponents
+		{
+			get { return this.inputComponents; }
+		}
+
+		/// <summary>
+		/// The highlight colors of the inputs by index.
+		/// </summary>
+		public Dictionary<int, Color> Highlights
+		{
+			get { return this.highlights; }
+		}
+
+		public void SetTabButtons<T>(List<T> tabs) where T : UIInputContent
+		{
+			this.tabs.Clear();
+			if(tabs != null)
+			{
+				for(int i = 0; i < tabs.Count; i++)
+				{
+					this.tabs.Add(tabs[i]);
+				}
+			}
+		}
+
+		public void SelectTab(int index, bool playAudio)
+		{
+			if(index >= 0 && index < this.tabs.Count && index != this.selectedTab)
+			{
+				this.selectedTab = index;
+				if(playAudio)
+				{
+					this.settings.Audio.PlayCursorMove();
+				}
+			}
+		}
+
+		public void SetInputList<T>(List<T> inputs) where T : Component
+		{
+			this.inputComponents.Clear();
+			if(inputs != null)
+			{
+				for(int i = 0; i < inputs.Count; i++)
+				{
+					this.inputComponents.Add(inputs[i]);
+				}
+			}
+		}
+
+		public void AddInput(int index, UIInputContent input)
+		{
+			if(input != null)
+			{
+				this.inputs.Insert(Math.Max(0, Math.Min(index, this.inputs.Count)), input);
+			}
+		}
+
+		public void ClearInputs()
+		{
+			this.inputs.Clear();
+			this.highlights.Clear();
+			this.selectedIndex = 0;
+		}
+
+		public void ClearInputsFrom(int index)
+		{
+			if(index >= 0 && index < this.inputs.Count)
+			{
+				this.inputs.RemoveRange(index, this.inputs.Count - index);
+			}
+			if(this.selectedIndex >= this.inputs.Count)
+			{
+				this.selectedIndex = this.inputs.Count > 0 ? this.inputs.Count - 1 : 0;
+			}
+		}
+
+		public void HighlightInput(int index, bool highlight, Color color)
+		{
+			if(highlight)
+			{
+				this.highlights[index] = color;
+			}
+			else
+			{
+				this.highlights.Remove(index);
+			}
+		}
+
+		/// <summary>
+		/// The screen rectangle of an input: the inputs are laid out as rows of a fixed height
+		/// below the box's position.
+		/// </summary>
+		public Rect GetInputBounds(int index)
+		{
+			return new Rect(this.Offset.x + this.ScreenOffset.x,
+				this.Offset.y + this.ScreenOffset.y + index * UIBox.InputHeight, UIBox.InputWidth, UIBox.InputHeight);
+		}
+
+		public void SetScreenPosition(Vector2 position)
+		{
+			this.Offset = position;
+		}
+
+		public void SetExtension(object extension)
+		{
+			this.extension = extension;
+		}
+
+		public void CloseAfter(float time)
+		{
+			this.VisibilityTime = time;
+			this.time = 0;
+		}
+
+		/// <summary>
+		/// The box handles no accept itself (its text is shown at once).
+		/// </summary>
+		public bool ExternalAccept()
+		{
+			return false;
+		}
+
+		/// <summary>
+		/// The box's content is always shown whole (at the bottom).
+		/// </summary>
+		public bool IsScrolledBottom()
+		{
+			return true;
+		}
+
+		/// <summary>
+		/// The box's content is always shown whole.
+		/// </summary>
+		public void ScrollToBottom()
+		{
 		}
 
 		public UIBoxSetting BoxSettings
@@ -585,7 +952,7 @@ namespace VeldaRia.Makinom.UI
 			{
 				this.control.BoxOpened(this);
 			}
-			if(this.IsFocusable && this.control != null)
+			if(this.FocusOnOpen && this.IsFocusable && this.control != null)
 			{
 				this.RequestFocus();
 			}

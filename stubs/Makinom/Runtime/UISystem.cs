@@ -357,4 +357,47 @@ namespace VeldaRia.Makinom.UI
 		/// </summary>
 		public BaseNavigationBarPoint[] point = new BaseNavigationBarPoint[0];
 	}
+
+	/// <summary>
+	/// UI helpers.
+	/// </summary>
+	public static class UIHelper
+	{
+		/// <summary>
+		/// The point of a rectangle at an anchor.
+		/// </summary>
+		public static Vector2 GetRectAnchor(Rect rect, TextAnchor anchor)
+		{
+			int index = (int)anchor;
+			float x = rect.x + rect.width * (index % 3) / 2f;
+			float y = rect.y + rect.height * (index / 3) / 2f;
+			return new Vector2(x, y);
+		}
+	}
+
+	/// <summary>
+	/// Unity UI helpers: HUDs from prefabs.
+	/// </summary>
+	public static class UnityUIHelper
+	{
+		/// <summary>
+		/// Creates a HUD of a setting from a prefab on a UI layer.
+		/// </summary>
+		public static IUIBase CreateHUD(HUDSetting settings, GameObject prefab, UILayerAsset layer)
+		{
+			UIHUD hud = new UIHUD(settings, null);
+			hud.Prefab = prefab != null ? UnityEngine.Object.Instantiate(prefab) : null;
+			return hud;
+		}
+
+		/// <summary>
+		/// Creates a HUD from a prefab under a parent.
+		/// </summary>
+		public static IUIBase CreateHUD(GameObject prefab, Transform parent)
+		{
+			UIHUD hud = new UIHUD((HUDSetting)null, null);
+			hud.Prefab = prefab != null ? UnityEngine.Object.Instantiate(prefab, parent) : null;
+			return hud;
+		}
+	}
 }
