@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using VeldaRia.Makinom;
-using VeldaRia.Makinom.Serialization;
 using VeldaRia.Makinom.Components;
 
 namespace VeldaRia.ORKFramework.Components

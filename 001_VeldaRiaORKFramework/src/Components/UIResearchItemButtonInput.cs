@@ -5,7 +5,6 @@ using UnityEngine.EventSystems;
 using System.Collections.Generic;
 using VeldaRia.Makinom;
 using VeldaRia.Makinom.UI;
-using VeldaRia.Makinom.Serialization;
 using VeldaRia.Makinom.Components;
 
 namespace VeldaRia.ORKFramework.Components

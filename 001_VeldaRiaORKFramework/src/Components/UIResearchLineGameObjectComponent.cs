@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using VeldaRia.Makinom;
 using VeldaRia.Makinom.Components;
-using VeldaRia.Makinom.Serialization;
 
 namespace VeldaRia.ORKFramework.Components
 {
