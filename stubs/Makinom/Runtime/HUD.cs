@@ -465,6 +465,16 @@ namespace VeldaRia.Makinom.UI
 	public interface IHUDValueBarSettings
 	{
 		/// <summary>
+		/// Gets the bar's values for a call, true when there are values.
+		/// </summary>
+		bool GetValues(DataCall call, ref float value, ref float displayedValue, ref float minValue, ref float maxValue);
+
+		/// <summary>
+		/// Registers a notification with the bar's values.
+		/// </summary>
+		void Register(DataCall call, Notify notify, ref List<VariableHandler> handlers);
+
+		/// <summary>
 		/// Unregisters a notification.
 		/// </summary>
 		void Unregister(DataCall call, Notify notify, ref List<VariableHandler> handlers);
@@ -526,6 +536,11 @@ namespace VeldaRia.Makinom
 		/// Unregisters the notification.
 		/// </summary>
 		void Unregister(DataCall call, Notify notify, ref List<VariableHandler> unregisterHandlers);
+
+		/// <summary>
+		/// The text for a call.
+		/// </summary>
+		UIText GetContent(DataCall call);
 	}
 
 	/// <summary>

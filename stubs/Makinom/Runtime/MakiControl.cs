@@ -287,11 +287,25 @@ namespace VeldaRia.Makinom
 			}
 
 			/// <summary>
-			/// True when the accept input may be used (not while control is blocked or a scene changes).
+			/// True while an accept is held down from a use before (it is not used again until reset).
+			/// </summary>
+			public static bool HoldAccept = false;
+
+			/// <summary>
+			/// True when the accept input may be used (not while a scene changes, the game is saved
+			/// or an accept is still held).
 			/// </summary>
 			public static bool CheckAcceptAllowed()
 			{
-				return !Control.ChangingScene && !Control.InSave;
+				return !Control.ChangingScene && !Control.InSave && !Control.HoldAccept;
+			}
+
+			/// <summary>
+			/// Sets whether an accept is held (false: the next accept can be used).
+			/// </summary>
+			public static void ResetHoldAccept(bool hold)
+			{
+				Control.HoldAccept = hold;
 			}
 
 			/// <summary>

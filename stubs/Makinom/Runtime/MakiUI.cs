@@ -3,6 +3,7 @@
 // kept and the events fire.
 using System.Collections.Generic;
 using UnityEngine;
+using VeldaRia.Makinom.Components;
 using VeldaRia.Makinom.UI;
 
 namespace VeldaRia.Makinom
@@ -158,11 +159,10 @@ namespace VeldaRia.Makinom
 			public static IUIBox CreateInfoBox(IContent title, UIText text, UIBoxSelection uiBox, float time,
 				GameObject parentObject, Vector3 offset, bool inputControl)
 			{
-				UIBox box = new UIBox(uiBox != null ? uiBox.Settings : null);
+				UIBoxComponent box = UIBoxComponent.Create(uiBox != null ? uiBox.Settings : null, parentObject);
 				box.Title = title;
 				box.Text = text;
 				box.VisibilityTime = time;
-				box.ParentObject = parentObject;
 				box.Offset = offset;
 				box.InControl = inputControl;
 				box.Show();

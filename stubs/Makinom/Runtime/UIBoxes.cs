@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using VeldaRia.Makinom.Components;
 using VeldaRia.Makinom.UI;
 
 namespace VeldaRia.Makinom.UI
@@ -527,635 +528,6 @@ namespace VeldaRia.Makinom.UI
 	}
 
 	/// <summary>
-	/// A UI box: keeps its content and state and calls its control. It ticks with Maki.Instance.
-	/// </summary>
-	public class UIBox : IUIBox
-	{
-		private UIBoxSetting settings;
-
-		private IUIBoxControl control;
-
-		private UIBoxState state = UIBoxState.Closed;
-
-		private float openDelay = 0;
-
-		private float time = 0;
-
-		private int selectedIndex = 0;
-
-		private List<UIInputContent> inputs = new List<UIInputContent>();
-
-		private List<UIContent> headers = new List<UIContent>();
-
-		private List<UIInputContent> tabs = new List<UIInputContent>();
-
-		private List<Component> inputComponents = new List<Component>();
-
-		private Dictionary<int, Color> highlights = new Dictionary<int, Color>();
-
-		private int selectedTab = 0;
-
-		private object extension;
-
-		/// <summary>
-		/// The width of an input row on the screen.
-		/// </summary>
-		public const float InputWidth = 300;
-
-		/// <summary>
-		/// The height of an input row on the screen.
-		/// </summary>
-		public const float InputHeight = 30;
-
-		/// <summary>
-		/// The box's title.
-		/// </summary>
-		public IContent Title;
-
-		/// <summary>
-		/// The box's text (info boxes).
-		/// </summary>
-		public UIText Text;
-
-		/// <summary>
-		/// The box's title content.
-		/// </summary>
-		public UIContent TitleContent;
-
-		/// <summary>
-		/// The box's content.
-		/// </summary>
-		public UIContent Content;
-
-		/// <summary>
-		/// The box's portrait.
-		/// </summary>
-		public UIPortrait Portrait;
-
-		/// <summary>
-		/// Closes the box after this time in seconds (0 or less: stays open).
-		/// </summary>
-		public float VisibilityTime = 0;
-
-		/// <summary>
-		/// The game object the box is placed at, or null.
-		/// </summary>
-		public GameObject ParentObject;
-
-		/// <summary>
-		/// The offset to the game object or screen position.
-		/// </summary>
-		public Vector3 Offset;
-
-		public UIBox(UIBoxSetting settings)
-		{
-			this.settings = settings != null ? settings : new UIBoxSetting();
-			this.IsFocusable = true;
-			this.FocusOnOpen = true;
-			this.InputID = Maki.Control.InputID;
-		}
-
-		public IUIBoxControl Control
-		{
-			get { return this.control; }
-			set { this.control = value; }
-		}
-
-		public bool FocusOnOpen { get; set; }
-
-		public bool IsHidden { get; set; }
-
-		public bool BlockTypewriter { get; set; }
-
-		public bool CanDragSort { get; set; }
-
-		public Vector2 ScreenOffset { get; set; }
-
-		public GameObject AtGameObject
-		{
-			get { return this.ParentObject; }
-			set { this.ParentObject = value; }
-		}
-
-		public object Tooltip { get; set; }
-
-		public object Extension
-		{
-			get { return this.extension; }
-		}
-
-		public int SelectedTab
-		{
-			get { return this.selectedTab; }
-		}
-
-		public bool IsCursorOver
-		{
-			get { return Maki.UI.CursorOverBox == this; }
-		}
-
-		/// <summary>
-		/// The tab buttons of the box.
-		/// </summary>
-		public List<UIInputContent> Tabs
-		{
-			get { return this.tabs; }
-		}
-
-		/// <summary>
-		/// The input components of the box.
-		/// </summary>
-		public List<Component> InputComponents
-		{
-			get { return this.inputComponents; }
-		}
-
-		/// <summary>
-		/// The highlight colors of the inputs by index.
-		/// </summary>
-		public Dictionary<int, Color> Highlights
-		{
-			get { return this.highlights; }
-		}
-
-		public void SetTabButtons<T>(List<T> tabs) where T : UIInputContent
-		{
-			this.tabs.Clear();
-			if(tabs != null)
-			{
-				for(int i = 0; i < tabs.Count; i++)
-				{
-					this.tabs.Add(tabs[i]);
-				}
-			}
-		}
-
-		public void SelectTab(int index, bool playAudio)
-		{
-			if(index >= 0 && index < this.tabs.Count && index != this.selectedTab)
-			{
-				this.selectedTab = index;
-				if(playAudio)
-				{
-					this.settings.Audio.PlayCursorMove();
-				}
-			}
-		}
-
-		public void SetInputList<T>(List<T> inputs) where T : Component
-		{
-			this.inputComponents.Clear();
-			if(inputs != null)
-			{
-				for(int i = 0; i < inputs.Count; i++)
-				{
-					this.inputComponents.Add(inputs[i]);
-				}
-			}
-		}
-
-		public void AddInput(int index, UIInputContent input)
-		{
-			if(input != null)
-			{
-				this.inputs.Insert(Math.Max(0, Math.Min(index, this.inputs.Count)), input);
-			}
-		}
-
-		public void ClearInputs()
-		{
-			this.inputs.Clear();
-			this.highlights.Clear();
-			this.selectedIndex = 0;
-		}
-
-		public void ClearInputsFrom(int index)
-		{
-			if(index >= 0 && index < this.inputs.Count)
-			{
-				this.inputs.RemoveRange(index, this.inputs.Count - index);
-			}
-			if(this.selectedIndex >= this.inputs.Count)
-			{
-				this.selectedIndex = this.inputs.Count > 0 ? this.inputs.Count - 1 : 0;
-			}
-		}
-
-		public void HighlightInput(int index, bool highlight, Color color)
-		{
-			if(highlight)
-			{
-				this.highlights[index] = color;
-			}
-			else
-			{
-				this.highlights.Remove(index);
-			}
-		}
-
-		/// <summary>
-		/// The screen rectangle of an input: the inputs are laid out as rows of a fixed height
-		/// below the box's position.
-		/// </summary>
-		public Rect GetInputBounds(int index)
-		{
-			return new Rect(this.Offset.x + this.ScreenOffset.x,
-				this.Offset.y + this.ScreenOffset.y + index * UIBox.InputHeight, UIBox.InputWidth, UIBox.InputHeight);
-		}
-
-		public void SetScreenPosition(Vector2 position)
-		{
-			this.Offset = position;
-		}
-
-		public void SetExtension(object extension)
-		{
-			this.extension = extension;
-		}
-
-		public void CloseAfter(float time)
-		{
-			this.VisibilityTime = time;
-			this.time = 0;
-		}
-
-		/// <summary>
-		/// The box handles no accept itself (its text is shown at once).
-		/// </summary>
-		public bool ExternalAccept()
-		{
-			return false;
-		}
-
-		/// <summary>
-		/// The box's content is always shown whole (at the bottom).
-		/// </summary>
-		public bool IsScrolledBottom()
-		{
-			return true;
-		}
-
-		/// <summary>
-		/// The box's content is always shown whole.
-		/// </summary>
-		public void ScrollToBottom()
-		{
-		}
-
-		public UIBoxSetting BoxSettings
-		{
-			get { return this.settings; }
-		}
-
-		public UIBaseLayout Layout
-		{
-			get;
-			set;
-		}
-
-		public bool InPause
-		{
-			get;
-			set;
-		}
-
-		public object SchematicContext
-		{
-			get;
-			set;
-		}
-
-		public bool IsFocusable
-		{
-			get;
-			set;
-		}
-
-		public int InputID
-		{
-			get;
-			set;
-		}
-
-		/// <summary>
-		/// True when the box takes input (it has a control).
-		/// </summary>
-		public bool InControl
-		{
-			get { return this.control != null; }
-			set { }
-		}
-
-		/// <summary>
-		/// The open state.
-		/// </summary>
-		public UIBoxState State
-		{
-			get { return this.state; }
-		}
-
-		public int SelectedIndex
-		{
-			get { return this.selectedIndex; }
-		}
-
-		/// <summary>
-		/// The inputs of the box.
-		/// </summary>
-		public List<UIInputContent> Inputs
-		{
-			get { return this.inputs; }
-		}
-
-		/// <summary>
-		/// The header contents of the box.
-		/// </summary>
-		public List<UIContent> Headers
-		{
-			get { return this.headers; }
-		}
-
-		public bool IsOpen
-		{
-			get { return UIBoxState.Opening == this.state || UIBoxState.Opened == this.state; }
-		}
-
-		public bool IsClosingOrClosed
-		{
-			get { return UIBoxState.Closing == this.state || UIBoxState.Closed == this.state; }
-		}
-
-		public bool IsVisible
-		{
-			get { return this.IsOpen || UIBoxState.Closing == this.state; }
-		}
-
-		public bool IsFocused
-		{
-			get { return Maki.UI.Focus == this; }
-		}
-
-		public bool IsControlable
-		{
-			get
-			{
-				return UIBoxState.Opened == this.state && this.IsFocused &&
-					(!Maki.Game.Paused || this.InPause) && !Maki.Control.ChangingScene;
-			}
-		}
-
-		public bool IsActive()
-		{
-			return UIBoxState.Opened == this.state || UIBoxState.Opening == this.state;
-		}
-
-		public void Open()
-		{
-			this.Open(0);
-		}
-
-		public void Open(float delay)
-		{
-			if(this.IsOpen)
-			{
-				return;
-			}
-			this.openDelay = delay;
-			this.time = 0;
-			this.state = UIBoxState.Opening;
-			IUIBoxOpen opening = this.control as IUIBoxOpen;
-			if(opening != null)
-			{
-				opening.BoxOpening(this);
-			}
-			Maki.UI.BoxOpened(this);
-			Maki.Instance.Tick += this.Tick;
-			if(delay <= 0)
-			{
-				this.Opened();
-			}
-		}
-
-		/// <summary>
-		/// Opens the box without a control (e.g. an info box).
-		/// </summary>
-		public void Show()
-		{
-			this.Open(0);
-		}
-
-		private void Opened()
-		{
-			this.state = UIBoxState.Opened;
-			this.time = 0;
-			if(this.control != null)
-			{
-				this.control.BoxOpened(this);
-			}
-			if(this.FocusOnOpen && this.IsFocusable && this.control != null)
-			{
-				this.RequestFocus();
-			}
-		}
-
-		public void Close()
-		{
-			if(this.IsOpen)
-			{
-				this.state = UIBoxState.Closing;
-				this.Closed();
-			}
-		}
-
-		public void CloseImmediately()
-		{
-			if(this.state != UIBoxState.Closed)
-			{
-				this.Closed();
-			}
-		}
-
-		private void Closed()
-		{
-			bool focused = this.IsFocused;
-			this.state = UIBoxState.Closed;
-			Maki.Instance.Tick -= this.Tick;
-			if(focused)
-			{
-				Maki.UI.Focus = null;
-				if(this.control != null)
-				{
-					this.control.FocusLost(this);
-				}
-			}
-			Maki.UI.BoxClosed(this);
-			if(this.control != null)
-			{
-				this.control.BoxClosed(this);
-			}
-		}
-
-		public void RequestFocus()
-		{
-			if(this.IsFocusable && this.IsOpen && !this.IsFocused && !Maki.UI.FocusBlocked)
-			{
-				IUIBox old = Maki.UI.Focus;
-				Maki.UI.Focus = this;
-				if(old != null && old.Control != null)
-				{
-					old.Control.FocusLost(old);
-				}
-				if(this.control != null)
-				{
-					this.control.FocusGained(this);
-				}
-			}
-		}
-
-		public void SetContent(UIContent title, UIContent content)
-		{
-			this.TitleContent = title;
-			this.Content = content;
-		}
-
-		public void SetHeaderContent(List<UIContent> headers)
-		{
-			this.headers = headers != null ? headers : new List<UIContent>();
-		}
-
-		public void SetInputs<T>(List<T> inputs) where T : UIInputContent
-		{
-			this.inputs.Clear();
-			if(inputs != null)
-			{
-				for(int i = 0; i < inputs.Count; i++)
-				{
-					this.inputs.Add(inputs[i]);
-				}
-			}
-			if(this.selectedIndex >= this.inputs.Count)
-			{
-				this.selectedIndex = this.inputs.Count > 0 ? this.inputs.Count - 1 : 0;
-			}
-		}
-
-		public void SelectInput(int index, bool playAudio)
-		{
-			if(index >= 0 && index < this.inputs.Count && index != this.selectedIndex)
-			{
-				this.selectedIndex = index;
-				if(playAudio)
-				{
-					Maki.UIBoxes.audio.PlayCursorMove();
-				}
-				IUIBoxInput input = this.control as IUIBoxInput;
-				if(input != null)
-				{
-					input.InputSelected(this, index);
-				}
-			}
-		}
-
-		public void SetPortrait(UIPortrait portrait)
-		{
-			this.Portrait = portrait;
-		}
-
-		/// <summary>
-		/// Uses the ok button (or the selected input) as the box's input would.
-		/// </summary>
-		public void Accept()
-		{
-			if(this.control == null)
-			{
-				return;
-			}
-			IUIBoxInput input = this.control as IUIBoxInput;
-			if(input != null && this.selectedIndex < this.inputs.Count)
-			{
-				if(this.inputs[this.selectedIndex].IsActive)
-				{
-					input.InputAccepted(this, this.selectedIndex);
-				}
-				else
-				{
-					Maki.UIBoxes.audio.PlayFail();
-				}
-			}
-			else if(this.control.IsOkButtonActive(this))
-			{
-				this.control.Accepted(this);
-			}
-		}
-
-		/// <summary>
-		/// Uses the cancel button as the box's input would.
-		/// </summary>
-		public void Cancel()
-		{
-			if(this.control != null && this.control.IsCancelButtonActive(this))
-			{
-				this.control.Canceled(this);
-			}
-		}
-
-		/// <summary>
-		/// The frame of the box: opening delay, visibility time, the control's ticks and the
-		/// accept and cancel keys.
-		/// </summary>
-		public void Tick()
-		{
-			float delta = this.InPause ? Time.unscaledDeltaTime : Maki.Game.DeltaTime;
-			if(UIBoxState.Opening == this.state)
-			{
-				this.time += delta;
-				if(this.time >= this.openDelay)
-				{
-					this.Opened();
-				}
-				return;
-			}
-			if(UIBoxState.Opened != this.state)
-			{
-				return;
-			}
-			if(this.VisibilityTime > 0)
-			{
-				this.time += delta;
-				if(this.time >= this.VisibilityTime)
-				{
-					this.Close();
-					return;
-				}
-			}
-			if(this.control == null)
-			{
-				return;
-			}
-			if(!this.IsFocused)
-			{
-				this.control.UnfocusedTick(this);
-			}
-			else if(!this.IsControlable)
-			{
-				this.control.NotControlableTick(this);
-			}
-			else if(!this.control.Tick(this))
-			{
-				UIBoxControlSettings keys = this.settings.Controls;
-				if(InputKey.GetButton(keys.acceptKey.StoredAsset, this.InputID) && Maki.Control.CheckAcceptAllowed())
-				{
-					this.Accept();
-				}
-				else if(InputKey.GetButton(keys.cancelKey.StoredAsset, this.InputID))
-				{
-					this.Cancel();
-				}
-			}
-		}
-	}
-
-	/// <summary>
 	/// The asset of a UI box's settings.
 	/// </summary>
 	public class UIBoxAsset : MakinomGenericAsset<UIBoxSetting>
@@ -1197,7 +569,7 @@ namespace VeldaRia.Makinom.UI
 		/// </summary>
 		public IUIBox Create()
 		{
-			this.box = new UIBox(this.Settings);
+			this.box = UIBoxComponent.Create(this.Settings, null);
 			return this.box;
 		}
 
@@ -1206,10 +578,8 @@ namespace VeldaRia.Makinom.UI
 		/// </summary>
 		public IUIBox Create(GameObject parent)
 		{
-			UIBox created = new UIBox(this.Settings);
-			created.ParentObject = parent;
-			this.box = created;
-			return created;
+			this.box = UIBoxComponent.Create(this.Settings, parent);
+			return this.box;
 		}
 
 		/// <summary>
@@ -1255,7 +625,7 @@ namespace VeldaRia.Makinom.UI
 		/// </summary>
 		public virtual void SetBoxOffset(IUIBox box, Vector2 offset)
 		{
-			UIBox uiBox = box as UIBox;
+			UIBoxComponent uiBox = box as UIBoxComponent;
 			if(uiBox != null)
 			{
 				uiBox.Offset = offset;
@@ -1497,6 +867,768 @@ namespace VeldaRia.Makinom
 			IUIBox created = this.box.Create(parent);
 			created.Layout = this.layout.GetScreen();
 			return created;
+		}
+	}
+}
+
+namespace VeldaRia.Makinom.Components
+{
+	/// <summary>
+	/// A UI box on a game object: keeps its content and state and calls its control. It ticks
+	/// each frame (Update); its text is typed out at the game's text speed.
+	/// </summary>
+	public class UIBoxComponent : MonoBehaviour, IUIBox
+	{
+		/// <summary>
+		/// The characters typed per second at text speed 1.
+		/// </summary>
+		public const float CharactersPerSecond = 60;
+
+		/// <summary>
+		/// The box's settings.
+		/// </summary>
+		protected UIBoxSetting boxSettings = new UIBoxSetting();
+
+		/// <summary>
+		/// The inputs of the box.
+		/// </summary>
+		protected List<UIInputContent> inputList = new List<UIInputContent>();
+
+		/// <summary>
+		/// The index of the selected input.
+		/// </summary>
+		protected int selectedIndex = 0;
+
+		private float typedCharacters = 0;
+
+		private IUIBoxControl control;
+
+		private UIBoxState state = UIBoxState.Closed;
+
+		private float openDelay = 0;
+
+		private float time = 0;
+
+		private List<UIContent> headers = new List<UIContent>();
+
+		private List<UIInputContent> tabs = new List<UIInputContent>();
+
+		private List<Component> inputComponents = new List<Component>();
+
+		private Dictionary<int, Color> highlights = new Dictionary<int, Color>();
+
+		private int selectedTab = 0;
+
+		private object extension;
+
+		/// <summary>
+		/// The width of an input row on the screen.
+		/// </summary>
+		public const float InputWidth = 300;
+
+		/// <summary>
+		/// The height of an input row on the screen.
+		/// </summary>
+		public const float InputHeight = 30;
+
+		/// <summary>
+		/// The box's title.
+		/// </summary>
+		public IContent Title;
+
+		/// <summary>
+		/// The box's text (info boxes).
+		/// </summary>
+		public UIText Text;
+
+		/// <summary>
+		/// The box's title content.
+		/// </summary>
+		public UIContent TitleContent;
+
+		/// <summary>
+		/// The box's content.
+		/// </summary>
+		public UIContent Content;
+
+		/// <summary>
+		/// The box's portrait.
+		/// </summary>
+		public UIPortrait Portrait;
+
+		/// <summary>
+		/// Closes the box after this time in seconds (0 or less: stays open).
+		/// </summary>
+		public float VisibilityTime = 0;
+
+		/// <summary>
+		/// The game object the box is placed at, or null.
+		/// </summary>
+		public GameObject ParentObject;
+
+		/// <summary>
+		/// The offset to the game object or screen position.
+		/// </summary>
+		public Vector3 Offset;
+
+		/// <summary>
+		/// Creates a UI box on a new game object.
+		/// </summary>
+		public static UIBoxComponent Create(UIBoxSetting settings, GameObject parent)
+		{
+			UIBoxComponent box = new GameObject("UIBox").AddComponent<UIBoxComponent>();
+			box.Init(settings);
+			box.ParentObject = parent;
+			return box;
+		}
+
+		/// <summary>
+		/// Sets the box's settings.
+		/// </summary>
+		public virtual void Init(UIBoxSetting settings)
+		{
+			this.boxSettings = settings != null ? settings : new UIBoxSetting();
+			this.IsFocusable = true;
+			this.FocusOnOpen = true;
+			this.InputID = Maki.Control.InputID;
+		}
+
+		/// <summary>
+		/// The box's text as it is typed out.
+		/// </summary>
+		public string FullText
+		{
+			get
+			{
+				return this.Text != null ? this.Text.text :
+					(this.Content != null ? this.Content.mainContent.text : "");
+			}
+		}
+
+		/// <summary>
+		/// True while the box's text is being typed out.
+		/// </summary>
+		public bool IsTyping
+		{
+			get
+			{
+				return this.IsOpen && !this.BlockTypewriter && Maki.Game.TextSpeed > 0 &&
+					this.typedCharacters < this.FullText.Length;
+			}
+		}
+
+		/// <summary>
+		/// The part of the text typed out so far.
+		/// </summary>
+		public string TypedText
+		{
+			get
+			{
+				string text = this.FullText;
+				return this.IsTyping ? text.Substring(0, (int)this.typedCharacters) : text;
+			}
+		}
+
+		/// <summary>
+		/// True when the box has or can get the focus for input.
+		/// </summary>
+		public bool CheckInputFocus()
+		{
+			return this.IsFocused || (this.IsFocusable && this.IsOpen && !Maki.UI.FocusBlocked);
+		}
+
+		/// <summary>
+		/// Selects an input (by a click on it).
+		/// </summary>
+		public void InputSelected(int index)
+		{
+			this.SelectInput(index, true);
+		}
+
+		/// <summary>
+		/// Selects and accepts an input (by a click on it).
+		/// </summary>
+		public void InputAccepted(int index)
+		{
+			IUIBoxInput input = this.control as IUIBoxInput;
+			if(input != null && index >= 0 && index < this.inputList.Count)
+			{
+				this.selectedIndex = index;
+				if(this.inputList[index].IsActive)
+				{
+					input.InputAccepted(this, index);
+				}
+				else
+				{
+					this.boxSettings.Audio.PlayFail();
+				}
+			}
+		}
+
+		public IUIBoxControl Control
+		{
+			get { return this.control; }
+			set { this.control = value; }
+		}
+
+		public bool FocusOnOpen { get; set; }
+
+		public bool IsHidden { get; set; }
+
+		public bool BlockTypewriter { get; set; }
+
+		public bool CanDragSort { get; set; }
+
+		public Vector2 ScreenOffset { get; set; }
+
+		public GameObject AtGameObject
+		{
+			get { return this.ParentObject; }
+			set { this.ParentObject = value; }
+		}
+
+		public object Tooltip { get; set; }
+
+		public object Extension
+		{
+			get { return this.extension; }
+		}
+
+		public int SelectedTab
+		{
+			get { return this.selectedTab; }
+		}
+
+		public bool IsCursorOver
+		{
+			get { return Maki.UI.CursorOverBox == this; }
+		}
+
+		/// <summary>
+		/// The tab buttons of the box.
+		/// </summary>
+		public List<UIInputContent> Tabs
+		{
+			get { return this.tabs; }
+		}
+
+		/// <summary>
+		/// The input components of the box.
+		/// </summary>
+		public List<Component> InputComponents
+		{
+			get { return this.inputComponents; }
+		}
+
+		/// <summary>
+		/// The highlight colors of the inputs by index.
+		/// </summary>
+		public Dictionary<int, Color> Highlights
+		{
+			get { return this.highlights; }
+		}
+
+		public void SetTabButtons<T>(List<T> tabs) where T : UIInputContent
+		{
+			this.tabs.Clear();
+			if(tabs != null)
+			{
+				for(int i = 0; i < tabs.Count; i++)
+				{
+					this.tabs.Add(tabs[i]);
+				}
+			}
+		}
+
+		public void SelectTab(int index, bool playAudio)
+		{
+			if(index >= 0 && index < this.tabs.Count && index != this.selectedTab)
+			{
+				this.selectedTab = index;
+				if(playAudio)
+				{
+					this.boxSettings.Audio.PlayCursorMove();
+				}
+			}
+		}
+
+		public void SetInputList<T>(List<T> inputs) where T : Component
+		{
+			this.inputComponents.Clear();
+			if(inputs != null)
+			{
+				for(int i = 0; i < inputs.Count; i++)
+				{
+					this.inputComponents.Add(inputs[i]);
+				}
+			}
+		}
+
+		public void AddInput(int index, UIInputContent input)
+		{
+			if(input != null)
+			{
+				this.inputList.Insert(Math.Max(0, Math.Min(index, this.inputList.Count)), input);
+			}
+		}
+
+		public void ClearInputs()
+		{
+			this.inputList.Clear();
+			this.highlights.Clear();
+			this.selectedIndex = 0;
+		}
+
+		public void ClearInputsFrom(int index)
+		{
+			if(index >= 0 && index < this.inputList.Count)
+			{
+				this.inputList.RemoveRange(index, this.inputList.Count - index);
+			}
+			if(this.selectedIndex >= this.inputList.Count)
+			{
+				this.selectedIndex = this.inputList.Count > 0 ? this.inputList.Count - 1 : 0;
+			}
+		}
+
+		public void HighlightInput(int index, bool highlight, Color color)
+		{
+			if(highlight)
+			{
+				this.highlights[index] = color;
+			}
+			else
+			{
+				this.highlights.Remove(index);
+			}
+		}
+
+		/// <summary>
+		/// The screen rectangle of an input: the inputs are laid out as rows of a fixed height
+		/// below the box's position.
+		/// </summary>
+		public Rect GetInputBounds(int index)
+		{
+			return new Rect(this.Offset.x + this.ScreenOffset.x,
+				this.Offset.y + this.ScreenOffset.y + index * UIBoxComponent.InputHeight, UIBoxComponent.InputWidth, UIBoxComponent.InputHeight);
+		}
+
+		public void SetScreenPosition(Vector2 position)
+		{
+			this.Offset = position;
+		}
+
+		public void SetExtension(object extension)
+		{
+			this.extension = extension;
+		}
+
+		public void CloseAfter(float time)
+		{
+			this.VisibilityTime = time;
+			this.time = 0;
+		}
+
+		/// <summary>
+		/// Finishes typing the text, true when the text was still typed.
+		/// </summary>
+		public bool ExternalAccept()
+		{
+			if(this.IsTyping)
+			{
+				this.typedCharacters = this.FullText.Length;
+				return true;
+			}
+			return false;
+		}
+
+		/// <summary>
+		/// The box's content is always shown whole (at the bottom).
+		/// </summary>
+		public bool IsScrolledBottom()
+		{
+			return true;
+		}
+
+		/// <summary>
+		/// The box's content is always shown whole.
+		/// </summary>
+		public void ScrollToBottom()
+		{
+		}
+
+		public UIBoxSetting BoxSettings
+		{
+			get { return this.boxSettings; }
+		}
+
+		public UIBaseLayout Layout
+		{
+			get;
+			set;
+		}
+
+		public bool InPause
+		{
+			get;
+			set;
+		}
+
+		public object SchematicContext
+		{
+			get;
+			set;
+		}
+
+		public bool IsFocusable
+		{
+			get;
+			set;
+		}
+
+		public int InputID
+		{
+			get;
+			set;
+		}
+
+		/// <summary>
+		/// True when the box takes input (it has a control).
+		/// </summary>
+		public bool InControl
+		{
+			get { return this.control != null; }
+			set { }
+		}
+
+		/// <summary>
+		/// The open state.
+		/// </summary>
+		public UIBoxState State
+		{
+			get { return this.state; }
+		}
+
+		public int SelectedIndex
+		{
+			get { return this.selectedIndex; }
+		}
+
+		/// <summary>
+		/// The inputs of the box.
+		/// </summary>
+		public List<UIInputContent> Inputs
+		{
+			get { return this.inputList; }
+		}
+
+		/// <summary>
+		/// The header contents of the box.
+		/// </summary>
+		public List<UIContent> Headers
+		{
+			get { return this.headers; }
+		}
+
+		public bool IsOpen
+		{
+			get { return UIBoxState.Opening == this.state || UIBoxState.Opened == this.state; }
+		}
+
+		public bool IsClosingOrClosed
+		{
+			get { return UIBoxState.Closing == this.state || UIBoxState.Closed == this.state; }
+		}
+
+		public bool IsVisible
+		{
+			get { return this.IsOpen || UIBoxState.Closing == this.state; }
+		}
+
+		public bool IsFocused
+		{
+			get { return Maki.UI.Focus == this; }
+		}
+
+		public bool IsControlable
+		{
+			get
+			{
+				return UIBoxState.Opened == this.state && this.IsFocused &&
+					(!Maki.Game.Paused || this.InPause) && !Maki.Control.ChangingScene;
+			}
+		}
+
+		public bool IsActive()
+		{
+			return UIBoxState.Opened == this.state || UIBoxState.Opening == this.state;
+		}
+
+		public void Open()
+		{
+			this.Open(0);
+		}
+
+		public void Open(float delay)
+		{
+			if(this.IsOpen)
+			{
+				return;
+			}
+			this.openDelay = delay;
+			this.time = 0;
+			this.state = UIBoxState.Opening;
+			IUIBoxOpen opening = this.control as IUIBoxOpen;
+			if(opening != null)
+			{
+				opening.BoxOpening(this);
+			}
+			Maki.UI.BoxOpened(this);
+			this.typedCharacters = 0;
+			if(delay <= 0)
+			{
+				this.Opened();
+			}
+		}
+
+		/// <summary>
+		/// Opens the box without a control (e.g. an info box).
+		/// </summary>
+		public void Show()
+		{
+			this.Open(0);
+		}
+
+		private void Opened()
+		{
+			this.state = UIBoxState.Opened;
+			this.time = 0;
+			if(this.control != null)
+			{
+				this.control.BoxOpened(this);
+			}
+			if(this.FocusOnOpen && this.IsFocusable && this.control != null)
+			{
+				this.RequestFocus();
+			}
+		}
+
+		public void Close()
+		{
+			if(this.IsOpen)
+			{
+				this.state = UIBoxState.Closing;
+				this.Closed();
+			}
+		}
+
+		public void CloseImmediately()
+		{
+			if(this.state != UIBoxState.Closed)
+			{
+				this.Closed();
+			}
+		}
+
+		private void Closed()
+		{
+			bool focused = this.IsFocused;
+			this.state = UIBoxState.Closed;
+			if(focused)
+			{
+				Maki.UI.Focus = null;
+				if(this.control != null)
+				{
+					this.control.FocusLost(this);
+				}
+			}
+			Maki.UI.BoxClosed(this);
+			if(this.control != null)
+			{
+				this.control.BoxClosed(this);
+			}
+		}
+
+		public void RequestFocus()
+		{
+			if(this.IsFocusable && this.IsOpen && !this.IsFocused && !Maki.UI.FocusBlocked)
+			{
+				IUIBox old = Maki.UI.Focus;
+				Maki.UI.Focus = this;
+				if(old != null && old.Control != null)
+				{
+					old.Control.FocusLost(old);
+				}
+				if(this.control != null)
+				{
+					this.control.FocusGained(this);
+				}
+			}
+		}
+
+		public void SetContent(UIContent title, UIContent content)
+		{
+			this.TitleContent = title;
+			this.Content = content;
+		}
+
+		public void SetHeaderContent(List<UIContent> headers)
+		{
+			this.headers = headers != null ? headers : new List<UIContent>();
+		}
+
+		public void SetInputs<T>(List<T> inputs) where T : UIInputContent
+		{
+			this.inputList.Clear();
+			if(inputs != null)
+			{
+				for(int i = 0; i < inputs.Count; i++)
+				{
+					this.inputList.Add(inputs[i]);
+				}
+			}
+			if(this.selectedIndex >= this.inputList.Count)
+			{
+				this.selectedIndex = this.inputList.Count > 0 ? this.inputList.Count - 1 : 0;
+			}
+		}
+
+		public void SelectInput(int index, bool playAudio)
+		{
+			if(index >= 0 && index < this.inputList.Count && index != this.selectedIndex)
+			{
+				this.selectedIndex = index;
+				if(playAudio)
+				{
+					Maki.UIBoxes.audio.PlayCursorMove();
+				}
+				IUIBoxInput input = this.control as IUIBoxInput;
+				if(input != null)
+				{
+					input.InputSelected(this, index);
+				}
+			}
+		}
+
+		public void SetPortrait(UIPortrait portrait)
+		{
+			this.Portrait = portrait;
+		}
+
+		/// <summary>
+		/// The ok button was clicked.
+		/// </summary>
+		public virtual void OkButtonClicked()
+		{
+			if(this.control != null && this.control.IsOkButtonActive(this))
+			{
+				this.control.Accepted(this);
+			}
+		}
+
+		/// <summary>
+		/// Uses the accept input as the box's input would (host-side: presses accept).
+		/// </summary>
+		public void Accept()
+		{
+			this.InternalAccept();
+		}
+
+		/// <summary>
+		/// The accept input: finishes the typed text, else accepts the selected input or the ok button.
+		/// </summary>
+		protected virtual void InternalAccept()
+		{
+			if(this.ExternalAccept() || this.control == null)
+			{
+				return;
+			}
+			IUIBoxInput input = this.control as IUIBoxInput;
+			if(input != null && this.selectedIndex < this.inputList.Count)
+			{
+				if(this.inputList[this.selectedIndex].IsActive)
+				{
+					input.InputAccepted(this, this.selectedIndex);
+				}
+				else
+				{
+					Maki.UIBoxes.audio.PlayFail();
+				}
+			}
+			else if(this.control.IsOkButtonActive(this))
+			{
+				this.control.Accepted(this);
+			}
+		}
+
+		/// <summary>
+		/// Uses the cancel button as the box's input would (host-side: presses cancel).
+		/// </summary>
+		public void Cancel()
+		{
+			if(this.control != null && this.control.IsCancelButtonActive(this))
+			{
+				this.control.Canceled(this);
+			}
+		}
+
+		/// <summary>
+		/// The frame of the box: opening delay, typing, visibility time, the control's ticks and
+		/// the accept and cancel keys.
+		/// </summary>
+		protected virtual void Update()
+		{
+			float delta = this.InPause ? Time.unscaledDeltaTime : Maki.Game.DeltaTime;
+			if(this.IsTyping)
+			{
+				this.typedCharacters += delta * UIBoxComponent.CharactersPerSecond * Maki.Game.TextSpeed;
+			}
+			if(UIBoxState.Opening == this.state)
+			{
+				this.time += delta;
+				if(this.time >= this.openDelay)
+				{
+					this.Opened();
+				}
+				return;
+			}
+			if(UIBoxState.Opened != this.state)
+			{
+				return;
+			}
+			if(this.VisibilityTime > 0)
+			{
+				this.time += delta;
+				if(this.time >= this.VisibilityTime)
+				{
+					this.Close();
+					return;
+				}
+			}
+			if(this.control == null)
+			{
+				return;
+			}
+			if(!this.IsFocused)
+			{
+				this.control.UnfocusedTick(this);
+			}
+			else if(!this.IsControlable)
+			{
+				this.control.NotControlableTick(this);
+			}
+			else if(!this.control.Tick(this))
+			{
+				UIBoxControlSettings keys = this.boxSettings.Controls;
+				if(InputKey.GetButton(keys.acceptKey.StoredAsset, this.InputID) && Maki.Control.CheckAcceptAllowed())
+				{
+					this.InternalAccept();
+				}
+				else if(InputKey.GetButton(keys.cancelKey.StoredAsset, this.InputID))
+				{
+					this.Cancel();
+				}
+			}
 		}
 	}
 }

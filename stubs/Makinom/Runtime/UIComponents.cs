@@ -1,0 +1,581 @@
+// Stand-in for the base framework (VeldaRia.Makinom): the UI components of the Unity UI: HUD
+// components and content providers (a provider hands its user to the content components below
+// it), list components that spawn a prefab per content, input components of UI boxes, portrait,
+// color changer and line renderer components. They keep their state; nothing is drawn.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using VeldaRia.Makinom.UI;
+
+namespace VeldaRia.Makinom.Components
+{
+	/// <summary>
+	/// The root component of a HUD's game object.
+	/// </summary>
+	public class HUDComponent : UIBehaviour, ISerializationCallbackReceiver
+	{
+		/// <summary>
+		/// The HUD shown by the component, or null.
+		/// </summary>
+		public IHUD HUD;
+
+		/// <summary>
+		/// Stores the component's settings before Unity serializes it.
+		/// </summary>
+		public virtual void OnBeforeSerialize()
+		{
+		}
+
+		/// <summary>
+		/// Loads the component's settings after Unity deserialized it.
+		/// </summary>
+		public virtual void OnAfterDeserialize()
+		{
+		}
+	}
+
+	/// <summary>
+	/// Provides the user (content) that the HUD content components below it show.
+	/// </summary>
+	public class HUDContentProviderComponent : MonoBehaviour
+	{
+		private object user;
+
+		private int inputID = 0;
+
+		private DataCall dataCall = new DataCall();
+
+		/// <summary>
+		/// Fired when the user changes.
+		/// </summary>
+		public event Notify UserChanged;
+
+		/// <summary>
+		/// The user shown (e.g. a combatant).
+		/// </summary>
+		public object User
+		{
+			get { return this.user; }
+		}
+
+		/// <summary>
+		/// The input ID of the HUD.
+		/// </summary>
+		public int InputID
+		{
+			get { return this.inputID; }
+		}
+
+		/// <summary>
+		/// The call with the user.
+		/// </summary>
+		public DataCall DataCall
+		{
+			get { return this.dataCall; }
+		}
+
+		/// <summary>
+		/// The HUD component at the root of the provider, or null.
+		/// </summary>
+		public HUDComponent RootHUD
+		{
+			get { return this.GetComponentInParent<HUDComponent>(); }
+		}
+
+		/// <summary>
+		/// Sets the user and input ID; the content components below update.
+		/// </summary>
+		public virtual void Init(object user, int inputID)
+		{
+			this.user = user;
+			this.inputID = inputID;
+			this.dataCall = new DataCall(user);
+			if(this.UserChanged != null)
+			{
+				this.UserChanged();
+			}
+		}
+
+		/// <summary>
+		/// True when a content's game object may be activated (the provider is active).
+		/// </summary>
+		public virtual bool CheckRootActivate(GameObject gameObject)
+		{
+			return this.gameObject.activeInHierarchy;
+		}
+
+		protected virtual void Start()
+		{
+		}
+
+		protected virtual void OnDestroy()
+		{
+		}
+	}
+
+	/// <summary>
+	/// A provider that takes its user from a parent provider (e.g. a combatant's equipment slot).
+	/// </summary>
+	public abstract class HUDSubContentProviderComponent<T> : HUDContentProviderComponent where T : new()
+	{
+		/// <summary>
+		/// The settings.
+		/// </summary>
+		[NonSerialized]
+		public T settings = new T();
+
+		/// <summary>
+		/// The parent provider.
+		/// </summary>
+		protected HUDContentProviderComponent contentProvider;
+
+		/// <summary>
+		/// Updates the user from the parent provider.
+		/// </summary>
+		public abstract void UpdateContent();
+
+		protected override void Start()
+		{
+			base.Start();
+			if(this.transform.parent != null)
+			{
+				this.contentProvider = this.transform.parent.GetComponentInParent<HUDContentProviderComponent>();
+			}
+			if(this.contentProvider != null)
+			{
+				this.contentProvider.UserChanged += this.UpdateContent;
+			}
+			this.UpdateContent();
+		}
+
+		protected override void OnDestroy()
+		{
+			base.OnDestroy();
+			if(this.contentProvider != null)
+			{
+				this.contentProvider.UserChanged -= this.UpdateContent;
+			}
+		}
+	}
+
+	/// <summary>
+	/// A component that shows content of the provider above it.
+	/// </summary>
+	public abstract class HUDContentComponent<T> : MonoBehaviour where T : new()
+	{
+		/// <summary>
+		/// The settings.
+		/// </summary>
+		[NonSerialized]
+		public T settings = new T();
+
+		/// <summary>
+		/// The provider of the content.
+		/// </summary>
+		protected HUDContentProviderComponent contentProvider;
+
+		/// <summary>
+		/// The component's notifications are registered.
+		/// </summary>
+		protected bool isRegistered = false;
+
+		/// <summary>
+		/// Updates the shown content.
+		/// </summary>
+		public abstract void UpdateContent();
+
+		/// <summary>
+		/// Registers the component with its provider.
+		/// </summary>
+		public virtual void Register()
+		{
+			if(!this.isRegistered && this.contentProvider != null)
+			{
+				this.isRegistered = true;
+				this.contentProvider.UserChanged += this.UpdateContent;
+			}
+		}
+
+		/// <summary>
+		/// Unregisters the component from its provider.
+		/// </summary>
+		public virtual void Unregister()
+		{
+			if(this.isRegistered && this.contentProvider != null)
+			{
+				this.isRegistered = false;
+				this.contentProvider.UserChanged -= this.UpdateContent;
+			}
+		}
+
+		/// <summary>
+		/// Finds the provider, registers and shows the content.
+		/// </summary>
+		protected virtual void Start()
+		{
+			this.contentProvider = this.GetComponentInParent<HUDContentProviderComponent>();
+			this.Register();
+			this.UpdateContent();
+		}
+
+		/// <summary>
+		/// Called each frame.
+		/// </summary>
+		protected virtual void Update()
+		{
+		}
+
+		/// <summary>
+		/// Sets the default settings.
+		/// </summary>
+		protected virtual void Reset()
+		{
+			this.settings = new T();
+		}
+
+		protected virtual void OnDestroy()
+		{
+			this.Unregister();
+		}
+	}
+
+	/// <summary>
+	/// The settings of a list component: the list's settings and the prefab spawned per content.
+	/// </summary>
+	public class HUDListContentSettings<T> : BaseData where T : new()
+	{
+		/// <summary>
+		/// The list's settings.
+		/// </summary>
+		public T setting = new T();
+
+		/// <summary>
+		/// The prefab spawned for each content.
+		/// </summary>
+		public GameObject prefab;
+
+		/// <summary>
+		/// The parent of the spawned prefabs (this game object when none).
+		/// </summary>
+		public GameObject parent;
+	}
+
+	/// <summary>
+	/// A component that spawns a prefab (with a content provider) for each content of a list.
+	/// </summary>
+	public abstract class BaseHUDListContentComponent<T> : HUDContentComponent<HUDListContentSettings<T>> where T : new()
+	{
+		/// <summary>
+		/// The spawned prefabs.
+		/// </summary>
+		protected List<GameObject> prefabs = new List<GameObject>();
+
+		/// <summary>
+		/// Spawns (or reuses) the prefab at an index and gives its provider the content.
+		/// </summary>
+		protected virtual GameObject CreatePrefab(int index, GameObject prefab, object content)
+		{
+			if(prefab == null)
+			{
+				prefab = this.settings.prefab;
+			}
+			while(this.prefabs.Count <= index)
+			{
+				this.prefabs.Add(null);
+			}
+			GameObject instance = this.prefabs[index];
+			if(instance == null && prefab != null)
+			{
+				instance = UnityWrapper.Instantiate(prefab,
+					this.settings.parent != null ? this.settings.parent.transform : this.transform);
+				this.prefabs[index] = instance;
+			}
+			if(instance != null)
+			{
+				instance.SetActive(true);
+				HUDContentProviderComponent provider = instance.GetComponent<HUDContentProviderComponent>();
+				if(provider == null)
+				{
+					provider = instance.AddComponent<HUDContentProviderComponent>();
+				}
+				provider.Init(content, this.contentProvider != null ? this.contentProvider.InputID : Maki.Control.InputID);
+			}
+			return instance;
+		}
+
+		/// <summary>
+		/// Disables the prefabs from an index on.
+		/// </summary>
+		protected virtual void DisablePrefabs(int fromIndex)
+		{
+			for(int i = fromIndex; i < this.prefabs.Count; i++)
+			{
+				if(this.prefabs[i] != null)
+				{
+					this.prefabs[i].SetActive(false);
+				}
+			}
+		}
+	}
+
+	/// <summary>
+	/// A component showing the text of its settings for the provider's user.
+	/// </summary>
+	public abstract class BaseHUDTextContentComponent<T> : HUDContentComponent<T> where T : IHUDTextSettings, new()
+	{
+		/// <summary>
+		/// The shown text.
+		/// </summary>
+		public string text = "";
+
+		public override void UpdateContent()
+		{
+			UIText content = this.contentProvider != null ? this.settings.GetContent(this.contentProvider.DataCall) : null;
+			this.text = content != null ? content.text : "";
+		}
+	}
+
+	/// <summary>
+	/// A value bar component for the provider's user.
+	/// </summary>
+	public abstract class BaseHUDValueBarContentComponent<T> : HUDContentComponent<T>, IHUDValueBar where T : IHUDValueBarSettings, new()
+	{
+		/// <summary>
+		/// The bar's filling (0-1).
+		/// </summary>
+		public float filling = 0;
+
+		/// <summary>
+		/// The bar's displayed value.
+		/// </summary>
+		public float displayedValue = 0;
+
+		public override void UpdateContent()
+		{
+			float value = 0, displayed = 0, min = 0, max = 0;
+			if(this.contentProvider != null &&
+				this.settings.GetValues(this.contentProvider.DataCall, ref value, ref displayed, ref min, ref max))
+			{
+				this.displayedValue = displayed;
+				this.filling = ValueHelper.GetPercent(displayed, min, max);
+			}
+			else
+			{
+				this.displayedValue = 0;
+				this.filling = 0;
+			}
+		}
+	}
+
+	/// <summary>
+	/// An icon bar component for the provider's user.
+	/// </summary>
+	public abstract class BaseHUDIconBarContentComponent<T> : BaseHUDValueBarContentComponent<T> where T : IHUDValueBarSettings, new()
+	{
+	}
+
+	/// <summary>
+	/// Shows the content of a UI box input (text and icon).
+	/// </summary>
+	public class UIContentComponent : MonoBehaviour
+	{
+		/// <summary>
+		/// The shown text.
+		/// </summary>
+		public string text = "";
+
+		/// <summary>
+		/// Shows a text.
+		/// </summary>
+		public virtual void SetText(UIText content)
+		{
+			this.text = content != null ? content.text : "";
+		}
+	}
+
+	/// <summary>
+	/// An input of a UI box as a component (e.g. a button).
+	/// </summary>
+	public abstract class UIInputComponent : MonoBehaviour, IPointerClickHandler, ISerializationCallbackReceiver
+	{
+		/// <summary>
+		/// The box of the input.
+		/// </summary>
+		protected UIBoxComponent box;
+
+		/// <summary>
+		/// The index of the input in its box.
+		/// </summary>
+		protected int index = -1;
+
+		/// <summary>
+		/// The input's selectable (e.g. button).
+		/// </summary>
+		public abstract Selectable Selectable
+		{
+			get;
+		}
+
+		/// <summary>
+		/// Sets the box and index of the input.
+		/// </summary>
+		public virtual void Init(UIBoxComponent box, int index)
+		{
+			this.box = box;
+			this.index = index;
+		}
+
+		/// <summary>
+		/// Accepts the input, true when it was accepted.
+		/// </summary>
+		public virtual bool Accept()
+		{
+			if(this.box != null)
+			{
+				this.box.InputAccepted(this.index);
+				return true;
+			}
+			return false;
+		}
+
+		/// <summary>
+		/// A click selects the input.
+		/// </summary>
+		public virtual void OnPointerClick(PointerEventData data)
+		{
+			if(this.box != null)
+			{
+				this.box.InputSelected(this.index);
+			}
+		}
+
+		/// <summary>
+		/// Sets the input's content.
+		/// </summary>
+		public abstract void SetContent(UIInputContent content, Queue<UIContentComponent> typewriterContent);
+
+		public virtual void OnBeforeSerialize()
+		{
+		}
+
+		public virtual void OnAfterDeserialize()
+		{
+		}
+	}
+
+	/// <summary>
+	/// Forwards pointer clicks on its game object to an input component.
+	/// </summary>
+	public class PointerClickForwarder : MonoBehaviour, IPointerClickHandler
+	{
+		/// <summary>
+		/// The input the clicks go to.
+		/// </summary>
+		public UIInputComponent parent;
+
+		public void OnPointerClick(PointerEventData data)
+		{
+			if(this.parent != null)
+			{
+				this.parent.OnPointerClick(data);
+			}
+		}
+	}
+
+	/// <summary>
+	/// Shows a portrait.
+	/// </summary>
+	public class UIPortraitComponent : MonoBehaviour
+	{
+		/// <summary>
+		/// The image showing the portrait's sprite.
+		/// </summary>
+		public Image sprite;
+
+		/// <summary>
+		/// The image showing the portrait's texture.
+		/// </summary>
+		public RawImage texture;
+
+		/// <summary>
+		/// Shows a portrait (null: none).
+		/// </summary>
+		public virtual void SetPortrait(IPortrait portrait)
+		{
+			Portrait image = portrait as Portrait;
+			if(this.sprite != null)
+			{
+				this.sprite.sprite = image != null ? image.Sprite : null;
+			}
+			if(this.texture != null)
+			{
+				this.texture.texture = image != null ? image.Texture : null;
+			}
+		}
+	}
+
+	/// <summary>
+	/// Changes the color of the renderers and graphics of its game object (e.g. highlighting).
+	/// </summary>
+	public class UIColorChanger : MonoBehaviour
+	{
+		/// <summary>
+		/// The normal color.
+		/// </summary>
+		public Color color = Color.white;
+
+		private Color highlightColor = Color.white;
+
+		private List<Graphic> graphics = new List<Graphic>();
+
+		/// <summary>
+		/// Sets the highlight color and applies it.
+		/// </summary>
+		public void SetHighlightColor(Color color)
+		{
+			this.highlightColor = color;
+			this.UpdateRenderers();
+		}
+
+		/// <summary>
+		/// Finds the graphics again and applies the color.
+		/// </summary>
+		public void UpdateRenderers()
+		{
+			this.graphics.Clear();
+			this.graphics.AddRange(this.GetComponentsInChildren<Graphic>());
+			for(int i = 0; i < this.graphics.Count; i++)
+			{
+				this.graphics[i].color = this.color * this.highlightColor;
+			}
+		}
+	}
+
+	/// <summary>
+	/// Draws lines between points in the UI.
+	/// </summary>
+	public class UILineRendererComponent : MonoBehaviour
+	{
+		/// <summary>
+		/// The line's color.
+		/// </summary>
+		public Color color = Color.white;
+
+		/// <summary>
+		/// The points of the line.
+		/// </summary>
+		public Vector2[] Points = new Vector2[0];
+
+		/// <summary>
+		/// The points are relative to the component's size.
+		/// </summary>
+		public bool RelativeSize = false;
+
+		/// <summary>
+		/// The points are pairs of separate lines.
+		/// </summary>
+		public bool LineList = false;
+	}
+}
