@@ -15,6 +15,15 @@ namespace VeldaRia.Makinom.UI
 	public interface IHUD : IUIBase
 	{
 		/// <summary>
+		/// The tint color of the HUD.
+		/// </summary>
+		Color TintColor
+		{
+			get;
+			set;
+		}
+
+		/// <summary>
 		/// The layout the HUD is placed with.
 		/// </summary>
 		UIBaseLayout Layout

@@ -258,6 +258,32 @@ namespace VeldaRia.Makinom
 		/// The cancel key.
 		/// </summary>
 		public AssetSelection<InputKeyAsset> cancelKey = new AssetSelection<InputKeyAsset>();
+
+		/// <summary>
+		/// A click first selects an input, a click on the selected input accepts it.
+		/// </summary>
+		public bool inputSelectFirst = false;
+
+		/// <summary>
+		/// The clicks that accept an input (1: single click, 2: double click).
+		/// </summary>
+		public int clickCount = 1;
+
+		/// <summary>
+		/// True when a click selects an input.
+		/// </summary>
+		public bool CheckClickSelect(UnityEngine.EventSystems.PointerEventData data)
+		{
+			return data != null && data.clickCount >= 1;
+		}
+
+		/// <summary>
+		/// True when a click accepts (its click count).
+		/// </summary>
+		public bool CheckClickAccept(UnityEngine.EventSystems.PointerEventData data)
+		{
+			return data != null && data.clickCount >= this.clickCount;
+		}
 	}
 
 	/// <summary>

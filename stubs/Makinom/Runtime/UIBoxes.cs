@@ -803,6 +803,24 @@ namespace VeldaRia.Makinom
 		}
 
 		/// <summary>
+		/// Uses its own drag notifications.
+		/// </summary>
+		public bool ownDragNotification = false;
+
+		/// <summary>
+		/// The own drag notifications.
+		/// </summary>
+		public DragNotificationSettings dragNotification = new DragNotificationSettings();
+
+		/// <summary>
+		/// The drag notifications of the box's inputs (null: the default ones).
+		/// </summary>
+		public DragNotificationSettings OverrideDragNotification
+		{
+			get { return this.ownDragNotification ? this.dragNotification : null; }
+		}
+
+		/// <summary>
 		/// The audio in use.
 		/// </summary>
 		public UIBoxAudioSettings Audio

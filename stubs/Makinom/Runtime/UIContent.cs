@@ -132,6 +132,27 @@ namespace VeldaRia.Makinom
 		}
 
 		/// <summary>
+		/// Replaces the codes of a prefix and a key (&lt;prefixKEY&gt;) with a content's text of the key.
+		/// </summary>
+		public void ReplaceKeyed(string prefix, UI.UIContent source)
+		{
+			int index = this.text.IndexOf(prefix);
+			while(index >= 0)
+			{
+				int end = this.text.IndexOf('>', index);
+				if(end < 0)
+				{
+					break;
+				}
+				string key = this.text.Substring(index + prefix.Length, end - index - prefix.Length);
+				UIText keyed;
+				string value = source != null && source.keyedContent.TryGetValue(key, out keyed) && keyed != null ? keyed.text : "";
+				this.text = this.text.Substring(0, index) + value + this.text.Substring(end + 1);
+				index = this.text.IndexOf(prefix, index + value.Length);
+			}
+		}
+
+		/// <summary>
 		/// Takes the icon of a content as texture and sprite.
 		/// </summary>
 		public void UseContentIcons(IContent content)
@@ -181,6 +202,11 @@ namespace VeldaRia.Makinom.UI
 		/// Additional texts (e.g. info and sub texts).
 		/// </summary>
 		public List<UIText> additionalContent = new List<UIText>();
+
+		/// <summary>
+		/// Additional texts by key (e.g. for &lt;additionalcontent=KEY&gt;).
+		/// </summary>
+		public Dictionary<string, UIText> keyedContent = new Dictionary<string, UIText>();
 
 		/// <summary>
 		/// The content the texts come from, or null.
@@ -272,6 +298,19 @@ namespace VeldaRia.Makinom.UI
 			for(int i = 0; i < this.additionalContent.Count; i++)
 			{
 				this.additionalContent[i].ReplaceContent(content, nameCode, shortNameCode, descriptionCode, iconCode);
+			}
+		}
+
+		/// <summary>
+		/// Replaces the codes of a prefix and a key (e.g. &lt;additionalcontent=KEY&gt;) with the
+		/// source's additional text of the key.
+		/// </summary>
+		public void ReplaceAdditionalContent(UIContent source, string prefix)
+		{
+			this.mainContent.ReplaceKeyed(prefix, source);
+			for(int i = 0; i < this.additionalContent.Count; i++)
+			{
+				this.additionalContent[i].ReplaceKeyed(prefix, source);
 			}
 		}
 
@@ -453,19 +492,19 @@ namespace VeldaRia.Makinom.UI
 	}
 
 	/// <summary>
-	/// A value input.
+	/// A value input: its value, the value it started with, and its range.
 	/// </summary>
 	public abstract class UIValueInputContent<T> : UIInputContent
 	{
 		/// <summary>
 		/// The value.
 		/// </summary>
-		public T Value;
+		protected T value;
 
 		/// <summary>
 		/// The value it started with.
 		/// </summary>
-		public T InitialValue;
+		protected T initialValue;
 
 		public UIValueInputContent()
 		{
@@ -475,38 +514,72 @@ namespace VeldaRia.Makinom.UI
 		{
 		}
 
+		public UIValueInputContent(T value, UIText mainContent, UIText description) : base(mainContent)
+		{
+			this.value = value;
+			this.initialValue = value;
+			this.Description = description != null ? description.text : "";
+		}
+
+		/// <summary>
+		/// The value.
+		/// </summary>
+		public virtual T Value
+		{
+			get { return this.value; }
+			set { this.value = value; }
+		}
+
+		/// <summary>
+		/// The value it started with.
+		/// </summary>
+		public T InitialValue
+		{
+			get { return this.initialValue; }
+		}
+
 		/// <summary>
 		/// Sets the value and the initial value.
 		/// </summary>
 		public virtual void InitValue(T value)
 		{
-			this.Value = value;
-			this.InitialValue = value;
+			this.value = value;
+			this.initialValue = value;
 		}
 	}
 
 	/// <summary>
-	/// An int value input.
+	/// An int value input: changes in steps within a range.
 	/// </summary>
 	public class UIIntInputContent : UIValueInputContent<int>
 	{
 		/// <summary>
 		/// The lowest value.
 		/// </summary>
-		public int MinValue = int.MinValue;
+		protected int minValue = int.MinValue;
 
 		/// <summary>
 		/// The highest value.
 		/// </summary>
-		public int MaxValue = int.MaxValue;
+		protected int maxValue = int.MaxValue;
+
+		/// <summary>
+		/// The lowest value that can really be used (the input shows down to minValue).
+		/// </summary>
+		protected int realMinValue = int.MinValue;
+
+		/// <summary>
+		/// The highest value that can really be used.
+		/// </summary>
+		protected int realMaxValue = int.MaxValue;
 
 		/// <summary>
 		/// The change of a horizontal input.
 		/// </summary>
-		public int ChangeHorizontal = 1;
+		protected int changeHorizontal = 1;
 
 		/// <summary>
-		/// The change of a vertical input.
+		/// The change of a vertical input (0: none).
 		/// </summary>
 		public int ChangeVertical = 0;
 
@@ -532,22 +605,69 @@ namespace VeldaRia.Makinom.UI
 		public UIIntInputContent(string text) : base(text)
 		{
 		}
+
+		public UIIntInputContent(int value, UIText mainContent, UIText description) : base(value, mainContent, description)
+		{
+		}
+
+		/// <summary>
+		/// The lowest value.
+		/// </summary>
+		public int MinValue
+		{
+			get { return this.minValue; }
+		}
+
+		/// <summary>
+		/// The highest value.
+		/// </summary>
+		public int MaxValue
+		{
+			get { return this.maxValue; }
+		}
+
+		/// <summary>
+		/// Sets the value, its range and its change.
+		/// </summary>
+		public virtual void InitValue(int value, int minimumValue, int maximumValue, int change)
+		{
+			this.InitValue(value, minimumValue, minimumValue, maximumValue, maximumValue, change);
+		}
+
+		/// <summary>
+		/// Sets the value, its shown and real range and its change.
+		/// </summary>
+		public virtual void InitValue(int value, int minimumValue, int realMinimumValue, int maximumValue, int realMaximumValue, int change)
+		{
+			this.minValue = minimumValue;
+			this.realMinValue = realMinimumValue;
+			this.maxValue = maximumValue;
+			this.realMaxValue = realMaximumValue;
+			this.changeHorizontal = change;
+			this.InitValue(Mathf.Clamp(value, realMinimumValue, realMaximumValue));
+		}
+
 	}
 
 	/// <summary>
-	/// A float value input.
+	/// A float value input: changes in steps within a range.
 	/// </summary>
 	public class UIFloatInputContent : UIValueInputContent<float>
 	{
 		/// <summary>
 		/// The lowest value.
 		/// </summary>
-		public float MinValue = float.MinValue;
+		protected float minValue = float.MinValue;
 
 		/// <summary>
 		/// The highest value.
 		/// </summary>
-		public float MaxValue = float.MaxValue;
+		protected float maxValue = float.MaxValue;
+
+		/// <summary>
+		/// The change of a horizontal input.
+		/// </summary>
+		protected float changeHorizontal = 1;
 
 		/// <summary>
 		/// The value loops at the ends with horizontal input.
@@ -566,6 +686,22 @@ namespace VeldaRia.Makinom.UI
 		public UIFloatInputContent(string text) : base(text)
 		{
 		}
+
+		public UIFloatInputContent(float value, UIText mainContent, UIText description) : base(value, mainContent, description)
+		{
+		}
+
+		/// <summary>
+		/// Sets the value, its range and its change.
+		/// </summary>
+		public virtual void InitValue(float value, float minimumValue, float maximumValue, float change)
+		{
+			this.minValue = minimumValue;
+			this.maxValue = maximumValue;
+			this.changeHorizontal = change;
+			this.InitValue(Mathf.Clamp(value, minimumValue, maximumValue));
+		}
+
 	}
 
 	/// <summary>
@@ -580,6 +716,10 @@ namespace VeldaRia.Makinom.UI
 		public UIBoolInputContent(string text) : base(text)
 		{
 		}
+
+		public UIBoolInputContent(bool value, UIText mainContent, UIText description) : base(value, mainContent, description)
+		{
+		}
 	}
 
 	/// <summary>
@@ -592,6 +732,10 @@ namespace VeldaRia.Makinom.UI
 		}
 
 		public UIStringInputContent(string text) : base(text)
+		{
+		}
+
+		public UIStringInputContent(string value, UIText mainContent, UIText description) : base(value, mainContent, description)
 		{
 		}
 	}

@@ -674,17 +674,6 @@ namespace VeldaRia.Makinom.UI
 	}
 
 	/// <summary>
-	/// The sorting options of a menu.
-	/// </summary>
-	public class SortingOptionSettings : BaseData
-	{
-		/// <summary>
-		/// Sorting can be changed.
-		/// </summary>
-		public bool useSorting = false;
-	}
-
-	/// <summary>
 	/// A key that toggles a state.
 	/// </summary>
 	public class ToggleKeySetting : BaseData
