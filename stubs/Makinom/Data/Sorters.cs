@@ -50,9 +50,10 @@ namespace VeldaRia.Makinom
 		}
 
 		/// <summary>
-		/// Sorts the list (stable, entries that compare equal keep their order).
+		/// Sorts the list (stable, entries that compare equal keep their order; entries that aren't
+		/// contents come last).
 		/// </summary>
-		public virtual void Sort<T>(ref List<T> list, bool invert = false) where T : IContent
+		public virtual void Sort<T>(ref List<T> list, bool invert = false)
 		{
 			if(list == null || this.sortBy == ContentSortType.None)
 			{
@@ -66,7 +67,7 @@ namespace VeldaRia.Makinom
 			}
 			indexed.Sort(delegate(KeyValuePair<int, T> a, KeyValuePair<int, T> b)
 			{
-				int result = this.Compare(a.Value, b.Value);
+				int result = this.Compare(a.Value as IContent, b.Value as IContent);
 				if(inverse)
 				{
 					result = -result;
@@ -92,7 +93,7 @@ namespace VeldaRia.Makinom
 		/// <summary>
 		/// Sorts the owner's content.
 		/// </summary>
-		public virtual void Sort<T>(object owner, ref List<T> list, bool invert = false) where T : IContent
+		public virtual void Sort<T>(object owner, ref List<T> list, bool invert = false)
 		{
 			this.Sort(ref list, invert);
 		}

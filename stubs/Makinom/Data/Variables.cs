@@ -2,6 +2,7 @@
 // conditions on variables, variable changes, variable sources and sorting by variables.
 using System;
 using System.Collections.Generic;
+using VeldaRia.Makinom.Components;
 
 namespace VeldaRia.Makinom
 {
@@ -410,6 +411,23 @@ namespace VeldaRia.Makinom
 
 		public ObjectVariableSetting()
 		{
+		}
+
+		/// <summary>
+		/// Adds an object variables component to the game object (or returns the one it has).
+		/// </summary>
+		public virtual ObjectVariablesComponent AddComponent(UnityEngine.GameObject gameObject)
+		{
+			if(gameObject == null)
+			{
+				return null;
+			}
+			ObjectVariablesComponent component = gameObject.GetComponent<ObjectVariablesComponent>();
+			if(component == null)
+			{
+				component = gameObject.AddComponent<ObjectVariablesComponent>();
+			}
+			return component;
 		}
 
 		/// <summary>
