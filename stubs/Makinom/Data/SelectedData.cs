@@ -7,8 +7,8 @@ using System.Collections.Generic;
 namespace VeldaRia.Makinom
 {
 	/// <summary>
-	/// Where selected data is taken from. The stand-in keeps one selected data handler per call,
-	/// so every origin reads and changes the call's selected data.
+	/// Where selected data is taken from: the main origin is the global selected data
+	/// (Maki.Game.SelectedData), the others are the call's selected data.
 	/// </summary>
 	public enum SelectedDataOriginType
 	{
@@ -169,6 +169,19 @@ namespace VeldaRia.Makinom
 		}
 
 		/// <summary>
+		/// The handler of an origin: the global selected data (Maki.Game.SelectedData) for the main
+		/// origin, else the call's selected data.
+		/// </summary>
+		public static SelectedDataHandler GetHandler(SelectedDataOriginType origin, IDataCall call)
+		{
+			if(origin == SelectedDataOriginType.Main)
+			{
+				return Maki.Game.SelectedData;
+			}
+			return call != null ? call.SelectedData : null;
+		}
+
+		/// <summary>
 		/// The entries of a value: a list's or array's entries, a single object, nothing for null.
 		/// </summary>
 		public static List<object> ToList(object value)
@@ -224,9 +237,10 @@ namespace VeldaRia.Makinom
 		public virtual List<SelectedDataHandler> GetHandlers(IDataCall call)
 		{
 			List<SelectedDataHandler> handlers = new List<SelectedDataHandler>();
-			if(call != null && call.SelectedData != null)
+			SelectedDataHandler handler = SelectedDataHandler.GetHandler(this.origin, call);
+			if(handler != null)
 			{
-				handlers.Add(call.SelectedData);
+				handlers.Add(handler);
 			}
 			return handlers;
 		}
@@ -337,12 +351,12 @@ namespace VeldaRia.Makinom
 		/// </summary>
 		public virtual void Change(object value, IDataCall call, bool preventChange = false)
 		{
-			if(call == null || call.SelectedData == null ||
-				(preventChange && value == null && !this.IsClear))
+			SelectedDataHandler handler = SelectedDataHandler.GetHandler(this.origin, call);
+			if(handler == null || (preventChange && value == null && !this.IsClear))
 			{
 				return;
 			}
-			call.SelectedData.Change(this.key.GetValue(call), value, this.changeType);
+			handler.Change(this.key.GetValue(call), value, this.changeType);
 		}
 
 		public override string ToString()

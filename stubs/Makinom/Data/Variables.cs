@@ -40,17 +40,6 @@ namespace VeldaRia.Makinom
 	/// </summary>
 	public static class VariableTool
 	{
-		private static VariableHandler global = new VariableHandler();
-
-		/// <summary>
-		/// The global variables.
-		/// </summary>
-		public static VariableHandler Global
-		{
-			get { return VariableTool.global; }
-			set { VariableTool.global = value != null ? value : new VariableHandler(); }
-		}
-
 		/// <summary>
 		/// The variables of a source, or null if it has none.
 		/// </summary>
@@ -66,7 +55,7 @@ namespace VeldaRia.Makinom
 	/// </summary>
 	public class VariableOrigin<T> : BaseData
 	{
-		[EditorHelp("Variable Origin", "Select where the variables come from:\n- Local: The local variables of the call.\n- Global: The global variables.\n- Selected: The variables of the selected data.", "")]
+		[EditorHelp("Variable Origin", "Select where the variables come from:\n- Local: The local variables of the call.\n- Global: The global variables (Maki.Game.Variables).\n- Selected: The variables of the selected data.", "")]
 		public VariableOriginType origin = VariableOriginType.Global;
 
 		[EditorHelp("Selected Data Key", "The key of the selected data holding the variables.", "")]
@@ -86,7 +75,7 @@ namespace VeldaRia.Makinom
 			List<VariableHandler> list = new List<VariableHandler>();
 			if(this.origin == VariableOriginType.Global)
 			{
-				list.Add(VariableTool.Global);
+				list.Add(Maki.Game.Variables);
 			}
 			else if(this.origin == VariableOriginType.Local)
 			{
