@@ -28,6 +28,14 @@ namespace VeldaRia.Makinom
 		}
 
 		/// <summary>
+		/// The object at an index (in the order they were added).
+		/// </summary>
+		public T this[int index]
+		{
+			get { return this.list[index]; }
+		}
+
+		/// <summary>
 		/// The objects, in the order they were added (a new list).
 		/// </summary>
 		public List<T> Values
