@@ -145,6 +145,13 @@ namespace VeldaRia.Makinom
 			{
 				return ((Array)value).Clone();
 			}
+			else if(value is IList && value.GetType().IsGenericType)
+			{
+				IList list = (IList)value;
+				Array array = Array.CreateInstance(value.GetType().GetGenericArguments()[0], list.Count);
+				list.CopyTo(array, 0);
+				return array;
+			}
 			return value;
 		}
 
@@ -208,6 +215,22 @@ namespace VeldaRia.Makinom
 					{
 						((IBaseData)result[i]).SetData(list[i]);
 					}
+				}
+				value = result;
+				return true;
+			}
+			else if(stored is Array && fieldType.IsGenericType && typeof(IList).IsAssignableFrom(fieldType) &&
+				fieldType.GetConstructor(Type.EmptyTypes) != null)
+			{
+				object array;
+				if(!DataObject.Convert(stored, fieldType.GetGenericArguments()[0].MakeArrayType(), out array))
+				{
+					return false;
+				}
+				IList result = (IList)Activator.CreateInstance(fieldType);
+				foreach(object entry in (Array)array)
+				{
+					result.Add(entry);
 				}
 				value = result;
 				return true;
