@@ -50,6 +50,22 @@ namespace VeldaRia.Makinom
 		}
 
 		/// <summary>
+		/// Drops the runtime state of the settings: they are created again from their data
+		/// (ID and GUID stay).
+		/// </summary>
+		public virtual void ClearData()
+		{
+			if(this.settings != null)
+			{
+				DataObject data = this.settings.GetData();
+				int id = this.settings.ID;
+				this.settings = new T();
+				this.settings.SetData(data);
+				this.settings.ID = id;
+			}
+		}
+
+		/// <summary>
 		/// The name of the kind of data (e.g. "Ability").
 		/// </summary>
 		public virtual string DataName

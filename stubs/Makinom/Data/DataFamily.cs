@@ -172,6 +172,9 @@ namespace VeldaRia.Makinom
 		where T : MakinomGenericAsset<V>
 		where V : BaseSubTypeData<T, V>, new()
 	{
+		[EditorHelp("Hidden", "This type is hidden, e.g. not listed in menus.", "")]
+		public bool hidden = false;
+
 		[EditorHelp("Parent Type", "Optionally select the parent type of this type.", "")]
 		public AssetSelection<T> parentType = new AssetSelection<T>();
 
@@ -195,6 +198,79 @@ namespace VeldaRia.Makinom
 		/// True if other types use this type as parent.
 		/// </summary>
 		public abstract bool HasSubTypes();
+
+		/// <summary>
+		/// True if the type is a parent (or a parent's parent...) of this type.
+		/// </summary>
+		public virtual bool IsSubTypeOf(V type)
+		{
+			if(type == null)
+			{
+				return false;
+			}
+			V parent = this.ParentType;
+			int depth = 0;
+			while(parent != null && depth < 100)
+			{
+				if(object.ReferenceEquals(parent, type))
+				{
+					return true;
+				}
+				parent = parent.ParentType;
+				depth++;
+			}
+			return false;
+		}
+
+		/// <summary>
+		/// The types from the root parent type down to this type.
+		/// </summary>
+		public virtual List<V> GetTypePath()
+		{
+			List<V> path = new List<V>();
+			V type = (V)this;
+			while(type != null && !path.Contains(type))
+			{
+				path.Insert(0, type);
+				type = type.ParentType;
+			}
+			return path;
+		}
+
+		/// <summary>
+		/// Adds the type shown for this type below the parent type to the list (if it isn't in it):
+		/// this type if the parent type is its parent, else the type below the parent type on this
+		/// type's path. Without a parent type, the root type of the path is added.
+		/// Nothing is added if this type isn't below the parent type.
+		/// </summary>
+		public virtual void AddTypeToList(V parentType, ref List<V> list)
+		{
+			List<V> path = this.GetTypePath();
+			V add = null;
+			if(parentType == null)
+			{
+				add = path[0];
+			}
+			else
+			{
+				int index = path.IndexOf(parentType);
+				if(index >= 0 && index + 1 < path.Count)
+				{
+					add = path[index + 1];
+				}
+			}
+			if(add != null)
+			{
+				if(list == null)
+				{
+					list = new List<V>();
+				}
+				if(!list.Contains(add))
+				{
+					list.Add(add);
+				}
+			}
+		}
 
 		/// <summary>
 		/// True if this type is the type or one of its sub types (checkParent also checks the parents).
@@ -256,6 +332,22 @@ namespace VeldaRia.Makinom
 		public virtual V TypeData
 		{
 			get { return this.TypeAsset != null ? this.TypeAsset.Settings : null; }
+		}
+
+		/// <summary>
+		/// True if the data has a type.
+		/// </summary>
+		public virtual bool HasType
+		{
+			get { return this.TypeAsset != null; }
+		}
+
+		/// <summary>
+		/// The content of the type (name, description, icon...), or null.
+		/// </summary>
+		public virtual IContent GetTypeContent()
+		{
+			return this.TypeData as IContent;
 		}
 	}
 
