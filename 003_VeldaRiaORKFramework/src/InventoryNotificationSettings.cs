@@ -1,4 +1,5 @@
 using System;
+using VeldaRia.Makinom;
 namespace VeldaRia.ORKFramework
 {
 	/// <summary>

@@ -21,8 +21,8 @@ namespace VeldaRia.ORKFramework
 		/// The value.
 		/// </summary>
 		[EditorHelp("Value", "Define the value that will be used.")]
-		public FloatValue<Schematics.SchematicObjectSelection> value =
-			new FloatValue<Schematics.SchematicObjectSelection>();
+		public FloatValue<Makinom.Schematics.SchematicObjectSelection> value =
+			new FloatValue<Makinom.Schematics.SchematicObjectSelection>();
 		
 		/// <summary>
 		/// The rounding of the result.
