@@ -761,6 +761,24 @@ namespace VeldaRia.Makinom.Schematics
 		}
 
 		/// <summary>
+		/// The spawned instances of a prefab: all (index -1) or the one at an index.
+		/// </summary>
+		public List<GameObject> GetSpawnedPrefab(int prefabID, int index)
+		{
+			List<GameObject> list = this.GetSpawnedPrefab(prefabID);
+			if(index >= 0)
+			{
+				GameObject instance = index < list.Count ? list[index] : null;
+				list.Clear();
+				if(instance != null)
+				{
+					list.Add(instance);
+				}
+			}
+			return list;
+		}
+
+		/// <summary>
 		/// A spawned instance of a prefab (by index, -1: the first), or null.
 		/// </summary>
 		public GameObject GetFirstSpawnedPrefab(int prefabID, int index)

@@ -830,6 +830,18 @@ namespace VeldaRia.Makinom.UI
 		public bool useIcon = true;
 
 		/// <summary>
+		/// Lays out a button: shows the icon of its content when used.
+		/// </summary>
+		public virtual UIButtonInputContent GetContent(UIButtonInputContent button)
+		{
+			if(button != null && this.useIcon && button.Content != null)
+			{
+				button.mainContent.UseContentIcons(button.Content);
+			}
+			return button;
+		}
+
+		/// <summary>
 		/// Creates the button content of a content.
 		/// </summary>
 		public UIButtonInputContent GetContent(IContent content)
@@ -846,9 +858,9 @@ namespace VeldaRia.Makinom.UI
 	}
 
 	/// <summary>
-	/// How a button shows a content, with values of a selection type.
+	/// How a button shows a content, with a layout type for its texts.
 	/// </summary>
-	public class ButtonContentLayout<T> : ButtonContentLayout where T : IObjectSelection, new()
+	public class ButtonContentLayout<T> : ButtonContentLayout
 	{
 	}
 

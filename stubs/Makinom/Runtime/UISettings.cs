@@ -388,6 +388,25 @@ namespace VeldaRia.Makinom.UI
 			}
 
 			/// <summary>
+			/// Closes the backgrounds (immediately: without closing time).
+			/// </summary>
+			public void Close(bool immediately)
+			{
+				for(int i = 0; i < this.boxes.Count; i++)
+				{
+					if(immediately)
+					{
+						this.boxes[i].CloseImmediately();
+					}
+					else
+					{
+						this.boxes[i].Close();
+					}
+				}
+				this.boxes.Clear();
+			}
+
+			/// <summary>
 			/// Closes the backgrounds.
 			/// </summary>
 			public void Close()
@@ -428,21 +447,40 @@ namespace VeldaRia.Makinom.UI
 	}
 
 	/// <summary>
-	/// A custom input of a menu that runs a schematic.
+	/// Custom settings applied to an input's content (text, dragging).
 	/// </summary>
 	public class UICustomInputSettings : BaseData
 	{
 		/// <summary>
-		/// The schematic.
+		/// Shows the custom input's text on an input.
 		/// </summary>
-		public AssetSelection<MakinomSchematicAsset> schematic = new AssetSelection<MakinomSchematicAsset>();
+		public bool useCustomText = false;
 
 		/// <summary>
-		/// Runs the schematic for a user, true when it started.
+		/// The custom text, &lt;text&gt; is replaced by the input's text.
 		/// </summary>
-		public bool Use(object user, IUIBox box)
+		public string text = "<text>";
+
+		/// <summary>
+		/// The input can be dragged.
+		/// </summary>
+		public bool isDragable = false;
+
+		/// <summary>
+		/// Applies the custom settings to an input's content.
+		/// </summary>
+		public void Use(UIInputContent content)
 		{
-			return Schematic.Play(this.schematic.StoredAsset, this, null, user, user, false) != null;
+			if(content != null)
+			{
+				if(this.useCustomText)
+				{
+					UIText custom = new UIText(this.text);
+					custom.Replace("<text>", content.mainContent.text);
+					content.mainContent.text = custom.text;
+				}
+				content.IsDragable = content.IsDragable || this.isDragable;
+			}
 		}
 	}
 
