@@ -1119,7 +1119,7 @@ namespace VeldaRia.Makinom.Components
 
 		public bool IsCursorOver
 		{
-			get { return Maki.UI.CursorOverBox == this; }
+			get { return (object)Maki.UI.CursorOverBox == this; }
 		}
 
 		/// <summary>
@@ -1365,7 +1365,7 @@ namespace VeldaRia.Makinom.Components
 
 		public bool IsFocused
 		{
-			get { return Maki.UI.Focus == this; }
+			get { return (object)Maki.UI.Focus == this; }
 		}
 
 		public bool IsControlable
