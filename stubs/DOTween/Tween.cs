@@ -276,7 +276,7 @@ namespace DG.Tweening
 			}
 			if(complete && !this.complete)
 			{
-				this.Complete(false);
+				this.Complete(true);
 			}
 			this.killed = true;
 			this.playing = false;
