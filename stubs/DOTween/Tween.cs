@@ -277,6 +277,10 @@ namespace DG.Tweening
 			if(complete && !this.complete)
 			{
 				this.Complete(true);
+				if(this.killed)
+				{
+					return;
+				}
 			}
 			this.killed = true;
 			this.playing = false;
