@@ -50,6 +50,22 @@ namespace VeldaRia.Makinom
 		}
 
 		/// <summary>
+		/// Drops the runtime state of the settings: they are created again from their data
+		/// (ID and GUID stay).
+		/// </summary>
+		public virtual void ClearData()
+		{
+			if(this.settings != null)
+			{
+				DataObject data = this.settings.GetData();
+				int id = this.settings.ID;
+				this.settings = new T();
+				this.settings.SetData(data);
+				this.settings.ID = id;
+			}
+		}
+
+		/// <summary>
 		/// The name of the kind of data (e.g. "Ability").
 		/// </summary>
 		public virtual string DataName
@@ -295,7 +311,7 @@ namespace VeldaRia.Makinom
 	/// The source of an asset (e.g. a prefab, audio clip or schematic): keeps the asset that was set
 	/// in the editor (or by code).
 	/// </summary>
-	public class AssetSource<T> : BaseData where T : Object
+	public class AssetSource<T> : BaseData where T : class
 	{
 		[SerializeField]
 		protected T editorAsset;
@@ -378,7 +394,7 @@ namespace VeldaRia.Makinom
 	/// <summary>
 	/// Selects an asset: the stored asset is the source's asset (read once and kept until reset).
 	/// </summary>
-	public class AssetSelection<T> : BaseData where T : Object
+	public class AssetSelection<T> : BaseData where T : class
 	{
 		public AssetSource<T> source = new AssetSource<T>();
 
