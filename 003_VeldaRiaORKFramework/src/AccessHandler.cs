@@ -158,6 +158,15 @@ namespace VeldaRia.ORKFramework
 		}
 
 		/// <summary>
+		/// Upgrades the level of an ability.
+		/// </summary>
+		/// <returns><c>true</c> if the level was upgraded.</returns>
+		public virtual bool LevelUpgrade(Combatant combatant, AbilityShortcut ability, bool checkCosts, bool consumeCosts)
+		{
+			return ability.UpgradeLevel(combatant, checkCosts, consumeCosts);
+		}
+
+		/// <summary>
 		/// Spends a combatant's experience to level up an equipment.
 		/// </summary>
 		public virtual void SpendExperience(Combatant combatant, EquipShortcut equipment)
@@ -462,11 +471,26 @@ namespace VeldaRia.ORKFramework
 		}
 
 		/// <summary>
-		/// Regenerates a combatant's status values.
+		/// Regenerates a living combatant: its consumable status values (e.g. HP) are set to their
+		/// maximum; reviving brings a dead combatant back to life first.
 		/// </summary>
 		public virtual void Regenerate(Combatant combatant, bool revive)
 		{
-			combatant.Status.Regenerate(revive);
+			if (revive && combatant.Status.IsDead)
+			{
+				combatant.Status.DeathState = CombatantDeathState.Alive;
+			}
+			if (!combatant.Status.IsDead)
+			{
+				for (int i = 0; i < ORK.StatusValues.Count; i++)
+				{
+					StatusValue value = combatant.Status.Get(ORK.StatusValues.Get(i));
+					if (value != null && value.IsConsumable())
+					{
+						value.SetValueAccess(value.GetMaxValue(), false, false, true, false, false, null);
+					}
+				}
+			}
 		}
 
 		/// <summary>

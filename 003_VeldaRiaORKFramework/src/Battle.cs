@@ -408,11 +408,13 @@ namespace VeldaRia.ORKFramework
 		}
 
 		/// <summary>
-		/// Checks if action information texts are shown now.
+		/// Checks if action information texts are shown now, by the action infos of the player.
 		/// </summary>
 		public bool DisplayInfoTexts()
 		{
-			return ORK.BattleTexts.actionInfos.DisplayInfoTexts();
+			ActionInfoNotifications infos = AlliedStateSettings<ActionInfoNotifications>.GetForCombatant(
+				ORK.Game.ActiveGroup.Leader, ORK.BattleTexts.actionInfos);
+			return infos != null && infos.DisplayInfoTexts();
 		}
 
 		/// <summary>

@@ -64,9 +64,29 @@ namespace VeldaRia.ORKFramework
 		/// </summary>
 		public void Clear()
 		{
-			this.loot.Clear();
-			this.experience.Clear();
-			this.normalStatusValue.Clear();
+			this.Clear(true, true, true);
+		}
+
+		/// <summary>
+		/// Clears kinds of collected gains.
+		/// </summary>
+		/// <param name="clearLoot">If set to <c>true</c> the loot is cleared.</param>
+		/// <param name="clearExperience">If set to <c>true</c> the experience is cleared.</param>
+		/// <param name="clearNormalStatusValue">If set to <c>true</c> the normal status value rewards are cleared.</param>
+		public void Clear(bool clearLoot, bool clearExperience, bool clearNormalStatusValue)
+		{
+			if (clearLoot)
+			{
+				this.loot.Clear();
+			}
+			if (clearExperience)
+			{
+				this.experience.Clear();
+			}
+			if (clearNormalStatusValue)
+			{
+				this.normalStatusValue.Clear();
+			}
 		}
 	}
 }

@@ -36,6 +36,10 @@ namespace VeldaRia.ORKFramework
 		[EditorEndFoldout]
 		public LanguageContentInformation gridOrientationCommandContent = new LanguageContentInformation("Orientation");
 
+		[EditorFoldout("Change Member Command", "The content of the change member command.", "")]
+		[EditorEndFoldout]
+		public LanguageContentInformation changeMemberCommandContent = new LanguageContentInformation("Change Member");
+
 		[EditorFoldout("Action Cost Content", "The content of action costs.", "")]
 		[EditorEndFoldout]
 		public LanguageContentInformation actionCostContent = new LanguageContentInformation("Actions");
@@ -77,9 +81,14 @@ namespace VeldaRia.ORKFramework
 		[EditorEndFoldout]
 		public UILayoutSelection infoLayout = new UILayoutSelection();
 
+		[EditorArray("Add Action Infos", "Adds the action infos of an allied state.", "",
+			"Remove", "Removes these action infos.", "")]
 		[EditorFoldout("Action Infos", "Notifications shown when actions are used.", "")]
 		[EditorEndFoldout]
-		public ActionInfoNotifications actionInfos = new ActionInfoNotifications();
+		public AlliedStateSettings<ActionInfoNotifications>[] actionInfos = new AlliedStateSettings<ActionInfoNotifications>[]
+		{
+			new AlliedStateSettings<ActionInfoNotifications>()
+		};
 
 		// status effects
 		[EditorHelp("Remove Text End Battle", "Status effects removed at the end of a battle show their remove text.", "")]
@@ -153,6 +162,14 @@ namespace VeldaRia.ORKFramework
 				}
 				return this.dummyDefendAction;
 			}
+		}
+
+		/// <summary>
+		/// Gets the content of the change member action.
+		/// </summary>
+		public LanguageContentInformation DummyChangeMemberAction
+		{
+			get { return this.changeMemberCommandContent; }
 		}
 
 		/// <summary>

@@ -19,12 +19,6 @@ namespace VeldaRia.ORKFramework
 		[EditorHelp("Save CameraPosition", "Save games hold the camera position.", "")]
 		public bool saveCameraPosition = true;
 
-		[EditorHelp("Save SceneName", "Save games hold the current scene.", "")]
-		public bool saveSceneName = true;
-
-		[EditorHelp("Save SpawnID", "Save games hold the spawn ID.", "")]
-		public bool saveSpawnID = true;
-
 		[EditorHelp("Save Items", "Save games hold items.", "")]
 		public bool saveItems = true;
 
@@ -57,6 +51,14 @@ namespace VeldaRia.ORKFramework
 
 		[EditorHelp("Save BlockStates", "Save games hold the block states.", "")]
 		public bool saveBlockStates = true;
+
+		[EditorHelp("Load Scene", "The name of the scene a loaded game starts in, unless the save game " +
+			"holds the player group's position.", "")]
+		[EditorSeparator]
+		public string saveSceneName = "";
+
+		[EditorHelp("Load Spawn ID", "The spawn point the player is placed at in the load scene.", "")]
+		public int saveSpawnID = 0;
 
 		[EditorHelp("Spawned Combatants", "Select which spawned combatants are saved.", "")]
 		[EditorSeparator]

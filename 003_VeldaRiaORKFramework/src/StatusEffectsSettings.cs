@@ -38,6 +38,22 @@ namespace VeldaRia.ORKFramework
 		}
 
 		/// <summary>
+		/// Adds the status effects of a status effect type to a list.
+		/// </summary>
+		/// <param name="type">The status effect type.</param>
+		/// <param name="list">The list the effects are added to.</param>
+		public void GetEffectsByType(StatusEffectTypeAsset type, ref List<StatusEffectSetting> list)
+		{
+			for (int i = 0; i < this.assets.Count; i++)
+			{
+				if (type != null && this.assets[i].Settings.type.StoredAsset == type)
+				{
+					list.Add(this.assets[i].Settings);
+				}
+			}
+		}
+
+		/// <summary>
 		/// Applies and removes the automatic status effects of a combatant.
 		/// </summary>
 		/// <param name="combatant">The combatant.</param>
