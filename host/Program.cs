@@ -162,8 +162,8 @@ namespace Elsewhere.Host
 			ProjectData.Add(project, "CombatantAsset", "CombatantSetting", "Hero");
 			ProjectData.Add(project, "ItemAsset", "Item", "Potion");
 			ProjectData.Add(project, "AbilityAsset", "Ability", "Attack");
-			ProjectData.Add(project, "QuestAsset", "QuestSetting");
-			ProjectData.Add(project, "ConsoleTypeAsset", "ConsoleType");
+			ProjectData.Add(project, "QuestAsset", "QuestSetting", "First Steps");
+			ProjectData.Add(project, "ConsoleTypeAsset", "ConsoleType", "Game");
 			return project;
 		}
 
