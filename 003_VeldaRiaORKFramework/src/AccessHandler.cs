@@ -24,23 +24,23 @@ namespace VeldaRia.ORKFramework
 
 		[EditorFoldout("Action Access", "Using actions.", "")]
 		[EditorEndFoldout]
-		public ActionAccessHandler Action = new ActionAccessHandler();
+		public ActionAccessHandler action = new ActionAccessHandler();
 
 		[EditorFoldout("Battle Access", "Battle gains and battle flying texts.", "")]
 		[EditorEndFoldout]
-		public BattleAccessHandler Battle = new BattleAccessHandler();
+		public BattleAccessHandler battle = new BattleAccessHandler();
 
 		[EditorFoldout("Combatant Access", "Changes of combatants.", "")]
 		[EditorEndFoldout]
-		public CombatantAccessHandler Combatant = new CombatantAccessHandler();
+		public CombatantAccessHandler combatant = new CombatantAccessHandler();
 
 		[EditorFoldout("Group Access", "Changes of groups.", "")]
 		[EditorEndFoldout]
-		public GroupAccessHandler Group = new GroupAccessHandler();
+		public GroupAccessHandler group = new GroupAccessHandler();
 
 		[EditorFoldout("Inventory Access", "Changes of inventories.", "")]
 		[EditorEndFoldout]
-		public InventoryAccessHandler Inventory = new InventoryAccessHandler();
+		public InventoryAccessHandler inventory = new InventoryAccessHandler();
 
 		/// <summary>
 		/// Initializes a new instance of the <see cref="VeldaRia.ORKFramework.AccessHandler"/> class.
@@ -48,6 +48,46 @@ namespace VeldaRia.ORKFramework
 		public AccessHandler()
 		{
 
+		}
+
+		/// <summary>
+		/// Gets the access to using actions.
+		/// </summary>
+		public ActionAccessHandler Action
+		{
+			get { return this.action; }
+		}
+
+		/// <summary>
+		/// Gets the access to battle gains and flying texts.
+		/// </summary>
+		public BattleAccessHandler Battle
+		{
+			get { return this.battle; }
+		}
+
+		/// <summary>
+		/// Gets the access to changes of combatants.
+		/// </summary>
+		public CombatantAccessHandler Combatant
+		{
+			get { return this.combatant; }
+		}
+
+		/// <summary>
+		/// Gets the access to changes of groups.
+		/// </summary>
+		public GroupAccessHandler Group
+		{
+			get { return this.group; }
+		}
+
+		/// <summary>
+		/// Gets the access to changes of inventories.
+		/// </summary>
+		public InventoryAccessHandler Inventory
+		{
+			get { return this.inventory; }
 		}
 
 		/// <summary>
