@@ -5,6 +5,8 @@ namespace VeldaRia.ORKFramework
 	/// <summary>
 	/// Loads the settings of the project's data (Maki.Data.ProjectAsset) on first use and keeps
 	/// them, so every settings object is loaded only once per cache; ORK's start replaces the cache.
+	/// The asset lists (abilities, items, ...) are loaded from the project's assets, the single
+	/// settings (game, battle, UI, ...) start with their defaults, as the project holds no data for them.
 	/// </summary>
 	public class ORKDataHandlerCache
 	{
@@ -41,9 +43,9 @@ namespace VeldaRia.ORKFramework
 		private ClassSlotsSettings classSlots;
 		private ClassesSettings classes;
 		private ActionCombosSettings actionCombos;
-		private AITypesSettings aITypes;
-		private AIBehavioursSettings aIBehaviours;
-		private AIRulesetsSettings aIRulesets;
+		private AITypesSettings aiTypes;
+		private AIBehavioursSettings aiBehaviours;
+		private AIRulesetsSettings aiRulesets;
 		private FormationsSettings formations;
 		private CombatantTypesSettings combatantTypes;
 		private CombatantsSettings combatants;
@@ -79,33 +81,11 @@ namespace VeldaRia.ORKFramework
 		private OptionsSettings options;
 
 		/// <summary>
-		/// Initializes a new instance of the <see cref="VeldaRia.ORKFramework.ORKDataHandlerCache"/> class.
+		/// Gets the project asset the asset lists are loaded from.
 		/// </summary>
-		public ORKDataHandlerCache()
-		{
-
-		}
-
-		/// <summary>
-		/// Gets the project asset the settings are loaded from.
-		/// </summary>
-		/// <value>
-		/// The project asset of the base framework's data.
-		/// </value>
-		public MakinomProjectAsset Project
+		private MakinomProjectAsset Project
 		{
 			get { return Maki.Data.ProjectAsset; }
-		}
-
-		/// <summary>
-		/// Creates a settings object that the project keeps no data file for: the project holds the
-		/// asset lists (abilities, items, ...), the single settings (game, battle, UI, ...) use their
-		/// defaults.
-		/// </summary>
-		/// <returns>The settings.</returns>
-		private T Create<T>() where T : BaseData, new()
-		{
-			return new T();
 		}
 
 		/// <summary>
@@ -192,7 +172,7 @@ namespace VeldaRia.ORKFramework
 			{
 				if (this.gameSettings == null)
 				{
-					this.gameSettings = this.Create<ORKGameSettings>();
+					this.gameSettings = new ORKGameSettings();
 				}
 				return this.gameSettings;
 			}
@@ -207,7 +187,7 @@ namespace VeldaRia.ORKFramework
 			{
 				if (this.consoleSettings == null)
 				{
-					this.consoleSettings = this.Create<ConsoleSettings>();
+					this.consoleSettings = new ConsoleSettings();
 				}
 				return this.consoleSettings;
 			}
@@ -222,7 +202,7 @@ namespace VeldaRia.ORKFramework
 			{
 				if (this.gameControls == null)
 				{
-					this.gameControls = this.Create<ORKGameControlsSettings>();
+					this.gameControls = new ORKGameControlsSettings();
 				}
 				return this.gameControls;
 			}
@@ -237,7 +217,7 @@ namespace VeldaRia.ORKFramework
 			{
 				if (this.areaSettings == null)
 				{
-					this.areaSettings = this.Create<AreaSettings>();
+					this.areaSettings = new AreaSettings();
 				}
 				return this.areaSettings;
 			}
@@ -402,7 +382,7 @@ namespace VeldaRia.ORKFramework
 			{
 				if (this.inventorySettings == null)
 				{
-					this.inventorySettings = this.Create<InventorySettings>();
+					this.inventorySettings = new InventorySettings();
 				}
 				return this.inventorySettings;
 			}
@@ -507,7 +487,7 @@ namespace VeldaRia.ORKFramework
 			{
 				if (this.craftingSettings == null)
 				{
-					this.craftingSettings = this.Create<CraftingSettings>();
+					this.craftingSettings = new CraftingSettings();
 				}
 				return this.craftingSettings;
 			}
@@ -610,11 +590,11 @@ namespace VeldaRia.ORKFramework
 		{
 			get
 			{
-				if (this.aITypes == null)
+				if (this.aiTypes == null)
 				{
-					this.aITypes = new AITypesSettings(this.Project);
+					this.aiTypes = new AITypesSettings(this.Project);
 				}
-				return this.aITypes;
+				return this.aiTypes;
 			}
 		}
 
@@ -625,11 +605,11 @@ namespace VeldaRia.ORKFramework
 		{
 			get
 			{
-				if (this.aIBehaviours == null)
+				if (this.aiBehaviours == null)
 				{
-					this.aIBehaviours = new AIBehavioursSettings(this.Project);
+					this.aiBehaviours = new AIBehavioursSettings(this.Project);
 				}
-				return this.aIBehaviours;
+				return this.aiBehaviours;
 			}
 		}
 
@@ -640,11 +620,11 @@ namespace VeldaRia.ORKFramework
 		{
 			get
 			{
-				if (this.aIRulesets == null)
+				if (this.aiRulesets == null)
 				{
-					this.aIRulesets = new AIRulesetsSettings(this.Project);
+					this.aiRulesets = new AIRulesetsSettings(this.Project);
 				}
-				return this.aIRulesets;
+				return this.aiRulesets;
 			}
 		}
 
@@ -732,7 +712,7 @@ namespace VeldaRia.ORKFramework
 			{
 				if (this.targetSettings == null)
 				{
-					this.targetSettings = this.Create<BattleTargetSettings>();
+					this.targetSettings = new BattleTargetSettings();
 				}
 				return this.targetSettings;
 			}
@@ -747,7 +727,7 @@ namespace VeldaRia.ORKFramework
 			{
 				if (this.battleCamera == null)
 				{
-					this.battleCamera = this.Create<BattleCameraSettings>();
+					this.battleCamera = new BattleCameraSettings();
 				}
 				return this.battleCamera;
 			}
@@ -762,7 +742,7 @@ namespace VeldaRia.ORKFramework
 			{
 				if (this.battleSettings == null)
 				{
-					this.battleSettings = this.Create<BattleSettings>();
+					this.battleSettings = new BattleSettings();
 				}
 				return this.battleSettings;
 			}
@@ -777,7 +757,7 @@ namespace VeldaRia.ORKFramework
 			{
 				if (this.battleGridSettings == null)
 				{
-					this.battleGridSettings = this.Create<BattleGridSettings>();
+					this.battleGridSettings = new BattleGridSettings();
 				}
 				return this.battleGridSettings;
 			}
@@ -792,7 +772,7 @@ namespace VeldaRia.ORKFramework
 			{
 				if (this.battleGridHighlights == null)
 				{
-					this.battleGridHighlights = this.Create<BattleGridHighlightSettings>();
+					this.battleGridHighlights = new BattleGridHighlightSettings();
 				}
 				return this.battleGridHighlights;
 			}
@@ -807,7 +787,7 @@ namespace VeldaRia.ORKFramework
 			{
 				if (this.battleSpots == null)
 				{
-					this.battleSpots = this.Create<BattleSpotsSettings>();
+					this.battleSpots = new BattleSpotsSettings();
 				}
 				return this.battleSpots;
 			}
@@ -822,7 +802,7 @@ namespace VeldaRia.ORKFramework
 			{
 				if (this.battleTexts == null)
 				{
-					this.battleTexts = this.Create<BattleTextsSettings>();
+					this.battleTexts = new BattleTextsSettings();
 				}
 				return this.battleTexts;
 			}
@@ -837,7 +817,7 @@ namespace VeldaRia.ORKFramework
 			{
 				if (this.battleEnd == null)
 				{
-					this.battleEnd = this.Create<BattleEndSettings>();
+					this.battleEnd = new BattleEndSettings();
 				}
 				return this.battleEnd;
 			}
@@ -852,7 +832,7 @@ namespace VeldaRia.ORKFramework
 			{
 				if (this.startMenu == null)
 				{
-					this.startMenu = this.Create<StartMenuSettings>();
+					this.startMenu = new StartMenuSettings();
 				}
 				return this.startMenu;
 			}
@@ -867,7 +847,7 @@ namespace VeldaRia.ORKFramework
 			{
 				if (this.saveGameSettings == null)
 				{
-					this.saveGameSettings = this.Create<ORKSaveGameSettings>();
+					this.saveGameSettings = new ORKSaveGameSettings();
 				}
 				return this.saveGameSettings;
 			}
@@ -882,7 +862,7 @@ namespace VeldaRia.ORKFramework
 			{
 				if (this.logSettings == null)
 				{
-					this.logSettings = this.Create<LogSettings>();
+					this.logSettings = new LogSettings();
 				}
 				return this.logSettings;
 			}
@@ -942,7 +922,7 @@ namespace VeldaRia.ORKFramework
 			{
 				if (this.questSettings == null)
 				{
-					this.questSettings = this.Create<QuestSettings>();
+					this.questSettings = new QuestSettings();
 				}
 				return this.questSettings;
 			}
@@ -1002,7 +982,7 @@ namespace VeldaRia.ORKFramework
 			{
 				if (this.textDisplaySettings == null)
 				{
-					this.textDisplaySettings = this.Create<TextDisplaySettings>();
+					this.textDisplaySettings = new TextDisplaySettings();
 				}
 				return this.textDisplaySettings;
 			}
@@ -1017,7 +997,7 @@ namespace VeldaRia.ORKFramework
 			{
 				if (this.cursorSettings == null)
 				{
-					this.cursorSettings = this.Create<CursorSettings>();
+					this.cursorSettings = new CursorSettings();
 				}
 				return this.cursorSettings;
 			}
@@ -1032,7 +1012,7 @@ namespace VeldaRia.ORKFramework
 			{
 				if (this.uISettings == null)
 				{
-					this.uISettings = this.Create<ORKUISettings>();
+					this.uISettings = new ORKUISettings();
 				}
 				return this.uISettings;
 			}
@@ -1047,7 +1027,7 @@ namespace VeldaRia.ORKFramework
 			{
 				if (this.notificationSettings == null)
 				{
-					this.notificationSettings = this.Create<NotificationSettings>();
+					this.notificationSettings = new NotificationSettings();
 				}
 				return this.notificationSettings;
 			}
@@ -1092,7 +1072,7 @@ namespace VeldaRia.ORKFramework
 			{
 				if (this.shortcutSettings == null)
 				{
-					this.shortcutSettings = this.Create<ShortcutSettings>();
+					this.shortcutSettings = new ShortcutSettings();
 				}
 				return this.shortcutSettings;
 			}
