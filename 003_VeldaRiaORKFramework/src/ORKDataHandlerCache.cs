@@ -71,7 +71,7 @@ namespace VeldaRia.ORKFramework
 		private QuestTasksSettings questTasks;
 		private TextDisplaySettings textDisplaySettings;
 		private CursorSettings cursorSettings;
-		private ORKUISettings uISettings;
+		private ORKUISettings uiSettings;
 		private NotificationSettings notificationSettings;
 		private CombatantSelectionsSettings combatantSelections;
 		private QuantitySelectionsSettings quantitySelections;
@@ -1010,11 +1010,11 @@ namespace VeldaRia.ORKFramework
 		{
 			get
 			{
-				if (this.uISettings == null)
+				if (this.uiSettings == null)
 				{
-					this.uISettings = new ORKUISettings();
+					this.uiSettings = new ORKUISettings();
 				}
-				return this.uISettings;
+				return this.uiSettings;
 			}
 		}
 
