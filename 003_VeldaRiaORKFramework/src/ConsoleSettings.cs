@@ -192,37 +192,37 @@ namespace VeldaRia.ORKFramework
 		[EditorEndFoldout]
 		public ConsoleTextDurability durabilityDecreaseEquipment = new ConsoleTextDurability("<name> of <username> loses <durabilitychange> durability.");
 
-		[EditorFoldout("Durability OutwornE", "The text displayed for an equipment durability change.", "")]
+		[EditorFoldout("Durability Outworn", "The text displayed for an equipment durability change.", "")]
 		[EditorEndFoldout]
 		public ConsoleTextDurability durabilityOutwornEquipment = new ConsoleTextDurability("<name> of <username> is outworn.");
 
 		// AI
-		[EditorFoldout("aiBehaviourAdd", "The text displayed for an AI behaviour or AI ruleset change.", "")]
+		[EditorFoldout("AI Behaviour Added", "The text displayed for an AI behaviour or AI ruleset change.", "")]
 		[EditorEndFoldout]
 		public ConsoleTextAI aiBehaviourAdd = new ConsoleTextAI("Obtained <quantity> <name>.");
 
-		[EditorFoldout("aiBehaviourRemove", "The text displayed for an AI behaviour or AI ruleset change.", "")]
+		[EditorFoldout("AI Behaviour Removed", "The text displayed for an AI behaviour or AI ruleset change.", "")]
 		[EditorEndFoldout]
 		public ConsoleTextAI aiBehaviourRemove = new ConsoleTextAI("Lost <quantity> <name>.");
 
-		[EditorFoldout("aiRulesetAdd", "The text displayed for an AI behaviour or AI ruleset change.", "")]
+		[EditorFoldout("AI Ruleset Added", "The text displayed for an AI behaviour or AI ruleset change.", "")]
 		[EditorEndFoldout]
 		public ConsoleTextAI aiRulesetAdd = new ConsoleTextAI("Obtained <quantity> <name>.");
 
-		[EditorFoldout("aiRulesetRemove", "The text displayed for an AI behaviour or AI ruleset change.", "")]
+		[EditorFoldout("AI Ruleset Removed", "The text displayed for an AI behaviour or AI ruleset change.", "")]
 		[EditorEndFoldout]
 		public ConsoleTextAI aiRulesetRemove = new ConsoleTextAI("Lost <quantity> <name>.");
 
 		// level up
-		[EditorFoldout("Level Up Ability", "The text displayed when it reaches a new level.", "")]
+		[EditorFoldout("Level Up Ability", "The text displayed when it reaches a new level (<level>).", "")]
 		[EditorEndFoldout]
 		public ConsoleTextLevelUp levelUpAbility = new ConsoleTextLevelUp("<name> of <username> reached level <level>.");
 
-		[EditorFoldout("Level Up Class", "The text displayed when it reaches a new level.", "")]
+		[EditorFoldout("Level Up Class", "The text displayed when it reaches a new level (<level>).", "")]
 		[EditorEndFoldout]
 		public ConsoleTextLevelUp levelUpClass = new ConsoleTextLevelUp("<name> of <username> reached level <level>.");
 
-		[EditorFoldout("Level Up Equipment", "The text displayed when it reaches a new level.", "")]
+		[EditorFoldout("Level Up Equipment", "The text displayed when it reaches a new level (<level>).", "")]
 		[EditorEndFoldout]
 		public ConsoleTextLevelUp levelUpEquipment = new ConsoleTextLevelUp("<name> of <username> reached level <level>.");
 
@@ -253,60 +253,60 @@ namespace VeldaRia.ORKFramework
 		public ConsoleTextCrafting forgetCraftingRecipe = new ConsoleTextCrafting("<username> forgot <name>.");
 
 		// logs
-		[EditorFoldout("learnLog", "The text displayed for a log change.", "")]
+		[EditorFoldout("Learn Log", "The text displayed for a log change.", "")]
 		[EditorEndFoldout]
 		public ConsoleTextLearning learnLog = new ConsoleTextLearning("New log: <name>.");
 
-		[EditorFoldout("learnLogUpdate", "The text displayed for a log change.", "")]
+		[EditorFoldout("Learn Log Update", "The text displayed for a log change.", "")]
 		[EditorEndFoldout]
 		public ConsoleTextLearning learnLogUpdate = new ConsoleTextLearning("Log updated: <name>.");
 
-		[EditorFoldout("forgetLog", "The text displayed for a log change.", "")]
+		[EditorFoldout("Forget Log", "The text displayed for a log change.", "")]
 		[EditorEndFoldout]
 		public ConsoleTextLearning forgetLog = new ConsoleTextLearning("Log removed: <name>.");
 
-		[EditorFoldout("forgetLogUpdate", "The text displayed for a log change.", "")]
+		[EditorFoldout("Forget Log Update", "The text displayed for a log change.", "")]
 		[EditorEndFoldout]
 		public ConsoleTextLearning forgetLogUpdate = new ConsoleTextLearning("Log text removed: <name>.");
 
 		// quests
-		[EditorFoldout("addQuest", "The text displayed for a quest or quest task change.", "")]
+		[EditorFoldout("Add Quest", "The text displayed for a quest or quest task change.", "")]
 		[EditorEndFoldout]
 		public ConsoleTextLearning addQuest = new ConsoleTextLearning("New quest: <name>.");
 
-		[EditorFoldout("removeQuest", "The text displayed for a quest or quest task change.", "")]
+		[EditorFoldout("Remove Quest", "The text displayed for a quest or quest task change.", "")]
 		[EditorEndFoldout]
 		public ConsoleTextLearning removeQuest = new ConsoleTextLearning("Quest removed: <name>.");
 
-		[EditorFoldout("inactivateQuest", "The text displayed for a quest or quest task change.", "")]
+		[EditorFoldout("Inactivate Quest", "The text displayed for a quest or quest task change.", "")]
 		[EditorEndFoldout]
 		public ConsoleTextLearning inactivateQuest = new ConsoleTextLearning("Quest inactive: <name>.");
 
-		[EditorFoldout("activateQuest", "The text displayed for a quest or quest task change.", "")]
+		[EditorFoldout("Activate Quest", "The text displayed for a quest or quest task change.", "")]
 		[EditorEndFoldout]
 		public ConsoleTextLearning activateQuest = new ConsoleTextLearning("Quest active: <name>.");
 
-		[EditorFoldout("finishQuest", "The text displayed for a quest or quest task change.", "")]
+		[EditorFoldout("Finish Quest", "The text displayed for a quest or quest task change.", "")]
 		[EditorEndFoldout]
 		public ConsoleTextLearning finishQuest = new ConsoleTextLearning("Quest finished: <name>.");
 
-		[EditorFoldout("failQuest", "The text displayed for a quest or quest task change.", "")]
+		[EditorFoldout("Fail Quest", "The text displayed for a quest or quest task change.", "")]
 		[EditorEndFoldout]
 		public ConsoleTextLearning failQuest = new ConsoleTextLearning("Quest failed: <name>.");
 
-		[EditorFoldout("inactivateTask", "The text displayed for a quest or quest task change.", "")]
+		[EditorFoldout("Inactivate Task", "The text displayed for a quest or quest task change.", "")]
 		[EditorEndFoldout]
 		public ConsoleTextLearning inactivateTask = new ConsoleTextLearning("Task inactive: <name>.");
 
-		[EditorFoldout("activateTask", "The text displayed for a quest or quest task change.", "")]
+		[EditorFoldout("Activate Task", "The text displayed for a quest or quest task change.", "")]
 		[EditorEndFoldout]
 		public ConsoleTextLearning activateTask = new ConsoleTextLearning("Task active: <name>.");
 
-		[EditorFoldout("finishTask", "The text displayed for a quest or quest task change.", "")]
+		[EditorFoldout("Finish Task", "The text displayed for a quest or quest task change.", "")]
 		[EditorEndFoldout]
 		public ConsoleTextLearning finishTask = new ConsoleTextLearning("Task finished: <name>.");
 
-		[EditorFoldout("failTask", "The text displayed for a quest or quest task change.", "")]
+		[EditorFoldout("Fail Task", "The text displayed for a quest or quest task change.", "")]
 		[EditorEndFoldout]
 		public ConsoleTextLearning failTask = new ConsoleTextLearning("Task failed: <name>.");
 
