@@ -13,10 +13,10 @@ namespace VeldaRia.ORKFramework
 		[EditorHelp("Save Groups", "Save games hold the groups.", "")]
 		public bool saveGroups = true;
 
-		[EditorHelp("Save GroupPosition", "Save games hold the position of the player group.", "")]
+		[EditorHelp("Save Group Position", "Save games hold the position of the player group.", "")]
 		public bool saveGroupPosition = true;
 
-		[EditorHelp("Save CameraPosition", "Save games hold the camera position.", "")]
+		[EditorHelp("Save Camera Position", "Save games hold the camera position.", "")]
 		public bool saveCameraPosition = true;
 
 		[EditorHelp("Save Items", "Save games hold items.", "")]
@@ -31,10 +31,10 @@ namespace VeldaRia.ORKFramework
 		[EditorHelp("Save Recipes", "Save games hold crafting recipes.", "")]
 		public bool saveRecipes = true;
 
-		[EditorHelp("Save aiBehaviours", "Save games hold AI behaviours.", "")]
+		[EditorHelp("Save AI Behaviours", "Save games hold AI behaviours.", "")]
 		public bool aiBehaviours = true;
 
-		[EditorHelp("Save aiRulesets", "Save games hold AI rulesets.", "")]
+		[EditorHelp("Save AI Rulesets", "Save games hold AI rulesets.", "")]
 		public bool aiRulesets = true;
 
 		[EditorHelp("Save Logs", "Save games hold logs.", "")]
@@ -49,7 +49,7 @@ namespace VeldaRia.ORKFramework
 		[EditorHelp("Save Factions", "Save games hold factions.", "")]
 		public bool saveFactions = true;
 
-		[EditorHelp("Save BlockStates", "Save games hold the block states.", "")]
+		[EditorHelp("Save Block States", "Save games hold the block states.", "")]
 		public bool saveBlockStates = true;
 
 		[EditorHelp("Load Scene", "The name of the scene a loaded game starts in, unless the save game " +
