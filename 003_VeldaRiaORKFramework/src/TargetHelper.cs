@@ -2,6 +2,7 @@ namespace VeldaRia.ORKFramework
 {
 	using System.Collections.Generic;
 	using VeldaRia.Makinom;
+	using static Battle;
 	using UnityEngine;
 	
 	/// <summary>
