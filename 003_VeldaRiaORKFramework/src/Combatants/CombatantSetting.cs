@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using VeldaRia.Makinom;
 using VeldaRia.ORKFramework.Animations;
+using VeldaRia.ORKFramework.Combatants;
 
 namespace VeldaRia.ORKFramework
 {
@@ -198,6 +199,13 @@ namespace VeldaRia.ORKFramework
 		[EditorFoldout("Abilities", "The abilities learned by the combatant.", "")]
 		[EditorEndFoldout]
 		public LearnAbilitySetting abilityDevelopment = new LearnAbilitySetting();
+
+		/// <summary>
+		/// The auto shortcut slots: new abilities and items are added to them.
+		/// </summary>
+		[EditorArray("Add Auto Shortcut Slots", "Adds auto shortcut slots.", "",
+			"Remove", "Removes the auto shortcut slots.", "", isCopy = true, isMove = true)]
+		public AutoShortcutSlots[] autoShortcutSlots = new AutoShortcutSlots[0];
 
 		/// <summary>
 		/// Replaces the default start inventory.
@@ -632,7 +640,7 @@ namespace VeldaRia.ORKFramework
 		{
 			for (int i = 0; i < this.conditionalPrefab.Length; i++)
 			{
-				this.conditionalPrefab[i].statusConditions.Register(combatant, notify);
+				this.conditionalPrefab[i].statusConditions.RegisterStatusChanges(combatant, notify);
 			}
 		}
 

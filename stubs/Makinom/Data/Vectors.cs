@@ -152,9 +152,18 @@ namespace VeldaRia.Makinom
 		{
 		}
 
+		[EditorHelp("Check Interval", "The time in seconds between range checks.", "")]
+		public float interval = 0;
+
 		public RangeValue(float range)
 		{
 			this.range = range;
+		}
+
+		public RangeValue(float range, float interval)
+		{
+			this.range = range;
+			this.interval = interval;
 		}
 
 		public virtual bool IsInfinity
@@ -182,6 +191,46 @@ namespace VeldaRia.Makinom
 				Vector3.Distance(position, target.transform.position) <= this.range);
 		}
 
+		/// <summary>
+		/// True if the position is in range of the other position.
+		/// </summary>
+		public virtual bool InRange(Vector3 position, Vector3 other)
+		{
+			return this.infinite || Vector3.Distance(position, other) <= this.range;
+		}
+
+		/// <summary>
+		/// Checks the range: no check, in range or out of range of the target.
+		/// </summary>
+		public virtual bool Check(RangeCheckType type, Vector3 position, GameObject target, IDataCall call)
+		{
+			if(type == RangeCheckType.InRange)
+			{
+				return this.InRange(position, target);
+			}
+			else if(type == RangeCheckType.OutOfRange)
+			{
+				return target != null && !this.InRange(position, target);
+			}
+			return true;
+		}
+
+		/// <summary>
+		/// Sets result to the in range state (out of range with invert).
+		/// </summary>
+		public virtual void CheckInRangeStatus(Vector3 position, Vector3 other, bool invert, ref bool result)
+		{
+			result = this.InRange(position, other) != invert;
+		}
+
+		/// <summary>
+		/// Sets result to the in range state of the game object (out of range with invert).
+		/// </summary>
+		public virtual void CheckInRangeStatus(Vector3 position, GameObject other, bool invert, ref bool result)
+		{
+			result = other != null && this.InRange(position, other) != invert;
+		}
+
 		public override string ToString()
 		{
 			return this.infinite ? "Infinity" : this.range.ToString();
@@ -197,6 +246,34 @@ namespace VeldaRia.Makinom
 		protected override int Compare(VariableHandler x, VariableHandler y)
 		{
 			return x.GetVector3(this.key).magnitude.CompareTo(y.GetVector3(this.key).magnitude);
+		}
+	}
+
+	/// <summary>
+	/// Sorts by one axis of a Vector3 variable.
+	/// </summary>
+	public class AxisVector3VariableSorter : BaseVariableSorter
+	{
+		protected AxisType axis;
+
+		public AxisVector3VariableSorter(string key, AxisType axis, bool inverse) : base(key, inverse)
+		{
+			this.axis = axis;
+		}
+
+		protected override int Compare(VariableHandler x, VariableHandler y)
+		{
+			Vector3 a = x.GetVector3(this.key);
+			Vector3 b = y.GetVector3(this.key);
+			if(this.axis == AxisType.X)
+			{
+				return a.x.CompareTo(b.x);
+			}
+			else if(this.axis == AxisType.Y)
+			{
+				return a.y.CompareTo(b.y);
+			}
+			return a.z.CompareTo(b.z);
 		}
 	}
 
