@@ -479,11 +479,15 @@ namespace VeldaRia.ORKFramework
 		}
 
 		/// <summary>
-		/// Sets a combatant as attacked by another.
+		/// Sets a combatant as attacked by another; adding the attacker notifies the combatant's
+		/// attacked by listeners.
 		/// </summary>
-		public virtual void SetAttackedBy(Combatant combatant, Combatant attacker, bool notify)
+		public virtual void SetAttackedBy(Combatant combatant, Combatant attacker, bool add)
 		{
-			combatant.Battle.SetAttackedBy(attacker, notify);
+			if (add)
+			{
+				combatant.Battle.SetAttackedBy(attacker);
+			}
 		}
 
 		/// <summary>
@@ -491,7 +495,14 @@ namespace VeldaRia.ORKFramework
 		/// </summary>
 		public virtual void RemoveAttackedBy(Combatant combatant, Combatant attacker, bool notify)
 		{
-			combatant.Battle.RemoveAttackedBy(attacker, notify);
+			if (combatant.Battle.AttackedBy.Remove(attacker))
+			{
+				attacker.Battle.Attacked.Remove(combatant);
+				if (notify)
+				{
+					combatant.Events.FireAttackedBy(null);
+				}
+			}
 		}
 
 		/// <summary>
@@ -538,7 +549,7 @@ namespace VeldaRia.ORKFramework
 		/// </summary>
 		public virtual void StartResearch(ResearchItem item)
 		{
-			item.StartResearch();
+			item.StartResearch(true, true);
 		}
 
 		/// <summary>
@@ -546,7 +557,7 @@ namespace VeldaRia.ORKFramework
 		/// </summary>
 		public virtual void CancelResearch(ResearchItem item)
 		{
-			item.CancelResearch();
+			item.CancelResearch(true, true);
 		}
 
 		/// <summary>
@@ -648,9 +659,9 @@ namespace VeldaRia.ORKFramework
 		/// <summary>
 		/// A combatant joins a group.
 		/// </summary>
-		public virtual void Join(Group group, Combatant combatant, bool showNotification, bool showConsole)
+		public virtual bool Join(Group group, Combatant combatant, bool showNotification, bool showConsole)
 		{
-			group.Join(combatant, showNotification, showConsole);
+			return group.Join(combatant, showNotification, showConsole);
 		}
 
 		/// <summary>
@@ -664,17 +675,17 @@ namespace VeldaRia.ORKFramework
 		/// <summary>
 		/// Removes a combatant from a group.
 		/// </summary>
-		public virtual void Remove(Group group, Combatant combatant, bool destroyPrefab, bool showNotification, bool showConsole, bool checkLeader)
+		public virtual bool Remove(Group group, Combatant combatant, bool removeInactive, bool destroyPrefab, bool showNotification, bool showConsole)
 		{
-			group.Remove(combatant, destroyPrefab, showNotification, showConsole, checkLeader);
+			return group.Remove(combatant, removeInactive, destroyPrefab, showNotification, showConsole);
 		}
 
 		/// <summary>
 		/// A member joins a group's battle group.
 		/// </summary>
-		public virtual void JoinBattle(Group group, Combatant combatant)
+		public virtual bool JoinBattle(Group group, Combatant combatant)
 		{
-			group.JoinBattle(combatant);
+			return group.JoinBattle(combatant);
 		}
 
 		/// <summary>
@@ -694,11 +705,16 @@ namespace VeldaRia.ORKFramework
 		}
 
 		/// <summary>
-		/// A member leaves a group's battle reserve.
+		/// A member leaves a group's battle reserve, destroying its spawned prefab if it isn't in
+		/// the battle group.
 		/// </summary>
 		public virtual void LeaveBattleReserve(Group group, Combatant combatant, bool destroyPrefab)
 		{
-			group.LeaveBattleReserve(combatant, destroyPrefab);
+			group.LeaveBattleReserve(combatant);
+			if (destroyPrefab && !group.IsBattleMember(combatant))
+			{
+				combatant.Object.DestroyPrefab();
+			}
 		}
 
 		/// <summary>
@@ -742,27 +758,60 @@ namespace VeldaRia.ORKFramework
 		}
 
 		/// <summary>
-		/// Regenerates a group's members.
+		/// Regenerates the members of a group in a scope (e.g. the battle group).
 		/// </summary>
 		public virtual void Regenerate(Group group, MenuCombatantScope scope, bool reviveDead)
 		{
-			group.Regenerate(scope, reviveDead);
+			List<Combatant> members = new List<Combatant>();
+			group.GetMembers(scope, ref members);
+			for (int i = 0; i < members.Count; i++)
+			{
+				ORK.Access.Combatant.Regenerate(members[i], reviveDead);
+			}
 		}
 
 		/// <summary>
-		/// Spawns a group's members.
+		/// Spawns the members of a group that aren't spawned yet around the group's leader, at the
+		/// player group's spawn distance.
 		/// </summary>
+		/// <param name="group">The group.</param>
+		/// <param name="onlyBattleGroup">If set to <c>true</c> only the battle group is spawned.</param>
+		/// <param name="spawnLeader">If set to <c>true</c> the leader is spawned too (at the origin, if it has no object).</param>
 		public virtual void SpawnGroup(Group group, bool onlyBattleGroup, bool spawnLeader)
 		{
-			group.SpawnGroup(onlyBattleGroup, spawnLeader);
+			Combatant leader = group.Leader;
+			Vector3 center = leader != null && leader.GameObject != null ?
+				leader.GameObject.transform.position : Vector3.zero;
+			List<Combatant> members = onlyBattleGroup ? group.GetBattle() : group.GetGroup();
+			float distance = ORK.GameSettings.playerGroup.spawnDistance;
+			for (int i = 0; i < members.Count; i++)
+			{
+				Combatant member = members[i];
+				if (member.GameObject == null && !member.Status.IsDead && (spawnLeader || member != leader))
+				{
+					float angle = (i + 1) * Mathf.PI * 2.0f / (members.Count + 1);
+					Vector3 position = member == leader ? center :
+						center + new Vector3(Mathf.Sin(angle), 0, Mathf.Cos(angle)) * distance;
+					member.Object.Spawn(position, false, Vector3.zero, false, Vector3.one);
+				}
+			}
 		}
 
 		/// <summary>
 		/// Destroys the spawned prefabs of a group's members.
 		/// </summary>
+		/// <param name="group">The group.</param>
+		/// <param name="includeLeader">If set to <c>true</c> the leader's prefab is destroyed too.</param>
 		public virtual void DestroyInstances(Group group, bool includeLeader)
 		{
-			group.DestroyInstances(includeLeader);
+			List<Combatant> members = group.GetGroup();
+			for (int i = 0; i < members.Count; i++)
+			{
+				if (includeLeader || members[i] != group.Leader)
+				{
+					members[i].Object.DestroyPrefab();
+				}
+			}
 		}
 	}
 
