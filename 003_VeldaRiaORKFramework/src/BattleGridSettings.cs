@@ -192,6 +192,9 @@ namespace VeldaRia.ORKFramework
 	/// </summary>
 	public class GridMoveCommandSettings : BaseData
 	{
+		[EditorHelp("Move Range", "The number of cells a combatant can move (the combatant's grid move range bonuses are added).", "")]
+		public FloatValue<GameObjectSelection> moveRange = new FloatValue<GameObjectSelection>(3);
+
 		[EditorHelp("Move Over Allies", "Combatants can move through cells of allies.", "")]
 		public bool moveOverAllies = true;
 
