@@ -24,23 +24,23 @@ namespace VeldaRia.ORKFramework
 
 		[EditorFoldout("Action Access", "Using actions.", "")]
 		[EditorEndFoldout]
-		public ActionAccessHandler Action = new ActionAccessHandler();
+		public ActionAccessHandler action = new ActionAccessHandler();
 
 		[EditorFoldout("Battle Access", "Battle gains and battle flying texts.", "")]
 		[EditorEndFoldout]
-		public BattleAccessHandler Battle = new BattleAccessHandler();
+		public BattleAccessHandler battle = new BattleAccessHandler();
 
 		[EditorFoldout("Combatant Access", "Changes of combatants.", "")]
 		[EditorEndFoldout]
-		public CombatantAccessHandler Combatant = new CombatantAccessHandler();
+		public CombatantAccessHandler combatant = new CombatantAccessHandler();
 
 		[EditorFoldout("Group Access", "Changes of groups.", "")]
 		[EditorEndFoldout]
-		public GroupAccessHandler Group = new GroupAccessHandler();
+		public GroupAccessHandler group = new GroupAccessHandler();
 
 		[EditorFoldout("Inventory Access", "Changes of inventories.", "")]
 		[EditorEndFoldout]
-		public InventoryAccessHandler Inventory = new InventoryAccessHandler();
+		public InventoryAccessHandler inventory = new InventoryAccessHandler();
 
 		/// <summary>
 		/// Initializes a new instance of the <see cref="VeldaRia.ORKFramework.AccessHandler"/> class.
@@ -48,6 +48,46 @@ namespace VeldaRia.ORKFramework
 		public AccessHandler()
 		{
 
+		}
+
+		/// <summary>
+		/// Gets the access to using actions.
+		/// </summary>
+		public ActionAccessHandler Action
+		{
+			get { return this.action; }
+		}
+
+		/// <summary>
+		/// Gets the access to battle gains and flying texts.
+		/// </summary>
+		public BattleAccessHandler Battle
+		{
+			get { return this.battle; }
+		}
+
+		/// <summary>
+		/// Gets the access to changes of combatants.
+		/// </summary>
+		public CombatantAccessHandler Combatant
+		{
+			get { return this.combatant; }
+		}
+
+		/// <summary>
+		/// Gets the access to changes of groups.
+		/// </summary>
+		public GroupAccessHandler Group
+		{
+			get { return this.group; }
+		}
+
+		/// <summary>
+		/// Gets the access to changes of inventories.
+		/// </summary>
+		public InventoryAccessHandler Inventory
+		{
+			get { return this.inventory; }
 		}
 
 		/// <summary>
@@ -155,6 +195,15 @@ namespace VeldaRia.ORKFramework
 		public virtual bool LevelUpgrade(Combatant combatant, EquipShortcut equipment, bool checkCosts, bool consumeCosts)
 		{
 			return equipment.UpgradeLevel(combatant, checkCosts, consumeCosts);
+		}
+
+		/// <summary>
+		/// Upgrades the level of an ability.
+		/// </summary>
+		/// <returns><c>true</c> if the level was upgraded.</returns>
+		public virtual bool LevelUpgrade(Combatant combatant, AbilityShortcut ability, bool checkCosts, bool consumeCosts)
+		{
+			return ability.UpgradeLevel(combatant, checkCosts, consumeCosts);
 		}
 
 		/// <summary>
@@ -430,11 +479,15 @@ namespace VeldaRia.ORKFramework
 		}
 
 		/// <summary>
-		/// Sets a combatant as attacked by another.
+		/// Sets a combatant as attacked by another; adding the attacker notifies the combatant's
+		/// attacked by listeners.
 		/// </summary>
-		public virtual void SetAttackedBy(Combatant combatant, Combatant attacker, bool notify)
+		public virtual void SetAttackedBy(Combatant combatant, Combatant attacker, bool add)
 		{
-			combatant.Battle.SetAttackedBy(attacker, notify);
+			if (add)
+			{
+				combatant.Battle.SetAttackedBy(attacker);
+			}
 		}
 
 		/// <summary>
@@ -442,7 +495,14 @@ namespace VeldaRia.ORKFramework
 		/// </summary>
 		public virtual void RemoveAttackedBy(Combatant combatant, Combatant attacker, bool notify)
 		{
-			combatant.Battle.RemoveAttackedBy(attacker, notify);
+			if (combatant.Battle.AttackedBy.Remove(attacker))
+			{
+				attacker.Battle.Attacked.Remove(combatant);
+				if (notify)
+				{
+					combatant.Events.FireAttackedBy(null);
+				}
+			}
 		}
 
 		/// <summary>
@@ -462,11 +522,26 @@ namespace VeldaRia.ORKFramework
 		}
 
 		/// <summary>
-		/// Regenerates a combatant's status values.
+		/// Regenerates a living combatant: its consumable status values (e.g. HP) are set to their
+		/// maximum; reviving brings a dead combatant back to life first.
 		/// </summary>
 		public virtual void Regenerate(Combatant combatant, bool revive)
 		{
-			combatant.Status.Regenerate(revive);
+			if (revive && combatant.Status.IsDead)
+			{
+				combatant.Status.DeathState = CombatantDeathState.Alive;
+			}
+			if (!combatant.Status.IsDead)
+			{
+				for (int i = 0; i < ORK.StatusValues.Count; i++)
+				{
+					StatusValue value = combatant.Status.Get(ORK.StatusValues.Get(i));
+					if (value != null && value.IsConsumable())
+					{
+						value.SetValueAccess(value.GetMaxValue(), false, false, true, false, false, null);
+					}
+				}
+			}
 		}
 
 		/// <summary>
@@ -474,7 +549,7 @@ namespace VeldaRia.ORKFramework
 		/// </summary>
 		public virtual void StartResearch(ResearchItem item)
 		{
-			item.StartResearch();
+			item.StartResearch(true, true);
 		}
 
 		/// <summary>
@@ -482,7 +557,7 @@ namespace VeldaRia.ORKFramework
 		/// </summary>
 		public virtual void CancelResearch(ResearchItem item)
 		{
-			item.CancelResearch();
+			item.CancelResearch(true, true);
 		}
 
 		/// <summary>
@@ -584,9 +659,9 @@ namespace VeldaRia.ORKFramework
 		/// <summary>
 		/// A combatant joins a group.
 		/// </summary>
-		public virtual void Join(Group group, Combatant combatant, bool showNotification, bool showConsole)
+		public virtual bool Join(Group group, Combatant combatant, bool showNotification, bool showConsole)
 		{
-			group.Join(combatant, showNotification, showConsole);
+			return group.Join(combatant, showNotification, showConsole);
 		}
 
 		/// <summary>
@@ -600,17 +675,17 @@ namespace VeldaRia.ORKFramework
 		/// <summary>
 		/// Removes a combatant from a group.
 		/// </summary>
-		public virtual void Remove(Group group, Combatant combatant, bool destroyPrefab, bool showNotification, bool showConsole, bool checkLeader)
+		public virtual bool Remove(Group group, Combatant combatant, bool removeInactive, bool destroyPrefab, bool showNotification, bool showConsole)
 		{
-			group.Remove(combatant, destroyPrefab, showNotification, showConsole, checkLeader);
+			return group.Remove(combatant, removeInactive, destroyPrefab, showNotification, showConsole);
 		}
 
 		/// <summary>
 		/// A member joins a group's battle group.
 		/// </summary>
-		public virtual void JoinBattle(Group group, Combatant combatant)
+		public virtual bool JoinBattle(Group group, Combatant combatant)
 		{
-			group.JoinBattle(combatant);
+			return group.JoinBattle(combatant);
 		}
 
 		/// <summary>
@@ -630,11 +705,16 @@ namespace VeldaRia.ORKFramework
 		}
 
 		/// <summary>
-		/// A member leaves a group's battle reserve.
+		/// A member leaves a group's battle reserve, destroying its spawned prefab if it isn't in
+		/// the battle group.
 		/// </summary>
 		public virtual void LeaveBattleReserve(Group group, Combatant combatant, bool destroyPrefab)
 		{
-			group.LeaveBattleReserve(combatant, destroyPrefab);
+			group.LeaveBattleReserve(combatant);
+			if (destroyPrefab && !group.IsBattleMember(combatant))
+			{
+				combatant.Object.DestroyPrefab();
+			}
 		}
 
 		/// <summary>
@@ -678,27 +758,60 @@ namespace VeldaRia.ORKFramework
 		}
 
 		/// <summary>
-		/// Regenerates a group's members.
+		/// Regenerates the members of a group in a scope (e.g. the battle group).
 		/// </summary>
 		public virtual void Regenerate(Group group, MenuCombatantScope scope, bool reviveDead)
 		{
-			group.Regenerate(scope, reviveDead);
+			List<Combatant> members = new List<Combatant>();
+			group.GetMembers(scope, ref members);
+			for (int i = 0; i < members.Count; i++)
+			{
+				ORK.Access.Combatant.Regenerate(members[i], reviveDead);
+			}
 		}
 
 		/// <summary>
-		/// Spawns a group's members.
+		/// Spawns the members of a group that aren't spawned yet around the group's leader, at the
+		/// player group's spawn distance.
 		/// </summary>
+		/// <param name="group">The group.</param>
+		/// <param name="onlyBattleGroup">If set to <c>true</c> only the battle group is spawned.</param>
+		/// <param name="spawnLeader">If set to <c>true</c> the leader is spawned too (at the origin, if it has no object).</param>
 		public virtual void SpawnGroup(Group group, bool onlyBattleGroup, bool spawnLeader)
 		{
-			group.SpawnGroup(onlyBattleGroup, spawnLeader);
+			Combatant leader = group.Leader;
+			Vector3 center = leader != null && leader.GameObject != null ?
+				leader.GameObject.transform.position : Vector3.zero;
+			List<Combatant> members = onlyBattleGroup ? group.GetBattle() : group.GetGroup();
+			float distance = ORK.GameSettings.playerGroup.spawnDistance;
+			for (int i = 0; i < members.Count; i++)
+			{
+				Combatant member = members[i];
+				if (member.GameObject == null && !member.Status.IsDead && (spawnLeader || member != leader))
+				{
+					float angle = (i + 1) * Mathf.PI * 2.0f / (members.Count + 1);
+					Vector3 position = member == leader ? center :
+						center + new Vector3(Mathf.Sin(angle), 0, Mathf.Cos(angle)) * distance;
+					member.Object.Spawn(position, false, Vector3.zero, false, Vector3.one);
+				}
+			}
 		}
 
 		/// <summary>
 		/// Destroys the spawned prefabs of a group's members.
 		/// </summary>
+		/// <param name="group">The group.</param>
+		/// <param name="includeLeader">If set to <c>true</c> the leader's prefab is destroyed too.</param>
 		public virtual void DestroyInstances(Group group, bool includeLeader)
 		{
-			group.DestroyInstances(includeLeader);
+			List<Combatant> members = group.GetGroup();
+			for (int i = 0; i < members.Count; i++)
+			{
+				if (includeLeader || members[i] != group.Leader)
+				{
+					members[i].Object.DestroyPrefab();
+				}
+			}
 		}
 	}
 

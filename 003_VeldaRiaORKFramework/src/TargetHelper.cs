@@ -2,7 +2,7 @@ namespace VeldaRia.ORKFramework
 {
 	using System.Collections.Generic;
 	using VeldaRia.Makinom;
-	using Battle;
+	using static Battle;
 	using UnityEngine;
 	
 	/// <summary>
