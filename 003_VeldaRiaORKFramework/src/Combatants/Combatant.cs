@@ -1200,6 +1200,7 @@ namespace VeldaRia.ORKFramework
 			data.Set("class", this.classHandler.SaveGame());
 			data.Set("status", this.status.SaveGame());
 			data.Set("effects", this.status.Effects.SaveGame());
+			data.Set("equipment", this.equipment.SaveGame());
 			if (this.inventory != null)
 			{
 				data.Set("inventory", this.inventory.SaveGame());
@@ -1236,6 +1237,10 @@ namespace VeldaRia.ORKFramework
 			if (data.Contains<DataObject>("effects"))
 			{
 				this.status.Effects.LoadGame(data.GetFile("effects"));
+			}
+			if (data.Contains<DataObject>("equipment"))
+			{
+				this.equipment.LoadGame(data.GetFile("equipment"));
 			}
 			if (this.inventory != null && data.Contains<DataObject>("inventory"))
 			{

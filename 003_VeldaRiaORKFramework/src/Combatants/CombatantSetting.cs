@@ -227,6 +227,11 @@ namespace VeldaRia.ORKFramework
 		public StartEquipment[] startEquipment = new StartEquipment[0];
 
 		/// <summary>
+		/// The available equipment (used without class or when replacing the class's).
+		/// </summary>
+		public AvailableEquipmentSelection availableEquipment = new AvailableEquipmentSelection();
+
+		/// <summary>
 		/// The loot of the combatant.
 		/// </summary>
 		public CombatantLoot loot = new CombatantLoot();
