@@ -201,6 +201,24 @@ namespace VeldaRia.ORKFramework
 		public LearnAbilitySetting abilityDevelopment = new LearnAbilitySetting();
 
 		/// <summary>
+		/// The base attacks (used in order, a timeout restarts from the first).
+		/// </summary>
+		[EditorArray("Add Base Attack", "Adds a base attack.", "",
+			"Remove", "Removes the base attack.", "", isCopy = true, isMove = true)]
+		public ActiveAbilitySelection[] baseAttack = new ActiveAbilitySelection[0];
+
+		/// <summary>
+		/// The time after a base attack until the base attacks start from the first again (0 for no timeout).
+		/// </summary>
+		[EditorHelp("Base Attack Timeout", "The time after a base attack until the next attack is the first base attack again.\nSet to 0 to not restart.", "")]
+		public float baseAttackTimeout = 0;
+
+		/// <summary>
+		/// The counter attack.
+		/// </summary>
+		public ActiveAbilitySelection counterAttack = new ActiveAbilitySelection();
+
+		/// <summary>
 		/// The auto shortcut slots: new abilities and items are added to them.
 		/// </summary>
 		[EditorArray("Add Auto Shortcut Slots", "Adds auto shortcut slots.", "",
