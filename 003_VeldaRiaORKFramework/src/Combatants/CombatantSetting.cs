@@ -375,10 +375,10 @@ namespace VeldaRia.ORKFramework
 		public bool useGridCellSize = false;
 
 		/// <summary>
-		/// The grid cell size.
+		/// The grid cell size (the cells the combatant occupies).
 		/// </summary>
 		[EditorEndFoldout]
-		public int gridCellSize = 0;
+		public GridCellAreaSettings gridCellSize = new GridCellAreaSettings();
 
 		/// <summary>
 		/// Blocks status effect notifications.

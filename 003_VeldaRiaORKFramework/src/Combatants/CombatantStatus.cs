@@ -291,7 +291,7 @@ namespace VeldaRia.ORKFramework.Combatants
 			this.owner.Class.GetStatusChanges(ref info);
 			this.owner.Equipment.GetStatusBonus(ref info);
 			this.owner.Abilities.GetStatusBonus(ref info);
-			this.effects.GetStatusBonus(ref info);
+			this.effects.GetStatusChanges(ref info);
 		}
 
 		/// <summary>
@@ -729,7 +729,7 @@ namespace VeldaRia.ORKFramework.Combatants
 				this.owner.Equipment.GetStatusBonus(ref info);
 			}
 			this.owner.Abilities.GetStatusBonus(ref info);
-			this.effects.GetStatusBonus(ref info);
+			this.effects.GetStatusChanges(ref info);
 			return info;
 		}
 
