@@ -8,7 +8,7 @@ namespace VeldaRia.Makinom
 	/// <summary>
 	/// Keyed data: settings and save game data.
 	/// </summary>
-	public class DataObject
+	public partial class DataObject
 	{
 		private Dictionary<string, object> data = new Dictionary<string, object>();
 
@@ -38,6 +38,14 @@ namespace VeldaRia.Makinom
 		public void Set<T>(string key, T value)
 		{
 			this.data[key] = value;
+		}
+
+		/// <summary>
+		/// Stores an enum value under a key (by its name; Get reads it back into the enum).
+		/// </summary>
+		public void SetEnum<T>(string key, T value) where T : struct
+		{
+			this.data[key] = value.ToString();
 		}
 
 		/// <summary>
