@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using VeldaRia.Makinom;
+using VeldaRia.Makinom.Schematics;
 using VeldaRia.Makinom.UI;
 using VeldaRia.ORKFramework.Combatants;
 
@@ -918,6 +919,16 @@ namespace VeldaRia.ORKFramework
 					ORK.Game.Combatants.NotifyFactionAggressionStateChange(this, aggressor);
 				}
 			}
+		}
+
+		/// <summary>
+		/// Adds the combatant's battle animation schematics of the type to the list (its animation system's).
+		/// </summary>
+		/// <param name="type">The battle animation type.</param>
+		/// <param name="list">The list.</param>
+		public virtual void GetBattleAnimation(BattleAnimationType type, ref List<KeyValuePair<BattleAnimation, Schematic>> list)
+		{
+			this.objectHandler.AnimationSystem.GetBattleAnimation(this, type, ref list);
 		}
 
 		/// <summary>

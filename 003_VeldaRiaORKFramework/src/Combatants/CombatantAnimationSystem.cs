@@ -1,5 +1,7 @@
+using System.Collections.Generic;
 using UnityEngine;
 using VeldaRia.Makinom;
+using VeldaRia.Makinom.Schematics;
 
 namespace VeldaRia.ORKFramework
 {
@@ -24,6 +26,13 @@ namespace VeldaRia.ORKFramework
 		public CombatantSoundEntry[] sound = new CombatantSoundEntry[0];
 
 		/// <summary>
+		/// The battle animations by battle animation type.
+		/// </summary>
+		[EditorArray("Add Battle Animation", "Adds the battle animation of a battle animation type.", "",
+			"Remove", "Removes the battle animation.", "", isCopy = true, isMove = true)]
+		public CombatantBattleAnimationEntry[] battleAnimation = new CombatantBattleAnimationEntry[0];
+
+		/// <summary>
 		/// Creates a new animation system.
 		/// </summary>
 		public CombatantAnimationSystem()
@@ -44,6 +53,23 @@ namespace VeldaRia.ORKFramework
 				}
 			}
 			return null;
+		}
+
+		/// <summary>
+		/// Adds the battle animation schematics of the battle animation type to the list.
+		/// </summary>
+		/// <param name="combatant">The combatant.</param>
+		/// <param name="type">The battle animation type.</param>
+		/// <param name="list">The list.</param>
+		public virtual void GetBattleAnimation(Combatant combatant, BattleAnimationType type, ref List<KeyValuePair<BattleAnimation, Schematic>> list)
+		{
+			for (int i = 0; i < this.battleAnimation.Length; i++)
+			{
+				if (this.battleAnimation[i].type == type)
+				{
+					this.battleAnimation[i].animation.GetBattleAnimation(combatant, ref list);
+				}
+			}
 		}
 
 		/// <summary>
@@ -106,6 +132,30 @@ namespace VeldaRia.ORKFramework
 		/// Creates a new sound entry.
 		/// </summary>
 		public CombatantSoundEntry()
+		{
+		}
+	}
+
+	/// <summary>
+	/// The battle animation of a battle animation type.
+	/// </summary>
+	public class CombatantBattleAnimationEntry : BaseData
+	{
+		/// <summary>
+		/// The battle animation type.
+		/// </summary>
+		[EditorHelp("Type", "Select the battle animation type.", "")]
+		public BattleAnimationType type = BattleAnimationType.None;
+
+		/// <summary>
+		/// The battle animation.
+		/// </summary>
+		public BattleAnimationSetting animation = new BattleAnimationSetting();
+
+		/// <summary>
+		/// Creates a new battle animation entry.
+		/// </summary>
+		public CombatantBattleAnimationEntry()
 		{
 		}
 	}

@@ -1094,7 +1094,14 @@ namespace VeldaRia.ORKFramework.Combatants
 							this.owner.Battle.KilledBy = killer;
 						}
 						this.deathState = CombatantDeathState.Dying;
-						this.HasDied();
+						if (this.owner.Battle.InBattle && ORK.Battle.IsBattleRunning())
+						{
+							ORK.Battle.Actions.AddAccess(new DeathAction(this.owner));
+						}
+						else
+						{
+							this.HasDied();
+						}
 						break;
 					}
 				}
