@@ -105,6 +105,11 @@ namespace VeldaRia.ORKFramework
 		protected ConsoleHandler console;
 
 		/// <summary>
+		/// The combatant's research, created on first use.
+		/// </summary>
+		protected CombatantResearch research;
+
+		/// <summary>
 		/// The combatant's object variables (only with object variables).
 		/// </summary>
 		protected VariableHandler variableHandler;
@@ -484,6 +489,29 @@ namespace VeldaRia.ORKFramework
 		public virtual ConsoleHandler Console
 		{
 			get { return this.console; }
+		}
+
+		/// <summary>
+		/// Gets the combatant's research (its research trees).
+		/// </summary>
+		public virtual CombatantResearch Research
+		{
+			get
+			{
+				if (this.research == null)
+				{
+					this.research = new CombatantResearch(this);
+				}
+				return this.research;
+			}
+		}
+
+		/// <summary>
+		/// True if the combatant's research was created (it has research trees to check).
+		/// </summary>
+		public virtual bool ResearchInitialized
+		{
+			get { return this.research != null; }
 		}
 
 		/// <summary>
@@ -1147,6 +1175,10 @@ namespace VeldaRia.ORKFramework
 			}
 			this.ui.Tick();
 			this.animations.Tick();
+			if (this.research != null && Maki.Game.Paused == false)
+			{
+				this.research.Tick(time);
+			}
 			if (Maki.Game.Paused == false && this.status.IsDead == false &&
 				(Maki.Control.Blocked == false || this.battle.InBattle))
 			{
@@ -1212,6 +1244,10 @@ namespace VeldaRia.ORKFramework
 			data.Set("status", this.status.SaveGame());
 			data.Set("effects", this.status.Effects.SaveGame());
 			data.Set("equipment", this.equipment.SaveGame());
+			if (this.research != null)
+			{
+				data.Set("research", this.research.SaveGame());
+			}
 			if (this.inventory != null)
 			{
 				data.Set("inventory", this.inventory.SaveGame());
@@ -1252,6 +1288,10 @@ namespace VeldaRia.ORKFramework
 			if (data.Contains<DataObject>("equipment"))
 			{
 				this.equipment.LoadGame(data.GetFile("equipment"));
+			}
+			if (data.Contains<DataObject>("research"))
+			{
+				this.Research.LoadGame(data.GetFile("research"));
 			}
 			if (this.inventory != null && data.Contains<DataObject>("inventory"))
 			{
