@@ -689,7 +689,7 @@ namespace VeldaRia.ORKFramework.Combatants
 			for (int i = 0; i < ORK.AbilityTypes.Count; i++)
 			{
 				AbilityType type = ORK.AbilityTypes.Get(i);
-				if (type != null && type.ParentType == parentType && !type.hidden)
+				if (type != null && type.ParentType == parentType)
 				{
 					bool has = showEmptyTypes;
 					for (int j = 0; !has && j < found.Count; j++)

@@ -96,6 +96,11 @@ namespace VeldaRia.ORKFramework.Combatants
 		protected float gridMoveRange = 0;
 
 		/// <summary>
+		/// The maximum grid move range.
+		/// </summary>
+		protected float gridMoveRangeMax = 0;
+
+		/// <summary>
 		/// The turn value (the turn order value in turn based battles).
 		/// </summary>
 		protected float turnValue = 0;
@@ -330,11 +335,16 @@ namespace VeldaRia.ORKFramework.Combatants
 		}
 
 		/// <summary>
-		/// Gets the maximum grid move range (the grid settings' move range and the grid move range bonuses).
+		/// Gets or sets the maximum grid move range (at battle start, the grid move range bonuses).
 		/// </summary>
 		public virtual float GridMoveRangeMax
 		{
-			get { return ORK.BattleGridSettings.moveCommand.moveRange.GetValue(this.owner.Call) + this.owner.Status.GetGridMoveRangeBonus(); }
+			get { return this.gridMoveRangeMax; }
+			set
+			{
+				this.gridMoveRangeMax = value < 0 ? 0 : value;
+				this.owner.Events.FireGridMoveRangeChanged();
+			}
 		}
 
 		/// <summary>
@@ -438,6 +448,8 @@ namespace VeldaRia.ORKFramework.Combatants
 			this.CurrencyStolen = false;
 			this.KilledBy = null;
 			this.GridMoveState = GridMoveState.Available;
+			this.gridMoveRangeMax = this.owner.Status.GetGridMoveRangeBonus();
+			this.gridMoveRange = this.gridMoveRangeMax;
 			this.lastTargets.Clear();
 			this.attackedBy.Clear();
 			this.attacked.Clear();

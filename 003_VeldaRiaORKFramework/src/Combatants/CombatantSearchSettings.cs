@@ -82,6 +82,11 @@ namespace VeldaRia.ORKFramework
 	}
 
 	/// <summary>
+	/// What combatants are sorted by.
+	/// </summary>
+	public enum CombatantSortType { None, Name, Level, StatusValue, Distance }
+
+	/// <summary>
 	/// The sorting of a combatant list.
 	/// </summary>
 	public class CombatantSortingSettings<T> : BaseData where T : IObjectSelection, new()
@@ -99,11 +104,6 @@ namespace VeldaRia.ORKFramework
 		}
 
 		/// <summary>
-		/// What combatants are sorted by.
-		/// </summary>
-		public enum SortType { None, Name, Level, StatusValue, Distance }
-
-		/// <summary>
 		/// The sorting of a combatant list.
 		/// </summary>
 		public class Settings : BaseData
@@ -112,12 +112,12 @@ namespace VeldaRia.ORKFramework
 			/// What combatants are sorted by.
 			/// </summary>
 			[EditorHelp("Sort By", "Select what the combatants are sorted by:\n- None: No sorting.\n- Name: By name.\n- Level: By level.\n- Status Value: By a status value's value.\n- Distance: By distance to the user.", "")]
-			public SortType sortBy = SortType.None;
+			public CombatantSortType sortBy = CombatantSortType.None;
 
 			/// <summary>
 			/// The status value sorted by.
 			/// </summary>
-			[EditorCondition("sortBy", SortType.StatusValue)]
+			[EditorCondition("sortBy", CombatantSortType.StatusValue)]
 			[EditorEndCondition]
 			public AssetSelection<StatusValueAsset> statusValue = new AssetSelection<StatusValueAsset>();
 
@@ -141,25 +141,25 @@ namespace VeldaRia.ORKFramework
 			/// <param name="call">The call (its user is the origin of distance sorting).</param>
 			public virtual void Sort(List<Combatant> list, IDataCall call)
 			{
-				if (SortType.Name == this.sortBy)
+				if (CombatantSortType.Name == this.sortBy)
 				{
 					list.Sort(delegate(Combatant x, Combatant y)
 					{
 						return this.invertOrder ? y.GetName().CompareTo(x.GetName()) : x.GetName().CompareTo(y.GetName());
 					});
 				}
-				else if (SortType.Level == this.sortBy)
+				else if (CombatantSortType.Level == this.sortBy)
 				{
 					list.Sort(delegate(Combatant x, Combatant y)
 					{
 						return this.invertOrder ? y.Status.Level.CompareTo(x.Status.Level) : x.Status.Level.CompareTo(y.Status.Level);
 					});
 				}
-				else if (SortType.StatusValue == this.sortBy && this.statusValue.StoredAsset != null)
+				else if (CombatantSortType.StatusValue == this.sortBy && this.statusValue.StoredAsset != null)
 				{
 					list.Sort(new StatusValueSorter(this.statusValue.StoredAsset.Settings, StatusValueGetValue.CurrentValue, this.invertOrder));
 				}
-				else if (SortType.Distance == this.sortBy && call != null && call.User is Combatant)
+				else if (CombatantSortType.Distance == this.sortBy && call != null && call.User is Combatant)
 				{
 					list.Sort(new CombatantDistanceSorter((Combatant)call.User, false, false, this.invertOrder));
 				}
