@@ -149,6 +149,13 @@ namespace VeldaRia.ORKFramework
 		public UIShortcutSettings shortcutUI;
 
 		/// <summary>
+		/// The portraits of the class.
+		/// </summary>
+		[EditorArray("Add Portrait", "Adds a portrait.", "",
+			"Remove", "Removes the portrait.", "", isCopy = true, isMove = true)]
+		public TypePrefabViewPortrait[] portrait = new TypePrefabViewPortrait[0];
+
+		/// <summary>
 		/// The custom settings.
 		/// </summary>
 		public CustomSettings customSettings = new CustomSettings();
@@ -279,6 +286,15 @@ namespace VeldaRia.ORKFramework
 			{
 				addToList.Add(this.TypeData);
 			}
+		}
+
+		/// <summary>
+		/// Gets the portrait of the portrait type, null if none.
+		/// </summary>
+		/// <param name="portraitType">The portrait type.</param>
+		public IPortrait GetPortrait(PortraitTypeAsset portraitType)
+		{
+			return TypePrefabViewPortrait.GetPortrait(portraitType, this.portrait);
 		}
 
 		/// <summary>

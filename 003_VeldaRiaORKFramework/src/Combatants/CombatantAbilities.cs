@@ -95,9 +95,32 @@ namespace VeldaRia.ORKFramework.Combatants
 			if (this.changed)
 			{
 				this.changed = false;
+				this.DataChanged = true;
 				this.owner.Status.MarkResetStatus();
 				this.owner.Events.FireAbilitiesChanged();
 			}
+		}
+
+		/// <summary>
+		/// Gets or sets if the abilities changed since the last data check (e.g. of a menu).
+		/// </summary>
+		public virtual bool DataChanged
+		{
+			get;
+			set;
+		}
+
+		/// <summary>
+		/// True if the abilities changed since the last data check; the change is reset.
+		/// </summary>
+		public virtual bool CheckDataChanged()
+		{
+			if (this.DataChanged)
+			{
+				this.DataChanged = false;
+				return true;
+			}
+			return false;
 		}
 
 		/// <summary>
@@ -715,6 +738,22 @@ namespace VeldaRia.ORKFramework.Combatants
 			for (int i = 0; i < found.Count; i++)
 			{
 				if (found[i].Setting.IsType(type, checkParent) && (!checkNewContent || found[i].IsNewContent))
+				{
+					return true;
+				}
+			}
+			return false;
+		}
+		/// <summary>
+		/// True if the combatant has new listed abilities of one of the types.
+		/// </summary>
+		public virtual bool HasNewTypes(bool checkParent, List<AbilityType> types, bool addAttacks, bool addCounter, bool addClass,
+			bool addActive, bool addPassive, bool addTemporary, bool ignoreAvailability)
+		{
+			for (int i = 0; i < types.Count; i++)
+			{
+				if (this.HasType(checkParent, types[i], addAttacks, addCounter, addClass, addActive, addPassive,
+					addTemporary, ignoreAvailability, true))
 				{
 					return true;
 				}

@@ -635,6 +635,23 @@ namespace VeldaRia.ORKFramework.Combatants
 		}
 
 		/// <summary>
+		/// Removes an attacker.
+		/// </summary>
+		/// <param name="attacker">The attacker.</param>
+		/// <param name="notify">True, if the attacked by event is fired.</param>
+		public virtual void RemoveAttackedBy(Combatant attacker, bool notify)
+		{
+			if (attacker != null && this.attackedBy.Remove(attacker))
+			{
+				attacker.Battle.attacked.Remove(this.owner);
+				if (notify)
+				{
+					this.owner.Events.FireAttackedBy(attacker);
+				}
+			}
+		}
+
+		/// <summary>
 		/// Clears the attackers.
 		/// </summary>
 		public virtual void ClearAttackedBy()

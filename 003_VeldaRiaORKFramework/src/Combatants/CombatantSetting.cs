@@ -684,6 +684,20 @@ namespace VeldaRia.ORKFramework
 		}
 
 		/// <summary>
+		/// Gets the portrait of a portrait set, null if none.
+		/// </summary>
+		/// <param name="setIndex">The portrait set index.</param>
+		/// <param name="portraitType">The portrait type.</param>
+		public virtual IPortrait GetPortrait(int setIndex, PortraitTypeAsset portraitType)
+		{
+			if (setIndex >= 0 && setIndex < this.portraitSet.Length)
+			{
+				return CombatantPrefabViewPortrait.GetPortrait(portraitType, this.portraitSet[setIndex].portrait);
+			}
+			return null;
+		}
+
+		/// <summary>
 		/// Registers the listener with the status changes the portrait sets check.
 		/// </summary>
 		/// <param name="combatant">The combatant.</param>

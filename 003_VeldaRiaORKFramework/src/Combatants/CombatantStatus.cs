@@ -550,6 +550,31 @@ namespace VeldaRia.ORKFramework.Combatants
 		}
 		#endregion
 
+		/// <summary>
+		/// Regenerates the combatant: consumable status values are set to their maximum (except the ones without
+		/// regeneration); dead combatants are only regenerated (and revived) with revive.
+		/// </summary>
+		/// <param name="revive">True, if a dead combatant is revived.</param>
+		public virtual void Regenerate(bool revive)
+		{
+			if (this.IsDead && !revive)
+			{
+				return;
+			}
+			if (this.IsDead)
+			{
+				this.DeathState = CombatantDeathState.Alive;
+			}
+			this.ResetStatus(false);
+			for (int i = 0; i < this.statusValue.Length; i++)
+			{
+				if (this.statusValue[i].IsConsumable() && !this.statusValue[i].Setting.noRegeneration)
+				{
+					this.statusValue[i].SetValueAccess(this.statusValue[i].GetMaxValue(), false, true, true, false, false, null);
+				}
+			}
+		}
+
 		#region Modifiers
 		/// <summary>
 		/// Gets the attack modifier with the ID.
@@ -616,6 +641,27 @@ namespace VeldaRia.ORKFramework.Combatants
 				ids[i] = this.defenceModifierID[i].GetID();
 			}
 			return ids;
+		}
+
+		/// <summary>
+		/// True if a status effect gives the attack modifier attribute (effects of ignored modifiers don't count).
+		/// </summary>
+		/// <param name="modifier">The attack modifier.</param>
+		/// <param name="attributeID">The attribute.</param>
+		/// <param name="ignore">The modifiers that are ignored, can be null.</param>
+		public virtual bool ContainsEffectAttackModifier(AttackModifierSetting modifier, int attributeID, HashSet<AttackModifierSetting> ignore)
+		{
+			return this.effects.ContainsEffectAttackModifier(modifier, attributeID, ignore);
+		}
+
+		/// <summary>
+		/// Adds the attack modifiers of the status effects to the modifiers.
+		/// </summary>
+		/// <param name="modifiers">The attack modifiers (by modifier ID, the attribute IDs).</param>
+		/// <param name="useType">How the effects' modifiers are used.</param>
+		public virtual void GetEffectAttackModifiers(Dictionary<int, List<int>> modifiers, EffectModifierUseType useType)
+		{
+			this.effects.GetEffectAttackModifiers(modifiers, useType);
 		}
 
 		/// <summary>

@@ -306,6 +306,53 @@ namespace VeldaRia.ORKFramework
 		}
 
 		/// <summary>
+		/// Gets a value of the status value.
+		/// </summary>
+		/// <param name="type">The value.</param>
+		public int GetTypeValue(StatusValueGetValue type)
+		{
+			if (StatusValueGetValue.MinValue == type || StatusValueGetValue.PreviewMinValue == type)
+			{
+				return this.GetMinValue();
+			}
+			else if (StatusValueGetValue.MaxValue == type)
+			{
+				return this.GetMaxValue();
+			}
+			else if (StatusValueGetValue.PreviewValue == type)
+			{
+				return this.GetPreviewValue(true);
+			}
+			else if (StatusValueGetValue.PreviewMaxValue == type)
+			{
+				return this.GetPreviewMaxValue();
+			}
+			return this.value;
+		}
+
+		/// <summary>
+		/// Gets the value in percent of the range between minimum and maximum value.
+		/// </summary>
+		public float Percent
+		{
+			get
+			{
+				int min = this.GetMinValue();
+				int max = this.GetMaxValue();
+				return max > min ? (this.value - min) * 100.0f / (max - min) : 100.0f;
+			}
+		}
+
+		/// <summary>
+		/// Limits a value to the bounds of the status value.
+		/// </summary>
+		/// <param name="value">The value.</param>
+		public int GetValueInBounds(int value)
+		{
+			return this.Limit(value);
+		}
+
+		/// <summary>
 		/// Gets the minimum value.
 		/// </summary>
 		public int GetMinValue()
