@@ -960,6 +960,20 @@ namespace VeldaRia.ORKFramework
 		}
 
 		/// <summary>
+		/// Adds the battle animation of an item from the combatant's equipment to the list (item animations of the
+		/// equipment's item types).
+		/// </summary>
+		/// <param name="item">The item.</param>
+		/// <param name="list">The list.</param>
+		/// <returns>True, if an animation was added.</returns>
+		public virtual bool GetItemAnimation(ItemShortcut item, ref List<KeyValuePair<BattleAnimation, Schematic>> list)
+		{
+			int count = list.Count;
+			this.objectHandler.AnimationSystem.GetBattleAnimation(this, BattleAnimationType.Item, ref list);
+			return list.Count > count;
+		}
+
+		/// <summary>
 		/// True if the combatant is a body part.
 		/// </summary>
 		public virtual bool IsBodyPart

@@ -119,6 +119,39 @@ namespace VeldaRia.ORKFramework.Components
 		}
 
 		/// <summary>
+		/// Adds the combatants within the trigger to the list.
+		/// </summary>
+		/// <param name="list">The list.</param>
+		public virtual void GetInTrigger(ref List<Combatant> list)
+		{
+			foreach (KeyValuePair<Combatant, float> pair in this.inside)
+			{
+				if (!list.Contains(pair.Key))
+				{
+					list.Add(pair.Key);
+				}
+			}
+		}
+
+		/// <summary>
+		/// Adds the combatants whose time within the trigger passes the check to the list.
+		/// </summary>
+		/// <param name="list">The list.</param>
+		/// <param name="value">The check value.</param>
+		/// <param name="value2">The second check value (ranges).</param>
+		/// <param name="type">The check type.</param>
+		public virtual void GetInTrigger(ref List<Combatant> list, float value, float value2, ValueCheckType type)
+		{
+			foreach (KeyValuePair<Combatant, float> pair in this.inside)
+			{
+				if (!list.Contains(pair.Key) && ValueHelper.CheckValue(Time.time - pair.Value, value, value2, type))
+				{
+					list.Add(pair.Key);
+				}
+			}
+		}
+
+		/// <summary>
 		/// A combatant entered the trigger.
 		/// </summary>
 		/// <param name="other">The entering collider.</param>
@@ -235,6 +268,21 @@ namespace VeldaRia.ORKFramework.Components
 			{
 				if (!this.killed.Contains(i))
 				{
+					this.Spawn(i);
+				}
+			}
+		}
+
+		/// <summary>
+		/// Spawns the combatants that aren't spawned (e.g. started by a schematic).
+		/// </summary>
+		public virtual void ExternalStart()
+		{
+			for (int i = 0; i < this.combatant.Length; i++)
+			{
+				if (!this.spawned.ContainsKey(i))
+				{
+					this.respawn.Remove(i);
 					this.Spawn(i);
 				}
 			}

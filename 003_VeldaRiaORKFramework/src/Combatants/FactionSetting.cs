@@ -44,6 +44,28 @@ namespace VeldaRia.ORKFramework
 		public float changeCurrency = -1;
 
 		/// <summary>
+		/// Sets the layer of the members' game objects.
+		/// </summary>
+		[EditorHelp("Set Layer", "The game objects of the faction's combatants are set to a layer.", "")]
+		[EditorFoldout("Layer Settings", "The layer of the faction's combatants.", "")]
+		public bool setLayer = false;
+
+		/// <summary>
+		/// The layer.
+		/// </summary>
+		[EditorHelp("Layer", "The layer the game objects are set to.", "")]
+		[EditorCondition("setLayer", true)]
+		public int layer = 0;
+
+		/// <summary>
+		/// The child objects are set to the layer too.
+		/// </summary>
+		[EditorHelp("Set Child Objects", "The child objects of the game objects are set to the layer too.", "")]
+		[EditorEndCondition]
+		[EditorEndFoldout]
+		public bool layerSetChilObjects = false;
+
+		/// <summary>
 		/// Creates a new faction.
 		/// </summary>
 		public FactionSetting()

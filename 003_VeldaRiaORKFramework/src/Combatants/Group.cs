@@ -1269,6 +1269,67 @@ namespace VeldaRia.ORKFramework
 		}
 		#endregion
 
+		#region Instances
+		/// <summary>
+		/// Destroys the game objects of the members.
+		/// </summary>
+		/// <param name="includeLeader">True, if the leader's game object is destroyed too.</param>
+		public virtual void DestroyInstances(bool includeLeader)
+		{
+			for (int i = 0; i < this.member.Count; i++)
+			{
+				if (includeLeader || this.member[i] != this.leader)
+				{
+					this.member[i].Object.DestroyPrefab();
+				}
+			}
+		}
+
+		/// <summary>
+		/// Spawns the members around the leader (battle members or all members).
+		/// </summary>
+		/// <param name="onlyBattleGroup">True, if only battle members are spawned.</param>
+		/// <param name="spawnLeader">True, if the leader is spawned too (else it must already be spawned).</param>
+		public virtual void SpawnGroup(bool onlyBattleGroup, bool spawnLeader)
+		{
+			if (this.leader == null || (!spawnLeader && this.leader.GameObject == null))
+			{
+				return;
+			}
+			Vector3 position = this.leader.GameObject != null ? this.leader.GameObject.transform.position : Vector3.zero;
+			Vector3 rotation = this.leader.GameObject != null ? this.leader.GameObject.transform.eulerAngles : Vector3.zero;
+			if (spawnLeader && this.leader.GameObject == null)
+			{
+				this.leader.Object.SpawnAccess(position, true, rotation, false, Vector3.one);
+			}
+			List<Combatant> list = onlyBattleGroup ? this.battle : this.member;
+			float distance = ORK.GameSettings.playerGroup.spawnDistance;
+			for (int i = 0; i < list.Count; i++)
+			{
+				if (list[i] != this.leader && list[i].GameObject == null && !this.hidden.Contains(list[i]))
+				{
+					Vector3 offset = Quaternion.Euler(0, rotation.y + 180 + (i - list.Count / 2.0f) * 30, 0) * Vector3.forward * distance;
+					list[i].Object.SpawnAccess(position + offset, true, rotation, false, Vector3.one);
+				}
+			}
+		}
+
+		/// <summary>
+		/// Regenerates the members of a scope.
+		/// </summary>
+		/// <param name="scope">The members.</param>
+		/// <param name="reviveDead">True, if dead members are revived.</param>
+		public virtual void Regenerate(MenuCombatantScope scope, bool reviveDead)
+		{
+			List<Combatant> list = new List<Combatant>();
+			this.GetMembers(scope, ref list);
+			for (int i = 0; i < list.Count; i++)
+			{
+				list[i].Status.Regenerate(reviveDead);
+			}
+		}
+		#endregion
+
 		#region Formation
 		/// <summary>
 		/// Sets the formation of the group.
