@@ -184,5 +184,16 @@ namespace VeldaRia.ORKFramework
 		/// The combatant using the selection.
 		/// </summary>
 		Combatant SelectionUser { get; }
+
+		/// <summary>
+		/// The selection pauses the game like its origin.
+		/// </summary>
+		bool InPause { get; }
+
+		/// <summary>
+		/// The selection closed.
+		/// </summary>
+		/// <param name="canceled">The selection was canceled.</param>
+		void CombatantChoiceClosed(bool canceled);
 	}
 }

@@ -160,6 +160,16 @@ namespace VeldaRia.ORKFramework.UI
 		/// Gets the button content of a content.
 		/// </summary>
 		/// <param name="content">The content.</param>
+		/// <returns>The button content.</returns>
+		public new virtual UIButtonInputContent GetContent(IContent content)
+		{
+			return this.GetContent(content, null, null, null);
+		}
+
+		/// <summary>
+		/// Gets the button content of a content.
+		/// </summary>
+		/// <param name="content">The content.</param>
 		/// <param name="combatant">The combatant the content is displayed for.</param>
 		/// <returns>The button content.</returns>
 		public virtual UIButtonInputContent GetContent(IContent content, Combatant combatant)
