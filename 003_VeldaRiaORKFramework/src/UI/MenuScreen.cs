@@ -667,7 +667,7 @@ namespace VeldaRia.ORKFramework.UI
 		/// <typeparam name="T">The type of the listed content.</typeparam>
 		/// <param name="sorter">The sorter of the menu part (or <c>null</c>).</param>
 		/// <param name="list">The list.</param>
-		public virtual void Sort<T>(AdvancedContentSorter sorter, ref List<T> list)
+		public virtual void Sort<T>(AdvancedContentSorter sorter, ref List<T> list) where T : IContent
 		{
 			SortOption option = this.GetCurrentSorting();
 			if (option != null && !option.isDefault && option.sorter != null)
