@@ -228,7 +228,7 @@ namespace UnityEngine
 				copy.name = original.name + "(Clone)";
 				return copy;
 			}
-			Dictionary<Object, Object> map = new Dictionary<Object, Object>();
+			Dictionary<Object, Object> map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
 			GameObject clone = GameObject.CloneTree(source, map);
 			clone.name = source.name + "(Clone)";
 			if(parent != null)
@@ -268,6 +268,30 @@ namespace UnityEngine
 		{
 			Object[] all = FindObjectsOfType(type, includeInactive);
 			return all.Length > 0 ? all[0] : null;
+		}
+
+		/// <summary>All live objects of the type on active game objects (in no set order).</summary>
+		public static T[] FindObjectsByType<T>(FindObjectsSortMode sortMode) where T : Object
+		{
+			return FindObjectsOfType<T>(false);
+		}
+
+		/// <summary>All live objects of the type, with those on inactive game objects if asked.</summary>
+		public static T[] FindObjectsByType<T>(FindObjectsInactive findObjectsInactive, FindObjectsSortMode sortMode) where T : Object
+		{
+			return FindObjectsOfType<T>(findObjectsInactive == FindObjectsInactive.Include);
+		}
+
+		/// <summary>The first live object of the type.</summary>
+		public static T FindFirstObjectByType<T>() where T : Object
+		{
+			return FindObjectOfType<T>();
+		}
+
+		/// <summary>A live object of the type.</summary>
+		public static T FindAnyObjectByType<T>() where T : Object
+		{
+			return FindObjectOfType<T>();
 		}
 
 		/// <summary>All live objects of the type (components of active game objects, or game objects).</summary>
@@ -318,6 +342,18 @@ namespace UnityEngine
 			}
 			return list.ToArray();
 		}
+	}
+
+	/// <summary>Whether FindObjectsByType sorts its result (never here).</summary>
+	public enum FindObjectsSortMode
+	{
+		None = 0, InstanceID = 1
+	}
+
+	/// <summary>Whether FindObjectsByType includes inactive objects.</summary>
+	public enum FindObjectsInactive
+	{
+		Exclude = 0, Include = 1
 	}
 
 	/// <summary>Editor flags of an object.</summary>
@@ -491,6 +527,11 @@ namespace UnityEngine
 			return this.owner.GetComponentsInParent<T>(includeInactive);
 		}
 
+		public void GetComponentsInParent<T>(bool includeInactive, List<T> results)
+		{
+			this.owner.GetComponentsInParent(includeInactive, results);
+		}
+
 		public Component[] GetComponentsInParent(Type type)
 		{
 			return this.owner.GetComponentsInParent(type);
@@ -615,9 +656,9 @@ namespace UnityEngine
 
 		private static Dictionary<(Type, string), MethodInfo> cache = new Dictionary<(Type, string), MethodInfo>();
 
-		internal static HashSet<Object> awoken = new HashSet<Object>();
+		internal static HashSet<Object> awoken = new HashSet<Object>(ReferenceEqualityComparer.Instance);
 
-		internal static HashSet<Object> started = new HashSet<Object>();
+		internal static HashSet<Object> started = new HashSet<Object>(ReferenceEqualityComparer.Instance);
 
 		public static MethodInfo Find(Type type, string name)
 		{

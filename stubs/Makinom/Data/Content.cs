@@ -53,7 +53,24 @@ namespace VeldaRia.Makinom
 		}
 
 		/// <summary>
-		/// The value of the current language (the first language if the current one isn't set).
+		/// A language data with the value in the first language.
+		/// </summary>
+		public static implicit operator LanguageData<T>(T value)
+		{
+			return new LanguageData<T>(value);
+		}
+
+		/// <summary>
+		/// A language data with the text in the first language (for text contents).
+		/// </summary>
+		public static implicit operator LanguageData<T>(string text)
+		{
+			return new LanguageData<T>((T)System.Activator.CreateInstance(typeof(T), text));
+		}
+
+		/// <summary>
+		/// The value of the current language (the first language if the current one isn't set);
+		/// texts are returned as copies.
 		/// </summary>
 		public virtual T Current
 		{
@@ -63,8 +80,11 @@ namespace VeldaRia.Makinom
 				{
 					this.data = new T[] { new T() };
 				}
-				return LanguageControl.Current < this.data.Length && this.data[LanguageControl.Current] != null ?
+				T value = LanguageControl.Current < this.data.Length && this.data[LanguageControl.Current] != null ?
 					this.data[LanguageControl.Current] : this.data[0];
+				// texts are changed by their users (text codes are replaced), so a copy is returned
+				TextContent text = value as TextContent;
+				return text != null ? (T)(object)text.GetCopy() : value;
 			}
 		}
 
@@ -111,6 +131,68 @@ namespace VeldaRia.Makinom
 		public TextContent(string text)
 		{
 			this.text = text != null ? text : "";
+		}
+
+		/// <summary>
+		/// The text.
+		/// </summary>
+		public virtual string Text
+		{
+			get { return this.text; }
+			set { this.text = value != null ? value : ""; }
+		}
+
+		/// <summary>
+		/// A new text content with the same text.
+		/// </summary>
+		public virtual TextContent GetCopy()
+		{
+			return new TextContent(this.text);
+		}
+
+		/// <summary>
+		/// Replaces a text code with a value.
+		/// </summary>
+		public virtual void Replace(string code, string value)
+		{
+			if(!string.IsNullOrEmpty(code))
+			{
+				this.text = this.text.Replace(code, value != null ? value : "");
+			}
+		}
+
+		/// <summary>
+		/// Replaces the content's text codes: &lt;name&gt;, &lt;shortname&gt;, &lt;description&gt;,
+		/// &lt;icon&gt; and &lt;customcontent=KEY&gt;.
+		/// </summary>
+		public virtual void ReplaceContent(IContent content)
+		{
+			if(content == null)
+			{
+				return;
+			}
+			this.Replace("<name>", content.GetName());
+			this.Replace("<shortname>", content.GetShortName());
+			this.Replace("<description>", content.GetDescription());
+			this.Replace("<icon>", content.GetIconTextCode());
+			const string custom = "<customcontent=";
+			int index = this.text.IndexOf(custom, System.StringComparison.Ordinal);
+			while(index >= 0)
+			{
+				int end = this.text.IndexOf('>', index + custom.Length);
+				if(end < 0)
+				{
+					break;
+				}
+				string key = this.text.Substring(index + custom.Length, end - index - custom.Length);
+				string value = content.GetCustomContent(key);
+				if(value == null)
+				{
+					value = "";
+				}
+				this.text = this.text.Substring(0, index) + value + this.text.Substring(end + 1);
+				index = this.text.IndexOf(custom, index + value.Length, System.StringComparison.Ordinal);
+			}
 		}
 
 		public static implicit operator string(TextContent content)
@@ -173,6 +255,13 @@ namespace VeldaRia.Makinom
 
 		public TextImageContent(string text) : base(text)
 		{
+		}
+
+		public override TextContent GetCopy()
+		{
+			TextImageContent copy = new TextImageContent(this.text);
+			copy.image = this.image;
+			return copy;
 		}
 	}
 
@@ -316,23 +405,41 @@ namespace VeldaRia.Makinom
 	}
 
 	/// <summary>
-	/// Optionally overrides name, description and icon of a content.
+	/// Optionally overrides name, short name, description, icon and custom content of a content.
 	/// </summary>
 	public class OverrideLanguageContent : BaseData
 	{
 		[EditorHelp("Own Name", "Override the name.", "")]
 		public bool ownName = false;
 
+		[EditorCondition("ownName", true)]
+		[EditorEndCondition]
+		public LanguageData<TextContent> name = new LanguageData<TextContent>();
+
 		[EditorHelp("Own Short Name", "Override the short name.", "")]
 		public bool ownShortName = false;
+
+		[EditorCondition("ownShortName", true)]
+		[EditorEndCondition]
+		public LanguageData<TextContent> shortName = new LanguageData<TextContent>();
 
 		[EditorHelp("Own Description", "Override the description.", "")]
 		public bool ownDescription = false;
 
+		[EditorCondition("ownDescription", true)]
+		[EditorEndCondition]
+		public LanguageData<TextContent> description = new LanguageData<TextContent>();
+
 		[EditorHelp("Own Icon", "Override the icon.", "")]
 		public bool ownIcon = false;
 
-		public LanguageData<ContentInformation> languageContent = new LanguageData<ContentInformation>();
+		[EditorCondition("ownIcon", true)]
+		[EditorEndCondition]
+		public LanguageData<IconContent> icon = new LanguageData<IconContent>();
+
+		[EditorArray("Add Custom Content", "Adds custom content that overrides the content's custom content of the same key.", "",
+			"Remove", "Removes this custom content.", "")]
+		public CustomContentInformation[] customContent = new CustomContentInformation[0];
 
 		public OverrideLanguageContent()
 		{
@@ -343,32 +450,41 @@ namespace VeldaRia.Makinom
 		/// </summary>
 		public virtual string GetName(string name)
 		{
-			return this.ownName ? (string)this.languageContent.Current.name : name;
+			return this.ownName ? (string)this.name.Current : name;
 		}
 
+		/// <summary>
+		/// The overriding short name, or the given short name if it isn't overridden.
+		/// </summary>
 		public virtual string GetShortName(string shortName)
 		{
-			return this.ownShortName ? this.languageContent.Current.ShortName : shortName;
+			return this.ownShortName ? (string)this.shortName.Current : shortName;
 		}
 
+		/// <summary>
+		/// The overriding description, or the given description if it isn't overridden.
+		/// </summary>
 		public virtual string GetDescription(string description)
 		{
-			return this.ownDescription ? (string)this.languageContent.Current.description : description;
+			return this.ownDescription ? (string)this.description.Current : description;
 		}
 
-		public virtual Sprite GetIconSprite(Sprite sprite)
+		/// <summary>
+		/// The overriding custom content of the key, else the custom content of the key in the given list.
+		/// </summary>
+		public virtual string GetCustomContent(string contentKey, CustomContentInformation[] customContent)
 		{
-			return this.ownIcon ? this.languageContent.Current.icon.image.sprite : sprite;
-		}
-
-		public virtual Texture GetIconTexture(Texture texture)
-		{
-			return this.ownIcon ? this.languageContent.Current.icon.image.texture : texture;
-		}
-
-		public virtual string GetIconTextCode(string textCode)
-		{
-			return this.ownIcon ? this.languageContent.Current.icon.textCode : textCode;
+			if(this.customContent != null)
+			{
+				for(int i = 0; i < this.customContent.Length; i++)
+				{
+					if(this.customContent[i] != null && this.customContent[i].contentKey == contentKey)
+					{
+						return this.customContent[i].content.Current;
+					}
+				}
+			}
+			return CustomContentInformation.Get(contentKey, customContent);
 		}
 	}
 }
