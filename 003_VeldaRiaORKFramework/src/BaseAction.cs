@@ -981,7 +981,7 @@ namespace VeldaRia.ORKFramework
 				this.AutoActivateUserDamageDealers(true);
 				pair.Value.Notify(this.PlayNextSchematic);
 				pair.Value.PlaySchematic(this, null, this.user.GameObject, this.target,
-					true, MachineUpdateType.Update, Maki.Control.InputID);
+					false, MachineUpdateType.Update, Maki.Control.InputID);
 			}
 			else
 			{

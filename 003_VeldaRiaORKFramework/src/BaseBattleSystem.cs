@@ -477,7 +477,7 @@ namespace VeldaRia.ORKFramework
 		{
 			if (action != null)
 			{
-				action.ActionAdded();
+				ORK.Battle.FireHUDUpdate();
 			}
 		}
 
