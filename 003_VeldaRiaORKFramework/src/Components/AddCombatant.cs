@@ -2,6 +2,7 @@ using System;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using VeldaRia.Makinom;
+using VeldaRia.ORKFramework.AI;
 
 namespace VeldaRia.ORKFramework.Components
 {

@@ -1,4 +1,5 @@
 using VeldaRia.Makinom;
+using VeldaRia.Makinom.UI;
 
 namespace VeldaRia.ORKFramework.UI
 {
