@@ -1,0 +1,120 @@
+using System.Collections.Generic;
+using VeldaRia.Makinom;
+using VeldaRia.ORKFramework.Components;
+
+namespace VeldaRia.ORKFramework
+{
+	/// <summary>
+	/// Called with the cells selected by a grid cell selection, null when it was cancelled.
+	/// </summary>
+	/// <param name="cells">The selected cells.</param>
+	public delegate void NotifyCellList(List<BattleGridCellComponent> cells);
+
+	/// <summary>
+	/// Called when a grid cell is accepted.
+	/// </summary>
+	/// <param name="cell">The cell.</param>
+	public delegate void SelectGridCell(BattleGridCellComponent cell);
+
+	/// <summary>
+	/// Called when a grid cell is selected (highlighted).
+	/// </summary>
+	/// <param name="cell">The cell.</param>
+	/// <param name="isHover">The cell is selected by hovering over it.</param>
+	public delegate void SelectGridCellBool(BattleGridCellComponent cell, bool isHover);
+
+	/// <summary>
+	/// Grid cell selection with input keys: the selection moves between neighbouring cells, the
+	/// accept key accepts the selected cell.
+	/// </summary>
+	public class GridCellSelectionSettings : BaseData
+	{
+		[EditorHelp("Accept Key", "The input key accepting the selected cell.", "")]
+		public AudioInputSelection acceptKey = new AudioInputSelection(UIBoxAudioType.Accept);
+
+		[EditorHelp("Horizontal Key", "The input axis moving the selection left and right.", "")]
+		public AssetSelection<InputKeyAsset> horizontalKey = new AssetSelection<InputKeyAsset>();
+
+		[EditorHelp("Vertical Key", "The input axis moving the selection forward and back.", "")]
+		public AssetSelection<InputKeyAsset> verticalKey = new AssetSelection<InputKeyAsset>();
+
+		/// <summary>
+		/// The sound played when a selection is cancelled.
+		/// </summary>
+		public UIAudioSelection cancelAudio = new UIAudioSelection();
+
+		/// <summary>
+		/// Creates new cell selection settings.
+		/// </summary>
+		public GridCellSelectionSettings()
+		{
+		}
+
+		/// <summary>
+		/// Plays the cancel sound.
+		/// </summary>
+		public virtual void PlayCancelAudio()
+		{
+			this.cancelAudio.PlayClip();
+		}
+
+		/// <summary>
+		/// Handles the input of a cell selection: moves the selection to a neighbouring cell or
+		/// accepts the selected cell.
+		/// </summary>
+		/// <param name="origin">The cell the selection starts at.</param>
+		/// <param name="selected">The selected cell, null if none.</param>
+		/// <param name="select">Called to select a cell.</param>
+		/// <param name="accept">Called to accept a cell.</param>
+		/// <param name="acceptCheck">Checks if a cell can be accepted, null for all cells.</param>
+		public virtual void SelectCell(BattleGridCellComponent origin, BattleGridCellComponent selected,
+			SelectGridCellBool select, SelectGridCell accept, GridCellCheck acceptCheck)
+		{
+			if (selected == null)
+			{
+				if (origin != null && select != null)
+				{
+					select(origin, false);
+				}
+				return;
+			}
+			if (this.acceptKey.GetButton())
+			{
+				if (accept != null && (acceptCheck == null || acceptCheck(selected)))
+				{
+					accept(selected);
+				}
+				return;
+			}
+			int x = this.GetAxis(this.horizontalKey);
+			int y = this.GetAxis(this.verticalKey);
+			if ((x != 0 || y != 0) && selected.Grid != null && select != null)
+			{
+				CubeCoord coord = selected.CubeCoord;
+				BattleGridCellComponent next = selected.Grid.GetCell(
+					BattleGridType.Square == ORK.BattleGridSettings.type ?
+						new CubeCoord(coord.x + x, coord.y + y, 0) :
+						new CubeCoord(coord.x + x, coord.y + y, coord.z - x - y));
+				if (next != null)
+				{
+					select(next, false);
+				}
+			}
+		}
+
+		/// <summary>
+		/// Gets the direction of an input axis (-1, 0 or 1).
+		/// </summary>
+		/// <param name="key">The input key.</param>
+		/// <returns>The direction.</returns>
+		protected virtual int GetAxis(AssetSelection<InputKeyAsset> key)
+		{
+			if (key.StoredAsset != null && InputKey.GetButton(key.StoredAsset, Maki.Control.InputID))
+			{
+				float axis = InputKey.GetAxis(key.StoredAsset, Maki.Control.InputID);
+				return axis > 0 ? 1 : (axis < 0 ? -1 : 0);
+			}
+			return 0;
+		}
+	}
+}
