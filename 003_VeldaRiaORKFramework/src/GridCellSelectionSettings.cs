@@ -32,11 +32,17 @@ namespace VeldaRia.ORKFramework
 		[EditorHelp("Accept Key", "The input key accepting the selected cell.", "")]
 		public AudioInputSelection acceptKey = new AudioInputSelection(UIBoxAudioType.Accept);
 
-		[EditorHelp("Horizontal Key", "The input axis moving the selection left and right.", "")]
-		public AssetSelection<InputKeyAsset> horizontalKey = new AssetSelection<InputKeyAsset>();
+		[EditorHelp("Left Key", "The input key moving the selection left.", "")]
+		public AssetSelection<InputKeyAsset> leftKey = new AssetSelection<InputKeyAsset>();
 
-		[EditorHelp("Vertical Key", "The input axis moving the selection forward and back.", "")]
-		public AssetSelection<InputKeyAsset> verticalKey = new AssetSelection<InputKeyAsset>();
+		[EditorHelp("Right Key", "The input key moving the selection right.", "")]
+		public AssetSelection<InputKeyAsset> rightKey = new AssetSelection<InputKeyAsset>();
+
+		[EditorHelp("Forward Key", "The input key moving the selection forward.", "")]
+		public AssetSelection<InputKeyAsset> forwardKey = new AssetSelection<InputKeyAsset>();
+
+		[EditorHelp("Back Key", "The input key moving the selection back.", "")]
+		public AssetSelection<InputKeyAsset> backKey = new AssetSelection<InputKeyAsset>();
 
 		/// <summary>
 		/// The sound played when a selection is cancelled.
@@ -86,8 +92,8 @@ namespace VeldaRia.ORKFramework
 				}
 				return;
 			}
-			int x = this.GetAxis(this.horizontalKey);
-			int y = this.GetAxis(this.verticalKey);
+			int x = this.GetDirection(this.rightKey, this.leftKey);
+			int y = this.GetDirection(this.forwardKey, this.backKey);
 			if ((x != 0 || y != 0) && selected.Grid != null && select != null)
 			{
 				CubeCoord coord = selected.CubeCoord;
@@ -103,16 +109,20 @@ namespace VeldaRia.ORKFramework
 		}
 
 		/// <summary>
-		/// Gets the direction of an input axis (-1, 0 or 1).
+		/// Gets the direction of two input keys (1 for the positive key, -1 for the negative key).
 		/// </summary>
-		/// <param name="key">The input key.</param>
+		/// <param name="positive">The positive key.</param>
+		/// <param name="negative">The negative key.</param>
 		/// <returns>The direction.</returns>
-		protected virtual int GetAxis(AssetSelection<InputKeyAsset> key)
+		protected virtual int GetDirection(AssetSelection<InputKeyAsset> positive, AssetSelection<InputKeyAsset> negative)
 		{
-			if (key.StoredAsset != null && InputKey.GetButton(key.StoredAsset, Maki.Control.InputID))
+			if (positive.StoredAsset != null && InputKey.GetButton(positive.StoredAsset, Maki.Control.InputID))
 			{
-				float axis = InputKey.GetAxis(key.StoredAsset, Maki.Control.InputID);
-				return axis > 0 ? 1 : (axis < 0 ? -1 : 0);
+				return 1;
+			}
+			if (negative.StoredAsset != null && InputKey.GetButton(negative.StoredAsset, Maki.Control.InputID))
+			{
+				return -1;
 			}
 			return 0;
 		}
