@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using VeldaRia.Core;
 using VeldaRia.Makinom;
 
 using VeldaRia.ORKFramework;
