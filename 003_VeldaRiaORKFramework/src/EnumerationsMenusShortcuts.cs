@@ -271,18 +271,6 @@ namespace VeldaRia.ORKFramework
 	}
 
 	/// <summary>
-	/// The state of a shortcut slot.
-	/// </summary>
-	public enum ShortcutHUDSlotState
-	{
-		Blank,
-		Empty,
-		Useable,
-		Active,
-		Inactive
-	}
-
-	/// <summary>
 	/// What a click on an equipment slot does.
 	/// </summary>
 	public enum EquipmentSlotHUDClickUseType
@@ -290,17 +278,6 @@ namespace VeldaRia.ORKFramework
 		None,
 		Unequip,
 		Drag
-	}
-
-	/// <summary>
-	/// The state of an equipment slot.
-	/// </summary>
-	public enum EquipmentHUDSlotState
-	{
-		None,
-		Empty,
-		Equipped,
-		Unavailable
 	}
 
 	/// <summary>
