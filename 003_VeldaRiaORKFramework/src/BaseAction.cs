@@ -11,7 +11,7 @@ namespace VeldaRia.ORKFramework
 	/// An action is used by its user on its targets: it consumes its costs, plays its battle
 	/// animations (or calculates right away without them) and ends, notifying the battle system.
 	/// </summary>
-	public abstract class BaseAction
+	public abstract class BaseAction : ISchematicStarter
 	{
 		/// <summary>
 		/// The targets of the action.
@@ -152,6 +152,11 @@ namespace VeldaRia.ORKFramework
 		/// The battle animation that is currently played.
 		/// </summary>
 		protected BattleAnimation activeAnimation = new BattleAnimation();
+
+		/// <summary>
+		/// The battle animation schematic that is currently played.
+		/// </summary>
+		protected Schematic activeSchematic;
 
 		/// <summary>
 		/// The index of the next battle animation schematic.
@@ -978,15 +983,33 @@ namespace VeldaRia.ORKFramework
 			{
 				KeyValuePair<BattleAnimation, Schematic> pair = this.schematics[this.schematicIndex++];
 				this.activeAnimation = pair.Key != null ? pair.Key : new BattleAnimation();
+				this.activeSchematic = pair.Value;
+				this.activeSchematic.Variables = this.Variables;
+				this.activeSchematic.SelectedData = this.SelectedData;
 				this.AutoActivateUserDamageDealers(true);
-				pair.Value.Notify(this.PlayNextSchematic);
-				pair.Value.PlaySchematic(this, null, this.user.GameObject, this.target,
-					false, MachineUpdateType.Update, Maki.Control.InputID);
+				if (!this.activeSchematic.PlaySchematic(this, this, this.user.GameObject, this.target,
+					false, MachineUpdateType.Update, this.user.InputID))
+				{
+					this.SchematicFinished(this.activeSchematic);
+				}
 			}
 			else
 			{
 				this.AutoActivateUserDamageDealers(false);
 				this.EndAction();
+			}
+		}
+
+		/// <summary>
+		/// A battle animation schematic started by the action finished, the next one is played.
+		/// </summary>
+		/// <param name="schematic">The finished schematic.</param>
+		public virtual void SchematicFinished(Schematic schematic)
+		{
+			if (schematic != null && schematic == this.activeSchematic)
+			{
+				this.activeSchematic = null;
+				this.PlayNextSchematic();
 			}
 		}
 

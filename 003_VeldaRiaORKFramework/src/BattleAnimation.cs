@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using VeldaRia.Makinom;
 using VeldaRia.Makinom.Schematics;
+using VeldaRia.ORKFramework.Schematics;
 
 namespace VeldaRia.ORKFramework
 {
@@ -40,7 +41,7 @@ namespace VeldaRia.ORKFramework
 			MakinomSchematicAsset asset = this.schematicAsset.StoredAsset;
 			if (asset != null && (this.chance >= 100 || Maki.GameSettings.CheckRandom(this.chance)))
 			{
-				list.Add(new KeyValuePair<BattleAnimation, Schematic>(this, new Schematic(asset)));
+				list.Add(new KeyValuePair<BattleAnimation, Schematic>(this, new BattleActionSchematic(asset)));
 			}
 		}
 	}

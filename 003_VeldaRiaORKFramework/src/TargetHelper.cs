@@ -2,7 +2,6 @@ namespace VeldaRia.ORKFramework
 {
 	using System.Collections.Generic;
 	using VeldaRia.Makinom;
-	using Battle;
 	using UnityEngine;
 	
 	/// <summary>

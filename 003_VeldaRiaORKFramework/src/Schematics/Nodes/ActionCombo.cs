@@ -1,4 +1,5 @@
 using VeldaRia.Makinom;
+using VeldaRia.Makinom.Schematics;
 using VeldaRia.Makinom.Schematics.Nodes;
 using System.Collections.Generic;
 using UnityEngine;
