@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using VeldaRia.Makinom;
+using VeldaRia.Makinom.Schematics;
 using VeldaRia.Makinom.UI;
 using VeldaRia.ORKFramework.Combatants;
 
@@ -921,6 +922,16 @@ namespace VeldaRia.ORKFramework
 		}
 
 		/// <summary>
+		/// Adds the combatant's battle animation schematics of the type to the list (its animation system's).
+		/// </summary>
+		/// <param name="type">The battle animation type.</param>
+		/// <param name="list">The list.</param>
+		public virtual void GetBattleAnimation(BattleAnimationType type, ref List<KeyValuePair<BattleAnimation, Schematic>> list)
+		{
+			this.objectHandler.AnimationSystem.GetBattleAnimation(this, type, ref list);
+		}
+
+		/// <summary>
 		/// True if the combatant is a body part.
 		/// </summary>
 		public virtual bool IsBodyPart
@@ -1200,6 +1211,7 @@ namespace VeldaRia.ORKFramework
 			data.Set("class", this.classHandler.SaveGame());
 			data.Set("status", this.status.SaveGame());
 			data.Set("effects", this.status.Effects.SaveGame());
+			data.Set("equipment", this.equipment.SaveGame());
 			if (this.inventory != null)
 			{
 				data.Set("inventory", this.inventory.SaveGame());
@@ -1236,6 +1248,10 @@ namespace VeldaRia.ORKFramework
 			if (data.Contains<DataObject>("effects"))
 			{
 				this.status.Effects.LoadGame(data.GetFile("effects"));
+			}
+			if (data.Contains<DataObject>("equipment"))
+			{
+				this.equipment.LoadGame(data.GetFile("equipment"));
 			}
 			if (this.inventory != null && data.Contains<DataObject>("inventory"))
 			{
