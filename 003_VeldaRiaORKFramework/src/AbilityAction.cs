@@ -472,7 +472,7 @@ namespace VeldaRia.ORKFramework
 				// Costs are paid on the first calculation only.
 				bool consume = !this.userConsumeDone;
 				this.userConsumeDone = true;
-				this.user.Abilities.LastAbility = this.ability.Setting;
+				this.user.Abilities.LastAbility = this.ability;
 				active.UseAccess(this.ability, this.user, ts, flyingTextTargetObject, true,
 					!this.IsType(ActionType.CounterAttack), consume,
 					damageFactor, this.damageMultiplier, calculationOptions, this.Variables, this.SelectedData,
