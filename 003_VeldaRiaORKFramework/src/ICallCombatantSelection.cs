@@ -1,5 +1,3 @@
-using VeldaRia.ORKFramework.UI.Parts;
-
 namespace VeldaRia.ORKFramework
 {
     /// <summary>
@@ -9,8 +7,8 @@ namespace VeldaRia.ORKFramework
 	public interface ICallCombatantSelection
 	{
         /// <summary>
-        /// Called by an event class to open the combatant selection from the given menu part.
+        /// Called by an event class to open the combatant selection from the given origin (e.g. a menu part).
         /// </summary>
-        void CallCombatantSelection(BaseMenuPart parent, bool useAction);
+        void CallCombatantSelection(ICombatantSelectionOrigin parent, bool useAction);
     }
 }

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using VeldaRia.Makinom;
 using VeldaRia.Makinom.Schematics;
+using VeldaRia.ORKFramework.Animations;
 
 namespace VeldaRia.ORKFramework
 {
