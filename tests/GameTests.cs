@@ -1,6 +1,6 @@
 using Elsewhere.Battle;
 using UnityEngine;
-using VeldaRia.Makinom.Maki.Game;
+using static VeldaRia.Makinom.Maki.Game;
 using Xunit;
 
 namespace Elsewhere.Tests
@@ -21,7 +21,7 @@ namespace Elsewhere.Tests
 			EngineHost.Frame(0.02f);
 			if(pressMs < 0)
 			{
-				EngineHost.Frame(0.5f);
+				EngineHost.Frame(0.6f);
 				return;
 			}
 			EngineHost.PressKey(KeyCode.Space);

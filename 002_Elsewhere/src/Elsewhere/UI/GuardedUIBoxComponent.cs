@@ -1,5 +1,6 @@
 using VeldaRia.Makinom;
 using VeldaRia.Makinom.Components;
+using static VeldaRia.Makinom.Maki;
 
 namespace Elsewhere.UI
 {
