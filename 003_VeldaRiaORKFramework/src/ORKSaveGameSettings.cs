@@ -13,17 +13,11 @@ namespace VeldaRia.ORKFramework
 		[EditorHelp("Save Groups", "Save games hold the groups.", "")]
 		public bool saveGroups = true;
 
-		[EditorHelp("Save GroupPosition", "Save games hold the position of the player group.", "")]
+		[EditorHelp("Save Group Position", "Save games hold the position of the player group.", "")]
 		public bool saveGroupPosition = true;
 
-		[EditorHelp("Save CameraPosition", "Save games hold the camera position.", "")]
+		[EditorHelp("Save Camera Position", "Save games hold the camera position.", "")]
 		public bool saveCameraPosition = true;
-
-		[EditorHelp("Save SceneName", "Save games hold the current scene.", "")]
-		public bool saveSceneName = true;
-
-		[EditorHelp("Save SpawnID", "Save games hold the spawn ID.", "")]
-		public bool saveSpawnID = true;
 
 		[EditorHelp("Save Items", "Save games hold items.", "")]
 		public bool saveItems = true;
@@ -37,10 +31,10 @@ namespace VeldaRia.ORKFramework
 		[EditorHelp("Save Recipes", "Save games hold crafting recipes.", "")]
 		public bool saveRecipes = true;
 
-		[EditorHelp("Save aiBehaviours", "Save games hold AI behaviours.", "")]
+		[EditorHelp("Save AI Behaviours", "Save games hold AI behaviours.", "")]
 		public bool aiBehaviours = true;
 
-		[EditorHelp("Save aiRulesets", "Save games hold AI rulesets.", "")]
+		[EditorHelp("Save AI Rulesets", "Save games hold AI rulesets.", "")]
 		public bool aiRulesets = true;
 
 		[EditorHelp("Save Logs", "Save games hold logs.", "")]
@@ -55,8 +49,16 @@ namespace VeldaRia.ORKFramework
 		[EditorHelp("Save Factions", "Save games hold factions.", "")]
 		public bool saveFactions = true;
 
-		[EditorHelp("Save BlockStates", "Save games hold the block states.", "")]
+		[EditorHelp("Save Block States", "Save games hold the block states.", "")]
 		public bool saveBlockStates = true;
+
+		[EditorHelp("Load Scene", "The name of the scene a loaded game starts in, unless the save game " +
+			"holds the player group's position.", "")]
+		[EditorSeparator]
+		public string saveSceneName = "";
+
+		[EditorHelp("Load Spawn ID", "The spawn point the player is placed at in the load scene.", "")]
+		public int saveSpawnID = 0;
 
 		[EditorHelp("Spawned Combatants", "Select which spawned combatants are saved.", "")]
 		[EditorSeparator]

@@ -276,7 +276,11 @@ namespace DG.Tweening
 			}
 			if(complete && !this.complete)
 			{
-				this.Complete(false);
+				this.Complete(true);
+				if(this.killed)
+				{
+					return;
+				}
 			}
 			this.killed = true;
 			this.playing = false;

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using VeldaRia.Makinom;
+using VeldaRia.Makinom.Schematics;
 using VeldaRia.Makinom.UI;
 using VeldaRia.ORKFramework.Combatants;
 
@@ -102,6 +103,11 @@ namespace VeldaRia.ORKFramework
 		/// The combatant's own console (only with combatant consoles).
 		/// </summary>
 		protected ConsoleHandler console;
+
+		/// <summary>
+		/// The combatant's research, created on first use.
+		/// </summary>
+		protected CombatantResearch research;
 
 		/// <summary>
 		/// The combatant's object variables (only with object variables).
@@ -483,6 +489,29 @@ namespace VeldaRia.ORKFramework
 		public virtual ConsoleHandler Console
 		{
 			get { return this.console; }
+		}
+
+		/// <summary>
+		/// Gets the combatant's research (its research trees).
+		/// </summary>
+		public virtual CombatantResearch Research
+		{
+			get
+			{
+				if (this.research == null)
+				{
+					this.research = new CombatantResearch(this);
+				}
+				return this.research;
+			}
+		}
+
+		/// <summary>
+		/// True if the combatant's research was created (it has research trees to check).
+		/// </summary>
+		public virtual bool ResearchInitialized
+		{
+			get { return this.research != null; }
 		}
 
 		/// <summary>
@@ -921,6 +950,30 @@ namespace VeldaRia.ORKFramework
 		}
 
 		/// <summary>
+		/// Adds the combatant's battle animation schematics of the type to the list (its animation system's).
+		/// </summary>
+		/// <param name="type">The battle animation type.</param>
+		/// <param name="list">The list.</param>
+		public virtual void GetBattleAnimation(BattleAnimationType type, ref List<KeyValuePair<BattleAnimation, Schematic>> list)
+		{
+			this.objectHandler.AnimationSystem.GetBattleAnimation(this, type, ref list);
+		}
+
+		/// <summary>
+		/// Adds the battle animation of an item from the combatant's equipment to the list (item animations of the
+		/// equipment's item types).
+		/// </summary>
+		/// <param name="item">The item.</param>
+		/// <param name="list">The list.</param>
+		/// <returns>True, if an animation was added.</returns>
+		public virtual bool GetItemAnimation(ItemShortcut item, ref List<KeyValuePair<BattleAnimation, Schematic>> list)
+		{
+			int count = list.Count;
+			this.objectHandler.AnimationSystem.GetBattleAnimation(this, BattleAnimationType.Item, ref list);
+			return list.Count > count;
+		}
+
+		/// <summary>
 		/// True if the combatant is a body part.
 		/// </summary>
 		public virtual bool IsBodyPart
@@ -1136,6 +1189,10 @@ namespace VeldaRia.ORKFramework
 			}
 			this.ui.Tick();
 			this.animations.Tick();
+			if (this.research != null && Maki.Game.Paused == false)
+			{
+				this.research.Tick(time);
+			}
 			if (Maki.Game.Paused == false && this.status.IsDead == false &&
 				(Maki.Control.Blocked == false || this.battle.InBattle))
 			{
@@ -1200,6 +1257,11 @@ namespace VeldaRia.ORKFramework
 			data.Set("class", this.classHandler.SaveGame());
 			data.Set("status", this.status.SaveGame());
 			data.Set("effects", this.status.Effects.SaveGame());
+			data.Set("equipment", this.equipment.SaveGame());
+			if (this.research != null)
+			{
+				data.Set("research", this.research.SaveGame());
+			}
 			if (this.inventory != null)
 			{
 				data.Set("inventory", this.inventory.SaveGame());
@@ -1236,6 +1298,14 @@ namespace VeldaRia.ORKFramework
 			if (data.Contains<DataObject>("effects"))
 			{
 				this.status.Effects.LoadGame(data.GetFile("effects"));
+			}
+			if (data.Contains<DataObject>("equipment"))
+			{
+				this.equipment.LoadGame(data.GetFile("equipment"));
+			}
+			if (data.Contains<DataObject>("research"))
+			{
+				this.Research.LoadGame(data.GetFile("research"));
 			}
 			if (this.inventory != null && data.Contains<DataObject>("inventory"))
 			{
