@@ -737,14 +737,40 @@ namespace VeldaRia.Makinom.UI
 	}
 
 	/// <summary>
-	/// The portrait of an actor of a schematic.
+	/// The portrait of an actor of a schematic (of a portrait type).
 	/// </summary>
-	public class ActorPortraitSelection : BaseData
+	public class ActorPortraitSelection : PortraitSelection
 	{
 		/// <summary>
 		/// The actor.
 		/// </summary>
 		public int actorID = 0;
+
+		/// <summary>
+		/// The portrait of the actor's first object with portraits (the call is a schematic),
+		/// else of the call's user.
+		/// </summary>
+		public override IPortrait GetPortrait(IDataCall call)
+		{
+			Schematic schematic = call as Schematic;
+			if(schematic != null)
+			{
+				SchematicRuntimeActor actor = schematic.GetActor(this.actorID);
+				if(actor != null)
+				{
+					for(int i = 0; i < actor.Objects.Count; i++)
+					{
+						IPortraitContent content = actor.Objects[i] as IPortraitContent;
+						if(content != null)
+						{
+							return this.GetPortrait(content);
+						}
+					}
+				}
+				return null;
+			}
+			return base.GetPortrait(call);
+		}
 	}
 
 	/// <summary>
