@@ -528,73 +528,6 @@ namespace VeldaRia.Makinom.UI
 	}
 
 	/// <summary>
-	/// The asset of a UI box's settings.
-	/// </summary>
-	public class UIBoxAsset : MakinomGenericAsset<UIBoxSetting>
-	{
-	}
-
-	/// <summary>
-	/// A selected UI box.
-	/// </summary>
-	public class UIBoxSelection : AssetSelection<UIBoxAsset>
-	{
-		/// <summary>
-		/// The box created last.
-		/// </summary>
-		protected IUIBox box;
-
-		public UIBoxSelection()
-		{
-		}
-
-		/// <summary>
-		/// The settings of the selected box.
-		/// </summary>
-		public UIBoxSetting Settings
-		{
-			get { return this.StoredAsset != null ? this.StoredAsset.Settings : null; }
-		}
-
-		/// <summary>
-		/// True while the box created last is open.
-		/// </summary>
-		public bool IsOpen
-		{
-			get { return this.box != null && this.box.IsOpen; }
-		}
-
-		/// <summary>
-		/// Creates a UI box with the selected settings.
-		/// </summary>
-		public IUIBox Create()
-		{
-			this.box = UIBoxComponent.Create(this.Settings, null);
-			return this.box;
-		}
-
-		/// <summary>
-		/// Creates a UI box with the selected settings, placed at a game object.
-		/// </summary>
-		public IUIBox Create(GameObject parent)
-		{
-			this.box = UIBoxComponent.Create(this.Settings, parent);
-			return this.box;
-		}
-
-		/// <summary>
-		/// Sets the content of the box created last.
-		/// </summary>
-		public void SetContent(UIContent title, UIContent content)
-		{
-			if(this.box != null)
-			{
-				this.box.SetContent(title, content);
-			}
-		}
-	}
-
-	/// <summary>
 	/// The layout of UI boxes (a menu screen or a layout asset).
 	/// </summary>
 	public abstract class UIBaseLayout
@@ -1648,5 +1581,75 @@ namespace VeldaRia.Makinom.Components
 				}
 			}
 		}
+	}
+}
+
+namespace VeldaRia.Makinom
+{
+	/// <summary>
+	/// A selected UI box.
+	/// </summary>
+	public class UIBoxSelection : AssetSelection<UIBoxAsset>
+	{
+		/// <summary>
+		/// The box created last.
+		/// </summary>
+		protected IUIBox box;
+
+		public UIBoxSelection()
+		{
+		}
+
+		/// <summary>
+		/// The settings of the selected box.
+		/// </summary>
+		public UIBoxSetting Settings
+		{
+			get { return this.StoredAsset != null ? this.StoredAsset.Settings : null; }
+		}
+
+		/// <summary>
+		/// True while the box created last is open.
+		/// </summary>
+		public bool IsOpen
+		{
+			get { return this.box != null && this.box.IsOpen; }
+		}
+
+		/// <summary>
+		/// Creates a UI box with the selected settings.
+		/// </summary>
+		public IUIBox Create()
+		{
+			this.box = UIBoxComponent.Create(this.Settings, null);
+			return this.box;
+		}
+
+		/// <summary>
+		/// Creates a UI box with the selected settings, placed at a game object.
+		/// </summary>
+		public IUIBox Create(GameObject parent)
+		{
+			this.box = UIBoxComponent.Create(this.Settings, parent);
+			return this.box;
+		}
+
+		/// <summary>
+		/// Sets the content of the box created last.
+		/// </summary>
+		public void SetContent(UIContent title, UIContent content)
+		{
+			if(this.box != null)
+			{
+				this.box.SetContent(title, content);
+			}
+		}
+	}
+
+	/// <summary>
+	/// The asset of a UI box's settings.
+	/// </summary>
+	public class UIBoxAsset : MakinomGenericAsset<UIBoxSetting>
+	{
 	}
 }
