@@ -60,6 +60,63 @@ namespace VeldaRia.Makinom.UI
 		{
 			return this.CheckTooltip(Maki.UI.Tooltip.TooltipContent);
 		}
+
+		/// <summary>
+		/// True when a content is accepted.
+		/// </summary>
+		public virtual bool CheckContent(object content)
+		{
+			return this.CheckTooltip(content);
+		}
+	}
+
+	/// <summary>
+	/// A check of a tooltip's content.
+	/// </summary>
+	public class TooltipCheck : BaseData
+	{
+		/// <summary>
+		/// The check.
+		/// </summary>
+		public BaseTooltipCheck settings;
+
+		public TooltipCheck()
+		{
+		}
+
+		/// <summary>
+		/// True when the check accepts a content.
+		/// </summary>
+		public bool Check(object content)
+		{
+			return this.settings != null && this.settings.CheckContent(content);
+		}
+
+		/// <summary>
+		/// True when all or one of the checks accept a content (no checks: accepted).
+		/// </summary>
+		public static bool Check(object content, TooltipCheck[] checks, Needed needed)
+		{
+			if(checks == null || checks.Length == 0)
+			{
+				return true;
+			}
+			for(int i = 0; i < checks.Length; i++)
+			{
+				if(checks[i].Check(content))
+				{
+					if(Needed.One == needed)
+					{
+						return true;
+					}
+				}
+				else if(Needed.All == needed)
+				{
+					return false;
+				}
+			}
+			return Needed.All == needed;
+		}
 	}
 
 	/// <summary>
@@ -1451,5 +1508,20 @@ namespace VeldaRia.Makinom
 	public enum NotificationQueueType
 	{
 		Queue, Replace, Add
+	}
+
+	/// <summary>
+	/// Which data is saved with a save game.
+	/// </summary>
+	public enum SaveOption
+	{
+		None, Game, Save, Current, Scene, All, AllScenes
+	}
+
+	/// <summary>
+	/// Rotating a game object with a component (e.g. fading a rotation over time).
+	/// </summary>
+	public class RotateComponentSettings : BaseData
+	{
 	}
 }
