@@ -189,6 +189,22 @@ namespace VeldaRia.Makinom.UI
 		/// Creates the HUD's instance.
 		/// </summary>
 		public abstract HUDInstance CreateInstance(HUDSetting settings);
+
+		/// <summary>
+		/// Creates the HUD under a parent (e.g. a transform), null when the HUD type has no such HUD.
+		/// </summary>
+		public virtual object CreateHUD(object parent)
+		{
+			return null;
+		}
+
+		/// <summary>
+		/// True when the HUD's instance is created automatically.
+		/// </summary>
+		public virtual bool UseAutoCreate
+		{
+			get { return true; }
+		}
 	}
 
 	/// <summary>
@@ -398,6 +414,20 @@ namespace VeldaRia.Makinom.UI
 		/// True when the condition is met for a call.
 		/// </summary>
 		public abstract bool Check(DataCall call);
+
+		/// <summary>
+		/// Registers a notification called when the condition's values change.
+		/// </summary>
+		public virtual void Register(DataCall call, Notify notify, ref List<VariableHandler> unregisterHandlers)
+		{
+		}
+
+		/// <summary>
+		/// Unregisters the notification.
+		/// </summary>
+		public virtual void Unregister(DataCall call, Notify notify)
+		{
+		}
 	}
 
 	/// <summary>

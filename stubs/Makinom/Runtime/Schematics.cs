@@ -226,14 +226,31 @@ namespace VeldaRia.Makinom.Schematics
 
 		private List<IStoppable> runtimeNodes = new List<IStoppable>();
 
-		private ISchematicStarter starter;
+		private ISchematicStarter schematicStarter;
+
+		/// <summary>
+		/// The object that started the schematic (e.g. an action or menu).
+		/// </summary>
+		protected object starter;
 
 		private bool blocking = true;
 
 		/// <summary>
 		/// The object that started the schematic (e.g. an action or menu).
 		/// </summary>
-		public object Source;
+		public object Source
+		{
+			get { return this.starter; }
+			set { this.starter = value; }
+		}
+
+		/// <summary>
+		/// True when the schematic's camera changes are performed.
+		/// </summary>
+		public virtual bool PerformCamera
+		{
+			get { return true; }
+		}
 
 		/// <summary>
 		/// The schematic runs while the game is paused.
@@ -309,7 +326,7 @@ namespace VeldaRia.Makinom.Schematics
 				return false;
 			}
 			this.Source = source;
-			this.starter = starter;
+			this.schematicStarter = starter;
 			this.blocking = blocking;
 			this.UpdateType = updateType;
 			this.InputID = inputID;
@@ -321,6 +338,7 @@ namespace VeldaRia.Makinom.Schematics
 			{
 				Maki.Control.SetMachineBlock(1);
 			}
+			this.StartSetup();
 			this.RunFrom(this.nodes.Count > 0 ? 0 : -1);
 			return true;
 		}
@@ -629,15 +647,14 @@ namespace VeldaRia.Makinom.Schematics
 			}
 			this.state = endState;
 			this.stopping = false;
-			this.runtimeNodes.Clear();
-			this.boxes.Clear();
 			if(this.blocking)
 			{
 				Maki.Control.SetMachineBlock(-1);
 			}
-			if(this.starter != null)
+			this.EndSetup();
+			if(this.schematicStarter != null)
 			{
-				this.starter.SchematicFinished(this);
+				this.schematicStarter.SchematicFinished(this);
 			}
 			List<Notify> callbacks = new List<Notify>(this.finished);
 			this.finished.Clear();
@@ -645,6 +662,25 @@ namespace VeldaRia.Makinom.Schematics
 			{
 				callbacks[i]();
 			}
+		}
+
+		/// <summary>
+		/// Prepares the schematic when it starts running.
+		/// </summary>
+		protected virtual void StartSetup()
+		{
+			this.currentNode = -1;
+			this.nextNode = -1;
+			this.spawnedPrefabs.Clear();
+		}
+
+		/// <summary>
+		/// Cleans up when the schematic stopped or finished: its runtime nodes and UI boxes are released.
+		/// </summary>
+		protected virtual void EndSetup()
+		{
+			this.runtimeNodes.Clear();
+			this.boxes.Clear();
 		}
 
 		/// <summary>

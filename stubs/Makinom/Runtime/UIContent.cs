@@ -546,6 +546,14 @@ namespace VeldaRia.Makinom.UI
 			this.value = value;
 			this.initialValue = value;
 		}
+
+		/// <summary>
+		/// Sets the value back to the initial value.
+		/// </summary>
+		public virtual void ResetValue()
+		{
+			this.value = this.initialValue;
+		}
 	}
 
 	/// <summary>

@@ -595,6 +595,14 @@ namespace VeldaRia.Makinom.UI
 		/// Resets the input to the option's value.
 		/// </summary>
 		public abstract void ResetValue(IDataCall call, UIInputContent input);
+
+		/// <summary>
+		/// The text shown on the option's foldout.
+		/// </summary>
+		public virtual string GetFoldoutInfo()
+		{
+			return this.ToString();
+		}
 	}
 
 	/// <summary>
