@@ -1,4 +1,5 @@
 using VeldaRia.Makinom;
+using VeldaRia.ORKFramework.AI;
 
 namespace VeldaRia.ORKFramework
 {

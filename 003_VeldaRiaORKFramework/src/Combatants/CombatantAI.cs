@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using VeldaRia.Makinom;
+using VeldaRia.ORKFramework.AI;
 
 namespace VeldaRia.ORKFramework.Combatants
 {
