@@ -512,6 +512,7 @@ namespace VeldaRia.ORKFramework
 		/// </summary>
 		protected override void ActionEndSetup()
 		{
+			base.ActionEndSetup();
 			ActiveAbility active = this.ability.GetActiveLevel();
 			if (active != null)
 			{

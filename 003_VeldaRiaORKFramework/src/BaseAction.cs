@@ -916,17 +916,34 @@ namespace VeldaRia.ORKFramework
 		}
 
 		/// <summary>
-		/// Sets up the action before it is performed (costs, animations).
+		/// Sets up the action before it is performed (costs, animations); the user turns to its
+		/// first target.
 		/// </summary>
 		protected virtual void ActionStartSetup()
 		{
+			if (this.target != null && this.target.Count > 0 && this.target[0] != null &&
+				this.target[0] != this.user && this.target[0].GameObject != null)
+			{
+				this.user.Object.LookAt(this.target[0]);
+			}
 		}
 
 		/// <summary>
-		/// Ends the action after it was performed.
+		/// Ends the action after it was performed; the targets become the user's last targets.
 		/// </summary>
 		protected virtual void ActionEndSetup()
 		{
+			if (this.target != null && this.target.Count > 0)
+			{
+				this.user.Battle.ClearLastTargets();
+				for (int i = 0; i < this.target.Count; i++)
+				{
+					if (this.target[i] != null && this.target[i] != this.user)
+					{
+						this.user.Battle.AddToLastTargets(this.target[i]);
+					}
+				}
+			}
 		}
 
 		/// <summary>
@@ -949,6 +966,7 @@ namespace VeldaRia.ORKFramework
 			this.schematics.Clear();
 			this.schematicIndex = 0;
 			this.ActionStartSetup();
+			this.user.Actions.Current = this;
 			this.PlayStartPerformingSchematic();
 
 			if (this.schematics.Count == 0)
@@ -1061,6 +1079,10 @@ namespace VeldaRia.ORKFramework
 			if (this.user != null)
 			{
 				this.ActionEndSetup();
+				if (this.user.Actions.Current == this)
+				{
+					this.user.Actions.Current = null;
+				}
 			}
 			this.PlayFinishPerformingSchematic();
 
