@@ -249,7 +249,7 @@ namespace VeldaRia.ORKFramework
 		/// </summary>
 		/// <param name="combatant">Combatant.</param>
 		/// <param name="change">The change (negative moves forward).</param>
-		public virtual void OrderChange(Combatant combatant, int change)
+		public virtual void OrderChange(Combatant combatant, float change)
 		{
 			combatant.Battle.TurnValue -= change;
 			this.TurnValuesUpdated();

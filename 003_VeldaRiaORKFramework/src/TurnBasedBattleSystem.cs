@@ -353,13 +353,13 @@ namespace VeldaRia.ORKFramework
 		/// </summary>
 		/// <param name="combatant">Combatant.</param>
 		/// <param name="change">The change (negative moves forward).</param>
-		public override void OrderChange(Combatant combatant, int change)
+		public override void OrderChange(Combatant combatant, float change)
 		{
 			int index = this.order.IndexOf(combatant);
 			if (index >= 0)
 			{
 				this.order.RemoveAt(index);
-				index += change;
+				index += (int)change;
 				if (index < 0)
 				{
 					index = 0;
