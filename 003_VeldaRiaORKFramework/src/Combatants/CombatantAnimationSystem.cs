@@ -1,7 +1,9 @@
 using System.Collections.Generic;
 using UnityEngine;
 using VeldaRia.Makinom;
+using VeldaRia.ORKFramework.Animations;
 using VeldaRia.Makinom.Schematics;
+using VeldaRia.ORKFramework.Animations;
 
 namespace VeldaRia.ORKFramework
 {
