@@ -1063,7 +1063,7 @@ namespace VeldaRia.ORKFramework
 		}
 
 		/// <summary>
-		/// Gets the combatant's object variables.
+		/// Gets or sets the combatant's object variables (e.g. the variables of the game object's object variables component).
 		/// </summary>
 		public virtual VariableHandler Variables
 		{
@@ -1075,6 +1075,22 @@ namespace VeldaRia.ORKFramework
 					this.variableHandler.Changed += this.eventHandler.FireVariablesChanged;
 				}
 				return this.variableHandler;
+			}
+			set
+			{
+				if (this.variableHandler != value)
+				{
+					if (this.variableHandler != null)
+					{
+						this.variableHandler.Changed -= this.eventHandler.FireVariablesChanged;
+					}
+					this.variableHandler = value;
+					if (this.variableHandler != null)
+					{
+						this.variableHandler.Changed += this.eventHandler.FireVariablesChanged;
+					}
+					this.VariablesHaveChanged();
+				}
 			}
 		}
 
@@ -1096,7 +1112,7 @@ namespace VeldaRia.ORKFramework
 		}
 
 		/// <summary>
-		/// Gets the combatant's selected data.
+		/// Gets or sets the combatant's selected data (e.g. the selected data of the game object's object variables component).
 		/// </summary>
 		public virtual SelectedDataHandler SelectedData
 		{
@@ -1108,6 +1124,7 @@ namespace VeldaRia.ORKFramework
 				}
 				return this.selectedData;
 			}
+			set { this.selectedData = value; }
 		}
 		#endregion
 
@@ -1147,6 +1164,19 @@ namespace VeldaRia.ORKFramework
 		public virtual void FireChanged()
 		{
 			this.eventHandler.FireCombatantChanged();
+		}
+
+		/// <summary>
+		/// Fires the combatant changed event, and the changed event of the combatant's group if the group is concerned.
+		/// </summary>
+		/// <param name="groupChanged">True, if the group's changed event is fired as well.</param>
+		public virtual void FireChanged(bool groupChanged)
+		{
+			this.eventHandler.FireCombatantChanged();
+			if (groupChanged && this.group != null)
+			{
+				this.group.FireChanged();
+			}
 		}
 
 		/// <summary>
