@@ -139,6 +139,26 @@ namespace VeldaRia.Makinom
 		}
 
 		/// <summary>
+		/// The components of a game object in a single scope (self, children or parents).
+		/// </summary>
+		public static T[] GetAll<T>(GameObject gameObject, ComponentScopeSingle scope) where T : class
+		{
+			if(gameObject == null)
+			{
+				return new T[0];
+			}
+			if(ComponentScopeSingle.InChildren == scope)
+			{
+				return gameObject.GetComponentsInChildren<T>();
+			}
+			else if(ComponentScopeSingle.InParent == scope)
+			{
+				return gameObject.GetComponentsInParent<T>();
+			}
+			return gameObject.GetComponents<T>();
+		}
+
+		/// <summary>
 		/// The components of a game object in a scope.
 		/// </summary>
 		public static List<T> GetAll<T>(GameObject gameObject, ComponentScope scope) where T : class

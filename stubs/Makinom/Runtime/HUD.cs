@@ -87,9 +87,17 @@ namespace VeldaRia.Makinom.UI
 		void Open();
 
 		/// <summary>
+		/// The open state of the HUD (Remove: it is removed after closing).
+		/// </summary>
+		UIBoxState State
+		{
+			get;
+		}
+
+		/// <summary>
 		/// The HUD is removed after closing.
 		/// </summary>
-		void SetRemoveAfterClose(bool remove);
+		void SetRemoveAfterClose(bool remove = true);
 
 		/// <summary>
 		/// Places the HUD relative to another HUD.
@@ -493,9 +501,9 @@ namespace VeldaRia.Makinom.UI
 	public interface IHUDValueBar
 	{
 		/// <summary>
-		/// Updates the bar.
+		/// Shows values on the bar.
 		/// </summary>
-		void UpdateContent();
+		void UpdateContent(DataCall call, float value, float displayedValue, float minValue, float maxValue);
 	}
 
 	/// <summary>
@@ -530,13 +538,6 @@ namespace VeldaRia.Makinom.UI
 
 namespace VeldaRia.Makinom
 {
-	/// <summary>
-	/// Content that can be previewed (e.g. a shortcut's use).
-	/// </summary>
-	public interface IPreviewable : IContent
-	{
-	}
-
 	public static partial class Maki
 	{
 		private static HUDsHandler huds = new HUDsHandler();
@@ -632,6 +633,21 @@ namespace VeldaRia.Makinom
 		}
 
 		/// <summary>
+		/// A HUD of a setting, a HUD asset or a prefab (its instance is the HUD's game object).
+		/// </summary>
+		public UIHUD(object settings, object user) : this(settings as HUDSetting, user)
+		{
+			if(settings is HUDAsset)
+			{
+				this.settings = ((HUDAsset)settings).Settings;
+			}
+			else if(settings is GameObject)
+			{
+				this.Prefab = UnityEngine.Object.Instantiate((GameObject)settings);
+			}
+		}
+
+		/// <summary>
 		/// The HUD's settings.
 		/// </summary>
 		public HUDSetting Settings
@@ -698,7 +714,19 @@ namespace VeldaRia.Makinom
 			}
 		}
 
-		public void SetRemoveAfterClose(bool remove)
+		public UIBoxState State
+		{
+			get
+			{
+				if(this.isOpen)
+				{
+					return UIBoxState.Opened;
+				}
+				return this.removeAfterClose ? UIBoxState.Remove : UIBoxState.Closed;
+			}
+		}
+
+		public void SetRemoveAfterClose(bool remove = true)
 		{
 			this.removeAfterClose = remove;
 		}

@@ -28,6 +28,22 @@ namespace VeldaRia.Makinom
 	public static class ValueHelper
 	{
 		/// <summary>
+		/// The sum or average of values.
+		/// </summary>
+		public static int GetMultiValue(List<int> values, MultiFloatValueUse use)
+		{
+			return values.GetMultiValue(use);
+		}
+
+		/// <summary>
+		/// The sum or average of values.
+		/// </summary>
+		public static float GetMultiValue(List<float> values, MultiFloatValueUse use)
+		{
+			return values.GetMultiValue(use);
+		}
+
+		/// <summary>
 		/// Limits a value to a range.
 		/// </summary>
 		public static float Limit(float value, float min, float max)
@@ -143,6 +159,46 @@ namespace VeldaRia.Makinom
 	}
 
 	/// <summary>
+	/// Combines values (sum or average).
+	/// </summary>
+	public static class MultiValueHelper
+	{
+		/// <summary>
+		/// The sum or average of values (0 without values).
+		/// </summary>
+		public static float GetMultiValue(this List<float> values, MultiFloatValueUse use)
+		{
+			if(values == null || values.Count == 0)
+			{
+				return 0;
+			}
+			float sum = 0;
+			for(int i = 0; i < values.Count; i++)
+			{
+				sum += values[i];
+			}
+			return MultiFloatValueUse.Average == use ? sum / values.Count : sum;
+		}
+
+		/// <summary>
+		/// The sum or average of values (0 without values, the average is rounded down).
+		/// </summary>
+		public static int GetMultiValue(this List<int> values, MultiFloatValueUse use)
+		{
+			if(values == null || values.Count == 0)
+			{
+				return 0;
+			}
+			long sum = 0;
+			for(int i = 0; i < values.Count; i++)
+			{
+				sum += values[i];
+			}
+			return (int)(MultiFloatValueUse.Average == use ? sum / values.Count : sum);
+		}
+	}
+
+	/// <summary>
 	/// Changes a bool: enable, disable or toggle.
 	/// </summary>
 	public enum EnableSelection
@@ -203,6 +259,21 @@ namespace VeldaRia.Makinom
 			List<T> list = new List<T>(array);
 			list.RemoveAt(index);
 			array = list.ToArray();
+		}
+
+		/// <summary>
+		/// Sets a list to an empty list.
+		/// </summary>
+		public static void GetBlank<T>(ref List<T> list)
+		{
+			if(list == null)
+			{
+				list = new List<T>();
+			}
+			else
+			{
+				list.Clear();
+			}
 		}
 
 		/// <summary>
@@ -399,6 +470,14 @@ namespace VeldaRia.Makinom
 		public HorizontalPlaneType GetPlane()
 		{
 			return this.useOverride ? this.horizontalPlane : Maki.GameSettings.horizontalPlane;
+		}
+
+		/// <summary>
+		/// True when the plane in use is XZ (3D).
+		/// </summary>
+		public bool IsXZ
+		{
+			get { return HorizontalPlaneType.XZ == this.GetPlane(); }
 		}
 	}
 

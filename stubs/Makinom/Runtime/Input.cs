@@ -11,7 +11,7 @@ namespace VeldaRia.Makinom
 	/// <summary>
 	/// An input key, stored in an input key asset.
 	/// </summary>
-	public class InputKey : BaseIndexData
+	public class InputKey : BaseLanguageData
 	{
 		/// <summary>
 		/// The default binding.
@@ -350,16 +350,25 @@ namespace VeldaRia.Makinom
 		/// <summary>
 		/// The name of the input manager's axis or button.
 		/// </summary>
-		public string inputName = "";
+		public string keyName = "";
+
+		/// <summary>
+		/// The input is a joypad axis (pressed while the axis is not 0).
+		/// </summary>
+		public bool isJoypadAxis = false;
 
 		public override bool GetButton()
 		{
-			return !string.IsNullOrEmpty(this.inputName) && Input.GetButton(this.inputName);
+			if(string.IsNullOrEmpty(this.keyName))
+			{
+				return false;
+			}
+			return this.isJoypadAxis ? Input.GetAxisRaw(this.keyName) != 0 : Input.GetButton(this.keyName);
 		}
 
 		public override string GetInputInfo()
 		{
-			return this.inputName;
+			return this.keyName;
 		}
 	}
 
@@ -398,8 +407,8 @@ namespace VeldaRia.Makinom
 		}
 
 		/// <summary>
-		/// True when the key is pressed (for the global input ID); a reset input waits for the
-		/// key's release.
+		/// True when the key is pressed (for the global input ID), plays the UI sound; a reset
+		/// input waits for the key's release.
 		/// </summary>
 		public bool GetButton()
 		{
@@ -407,9 +416,52 @@ namespace VeldaRia.Makinom
 		}
 
 		/// <summary>
-		/// True when the key is pressed for an input ID; a reset input waits for the key's release.
+		/// True when the key is pressed for an input ID, plays the UI sound.
 		/// </summary>
 		public bool GetButton(int inputID)
+		{
+			bool pressed = this.GetButtonSilent(inputID);
+			if(pressed)
+			{
+				this.PlayClip();
+			}
+			return pressed;
+		}
+
+		/// <summary>
+		/// True when the key is pressed for a box's input ID, plays the box's UI sound.
+		/// </summary>
+		public bool GetButton(IUIBox origin)
+		{
+			return this.GetButton(origin, origin != null ? origin.InputID : Maki.Control.InputID);
+		}
+
+		/// <summary>
+		/// True when the key is pressed for an input ID, plays the box's UI sound.
+		/// </summary>
+		public bool GetButton(IUIBox origin, int inputID)
+		{
+			bool pressed = this.GetButtonSilent(inputID);
+			if(pressed)
+			{
+				this.PlayClip(origin);
+			}
+			return pressed;
+		}
+
+		/// <summary>
+		/// True when the key is pressed (for the global input ID), without a sound.
+		/// </summary>
+		public bool GetButtonSilent()
+		{
+			return this.GetButtonSilent(Maki.Control.InputID);
+		}
+
+		/// <summary>
+		/// True when the key is pressed for an input ID, without a sound; a reset input waits for
+		/// the key's release.
+		/// </summary>
+		public bool GetButtonSilent(int inputID)
 		{
 			bool pressed = InputKey.GetButton(this.inputKey.StoredAsset, inputID);
 			if(this.blocked)
@@ -437,11 +489,18 @@ namespace VeldaRia.Makinom
 		}
 
 		/// <summary>
-		/// Plays the UI sound of a UI box.
+		/// Plays the UI sound of a UI box (its own audio when it has one).
 		/// </summary>
 		public void PlayClip(IUIBox box)
 		{
-			UIAudioSelection.Play(this.audioType);
+			if(box != null && box.BoxSettings != null)
+			{
+				box.BoxSettings.Audio.Play(this.audioType);
+			}
+			else
+			{
+				UIAudioSelection.Play(this.audioType);
+			}
 		}
 	}
 
@@ -468,22 +527,7 @@ namespace VeldaRia.Makinom
 		/// </summary>
 		public static void Play(UIBoxAudioType type)
 		{
-			if(UIBoxAudioType.Cursor == type || UIBoxAudioType.Move == type || UIBoxAudioType.Selection == type)
-			{
-				Maki.UIBoxes.audio.PlayCursorMove();
-			}
-			else if(UIBoxAudioType.Cancel == type)
-			{
-				Maki.UIBoxes.audio.PlayCancel();
-			}
-			else if(UIBoxAudioType.Fail == type)
-			{
-				Maki.UIBoxes.audio.PlayFail();
-			}
-			else if(UIBoxAudioType.None != type)
-			{
-				Maki.UIBoxes.audio.PlayAccept();
-			}
+			Maki.UIBoxes.audio.Play(type);
 		}
 	}
 
@@ -521,8 +565,7 @@ namespace VeldaRia.Makinom
 		/// </summary>
 		public bool HasInput()
 		{
-			return InputKey.GetButton(this.nextKey.inputKey.StoredAsset, Maki.Control.InputID) ||
-				InputKey.GetButton(this.previousKey.inputKey.StoredAsset, Maki.Control.InputID);
+			return this.nextKey.GetButtonSilent() || this.previousKey.GetButtonSilent();
 		}
 	}
 

@@ -204,6 +204,29 @@ namespace VeldaRia.Makinom
 		public float volume = 1;
 
 		/// <summary>
+		/// Plays the clip of a UI sound type.
+		/// </summary>
+		public void Play(UIBoxAudioType type)
+		{
+			if(UIBoxAudioType.Cursor == type || UIBoxAudioType.Move == type || UIBoxAudioType.Selection == type)
+			{
+				this.PlayCursorMove();
+			}
+			else if(UIBoxAudioType.Cancel == type)
+			{
+				this.PlayCancel();
+			}
+			else if(UIBoxAudioType.Fail == type)
+			{
+				this.PlayFail();
+			}
+			else if(UIBoxAudioType.None != type)
+			{
+				this.PlayAccept();
+			}
+		}
+
+		/// <summary>
 		/// Plays the cursor move clip.
 		/// </summary>
 		public void PlayCursorMove()

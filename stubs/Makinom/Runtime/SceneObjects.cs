@@ -135,6 +135,22 @@ namespace VeldaRia.Makinom
 		public FloatValue<T> index = new FloatValue<T>();
 
 		/// <summary>
+		/// Adds the game object of the cell to a list.
+		/// </summary>
+		public void GetCellObjects(ref List<GameObject> gameObjects, IDataCall call)
+		{
+			GameObject cell = this.GetFirstCellObject(call);
+			if(cell != null)
+			{
+				if(gameObjects == null)
+				{
+					gameObjects = new List<GameObject>();
+				}
+				gameObjects.Add(cell);
+			}
+		}
+
+		/// <summary>
 		/// The game object of the cell, or null.
 		/// </summary>
 		public GameObject GetFirstCellObject(IDataCall call)
@@ -324,41 +340,83 @@ namespace VeldaRia.Makinom
 	}
 
 	/// <summary>
-	/// A marker of a navigation bar (a position and its content).
+	/// A marker shown on navigation bars: a position (or a named game object) in a scene.
 	/// </summary>
-	public class NavigationMarker
+	public class NavigationMarker : BaseData
 	{
 		/// <summary>
-		/// The marker's position.
+		/// The type of the marker (navigation bars show the markers of their type).
 		/// </summary>
-		public Vector3 position;
+		public string markerType = "";
 
 		/// <summary>
-		/// The marker's game object, or null.
+		/// The scene of the marker, empty for any scene.
 		/// </summary>
-		public GameObject gameObject;
+		public string sceneName = "";
+
+		/// <summary>
+		/// The name of the game object marked, empty to use the position.
+		/// </summary>
+		public string objectName = "";
+
+		/// <summary>
+		/// The marked position (when no game object is used).
+		/// </summary>
+		public Vector3 position = Vector3.zero;
 
 		/// <summary>
 		/// The marker's content.
 		/// </summary>
 		public IContent content;
 
+		private bool found = false;
+
+		private GameObject gameObject;
+
 		public NavigationMarker()
 		{
 		}
 
-		public NavigationMarker(GameObject gameObject, IContent content)
+		/// <summary>
+		/// True when the marker was found in the last check.
+		/// </summary>
+		public bool Found
 		{
-			this.gameObject = gameObject;
-			this.content = content;
+			get { return this.found; }
 		}
 
 		/// <summary>
-		/// The current position (the game object's position when it has one).
+		/// The marker's current position.
 		/// </summary>
 		public Vector3 Position
 		{
 			get { return this.gameObject != null ? this.gameObject.transform.position : this.position; }
+		}
+
+		/// <summary>
+		/// Checks if the marker is in the scene: its game object is searched again when
+		/// recalculating (or not found yet).
+		/// </summary>
+		public void Check(DataCall call, Vector3 checkPosition, string sceneName, bool recalculate)
+		{
+			if(!string.IsNullOrEmpty(this.sceneName) && this.sceneName != sceneName)
+			{
+				this.found = false;
+				this.gameObject = null;
+				return;
+			}
+			if(string.IsNullOrEmpty(this.objectName))
+			{
+				this.found = true;
+			}
+			else
+			{
+				if(recalculate || this.gameObject == null)
+				{
+					this.gameObject = GameObject.Find(this.objectName);
+				}
+				this.found = this.gameObject != null;
+			}
 		}
 	}
 
@@ -562,11 +620,17 @@ namespace VeldaRia.Makinom.Components
 		private SelectedDataHandler selectedData = new SelectedDataHandler();
 
 		/// <summary>
-		/// The game object's variables.
+		/// The component's settings.
+		/// </summary>
+		public Settings settings = new Settings();
+
+		/// <summary>
+		/// The game object's variables (can be replaced by another handler, e.g. a combatant's).
 		/// </summary>
 		public VariableHandler Handler
 		{
 			get { return this.handler; }
+			set { this.handler = value != null ? value : new VariableHandler(); }
 		}
 
 		/// <summary>
@@ -575,6 +639,23 @@ namespace VeldaRia.Makinom.Components
 		public SelectedDataHandler SelectedData
 		{
 			get { return this.selectedData; }
+			set { this.selectedData = value != null ? value : new SelectedDataHandler(); }
+		}
+
+		/// <summary>
+		/// The settings of object variables.
+		/// </summary>
+		public class Settings : BaseData
+		{
+			/// <summary>
+			/// The variables are local to this game object (else shared by the object ID).
+			/// </summary>
+			public bool isLocal = true;
+
+			/// <summary>
+			/// The ID of shared object variables.
+			/// </summary>
+			public string objectID = "";
 		}
 	}
 }

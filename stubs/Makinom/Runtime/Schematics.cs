@@ -443,6 +443,7 @@ namespace VeldaRia.Makinom.Schematics
 				}
 				return this.variables;
 			}
+			set { this.variables = value; }
 		}
 
 		/// <summary>
@@ -458,6 +459,7 @@ namespace VeldaRia.Makinom.Schematics
 				}
 				return this.selectedData;
 			}
+			set { this.selectedData = value; }
 		}
 
 		/// <summary>
@@ -1019,9 +1021,9 @@ namespace VeldaRia.Makinom
 	public class KeySchematicSetting : BaseData
 	{
 		/// <summary>
-		/// The key.
+		/// The key the schematic is called with.
 		/// </summary>
-		public string key = "";
+		public string callKey = "";
 
 		/// <summary>
 		/// The schematic.
@@ -1059,5 +1061,10 @@ namespace VeldaRia.Makinom
 	/// </summary>
 	public interface IKeySchematicStarter
 	{
+		/// <summary>
+		/// Starts the schematic of a key.
+		/// </summary>
+		void StartKeySchematic(string callKey, object machineObject, object startingObject,
+			VariableHandler localVariables, Notify finishedCallback);
 	}
 }

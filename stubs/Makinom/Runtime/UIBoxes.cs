@@ -101,6 +101,7 @@ namespace VeldaRia.Makinom.UI
 		int SelectedIndex
 		{
 			get;
+			set;
 		}
 
 		/// <summary>
@@ -128,11 +129,13 @@ namespace VeldaRia.Makinom.UI
 		}
 
 		/// <summary>
-		/// True when the box can be controlled (focused, opened and not blocked).
+		/// True when the box can be controlled (set false to block its input; it also needs the
+		/// focus and to be opened).
 		/// </summary>
 		bool IsControlable
 		{
 			get;
+			set;
 		}
 
 		/// <summary>
@@ -287,6 +290,26 @@ namespace VeldaRia.Makinom.UI
 		{
 			get;
 		}
+
+		/// <summary>
+		/// The input at an index, or null.
+		/// </summary>
+		UIInputContent GetInput(int index);
+
+		/// <summary>
+		/// Places the box relative to another box.
+		/// </summary>
+		void SetRelativeTo(IUIBox other, TextAnchor anchor);
+
+		/// <summary>
+		/// Stops a delayed opening, true when the box was still waiting to open (it is closed).
+		/// </summary>
+		bool CancelDelayedOpen();
+
+		/// <summary>
+		/// Sets which time the box uses while the game is paused.
+		/// </summary>
+		void UseInPauseMode(InPauseMode mode);
 
 		/// <summary>
 		/// Sets the tab buttons.
@@ -524,7 +547,7 @@ namespace VeldaRia.Makinom.UI
 	/// </summary>
 	public enum UIBoxState
 	{
-		Closed, Opening, Opened, Closing
+		Closed, Opening, Opened, Closing, Remove
 	}
 
 	/// <summary>
@@ -563,6 +586,27 @@ namespace VeldaRia.Makinom.UI
 			{
 				uiBox.Offset = offset;
 			}
+		}
+
+		/// <summary>
+		/// Places a box (or HUD) at an index of the layout's order.
+		/// </summary>
+		public virtual void Reorder(IUIBase box, int index)
+		{
+			IUIBox uiBox = box as IUIBox;
+			if(uiBox != null)
+			{
+				this.boxes.Remove(uiBox);
+				this.boxes.Insert(Math.Max(0, Math.Min(index, this.boxes.Count)), uiBox);
+			}
+		}
+
+		/// <summary>
+		/// The content of the layout's boxes changed: closed boxes are removed.
+		/// </summary>
+		public virtual void ContentChanged()
+		{
+			this.Reorder();
 		}
 
 		/// <summary>
@@ -767,6 +811,17 @@ namespace VeldaRia.Makinom
 		public static bool IsActive(IUIBox box)
 		{
 			return box != null && box.IsActive();
+		}
+
+		/// <summary>
+		/// Sets which time a box uses while the game is paused.
+		/// </summary>
+		public static void UseInPauseMode(IUIBox box, InPauseMode mode)
+		{
+			if(box != null)
+			{
+				box.UseInPauseMode(mode);
+			}
 		}
 
 		/// <summary>
@@ -1263,6 +1318,55 @@ namespace VeldaRia.Makinom.Components
 		public int SelectedIndex
 		{
 			get { return this.selectedIndex; }
+			set
+			{
+				if(value >= 0 && value < this.inputList.Count)
+				{
+					this.selectedIndex = value;
+				}
+			}
+		}
+
+		public UIInputContent GetInput(int index)
+		{
+			return index >= 0 && index < this.inputList.Count ? this.inputList[index] : null;
+		}
+
+		/// <summary>
+		/// The box the position is relative to, or null.
+		/// </summary>
+		public IUIBox RelativeTo;
+
+		/// <summary>
+		/// The anchor at the relative box.
+		/// </summary>
+		public TextAnchor RelativeAnchor;
+
+		public void SetRelativeTo(IUIBox other, TextAnchor anchor)
+		{
+			this.RelativeTo = other;
+			this.RelativeAnchor = anchor;
+		}
+
+		public bool CancelDelayedOpen()
+		{
+			if(UIBoxState.Opening == this.state)
+			{
+				this.CloseImmediately();
+				return true;
+			}
+			return false;
+		}
+
+		/// <summary>
+		/// The time the box uses while the game is paused.
+		/// </summary>
+		public InPauseMode PauseMode = InPauseMode.Auto;
+
+		public void UseInPauseMode(InPauseMode mode)
+		{
+			this.PauseMode = mode;
+			this.InPause = InPauseMode.Unscaled == mode || (InPauseMode.Auto == mode && this.InPause);
 		}
 
 		/// <summary>
@@ -1301,13 +1405,16 @@ namespace VeldaRia.Makinom.Components
 			get { return (object)Maki.UI.Focus == this; }
 		}
 
+		private bool controlable = true;
+
 		public bool IsControlable
 		{
 			get
 			{
-				return UIBoxState.Opened == this.state && this.IsFocused &&
+				return this.controlable && UIBoxState.Opened == this.state && this.IsFocused &&
 					(!Maki.Game.Paused || this.InPause) && !Maki.Control.ChangingScene;
 			}
+			set { this.controlable = value; }
 		}
 
 		public bool IsActive()
@@ -1589,12 +1696,19 @@ namespace VeldaRia.Makinom
 	/// <summary>
 	/// A selected UI box.
 	/// </summary>
-	public class UIBoxSelection : AssetSelection<UIBoxAsset>
+	public class UIBoxSelection : BaseData
 	{
 		/// <summary>
-		/// The box created last.
+		/// The UI box asset.
 		/// </summary>
-		protected IUIBox box;
+		public AssetSelection<UIBoxAsset> box = new AssetSelection<UIBoxAsset>();
+
+		/// <summary>
+		/// The tooltip shown with the box, or null.
+		/// </summary>
+		public object Tooltip;
+
+		private IUIBox created;
 
 		public UIBoxSelection()
 		{
@@ -1605,7 +1719,15 @@ namespace VeldaRia.Makinom
 		/// </summary>
 		public UIBoxSetting Settings
 		{
-			get { return this.StoredAsset != null ? this.StoredAsset.Settings : null; }
+			get { return this.box.StoredAsset != null ? this.box.StoredAsset.Settings : null; }
+		}
+
+		/// <summary>
+		/// The selected box asset.
+		/// </summary>
+		public UIBoxAsset StoredAsset
+		{
+			get { return this.box.StoredAsset; }
 		}
 
 		/// <summary>
@@ -1613,7 +1735,7 @@ namespace VeldaRia.Makinom
 		/// </summary>
 		public bool IsOpen
 		{
-			get { return this.box != null && this.box.IsOpen; }
+			get { return this.created != null && this.created.IsOpen; }
 		}
 
 		/// <summary>
@@ -1621,8 +1743,8 @@ namespace VeldaRia.Makinom
 		/// </summary>
 		public IUIBox Create()
 		{
-			this.box = UIBoxComponent.Create(this.Settings, null);
-			return this.box;
+			this.created = UIBoxComponent.Create(this.Settings, null);
+			return this.created;
 		}
 
 		/// <summary>
@@ -1630,8 +1752,8 @@ namespace VeldaRia.Makinom
 		/// </summary>
 		public IUIBox Create(GameObject parent)
 		{
-			this.box = UIBoxComponent.Create(this.Settings, parent);
-			return this.box;
+			this.created = UIBoxComponent.Create(this.Settings, parent);
+			return this.created;
 		}
 
 		/// <summary>
@@ -1639,9 +1761,9 @@ namespace VeldaRia.Makinom
 		/// </summary>
 		public void SetContent(UIContent title, UIContent content)
 		{
-			if(this.box != null)
+			if(this.created != null)
 			{
-				this.box.SetContent(title, content);
+				this.created.SetContent(title, content);
 			}
 		}
 	}

@@ -352,14 +352,22 @@ namespace VeldaRia.Makinom.Components
 		/// </summary>
 		public float displayedValue = 0;
 
+		/// <summary>
+		/// Shows values on the bar.
+		/// </summary>
+		public virtual void UpdateContent(DataCall call, float value, float displayedValue, float minValue, float maxValue)
+		{
+			this.displayedValue = displayedValue;
+			this.filling = ValueHelper.GetPercent(displayedValue, minValue, maxValue);
+		}
+
 		public override void UpdateContent()
 		{
 			float value = 0, displayed = 0, min = 0, max = 0;
 			if(this.contentProvider != null &&
 				this.settings.GetValues(this.contentProvider.DataCall, ref value, ref displayed, ref min, ref max))
 			{
-				this.displayedValue = displayed;
-				this.filling = ValueHelper.GetPercent(displayed, min, max);
+				this.UpdateContent(this.contentProvider.DataCall, value, displayed, min, max);
 			}
 			else
 			{

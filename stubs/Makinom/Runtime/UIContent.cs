@@ -28,6 +28,11 @@ namespace VeldaRia.Makinom
 		/// </summary>
 		public Sprite sprite;
 
+		/// <summary>
+		/// A HUD shown with the text (e.g. for a UI key), or null.
+		/// </summary>
+		public UIHUD hud;
+
 		public UIText()
 		{
 		}
@@ -83,15 +88,63 @@ namespace VeldaRia.Makinom
 		}
 
 		/// <summary>
-		/// Replaces the text codes of a content's name, short name, description and icon.
+		/// Replaces a text code with a content's text.
+		/// </summary>
+		public void Replace(string code, UI.UIContent value)
+		{
+			this.Replace(code, value != null ? value.mainContent.text : "");
+		}
+
+		/// <summary>
+		/// Replaces the text codes of a content's name, short name, description, icon and custom
+		/// content (&lt;customCode KEY&gt;), and the same of the content's type.
 		/// </summary>
 		public void ReplaceContent(IContent content, string nameCode = "<name>", string shortNameCode = "<shortname>",
-			string descriptionCode = "<description>", string iconCode = "<icon>")
+			string descriptionCode = "<description>", string iconCode = "<icon>", string customCode = "<customcontent=",
+			string typeNameCode = "<typename>", string typeShortNameCode = "<typeshortname>",
+			string typeDescriptionCode = "<typedescription>", string typeIconCode = "<typeicon>",
+			string typeCustomCode = "<typecustomcontent=")
 		{
 			this.Replace(nameCode, content != null ? content.GetName() : "");
 			this.Replace(shortNameCode, content != null ? content.GetShortName() : "");
 			this.Replace(descriptionCode, content != null ? content.GetDescription() : "");
 			this.Replace(iconCode, content != null ? content.GetIconTextCode() : "");
+			this.ReplaceCustom(customCode, content);
+			ITypeContent typed = content as ITypeContent;
+			IContent type = typed != null ? typed.GetTypeContent() : null;
+			this.Replace(typeNameCode, type != null ? type.GetName() : "");
+			this.Replace(typeShortNameCode, type != null ? type.GetShortName() : "");
+			this.Replace(typeDescriptionCode, type != null ? type.GetDescription() : "");
+			this.Replace(typeIconCode, type != null ? type.GetIconTextCode() : "");
+			this.ReplaceCustom(typeCustomCode, type);
+		}
+
+		/// <summary>
+		/// Replaces the custom content codes (&lt;prefixKEY&gt;) with a content's custom content of the key.
+		/// </summary>
+		private void ReplaceCustom(string prefix, IContent content)
+		{
+			if(string.IsNullOrEmpty(prefix))
+			{
+				return;
+			}
+			int index = this.text.IndexOf(prefix);
+			while(index >= 0)
+			{
+				int end = this.text.IndexOf('>', index);
+				if(end < 0)
+				{
+					break;
+				}
+				string key = this.text.Substring(index + prefix.Length, end - index - prefix.Length).Trim('"');
+				string value = content != null ? content.GetCustomContent(key) : "";
+				if(value == null)
+				{
+					value = "";
+				}
+				this.text = this.text.Substring(0, index) + value + this.text.Substring(end + 1);
+				index = this.text.IndexOf(prefix, index + value.Length);
+			}
 		}
 
 		/// <summary>
@@ -191,7 +244,7 @@ namespace VeldaRia.Makinom.UI
 	/// <summary>
 	/// A content shown in a UI box or HUD: a main text, an icon and a portrait.
 	/// </summary>
-	public class UIContent
+	public class UIContent : IContent
 	{
 		/// <summary>
 		/// The main text.
@@ -289,16 +342,108 @@ namespace VeldaRia.Makinom.UI
 		}
 
 		/// <summary>
-		/// Replaces the text codes of a content in all texts.
+		/// Replaces a text code in all texts with a content's text.
+		/// </summary>
+		public void Replace(string code, UIContent value)
+		{
+			this.Replace(code, value != null ? value.mainContent.text : "");
+		}
+
+		/// <summary>
+		/// Replaces the text codes of a content (and its type) in all texts.
 		/// </summary>
 		public void ReplaceContent(IContent content, string nameCode = "<name>", string shortNameCode = "<shortname>",
-			string descriptionCode = "<description>", string iconCode = "<icon>")
+			string descriptionCode = "<description>", string iconCode = "<icon>", string customCode = "<customcontent=",
+			string typeNameCode = "<typename>", string typeShortNameCode = "<typeshortname>",
+			string typeDescriptionCode = "<typedescription>", string typeIconCode = "<typeicon>",
+			string typeCustomCode = "<typecustomcontent=")
 		{
-			this.mainContent.ReplaceContent(content, nameCode, shortNameCode, descriptionCode, iconCode);
+			this.mainContent.ReplaceContent(content, nameCode, shortNameCode, descriptionCode, iconCode, customCode,
+				typeNameCode, typeShortNameCode, typeDescriptionCode, typeIconCode, typeCustomCode);
 			for(int i = 0; i < this.additionalContent.Count; i++)
 			{
-				this.additionalContent[i].ReplaceContent(content, nameCode, shortNameCode, descriptionCode, iconCode);
+				this.additionalContent[i].ReplaceContent(content, nameCode, shortNameCode, descriptionCode, iconCode, customCode,
+					typeNameCode, typeShortNameCode, typeDescriptionCode, typeIconCode, typeCustomCode);
 			}
+		}
+
+		/// <summary>
+		/// Inserts a text at the start of the main text.
+		/// </summary>
+		public void Insert(string text)
+		{
+			this.mainContent.text = (text != null ? text : "") + this.mainContent.text;
+		}
+
+		/// <summary>
+		/// Adds another content's text to the main text, after a separator.
+		/// </summary>
+		public void Add(UIContent other, string separator)
+		{
+			if(other != null)
+			{
+				this.mainContent.text += (this.mainContent.text.Length > 0 ? separator : "") + other.mainContent.text;
+			}
+		}
+
+		/// <summary>
+		/// The ID of the content (-1: the UI content isn't a data's content).
+		/// </summary>
+		public int ID
+		{
+			get { return this.Content != null ? this.Content.ID : -1; }
+		}
+
+		public string GetName()
+		{
+			return this.mainContent.text;
+		}
+
+		public string GetShortName()
+		{
+			return this.Content != null ? this.Content.GetShortName() : this.mainContent.text;
+		}
+
+		public virtual string GetDescription()
+		{
+			return this.Content != null ? this.Content.GetDescription() : "";
+		}
+
+		public Sprite GetIconSprite()
+		{
+			return this.mainContent.sprite;
+		}
+
+		public Texture GetIconTexture()
+		{
+			return this.mainContent.texture;
+		}
+
+		public string GetIconTextCode()
+		{
+			return this.Content != null ? this.Content.GetIconTextCode() : "";
+		}
+
+		public string GetCustomContent(string contentKey)
+		{
+			UIText keyed;
+			return this.keyedContent.TryGetValue(contentKey, out keyed) && keyed != null ? keyed.text :
+				(this.Content != null ? this.Content.GetCustomContent(contentKey) : "");
+		}
+
+		public static implicit operator UIContent(UIText text)
+		{
+			return text != null ? new UIContent(text) : null;
+		}
+
+		public static implicit operator UIContent(string text)
+		{
+			return text != null ? new UIContent(text) : null;
+		}
+
+		public static explicit operator UIText(UIContent content)
+		{
+			return content != null ? content.mainContent : null;
 		}
 
 		/// <summary>
@@ -370,6 +515,11 @@ namespace VeldaRia.Makinom.UI
 		}
 
 		/// <summary>
+		/// The additional portraits by content ID.
+		/// </summary>
+		public Dictionary<string, IPortrait> AdditionalByID = new Dictionary<string, IPortrait>();
+
+		/// <summary>
 		/// Adds an additional portrait.
 		/// </summary>
 		public void AddAdditionalPortrait(UIPortrait portrait)
@@ -377,6 +527,17 @@ namespace VeldaRia.Makinom.UI
 			if(portrait != null)
 			{
 				this.AdditionalPortraits.Add(portrait);
+			}
+		}
+
+		/// <summary>
+		/// Adds an additional portrait shown for a content ID.
+		/// </summary>
+		public void AddAdditionalPortrait(string contentID, IPortrait portrait)
+		{
+			if(portrait != null)
+			{
+				this.AdditionalByID[contentID != null ? contentID : ""] = portrait;
 			}
 		}
 	}
@@ -431,6 +592,35 @@ namespace VeldaRia.Makinom.UI
 		/// </summary>
 		public NotifyCheck ActiveStateCallback;
 
+		/// <summary>
+		/// The input is hidden.
+		/// </summary>
+		public bool IsHidden = false;
+
+		/// <summary>
+		/// Fired when the input's content or value changed.
+		/// </summary>
+		public event Notify Changed;
+
+		/// <summary>
+		/// Fires the changed event.
+		/// </summary>
+		public void FireChanged()
+		{
+			if(this.Changed != null)
+			{
+				this.Changed();
+			}
+		}
+
+		/// <summary>
+		/// Sets the input's value back to its initial value (inputs without a value keep their content).
+		/// </summary>
+		public virtual void ResetValue()
+		{
+			this.FireChanged();
+		}
+
 		public UIInputContent()
 		{
 		}
@@ -458,7 +648,7 @@ namespace VeldaRia.Makinom.UI
 		/// <summary>
 		/// The description of the input.
 		/// </summary>
-		public string GetDescription()
+		public override string GetDescription()
 		{
 			return this.Description;
 		}
@@ -550,9 +740,10 @@ namespace VeldaRia.Makinom.UI
 		/// <summary>
 		/// Sets the value back to the initial value.
 		/// </summary>
-		public virtual void ResetValue()
+		public override void ResetValue()
 		{
 			this.value = this.initialValue;
+			this.FireChanged();
 		}
 	}
 
@@ -897,6 +1088,30 @@ namespace VeldaRia.Makinom.UI
 		public UIContent GetContent()
 		{
 			return new UIContent(new UIText(this.content.Current));
+		}
+
+		/// <summary>
+		/// Creates the content with the text codes of a user (when it is a content) replaced.
+		/// </summary>
+		public UIContent GetContent(object user)
+		{
+			return this.GetContent<UIContent>(user);
+		}
+
+		/// <summary>
+		/// Creates the content as a kind of content, with the text codes of a user replaced.
+		/// </summary>
+		public T GetContent<T>(object user) where T : UIContent, new()
+		{
+			T result = new T();
+			result.mainContent = new UIText(this.content.Current);
+			IContent content = user as IContent;
+			if(content != null)
+			{
+				result.Content = content;
+				result.ReplaceContent(content);
+			}
+			return result;
 		}
 	}
 }

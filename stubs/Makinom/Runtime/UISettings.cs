@@ -404,27 +404,31 @@ namespace VeldaRia.Makinom.UI
 	}
 
 	/// <summary>
-	/// The background boxes shown behind a menu.
+	/// A background box shown behind a menu.
 	/// </summary>
 	public class UIBackgroundSettings : BaseData
 	{
 		/// <summary>
-		/// The background UI boxes.
+		/// The background's UI box.
 		/// </summary>
-		public UIBoxSelection[] background = new UIBoxSelection[0];
+		public UIBoxSelection box = new UIBoxSelection();
 
 		/// <summary>
-		/// The opened backgrounds of a setting.
+		/// The opened boxes of backgrounds.
 		/// </summary>
 		public class Instances
 		{
-			private UIBackgroundSettings settings;
+			private UIBackgroundSettings[] settings;
 
 			private List<IUIBox> boxes = new List<IUIBox>();
 
-			public Instances(UIBackgroundSettings settings)
+			public Instances(UIBackgroundSettings[] settings)
 			{
-				this.settings = settings;
+				this.settings = settings != null ? settings : new UIBackgroundSettings[0];
+			}
+
+			public Instances(UIBackgroundSettings settings) : this(settings != null ? new UIBackgroundSettings[] { settings } : null)
+			{
 			}
 
 			/// <summary>
@@ -432,14 +436,25 @@ namespace VeldaRia.Makinom.UI
 			/// </summary>
 			public void Open()
 			{
-				if(this.boxes.Count == 0 && this.settings != null)
+				this.Open(0);
+			}
+
+			/// <summary>
+			/// Opens the backgrounds after a delay in seconds.
+			/// </summary>
+			public void Open(float delay)
+			{
+				if(this.boxes.Count == 0)
 				{
-					for(int i = 0; i < this.settings.background.Length; i++)
+					for(int i = 0; i < this.settings.Length; i++)
 					{
-						IUIBox box = this.settings.background[i].Create();
-						box.IsFocusable = false;
-						box.Open();
-						this.boxes.Add(box);
+						if(this.settings[i] != null)
+						{
+							IUIBox box = this.settings[i].box.Create();
+							box.IsFocusable = false;
+							box.Open(delay);
+							this.boxes.Add(box);
+						}
 					}
 				}
 			}
@@ -468,26 +483,24 @@ namespace VeldaRia.Makinom.UI
 			/// </summary>
 			public void Close()
 			{
-				for(int i = 0; i < this.boxes.Count; i++)
-				{
-					this.boxes[i].Close();
-				}
-				this.boxes.Clear();
+				this.Close(false);
 			}
 
 			/// <summary>
-			/// Stops opening (closes backgrounds that are still opening).
+			/// Stops a delayed opening, true when a background was still waiting to open.
 			/// </summary>
-			public void CancelDelayedOpen()
+			public bool CancelDelayedOpen()
 			{
+				bool cancelled = false;
 				for(int i = this.boxes.Count - 1; i >= 0; i--)
 				{
-					if(!this.boxes[i].IsActive())
+					if(this.boxes[i].CancelDelayedOpen())
 					{
-						this.boxes[i].CloseImmediately();
 						this.boxes.RemoveAt(i);
+						cancelled = true;
 					}
 				}
+				return cancelled;
 			}
 		}
 	}
@@ -501,6 +514,44 @@ namespace VeldaRia.Makinom.UI
 		/// The offset between the boxes.
 		/// </summary>
 		public Vector2 offset = Vector2.zero;
+
+		/// <summary>
+		/// The layout of the first box.
+		/// </summary>
+		public UILayoutSelection layout = new UILayoutSelection();
+
+		/// <summary>
+		/// The layout of the boxes.
+		/// </summary>
+		public UIBaseLayout GetLayout()
+		{
+			return this.layout.GetScreen();
+		}
+
+		/// <summary>
+		/// Places a box (or HUD) by its index: the first at the layout, the others at the offset of
+		/// the previous one.
+		/// </summary>
+		public void SetBoxOffset(int index, IUIBase current, IUIBase previous)
+		{
+			Vector2 offset = this.offset * index;
+			if(current is IUIBox)
+			{
+				((IUIBox)current).ScreenOffset = offset;
+				if(previous is IUIBox)
+				{
+					((IUIBox)current).SetRelativeTo((IUIBox)previous, TextAnchor.UpperLeft);
+				}
+			}
+			else if(current is IHUD)
+			{
+				((IHUD)current).ScreenOffset = offset;
+				if(previous is IHUD)
+				{
+					((IHUD)current).SetRelativeTo((IHUD)previous, TextAnchor.UpperLeft);
+				}
+			}
+		}
 	}
 
 	/// <summary>
@@ -524,6 +575,16 @@ namespace VeldaRia.Makinom.UI
 		public bool isDragable = false;
 
 		/// <summary>
+		/// The input is highlighted.
+		/// </summary>
+		public bool highlightInput = false;
+
+		/// <summary>
+		/// The highlight color.
+		/// </summary>
+		public Color highlightColor = Color.white;
+
+		/// <summary>
 		/// Applies the custom settings to an input's content.
 		/// </summary>
 		public void Use(UIInputContent content)
@@ -537,6 +598,10 @@ namespace VeldaRia.Makinom.UI
 					content.mainContent.text = custom.text;
 				}
 				content.IsDragable = content.IsDragable || this.isDragable;
+				if(this.highlightInput)
+				{
+					content.HighlightColor = this.highlightColor;
+				}
 			}
 		}
 	}
@@ -631,6 +696,8 @@ namespace VeldaRia.Makinom.UI
 
 		private Notify canceled;
 
+		private Notify selectionChanged;
+
 		/// <summary>
 		/// The shown box, or null.
 		/// </summary>
@@ -642,8 +709,9 @@ namespace VeldaRia.Makinom.UI
 		/// <summary>
 		/// Shows the options.
 		/// </summary>
-		public void Show(IDataCall call, Notify accepted, Notify canceled, IUIBox parent, int inputID)
+		public void Show(IDataCall call, Notify accepted, Notify canceled, Notify selectionChanged, int inputID)
 		{
+			this.selectionChanged = selectionChanged;
 			this.call = call;
 			this.accepted = accepted;
 			this.canceled = canceled;
@@ -697,7 +765,13 @@ namespace VeldaRia.Makinom.UI
 
 		public bool IsCancelButtonActive(IUIBox origin) { return true; }
 
-		public void InputSelected(IUIBox origin, int index) { }
+		public void InputSelected(IUIBox origin, int index)
+		{
+			if(this.selectionChanged != null)
+			{
+				this.selectionChanged();
+			}
+		}
 
 		public void InputAccepted(IUIBox origin, int index) { this.Accepted(origin); }
 
@@ -759,6 +833,14 @@ namespace VeldaRia.Makinom.UI
 		/// The range.
 		/// </summary>
 		public float range = 10;
+
+		/// <summary>
+		/// True when a game object is within the range of the camera or player.
+		/// </summary>
+		public bool CheckRange(GameObject gameObject)
+		{
+			return gameObject != null && this.InRange(gameObject.transform.position);
+		}
 
 		/// <summary>
 		/// True when a position is within the range of the camera or player.
@@ -938,6 +1020,21 @@ namespace VeldaRia.Makinom
 		}
 
 		/// <summary>
+		/// Unregisters a notification from all conditions (the handlers were listed by Register).
+		/// </summary>
+		public void Unregister(IDataCall call, Notify notify, List<VariableHandler> unregisterHandlers)
+		{
+			this.Unregister(call, notify);
+			if(unregisterHandlers != null)
+			{
+				for(int i = 0; i < unregisterHandlers.Count; i++)
+				{
+					unregisterHandlers[i].Changed -= notify;
+				}
+			}
+		}
+
+		/// <summary>
 		/// Unregisters a notification from all conditions.
 		/// </summary>
 		public void Unregister(IDataCall call, Notify notify)
@@ -973,6 +1070,15 @@ namespace VeldaRia.Makinom
 		/// The distance checked against.
 		/// </summary>
 		public float distance = 1;
+
+		/// <summary>
+		/// True when the distance of the first objects is met for a user and target.
+		/// </summary>
+		public bool Check(IDataCall call, object user, object target)
+		{
+			return this.Check(new DataCall(user, target, call != null ? call.Variables : null,
+				call != null ? call.SelectedData : null));
+		}
 
 		/// <summary>
 		/// True when the distance of the first objects is met.

@@ -194,6 +194,11 @@ namespace VeldaRia.Makinom.UI
 		public float visibleTime = 1;
 
 		/// <summary>
+		/// A shown number counts up to its value.
+		/// </summary>
+		public bool countToValue = false;
+
+		/// <summary>
 		/// The shown texts.
 		/// </summary>
 		public static List<FlyingText> Shown = new List<FlyingText>();
@@ -201,9 +206,9 @@ namespace VeldaRia.Makinom.UI
 		/// <summary>
 		/// Shows a text at a game object: &lt;text&gt; in the content is replaced by the text.
 		/// </summary>
-		public FlyingText ShowText(UIText content, string text, GameObject gameObject)
+		public FlyingText ShowText(UIContent content, string text, GameObject gameObject)
 		{
-			UIText shown = new UIText(content != null ? content.text : "<text>");
+			UIText shown = new UIText(content != null ? content.mainContent.text : "<text>");
 			shown.Replace("<text>", text);
 			FlyingText flyingText = new FlyingText(shown, gameObject, this.visibleTime);
 			FlyingTextSettings.Shown.Add(flyingText);
@@ -211,11 +216,19 @@ namespace VeldaRia.Makinom.UI
 		}
 
 		/// <summary>
-		/// Shows a number formatted with a function.
+		/// Shows a text at a user's target object (or the user's game object).
 		/// </summary>
-		public FlyingText ShowNumber(UIText content, float value, FormatFloatValue format, GameObject gameObject)
+		public FlyingText ShowText(UIContent content, string text, object user, GameObject targetObject)
 		{
-			return this.ShowText(content, format != null ? format(value) : value.ToString(), gameObject);
+			return this.ShowText(content, text, targetObject != null ? targetObject : ComponentHelper.ToGameObject(user));
+		}
+
+		/// <summary>
+		/// Shows a number formatted with a function at a user's target object.
+		/// </summary>
+		public FlyingText ShowNumber(UIContent content, float value, FormatFloatValue format, object user, GameObject targetObject)
+		{
+			return this.ShowText(content, format != null ? format(value) : value.ToString(), user, targetObject);
 		}
 	}
 
