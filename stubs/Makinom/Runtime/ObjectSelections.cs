@@ -205,6 +205,23 @@ namespace VeldaRia.Makinom
 		}
 
 		/// <summary>
+		/// The first component of a type on the selected game objects (in a single scope).
+		/// </summary>
+		public C GetFirstComponent<C>(IDataCall call, ComponentScopeSingle scope) where C : class
+		{
+			List<GameObject> gameObjects = this.GetGameObjects(call);
+			for(int i = 0; i < gameObjects.Count; i++)
+			{
+				C component = ComponentHelper.Get<C>(gameObjects[i], scope);
+				if(component != null)
+				{
+					return component;
+				}
+			}
+			return null;
+		}
+
+		/// <summary>
 		/// All components of a type on the selected game objects.
 		/// </summary>
 		public List<C> GetAllComponents<C>(IDataCall call, ComponentScope scope) where C : class

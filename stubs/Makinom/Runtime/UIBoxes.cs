@@ -147,6 +147,19 @@ namespace VeldaRia.Makinom.UI
 		}
 
 		/// <summary>
+		/// Why the box closed (set when it is closed).
+		/// </summary>
+		UIBaseLayout.ClosingInfo ClosingInfo
+		{
+			get;
+		}
+
+		/// <summary>
+		/// Closes the box with the reason why.
+		/// </summary>
+		void Close(UIBaseLayout.ClosingInfo info);
+
+		/// <summary>
 		/// Opens the box.
 		/// </summary>
 		void Open();
@@ -553,8 +566,25 @@ namespace VeldaRia.Makinom.UI
 	/// <summary>
 	/// The layout of UI boxes (a menu screen or a layout asset).
 	/// </summary>
-	public abstract class UIBaseLayout
+	public abstract class UIBaseLayout : BaseIndexData
 	{
+		/// <summary>
+		/// Why a UI box of the layout closed.
+		/// </summary>
+		public enum ClosingInfo
+		{
+			/// The box closed without further action.
+			None,
+			/// The box closed by its default action (e.g. going back to the previous box).
+			Default,
+			/// The box was canceled.
+			Cancel,
+			/// The layout (e.g. a menu screen) is exited.
+			Exit,
+			/// Go back to the first (root) box.
+			Root
+		}
+
 		/// <summary>
 		/// The boxes placed with this layout.
 		/// </summary>
@@ -1435,6 +1465,7 @@ namespace VeldaRia.Makinom.Components
 			}
 			this.openDelay = delay;
 			this.time = 0;
+			this.closingInfo = UIBaseLayout.ClosingInfo.None;
 			this.state = UIBoxState.Opening;
 			IUIBoxOpen opening = this.control as IUIBoxOpen;
 			if(opening != null)
@@ -1471,10 +1502,26 @@ namespace VeldaRia.Makinom.Components
 			}
 		}
 
+		/// <summary>
+		/// Why the box closed.
+		/// </summary>
+		public UIBaseLayout.ClosingInfo ClosingInfo
+		{
+			get { return this.closingInfo; }
+		}
+
+		private UIBaseLayout.ClosingInfo closingInfo = UIBaseLayout.ClosingInfo.None;
+
 		public void Close()
+		{
+			this.Close(UIBaseLayout.ClosingInfo.None);
+		}
+
+		public void Close(UIBaseLayout.ClosingInfo info)
 		{
 			if(this.IsOpen)
 			{
+				this.closingInfo = info;
 				this.state = UIBoxState.Closing;
 				this.Closed();
 			}

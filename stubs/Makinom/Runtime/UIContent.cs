@@ -485,64 +485,6 @@ namespace VeldaRia.Makinom.UI
 	}
 
 	/// <summary>
-	/// A portrait shown with a content (an image or a content's portrait).
-	/// </summary>
-	public class UIPortrait
-	{
-		/// <summary>
-		/// The portrait.
-		/// </summary>
-		public IPortrait Portrait;
-
-		/// <summary>
-		/// The image, or null.
-		/// </summary>
-		public Texture Image;
-
-		/// <summary>
-		/// The additional portraits shown with it.
-		/// </summary>
-		public List<UIPortrait> AdditionalPortraits = new List<UIPortrait>();
-
-		public UIPortrait(IPortrait portrait)
-		{
-			this.Portrait = portrait;
-		}
-
-		public UIPortrait(Texture image)
-		{
-			this.Image = image;
-		}
-
-		/// <summary>
-		/// The additional portraits by content ID.
-		/// </summary>
-		public Dictionary<string, IPortrait> AdditionalByID = new Dictionary<string, IPortrait>();
-
-		/// <summary>
-		/// Adds an additional portrait.
-		/// </summary>
-		public void AddAdditionalPortrait(UIPortrait portrait)
-		{
-			if(portrait != null)
-			{
-				this.AdditionalPortraits.Add(portrait);
-			}
-		}
-
-		/// <summary>
-		/// Adds an additional portrait shown for a content ID.
-		/// </summary>
-		public void AddAdditionalPortrait(string contentID, IPortrait portrait)
-		{
-			if(portrait != null)
-			{
-				this.AdditionalByID[contentID != null ? contentID : ""] = portrait;
-			}
-		}
-	}
-
-	/// <summary>
 	/// An input of a UI box (a button or a value input).
 	/// </summary>
 	public class UIInputContent : UIContent
@@ -726,6 +668,7 @@ namespace VeldaRia.Makinom.UI
 		public T InitialValue
 		{
 			get { return this.initialValue; }
+			set { this.initialValue = value; }
 		}
 
 		/// <summary>
@@ -1112,6 +1055,67 @@ namespace VeldaRia.Makinom.UI
 				result.ReplaceContent(content);
 			}
 			return result;
+		}
+	}
+}
+
+namespace VeldaRia.Makinom
+{
+	/// <summary>
+	/// A portrait shown with a content (an image or a content's portrait).
+	/// </summary>
+	public class UIPortrait
+	{
+		/// <summary>
+		/// The portrait.
+		/// </summary>
+		public IPortrait Portrait;
+
+		/// <summary>
+		/// The image, or null.
+		/// </summary>
+		public Texture Image;
+
+		/// <summary>
+		/// The additional portraits shown with it.
+		/// </summary>
+		public List<UIPortrait> AdditionalPortraits = new List<UIPortrait>();
+
+		public UIPortrait(IPortrait portrait)
+		{
+			this.Portrait = portrait;
+		}
+
+		public UIPortrait(Texture image)
+		{
+			this.Image = image;
+		}
+
+		/// <summary>
+		/// The additional portraits by content ID.
+		/// </summary>
+		public Dictionary<string, IPortrait> AdditionalByID = new Dictionary<string, IPortrait>();
+
+		/// <summary>
+		/// Adds an additional portrait.
+		/// </summary>
+		public void AddAdditionalPortrait(UIPortrait portrait)
+		{
+			if(portrait != null)
+			{
+				this.AdditionalPortraits.Add(portrait);
+			}
+		}
+
+		/// <summary>
+		/// Adds an additional portrait shown for a content ID.
+		/// </summary>
+		public void AddAdditionalPortrait(string contentID, IPortrait portrait)
+		{
+			if(portrait != null)
+			{
+				this.AdditionalByID[contentID != null ? contentID : ""] = portrait;
+			}
 		}
 	}
 }

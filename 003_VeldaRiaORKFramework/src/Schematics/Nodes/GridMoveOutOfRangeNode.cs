@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using VeldaRia.Makinom;
+using static VeldaRia.Makinom.Maki;
 using VeldaRia.Makinom.Schematics;
 using VeldaRia.Makinom.Schematics.Nodes;
 using VeldaRia.ORKFramework.Components;
