@@ -732,12 +732,27 @@ namespace VeldaRia.Makinom.UI
 		/// </summary>
 		public void Close()
 		{
+			this.Close(false);
+		}
+
+		/// <summary>
+		/// Closes the options (immediately: without closing time).
+		/// </summary>
+		public void Close(bool closeImmediately)
+		{
 			if(this.box != null)
 			{
 				IUIBox closing = this.box;
 				this.box = null;
 				closing.Control = null;
-				closing.Close();
+				if(closeImmediately)
+				{
+					closing.CloseImmediately();
+				}
+				else
+				{
+					closing.Close();
+				}
 			}
 		}
 
