@@ -21,6 +21,50 @@ namespace VeldaRia.Makinom.Components
 		/// </summary>
 		public IHUD HUD;
 
+		private List<IHUDDrop> dropReceivers = new List<IHUDDrop>();
+
+		/// <summary>
+		/// The elements of the HUD that receive dropped content.
+		/// </summary>
+		public List<IHUDDrop> DropReceivers
+		{
+			get { return this.dropReceivers; }
+		}
+
+		/// <summary>
+		/// Registers an element that receives dropped content.
+		/// </summary>
+		public void RegisterDropReceived(IHUDDrop receiver)
+		{
+			if(receiver != null && !this.dropReceivers.Contains(receiver))
+			{
+				this.dropReceivers.Add(receiver);
+			}
+		}
+
+		/// <summary>
+		/// Unregisters an element that receives dropped content.
+		/// </summary>
+		public void UnregisterDropReceived(IHUDDrop receiver)
+		{
+			this.dropReceivers.Remove(receiver);
+		}
+
+		/// <summary>
+		/// Drops content on the HUD: the first receiver that uses it gets it, true when one did.
+		/// </summary>
+		public bool DropReceived(DragInfo drag)
+		{
+			for(int i = 0; i < this.dropReceivers.Count; i++)
+			{
+				if(this.dropReceivers[i].DropReceived(this.HUD, drag))
+				{
+					return true;
+				}
+			}
+			return false;
+		}
+
 		/// <summary>
 		/// Stores the component's settings before Unity serializes it.
 		/// </summary>
@@ -96,6 +140,14 @@ namespace VeldaRia.Makinom.Components
 			{
 				this.UserChanged();
 			}
+		}
+
+		/// <summary>
+		/// Sets a new user, keeping the input ID.
+		/// </summary>
+		public virtual void ForceUserUpdate(object user)
+		{
+			this.Init(user, this.inputID);
 		}
 
 		/// <summary>
