@@ -1042,6 +1042,19 @@ namespace VeldaRia.Makinom.Components
 		}
 
 		/// <summary>
+		/// The component's UI settings.
+		/// </summary>
+		public UIBoxComponentSettings settings = new UIBoxComponentSettings();
+
+		/// <summary>
+		/// Ends the typing: the whole text is shown.
+		/// </summary>
+		public void EndTypewriter()
+		{
+			this.typedCharacters = this.FullText.Length;
+		}
+
+		/// <summary>
 		/// True while the box's text is being typed out.
 		/// </summary>
 		public bool IsTyping
@@ -1820,5 +1833,16 @@ namespace VeldaRia.Makinom
 	/// </summary>
 	public class UIBoxAsset : MakinomGenericAsset<UIBoxSetting>
 	{
+	}
+
+	/// <summary>
+	/// The UI settings of a UI box component.
+	/// </summary>
+	public class UIBoxComponentSettings : BaseData
+	{
+		/// <summary>
+		/// The scroll rect of the box's content, or null.
+		/// </summary>
+		public UnityEngine.UI.ScrollRect contentScrollRect;
 	}
 }

@@ -512,6 +512,14 @@ namespace VeldaRia.Makinom.Components
 		}
 
 		/// <summary>
+		/// The input's content.
+		/// </summary>
+		public abstract UIInputContent Content
+		{
+			get;
+		}
+
+		/// <summary>
 		/// Sets the input's content.
 		/// </summary>
 		public abstract void SetContent(UIInputContent content, Queue<UIContentComponent> typewriterContent);
