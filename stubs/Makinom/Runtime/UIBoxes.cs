@@ -590,6 +590,14 @@ namespace VeldaRia.Makinom.UI
 		/// </summary>
 		protected List<IUIBox> boxes = new List<IUIBox>();
 
+		public UIBaseLayout()
+		{
+		}
+
+		public UIBaseLayout(string name) : base(name)
+		{
+		}
+
 		/// <summary>
 		/// The screen layout (this layout).
 		/// </summary>
