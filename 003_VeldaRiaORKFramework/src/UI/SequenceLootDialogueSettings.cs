@@ -1,5 +1,6 @@
 using System;
 using VeldaRia.Makinom;
+using VeldaRia.Makinom.UI;
 using UnityEngine;
 using System.Collections.Generic;
 
