@@ -1349,13 +1349,15 @@ namespace VeldaRia.Makinom.Components
 			set;
 		}
 
+		private bool inControl = false;
+
 		/// <summary>
-		/// True when the box takes input (it has a control).
+		/// True when the box takes input (it has a control, or was made to take input).
 		/// </summary>
 		public bool InControl
 		{
-			get { return this.control != null; }
-			set { }
+			get { return this.inControl || this.control != null; }
+			set { this.inControl = value; }
 		}
 
 		/// <summary>

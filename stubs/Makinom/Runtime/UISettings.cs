@@ -230,9 +230,129 @@ namespace VeldaRia.Makinom.UI
 	}
 
 	/// <summary>
+	/// Base of the framework's box controls: the box handles its input itself (the ticks don't
+	/// block it), the cancel button is shown and usable, the ok button is not.
+	/// </summary>
+	public abstract class BaseUIBoxControl : BaseData, IUIBoxInput
+	{
+		/// <summary>
+		/// The box's own input is used (not blocked).
+		/// </summary>
+		public virtual bool Tick(IUIBox origin)
+		{
+			return false;
+		}
+
+		/// <summary>
+		/// Nothing blocks the box while it isn't focused.
+		/// </summary>
+		public virtual bool UnfocusedTick(IUIBox origin)
+		{
+			return false;
+		}
+
+		/// <summary>
+		/// Nothing blocks the box while it can't be controlled.
+		/// </summary>
+		public virtual bool NotControlableTick(IUIBox origin)
+		{
+			return false;
+		}
+
+		/// <summary>
+		/// The box was opened (nothing to do by default).
+		/// </summary>
+		public virtual void BoxOpened(IUIBox origin)
+		{
+		}
+
+		/// <summary>
+		/// The box was closed (nothing to do by default).
+		/// </summary>
+		public virtual void BoxClosed(IUIBox origin)
+		{
+		}
+
+		/// <summary>
+		/// The box got the focus (nothing to do by default).
+		/// </summary>
+		public virtual void FocusGained(IUIBox origin)
+		{
+		}
+
+		/// <summary>
+		/// The box lost the focus (nothing to do by default).
+		/// </summary>
+		public virtual void FocusLost(IUIBox origin)
+		{
+		}
+
+		/// <summary>
+		/// A click outside of the box (nothing to do by default).
+		/// </summary>
+		public virtual void OutOfBoxClicked(IUIBox origin)
+		{
+		}
+
+		/// <summary>
+		/// The ok button isn't shown by default (the box's inputs are used).
+		/// </summary>
+		public virtual bool IsOkButtonVisible(IUIBox origin)
+		{
+			return false;
+		}
+
+		/// <summary>
+		/// The ok button can't be used by default.
+		/// </summary>
+		public virtual bool IsOkButtonActive(IUIBox origin)
+		{
+			return false;
+		}
+
+		/// <summary>
+		/// The ok button was used.
+		/// </summary>
+		public abstract void Accepted(IUIBox origin);
+
+		/// <summary>
+		/// The cancel button is shown.
+		/// </summary>
+		public virtual bool IsCancelButtonVisible(IUIBox origin)
+		{
+			return true;
+		}
+
+		/// <summary>
+		/// The cancel button can be used.
+		/// </summary>
+		public virtual bool IsCancelButtonActive(IUIBox origin)
+		{
+			return true;
+		}
+
+		/// <summary>
+		/// The cancel button was used.
+		/// </summary>
+		public abstract void Canceled(IUIBox origin);
+
+		/// <summary>
+		/// An input was selected (nothing to do by default).
+		/// </summary>
+		public virtual void InputSelected(IUIBox origin, int index)
+		{
+		}
+
+		/// <summary>
+		/// An input was accepted.
+		/// </summary>
+		public abstract void InputAccepted(IUIBox origin, int index);
+	}
+
+	/// <summary>
 	/// A question dialogue: shown, it waits for Accept or Cancel and calls its callback.
 	/// </summary>
-	public class QuestionControl : BaseData, IUIBoxInput
+	public class QuestionControl : BaseUIBoxControl
 	{
 		/// <summary>
 		/// The UI box.
@@ -297,37 +417,29 @@ namespace VeldaRia.Makinom.UI
 			}
 		}
 
-		public virtual bool Tick(IUIBox origin) { return false; }
+		/// <summary>
+		/// Accepting answers yes.
+		/// </summary>
+		public override void Accepted(IUIBox origin)
+		{
+			this.Answer(true);
+		}
 
-		public virtual bool UnfocusedTick(IUIBox origin) { return false; }
+		/// <summary>
+		/// Canceling answers no.
+		/// </summary>
+		public override void Canceled(IUIBox origin)
+		{
+			this.Answer(false);
+		}
 
-		public virtual bool NotControlableTick(IUIBox origin) { return false; }
-
-		public virtual void BoxOpened(IUIBox origin) { }
-
-		public virtual void BoxClosed(IUIBox origin) { }
-
-		public virtual void FocusGained(IUIBox origin) { }
-
-		public virtual void FocusLost(IUIBox origin) { }
-
-		public virtual void OutOfBoxClicked(IUIBox origin) { }
-
-		public virtual bool IsOkButtonVisible(IUIBox origin) { return false; }
-
-		public virtual bool IsOkButtonActive(IUIBox origin) { return false; }
-
-		public virtual void Accepted(IUIBox origin) { this.Answer(true); }
-
-		public virtual bool IsCancelButtonVisible(IUIBox origin) { return true; }
-
-		public virtual bool IsCancelButtonActive(IUIBox origin) { return true; }
-
-		public virtual void Canceled(IUIBox origin) { this.Answer(false); }
-
-		public virtual void InputSelected(IUIBox origin, int index) { }
-
-		public virtual void InputAccepted(IUIBox origin, int index) { this.Answer(index == 0); }
+		/// <summary>
+		/// The yes button (index 0) answers yes, the no button no.
+		/// </summary>
+		public override void InputAccepted(IUIBox origin, int index)
+		{
+			this.Answer(index == 0);
+		}
 	}
 
 	/// <summary>
@@ -674,7 +786,7 @@ namespace VeldaRia.Makinom.UI
 	/// A menu of value options: shown, it keeps the inputs of its options; accept uses the new
 	/// values, cancel resets them.
 	/// </summary>
-	public class ValueOptionControl<T> : BaseData, IUIBoxInput where T : IObjectSelection, new()
+	public class ValueOptionControl<T> : BaseUIBoxControl where T : IObjectSelection, new()
 	{
 		/// <summary>
 		/// The UI box.
@@ -756,31 +868,26 @@ namespace VeldaRia.Makinom.UI
 			}
 		}
 
-		public bool Tick(IUIBox origin) { return false; }
+		/// <summary>
+		/// The ok button is shown.
+		/// </summary>
+		public override bool IsOkButtonVisible(IUIBox origin)
+		{
+			return true;
+		}
 
-		public bool UnfocusedTick(IUIBox origin) { return false; }
+		/// <summary>
+		/// The ok button can be used.
+		/// </summary>
+		public override bool IsOkButtonActive(IUIBox origin)
+		{
+			return true;
+		}
 
-		public bool NotControlableTick(IUIBox origin) { return false; }
-
-		public void BoxOpened(IUIBox origin) { }
-
-		public void BoxClosed(IUIBox origin) { }
-
-		public void FocusGained(IUIBox origin) { }
-
-		public void FocusLost(IUIBox origin) { }
-
-		public void OutOfBoxClicked(IUIBox origin) { }
-
-		public bool IsOkButtonVisible(IUIBox origin) { return true; }
-
-		public bool IsOkButtonActive(IUIBox origin) { return true; }
-
-		public bool IsCancelButtonVisible(IUIBox origin) { return true; }
-
-		public bool IsCancelButtonActive(IUIBox origin) { return true; }
-
-		public void InputSelected(IUIBox origin, int index)
+		/// <summary>
+		/// A selected input calls the selection changed callback.
+		/// </summary>
+		public override void InputSelected(IUIBox origin, int index)
 		{
 			if(this.selectionChanged != null)
 			{
@@ -788,12 +895,18 @@ namespace VeldaRia.Makinom.UI
 			}
 		}
 
-		public void InputAccepted(IUIBox origin, int index) { this.Accepted(origin); }
+		/// <summary>
+		/// An accepted input accepts the options.
+		/// </summary>
+		public override void InputAccepted(IUIBox origin, int index)
+		{
+			this.Accepted(origin);
+		}
 
 		/// <summary>
 		/// Uses the new values and closes.
 		/// </summary>
-		public void Accepted(IUIBox origin)
+		public override void Accepted(IUIBox origin)
 		{
 			for(int i = 0; i < this.option.Length && i < this.inputs.Count; i++)
 			{
@@ -809,7 +922,7 @@ namespace VeldaRia.Makinom.UI
 		/// <summary>
 		/// Resets the values and closes.
 		/// </summary>
-		public void Canceled(IUIBox origin)
+		public override void Canceled(IUIBox origin)
 		{
 			for(int i = 0; i < this.option.Length && i < this.inputs.Count; i++)
 			{
