@@ -22,6 +22,7 @@ namespace VeldaRia.Makinom
 		public virtual bool Interact()
 		{
 			Maki.Game.Interactions.Selected = this;
+			Maki.Game.Interactions.LastInteractionFrame = Time.frameCount;
 			return true;
 		}
 

@@ -313,7 +313,7 @@ namespace VeldaRia.Makinom
 			/// </summary>
 			public static void Tick()
 			{
-				bool interacted = Maki.Game.Interactions.Selected != null;
+				bool interacted = Maki.Game.Interactions.InteractedThisFrame;
 				for(int i = 0; i < MakiExtensionCalls.ControlHandler_Tick.Count; i++)
 				{
 					MakiExtensionCalls.ControlHandler_Tick[i](interacted);

@@ -440,6 +440,19 @@ namespace VeldaRia.Makinom
 				public static BaseInteractionComponent Selected;
 
 				/// <summary>
+				/// The frame an interaction was started last (-1: none).
+				/// </summary>
+				public static int LastInteractionFrame = -1;
+
+				/// <summary>
+				/// True when an interaction was started in this frame.
+				/// </summary>
+				public static bool InteractedThisFrame
+				{
+					get { return Interactions.LastInteractionFrame == Time.frameCount; }
+				}
+
+				/// <summary>
 				/// The game objects used as interaction controllers.
 				/// </summary>
 				public static List<GameObject> Controllers
