@@ -128,9 +128,10 @@ namespace VeldaRia.Makinom
 			}
 
 			/// <summary>
-			/// Counts the frame's delta time into the game time, once a frame.
+			/// Counts the frame's delta time into the game time, once a frame (the handler calls it
+			/// each frame).
 			/// </summary>
-			private static void UpdateGameTime()
+			public static void UpdateGameTime()
 			{
 				if(Game.lastTimeFrame != Time.frameCount)
 				{

@@ -73,6 +73,7 @@ namespace VeldaRia.Makinom
 		/// </summary>
 		public virtual void FireTick()
 		{
+			Maki.Game.UpdateGameTime();
 			Maki.Control.Tick();
 			if(this.Tick != null)
 			{
