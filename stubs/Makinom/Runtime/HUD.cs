@@ -145,8 +145,6 @@ namespace VeldaRia.Makinom.UI
 	{
 		private List<HUDSetting> huds = new List<HUDSetting>();
 
-		private List<HUDInstance> instances = new List<HUDInstance>();
-
 		/// <summary>
 		/// The number of HUDs.
 		/// </summary>
@@ -164,20 +162,28 @@ namespace VeldaRia.Makinom.UI
 		}
 
 		/// <summary>
-		/// Adds a HUD of the project; an auto displayed HUD creates its instance.
+		/// Adds a HUD of the project.
 		/// </summary>
 		public void Add(HUDSetting hud)
 		{
 			if(hud != null && !this.huds.Contains(hud))
 			{
 				this.huds.Add(hud);
-				if(hud.autoDisplay)
+			}
+		}
+
+		/// <summary>
+		/// Takes the HUDs of a project.
+		/// </summary>
+		public void Load(MakinomProjectAsset project)
+		{
+			this.huds.Clear();
+			if(project != null)
+			{
+				List<HUDAsset> assets = project.GetAssets<HUDAsset>();
+				for(int i = 0; i < assets.Count; i++)
 				{
-					HUDInstance instance = hud.CreateInstance();
-					if(instance != null)
-					{
-						this.instances.Add(instance);
-					}
+					this.Add(assets[i].Settings);
 				}
 			}
 		}

@@ -186,6 +186,22 @@ namespace VeldaRia.Makinom
 		}
 
 		/// <summary>
+		/// Takes the input keys of a project.
+		/// </summary>
+		public void Load(MakinomProjectAsset project)
+		{
+			this.keys.Clear();
+			if(project != null)
+			{
+				List<InputKeyAsset> assets = project.GetAssets<InputKeyAsset>();
+				for(int i = 0; i < assets.Count; i++)
+				{
+					this.Add(assets[i].Settings);
+				}
+			}
+		}
+
+		/// <summary>
 		/// Resets Unity's input axes.
 		/// </summary>
 		public void ResetInputAxes(bool resetUnityInput)

@@ -61,9 +61,21 @@ namespace VeldaRia.Makinom
 	/// </summary>
 	public class MakiDataHandler
 	{
+		private MakinomProjectAsset projectAsset;
+
 		/// <summary>
-		/// The project asset (host-side: set by the host before the core is initialized).
+		/// The project asset (host-side: set by the host before the core is initialized); the
+		/// project's input keys and HUDs are taken from it.
 		/// </summary>
-		public MakinomProjectAsset ProjectAsset;
+		public MakinomProjectAsset ProjectAsset
+		{
+			get { return this.projectAsset; }
+			set
+			{
+				this.projectAsset = value;
+				Maki.InputKeys.Load(value);
+				Maki.HUDs.Load(value);
+			}
+		}
 	}
 }
