@@ -9,7 +9,7 @@ namespace VeldaRia.ORKFramework
 	/// Interface of all shortcuts (items, equipment, currencies, abilities, attacks, etc.),
 	/// i.e. everything a combatant can hold in an inventory, use or place in a shortcut slot.
 	/// </summary>
-	public interface IShortcut : IContent, ISaveData
+	public interface IShortcut : IPreviewable, IPortraitContent, ISaveData
 	{
 		/// <summary>
 		/// Gets a copy of the shortcut with the selected quantity.
@@ -399,7 +399,7 @@ namespace VeldaRia.ORKFramework
 		/// <param name="owner">The combatant.</param>
 		/// <param name="value">The viewed value.</param>
 		/// <returns><c>true</c> if it was unmarked.</returns>
-		bool UnmarkView(Combatant owner, object value);
+		bool UnmarkView(Combatant owner, object value = null);
 
 		/// <summary>
 		/// Unmarks the new content state when selected by a combatant.
@@ -407,7 +407,7 @@ namespace VeldaRia.ORKFramework
 		/// <param name="owner">The combatant.</param>
 		/// <param name="value">The selected value.</param>
 		/// <returns><c>true</c> if it was unmarked.</returns>
-		bool UnmarkSelection(Combatant owner, object value);
+		bool UnmarkSelection(Combatant owner, object value = null);
 	}
 
 	/// <summary>

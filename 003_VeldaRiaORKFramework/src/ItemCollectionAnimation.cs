@@ -1,4 +1,5 @@
 using VeldaRia.Makinom;
+using VeldaRia.ORKFramework.Animations;
 
 namespace VeldaRia.ORKFramework
 {

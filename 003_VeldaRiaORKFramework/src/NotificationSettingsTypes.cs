@@ -167,6 +167,22 @@ namespace VeldaRia.ORKFramework
 		public CraftingNotification recipeFinished = new CraftingNotification("<name> crafted");
 
 		/// <summary>
+		/// A critical crafting shows its own notification instead of the recipe finished notification.
+		/// </summary>
+		[EditorHelp("Use Critical", "A critical crafting displays the 'Recipe Critical Finished' notification " +
+			"instead of the 'Recipe Finished' notification.", "")]
+		public bool useCritical = false;
+
+		/// <summary>
+		/// Displayed when a recipe was crafted with a critical result.
+		/// </summary>
+		[EditorFoldout("Recipe Critical Finished", "This notification will be displayed when a crafting recipe was crafted with a critical result.", "")]
+		[EditorEndFoldout]
+		[EditorCondition("useCritical", true)]
+		[EditorEndCondition]
+		public CraftingNotification recipeCriticalFinished = new CraftingNotification("<name> crafted (critical)");
+
+		/// <summary>
 		/// Displayed when crafting a recipe failed.
 		/// </summary>
 		[EditorFoldout("Recipe Failed", "This notification will be displayed when crafting a recipe failed.", "")]

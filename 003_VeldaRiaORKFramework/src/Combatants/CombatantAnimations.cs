@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using VeldaRia.Makinom;
+using VeldaRia.ORKFramework.Animations;
 
 namespace VeldaRia.ORKFramework.Combatants
 {

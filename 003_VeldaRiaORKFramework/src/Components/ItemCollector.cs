@@ -41,6 +41,22 @@ namespace VeldaRia.ORKFramework.Components
 		public string boxID = "";
 
 		/// <summary>
+		/// The item box's inventory containers use the slot count of the collector.
+		/// </summary>
+		[EditorHelp("Use Container Slots", "The inventory containers of the item box use the slot count set here.", "")]
+		[EditorCondition("collectionType", ItemCollectorType.Box)]
+		public bool useContainerSlots = false;
+
+		/// <summary>
+		/// The number of inventory container slots of the item box.
+		/// </summary>
+		[EditorHelp("Container Slots", "The number of inventory container slots of the item box.", "")]
+		[EditorCondition("useContainerSlots", true)]
+		[EditorEndCondition(2)]
+		[EditorLimit(0, false)]
+		public int containerSlots = 0;
+
+		/// <summary>
 		/// The items of the collector.
 		/// </summary>
 		[EditorArray("Add Item", "Adds an item to the collector.", "",

@@ -384,7 +384,7 @@ namespace VeldaRia.ORKFramework
 		/// <param name="showNotification">Show a notification.</param>
 		/// <param name="showConsole">Show a console text.</param>
 		/// <returns><c>true</c> if the research started.</returns>
-		public virtual bool StartResearch(bool showNotification, bool showConsole)
+		public virtual bool StartResearch(bool showNotification = true, bool showConsole = true)
 		{
 			if (this.CanResearch())
 			{
@@ -431,7 +431,7 @@ namespace VeldaRia.ORKFramework
 		/// <param name="showNotification">Show a notification.</param>
 		/// <param name="showConsole">Show a console text.</param>
 		/// <returns><c>true</c> if the research was canceled.</returns>
-		public virtual bool CancelResearch(bool showNotification, bool showConsole)
+		public virtual bool CancelResearch(bool showNotification = true, bool showConsole = true)
 		{
 			if (this.CanCancel())
 			{

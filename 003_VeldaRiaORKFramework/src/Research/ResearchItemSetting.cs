@@ -277,6 +277,44 @@ namespace VeldaRia.ORKFramework
 		}
 
 		/// <summary>
+		/// Adds the costs to a HUD cost list, costs on the same status value are summed into one entry.
+		/// </summary>
+		/// <param name="combatant">The combatant.</param>
+		/// <param name="list">The HUD cost list.</param>
+		public virtual void GetHUDCost(Combatant combatant, List<HUDBaseCostWrapper> list)
+		{
+			for (int i = 0; i < this.cost.Length; i++)
+			{
+				if (LearnCostType.StatusValue == this.cost[i].type)
+				{
+					if (this.cost[i].status.StoredAsset != null)
+					{
+						int needed = (int)this.cost[i].costValue.GetValue(combatant.Call);
+						bool added = false;
+						for (int n = 0; n < list.Count; n++)
+						{
+							if (list[n].IsCost(this.cost[i].status.StoredAsset.Settings))
+							{
+								list[n].NeededQuantity += needed;
+								added = true;
+								break;
+							}
+						}
+						if (!added)
+						{
+							list.Add(new HUDStatusValueCostWrapper(combatant,
+								this.cost[i].status.StoredAsset.Settings, needed));
+						}
+					}
+				}
+				else if (LearnCostType.Item == this.cost[i].type)
+				{
+					this.cost[i].item.GetHUDCost(combatant, list);
+				}
+			}
+		}
+
+		/// <summary>
 		/// Gets a portrait of a portrait type (from the research item's type).
 		/// </summary>
 		/// <param name="portraitType">The portrait type.</param>

@@ -49,9 +49,9 @@ namespace VeldaRia.ORKFramework.UI
 		public virtual UIContent GetContent(object user, object uiKeyContent)
 		{
 			UIContent result = this.content.GetContent();
-			if (this.uiKeyHUD.Has && result is UIText)
+			if (this.uiKeyHUD.Has)
 			{
-				this.uiKeyHUD.Add((UIText)result, user, uiKeyContent);
+				this.uiKeyHUD.Add(result.mainContent, user, uiKeyContent);
 			}
 			return result;
 		}

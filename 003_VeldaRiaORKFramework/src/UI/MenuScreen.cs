@@ -62,6 +62,13 @@ namespace VeldaRia.ORKFramework.UI
 		public bool rememberSelection = true;
 
 		/// <summary>
+		/// Only a living combatant becomes the user of the menu screen.
+		/// </summary>
+		[EditorHelp("Alive User", "Only a combatant that isn't dead can be the user of the menu screen, " +
+			"dead combatants are skipped when the user is set.", "")]
+		public bool aliveUser = true;
+
+		/// <summary>
 		/// The menu screen plays its own music.
 		/// </summary>
 		[EditorHelp("Own Music", "The menu screen plays its own music.\n" +
