@@ -8,7 +8,7 @@ namespace VeldaRia.ORKFramework
 	/// <summary>
 	/// A research item of a combatant's research tree: its research count, whether it's in research and its progress.
 	/// </summary>
-	public class ResearchItem : IContent, ITypeContent, ISaveData
+	public class ResearchItem : IPreviewable, ITypeContent, ISaveData
 	{
 		/// <summary>
 		/// The research tree the item belongs to.

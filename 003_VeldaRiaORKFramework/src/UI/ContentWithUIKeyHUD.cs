@@ -43,10 +43,10 @@ namespace VeldaRia.ORKFramework.UI
 		/// <summary>
 		/// Gets the content, with the HUD of the UI key content added.
 		/// </summary>
-		/// <param name="user">The user of the HUD.</param>
-		/// <param name="uiKeyContent">The content providing the UI key's HUD.</param>
+		/// <param name="user">The user of the HUD (or <c>null</c>).</param>
+		/// <param name="uiKeyContent">The content providing the UI key's HUD (or <c>null</c>).</param>
 		/// <returns>The content.</returns>
-		public virtual UIContent GetContent(object user, object uiKeyContent)
+		public virtual UIContent GetContent(object user = null, object uiKeyContent = null)
 		{
 			UIContent result = this.content.GetContent();
 			if (this.uiKeyHUD.Has)

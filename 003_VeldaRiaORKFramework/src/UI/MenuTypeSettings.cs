@@ -245,7 +245,7 @@ namespace VeldaRia.ORKFramework.UI
 		}
 
 		public virtual void CreateTypeList(bool isBoxDisplay, ISubTypeHandler<T,V> typeHandler, GenericAssetListSettings<T,V> assetList, 
-			List<int> overrideTypes)
+			List<int> overrideTypes = null)
 		{
 			// Set only for a hand-picked list, so that sub types already covered by a picked
 			// parent are removed later in box displays.

@@ -650,7 +650,7 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
 							{
 								if (list[i] != null)
 								{
-									items.Add(new CombatantShortcut(list[i]));
+									items.Add(new CombatantShortcut(list[i], 1));
 								}
 							}
 						}
@@ -667,7 +667,7 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
 							{
 								if (items[j].Sellable && items[j].CanSell(combatant))
 								{
-									lsc.Add(items[j].GetCopy((int)this.selectedDataQuantity.GetValue(schematic)));
+									lsc.Add((IInventoryShortcut)items[j].GetCopy((int)this.selectedDataQuantity.GetValue(schematic)));
 								}
 							}
 							items = lsc;
