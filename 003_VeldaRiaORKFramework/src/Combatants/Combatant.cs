@@ -105,6 +105,11 @@ namespace VeldaRia.ORKFramework
 		protected ConsoleHandler console;
 
 		/// <summary>
+		/// The combatant's research, created on first use.
+		/// </summary>
+		protected CombatantResearch research;
+
+		/// <summary>
 		/// The combatant's object variables (only with object variables).
 		/// </summary>
 		protected VariableHandler variableHandler;
@@ -484,6 +489,29 @@ namespace VeldaRia.ORKFramework
 		public virtual ConsoleHandler Console
 		{
 			get { return this.console; }
+		}
+
+		/// <summary>
+		/// Gets the combatant's research (its research trees).
+		/// </summary>
+		public virtual CombatantResearch Research
+		{
+			get
+			{
+				if (this.research == null)
+				{
+					this.research = new CombatantResearch(this);
+				}
+				return this.research;
+			}
+		}
+
+		/// <summary>
+		/// True if the combatant's research was created (it has research trees to check).
+		/// </summary>
+		public virtual bool ResearchInitialized
+		{
+			get { return this.research != null; }
 		}
 
 		/// <summary>
@@ -932,6 +960,20 @@ namespace VeldaRia.ORKFramework
 		}
 
 		/// <summary>
+		/// Adds the battle animation of an item from the combatant's equipment to the list (item animations of the
+		/// equipment's item types).
+		/// </summary>
+		/// <param name="item">The item.</param>
+		/// <param name="list">The list.</param>
+		/// <returns>True, if an animation was added.</returns>
+		public virtual bool GetItemAnimation(ItemShortcut item, ref List<KeyValuePair<BattleAnimation, Schematic>> list)
+		{
+			int count = list.Count;
+			this.objectHandler.AnimationSystem.GetBattleAnimation(this, BattleAnimationType.Item, ref list);
+			return list.Count > count;
+		}
+
+		/// <summary>
 		/// True if the combatant is a body part.
 		/// </summary>
 		public virtual bool IsBodyPart
@@ -1021,7 +1063,7 @@ namespace VeldaRia.ORKFramework
 		}
 
 		/// <summary>
-		/// Gets the combatant's object variables.
+		/// Gets or sets the combatant's object variables (e.g. the variables of the game object's object variables component).
 		/// </summary>
 		public virtual VariableHandler Variables
 		{
@@ -1033,6 +1075,22 @@ namespace VeldaRia.ORKFramework
 					this.variableHandler.Changed += this.eventHandler.FireVariablesChanged;
 				}
 				return this.variableHandler;
+			}
+			set
+			{
+				if (this.variableHandler != value)
+				{
+					if (this.variableHandler != null)
+					{
+						this.variableHandler.Changed -= this.eventHandler.FireVariablesChanged;
+					}
+					this.variableHandler = value;
+					if (this.variableHandler != null)
+					{
+						this.variableHandler.Changed += this.eventHandler.FireVariablesChanged;
+					}
+					this.VariablesHaveChanged();
+				}
 			}
 		}
 
@@ -1054,7 +1112,7 @@ namespace VeldaRia.ORKFramework
 		}
 
 		/// <summary>
-		/// Gets the combatant's selected data.
+		/// Gets or sets the combatant's selected data (e.g. the selected data of the game object's object variables component).
 		/// </summary>
 		public virtual SelectedDataHandler SelectedData
 		{
@@ -1066,6 +1124,7 @@ namespace VeldaRia.ORKFramework
 				}
 				return this.selectedData;
 			}
+			set { this.selectedData = value; }
 		}
 		#endregion
 
@@ -1108,6 +1167,19 @@ namespace VeldaRia.ORKFramework
 		}
 
 		/// <summary>
+		/// Fires the combatant changed event, and the changed event of the combatant's group if the group is concerned.
+		/// </summary>
+		/// <param name="groupChanged">True, if the group's changed event is fired as well.</param>
+		public virtual void FireChanged(bool groupChanged)
+		{
+			this.eventHandler.FireCombatantChanged();
+			if (groupChanged && this.group != null)
+			{
+				this.group.FireChanged();
+			}
+		}
+
+		/// <summary>
 		/// Fires the group changed event.
 		/// </summary>
 		public virtual void FireGroupChanged()
@@ -1147,6 +1219,10 @@ namespace VeldaRia.ORKFramework
 			}
 			this.ui.Tick();
 			this.animations.Tick();
+			if (this.research != null && Maki.Game.Paused == false)
+			{
+				this.research.Tick(time);
+			}
 			if (Maki.Game.Paused == false && this.status.IsDead == false &&
 				(Maki.Control.Blocked == false || this.battle.InBattle))
 			{
@@ -1212,6 +1288,10 @@ namespace VeldaRia.ORKFramework
 			data.Set("status", this.status.SaveGame());
 			data.Set("effects", this.status.Effects.SaveGame());
 			data.Set("equipment", this.equipment.SaveGame());
+			if (this.research != null)
+			{
+				data.Set("research", this.research.SaveGame());
+			}
 			if (this.inventory != null)
 			{
 				data.Set("inventory", this.inventory.SaveGame());
@@ -1252,6 +1332,10 @@ namespace VeldaRia.ORKFramework
 			if (data.Contains<DataObject>("equipment"))
 			{
 				this.equipment.LoadGame(data.GetFile("equipment"));
+			}
+			if (data.Contains<DataObject>("research"))
+			{
+				this.Research.LoadGame(data.GetFile("research"));
 			}
 			if (this.inventory != null && data.Contains<DataObject>("inventory"))
 			{
