@@ -289,6 +289,17 @@ namespace VeldaRia.ORKFramework
 		}
 
 		/// <summary>
+		/// Gets the class's custom content without replacing its placeholders (e.g. '<bonus>'),
+		/// for callers that replace them with an equipped class's values.
+		/// </summary>
+		/// <param name="contentKey">The content key.</param>
+		/// <returns>The custom content.</returns>
+		public virtual string GetCustomContentNoReplace(string contentKey)
+		{
+			return base.GetCustomContent(contentKey);
+		}
+
+		/// <summary>
 		/// Gets the portrait of the portrait type, null if none.
 		/// </summary>
 		/// <param name="portraitType">The portrait type.</param>

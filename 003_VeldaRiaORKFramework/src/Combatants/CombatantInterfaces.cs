@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using VeldaRia.Makinom;
 
 namespace VeldaRia.ORKFramework
@@ -98,6 +99,13 @@ namespace VeldaRia.ORKFramework
 		/// </summary>
 		/// <param name="combatant">The combatant.</param>
 		bool CanUpgradeLevel(Combatant combatant);
+
+		/// <summary>
+		/// Adds the costs of the next level upgrade for the combatant to a list (e.g. for a HUD's cost list).
+		/// </summary>
+		/// <param name="combatant">The combatant.</param>
+		/// <param name="list">The list the costs are added to.</param>
+		void GetHUDCost(Combatant combatant, List<HUDBaseCostWrapper> list);
 	}
 
 	/// <summary>

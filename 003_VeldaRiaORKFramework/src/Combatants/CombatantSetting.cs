@@ -3,6 +3,7 @@ using UnityEngine;
 using VeldaRia.Makinom;
 using VeldaRia.ORKFramework.Animations;
 using VeldaRia.ORKFramework.Combatants;
+using VeldaRia.ORKFramework.UI;
 
 namespace VeldaRia.ORKFramework
 {
@@ -344,6 +345,26 @@ namespace VeldaRia.ORKFramework
 		/// </summary>
 		[EditorEndFoldout]
 		public CombatantReactionPortraitSettings reactionPortraits = new CombatantReactionPortraitSettings();
+		#endregion
+
+		#region Research trees
+		/// <summary>
+		/// Uses an own UI to display the combatant's research trees merged into one tree.
+		/// </summary>
+		[EditorHelp("Own Merged Research Tree UI", "Use an own UI to display the combatant's research trees merged into one tree " +
+			"(e.g. in a research tree view menu part's merged display).\n" +
+			"If disabled, the merged display shows no tree UI.", "")]
+		[EditorFoldout("Research Trees", "The display of the combatant's research trees.", "")]
+		public bool ownResearchTreeUI = false;
+
+		/// <summary>
+		/// The UI used to display the combatant's merged research trees.
+		/// </summary>
+		[EditorCondition("ownResearchTreeUI", true)]
+		[EditorAutoInit]
+		[EditorEndCondition]
+		[EditorEndFoldout]
+		public UIResearchTreeSettings researchTreeUI;
 		#endregion
 
 		#region Grid, notifications and flying texts
@@ -693,6 +714,19 @@ namespace VeldaRia.ORKFramework
 			if (setIndex >= 0 && setIndex < this.portraitSet.Length)
 			{
 				return CombatantPrefabViewPortrait.GetPortrait(portraitType, this.portraitSet[setIndex].portrait);
+			}
+			return null;
+		}
+
+		/// <summary>
+		/// Gets the UI used to display the combatant's research trees merged into one tree, null if the combatant uses none.
+		/// </summary>
+		/// <returns>The research tree UI.</returns>
+		public virtual object GetResearchTreeUI()
+		{
+			if (this.ownResearchTreeUI && this.researchTreeUI != null)
+			{
+				return this.researchTreeUI.settings.Get();
 			}
 			return null;
 		}
