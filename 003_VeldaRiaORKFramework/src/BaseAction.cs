@@ -11,7 +11,7 @@ namespace VeldaRia.ORKFramework
 	/// An action is used by its user on its targets: it consumes its costs, plays its battle
 	/// animations (or calculates right away without them) and ends, notifying the battle system.
 	/// </summary>
-	public abstract class BaseAction
+	public abstract class BaseAction : ISchematicStarter
 	{
 		/// <summary>
 		/// The targets of the action.
@@ -152,6 +152,11 @@ namespace VeldaRia.ORKFramework
 		/// The battle animation that is currently played.
 		/// </summary>
 		protected BattleAnimation activeAnimation = new BattleAnimation();
+
+		/// <summary>
+		/// The battle animation schematic that is currently played.
+		/// </summary>
+		protected Schematic activeSchematic;
 
 		/// <summary>
 		/// The index of the next battle animation schematic.
@@ -911,17 +916,34 @@ namespace VeldaRia.ORKFramework
 		}
 
 		/// <summary>
-		/// Sets up the action before it is performed (costs, animations).
+		/// Sets up the action before it is performed (costs, animations); the user turns to its
+		/// first target.
 		/// </summary>
 		protected virtual void ActionStartSetup()
 		{
+			if (this.target != null && this.target.Count > 0 && this.target[0] != null &&
+				this.target[0] != this.user && this.target[0].GameObject != null)
+			{
+				this.user.Object.LookAt(this.target[0]);
+			}
 		}
 
 		/// <summary>
-		/// Ends the action after it was performed.
+		/// Ends the action after it was performed; the targets become the user's last targets.
 		/// </summary>
 		protected virtual void ActionEndSetup()
 		{
+			if (this.target != null && this.target.Count > 0)
+			{
+				this.user.Battle.ClearLastTargets();
+				for (int i = 0; i < this.target.Count; i++)
+				{
+					if (this.target[i] != null && this.target[i] != this.user)
+					{
+						this.user.Battle.AddToLastTargets(this.target[i]);
+					}
+				}
+			}
 		}
 
 		/// <summary>
@@ -944,6 +966,7 @@ namespace VeldaRia.ORKFramework
 			this.schematics.Clear();
 			this.schematicIndex = 0;
 			this.ActionStartSetup();
+			this.user.Actions.Current = this;
 			this.PlayStartPerformingSchematic();
 
 			if (this.schematics.Count == 0)
@@ -978,15 +1001,33 @@ namespace VeldaRia.ORKFramework
 			{
 				KeyValuePair<BattleAnimation, Schematic> pair = this.schematics[this.schematicIndex++];
 				this.activeAnimation = pair.Key != null ? pair.Key : new BattleAnimation();
+				this.activeSchematic = pair.Value;
+				this.activeSchematic.Variables = this.Variables;
+				this.activeSchematic.SelectedData = this.SelectedData;
 				this.AutoActivateUserDamageDealers(true);
-				pair.Value.Notify(this.PlayNextSchematic);
-				pair.Value.PlaySchematic(this, null, this.user.GameObject, this.target,
-					true, MachineUpdateType.Update, Maki.Control.InputID);
+				if (!this.activeSchematic.PlaySchematic(this, this, this.user.GameObject, this.target,
+					false, MachineUpdateType.Update, this.user.InputID))
+				{
+					this.SchematicFinished(this.activeSchematic);
+				}
 			}
 			else
 			{
 				this.AutoActivateUserDamageDealers(false);
 				this.EndAction();
+			}
+		}
+
+		/// <summary>
+		/// A battle animation schematic started by the action finished, the next one is played.
+		/// </summary>
+		/// <param name="schematic">The finished schematic.</param>
+		public virtual void SchematicFinished(Schematic schematic)
+		{
+			if (schematic != null && schematic == this.activeSchematic)
+			{
+				this.activeSchematic = null;
+				this.PlayNextSchematic();
 			}
 		}
 
@@ -1038,6 +1079,10 @@ namespace VeldaRia.ORKFramework
 			if (this.user != null)
 			{
 				this.ActionEndSetup();
+				if (this.user.Actions.Current == this)
+				{
+					this.user.Actions.Current = null;
+				}
 			}
 			this.PlayFinishPerformingSchematic();
 

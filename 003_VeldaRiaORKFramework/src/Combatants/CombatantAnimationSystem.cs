@@ -3,6 +3,7 @@ using UnityEngine;
 using VeldaRia.Makinom;
 using VeldaRia.ORKFramework.Animations;
 using VeldaRia.Makinom.Schematics;
+using VeldaRia.ORKFramework.Animations;
 
 namespace VeldaRia.ORKFramework
 {
