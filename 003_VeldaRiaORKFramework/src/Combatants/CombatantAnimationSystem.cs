@@ -3,7 +3,6 @@ using UnityEngine;
 using VeldaRia.Makinom;
 using VeldaRia.ORKFramework.Animations;
 using VeldaRia.Makinom.Schematics;
-using VeldaRia.ORKFramework.Animations;
 
 namespace VeldaRia.ORKFramework
 {

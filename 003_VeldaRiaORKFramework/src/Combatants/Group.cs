@@ -98,6 +98,11 @@ namespace VeldaRia.ORKFramework
 		protected Formation formation;
 
 		/// <summary>
+		/// The group's battle grid formation, created when first used.
+		/// </summary>
+		protected GroupGridFormation gridFormation;
+
+		/// <summary>
 		/// The battle system of the group, null to use the default.
 		/// </summary>
 		protected BattleSystem battleSystem;
@@ -1385,6 +1390,29 @@ namespace VeldaRia.ORKFramework
 				return true;
 			}
 			return false;
+		}
+
+		/// <summary>
+		/// Gets the group's battle grid formation.
+		/// </summary>
+		public virtual GroupGridFormation GridFormation
+		{
+			get
+			{
+				if (this.gridFormation == null)
+				{
+					this.gridFormation = new GroupGridFormation(this);
+				}
+				return this.gridFormation;
+			}
+		}
+
+		/// <summary>
+		/// True if the group uses a battle grid formation.
+		/// </summary>
+		public virtual bool InGridFormation
+		{
+			get { return this.gridFormation != null && this.gridFormation.InFormation; }
 		}
 		#endregion
 
