@@ -59,7 +59,7 @@ namespace VeldaRia.ORKFramework
 		/// </summary>
 		/// <returns>The combatant.</returns>
 		/// <param name="value">Value.</param>
-		public static Combatant ToCombatant(object value)
+		public static Combatant ToCombatant(this object value)
 		{
 			// The order of these checks sets priority. A value matching an earlier type never
 			// reaches a later branch, so reordering changes which combatant is found.
@@ -233,7 +233,7 @@ namespace VeldaRia.ORKFramework
 		/// </summary>
 		/// <returns>The status value.</returns>
 		/// <param name="value">Value.</param>
-		public static StatusValue ToStatusValue(object value)
+		public static StatusValue ToStatusValue(this object value)
 		{
 			// Other values are treated as class shortcuts, and the class experience is returned as
 			// their status value.
@@ -257,7 +257,7 @@ namespace VeldaRia.ORKFramework
 		/// </summary>
 		/// <returns>The shortcut.</returns>
 		/// <param name="value">Value.</param>
-		public static IShortcut ToShortcut(object value)
+		public static IShortcut ToShortcut(this object value)
 		{
 			// The IShortcut check comes first, so a value that is both a shortcut and one of the
 			// types below is returned as it is, without unwrapping.
@@ -305,7 +305,7 @@ namespace VeldaRia.ORKFramework
 		/// </summary>
 		/// <returns>The inventory shortcut.</returns>
 		/// <param name="value">Value.</param>
-		public static IInventoryShortcut ToInventoryShortcut(object value)
+		public static IInventoryShortcut ToInventoryShortcut(this object value)
 		{
 			// Equipment wrapped in an upgrade shortcut is unwrapped to its inner equip shortcut,
 			// so upgrades count as inventory shortcuts.
@@ -326,7 +326,7 @@ namespace VeldaRia.ORKFramework
 		/// </summary>
 		/// <returns>The class shortcut.</returns>
 		/// <param name="value">Value.</param>
-		public static ClassShortcut ToClassShortcut(object value)
+		public static ClassShortcut ToClassShortcut(this object value)
 		{
 			if (value is ClassShortcut)
 			{
@@ -608,7 +608,7 @@ namespace VeldaRia.ORKFramework
 		/// </summary>
 		/// <returns>The get.</returns>
 		/// <param name="gameObjects">Game objects.</param>
-		public static Combatant GetFirstCombatant(List<GameObject> gameObjects)
+		public static Combatant GetFirstCombatant(this List<GameObject> gameObjects)
 		{
 			if (gameObjects != null && gameObjects.Count > 0)
 			{

@@ -150,7 +150,7 @@ namespace VeldaRia.ORKFramework
 		/// <returns><c>true</c>, if combatants check was gotten, <c>false</c> otherwise.</returns>
 		/// <param name="data">Data.</param>
 		/// <param name="combatants">Combatants.</param>
-		public static bool GetCombatantsCheck(List<object> data, ref List<Combatant> combatants)
+		public static bool GetCombatantsCheck(this List<object> data, ref List<Combatant> combatants)
 		{
 			// Found reports whether anything was added by this call, not whether the list held
 			// entries beforehand.
