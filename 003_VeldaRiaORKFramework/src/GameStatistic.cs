@@ -284,6 +284,181 @@ namespace VeldaRia.ORKFramework
 		}
 		#endregion
 
+		#region Statistic selection
+		/// <summary>
+		/// Gets the counts of the statistics of a group (e.g. all created content counts for a created total).
+		/// </summary>
+		/// <param name="type">The statistic.</param>
+		/// <returns>The counts of the group, empty for battle statistics.</returns>
+		private List<Dictionary<int, int>> GetCountGroup(GameStatisticType type)
+		{
+			List<Dictionary<int, int>> group = new List<Dictionary<int, int>>();
+			if (GameStatisticType.KilledTotal == type ||
+				GameStatisticType.KilledEnemy == type)
+			{
+				group.Add(this.killedEnemy);
+			}
+			else if (GameStatisticType.UsedTotal == type ||
+				GameStatisticType.UsedItem == type)
+			{
+				group.Add(this.usedItem);
+			}
+			else if (GameStatisticType.CreatedTotal == type)
+			{
+				group.Add(this.createdItem);
+				group.Add(this.createdEquipment);
+				group.Add(this.createdAIBehaviour);
+				group.Add(this.createdAIRuleset);
+				group.Add(this.createdCraftingRecipe);
+			}
+			else if (GameStatisticType.GainedTotal == type)
+			{
+				group.Add(this.gainedItem);
+				group.Add(this.gainedEquipment);
+				group.Add(this.gainedAIBehaviour);
+				group.Add(this.gainedAIRuleset);
+				group.Add(this.gainedCraftingRecipe);
+			}
+			else if (GameStatisticType.CreatedItem == type)
+			{
+				group.Add(this.createdItem);
+			}
+			else if (GameStatisticType.CreatedEquipment == type)
+			{
+				group.Add(this.createdEquipment);
+			}
+			else if (GameStatisticType.CreatedAIBehaviour == type)
+			{
+				group.Add(this.createdAIBehaviour);
+			}
+			else if (GameStatisticType.CreatedAIRuleset == type)
+			{
+				group.Add(this.createdAIRuleset);
+			}
+			else if (GameStatisticType.CreatedCraftingRecipe == type)
+			{
+				group.Add(this.createdCraftingRecipe);
+			}
+			else if (GameStatisticType.GainedItem == type)
+			{
+				group.Add(this.gainedItem);
+			}
+			else if (GameStatisticType.GainedEquipment == type)
+			{
+				group.Add(this.gainedEquipment);
+			}
+			else if (GameStatisticType.GainedAIBehaviour == type)
+			{
+				group.Add(this.gainedAIBehaviour);
+			}
+			else if (GameStatisticType.GainedAIRuleset == type)
+			{
+				group.Add(this.gainedAIRuleset);
+			}
+			else if (GameStatisticType.GainedCraftingRecipe == type)
+			{
+				group.Add(this.gainedCraftingRecipe);
+			}
+			else if (GameStatisticType.Custom == type)
+			{
+				group.Add(this.custom);
+			}
+			return group;
+		}
+
+		/// <summary>
+		/// Checks if a statistic is a total of all contents (or a battle count), i.e. it doesn't use a content ID.
+		/// </summary>
+		/// <param name="type">The statistic.</param>
+		/// <returns><c>true</c> if the statistic doesn't use a content ID.</returns>
+		public static bool IsTotal(GameStatisticType type)
+		{
+			return GameStatisticType.KilledTotal == type ||
+				GameStatisticType.UsedTotal == type ||
+				GameStatisticType.CreatedTotal == type ||
+				GameStatisticType.GainedTotal == type ||
+				GameStatisticType.BattlesTotal == type ||
+				GameStatisticType.BattlesWon == type ||
+				GameStatisticType.BattlesLost == type ||
+				GameStatisticType.BattlesEscaped == type;
+		}
+
+		/// <summary>
+		/// Gets the count of a statistic.
+		/// </summary>
+		/// <param name="type">The statistic.</param>
+		/// <param name="id">The content ID (or custom statistic index), not used by totals and battles.</param>
+		/// <returns>The count.</returns>
+		public int Get(GameStatisticType type, int id)
+		{
+			if (GameStatisticType.BattlesTotal == type)
+			{
+				return this.battlesTotal;
+			}
+			else if (GameStatisticType.BattlesWon == type)
+			{
+				return this.battlesWon;
+			}
+			else if (GameStatisticType.BattlesLost == type)
+			{
+				return this.battlesLost;
+			}
+			else if (GameStatisticType.BattlesEscaped == type)
+			{
+				return this.battlesEscaped;
+			}
+			int count = 0;
+			List<Dictionary<int, int>> group = this.GetCountGroup(type);
+			for (int i = 0; i < group.Count; i++)
+			{
+				count += GameStatistic.IsTotal(type) ?
+					GameStatistic.Total(group[i]) :
+					GameStatistic.Get(group[i], id);
+			}
+			return count;
+		}
+
+		/// <summary>
+		/// Sets the count of a statistic to 0, a total sets all counts it sums to 0.
+		/// </summary>
+		/// <param name="type">The statistic.</param>
+		/// <param name="id">The content ID (or custom statistic index), not used by totals and battles.</param>
+		public void Clear(GameStatisticType type, int id)
+		{
+			if (GameStatisticType.BattlesTotal == type)
+			{
+				this.battlesTotal = 0;
+			}
+			else if (GameStatisticType.BattlesWon == type)
+			{
+				this.battlesWon = 0;
+			}
+			else if (GameStatisticType.BattlesLost == type)
+			{
+				this.battlesLost = 0;
+			}
+			else if (GameStatisticType.BattlesEscaped == type)
+			{
+				this.battlesEscaped = 0;
+			}
+			else
+			{
+				List<Dictionary<int, int>> group = this.GetCountGroup(type);
+				for (int i = 0; i < group.Count; i++)
+				{
+					if (GameStatistic.IsTotal(type))
+					{
+						group[i].Clear();
+					}
+					else
+					{
+						group[i].Remove(id);
+					}
+				}
+			}
+		}
+		#endregion
+
 		#region Text codes
 		/// <summary>
 		/// Replaces the statistic text codes of a text with the counts.
