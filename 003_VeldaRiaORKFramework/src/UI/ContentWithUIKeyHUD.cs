@@ -43,15 +43,15 @@ namespace VeldaRia.ORKFramework.UI
 		/// <summary>
 		/// Gets the content, with the HUD of the UI key content added.
 		/// </summary>
-		/// <param name="user">The user of the HUD.</param>
-		/// <param name="uiKeyContent">The content providing the UI key's HUD.</param>
+		/// <param name="user">The user of the HUD (or <c>null</c>).</param>
+		/// <param name="uiKeyContent">The content providing the UI key's HUD (or <c>null</c>).</param>
 		/// <returns>The content.</returns>
-		public virtual UIContent GetContent(object user, object uiKeyContent)
+		public virtual UIContent GetContent(object user = null, object uiKeyContent = null)
 		{
 			UIContent result = this.content.GetContent();
-			if (this.uiKeyHUD.Has && result is UIText)
+			if (this.uiKeyHUD.Has)
 			{
-				this.uiKeyHUD.Add((UIText)result, user, uiKeyContent);
+				this.uiKeyHUD.Add(result.mainContent, user, uiKeyContent);
 			}
 			return result;
 		}
