@@ -215,9 +215,10 @@ namespace VeldaRia.ORKFramework
 			{
 				return;
 			}
+			Combatant selected = index < targets.Count ? targets[index] : null;
 			if (this.clearKey.GetButton())
 			{
-				targets[index] = null;
+				targets.Remove(selected);
 			}
 			else
 			{
@@ -229,10 +230,11 @@ namespace VeldaRia.ORKFramework
 					list.RemoveAll(c => !this.CheckTargetConditions(c));
 					if (list.Count > 0)
 					{
-						int current = list.IndexOf(targets[index]);
+						int current = list.IndexOf(selected);
 						current = current < 0 ? (change > 0 ? 0 : list.Count - 1) :
 							(current + change + list.Count) % list.Count;
-						targets[index] = list[current];
+						targets.Remove(selected);
+						targets.Select(list[current]);
 					}
 				}
 			}

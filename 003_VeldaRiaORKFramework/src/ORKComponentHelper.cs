@@ -701,5 +701,46 @@ namespace VeldaRia.ORKFramework
 			}
 			return null;
 		}
+
+		/// <summary>
+		/// Gets the component that tells the scene object of a game object: its combatant's
+		/// component, or else its item collector.
+		/// </summary>
+		/// <returns>The component, or null.</returns>
+		/// <param name="gameObject">Game object.</param>
+		/// <param name="scope">Scope.</param>
+		public static Component GetSceneObjectComponent(GameObject gameObject, ComponentScopeSingle scope)
+		{
+			if (gameObject != null)
+			{
+				CombatantComponent component = ComponentHelper.Get<CombatantComponent>(gameObject, scope);
+				if (component != null && component.Combatant != null)
+				{
+					return component;
+				}
+				return ComponentHelper.Get<ItemCollector>(gameObject, scope);
+			}
+			return null;
+		}
+
+		/// <summary>
+		/// Gets the content of a game object: its combatant, or else the item of its item collector.
+		/// </summary>
+		/// <returns>The content, or null.</returns>
+		/// <param name="gameObject">Game object.</param>
+		/// <param name="scope">Scope.</param>
+		public static IContent GetContent(GameObject gameObject, ComponentScopeSingle scope)
+		{
+			Component component = ORKComponentHelper.GetSceneObjectComponent(gameObject, scope);
+			if (component is CombatantComponent)
+			{
+				return ((CombatantComponent)component).Combatant;
+			}
+			else if (component is ItemCollector)
+			{
+				return ((ItemCollector)component).Item as IContent;
+			}
+			return null;
+		}
 	}
 }

@@ -337,7 +337,7 @@ namespace VeldaRia.ORKFramework
             //name
             data.Set("sceneName", sceneName);
             //save spawner data
-            if (0 < this.spawnerData.Count && ((SceneSaveOption.AllScenes == ORK.SaveGameSettings.saveSpawnedCombatants) || (SceneSaveOption.Scene == ORK.SaveGameSettings.saveSpawnedCombatants && isCurrentScene)))
+            if (0 < this.spawnerData.Count && ((CombatantSaveOption.All == ORK.SaveGameSettings.saveSpawnedCombatants) || (CombatantSaveOption.Current == ORK.SaveGameSettings.saveSpawnedCombatants && isCurrentScene)))
             {
                 // Spawner data and its counter are written only when entries exist and the
                 // settings save either all scenes, or this scene when it is the current one.
@@ -444,7 +444,7 @@ namespace VeldaRia.ORKFramework
                 }
                 // Spawner data is read whenever its option is not None. Dictionary.Add throws if a
                 // spawner ID is already present.
-                if (SceneSaveOption.None != ORK.SaveGameSettings.saveSpawnedCombatants)
+                if (CombatantSaveOption.None != ORK.SaveGameSettings.saveSpawnedCombatants)
                 {
                     DataObject[] dataArray = data.GetFileArray("spawnerData");
                     if (dataArray != null)

@@ -1177,7 +1177,7 @@ namespace VeldaRia.ORKFramework
 			}
 			// Spawners and added combatants store their current spawns before scene data is
 			// serialized, so the stored spawns end up in the scene data written below.
-			if (ORK.SaveGameSettings.saveSpawnedCombatants != SaveGameSpawnsOption.None)
+			if (ORK.SaveGameSettings.saveSpawnedCombatants != CombatantSaveOption.None)
 			{
 				CombatantSpawner[] spawners = UnityEngine.Object.FindObjectsByType<CombatantSpawner>(FindObjectsSortMode.None);
 				for (int i = 0; i < spawners.Length; i++)
@@ -1197,7 +1197,7 @@ namespace VeldaRia.ORKFramework
 			if (this.scenes.Count > 0 && (SaveOption.Game == ORK.SaveGameSettings.itemSaveOption ||
 				SaveOption.Game == ORK.SaveGameSettings.dropSaveOption ||
 				SaveOption.Game == ORK.SaveGameSettings.battlesSaveOption ||
-				ORK.SaveGameSettings.saveSpawnedCombatants != SaveGameSpawnsOption.None))
+				ORK.SaveGameSettings.saveSpawnedCombatants != CombatantSaveOption.None))
 			{
 				string sceneName = SceneManager.GetActiveScene().name;
 				
@@ -1266,7 +1266,7 @@ namespace VeldaRia.ORKFramework
 				if (SaveOption.Game == ORK.SaveGameSettings.itemSaveOption ||
 					SaveOption.Game == ORK.SaveGameSettings.dropSaveOption ||
 					SaveOption.Game == ORK.SaveGameSettings.battlesSaveOption ||
-					ORK.SaveGameSettings.saveSpawnedCombatants != SaveGameSpawnsOption.None)
+					ORK.SaveGameSettings.saveSpawnedCombatants != CombatantSaveOption.None)
 				{
 					DataObject remove = data.GetFile("globalScene");
 					if (remove != null)

@@ -173,7 +173,8 @@ namespace VeldaRia.ORKFramework
 		public void ReplaceSlotContent(UIText text, ShortcutSlotOrigin slot)
 		{
 			text.ReplaceContent(slot != null ? this.GetSlotContent(slot.ListIndex, slot.SlotIndex) : null,
-				"<slotname>", "<slotshortname>", "<slotdescription>", "<sloticon>", "<slotcustomcontent=");
+				"<slotname>", "<slotshortname>", "<slotdescription>", "<sloticon>", "<slotcustomcontent=",
+				"", "", "", "", "");
 			text.Replace("<slotindex>", slot != null ? this.GetFormattedSlotIndex(slot.SlotIndex) : "");
 		}
 	}
