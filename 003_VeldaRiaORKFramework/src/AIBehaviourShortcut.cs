@@ -676,7 +676,7 @@ namespace VeldaRia.ORKFramework
 			// user before filtering.
 			if(available == null)
 			{
-				available = ORK.Game.Combatants.Get(user, true);
+				available = ORK.Game.Combatants.Get(user, true, null, Consider.No, Consider.Ignore, Consider.Ignore, null);
 			}
 			for(int i = 0; i < available.Count; i++)
 			{

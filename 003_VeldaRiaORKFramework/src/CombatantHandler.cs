@@ -720,7 +720,8 @@ namespace VeldaRia.ORKFramework
 		/// <param name="range">Range.</param>
 		/// <param name="isDead">Is dead consider.</param>
 		/// <param name="inBattle">In battle consider.</param>
-		public virtual void Get(ref List<Combatant> allies, ref List<Combatant> enemies, Combatant user, bool addPlayerGroup, IRange range, Consider isDead, Consider inBattle, CheckCombatant2 check)
+		/// <param name="check">Additional check.</param>
+		public virtual void Get(ref List<Combatant> allies, ref List<Combatant> enemies, Combatant user, bool addPlayerGroup, IRange range, Consider isDead = Consider.Ignore, Consider inBattle = Consider.Ignore, CheckCombatant2 check = null)
 		{
 			if(user != null)
 			{

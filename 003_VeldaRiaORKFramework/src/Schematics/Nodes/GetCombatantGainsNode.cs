@@ -81,7 +81,7 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
 			{
 				// The loot list is created even if no box exists for the ID. If so, the loot is
 				// gathered but neither stored nor added to the battle loot.
-				itembox = ORK.Game.Scene.GetItemBox(this.boxID.GetValue(schematic));
+				itembox = ORK.Game.Scene.GetItemBox(this.boxID.GetValue(schematic), false);
 				loot = new List<IShortcut>();
 			}
 			else if (LootStoreType.ItemBoxObject == this.storeType)

@@ -1255,7 +1255,7 @@ public class BestiaryTypeMenuPart : BaseMenuPart, UI.IUIBoxControl, UI.IUIBoxInp
         if (entries != null && current2 >= 0 && current2 < entries.Count && entries[current2] != null) {
             // The data is only flagged as changed when a selection mark was actually removed.
             if (MarkNewContent.Bestiary.UnmarkSelection(entries[current2])) {
-                ORK.Game.Bestiary.MarkDataChanged();
+                ORK.Game.Bestiary.MarkDataChanged(true);
             }
         }
     }
