@@ -159,11 +159,12 @@ namespace VeldaRia.ORKFramework
 		}
 
 		/// <summary>
-		/// True if the entry is complete.
+		/// Gets or sets if the entry is complete (setting it marks the entry complete without checking what is known).
 		/// </summary>
 		public virtual bool IsComplete
 		{
 			get { return this.isComplete; }
+			set { this.isComplete = value; }
 		}
 
 		/// <summary>

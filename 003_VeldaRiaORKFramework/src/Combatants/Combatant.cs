@@ -12,7 +12,7 @@ namespace VeldaRia.ORKFramework
 	/// Holds the combatant's parts (status, abilities, equipment, battle, actions, AI, animations,
 	/// object, shortcuts, UI and events) and hands them on to the code that uses them.
 	/// </summary>
-	public class Combatant : IGUID
+	public class Combatant : IGUID, IContent, IPortraitContent, IStatusBonus, ICustomTextCodes, ICustomSettings
 	{
 		/// <summary>
 		/// The combatant's setting.
@@ -170,6 +170,16 @@ namespace VeldaRia.ORKFramework
 		protected bool isAggressive = false;
 
 		/// <summary>
+		/// The combatant's own input ID, -1 to use the group's input ID.
+		/// </summary>
+		protected int inputID = -1;
+
+		/// <summary>
+		/// The instances of the setting's custom settings (by GUID and name), null if the setting has none.
+		/// </summary>
+		protected Dictionary<string, ICustomSettingsInstance> customSettings;
+
+		/// <summary>
 		/// Creates an empty combatant, initialized by BaseInit and Init (e.g. by a body part).
 		/// </summary>
 		public Combatant()
@@ -250,6 +260,7 @@ namespace VeldaRia.ORKFramework
 			{
 				this.abilities.InitAttacks();
 				this.ai.Init();
+				this.customSettings = this.setting.customSettings.CreateInstances(this);
 			}
 			this.group = group;
 			if (this.group != null)
@@ -530,11 +541,12 @@ namespace VeldaRia.ORKFramework
 		}
 
 		/// <summary>
-		/// Gets the game object of the combatant (null if not spawned).
+		/// Gets or sets the game object of the combatant (null if not spawned); setting it replaces the previous game object.
 		/// </summary>
 		public virtual GameObject GameObject
 		{
 			get { return this.objectHandler.GameObject; }
+			set { this.objectHandler.GameObject = value; }
 		}
 
 		/// <summary>
@@ -697,19 +709,28 @@ namespace VeldaRia.ORKFramework
 		}
 
 		/// <summary>
-		/// Gets the input ID of the combatant's group.
+		/// Gets or sets the input ID of the combatant: its own input ID if set, else its group's.
+		/// Setting -1 resets the combatant to its group's input ID.
 		/// </summary>
 		public virtual int InputID
 		{
-			get { return this.Group.InputID; }
+			get { return this.inputID >= 0 ? this.inputID : this.Group.InputID; }
+			set
+			{
+				if (this.inputID != value)
+				{
+					this.inputID = value < 0 ? -1 : value;
+					this.eventHandler.FireInputIDChanged();
+				}
+			}
 		}
 
 		/// <summary>
-		/// True if the combatant's group has its own input ID.
+		/// True if the combatant or its group has its own input ID.
 		/// </summary>
 		public virtual bool IsInputIDSet()
 		{
-			return this.Group.IsInputIDSet();
+			return this.inputID >= 0 || this.Group.IsInputIDSet();
 		}
 		#endregion
 
@@ -862,6 +883,66 @@ namespace VeldaRia.ORKFramework
 		public virtual string GetBonusText()
 		{
 			return ORK.TextDisplaySettings.bonusDisplay.GetText(this.status.GetStatusBonus());
+		}
+
+		/// <summary>
+		/// Gets all bonuses the combatant currently has.
+		/// </summary>
+		public virtual StatusPreviewInformation GetStatusBonus()
+		{
+			return this.status.GetStatusBonus();
+		}
+
+		/// <summary>
+		/// Adds all bonuses the combatant currently has to the information.
+		/// </summary>
+		/// <param name="info">The information receiving the bonuses.</param>
+		public virtual void GetStatusBonus(ref StatusPreviewInformation info)
+		{
+			this.status.GetStatusBonus(ref info);
+		}
+
+		/// <summary>
+		/// Replaces the combatant's text codes in a text: '&lt;level&gt;' (level) and '&lt;classlevel&gt;' (class level).
+		/// </summary>
+		/// <param name="text">The text.</param>
+		/// <param name="variables">The variables used for variable text codes.</param>
+		public virtual void ReplaceCustomTextCodes(ref string text, VariableHandler variables)
+		{
+			if (text.Contains("<level>"))
+			{
+				text = text.Replace("<level>", this.status.LevelFormatted);
+			}
+			if (text.Contains("<classlevel>"))
+			{
+				text = text.Replace("<classlevel>", this.classHandler.LevelFormatted);
+			}
+		}
+		#endregion
+
+		#region Custom settings
+		/// <summary>
+		/// Uses the custom settings of a key (GUID or name).
+		/// </summary>
+		/// <param name="key">The GUID or name of the custom settings.</param>
+		/// <param name="user">The user.</param>
+		/// <param name="target">The target.</param>
+		/// <param name="info">Information text or null.</param>
+		/// <param name="variables">Local variables.</param>
+		/// <param name="selectedData">Local selected data.</param>
+		public virtual void UseCustomSettings(string key, object user, object target, string info,
+			VariableHandler variables, SelectedDataHandler selectedData)
+		{
+			CustomSettings.Use(this, key, user, target, info, variables, selectedData, this.customSettings);
+		}
+
+		/// <summary>
+		/// Gets the custom settings instance of a key (GUID or name), null if none.
+		/// </summary>
+		/// <param name="key">The GUID or name of the custom settings.</param>
+		public virtual ICustomSettingsInstance GetCustomSettingsInstance(string key)
+		{
+			return CustomSettings.GetInstance(key, this.customSettings);
 		}
 		#endregion
 
@@ -1284,6 +1365,7 @@ namespace VeldaRia.ORKFramework
 			data.Set("isPassive", this.isPassive);
 			data.Set("passiveMustDefeat", this.passiveMustDefeat);
 			data.Set("isAggressive", this.isAggressive);
+			data.Set("inputID", this.inputID);
 			data.Set("class", this.classHandler.SaveGame());
 			data.Set("status", this.status.SaveGame());
 			data.Set("effects", this.status.Effects.SaveGame());
@@ -1300,6 +1382,7 @@ namespace VeldaRia.ORKFramework
 			{
 				data.Set("variables", this.variableHandler.SaveGame());
 			}
+			this.setting.customSettings.SaveGame(data, this.customSettings);
 			this.objectHandler.StoreData(data);
 			return data;
 		}
@@ -1317,6 +1400,7 @@ namespace VeldaRia.ORKFramework
 			data.Get("isPassive", ref this.isPassive);
 			data.Get("passiveMustDefeat", ref this.passiveMustDefeat);
 			data.Get("isAggressive", ref this.isAggressive);
+			data.Get("inputID", ref this.inputID);
 			if (data.Contains<DataObject>("class"))
 			{
 				this.classHandler.LoadGame(data.GetFile("class"));
@@ -1345,6 +1429,7 @@ namespace VeldaRia.ORKFramework
 			{
 				this.Variables.LoadGame(data.GetFile("variables"));
 			}
+			this.customSettings = this.setting.customSettings.LoadGame(this, data);
 			this.objectHandler.LoadData(data);
 			this.status.ResetStatus(false);
 			this.FireChanged();

@@ -443,15 +443,33 @@ namespace VeldaRia.ORKFramework.Combatants
 		/// Unequips the AI behaviour from all slots.
 		/// </summary>
 		/// <param name="setting">The AI behaviour.</param>
-		/// <param name="showNotification">True, if inventory notifications are shown.</param>
-		/// <param name="showConsole">True, if inventory console texts are shown.</param>
-		public virtual void UnequipAIBehaviour(AIBehaviour setting, bool showNotification, bool showConsole)
+		/// <param name="collect">True, if the AI behaviour is returned to the inventory.</param>
+		/// <param name="showNotification">True, if inventory notifications and console texts are shown.</param>
+		public virtual void UnequipAIBehaviour(AIBehaviour setting, bool collect, bool showNotification)
 		{
 			for (int i = 0; i < this.aiBehaviourSlot.Length; i++)
 			{
 				if (this.aiBehaviourSlot[i].Equipped && this.aiBehaviourSlot[i].AIBehaviour.Setting == setting)
 				{
-					this.UnequipAIBehaviourSlot(i, true, showNotification, showConsole);
+					this.UnequipAIBehaviourSlot(i, collect, showNotification, showNotification);
+				}
+			}
+		}
+
+		/// <summary>
+		/// Unequips an AI behaviour from the slot it's equipped on.
+		/// </summary>
+		/// <param name="shortcut">The equipped AI behaviour.</param>
+		/// <param name="collect">True, if the AI behaviour is returned to the inventory.</param>
+		/// <param name="showNotification">True, if inventory notifications and console texts are shown.</param>
+		public virtual void UnequipAIBehaviour(AIBehaviourShortcut shortcut, bool collect, bool showNotification)
+		{
+			for (int i = 0; i < this.aiBehaviourSlot.Length; i++)
+			{
+				if (this.aiBehaviourSlot[i].Equipped && this.aiBehaviourSlot[i].AIBehaviour == shortcut)
+				{
+					this.UnequipAIBehaviourSlot(i, collect, showNotification, showNotification);
+					break;
 				}
 			}
 		}
@@ -610,11 +628,40 @@ namespace VeldaRia.ORKFramework.Combatants
 		/// <param name="setting">The AI ruleset.</param>
 		public virtual void UnequipAIRuleset(AIRuleset setting)
 		{
+			this.UnequipAIRuleset(setting, true, true);
+		}
+
+		/// <summary>
+		/// Unequips the AI ruleset from all slots.
+		/// </summary>
+		/// <param name="setting">The AI ruleset.</param>
+		/// <param name="collect">True, if the AI ruleset is returned to the inventory.</param>
+		/// <param name="showNotification">True, if inventory notifications and console texts are shown.</param>
+		public virtual void UnequipAIRuleset(AIRuleset setting, bool collect, bool showNotification)
+		{
 			for (int i = 0; i < this.aiRulesetSlot.Length; i++)
 			{
 				if (this.aiRulesetSlot[i].Equipped && this.aiRulesetSlot[i].AIRuleset.Setting == setting)
 				{
-					this.UnequipAIRulesetSlot(i, true, true, true);
+					this.UnequipAIRulesetSlot(i, collect, showNotification, showNotification);
+				}
+			}
+		}
+
+		/// <summary>
+		/// Unequips an AI ruleset from the slot it's equipped on.
+		/// </summary>
+		/// <param name="shortcut">The equipped AI ruleset.</param>
+		/// <param name="collect">True, if the AI ruleset is returned to the inventory.</param>
+		/// <param name="showNotification">True, if inventory notifications and console texts are shown.</param>
+		public virtual void UnequipAIRuleset(AIRulesetShortcut shortcut, bool collect, bool showNotification)
+		{
+			for (int i = 0; i < this.aiRulesetSlot.Length; i++)
+			{
+				if (this.aiRulesetSlot[i].Equipped && this.aiRulesetSlot[i].AIRuleset == shortcut)
+				{
+					this.UnequipAIRulesetSlot(i, collect, showNotification, showNotification);
+					break;
 				}
 			}
 		}

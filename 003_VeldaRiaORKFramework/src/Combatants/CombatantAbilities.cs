@@ -646,6 +646,136 @@ namespace VeldaRia.ORKFramework.Combatants
 		}
 
 		/// <summary>
+		/// Gets the active abilities useable in the area (and toggleable passive abilities if added).
+		/// </summary>
+		/// <param name="useIn">Where the abilities are used.</param>
+		/// <param name="addTemporary">Adds temporary abilities (or only them).</param>
+		/// <param name="addPassiveToggleable">Adds passive abilities that can be toggled.</param>
+		/// <param name="ignoreAvailability">Adds abilities that can't be used now.</param>
+		public virtual List<AbilityShortcut> GetAbilities(UseableIn useIn, IncludeCheckType addTemporary,
+			bool addPassiveToggleable, bool ignoreAvailability)
+		{
+			List<AbilityShortcut> list = this.GetAll();
+			for (int i = list.Count - 1; i >= 0; i--)
+			{
+				if (!this.IsListed(list[i], useIn, addTemporary, addPassiveToggleable, ignoreAvailability))
+				{
+					list.RemoveAt(i);
+				}
+			}
+			return list;
+		}
+
+		/// <summary>
+		/// True if an ability is listed for the area (hidden abilities included, e.g. a battle menu
+		/// leaves them out of its list but counts them for its ability types).
+		/// </summary>
+		protected virtual bool IsListed(AbilityShortcut ability, UseableIn useIn, IncludeCheckType addTemporary,
+			bool addPassiveToggleable, bool ignoreAvailability)
+		{
+			return (IncludeCheckType.Yes == addTemporary ||
+					(IncludeCheckType.Only == addTemporary) == ability.IsTemporary) &&
+				(ability.IsPassive ? addPassiveToggleable && ability.IsPassiveToggleable : ability.IsUseable(useIn)) &&
+				(ignoreAvailability || ability.CanUse(this.owner, false, false));
+		}
+
+		/// <summary>
+		/// Gets the abilities listed for the area of an ability type (all types for null).
+		/// </summary>
+		/// <param name="type">The ability type, null for all.</param>
+		/// <param name="useIn">Where the abilities are used.</param>
+		/// <param name="addTemporary">Adds temporary abilities.</param>
+		/// <param name="addPassiveToggleable">Adds passive abilities that can be toggled.</param>
+		/// <param name="ignoreAvailability">Adds abilities that can't be used now.</param>
+		/// <param name="useSubTypes">Adds the abilities of the type's sub types.</param>
+		public virtual List<AbilityShortcut> GetByType(AbilityType type, UseableIn useIn, bool addTemporary,
+			bool addPassiveToggleable, bool ignoreAvailability, bool useSubTypes)
+		{
+			List<AbilityShortcut> list = this.GetAbilities(useIn, addTemporary ? IncludeCheckType.Yes : IncludeCheckType.No,
+				addPassiveToggleable, ignoreAvailability);
+			for (int i = list.Count - 1; i >= 0; i--)
+			{
+				if (type != null && !list[i].Setting.IsType(type, useSubTypes))
+				{
+					list.RemoveAt(i);
+				}
+			}
+			return list;
+		}
+
+		/// <summary>
+		/// True if the combatant has abilities listed for the area of an ability type or its sub types (any type for null).
+		/// </summary>
+		/// <param name="type">The ability type, null for all.</param>
+		/// <param name="useIn">Where the abilities are used.</param>
+		/// <param name="addTemporary">Adds temporary abilities.</param>
+		/// <param name="addPassiveToggleable">Adds passive abilities that can be toggled.</param>
+		/// <param name="ignoreAvailability">Adds abilities that can't be used now.</param>
+		public virtual bool HasType(AbilityType type, UseableIn useIn, bool addTemporary,
+			bool addPassiveToggleable, bool ignoreAvailability)
+		{
+			return this.GetByType(type, useIn, addTemporary, addPassiveToggleable, ignoreAvailability, true).Count > 0;
+		}
+
+		/// <summary>
+		/// True if the combatant has abilities listed for the area of an ability type or its sub types (any type for null)
+		/// that pass a check (e.g. useable on a target).
+		/// </summary>
+		/// <param name="type">The ability type, null for all.</param>
+		/// <param name="useIn">Where the abilities are used.</param>
+		/// <param name="addTemporary">Adds temporary abilities.</param>
+		/// <param name="addPassiveToggleable">Adds passive abilities that can be toggled.</param>
+		/// <param name="ignoreAvailability">Adds abilities that can't be used now.</param>
+		/// <param name="check">The check.</param>
+		public virtual bool HasType(AbilityType type, UseableIn useIn, bool addTemporary,
+			bool addPassiveToggleable, bool ignoreAvailability, CheckCombatantAbilityShortcut check)
+		{
+			List<AbilityShortcut> list = this.GetByType(type, useIn, addTemporary, addPassiveToggleable, ignoreAvailability, true);
+			for (int i = 0; i < list.Count; i++)
+			{
+				if (check == null || check(this.owner, list[i]))
+				{
+					return true;
+				}
+			}
+			return false;
+		}
+
+		/// <summary>
+		/// Gets the ability types below a parent type (root types for null) that have abilities listed for the area
+		/// (in the type or its sub types).
+		/// </summary>
+		/// <param name="useIn">Where the abilities are used.</param>
+		/// <param name="addTemporary">Adds temporary abilities.</param>
+		/// <param name="addPassiveToggleable">Adds passive abilities that can be toggled.</param>
+		/// <param name="parentType">The parent type, null for the root types.</param>
+		/// <param name="showEmptyTypes">Adds the types of abilities that can't be used now.</param>
+		/// <param name="ignoreAvailability">Adds abilities that can't be used now.</param>
+		public virtual List<AbilityType> GetTypes(UseableIn useIn, bool addTemporary, bool addPassiveToggleable,
+			AbilityType parentType, bool showEmptyTypes, bool ignoreAvailability)
+		{
+			List<AbilityType> types = new List<AbilityType>();
+			List<AbilityShortcut> found = this.GetAbilities(useIn, addTemporary ? IncludeCheckType.Yes : IncludeCheckType.No,
+				addPassiveToggleable, ignoreAvailability || showEmptyTypes);
+			for (int i = 0; i < ORK.AbilityTypes.Count; i++)
+			{
+				AbilityType type = ORK.AbilityTypes.Get(i);
+				if (type != null && type.ParentType == parentType)
+				{
+					for (int j = 0; j < found.Count; j++)
+					{
+						if (found[j].Setting.IsType(type, true))
+						{
+							types.Add(type);
+							break;
+						}
+					}
+				}
+			}
+			return types;
+		}
+
+		/// <summary>
 		/// Gets the abilities of the listed kinds.
 		/// </summary>
 		protected virtual List<AbilityShortcut> GetList(bool addAttacks, bool addCounter, bool addClass,

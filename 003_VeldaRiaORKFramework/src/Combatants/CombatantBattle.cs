@@ -292,11 +292,20 @@ namespace VeldaRia.ORKFramework.Combatants
 		}
 
 		/// <summary>
-		/// Gets the maximum action time.
+		/// Gets or sets the maximum action time (the action time is lowered to it if above).
 		/// </summary>
 		public virtual float ActionTimeMax
 		{
 			get { return this.actionTimeMax; }
+			set
+			{
+				this.actionTimeMax = value;
+				if (this.actionTime > this.actionTimeMax)
+				{
+					this.actionTime = this.actionTimeMax;
+				}
+				this.owner.Events.FireActionTimeChanged();
+			}
 		}
 
 		/// <summary>

@@ -105,6 +105,15 @@ namespace VeldaRia.ORKFramework.Components
 		}
 
 		/// <summary>
+		/// True if the combatant is within the trigger.
+		/// </summary>
+		/// <param name="combatant">The combatant.</param>
+		public virtual bool Contains(Combatant combatant)
+		{
+			return combatant != null && this.inside.ContainsKey(combatant);
+		}
+
+		/// <summary>
 		/// Gets how long the combatant has been within the trigger, -1 if it isn't.
 		/// </summary>
 		/// <param name="combatant">The combatant.</param>
@@ -396,6 +405,27 @@ namespace VeldaRia.ORKFramework.Components
 				{
 					this.respawn[index] = this.combatant[index].respawnTime;
 				}
+			}
+		}
+
+		/// <summary>
+		/// Despawns all spawned groups (their instances are destroyed); they can be spawned again
+		/// (e.g. by an external start), no respawn is started.
+		/// </summary>
+		public virtual void Despawn()
+		{
+			List<int> keys = new List<int>(this.spawned.Keys);
+			for (int i = 0; i < keys.Count; i++)
+			{
+				Group group = this.spawned[keys[i]];
+				// removed first, so the group's despawn doesn't start a respawn
+				this.spawned.Remove(keys[i]);
+				ORK.Access.Group.DestroyInstances(group, true);
+			}
+			this.respawn.Clear();
+			if (keys.Count > 0 && this.NotifyDespawned != null)
+			{
+				this.NotifyDespawned();
 			}
 		}
 

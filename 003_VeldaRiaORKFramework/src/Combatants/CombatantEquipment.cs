@@ -59,11 +59,12 @@ namespace VeldaRia.ORKFramework.Combatants
 		}
 
 		/// <summary>
-		/// Gets all slots.
+		/// Gets or sets all slots (e.g. preview slots temporarily replace them while bonuses are previewed).
 		/// </summary>
 		public virtual EquipmentSlot[] Slots
 		{
 			get { return this.slots; }
+			set { this.slots = value; }
 		}
 
 		/// <summary>
@@ -264,7 +265,7 @@ namespace VeldaRia.ORKFramework.Combatants
 		/// <param name="user">The combatant receiving unequipped equipment.</param>
 		/// <param name="ignoreLock">True, if locked slots can be changed.</param>
 		/// <returns>True, if it was equipped.</returns>
-		public virtual bool EquipAccess(EquipmentSlotSetting setting, EquipShortcut equip, Combatant fromInventory, Combatant user, bool ignoreLock)
+		public virtual bool EquipAccess(EquipmentSlotSetting setting, EquipShortcut equip, Combatant fromInventory, Combatant user, bool ignoreLock = false)
 		{
 			if (equip == null || this.owner.Status.Effects.BlockEquipmentChange || !equip.CanEquip(this.owner) ||
 				!this.Settings.IsEquipable(equip.Setting))
@@ -351,7 +352,7 @@ namespace VeldaRia.ORKFramework.Combatants
 		/// <param name="checkAllowUnequip">True, if equipment that can't be unequipped stays.</param>
 		/// <param name="ignoreLock">True, if locked slots can be changed.</param>
 		/// <returns>True, if it was unequipped.</returns>
-		public virtual bool UnequipAccess(EquipmentSlotSetting setting, Combatant toInventory, bool checkAllowUnequip, bool ignoreLock)
+		public virtual bool UnequipAccess(EquipmentSlotSetting setting, Combatant toInventory, bool checkAllowUnequip, bool ignoreLock = false)
 		{
 			EquipmentSlot slot = this.GetSlot(setting);
 			if (slot != null && (slot.IsBlocked || slot.IsLinked))

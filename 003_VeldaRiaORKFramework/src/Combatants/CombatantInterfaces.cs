@@ -9,12 +9,6 @@ namespace VeldaRia.ORKFramework
 	public interface IStatusBonus
 	{
 		/// <summary>
-		/// Gets the bonus text.
-		/// </summary>
-		/// <returns>The bonus text.</returns>
-		string GetBonusText();
-
-		/// <summary>
 		/// Gets the status bonus in a new preview information.
 		/// </summary>
 		/// <returns>The status bonus.</returns>

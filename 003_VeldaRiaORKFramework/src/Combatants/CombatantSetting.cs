@@ -367,6 +367,16 @@ namespace VeldaRia.ORKFramework
 		public UIResearchTreeSettings researchTreeUI;
 		#endregion
 
+		#region Custom settings
+		/// <summary>
+		/// The custom settings of the combatant (each combatant uses its own instances).
+		/// </summary>
+		[EditorFoldout("Custom Settings", "Custom settings add custom functionality to the combatant " +
+			"(e.g. used by schematics and status effects).", "")]
+		[EditorEndFoldout]
+		public CustomSettings customSettings = new CustomSettings();
+		#endregion
+
 		#region Grid, notifications and flying texts
 		/// <summary>
 		/// Uses own grid move over settings.

@@ -305,6 +305,15 @@ namespace VeldaRia.ORKFramework.Combatants
 		}
 
 		/// <summary>
+		/// Adds all bonuses the combatant currently has to the information.
+		/// </summary>
+		/// <param name="info">The information receiving the bonuses.</param>
+		public virtual void GetStatusBonus(ref StatusPreviewInformation info)
+		{
+			this.GetBonus(ref info);
+		}
+
+		/// <summary>
 		/// Gets the value of a normal status value from its base value and the bonuses.
 		/// </summary>
 		/// <param name="value">The status value.</param>

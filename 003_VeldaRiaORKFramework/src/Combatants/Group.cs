@@ -949,6 +949,49 @@ namespace VeldaRia.ORKFramework
 		}
 
 		/// <summary>
+		/// Gets the battle reserve members.
+		/// </summary>
+		public virtual List<Combatant> GetBattleReserve()
+		{
+			return new List<Combatant>(this.battleReserve);
+		}
+
+		/// <summary>
+		/// Gets the members created from a combatant setting.
+		/// </summary>
+		/// <param name="setting">The combatant setting.</param>
+		public virtual List<Combatant> GetMembers(CombatantSetting setting)
+		{
+			List<Combatant> list = new List<Combatant>();
+			for (int i = 0; i < this.member.Count; i++)
+			{
+				if (this.member[i].Setting == setting)
+				{
+					list.Add(this.member[i]);
+				}
+			}
+			return list;
+		}
+
+		/// <summary>
+		/// Gets the members of a combatant type.
+		/// </summary>
+		/// <param name="type">The combatant type.</param>
+		/// <param name="useSubTypes">True, if members of the type's sub types are included.</param>
+		public virtual List<Combatant> GetMembers(CombatantType type, bool useSubTypes)
+		{
+			List<Combatant> list = new List<Combatant>();
+			for (int i = 0; i < this.member.Count; i++)
+			{
+				if (this.member[i].Setting.IsType(type, useSubTypes))
+				{
+					list.Add(this.member[i]);
+				}
+			}
+			return list;
+		}
+
+		/// <summary>
 		/// Adds the members not in the battle group to the list.
 		/// </summary>
 		/// <param name="list">The list.</param>
@@ -970,6 +1013,15 @@ namespace VeldaRia.ORKFramework
 		public virtual void GetLockedBattle(ref List<Combatant> list)
 		{
 			list.AddRange(this.lockedBattle);
+		}
+
+		/// <summary>
+		/// Adds the members to the list.
+		/// </summary>
+		/// <param name="list">The list.</param>
+		public virtual void GetGroup(ref List<Combatant> list)
+		{
+			list.AddRange(this.member);
 		}
 
 		/// <summary>
@@ -1117,6 +1169,23 @@ namespace VeldaRia.ORKFramework
 			for (int i = 0; i < this.member.Count; i++)
 			{
 				if (this.member[i].Setting == setting)
+				{
+					return this.member[i];
+				}
+			}
+			return null;
+		}
+
+		/// <summary>
+		/// Gets the first member of a combatant type.
+		/// </summary>
+		/// <param name="type">The combatant type.</param>
+		/// <param name="useSubTypes">True, if members of the type's sub types are included.</param>
+		public virtual Combatant GetMember(CombatantType type, bool useSubTypes)
+		{
+			for (int i = 0; i < this.member.Count; i++)
+			{
+				if (this.member[i].Setting.IsType(type, useSubTypes))
 				{
 					return this.member[i];
 				}

@@ -536,7 +536,7 @@ namespace VeldaRia.ORKFramework
 		/// <param name="showConsole">True, if a console text is shown.</param>
 		/// <param name="source">The source of the change.</param>
 		public void AddValue(int change, bool isCritical, bool checkDeath, bool checkLevelUp,
-			bool ignoreLimit, bool ignoreBarrier, bool showFlyingText, bool showConsole, StatusValueChangeSource source)
+			bool ignoreLimit, bool ignoreBarrier, bool showFlyingText, bool showConsole, StatusValueChangeSource source = null)
 		{
 			if (this.IsConsumable() && !ignoreLimit)
 			{
@@ -615,7 +615,7 @@ namespace VeldaRia.ORKFramework
 		/// <param name="showConsole">True, if a console text is shown.</param>
 		/// <param name="source">The source of the change.</param>
 		public void SetValueAccess(int value, bool isCritical, bool ignoreLimit, bool ignoreBarrier,
-			bool showFlyingText, bool showConsole, StatusValueChangeSource source)
+			bool showFlyingText = false, bool showConsole = false, StatusValueChangeSource source = null)
 		{
 			int old = this.value;
 			this.value = this.Limit(value);
