@@ -550,6 +550,22 @@ namespace VeldaRia.ORKFramework.Combatants
 		}
 
 		/// <summary>
+		/// Equips an AI ruleset on a slot (-1 for the first free slot), taking it from the inventory;
+		/// only AI rulesets (not other AI ruleset settings) can be equipped.
+		/// </summary>
+		/// <param name="setting">The AI ruleset setting.</param>
+		/// <param name="slotIndex">The slot index, -1 for the first free slot.</param>
+		/// <param name="fromInventory">True, if the AI ruleset is taken from the inventory (it must be in it).</param>
+		/// <param name="showNotification">True, if inventory notifications are shown.</param>
+		/// <param name="showConsole">True, if inventory console texts are shown.</param>
+		/// <returns>True, if it was equipped.</returns>
+		public virtual bool EquipAIRulesetAccess(AIRulesetSetting setting, int slotIndex, bool fromInventory, bool showNotification, bool showConsole)
+		{
+			AIRuleset ruleset = setting as AIRuleset;
+			return ruleset != null && this.EquipAIRulesetAccess(ruleset, slotIndex, fromInventory, showNotification, showConsole);
+		}
+
+		/// <summary>
 		/// Equips an AI ruleset on a slot (-1 for the first free slot), taking it from the inventory.
 		/// </summary>
 		/// <param name="setting">The AI ruleset.</param>

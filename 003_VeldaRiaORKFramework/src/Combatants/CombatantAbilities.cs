@@ -565,6 +565,16 @@ namespace VeldaRia.ORKFramework.Combatants
 		}
 
 		/// <summary>
+		/// Gets the combatant's ability of the setting (any level), null if none.
+		/// </summary>
+		/// <param name="setting">The ability.</param>
+		/// <param name="checkAttacks">True, if the base and counter attacks are checked.</param>
+		public virtual AbilityShortcut Get(Ability setting, bool checkAttacks)
+		{
+			return this.Get(setting, 1, checkAttacks);
+		}
+
+		/// <summary>
 		/// Gets the combatant's ability of the setting with at least the level, null if none.
 		/// </summary>
 		/// <param name="setting">The ability.</param>

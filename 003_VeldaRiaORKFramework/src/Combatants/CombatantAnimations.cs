@@ -72,7 +72,17 @@ namespace VeldaRia.ORKFramework.Combatants
 		/// <returns>True, if an animation was played.</returns>
 		public virtual bool Play(AssetSelection<AnimationTypeAsset> type)
 		{
-			return type != null && type.StoredAsset != null && this.Play(type.StoredAsset.Settings);
+			return type != null && this.Play(type.StoredAsset);
+		}
+
+		/// <summary>
+		/// Plays the animation of the animation type (if the animation system defines one).
+		/// </summary>
+		/// <param name="type">The animation type asset.</param>
+		/// <returns>True, if an animation was played.</returns>
+		public virtual bool Play(AnimationTypeAsset type)
+		{
+			return type != null && this.Play(type.Settings);
 		}
 
 		/// <summary>

@@ -552,6 +552,15 @@ namespace VeldaRia.ORKFramework.Combatants
 		}
 
 		/// <summary>
+		/// True if the action cost (calculated for the combatant) fits in the remaining action bar.
+		/// </summary>
+		/// <param name="cost">The action cost, null costs nothing.</param>
+		public virtual bool CheckActionCost(ActionCost cost)
+		{
+			return this.CheckActionCost(cost != null ? cost.GetCost(this.owner) : 0);
+		}
+
+		/// <summary>
 		/// True if an action with the cost can be used (outside of battle always).
 		/// </summary>
 		/// <param name="cost">The action cost.</param>

@@ -114,13 +114,13 @@ namespace VeldaRia.ORKFramework.Combatants
 		/// <summary>
 		/// Gets the available slots.
 		/// </summary>
-		/// <param name="onlyContributing">True, if only slots contributing to the status are returned.</param>
-		public virtual List<EquipmentSlot> GetAvailableSlots(bool onlyContributing)
+		/// <param name="contributing">Yes: only slots contributing to the status, No: only slots not contributing, Ignore: all slots.</param>
+		public virtual List<EquipmentSlot> GetAvailableSlots(Consider contributing)
 		{
 			List<EquipmentSlot> list = new List<EquipmentSlot>();
 			for (int i = 0; i < this.slots.Length; i++)
 			{
-				if (this.slots[i].Available && (!onlyContributing || this.slots[i].CheckContributing(Consider.Yes)))
+				if (this.slots[i].Available && this.slots[i].CheckContributing(contributing))
 				{
 					list.Add(this.slots[i]);
 				}
@@ -342,6 +342,17 @@ namespace VeldaRia.ORKFramework.Combatants
 			this.owner.Events.FireEquipmentSlotChanged(slot);
 			this.FireChanged();
 			return true;
+		}
+
+		/// <summary>
+		/// Unequips the equipment of a slot (e.g. by a schematic; equipment that can't be unequipped is unequipped as well).
+		/// </summary>
+		/// <param name="setting">The slot.</param>
+		/// <param name="toInventory">The combatant receiving the equipment, null to drop it.</param>
+		/// <returns>True, if it was unequipped.</returns>
+		public virtual bool UnequipAccess(EquipmentSlotSetting setting, Combatant toInventory)
+		{
+			return this.UnequipAccess(setting, toInventory, false, false);
 		}
 
 		/// <summary>
@@ -596,17 +607,17 @@ namespace VeldaRia.ORKFramework.Combatants
 		}
 
 		/// <summary>
-		/// Adds the sellable equipped equipment of the item types to the list.
+		/// Adds the sellable equipped equipment of the item types to the list (e.g. of a shop).
 		/// </summary>
 		/// <param name="list">The list.</param>
 		/// <param name="types">The item types, all for null or empty.</param>
 		/// <param name="checkParent">True, if sub types count.</param>
-		public virtual void GetSellable(ref List<IShortcut> list, List<ItemType> types, bool checkParent)
+		public virtual void GetSellable(ref List<ShopWrapperShortcut> list, List<ItemType> types, bool checkParent)
 		{
 			for (int i = 0; i < this.slots.Length; i++)
 			{
 				if (this.slots[i].Equipped && this.slots[i].Equipment.Sellable &&
-					!list.Contains(this.slots[i].Equipment))
+					!CombatantEquipment.ContainsShortcut(list, this.slots[i].Equipment))
 				{
 					bool typeMatch = types == null || types.Count == 0;
 					for (int j = 0; !typeMatch && j < types.Count; j++)
@@ -615,10 +626,27 @@ namespace VeldaRia.ORKFramework.Combatants
 					}
 					if (typeMatch)
 					{
-						list.Add(this.slots[i].Equipment);
+						list.Add(new ShopWrapperShortcut(this.slots[i].Equipment, null));
 					}
 				}
 			}
+		}
+
+		/// <summary>
+		/// True if the list wraps the shortcut.
+		/// </summary>
+		/// <param name="list">The list.</param>
+		/// <param name="shortcut">The shortcut.</param>
+		public static bool ContainsShortcut(List<ShopWrapperShortcut> list, IPriceShortcut shortcut)
+		{
+			for (int i = 0; i < list.Count; i++)
+			{
+				if (list[i].Shortcut == shortcut)
+				{
+					return true;
+				}
+			}
+			return false;
 		}
 
 		/// <summary>

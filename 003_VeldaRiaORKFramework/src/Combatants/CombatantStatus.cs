@@ -741,6 +741,16 @@ namespace VeldaRia.ORKFramework.Combatants
 		}
 
 		/// <summary>
+		/// Adds the combatant's bonuses to the information (e.g. on top of a previewed ability's bonuses),
+		/// using its equipment and class slots where set.
+		/// </summary>
+		/// <param name="info">The information.</param>
+		public virtual void GetStatusChanges(ref StatusPreviewInformation info)
+		{
+			info = this.GetStatusChanges(info);
+		}
+
+		/// <summary>
 		/// Collects the bonuses into the information, using its equipment and class slots where set.
 		/// </summary>
 		/// <param name="info">The information.</param>

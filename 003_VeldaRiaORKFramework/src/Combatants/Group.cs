@@ -1284,17 +1284,43 @@ namespace VeldaRia.ORKFramework
 		}
 
 		/// <summary>
-		/// Adds the sellable members and the sellable equipment they wear to the list.
+		/// Adds the sellable members (not the leader) of the item types to the list (e.g. of a shop).
 		/// </summary>
 		/// <param name="list">The list.</param>
-		/// <param name="types">Receives the item types of the added shortcuts.</param>
-		/// <param name="checkParent">True, if parent types are added.</param>
-		public virtual void GetSellable(ref List<IShortcut> list, List<ItemType> types, bool checkParent)
+		/// <param name="types">The item types, all for null or empty.</param>
+		/// <param name="checkParent">True, if sub types count.</param>
+		public virtual void GetSellable(ref List<ShopWrapperShortcut> list, List<ItemType> types, bool checkParent)
 		{
 			for (int i = 0; i < this.member.Count; i++)
 			{
-				this.member[i].Equipment.GetSellable(ref list, types, checkParent);
+				if (this.member[i] != this.leader)
+				{
+					CombatantShortcut shortcut = new CombatantShortcut(this.member[i], 1);
+					if (shortcut.Sellable)
+					{
+						bool typeMatch = types == null || types.Count == 0;
+						for (int j = 0; !typeMatch && j < types.Count; j++)
+						{
+							typeMatch = shortcut.IsItemType(types[j], checkParent);
+						}
+						if (typeMatch)
+						{
+							list.Add(new ShopWrapperShortcut(shortcut, null));
+						}
+					}
+				}
 			}
+		}
+
+		/// <summary>
+		/// Adds the sellable members (not the leader) of an item type to the list (e.g. of a shop).
+		/// </summary>
+		/// <param name="list">The list.</param>
+		/// <param name="type">The item type, all for null.</param>
+		/// <param name="checkParent">True, if sub types count.</param>
+		public virtual void GetSellable(ref List<ShopWrapperShortcut> list, ItemType type, bool checkParent)
+		{
+			this.GetSellable(ref list, type != null ? new List<ItemType>() { type } : null, checkParent);
 		}
 
 		/// <summary>
