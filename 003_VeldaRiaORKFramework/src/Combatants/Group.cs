@@ -1138,6 +1138,30 @@ namespace VeldaRia.ORKFramework
 		}
 
 		/// <summary>
+		/// Gets the member at an offset to a member among the members of a scope (wrapping around).
+		/// </summary>
+		/// <param name="combatant">The member.</param>
+		/// <param name="offset">The offset.</param>
+		/// <param name="scope">The members counted (e.g. the battle members).</param>
+		/// <returns>The member at the offset, null if the member isn't in the scope.</returns>
+		public virtual Combatant GetOffset(Combatant combatant, int offset, MenuCombatantScope scope)
+		{
+			List<Combatant> list = new List<Combatant>();
+			this.GetMembers(scope, ref list);
+			int index = list.IndexOf(combatant);
+			if (index < 0)
+			{
+				return null;
+			}
+			index = (index + offset) % list.Count;
+			if (index < 0)
+			{
+				index += list.Count;
+			}
+			return list[index];
+		}
+
+		/// <summary>
 		/// Gets the next member in a direction that the player can control (wrapping around).
 		/// </summary>
 		/// <param name="combatant">The member.</param>
