@@ -1,5 +1,6 @@
 using Elsewhere.Host;
 using UnityEngine;
+using VeldaRia.Makinom;
 using VeldaRia.ORKFramework;
 using Xunit;
 
@@ -7,7 +8,7 @@ namespace Elsewhere.Tests
 {
 	/// <summary>
 	/// The core's combatants: created from the project's combatant setting, their status values kept
-	/// within bounds, experience raising the level, groups taking them in.
+	/// within bounds, experience raising the level, the death value killing them, groups taking them in.
 	/// </summary>
 	public class CombatantTests
 	{
@@ -76,6 +77,28 @@ namespace Elsewhere.Tests
 			// Reaching it raises the level by one.
 			experience.AddValueAccess(1, checkLevelUp: true);
 			Assert.Equal(2, hero.Status.Level);
+		}
+
+		[Fact]
+		public void ReachingTheDeathValueKillsTheCombatant()
+		{
+			// A consumable "Life" bound by the project's HP, the combatant dying at its minimum.
+			MakinomProjectAsset project = ProjectData.Create();
+			StatusValueAsset hpAsset = project.GetAssets<StatusValueAsset>()[0];
+			StatusValueAsset lifeAsset = ScriptableObject.CreateInstance<StatusValueAsset>();
+			lifeAsset.Settings = new StatusValueSetting("Life", hpAsset, StatusValueDeathType.OnMinimum, false);
+			project.Add(lifeAsset);
+			Core.Start(project);
+
+			Combatant hero = new Combatant(ORK.Combatants.Get(0), new Group(), false, false);
+			hero.Init(1, 1, null, false, false, false, false, false, false);
+			StatusValue life = hero.Status.Get(ORK.StatusValues.Get(2));
+			Assert.False(hero.Status.IsDead);
+
+			life.AddValueAccess(-1000, checkDeath: true);
+
+			Assert.Equal(life.GetMinValue(), life.GetValue());
+			Assert.True(hero.Status.IsDead);
 		}
 
 		[Fact]
