@@ -955,7 +955,7 @@ namespace VeldaRia.ORKFramework.Combatants
 					}
 					if (ORK.BattleEnd.levelUp.combineLevelUps && levelUp.Count > 0)
 					{
-						levelUp[0].Add(content, ORK.BattleEnd.levelUp.GetLevelUpSeparatorText(this.owner));
+						this.CombineLevelUp(levelUp[0], content, ORK.BattleEnd.levelUp.GetLevelUpSeparatorText(this.owner));
 					}
 					else
 					{
@@ -969,6 +969,22 @@ namespace VeldaRia.ORKFramework.Combatants
 				this.owner.Class.CheckLevelUpContent(classLevel, ref levelUp);
 			}
 			return levelUp;
+		}
+
+		/// <summary>
+		/// Combines a level up text into the first level up text: its main text follows after the separator,
+		/// its additional texts are added.
+		/// </summary>
+		/// <param name="combined">The first level up text.</param>
+		/// <param name="content">The level up text added to it.</param>
+		/// <param name="separator">The separator text.</param>
+		protected virtual void CombineLevelUp(UIContent combined, UIContent content, string separator)
+		{
+			combined.mainContent.text += separator + content.mainContent.text;
+			for (int i = 0; i < content.additionalContent.Count; i++)
+			{
+				combined.Add(content.additionalContent[i]);
+			}
 		}
 
 		/// <summary>
