@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using UnityEngine;
 using VeldaRia.Makinom;
 
 namespace VeldaRia.ORKFramework
@@ -9,7 +10,7 @@ namespace VeldaRia.ORKFramework
 	/// The key is the combatant's GUID, followed by the faction, class, level and class level the
 	/// bestiary separates by, each after a ';'.
 	/// </summary>
-	public class BestiaryEntry : IMarkNewContent, ISaveData
+	public class BestiaryEntry : IMarkNewContent, ISaveData, IContent, IPortraitContent
 	{
 		/// <summary>
 		/// The key of the entry.
@@ -188,6 +189,90 @@ namespace VeldaRia.ORKFramework
 			}
 			return this.combatant;
 		}
+
+		#region Content
+		/// <summary>
+		/// Gets the ID of the entry's combatant setting, -1 if the setting doesn't exist.
+		/// </summary>
+		public virtual int ID
+		{
+			get { return this.setting != null ? this.setting.ID : -1; }
+		}
+
+		/// <summary>
+		/// Gets the name of the entry's combatant.
+		/// </summary>
+		public virtual string GetName()
+		{
+			Combatant shown = this.GetCombatant();
+			return shown != null ? shown.GetName() : "";
+		}
+
+		/// <summary>
+		/// Gets the short name of the entry's combatant.
+		/// </summary>
+		public virtual string GetShortName()
+		{
+			Combatant shown = this.GetCombatant();
+			return shown != null ? shown.GetShortName() : "";
+		}
+
+		/// <summary>
+		/// Gets the description of the entry's combatant.
+		/// </summary>
+		public virtual string GetDescription()
+		{
+			Combatant shown = this.GetCombatant();
+			return shown != null ? shown.GetDescription() : "";
+		}
+
+		/// <summary>
+		/// Gets the icon sprite of the entry's combatant.
+		/// </summary>
+		public virtual Sprite GetIconSprite()
+		{
+			Combatant shown = this.GetCombatant();
+			return shown != null ? shown.GetIconSprite() : null;
+		}
+
+		/// <summary>
+		/// Gets the icon texture of the entry's combatant.
+		/// </summary>
+		public virtual Texture GetIconTexture()
+		{
+			Combatant shown = this.GetCombatant();
+			return shown != null ? shown.GetIconTexture() : null;
+		}
+
+		/// <summary>
+		/// Gets the icon text code of the entry's combatant.
+		/// </summary>
+		public virtual string GetIconTextCode()
+		{
+			Combatant shown = this.GetCombatant();
+			return shown != null ? shown.GetIconTextCode() : "";
+		}
+
+		/// <summary>
+		/// Gets the custom content of the entry's combatant.
+		/// </summary>
+		/// <param name="contentKey">The content key.</param>
+		public virtual string GetCustomContent(string contentKey)
+		{
+			Combatant shown = this.GetCombatant();
+			return shown != null ? shown.GetCustomContent(contentKey) : "";
+		}
+
+		/// <summary>
+		/// Gets the portrait of the entry's combatant, null if none.
+		/// </summary>
+		/// <param name="portraitType">The portrait type.</param>
+		public virtual IPortrait GetPortrait(PortraitTypeAsset portraitType)
+		{
+			Combatant shown = this.GetCombatant();
+			return shown != null ? shown.GetPortrait(portraitType) : null;
+		}
+		#endregion
 
 		/// <summary>
 		/// Adds the area the combatant was encountered in.

@@ -1201,6 +1201,22 @@ namespace VeldaRia.ORKFramework
 		}
 
 		/// <summary>
+		/// Gets the first battle member created from the combatant setting.
+		/// </summary>
+		/// <param name="setting">The combatant setting.</param>
+		public virtual Combatant GetBattle(CombatantSetting setting)
+		{
+			for (int i = 0; i < this.battle.Count; i++)
+			{
+				if (this.battle[i].Setting == setting)
+				{
+					return this.battle[i];
+				}
+			}
+			return null;
+		}
+
+		/// <summary>
 		/// Gets the first member of a combatant type.
 		/// </summary>
 		/// <param name="type">The combatant type.</param>
