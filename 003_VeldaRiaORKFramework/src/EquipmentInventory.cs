@@ -58,7 +58,7 @@ namespace VeldaRia.ORKFramework
 			{
 				for (int i = 0; i < this.itemTypes.Types.Count; i++)
 				{
-					if (this.HasSellable(this.itemTypes.Types[i]) && !list.Contains(this.itemTypes.Types[i]))
+					if (this.HasSellable(this.itemTypes.Types[i], true) && !list.Contains(this.itemTypes.Types[i]))
 					{
 						list.Add(this.itemTypes.Types[i]);
 					}
@@ -107,7 +107,7 @@ namespace VeldaRia.ORKFramework
 			{
 				for (int i = 0; i < this.itemTypes.Types.Count; i++)
 				{
-					if (this.HasSellable(this.itemTypes.Types[i]))
+					if (this.HasSellable(this.itemTypes.Types[i], true))
 					{
 						this.itemTypes.Types[i].AddTypeToList(parentType, ref list);
 					}

@@ -21,6 +21,13 @@ namespace VeldaRia.ORKFramework
 		string GetReuseTimeText(Combatant user, int decimals);
 
 		/// <summary>
+		/// Checks if the reuse time currently blocks the user from using the shortcut.
+		/// </summary>
+		/// <param name="user">The user.</param>
+		/// <returns><c>true</c> if the use is blocked.</returns>
+		bool IsReuseBlocked(Combatant user);
+
+		/// <summary>
 		/// Formats a reuse time.
 		/// </summary>
 		/// <param name="seconds">The time in seconds.</param>

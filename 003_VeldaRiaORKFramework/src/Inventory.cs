@@ -92,7 +92,7 @@ namespace VeldaRia.ORKFramework
 		/// </summary>
 		protected bool		useStackType = true;
 
-		protected GUIDCollection<IInventoryShortcut>	itemList = new GUIDCollection<IInventoryShortcut>();
+		protected Makinom.GUIDCollection<IInventoryShortcut>	itemList = new Makinom.GUIDCollection<IInventoryShortcut>();
 
 		/// <summary>
 		/// Occupied space includes equippedSpace whenever a limit is active. CheckSpace and
@@ -286,7 +286,7 @@ namespace VeldaRia.ORKFramework
 		/// <content><para class="lang-en">The item which was updated.</para></content>
 		/// <content><para class="lang-de">Das Item, welches aktualisiert wurde.</para></content>
 		/// </param>
-		public virtual void SetTimestamp(ITimestamp shortcut)
+		public virtual void SetTimestamp(Makinom.ITimestamp shortcut)
 		{
 			// Timestamps must be strictly increasing so that entries can be ordered by them. When
 			// game time has not advanced past the last stamp, it is nudged 0.01 ahead. For
@@ -479,7 +479,7 @@ namespace VeldaRia.ORKFramework
 		/// <content><para class="lang-en">True if CraftingInventory should get refreshed.</para></content>
 		/// <content><para class="lang-de">Wahr wenn die CraftingInventory aufgefrischt werden soll.</para></content>
 		/// </param>
-		public virtual void CheckDataChanged(bool checkCurrency, bool checkItems, bool checkEquipment, bool checkAIBehaviours, bool checkAIRulesets, bool checkCraftingRecipes)
+		public virtual void CheckDataChanged(bool checkCurrency, bool checkItems, bool checkEquipment, bool checkAIBehaviours, bool checkAIRulesets = false, bool checkCraftingRecipes = false)
 		{
 			// Each check is skipped when its sub-inventory was never created, so refreshing does
 			// not create empty sub-inventories.
@@ -971,7 +971,7 @@ namespace VeldaRia.ORKFramework
 		/// <content><para class="lang-en">The allowed quantiy.</para></content>
 		/// <content><para class="lang-de">Die erlaubte Anzahl.</para></content>
 		/// </returns>
-		public virtual int GetAllowedQuantity(IShortcut shortcut, int quantity)
+		public virtual int GetAllowedQuantity(IShortcut shortcut, int quantity = -1)
 		{
 			// A quantity of -1 means "use the shortcut's quantity". If the shortcut is null, -1 is
 			// kept.
@@ -1793,7 +1793,7 @@ namespace VeldaRia.ORKFramework
 		/// <content><para class="lang-en">True if the item could be added.</para></content>
 		/// <content><para class="lang-de">Wahr wenn der Gegenstand hinzugefügt wurde.</para></content>
 		/// </returns>
-		public virtual bool AddAccess(IShortcut item, bool showNotification, bool showConsole, bool markNewContent)
+		public virtual bool AddAccess(IShortcut item, bool showNotification = true, bool showConsole = true, bool markNewContent = true)
 		{
 			return ORK.Access.Inventory.Add(this, item, showNotification, showConsole, markNewContent);
 		}
@@ -1919,7 +1919,7 @@ namespace VeldaRia.ORKFramework
 		/// <content><para class="lang-en">Should a console message appear?</para></content>
 		/// <content><para class="lang-de">Soll eine Konsolennachricht erscheinen?</para></content>
 		/// </param>
-		public virtual void RemoveAccess(IShortcut item, int quantity, bool showNotification, bool showConsole)
+		public virtual void RemoveAccess(IShortcut item, int quantity = -1, bool showNotification = true, bool showConsole = true)
 		{
 			ORK.Access.Inventory.Remove(this, item, quantity, showNotification, showConsole);
 		}
@@ -2781,7 +2781,7 @@ namespace VeldaRia.ORKFramework
 		/// <content><para class="lang-en">The list of stealable shortcuts.</para></content>
 		/// <content><para class="lang-de">Die Liste der Shortcuts die gestohlen werden dürfen.</para></content>
 		/// </returns>
-		public virtual List<IInventoryShortcut> GetStealable(bool addItems, bool addEquipment)
+		public virtual List<IInventoryShortcut> GetStealable(bool addItems = true, bool addEquipment = true)
 		{
 			List<IInventoryShortcut> list = new List<IInventoryShortcut>();
 
