@@ -169,6 +169,11 @@ namespace VeldaRia.ORKFramework
 		protected bool actionFinished = false;
 
 		/// <summary>
+		/// The action was stopped, its battle animations don't continue.
+		/// </summary>
+		protected bool stopped = false;
+
+		/// <summary>
 		/// The action is performing its animations.
 		/// </summary>
 		protected bool performing = false;
@@ -993,7 +998,7 @@ namespace VeldaRia.ORKFramework
 		/// </summary>
 		protected virtual void PlayNextSchematic()
 		{
-			if (this.actionFinished)
+			if (this.stopped)
 			{
 				return;
 			}
@@ -1038,6 +1043,7 @@ namespace VeldaRia.ORKFramework
 		{
 			if (!this.actionFinished)
 			{
+				this.stopped = true;
 				for (int i = 0; i < this.schematics.Count; i++)
 				{
 					this.schematics[i].Value.Stop();
@@ -1048,11 +1054,13 @@ namespace VeldaRia.ORKFramework
 		}
 
 		/// <summary>
-		/// Marks the action as finished without ending it (e.g. a schematic finished it).
+		/// Ends the action right away (e.g. by a schematic), while its remaining battle
+		/// animation schematics continue.
 		/// </summary>
 		public virtual void SetActionFinished()
 		{
-			this.actionFinished = true;
+			// The action ends now, its remaining battle animation schematics still play.
+			this.EndAction();
 		}
 
 		/// <summary>
