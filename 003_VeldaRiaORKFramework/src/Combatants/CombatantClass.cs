@@ -1365,12 +1365,12 @@ instance.UseRemoveSchematic();
 				// back right after, so nothing in between may keep a reference to this.slot.
 				ClassSlot[] oldSlot = this.slot;
 				this.slot = info.classSlot;
-				this.GetStatusChanges(info.classSlot, ref info);
+				CombatantClass.GetStatusChanges(info.classSlot, ref info);
 				this.slot = oldSlot;
 			}
 			else
 			{
-				this.GetStatusChanges(this.slot, ref info);
+				CombatantClass.GetStatusChanges(this.slot, ref info);
 			}
 		}
 		/// <summary>
