@@ -559,7 +559,7 @@ namespace VeldaRia.ORKFramework
 					}
 				}
 			}
-			if (change < 0 && !ignoreBarrier)
+			if (change < 0 && !ignoreBarrier && this.IsConsumable())
 			{
 				for (int i = 0; i < this.setting.barrier.Length; i++)
 				{
@@ -713,7 +713,7 @@ namespace VeldaRia.ORKFramework
 		/// <param name="ignoreBarrier">True, if barriers don't consume the change.</param>
 		public void AddValuePreview(int change, ref int[] changes, bool ignoreBarrier)
 		{
-			if (change < 0 && !ignoreBarrier)
+			if (change < 0 && !ignoreBarrier && this.IsConsumable())
 			{
 				for (int i = 0; i < this.setting.barrier.Length; i++)
 				{
