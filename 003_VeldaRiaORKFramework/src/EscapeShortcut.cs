@@ -167,7 +167,7 @@ namespace VeldaRia.ORKFramework
 				&& !user.Status.IsDead
 				&& user.Battle.InBattle
 				&& !user.Actions.BlockActionUse
-				&& user.Actions.ActionState == ActionState.NONE
+				&& user.Actions.ActionState == CombatantActionState.Available
 				&& !user.Status.Effects.BlockEscape
 				&& (!checkTime || user.Battle.CanUse(ORK.Battle.GetEscapeActionCost(user)));
 		}

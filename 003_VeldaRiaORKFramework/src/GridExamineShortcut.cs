@@ -153,7 +153,7 @@ namespace VeldaRia.ORKFramework
 				&& !user.Status.IsDead
 				&& user.Battle.InBattle
 				&& !user.Actions.BlockActionUse
-				&& user.Actions.ActionState == ActionState.NONE
+				&& user.Actions.ActionState == CombatantActionState.Available
 				&& user.IsPlayerControlled()
 				&& !user.IsAIControlled()
 				&& (user.Battle.BattleMenu == null || 

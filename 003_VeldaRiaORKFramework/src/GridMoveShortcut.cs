@@ -198,7 +198,7 @@ namespace VeldaRia.ORKFramework
 				&& !user.Status.IsDead
 				&& user.Battle.InBattle
 				&& !user.Actions.BlockActionUse
-				&& user.Actions.ActionState == ActionState.NONE
+				&& user.Actions.ActionState == CombatantActionState.Available
 				&& user.Grid.CanMove
 				&& (user.Battle.BattleMenu == null || 
 						user.Battle.BattleMenu.Mode != BattleMenuMode.GridMove)

@@ -166,7 +166,7 @@ namespace VeldaRia.ORKFramework
 				&& !user.Status.IsDead
 				&& user.Battle.InBattle
 				&& !user.Actions.BlockActionUse
-				&& user.Actions.ActionState == ActionState.NONE
+				&& user.Actions.ActionState == CombatantActionState.Available
 				&& !user.Status.Effects.BlockAllActions
 				&& !user.Status.Effects.StopMovement
 				&& (user.Battle.BattleMenu == null || 

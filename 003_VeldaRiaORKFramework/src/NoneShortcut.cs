@@ -169,7 +169,7 @@ namespace VeldaRia.ORKFramework
 				&& !user.Status.IsDead
 				&& user.Battle.InBattle
 				&& !user.Actions.BlockActionUse
-				&& user.Actions.ActionState == ActionState.NONE
+				&& user.Actions.ActionState == CombatantActionState.Available
 				&& (!checkTime || user.Battle.CanUse(ORK.Battle.GetNoneActionCost(user)));
 		}
 		/// <summary>

@@ -144,7 +144,7 @@ namespace VeldaRia.ORKFramework.UI
 							position = Vector2.Lerp(this.timebar.EmptyCastPosition, this.timebar.FullCastPosition, 
 							                        ValueHelper.GetPercent(combatant.Actions.CastTime, 0, combatant.Actions.CastTimeMax));
 						}
-						else if (combatant.Actions.ActionState != ActionState.None && combatant.Status.IsDead == false)
+						else if (combatant.Actions.ActionState != CombatantActionState.Available && combatant.Status.IsDead == false)
 						{
 							position = this.timebar.FullCastPosition;
 						}

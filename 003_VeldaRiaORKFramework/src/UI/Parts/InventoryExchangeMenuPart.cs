@@ -360,7 +360,7 @@ namespace VeldaRia.ORKFramework.UI.Parts
 		{
 			// While the combatant runs an action, one refresh is marked on entering and one on
 			// leaving that state, not a refresh every tick.
-			if (this.screen.Combatant.Actions.ActionState != ActionState.None)
+			if (this.screen.Combatant.Actions.ActionState != CombatantActionState.Available)
 			{
 				if (!this.inActionRefresh)
 				{

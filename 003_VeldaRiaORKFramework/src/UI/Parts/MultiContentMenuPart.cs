@@ -504,7 +504,7 @@ namespace VeldaRia.ORKFramework.UI.Parts
 			// returns. Item activity in CreateItemChoices depends on the idle state, so the
 			// buttons would stay stale otherwise. The flag stops this from rebuilding on every
 			// tick.
-			if (screen.Combatant.Actions.ActionState != ActionState.Idle)
+			if (screen.Combatant.Actions.ActionState != CombatantActionState.Available)
 			{
 				if (!inActionRefresh)
 				{
@@ -1562,7 +1562,7 @@ namespace VeldaRia.ORKFramework.UI.Parts
 							// Otherwise, with a "use" default action, it must be usable in the
 							// field, must not target enemies, and the combatant must be idle.
 							tButton.IsActive = (AcceptCallsSubMenu && subMenu.CanUseSubMenu(items[i], this))
-								|| ((!defaultAction.settings.IsUse || (items[i].IsUseable(UseableIn.Field) && (selection == null || !selection.TargetEnemy()) && screen.Combatant.Actions.ActionState == ActionState.Idle)) && defaultAction.settings.CanUse(items[i], this));
+								|| ((!defaultAction.settings.IsUse || (items[i].IsUseable(UseableIn.Field) && (selection == null || !selection.TargetEnemy()) && screen.Combatant.Actions.ActionState == CombatantActionState.Available)) && defaultAction.settings.CanUse(items[i], this));
 							listPortrait.SetButtonPortrait(tButton, items[i], screen.Combatant);
 							drag.Use(tButton, wrapper);
 							tButton.SchematicContext = items[i];
