@@ -364,7 +364,7 @@ namespace VeldaRia.ORKFramework.UI.Parts
 		{
             // The item list depends on the combatant's action state, so a refresh is marked once
             // when an action starts and once when it ends rather than every tick.
-            if (this.screen.Combatant.Actions.ActionState != ActionStateType.None)
+            if (this.screen.Combatant.Actions.ActionState != CombatantActionState.Available)
             {
                 if (!this.inActionRefresh)
                 {
@@ -1345,7 +1345,7 @@ namespace VeldaRia.ORKFramework.UI.Parts
 										(!shortcut.IsUseable(UseableIn.Field) ||
 											(target != null && 
 												target.TargetEnemy()) ||
-											this.screen.Combatant.Actions.ActionState != ActionStateType.None)) &&
+											this.screen.Combatant.Actions.ActionState != CombatantActionState.Available)) &&
 										setting.settings.CanUse(shortcut, this));
                                 this.itemPortrait.SetButtonPortrait(content, shortcut, this.screen.Combatant);
                                 this.drag.Use(content, dsw);
