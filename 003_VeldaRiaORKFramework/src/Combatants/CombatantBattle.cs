@@ -292,11 +292,20 @@ namespace VeldaRia.ORKFramework.Combatants
 		}
 
 		/// <summary>
-		/// Gets the maximum action time.
+		/// Gets or sets the maximum action time (the action time is lowered to it if above).
 		/// </summary>
 		public virtual float ActionTimeMax
 		{
 			get { return this.actionTimeMax; }
+			set
+			{
+				this.actionTimeMax = value;
+				if (this.actionTime > this.actionTimeMax)
+				{
+					this.actionTime = this.actionTimeMax;
+				}
+				this.owner.Events.FireActionTimeChanged();
+			}
 		}
 
 		/// <summary>
@@ -540,6 +549,15 @@ namespace VeldaRia.ORKFramework.Combatants
 		public virtual bool CheckActionCost(float cost)
 		{
 			return this.usedActionBar + cost <= this.actionBar;
+		}
+
+		/// <summary>
+		/// True if the action cost (calculated for the combatant) fits in the remaining action bar.
+		/// </summary>
+		/// <param name="cost">The action cost, null costs nothing.</param>
+		public virtual bool CheckActionCost(ActionCost cost)
+		{
+			return this.CheckActionCost(cost != null ? cost.GetCost(this.owner) : 0);
 		}
 
 		/// <summary>

@@ -949,6 +949,49 @@ namespace VeldaRia.ORKFramework
 		}
 
 		/// <summary>
+		/// Gets the battle reserve members.
+		/// </summary>
+		public virtual List<Combatant> GetBattleReserve()
+		{
+			return new List<Combatant>(this.battleReserve);
+		}
+
+		/// <summary>
+		/// Gets the members created from a combatant setting.
+		/// </summary>
+		/// <param name="setting">The combatant setting.</param>
+		public virtual List<Combatant> GetMembers(CombatantSetting setting)
+		{
+			List<Combatant> list = new List<Combatant>();
+			for (int i = 0; i < this.member.Count; i++)
+			{
+				if (this.member[i].Setting == setting)
+				{
+					list.Add(this.member[i]);
+				}
+			}
+			return list;
+		}
+
+		/// <summary>
+		/// Gets the members of a combatant type.
+		/// </summary>
+		/// <param name="type">The combatant type.</param>
+		/// <param name="useSubTypes">True, if members of the type's sub types are included.</param>
+		public virtual List<Combatant> GetMembers(CombatantType type, bool useSubTypes)
+		{
+			List<Combatant> list = new List<Combatant>();
+			for (int i = 0; i < this.member.Count; i++)
+			{
+				if (this.member[i].Setting.IsType(type, useSubTypes))
+				{
+					list.Add(this.member[i]);
+				}
+			}
+			return list;
+		}
+
+		/// <summary>
 		/// Adds the members not in the battle group to the list.
 		/// </summary>
 		/// <param name="list">The list.</param>
@@ -970,6 +1013,15 @@ namespace VeldaRia.ORKFramework
 		public virtual void GetLockedBattle(ref List<Combatant> list)
 		{
 			list.AddRange(this.lockedBattle);
+		}
+
+		/// <summary>
+		/// Adds the members to the list.
+		/// </summary>
+		/// <param name="list">The list.</param>
+		public virtual void GetGroup(ref List<Combatant> list)
+		{
+			list.AddRange(this.member);
 		}
 
 		/// <summary>
@@ -1086,6 +1138,30 @@ namespace VeldaRia.ORKFramework
 		}
 
 		/// <summary>
+		/// Gets the member at an offset to a member among the members of a scope (wrapping around).
+		/// </summary>
+		/// <param name="combatant">The member.</param>
+		/// <param name="offset">The offset.</param>
+		/// <param name="scope">The members counted (e.g. the battle members).</param>
+		/// <returns>The member at the offset, null if the member isn't in the scope.</returns>
+		public virtual Combatant GetOffset(Combatant combatant, int offset, MenuCombatantScope scope)
+		{
+			List<Combatant> list = new List<Combatant>();
+			this.GetMembers(scope, ref list);
+			int index = list.IndexOf(combatant);
+			if (index < 0)
+			{
+				return null;
+			}
+			index = (index + offset) % list.Count;
+			if (index < 0)
+			{
+				index += list.Count;
+			}
+			return list[index];
+		}
+
+		/// <summary>
 		/// Gets the next member in a direction that the player can control (wrapping around).
 		/// </summary>
 		/// <param name="combatant">The member.</param>
@@ -1117,6 +1193,39 @@ namespace VeldaRia.ORKFramework
 			for (int i = 0; i < this.member.Count; i++)
 			{
 				if (this.member[i].Setting == setting)
+				{
+					return this.member[i];
+				}
+			}
+			return null;
+		}
+
+		/// <summary>
+		/// Gets the first battle member created from the combatant setting.
+		/// </summary>
+		/// <param name="setting">The combatant setting.</param>
+		public virtual Combatant GetBattle(CombatantSetting setting)
+		{
+			for (int i = 0; i < this.battle.Count; i++)
+			{
+				if (this.battle[i].Setting == setting)
+				{
+					return this.battle[i];
+				}
+			}
+			return null;
+		}
+
+		/// <summary>
+		/// Gets the first member of a combatant type.
+		/// </summary>
+		/// <param name="type">The combatant type.</param>
+		/// <param name="useSubTypes">True, if members of the type's sub types are included.</param>
+		public virtual Combatant GetMember(CombatantType type, bool useSubTypes)
+		{
+			for (int i = 0; i < this.member.Count; i++)
+			{
+				if (this.member[i].Setting.IsType(type, useSubTypes))
 				{
 					return this.member[i];
 				}
@@ -1215,17 +1324,43 @@ namespace VeldaRia.ORKFramework
 		}
 
 		/// <summary>
-		/// Adds the sellable members and the sellable equipment they wear to the list.
+		/// Adds the sellable members (not the leader) of the item types to the list (e.g. of a shop).
 		/// </summary>
 		/// <param name="list">The list.</param>
-		/// <param name="types">Receives the item types of the added shortcuts.</param>
-		/// <param name="checkParent">True, if parent types are added.</param>
-		public virtual void GetSellable(ref List<IShortcut> list, List<ItemType> types, bool checkParent)
+		/// <param name="types">The item types, all for null or empty.</param>
+		/// <param name="checkParent">True, if sub types count.</param>
+		public virtual void GetSellable(ref List<ShopWrapperShortcut> list, List<ItemType> types, bool checkParent)
 		{
 			for (int i = 0; i < this.member.Count; i++)
 			{
-				this.member[i].Equipment.GetSellable(ref list, types, checkParent);
+				if (this.member[i] != this.leader)
+				{
+					CombatantShortcut shortcut = new CombatantShortcut(this.member[i], 1);
+					if (shortcut.Sellable)
+					{
+						bool typeMatch = types == null || types.Count == 0;
+						for (int j = 0; !typeMatch && j < types.Count; j++)
+						{
+							typeMatch = shortcut.IsItemType(types[j], checkParent);
+						}
+						if (typeMatch)
+						{
+							list.Add(new ShopWrapperShortcut(shortcut, null));
+						}
+					}
+				}
 			}
+		}
+
+		/// <summary>
+		/// Adds the sellable members (not the leader) of an item type to the list (e.g. of a shop).
+		/// </summary>
+		/// <param name="list">The list.</param>
+		/// <param name="type">The item type, all for null.</param>
+		/// <param name="checkParent">True, if sub types count.</param>
+		public virtual void GetSellable(ref List<ShopWrapperShortcut> list, ItemType type, bool checkParent)
+		{
+			this.GetSellable(ref list, type != null ? new List<ItemType>() { type } : null, checkParent);
 		}
 
 		/// <summary>
