@@ -8,7 +8,7 @@ namespace VeldaRia.ORKFramework
 	/// <summary>
 	/// A research item of a combatant's research tree: its research count, whether it's in research and its progress.
 	/// </summary>
-	public class ResearchItem : IContent, ITypeContent, ISaveData
+	public class ResearchItem : IPreviewable, ITypeContent, ISaveData
 	{
 		/// <summary>
 		/// The research tree the item belongs to.
@@ -384,7 +384,7 @@ namespace VeldaRia.ORKFramework
 		/// <param name="showNotification">Show a notification.</param>
 		/// <param name="showConsole">Show a console text.</param>
 		/// <returns><c>true</c> if the research started.</returns>
-		public virtual bool StartResearch(bool showNotification, bool showConsole)
+		public virtual bool StartResearch(bool showNotification = true, bool showConsole = true)
 		{
 			if (this.CanResearch())
 			{
@@ -431,7 +431,7 @@ namespace VeldaRia.ORKFramework
 		/// <param name="showNotification">Show a notification.</param>
 		/// <param name="showConsole">Show a console text.</param>
 		/// <returns><c>true</c> if the research was canceled.</returns>
-		public virtual bool CancelResearch(bool showNotification, bool showConsole)
+		public virtual bool CancelResearch(bool showNotification = true, bool showConsole = true)
 		{
 			if (this.CanCancel())
 			{

@@ -60,6 +60,63 @@ namespace VeldaRia.Makinom.UI
 		{
 			return this.CheckTooltip(Maki.UI.Tooltip.TooltipContent);
 		}
+
+		/// <summary>
+		/// True when a content is accepted.
+		/// </summary>
+		public virtual bool CheckContent(object content)
+		{
+			return this.CheckTooltip(content);
+		}
+	}
+
+	/// <summary>
+	/// A check of a tooltip's content.
+	/// </summary>
+	public class TooltipCheck : BaseData
+	{
+		/// <summary>
+		/// The check.
+		/// </summary>
+		public BaseTooltipCheck settings;
+
+		public TooltipCheck()
+		{
+		}
+
+		/// <summary>
+		/// True when the check accepts a content.
+		/// </summary>
+		public bool Check(object content)
+		{
+			return this.settings != null && this.settings.CheckContent(content);
+		}
+
+		/// <summary>
+		/// True when all or one of the checks accept a content (no checks: accepted).
+		/// </summary>
+		public static bool Check(object content, TooltipCheck[] checks, Needed needed)
+		{
+			if(checks == null || checks.Length == 0)
+			{
+				return true;
+			}
+			for(int i = 0; i < checks.Length; i++)
+			{
+				if(checks[i].Check(content))
+				{
+					if(Needed.One == needed)
+					{
+						return true;
+					}
+				}
+				else if(Needed.All == needed)
+				{
+					return false;
+				}
+			}
+			return Needed.All == needed;
+		}
 	}
 
 	/// <summary>
@@ -388,6 +445,25 @@ namespace VeldaRia.Makinom.UI
 			}
 
 			/// <summary>
+			/// Closes the backgrounds (immediately: without closing time).
+			/// </summary>
+			public void Close(bool immediately)
+			{
+				for(int i = 0; i < this.boxes.Count; i++)
+				{
+					if(immediately)
+					{
+						this.boxes[i].CloseImmediately();
+					}
+					else
+					{
+						this.boxes[i].Close();
+					}
+				}
+				this.boxes.Clear();
+			}
+
+			/// <summary>
 			/// Closes the backgrounds.
 			/// </summary>
 			public void Close()
@@ -428,21 +504,40 @@ namespace VeldaRia.Makinom.UI
 	}
 
 	/// <summary>
-	/// A custom input of a menu that runs a schematic.
+	/// Custom settings applied to an input's content (text, dragging).
 	/// </summary>
 	public class UICustomInputSettings : BaseData
 	{
 		/// <summary>
-		/// The schematic.
+		/// Shows the custom input's text on an input.
 		/// </summary>
-		public AssetSelection<MakinomSchematicAsset> schematic = new AssetSelection<MakinomSchematicAsset>();
+		public bool useCustomText = false;
 
 		/// <summary>
-		/// Runs the schematic for a user, true when it started.
+		/// The custom text, &lt;text&gt; is replaced by the input's text.
 		/// </summary>
-		public bool Use(object user, IUIBox box)
+		public string text = "<text>";
+
+		/// <summary>
+		/// The input can be dragged.
+		/// </summary>
+		public bool isDragable = false;
+
+		/// <summary>
+		/// Applies the custom settings to an input's content.
+		/// </summary>
+		public void Use(UIInputContent content)
 		{
-			return Schematic.Play(this.schematic.StoredAsset, this, null, user, user, false) != null;
+			if(content != null)
+			{
+				if(this.useCustomText)
+				{
+					UIText custom = new UIText(this.text);
+					custom.Replace("<text>", content.mainContent.text);
+					content.mainContent.text = custom.text;
+				}
+				content.IsDragable = content.IsDragable || this.isDragable;
+			}
 		}
 	}
 
@@ -500,6 +595,14 @@ namespace VeldaRia.Makinom.UI
 		/// Resets the input to the option's value.
 		/// </summary>
 		public abstract void ResetValue(IDataCall call, UIInputContent input);
+
+		/// <summary>
+		/// The text shown on the option's foldout.
+		/// </summary>
+		public virtual string GetFoldoutInfo()
+		{
+			return this.ToString();
+		}
 	}
 
 	/// <summary>
@@ -699,14 +802,40 @@ namespace VeldaRia.Makinom.UI
 	}
 
 	/// <summary>
-	/// The portrait of an actor of a schematic.
+	/// The portrait of an actor of a schematic (of a portrait type).
 	/// </summary>
-	public class ActorPortraitSelection : BaseData
+	public class ActorPortraitSelection : PortraitSelection
 	{
 		/// <summary>
 		/// The actor.
 		/// </summary>
 		public int actorID = 0;
+
+		/// <summary>
+		/// The portrait of the actor's first object with portraits (the call is a schematic),
+		/// else of the call's user.
+		/// </summary>
+		public override IPortrait GetPortrait(IDataCall call)
+		{
+			Schematic schematic = call as Schematic;
+			if(schematic != null)
+			{
+				SchematicRuntimeActor actor = schematic.GetActor(this.actorID);
+				if(actor != null)
+				{
+					for(int i = 0; i < actor.Objects.Count; i++)
+					{
+						IPortraitContent content = actor.Objects[i] as IPortraitContent;
+						if(content != null)
+						{
+							return this.GetPortrait(content);
+						}
+					}
+				}
+				return null;
+			}
+			return base.GetPortrait(call);
+		}
 	}
 
 	/// <summary>
@@ -1387,5 +1516,20 @@ namespace VeldaRia.Makinom
 	public enum NotificationQueueType
 	{
 		Queue, Replace, Add
+	}
+
+	/// <summary>
+	/// Which data is saved with a save game.
+	/// </summary>
+	public enum SaveOption
+	{
+		None, Game, Save, Current, Scene, All, AllScenes
+	}
+
+	/// <summary>
+	/// Rotating a game object with a component (e.g. fading a rotation over time).
+	/// </summary>
+	public class RotateComponentSettings : BaseData
+	{
 	}
 }
