@@ -305,6 +305,15 @@ namespace VeldaRia.ORKFramework.Combatants
 		}
 
 		/// <summary>
+		/// Adds all bonuses the combatant currently has to the information.
+		/// </summary>
+		/// <param name="info">The information receiving the bonuses.</param>
+		public virtual void GetStatusBonus(ref StatusPreviewInformation info)
+		{
+			this.GetBonus(ref info);
+		}
+
+		/// <summary>
 		/// Gets the value of a normal status value from its base value and the bonuses.
 		/// </summary>
 		/// <param name="value">The status value.</param>
@@ -732,6 +741,16 @@ namespace VeldaRia.ORKFramework.Combatants
 		}
 
 		/// <summary>
+		/// Adds the combatant's bonuses to the information (e.g. on top of a previewed ability's bonuses),
+		/// using its equipment and class slots where set.
+		/// </summary>
+		/// <param name="info">The information.</param>
+		public virtual void GetStatusChanges(ref StatusPreviewInformation info)
+		{
+			info = this.GetStatusChanges(info);
+		}
+
+		/// <summary>
 		/// Collects the bonuses into the information, using its equipment and class slots where set.
 		/// </summary>
 		/// <param name="info">The information.</param>
@@ -936,7 +955,7 @@ namespace VeldaRia.ORKFramework.Combatants
 					}
 					if (ORK.BattleEnd.levelUp.combineLevelUps && levelUp.Count > 0)
 					{
-						levelUp[0].Add(content, ORK.BattleEnd.levelUp.GetLevelUpSeparatorText(this.owner));
+						this.CombineLevelUp(levelUp[0], content, ORK.BattleEnd.levelUp.GetLevelUpSeparatorText(this.owner));
 					}
 					else
 					{
@@ -950,6 +969,22 @@ namespace VeldaRia.ORKFramework.Combatants
 				this.owner.Class.CheckLevelUpContent(classLevel, ref levelUp);
 			}
 			return levelUp;
+		}
+
+		/// <summary>
+		/// Combines a level up text into the first level up text: its main text follows after the separator,
+		/// its additional texts are added.
+		/// </summary>
+		/// <param name="combined">The first level up text.</param>
+		/// <param name="content">The level up text added to it.</param>
+		/// <param name="separator">The separator text.</param>
+		protected virtual void CombineLevelUp(UIContent combined, UIContent content, string separator)
+		{
+			combined.mainContent.text += separator + content.mainContent.text;
+			for (int i = 0; i < content.additionalContent.Count; i++)
+			{
+				combined.Add(content.additionalContent[i]);
+			}
 		}
 
 		/// <summary>
