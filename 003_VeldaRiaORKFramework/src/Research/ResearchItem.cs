@@ -593,6 +593,19 @@ namespace VeldaRia.ORKFramework
 		/// <param name="text">The text.</param>
 		public virtual void ReplaceProgressCounts(UIContent text)
 		{
+			this.ReplaceProgressCounts(text.mainContent);
+			for (int i = 0; i < text.additionalContent.Count; i++)
+			{
+				this.ReplaceProgressCounts(text.additionalContent[i]);
+			}
+		}
+
+		/// <summary>
+		/// Replaces the progress and research count text codes of a text.
+		/// </summary>
+		/// <param name="text">The text.</param>
+		public virtual void ReplaceProgressCounts(UIText text)
+		{
 			float progress = this.ProgressValue;
 			float duration = this.DurationValue;
 			text.Replace("<progressmax2>", duration.ToString("0.00"));
@@ -611,6 +624,19 @@ namespace VeldaRia.ORKFramework
 		/// </summary>
 		/// <param name="text">The text.</param>
 		public static void ReplaceProgressCountsEmpty(UIContent text)
+		{
+			ResearchItem.ReplaceProgressCountsEmpty(text.mainContent);
+			for (int i = 0; i < text.additionalContent.Count; i++)
+			{
+				ResearchItem.ReplaceProgressCountsEmpty(text.additionalContent[i]);
+			}
+		}
+
+		/// <summary>
+		/// Removes the progress and research count text codes of a text (for content that isn't a research item).
+		/// </summary>
+		/// <param name="text">The text.</param>
+		public static void ReplaceProgressCountsEmpty(UIText text)
 		{
 			text.Replace("<progressmax2>", "");
 			text.Replace("<progressmax1>", "");
