@@ -2,7 +2,8 @@ using System.Collections.Generic;
 using VeldaRia.Makinom;
 using UnityEngine;
 
-namespace VeldaRia.ORKFramework.UI.Parts;
+namespace VeldaRia.ORKFramework.UI.Parts
+{
 
 using UI = VeldaRia.Makinom.UI;
 
@@ -1259,4 +1260,5 @@ public class BestiaryTypeMenuPart : BaseMenuPart, UI.IUIBoxControl, UI.IUIBoxInp
             }
         }
     }
+}
 }
