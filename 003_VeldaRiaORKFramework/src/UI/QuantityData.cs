@@ -33,7 +33,7 @@ public class QuantityData
 	public int availableQuantity = 0;
 	public int availableCurrency = 0;
 	
-	public QuantityData(Combatant combatant, bool inPause, QuantityCallback callback, IShortcut shortcut, int maxQuantity, int availableQuantity, Currency currency, int availableCurrency, QuantitySelectionMode mode, AddQuantity add, RemoveQuantity remove, QuantityQuestionControl question) {
+	public QuantityData(Combatant combatant, bool inPause, QuantityCallback callback, IShortcut shortcut, int maxQuantity, int availableQuantity, Currency currency, int availableCurrency, QuantitySelectionMode mode, AddQuantity add = null, RemoveQuantity remove = null, QuantityQuestionControl question = null) {
 		this.combatant = combatant;
 		this.inPause = inPause;
 		this.callback = callback;
