@@ -1,4 +1,5 @@
 using UnityEngine;
+using VeldaRia.Makinom;
 using VeldaRia.Makinom.Components;
 
 namespace VeldaRia.ORKFramework.Components
