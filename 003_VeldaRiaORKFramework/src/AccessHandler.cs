@@ -207,11 +207,51 @@ namespace VeldaRia.ORKFramework
 		}
 
 		/// <summary>
+		/// Upgrades the level of a shortcut: an ability, an equipment or an upgrade shortcut of one.
+		/// </summary>
+		/// <returns><c>true</c> if the level was upgraded.</returns>
+		public virtual bool LevelUpgrade(Combatant combatant, ILevelUpgrade upgrade, bool checkCosts, bool consumeCosts)
+		{
+			if (upgrade is AbilityShortcut)
+			{
+				return this.LevelUpgrade(combatant, (AbilityShortcut)upgrade, checkCosts, consumeCosts);
+			}
+			else if (upgrade is EquipShortcut)
+			{
+				return this.LevelUpgrade(combatant, (EquipShortcut)upgrade, checkCosts, consumeCosts);
+			}
+			else if (upgrade is UpgradeShortcut<AbilityShortcut>)
+			{
+				return ((UpgradeShortcut<AbilityShortcut>)upgrade).UpgradeLevel(combatant, checkCosts, consumeCosts);
+			}
+			else if (upgrade is UpgradeShortcut<EquipShortcut>)
+			{
+				return ((UpgradeShortcut<EquipShortcut>)upgrade).UpgradeLevel(combatant, checkCosts, consumeCosts);
+			}
+			return false;
+		}
+
+		/// <summary>
 		/// Spends a combatant's experience to level up an equipment.
 		/// </summary>
 		public virtual void SpendExperience(Combatant combatant, EquipShortcut equipment)
 		{
 			equipment.SpendExperience(combatant);
+		}
+
+		/// <summary>
+		/// Spends a combatant's experience to level up a shortcut (an ability or an equipment).
+		/// </summary>
+		public virtual void SpendExperience(Combatant combatant, ILevelUpSpend shortcut)
+		{
+			if (shortcut is AbilityShortcut)
+			{
+				((AbilityShortcut)shortcut).SpendExperience(combatant);
+			}
+			else if (shortcut is EquipShortcut)
+			{
+				this.SpendExperience(combatant, (EquipShortcut)shortcut);
+			}
 		}
 	}
 
@@ -600,6 +640,14 @@ namespace VeldaRia.ORKFramework
 		public virtual void UnequipClass(Combatant combatant, ClassSlotSetting slotSettings)
 		{
 			combatant.Class.Unequip(slotSettings);
+		}
+
+		/// <summary>
+		/// Unequips a class from the class slot of a combatant that holds it.
+		/// </summary>
+		public virtual void UnequipClass(Combatant combatant, Class settings)
+		{
+			combatant.Class.Unequip(settings);
 		}
 
 		/// <summary>
