@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using VeldaRia.Makinom;
 
 namespace VeldaRia.ORKFramework
@@ -7,12 +8,6 @@ namespace VeldaRia.ORKFramework
 	/// </summary>
 	public interface IStatusBonus
 	{
-		/// <summary>
-		/// Gets the bonus text.
-		/// </summary>
-		/// <returns>The bonus text.</returns>
-		string GetBonusText();
-
 		/// <summary>
 		/// Gets the status bonus in a new preview information.
 		/// </summary>
@@ -98,6 +93,13 @@ namespace VeldaRia.ORKFramework
 		/// </summary>
 		/// <param name="combatant">The combatant.</param>
 		bool CanUpgradeLevel(Combatant combatant);
+
+		/// <summary>
+		/// Adds the costs of the next level upgrade for the combatant to a list (e.g. for a HUD's cost list).
+		/// </summary>
+		/// <param name="combatant">The combatant.</param>
+		/// <param name="list">The list the costs are added to.</param>
+		void GetHUDCost(Combatant combatant, List<HUDBaseCostWrapper> list);
 	}
 
 	/// <summary>

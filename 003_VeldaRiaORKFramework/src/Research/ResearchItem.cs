@@ -8,7 +8,7 @@ namespace VeldaRia.ORKFramework
 	/// <summary>
 	/// A research item of a combatant's research tree: its research count, whether it's in research and its progress.
 	/// </summary>
-	public class ResearchItem : IContent, ITypeContent, ISaveData
+	public class ResearchItem : IPreviewable, ITypeContent, ISaveData
 	{
 		/// <summary>
 		/// The research tree the item belongs to.
@@ -384,7 +384,7 @@ namespace VeldaRia.ORKFramework
 		/// <param name="showNotification">Show a notification.</param>
 		/// <param name="showConsole">Show a console text.</param>
 		/// <returns><c>true</c> if the research started.</returns>
-		public virtual bool StartResearch(bool showNotification, bool showConsole)
+		public virtual bool StartResearch(bool showNotification = true, bool showConsole = true)
 		{
 			if (this.CanResearch())
 			{
@@ -431,7 +431,7 @@ namespace VeldaRia.ORKFramework
 		/// <param name="showNotification">Show a notification.</param>
 		/// <param name="showConsole">Show a console text.</param>
 		/// <returns><c>true</c> if the research was canceled.</returns>
-		public virtual bool CancelResearch(bool showNotification, bool showConsole)
+		public virtual bool CancelResearch(bool showNotification = true, bool showConsole = true)
 		{
 			if (this.CanCancel())
 			{
@@ -593,6 +593,19 @@ namespace VeldaRia.ORKFramework
 		/// <param name="text">The text.</param>
 		public virtual void ReplaceProgressCounts(UIContent text)
 		{
+			this.ReplaceProgressCounts(text.mainContent);
+			for (int i = 0; i < text.additionalContent.Count; i++)
+			{
+				this.ReplaceProgressCounts(text.additionalContent[i]);
+			}
+		}
+
+		/// <summary>
+		/// Replaces the progress and research count text codes of a text.
+		/// </summary>
+		/// <param name="text">The text.</param>
+		public virtual void ReplaceProgressCounts(UIText text)
+		{
 			float progress = this.ProgressValue;
 			float duration = this.DurationValue;
 			text.Replace("<progressmax2>", duration.ToString("0.00"));
@@ -611,6 +624,19 @@ namespace VeldaRia.ORKFramework
 		/// </summary>
 		/// <param name="text">The text.</param>
 		public static void ReplaceProgressCountsEmpty(UIContent text)
+		{
+			ResearchItem.ReplaceProgressCountsEmpty(text.mainContent);
+			for (int i = 0; i < text.additionalContent.Count; i++)
+			{
+				ResearchItem.ReplaceProgressCountsEmpty(text.additionalContent[i]);
+			}
+		}
+
+		/// <summary>
+		/// Removes the progress and research count text codes of a text (for content that isn't a research item).
+		/// </summary>
+		/// <param name="text">The text.</param>
+		public static void ReplaceProgressCountsEmpty(UIText text)
 		{
 			text.Replace("<progressmax2>", "");
 			text.Replace("<progressmax1>", "");
