@@ -30,7 +30,7 @@ namespace VeldaRia.ORKFramework
 		/// </summary>
 		public virtual IContent DescriptionContent
 		{
-			get { return this.content; }
+			get { return this.content != null ? this.content.Content : null; }
 		}
 
 		/// <summary>

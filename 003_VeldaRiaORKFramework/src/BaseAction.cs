@@ -372,17 +372,12 @@ namespace VeldaRia.ORKFramework
 		public abstract bool IsType(ActionType t);
 
 		/// <summary>
-		/// Gets the content (name, description, icon) of the action.
+		/// Gets the content (name, description, icon) of the action: its shortcut.
 		/// </summary>
 		/// <returns>The content.</returns>
 		public virtual IContent GetContent()
 		{
-			IShortcut shortcut = this.Shortcut;
-			if (shortcut != null)
-			{
-				return shortcut;
-			}
-			return new UIContent(this.GetName());
+			return this.Shortcut;
 		}
 
 		/// <summary>
@@ -601,6 +596,27 @@ namespace VeldaRia.ORKFramework
 			{
 				this.SetRandomTarget();
 			}
+		}
+
+		/// <summary>
+		/// Checks if the action can be calculated on targets: at least one target is given, or
+		/// the action has no targets.
+		/// </summary>
+		/// <param name="targets">The targets.</param>
+		/// <returns><c>true</c> if the action can be calculated.</returns>
+		public virtual bool HasTargets(List<Combatant> targets)
+		{
+			if (targets != null)
+			{
+				for (int i = 0; i < targets.Count; i++)
+				{
+					if (targets[i] != null)
+					{
+						return true;
+					}
+				}
+			}
+			return this.TargetNone();
 		}
 
 		/// <summary>

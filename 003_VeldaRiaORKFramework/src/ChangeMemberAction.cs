@@ -35,6 +35,15 @@ namespace VeldaRia.ORKFramework
 		}
 
 		/// <summary>
+		/// Gets the content (name, description, icon) of the action.
+		/// </summary>
+		/// <returns>The content.</returns>
+		public override IContent GetContent()
+		{
+			return ORK.BattleTexts.DummyChangeMemberAction;
+		}
+
+		/// <summary>
 		/// Checks if the action is the given action type.
 		/// </summary>
 		/// <param name="t">The action type.</param>

@@ -15,11 +15,62 @@ namespace VeldaRia.ORKFramework
 		/// </summary>
 		public GridShapeMask mask = new GridShapeMask(1);
 
+		[EditorHelp("In Local Space", "The area turns with the combatant's direction.\nIf disabled, the area keeps its orientation on the grid.", "")]
+		public bool inLocalSpace = true;
+
+		/// <summary>
+		/// The area turns with the combatant's direction.
+		/// </summary>
+		public bool InLocalSpace
+		{
+			get { return this.inLocalSpace; }
+		}
+
 		/// <summary>
 		/// Creates new area settings.
 		/// </summary>
 		public GridCellAreaSettings()
 		{
+		}
+
+		/// <summary>
+		/// Checks if all cells of the area around a cell exist and pass a check.
+		/// </summary>
+		/// <param name="combatant">The combatant.</param>
+		/// <param name="call">The call.</param>
+		/// <param name="cell">The combatant's cell.</param>
+		/// <param name="direction">The combatant's direction, -1 for its current direction.</param>
+		/// <param name="check">Checks the cells.</param>
+		/// <returns><c>true</c> if all area cells pass.</returns>
+		public virtual bool CheckSizeCells(Combatant combatant, IDataCall call, BattleGridCellComponent cell, int direction, GridCellCheck check)
+		{
+			if (cell == null)
+			{
+				return false;
+			}
+			List<BattleGridCellComponent> cells = new List<BattleGridCellComponent>();
+			this.GetCells(combatant, call, cell, direction, null, true, ref cells);
+			int needed = 0;
+			int count = this.mask.CoordCount;
+			for (int i = 0; i < count; i++)
+			{
+				if (this.mask.GetRotatedCoord(i, 0) != new CubeCoord(0, 0, 0))
+				{
+					needed++;
+				}
+			}
+			if (cells.Count < needed)
+			{
+				return false;
+			}
+			for (int i = 0; i < cells.Count; i++)
+			{
+				if (check != null && !check(cells[i]))
+				{
+					return false;
+				}
+			}
+			return true;
 		}
 
 		/// <summary>
@@ -43,7 +94,11 @@ namespace VeldaRia.ORKFramework
 			{
 				list = new List<BattleGridCellComponent>();
 			}
-			if (direction < 0)
+			if (!this.inLocalSpace)
+			{
+				direction = 0;
+			}
+			else if (direction < 0)
 			{
 				direction = BattleGridHelper.GetCombatantDirection(combatant, false);
 			}

@@ -75,6 +75,43 @@ namespace VeldaRia.ORKFramework
 		}
 
 		/// <summary>
+		/// Adds the combatants on the cells in range of an origin cell to a list.
+		/// </summary>
+		/// <param name="user">The user (decides who is an enemy).</param>
+		/// <param name="origin">The origin cell.</param>
+		/// <param name="list">The list the combatants are added to.</param>
+		/// <param name="check">Checks the cells, null for all cells.</param>
+		/// <param name="isEnemy">Enemies of the user.</param>
+		/// <param name="isDead">Dead combatants.</param>
+		/// <param name="inBattle">Combatants in battle.</param>
+		public virtual void GetCellCombatantsFromCell(Combatant user, BattleGridCellComponent origin, ref List<Combatant> list,
+			GridCellCheck check, Consider isEnemy, Consider isDead, Consider inBattle)
+		{
+			List<BattleGridCellComponent> cells = new List<BattleGridCellComponent>();
+			this.GetCells(user, origin, -1, ref cells);
+			List<Combatant> onCell = new List<Combatant>();
+			for (int i = 0; i < cells.Count; i++)
+			{
+				if (check == null || check(cells[i]))
+				{
+					onCell.Clear();
+					cells[i].GetCombatants(ref onCell);
+					for (int j = 0; j < onCell.Count; j++)
+					{
+						Combatant combatant = onCell[j];
+						if (!list.Contains(combatant) &&
+							(Consider.Ignore == isEnemy || combatant.IsEnemy(user) == (Consider.Yes == isEnemy)) &&
+							(Consider.Ignore == isDead || combatant.Status.IsDead == (Consider.Yes == isDead)) &&
+							(Consider.Ignore == inBattle || combatant.Battle.InBattle == (Consider.Yes == inBattle)))
+						{
+							list.Add(combatant);
+						}
+					}
+				}
+			}
+		}
+
+		/// <summary>
 		/// Adds the cells in range of an origin combatant's cell.
 		/// </summary>
 		/// <param name="user">The user.</param>

@@ -54,7 +54,21 @@ namespace VeldaRia.ORKFramework
 		/// <param name="index">The index.</param>
 		public Combatant this[int index]
 		{
-			get { return this.targets[index]; }
+			get { return index >= 0 && index < this.targets.Count ? this.targets[index] : null; }
+			set
+			{
+				// Each index is one target selection (group or individual); missing entries are
+				// empty until they are set.
+				while (this.targets.Count <= index)
+				{
+					this.targets.Add(null);
+				}
+				if (this.targets[index] != value)
+				{
+					this.targets[index] = value;
+					this.Changed();
+				}
+			}
 		}
 
 		/// <summary>
@@ -76,8 +90,10 @@ namespace VeldaRia.ORKFramework
 		/// <param name="target">The target.</param>
 		public virtual void Remove(Combatant target)
 		{
-			if (this.targets.Remove(target))
+			int index = this.targets.IndexOf(target);
+			if (target != null && index >= 0)
 			{
+				this.targets[index] = null;
 				this.Changed();
 			}
 		}
@@ -120,16 +136,16 @@ namespace VeldaRia.ORKFramework
 		}
 
 		/// <summary>
-		/// Removes dead targets and targets that left the battle.
+		/// Empties the entries of dead targets and targets that left the battle.
 		/// </summary>
 		protected virtual void Check()
 		{
 			for (int i = 0; i < this.targets.Count; i++)
 			{
-				if (this.targets[i] == null || this.targets[i].Status.IsDead ||
-					(this.owner != null && this.owner.Battle.InBattle && !this.targets[i].Battle.InBattle))
+				if (this.targets[i] != null && (this.targets[i].Status.IsDead ||
+					(this.owner != null && this.owner.Battle.InBattle && !this.targets[i].Battle.InBattle)))
 				{
-					this.targets.RemoveAt(i--);
+					this.targets[i] = null;
 				}
 			}
 		}
@@ -144,7 +160,7 @@ namespace VeldaRia.ORKFramework
 			this.Check();
 			for (int i = 0; i < this.targets.Count; i++)
 			{
-				if (this.targets[i].IsEnemy(user) || user.Status.Effects.AttackAllies)
+				if (this.targets[i] != null && (this.targets[i].IsEnemy(user) || user.Status.Effects.AttackAllies))
 				{
 					return this.targets[i];
 				}
@@ -163,7 +179,7 @@ namespace VeldaRia.ORKFramework
 			this.Check();
 			for (int i = 0; i < this.targets.Count; i++)
 			{
-				if (ability.CanTarget(user, this.targets[i]))
+				if (this.targets[i] != null && ability.CanTarget(user, this.targets[i]))
 				{
 					return this.targets[i];
 				}
@@ -182,7 +198,7 @@ namespace VeldaRia.ORKFramework
 			this.Check();
 			for (int i = 0; i < this.targets.Count; i++)
 			{
-				if (item.CanTarget(user, this.targets[i]))
+				if (this.targets[i] != null && item.CanTarget(user, this.targets[i]))
 				{
 					return this.targets[i];
 				}

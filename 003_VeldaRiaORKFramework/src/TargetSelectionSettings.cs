@@ -375,6 +375,25 @@ namespace VeldaRia.ORKFramework
 		}
 
 		/// <summary>
+		/// Adds the possible targets of the user to a list (each once).
+		/// </summary>
+		/// <param name="list">The list.</param>
+		/// <param name="user">The user.</param>
+		/// <param name="available">The available combatants, null for all combatants in battle range.</param>
+		/// <param name="variableSource">The variable source (ability or item).</param>
+		public virtual void GetPossibleTargets(ref List<Combatant> list, Combatant user, List<Combatant> available, IVariableSource variableSource)
+		{
+			List<Combatant> possible = this.GetPossibleTargets(user, available, variableSource);
+			for (int i = 0; i < possible.Count; i++)
+			{
+				if (!list.Contains(possible[i]))
+				{
+					list.Add(possible[i]);
+				}
+			}
+		}
+
+		/// <summary>
 		/// Checks if the user has possible targets.
 		/// </summary>
 		/// <param name="user">The user.</param>

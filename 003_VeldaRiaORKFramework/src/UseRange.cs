@@ -42,6 +42,11 @@ namespace VeldaRia.ORKFramework
 		public BattleSystemCheck battleSystemCheck = new BattleSystemCheck();
 
 		/// <summary>
+		/// The range as battle range.
+		/// </summary>
+		private BattleRangeSetting battleRange;
+
+		/// <summary>
 		/// Creates a new use range.
 		/// </summary>
 		public UseRange()
@@ -103,7 +108,7 @@ namespace VeldaRia.ORKFramework
 			{
 				return this.gridRange.gridRange;
 			}
-			return this.range.GetValue(user.Call);
+			return this.range.GetValue();
 		}
 
 		/// <summary>
@@ -283,6 +288,22 @@ namespace VeldaRia.ORKFramework
 				}
 			}
 			return list;
+		}
+
+		/// <summary>
+		/// Gets the range as battle range (maximum range and grid range).
+		/// </summary>
+		/// <returns>The battle range.</returns>
+		public virtual BattleRangeSetting GetRange()
+		{
+			if (this.battleRange == null)
+			{
+				this.battleRange = new BattleRangeSetting();
+			}
+			this.battleRange.useMax = !this.noRange;
+			this.battleRange.maxRange = this.range;
+			this.battleRange.gridSettings = this.noRange ? UseRange.NoneRange.gridRange : this.gridRange;
+			return this.battleRange;
 		}
 
 		/// <summary>

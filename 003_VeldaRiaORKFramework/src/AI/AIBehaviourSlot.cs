@@ -1,3 +1,4 @@
+using UnityEngine;
 using VeldaRia.Makinom;
 
 namespace VeldaRia.ORKFramework.AI
@@ -5,7 +6,7 @@ namespace VeldaRia.ORKFramework.AI
 	/// <summary>
 	/// A combatant's AI behaviour slot: holds the equipped AI behaviour.
 	/// </summary>
-	public class AIBehaviourSlot
+	public class AIBehaviourSlot : IContent
 	{
 		/// <summary>
 		/// The combatant owning the slot.
@@ -107,6 +108,86 @@ namespace VeldaRia.ORKFramework.AI
 				this.isHighlighted = highlighted;
 				this.owner.UI.FireChanged();
 			}
+		}
+
+		/// <summary>
+		/// The content shown for the slot: the equipped AI behaviour, or the empty slot content.
+		/// </summary>
+		protected virtual IContent Content
+		{
+			get
+			{
+				if (this.equipped != null)
+				{
+					return this.equipped;
+				}
+				return ORK.AIBehaviours.emptyContent;
+			}
+		}
+
+		/// <summary>
+		/// The index of the slot.
+		/// </summary>
+		public int ID
+		{
+			get { return this.index; }
+		}
+
+		/// <summary>
+		/// The name of the slot's content.
+		/// </summary>
+		public string GetName()
+		{
+			return this.Content.GetName();
+		}
+
+		/// <summary>
+		/// The short name of the slot's content.
+		/// </summary>
+		public string GetShortName()
+		{
+			return this.Content.GetShortName();
+		}
+
+		/// <summary>
+		/// The description of the slot's content.
+		/// </summary>
+		public string GetDescription()
+		{
+			return this.Content.GetDescription();
+		}
+
+		/// <summary>
+		/// The icon of the slot's content.
+		/// </summary>
+		public Sprite GetIconSprite()
+		{
+			return this.Content.GetIconSprite();
+		}
+
+		/// <summary>
+		/// The icon texture of the slot's content.
+		/// </summary>
+		public Texture GetIconTexture()
+		{
+			return this.Content.GetIconTexture();
+		}
+
+		/// <summary>
+		/// The icon text code of the slot's content.
+		/// </summary>
+		public string GetIconTextCode()
+		{
+			return this.Content.GetIconTextCode();
+		}
+
+		/// <summary>
+		/// A custom content of the slot's content.
+		/// </summary>
+		/// <param name="contentKey">The key of the custom content.</param>
+		public string GetCustomContent(string contentKey)
+		{
+			return this.Content.GetCustomContent(contentKey);
 		}
 
 		/// <summary>

@@ -31,6 +31,55 @@ namespace VeldaRia.ORKFramework.AI
 		[EditorArray("Add Battle AI", "Adds a battle AI.", "", "Remove", "Removes the battle AI.", "", isCopy = true, isMove = true)]
 		public AssetSelection<BattleAIAsset>[] battleAI = new AssetSelection<BattleAIAsset>[0];
 
+		[EditorArray("Add Secondary AI Type", "Adds a secondary AI type.", "", "Remove", "Removes the secondary AI type.", "", isCopy = true, isMove = true)]
+		public AssetSelection<AITypeAsset>[] secondaryAIType = new AssetSelection<AITypeAsset>[0];
+
+		[EditorHelp("Sympathy Change", "The faction sympathy change when the AI ruleset is taken from a combatant of another faction.", "")]
+		public float sympathyChange = 0;
+
+		[EditorHelp("Own Prefab", "Use an own prefab (e.g. when dropped).", "")]
+		public bool ownPrefab = false;
+
+		[EditorCondition("ownPrefab", true)]
+		[EditorEndCondition]
+		[EditorAutoInit]
+		public ItemPrefabSettings prefabSettings;
+
+		[EditorHelp("Own Inventory Schematics", "Use own schematics when the AI ruleset is added to or removed from an inventory.", "")]
+		public bool ownInventorySchematics = false;
+
+		[EditorCondition("ownInventorySchematics", true)]
+		[EditorEndCondition]
+		[EditorAutoInit]
+		public InventorySchematics inventorySchematics;
+
+		[EditorHelp("Own Notifications", "Use own notifications when the AI ruleset is added or removed.", "")]
+		public bool ownNotifications = false;
+
+		[EditorCondition("ownNotifications", true)]
+		[EditorAutoInit]
+		public AINotification addedNotification;
+
+		[EditorEndCondition]
+		[EditorAutoInit]
+		public AINotification removedNotification;
+
+		[EditorHelp("Own Add Text", "Use an own console text when the AI ruleset is added.", "")]
+		public bool ownConsoleAdd = false;
+
+		[EditorCondition("ownConsoleAdd", true)]
+		[EditorEndCondition]
+		[EditorAutoInit]
+		public ConsoleTextAI consoleAdd;
+
+		[EditorHelp("Own Remove Text", "Use an own console text when the AI ruleset is removed.", "")]
+		public bool ownConsoleRemove = false;
+
+		[EditorCondition("ownConsoleRemove", true)]
+		[EditorEndCondition]
+		[EditorAutoInit]
+		public ConsoleTextAI consoleRemove;
+
 		[EditorHelp("Item Type", "Select the primary item type of this AI ruleset.\nThe item type is used when listing AI rulesets in shops.", "")]
 		[EditorFoldout("AI Ruleset Settings", "Additional settings for this AI ruleset.", "")]
 		public AssetSelection<ItemTypeAsset> itemType = new AssetSelection<ItemTypeAsset>();
@@ -102,6 +151,52 @@ namespace VeldaRia.ORKFramework.AI
 		public override AITypeAsset TypeAsset
 		{
 			get { return this.aiType.StoredAsset; }
+		}
+
+		/// <summary>
+		/// The prefab settings (own or the inventory's).
+		/// </summary>
+		public virtual ItemPrefabSettings Prefab
+		{
+			get { return this.ownPrefab ? this.prefabSettings : ORK.InventorySettings.prefabSettings; }
+		}
+
+		/// <summary>
+		/// Checks if the AI type or a secondary AI type is the given type.
+		/// </summary>
+		/// <param name="type">The AI type.</param>
+		/// <param name="checkParent">Also check the parent types.</param>
+		/// <returns><c>true</c> if it is the type.</returns>
+		public override bool IsType(AIType type, bool checkParent)
+		{
+			if (base.IsType(type, checkParent))
+			{
+				return true;
+			}
+			for (int i = 0; i < this.secondaryAIType.Length; i++)
+			{
+				if (this.secondaryAIType[i].StoredAsset != null &&
+					this.secondaryAIType[i].StoredAsset.Settings.IsType(type, checkParent))
+				{
+					return true;
+				}
+			}
+			return false;
+		}
+
+		/// <summary>
+		/// Gets a secondary AI type, null if there is none at the index.
+		/// </summary>
+		/// <param name="index">The index.</param>
+		/// <returns>The AI type.</returns>
+		public virtual AIType GetSecondaryType(int index)
+		{
+			if (index >= 0 && index < this.secondaryAIType.Length &&
+				this.secondaryAIType[index].StoredAsset != null)
+			{
+				return this.secondaryAIType[index].StoredAsset.Settings;
+			}
+			return null;
 		}
 
 		/// <summary>

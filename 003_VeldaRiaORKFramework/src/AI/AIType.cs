@@ -28,6 +28,60 @@ namespace VeldaRia.ORKFramework.AI
 		[EditorAutoInit]
 		public UIShortcutSettings rulesetShortcutUI;
 
+		[EditorHelp("Own Behaviour Notifications", "Use own notifications when AI behaviours of this AI type are added or removed.", "")]
+		public bool behaviourOwnNotifications = false;
+
+		[EditorCondition("behaviourOwnNotifications", true)]
+		[EditorAutoInit]
+		public AINotification behaviourAddedNotification;
+
+		[EditorEndCondition]
+		[EditorAutoInit]
+		public AINotification behaviourRemovedNotification;
+
+		[EditorHelp("Own Behaviour Add Text", "Use an own console text when AI behaviours of this AI type are added.", "")]
+		public bool behaviourOwnConsoleAdd = false;
+
+		[EditorCondition("behaviourOwnConsoleAdd", true)]
+		[EditorEndCondition]
+		[EditorAutoInit]
+		public ConsoleTextAI behaviourConsoleAdd;
+
+		[EditorHelp("Own Behaviour Remove Text", "Use an own console text when AI behaviours of this AI type are removed.", "")]
+		public bool behaviourOwnConsoleRemove = false;
+
+		[EditorCondition("behaviourOwnConsoleRemove", true)]
+		[EditorEndCondition]
+		[EditorAutoInit]
+		public ConsoleTextAI behaviourConsoleRemove;
+
+		[EditorHelp("Own Ruleset Notifications", "Use own notifications when AI rulesets of this AI type are added or removed.", "")]
+		public bool rulesetOwnNotifications = false;
+
+		[EditorCondition("rulesetOwnNotifications", true)]
+		[EditorAutoInit]
+		public AINotification rulesetAddedNotification;
+
+		[EditorEndCondition]
+		[EditorAutoInit]
+		public AINotification rulesetRemovedNotification;
+
+		[EditorHelp("Own Ruleset Add Text", "Use an own console text when AI rulesets of this AI type are added.", "")]
+		public bool rulesetOwnConsoleAdd = false;
+
+		[EditorCondition("rulesetOwnConsoleAdd", true)]
+		[EditorEndCondition]
+		[EditorAutoInit]
+		public ConsoleTextAI rulesetConsoleAdd;
+
+		[EditorHelp("Own Ruleset Remove Text", "Use an own console text when AI rulesets of this AI type are removed.", "")]
+		public bool rulesetOwnConsoleRemove = false;
+
+		[EditorCondition("rulesetOwnConsoleRemove", true)]
+		[EditorEndCondition]
+		[EditorAutoInit]
+		public ConsoleTextAI rulesetConsoleRemove;
+
 		/// <summary>
 		/// Creates a new AI type.
 		/// </summary>

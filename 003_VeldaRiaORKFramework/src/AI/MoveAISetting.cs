@@ -41,6 +41,13 @@ namespace VeldaRia.ORKFramework.AI
 		public float detectionRange = 10;
 
 		/// <summary>
+		/// Hunting enemies.
+		/// </summary>
+		[EditorFoldout("Hunting", "Hunt enemies within a range.", "")]
+		[EditorEndFoldout]
+		public MoveAIReaction hunting = new MoveAIReaction();
+
+		/// <summary>
 		/// Fleeing from enemies.
 		/// </summary>
 		[EditorFoldout("Flee", "Flee from enemies within a range.", "")]
@@ -162,6 +169,17 @@ namespace VeldaRia.ORKFramework.AI
 		/// <param name="target">The target.</param>
 		/// <returns><c>true</c> if it flees.</returns>
 		public virtual bool IsFlee(Combatant user, Combatant target)
+		{
+			return this.Check(user, target);
+		}
+
+		/// <summary>
+		/// Checks if the user hunts a target.
+		/// </summary>
+		/// <param name="user">The user.</param>
+		/// <param name="target">The target.</param>
+		/// <returns><c>true</c> if it hunts.</returns>
+		public virtual bool IsHunting(Combatant user, Combatant target)
 		{
 			return this.Check(user, target);
 		}

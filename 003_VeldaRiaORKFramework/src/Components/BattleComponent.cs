@@ -63,6 +63,52 @@ namespace VeldaRia.ORKFramework.Components
 		protected bool running = false;
 
 		/// <summary>
+		/// The scene ID of the battle (a finished battle isn't started again), -1 for none.
+		/// </summary>
+		public int sceneID = -1;
+
+		/// <summary>
+		/// Sets the battle as finished (or not) in its scene.
+		/// </summary>
+		/// <param name="finished">The battle is finished.</param>
+		public virtual void SetSceneID(bool finished)
+		{
+			if (this.sceneID >= 0)
+			{
+				ORK.Game.Scene.BattleFinished(this.gameObject.scene.name, this.sceneID, finished);
+			}
+		}
+
+		/// <summary>
+		/// Places the battle spots of the combatants in battle on the ground.
+		/// </summary>
+		public virtual void PlaceSpotsOnGround()
+		{
+			List<Combatant> inBattle = ORK.Game.Combatants.GetInBattle();
+			for (int i = 0; i < inBattle.Count; i++)
+			{
+				if (inBattle[i].Object.BattleSpot != null)
+				{
+					this.SpotOnGround(inBattle[i].Object.BattleSpot);
+				}
+			}
+		}
+
+		/// <summary>
+		/// Places a battle spot on the ground (the height of the battle).
+		/// </summary>
+		/// <param name="spot">The battle spot.</param>
+		public virtual void SpotOnGround(GameObject spot)
+		{
+			if (spot != null)
+			{
+				Vector3 position = spot.transform.position;
+				position.y = this.transform.position.y;
+				spot.transform.position = position;
+			}
+		}
+
+		/// <summary>
 		/// Creates a temporary battle with combatants.
 		/// </summary>
 		/// <param name="combatants">The combatants fighting the player's group.</param>

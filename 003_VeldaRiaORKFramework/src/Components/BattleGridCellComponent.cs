@@ -567,6 +567,37 @@ namespace VeldaRia.ORKFramework.Components
 		}
 
 		/// <summary>
+		/// Checks if the cell has temporary cell events.
+		/// </summary>
+		/// <returns><c>true</c> if it has any.</returns>
+		public virtual bool HasAnyTemporaryCellEvents()
+		{
+			return this.temporaryEvents.Count > 0;
+		}
+
+		/// <summary>
+		/// Checks if the cell has a temporary cell event.
+		/// </summary>
+		/// <param name="key">The key of the cell event.</param>
+		/// <returns><c>true</c> if it has the event.</returns>
+		public virtual bool HasTemporaryCellEvent(string key)
+		{
+			return key != null && this.temporaryEvents.ContainsKey(key);
+		}
+
+		/// <summary>
+		/// Removes all temporary cell events.
+		/// </summary>
+		public virtual void ClearTemporaryCellEvents()
+		{
+			List<string> keys = new List<string>(this.temporaryEvents.Keys);
+			for (int i = 0; i < keys.Count; i++)
+			{
+				this.RemoveTemporaryCellEvent(keys[i]);
+			}
+		}
+
+		/// <summary>
 		/// Adds the cell events (own and temporary) to a list.
 		/// </summary>
 		/// <param name="list">The list.</param>

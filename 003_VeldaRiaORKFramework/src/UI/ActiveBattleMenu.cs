@@ -644,6 +644,7 @@ namespace VeldaRia.ORKFramework.UI
 			if (this.rayAction != null && targetIndex >= 0 && targetIndex < this.targets.Count)
 			{
 				this.targetHighlight.BeforeActionTarget = this.targets[targetIndex];
+				this.targetHighlight.SelectTargets(new List<Combatant>() { this.targets[targetIndex] });
 			}
 		}
 

@@ -37,6 +37,11 @@ namespace VeldaRia.ORKFramework.UI
 		protected IShortcut tooltipShortcut;
 
 		/// <summary>
+		/// The targets currently selected in the target selection.
+		/// </summary>
+		protected List<Combatant> selectedTargets = new List<Combatant>();
+
+		/// <summary>
 		/// Creates a new target highlight.
 		/// </summary>
 		public TargetHighlight()
@@ -66,6 +71,27 @@ namespace VeldaRia.ORKFramework.UI
 		{
 			get { return this.beforeActionTarget; }
 			set { this.beforeActionTarget = value; }
+		}
+
+		/// <summary>
+		/// The targets currently selected in the target selection.
+		/// </summary>
+		public List<Combatant> SelectedTargets
+		{
+			get { return this.selectedTargets; }
+		}
+
+		/// <summary>
+		/// Selects the targets of the target selection.
+		/// </summary>
+		/// <param name="targets">The targets.</param>
+		public virtual void SelectTargets(List<Combatant> targets)
+		{
+			this.selectedTargets.Clear();
+			if (targets != null)
+			{
+				this.selectedTargets.AddRange(targets);
+			}
 		}
 
 		/// <summary>
@@ -113,6 +139,7 @@ namespace VeldaRia.ORKFramework.UI
 		{
 			this.beforeActionTarget = null;
 			this.tooltipShortcut = null;
+			this.selectedTargets.Clear();
 			if (TargetHighlight.activeShortcut != null)
 			{
 				this.SetActiveShortcut(null, null);
