@@ -422,7 +422,7 @@ namespace VeldaRia.ORKFramework
 		/// </summary>
 		/// <returns>The status bonus.</returns>
 		/// <param name="value">Value.</param>
-		public static StatusPreviewInformation GetStatusBonus(object value)
+		public static StatusPreviewInformation GetStatusBonus(this object value)
 		{
 			// Null is returned when the value has no status bonus, rather than an empty preview.
 			IStatusBonus bonus = ToStatusBonus(value);
