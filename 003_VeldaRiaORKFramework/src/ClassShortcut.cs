@@ -1668,7 +1668,7 @@ namespace VeldaRia.ORKFramework
 					this.abilities = new List<ClassInstanceAbility>();
 				}
 				ClassInstanceAbility instanceAbility = new ClassInstanceAbility(
-					new AbilityShortcut(ability, level, isGroupAbility ? AbilityState.GroupAbility : AbilityState.ClassAbility),
+					new AbilityShortcut(ability, level, isGroupAbility ? AbilityState.Group : AbilityState.Class),
 					atLevel,
 					classLevel);
 				this.abilities.Add(instanceAbility);
