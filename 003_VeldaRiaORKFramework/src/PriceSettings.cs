@@ -274,7 +274,7 @@ namespace VeldaRia.ORKFramework
 				price *= quantity;
 
 				combatant.Inventory.RemoveAccess (new CurrencyShortcut (currency, price), price, 
-					checkAccess: true, notification: true);
+					showNotification: true);
 			}
 		}
 
@@ -458,7 +458,7 @@ namespace VeldaRia.ORKFramework
 					price *= quantity;
 
 					combatant.Inventory.AddAccess (new CurrencyShortcut (currency, price), 
-						checkAccess: true, showFull: true, notification: true);
+						showNotification: true);
 				}
 			}
 		}
