@@ -21,6 +21,50 @@ namespace VeldaRia.Makinom.Components
 		/// </summary>
 		public IHUD HUD;
 
+		private List<IHUDDrop> dropReceivers = new List<IHUDDrop>();
+
+		/// <summary>
+		/// The elements of the HUD that receive dropped content.
+		/// </summary>
+		public List<IHUDDrop> DropReceivers
+		{
+			get { return this.dropReceivers; }
+		}
+
+		/// <summary>
+		/// Registers an element that receives dropped content.
+		/// </summary>
+		public void RegisterDropReceived(IHUDDrop receiver)
+		{
+			if(receiver != null && !this.dropReceivers.Contains(receiver))
+			{
+				this.dropReceivers.Add(receiver);
+			}
+		}
+
+		/// <summary>
+		/// Unregisters an element that receives dropped content.
+		/// </summary>
+		public void UnregisterDropReceived(IHUDDrop receiver)
+		{
+			this.dropReceivers.Remove(receiver);
+		}
+
+		/// <summary>
+		/// Drops content on the HUD: the first receiver that uses it gets it, true when one did.
+		/// </summary>
+		public bool DropReceived(DragInfo drag)
+		{
+			for(int i = 0; i < this.dropReceivers.Count; i++)
+			{
+				if(this.dropReceivers[i].DropReceived(this.HUD, drag))
+				{
+					return true;
+				}
+			}
+			return false;
+		}
+
 		/// <summary>
 		/// Stores the component's settings before Unity serializes it.
 		/// </summary>
@@ -96,6 +140,14 @@ namespace VeldaRia.Makinom.Components
 			{
 				this.UserChanged();
 			}
+		}
+
+		/// <summary>
+		/// Sets a new user, keeping the input ID.
+		/// </summary>
+		public virtual void ForceUserUpdate(object user)
+		{
+			this.Init(user, this.inputID);
 		}
 
 		/// <summary>
@@ -352,14 +404,22 @@ namespace VeldaRia.Makinom.Components
 		/// </summary>
 		public float displayedValue = 0;
 
+		/// <summary>
+		/// Shows values on the bar.
+		/// </summary>
+		public virtual void UpdateContent(DataCall call, float value, float displayedValue, float minValue, float maxValue)
+		{
+			this.displayedValue = displayedValue;
+			this.filling = ValueHelper.GetPercent(displayedValue, minValue, maxValue);
+		}
+
 		public override void UpdateContent()
 		{
 			float value = 0, displayed = 0, min = 0, max = 0;
 			if(this.contentProvider != null &&
 				this.settings.GetValues(this.contentProvider.DataCall, ref value, ref displayed, ref min, ref max))
 			{
-				this.displayedValue = displayed;
-				this.filling = ValueHelper.GetPercent(displayed, min, max);
+				this.UpdateContent(this.contentProvider.DataCall, value, displayed, min, max);
 			}
 			else
 			{
@@ -449,6 +509,14 @@ namespace VeldaRia.Makinom.Components
 			{
 				this.box.InputSelected(this.index);
 			}
+		}
+
+		/// <summary>
+		/// The input's content.
+		/// </summary>
+		public abstract UIInputContent Content
+		{
+			get;
 		}
 
 		/// <summary>
