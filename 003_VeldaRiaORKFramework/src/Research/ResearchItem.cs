@@ -649,6 +649,17 @@ namespace VeldaRia.ORKFramework
 		}
 
 		/// <summary>
+		/// Gets the preview of what researching the item gives a combatant (e.g. a learned ability).
+		/// </summary>
+		/// <param name="combatant">The combatant whose status is previewed.</param>
+		/// <param name="selectedPreview">The preview selection.</param>
+		/// <returns>The status preview, or <c>null</c>.</returns>
+		public virtual StatusPreview GetPreview(Combatant combatant, PreviewSelection selectedPreview)
+		{
+			return this.Setting.settings.GetPreview(this.Setting, combatant, selectedPreview);
+		}
+
+		/// <summary>
 		/// Gets the UI of the item's research type for a UI key.
 		/// </summary>
 		/// <param name="uiKey">The UI key.</param>
