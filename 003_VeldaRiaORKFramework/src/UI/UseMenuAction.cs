@@ -170,7 +170,7 @@ namespace VeldaRia.ORKFramework.UI
 				{
 					// Targets are chosen without a selection step when the part targets only its
 					// own combatant or the shortcut marks itself for the on-screen combatant.
-					if(parent.TargetRange == TargetRangeMode.Self
+					if(parent.TargetRange == MenuTargetRange.User
 						|| MenuTargetSelection.IsOnScreenCombatant(shortcut) == true)
 					{
 						ITargetRange ert = shortcut as ITargetRange;
