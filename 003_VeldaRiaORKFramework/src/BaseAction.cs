@@ -169,6 +169,11 @@ namespace VeldaRia.ORKFramework
 		protected bool actionFinished = false;
 
 		/// <summary>
+		/// The action was stopped, its battle animations don't continue.
+		/// </summary>
+		protected bool stopped = false;
+
+		/// <summary>
 		/// The action is performing its animations.
 		/// </summary>
 		protected bool performing = false;
@@ -367,17 +372,12 @@ namespace VeldaRia.ORKFramework
 		public abstract bool IsType(ActionType t);
 
 		/// <summary>
-		/// Gets the content (name, description, icon) of the action.
+		/// Gets the content (name, description, icon) of the action: its shortcut.
 		/// </summary>
 		/// <returns>The content.</returns>
 		public virtual IContent GetContent()
 		{
-			IShortcut shortcut = this.Shortcut;
-			if (shortcut != null)
-			{
-				return shortcut;
-			}
-			return new UIContent(this.GetName());
+			return this.Shortcut;
 		}
 
 		/// <summary>
@@ -596,6 +596,27 @@ namespace VeldaRia.ORKFramework
 			{
 				this.SetRandomTarget();
 			}
+		}
+
+		/// <summary>
+		/// Checks if the action can be calculated on targets: at least one target is given, or
+		/// the action has no targets.
+		/// </summary>
+		/// <param name="targets">The targets.</param>
+		/// <returns><c>true</c> if the action can be calculated.</returns>
+		public virtual bool HasTargets(List<Combatant> targets)
+		{
+			if (targets != null)
+			{
+				for (int i = 0; i < targets.Count; i++)
+				{
+					if (targets[i] != null)
+					{
+						return true;
+					}
+				}
+			}
+			return this.TargetNone();
 		}
 
 		/// <summary>
@@ -993,7 +1014,7 @@ namespace VeldaRia.ORKFramework
 		/// </summary>
 		protected virtual void PlayNextSchematic()
 		{
-			if (this.actionFinished)
+			if (this.stopped)
 			{
 				return;
 			}
@@ -1038,6 +1059,7 @@ namespace VeldaRia.ORKFramework
 		{
 			if (!this.actionFinished)
 			{
+				this.stopped = true;
 				for (int i = 0; i < this.schematics.Count; i++)
 				{
 					this.schematics[i].Value.Stop();
@@ -1048,11 +1070,13 @@ namespace VeldaRia.ORKFramework
 		}
 
 		/// <summary>
-		/// Marks the action as finished without ending it (e.g. a schematic finished it).
+		/// Ends the action right away (e.g. by a schematic), while its remaining battle
+		/// animation schematics continue.
 		/// </summary>
 		public virtual void SetActionFinished()
 		{
-			this.actionFinished = true;
+			// The action ends now, its remaining battle animation schematics still play.
+			this.EndAction();
 		}
 
 		/// <summary>

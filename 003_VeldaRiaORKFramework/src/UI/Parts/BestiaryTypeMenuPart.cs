@@ -2,7 +2,8 @@ using System.Collections.Generic;
 using VeldaRia.Makinom;
 using UnityEngine;
 
-namespace VeldaRia.ORKFramework.UI.Parts;
+namespace VeldaRia.ORKFramework.UI.Parts
+{
 
 using UI = VeldaRia.Makinom.UI;
 
@@ -1255,8 +1256,9 @@ public class BestiaryTypeMenuPart : BaseMenuPart, UI.IUIBoxControl, UI.IUIBoxInp
         if (entries != null && current2 >= 0 && current2 < entries.Count && entries[current2] != null) {
             // The data is only flagged as changed when a selection mark was actually removed.
             if (MarkNewContent.Bestiary.UnmarkSelection(entries[current2])) {
-                ORK.Game.Bestiary.MarkDataChanged();
+                ORK.Game.Bestiary.MarkDataChanged(true);
             }
         }
     }
+}
 }
