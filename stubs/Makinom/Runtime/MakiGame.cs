@@ -128,9 +128,10 @@ namespace VeldaRia.Makinom
 			}
 
 			/// <summary>
-			/// Counts the frame's delta time into the game time, once a frame.
+			/// Counts the frame's delta time into the game time, once a frame (the handler calls it
+			/// each frame).
 			/// </summary>
-			private static void UpdateGameTime()
+			public static void UpdateGameTime()
 			{
 				if(Game.lastTimeFrame != Time.frameCount)
 				{
@@ -438,6 +439,19 @@ namespace VeldaRia.Makinom
 				/// The currently selected interaction.
 				/// </summary>
 				public static BaseInteractionComponent Selected;
+
+				/// <summary>
+				/// The frame an interaction was started last (-1: none).
+				/// </summary>
+				public static int LastInteractionFrame = -1;
+
+				/// <summary>
+				/// True when an interaction was started in this frame.
+				/// </summary>
+				public static bool InteractedThisFrame
+				{
+					get { return Interactions.LastInteractionFrame == Time.frameCount; }
+				}
 
 				/// <summary>
 				/// The game objects used as interaction controllers.
