@@ -262,17 +262,6 @@ namespace VeldaRia.Makinom.UI
 	}
 
 	/// <summary>
-	/// Changes the color of a UI element's graphics.
-	/// </summary>
-	public class UIColorChanger : BaseData
-	{
-		/// <summary>
-		/// The color.
-		/// </summary>
-		public Color color = Color.white;
-	}
-
-	/// <summary>
 	/// A point on a navigation bar: an object, its content and its position.
 	/// </summary>
 	public class NavigationBarPoint
