@@ -738,8 +738,8 @@ namespace VeldaRia.Makinom.UI
 		/// </summary>
 		public DragNotificationSettings notification;
 
-		public DragInfo(object content, IDragOrigin origin, IUIBase uiOrigin, int index, bool isActive,
-			DragNotificationSettings notification)
+		public DragInfo(object content, IDragOrigin origin, IUIBase uiOrigin, int index = -1, bool isActive = true,
+			DragNotificationSettings notification = null)
 		{
 			this.Content = content;
 			this.Origin = origin;

@@ -14,8 +14,31 @@ namespace VeldaRia.Makinom.Components
 	/// <summary>
 	/// The root component of a HUD's game object.
 	/// </summary>
-	public class HUDComponent : UIBehaviour, ISerializationCallbackReceiver
+	public class HUDComponent : UIBehaviour, ISerializationCallbackReceiver, IUIBase
 	{
+		/// <summary>
+		/// True while the HUD is open (its HUD, or the game object is active).
+		/// </summary>
+		public bool IsOpen
+		{
+			get { return this.HUD != null ? this.HUD.IsOpen : this.gameObject.activeInHierarchy; }
+		}
+
+		/// <summary>
+		/// Closes the HUD (its HUD, or deactivates the game object).
+		/// </summary>
+		public void Close()
+		{
+			if(this.HUD != null)
+			{
+				this.HUD.Close();
+			}
+			else
+			{
+				this.gameObject.SetActive(false);
+			}
+		}
+
 		/// <summary>
 		/// The HUD shown by the component, or null.
 		/// </summary>
@@ -97,11 +120,12 @@ namespace VeldaRia.Makinom.Components
 		public event Notify UserChanged;
 
 		/// <summary>
-		/// The user shown (e.g. a combatant).
+		/// The user shown (e.g. a combatant); setting it updates the content components below.
 		/// </summary>
 		public object User
 		{
 			get { return this.user; }
+			set { this.Init(value, this.inputID); }
 		}
 
 		/// <summary>
@@ -479,6 +503,37 @@ namespace VeldaRia.Makinom.Components
 		}
 
 		/// <summary>
+		/// The input's selectable can be used (the content is active).
+		/// </summary>
+		public virtual bool IsActive
+		{
+			get { return this.Content != null && this.Content.IsActive; }
+		}
+
+		/// <summary>
+		/// The content's active state changed: the selectable follows it.
+		/// </summary>
+		protected virtual void ActiveStateChanged()
+		{
+			if(this.Selectable != null)
+			{
+				this.Selectable.interactable = this.IsActive;
+			}
+		}
+
+		/// <summary>
+		/// Shows the content's tooltip while the input is selected.
+		/// </summary>
+		protected virtual void UpdateTooltip()
+		{
+			if(this.box != null && this.box.SelectedIndex == this.index && this.Content != null &&
+				this.Content.Tooltip != null)
+			{
+				Maki.UI.Tooltip.TooltipContent = this.Content.Tooltip;
+			}
+		}
+
+		/// <summary>
 		/// Sets the box and index of the input.
 		/// </summary>
 		public virtual void Init(UIBoxComponent box, int index)
@@ -645,5 +700,32 @@ namespace VeldaRia.Makinom.Components
 		/// The points are pairs of separate lines.
 		/// </summary>
 		public bool LineList = false;
+	}
+}
+
+namespace VeldaRia.Makinom
+{
+	/// <summary>
+	/// Helpers of rect transforms.
+	/// </summary>
+	public static class RectTransformHelper
+	{
+		/// <summary>
+		/// The bounds of a rect transform in the local space of another transform.
+		/// </summary>
+		public static Rect GetBoundsIn(this RectTransform rectTransform, Transform space)
+		{
+			Vector3[] corners = new Vector3[4];
+			rectTransform.GetWorldCorners(corners);
+			Vector2 min = new Vector2(float.MaxValue, float.MaxValue);
+			Vector2 max = new Vector2(float.MinValue, float.MinValue);
+			for(int i = 0; i < corners.Length; i++)
+			{
+				Vector3 local = space != null ? space.InverseTransformPoint(corners[i]) : corners[i];
+				min = Vector2.Min(min, local);
+				max = Vector2.Max(max, local);
+			}
+			return Rect.MinMaxRect(min.x, min.y, max.x, max.y);
+		}
 	}
 }

@@ -530,9 +530,9 @@ namespace VeldaRia.Makinom.UI
 		public bool BlockDragSort = false;
 
 		/// <summary>
-		/// Called to check if the input is active.
+		/// Called when the input's active state changed (e.g. by its input component).
 		/// </summary>
-		public NotifyCheck ActiveStateCallback;
+		public Notify ActiveStateCallback;
 
 		/// <summary>
 		/// The input is hidden.

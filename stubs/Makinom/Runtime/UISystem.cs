@@ -385,7 +385,7 @@ namespace VeldaRia.Makinom.UI
 		/// <summary>
 		/// Creates a HUD of a setting from a prefab on a UI layer.
 		/// </summary>
-		public static IUIBase CreateHUD(HUDSetting settings, GameObject prefab, UILayerAsset layer)
+		public static IHUD CreateHUD(HUDSetting settings, GameObject prefab, UILayerAsset layer)
 		{
 			UIHUD hud = new UIHUD(settings, null);
 			hud.Prefab = prefab != null ? UnityEngine.Object.Instantiate(prefab) : null;
@@ -395,7 +395,7 @@ namespace VeldaRia.Makinom.UI
 		/// <summary>
 		/// Creates a HUD from a prefab under a parent.
 		/// </summary>
-		public static IUIBase CreateHUD(GameObject prefab, Transform parent)
+		public static IHUD CreateHUD(GameObject prefab, Transform parent)
 		{
 			UIHUD hud = new UIHUD((HUDSetting)null, null);
 			hud.Prefab = prefab != null ? UnityEngine.Object.Instantiate(prefab, parent) : null;
