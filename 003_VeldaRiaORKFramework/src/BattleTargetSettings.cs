@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using VeldaRia.Makinom;
+using VeldaRia.Makinom.UI;
 using VeldaRia.ORKFramework.UI;
 
 namespace VeldaRia.ORKFramework

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using VeldaRia.Makinom;
+using VeldaRia.Makinom.UI;
 using VeldaRia.ORKFramework.Components;
 
 namespace VeldaRia.ORKFramework

@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using VeldaRia.Makinom;
+using VeldaRia.Makinom.UI;
 
 namespace VeldaRia.ORKFramework
 {

@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using VeldaRia.Makinom;
 
 namespace VeldaRia.ORKFramework
 {

@@ -388,13 +388,6 @@ namespace VeldaRia.Makinom
 		}
 	}
 
-	/// <summary>
-	/// The UI sound played with an input.
-	/// </summary>
-	public enum UIBoxAudioType
-	{
-		None, Cursor, Move, Input, Accept, Cancel, Select, Selection, ChoiceChar, Fail
-	}
 
 	/// <summary>
 	/// An input key with the UI sound played when it is used.
@@ -656,5 +649,16 @@ namespace VeldaRia.Makinom
 	public enum InputRebindSameType
 	{
 		Keep, Switch, NoneInput
+	}
+}
+
+namespace VeldaRia.Makinom.UI
+{
+	/// <summary>
+	/// The UI sound played with an input.
+	/// </summary>
+	public enum UIBoxAudioType
+	{
+		None, Cursor, Move, Input, Accept, Cancel, Select, Selection, ChoiceChar, Fail
 	}
 }

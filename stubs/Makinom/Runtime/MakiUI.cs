@@ -324,7 +324,7 @@ namespace VeldaRia.Makinom
 		/// <summary>
 		/// Starts dragging; a running drag ends first unless replace is set.
 		/// </summary>
-		public void StartDrag(DragInfo info, bool replace)
+		public void StartDrag(DragInfo info, bool replace = false)
 		{
 			if(this.dragContent != null && !replace)
 			{

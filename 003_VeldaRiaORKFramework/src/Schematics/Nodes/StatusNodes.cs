@@ -1,3 +1,5 @@
+using VeldaRia.Makinom;
+
 namespace VeldaRia.ORKFramework.Schematics.Nodes {
 
     /// <summary>
