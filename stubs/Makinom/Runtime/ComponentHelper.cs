@@ -15,7 +15,7 @@ namespace VeldaRia.Makinom
 		/// <summary>
 		/// The game object of a value: a game object, a component, or what an extension finds.
 		/// </summary>
-		public static GameObject ToGameObject(object value)
+		public static GameObject ToGameObject(this object value)
 		{
 			if(value is GameObject)
 			{
@@ -120,6 +120,25 @@ namespace VeldaRia.Makinom
 				return gameObject.GetComponentInParent<T>();
 			}
 			return gameObject.GetComponent<T>();
+		}
+
+		/// <summary>
+		/// The first component found on game objects in a single scope (null if none).
+		/// </summary>
+		public static T Get<T>(List<GameObject> gameObjects, ComponentScopeSingle scope) where T : class
+		{
+			if(gameObjects != null)
+			{
+				for(int i = 0; i < gameObjects.Count; i++)
+				{
+					T component = ComponentHelper.Get<T>(gameObjects[i], scope);
+					if(component != null)
+					{
+						return component;
+					}
+				}
+			}
+			return null;
 		}
 
 		/// <summary>
@@ -265,14 +284,14 @@ namespace VeldaRia.Makinom
 		/// </summary>
 		public static Component GetSingle(GameObject gameObject, ComponentScope scope, string className)
 		{
-			List<Component> list = ComponentHelper.GetAll(gameObject, scope, className);
-			return list.Count > 0 ? list[0] : null;
+			Component[] list = ComponentHelper.GetAll(gameObject, scope, className);
+			return list.Length > 0 ? list[0] : null;
 		}
 
 		/// <summary>
 		/// The components by class name in a scope.
 		/// </summary>
-		public static List<Component> GetAll(GameObject gameObject, ComponentScope scope, string className)
+		public static Component[] GetAll(GameObject gameObject, ComponentScope scope, string className)
 		{
 			List<Component> list = new List<Component>();
 			Type type = Maki.ReflectionHandler.GetTypeOrInterface(className, typeof(Component));
@@ -287,7 +306,7 @@ namespace VeldaRia.Makinom
 					}
 				}
 			}
-			return list;
+			return list.ToArray();
 		}
 
 		/// <summary>

@@ -247,6 +247,12 @@ namespace VeldaRia.Makinom.UI
 		protected bool isCalled = false;
 
 		/// <summary>
+		/// The HUD may be shown (set by the instance's owner, e.g. from its conditions); with
+		/// false the HUD is closed whatever IsVisible says.
+		/// </summary>
+		public bool visible = true;
+
+		/// <summary>
 		/// The call of the HUD's checks.
 		/// </summary>
 		protected DataCall call = new DataCall();
@@ -262,6 +268,15 @@ namespace VeldaRia.Makinom.UI
 		public HUDSetting Settings
 		{
 			get { return this.settings; }
+		}
+
+		/// <summary>
+		/// The instance ticks (is called); an instance not called keeps its HUD as it is.
+		/// </summary>
+		public bool IsCalled
+		{
+			get { return this.isCalled; }
+			set { this.isCalled = value; }
 		}
 
 		/// <summary>
@@ -388,7 +403,7 @@ namespace VeldaRia.Makinom.UI
 			{
 				return;
 			}
-			if(this.IsVisible())
+			if(this.visible && this.IsVisible())
 			{
 				if(!this.isOpen)
 				{

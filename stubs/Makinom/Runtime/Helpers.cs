@@ -427,7 +427,7 @@ namespace VeldaRia.Makinom
 		/// <summary>
 		/// The center of the screen.
 		/// </summary>
-		public static Vector2 GetScreenCenter()
+		public static Vector3 GetScreenCenter()
 		{
 			return Maki.UISystem.GetScreenCenter();
 		}

@@ -146,9 +146,9 @@ namespace VeldaRia.Makinom
 		/// <summary>
 		/// The center of the default screen.
 		/// </summary>
-		public Vector2 GetScreenCenter()
+		public Vector3 GetScreenCenter()
 		{
-			return this.defaultScreen / 2;
+			return new Vector3(this.defaultScreen.x / 2, this.defaultScreen.y / 2, 0);
 		}
 	}
 

@@ -15,6 +15,11 @@ namespace VeldaRia.Makinom.Schematics.Nodes
 		public int next = -1;
 
 		/// <summary>
+		/// The node is still executed when the schematic is stopped before reaching it.
+		/// </summary>
+		public bool executeOnStop = false;
+
+		/// <summary>
 		/// Executes the node; the node calls schematic.NodeFinished with its next node when done.
 		/// </summary>
 		public abstract void Execute(Schematic schematic);

@@ -206,6 +206,8 @@ namespace VeldaRia.Makinom.Schematics
 
 		private bool stopping = false;
 
+		private HashSet<int> executedNodes = new HashSet<int>();
+
 		private VariableHandler variables;
 
 		private SelectedDataHandler selectedData;
@@ -293,10 +295,12 @@ namespace VeldaRia.Makinom.Schematics
 
 		/// <summary>
 		/// Plays a schematic asset: creates and starts the schematic, null without an asset.
+		/// With endCheck the schematic is a blocking one (the game counts it as running until it
+		/// ends); variables are its local variables.
 		/// </summary>
 		public static Schematic Play(MakinomSchematicAsset asset, object source, ISchematicStarter starter,
-			object machineObject, object startingObject, bool blocking = true,
-			VariableHandler localVariables = null, SelectedDataHandler selectedData = null, Notify finished = null)
+			object machineObject, object startingObject, bool endCheck = true,
+			VariableHandler variables = null, SelectedDataHandler selectedData = null, Notify finished = null)
 		{
 			if(asset == null)
 			{
@@ -307,10 +311,10 @@ namespace VeldaRia.Makinom.Schematics
 				return null;
 			}
 			Schematic schematic = new Schematic(asset);
-			schematic.variables = localVariables;
+			schematic.variables = variables;
 			schematic.selectedData = selectedData;
 			schematic.Notify(finished);
-			schematic.PlaySchematic(source, starter, machineObject, startingObject, blocking,
+			schematic.PlaySchematic(source, starter, machineObject, startingObject, endCheck,
 				MachineUpdateType.Default, Maki.Control.InputID);
 			return schematic;
 		}
@@ -334,6 +338,7 @@ namespace VeldaRia.Makinom.Schematics
 			this.startingObject = new SchematicRuntimeActor(startingObject);
 			this.state = SchematicState.Running;
 			this.stopping = false;
+			this.executedNodes.Clear();
 			if(this.blocking)
 			{
 				Maki.Control.SetMachineBlock(1);
@@ -533,7 +538,7 @@ namespace VeldaRia.Makinom.Schematics
 		/// </summary>
 		public void NodeFinished(int next)
 		{
-			if(SchematicState.Running != this.state)
+			if(SchematicState.Running != this.state || this.stopping)
 			{
 				return;
 			}
@@ -600,6 +605,7 @@ namespace VeldaRia.Makinom.Schematics
 				}
 				this.currentNode = next;
 				this.pendingNext = Schematic.NoNext;
+				this.executedNodes.Add(next);
 				this.nodes[next].Execute(this);
 				if(SchematicState.Running != this.state || Schematic.NoNext == this.pendingNext)
 				{
@@ -632,6 +638,15 @@ namespace VeldaRia.Makinom.Schematics
 				for(int i = 0; i < this.runtimeNodes.Count; i++)
 				{
 					this.runtimeNodes[i].Stop();
+				}
+				// Nodes marked to execute on stop that were not reached still run once.
+				for(int i = 0; i < this.nodes.Count; i++)
+				{
+					if(this.nodes[i] != null && this.nodes[i].executeOnStop && !this.executedNodes.Contains(i))
+					{
+						this.executedNodes.Add(i);
+						this.nodes[i].Execute(this);
+					}
 				}
 				for(int i = this.boxes.Count - 1; i >= 0; i--)
 				{

@@ -300,14 +300,6 @@ namespace VeldaRia.Makinom
 		}
 
 		/// <summary>
-		/// If the text is null or empty.
-		/// </summary>
-		public static bool IsEmpty(this string text)
-		{
-			return string.IsNullOrEmpty(text);
-		}
-
-		/// <summary>
 		/// Shows or hides a game object by enabling or disabling its renderers.
 		/// </summary>
 		public static void SetVisible(this GameObject gameObject, bool visible)
@@ -319,6 +311,22 @@ namespace VeldaRia.Makinom
 				{
 					renderers[i].enabled = visible;
 				}
+			}
+		}
+
+		/// <summary>
+		/// Plays a clip once on the game object's audio source (added when there is none).
+		/// </summary>
+		public static void PlayOneShot(this GameObject gameObject, AudioClip clip, float volume)
+		{
+			if(gameObject != null && clip != null)
+			{
+				AudioSource source = gameObject.GetComponent<AudioSource>();
+				if(source == null)
+				{
+					source = gameObject.AddComponent<AudioSource>();
+				}
+				source.PlayOneShot(clip, volume);
 			}
 		}
 
@@ -336,6 +344,20 @@ namespace VeldaRia.Makinom
 		public static Vector3 GetAverageEulerAngles(this List<GameObject> list)
 		{
 			return TransformHelper.GetAverageEulerAngles(list);
+		}
+	}
+
+	/// <summary>
+	/// Checks if renderers are seen by a camera.
+	/// </summary>
+	public static class VisibilityCheck
+	{
+		/// <summary>
+		/// True when the renderer is enabled and seen by a camera.
+		/// </summary>
+		public static bool IsVisible(Renderer renderer)
+		{
+			return renderer != null && renderer.enabled && renderer.isVisible;
 		}
 	}
 
@@ -484,6 +506,19 @@ namespace VeldaRia.Makinom
 			{
 				type = Maki.ReflectionHandler.GetTypeOrInterface(name, null);
 				this.types[name] = type;
+			}
+			return type;
+		}
+
+		/// <summary>
+		/// The type by name, only when it derives from the base type (null otherwise).
+		/// </summary>
+		public virtual Type GetType(string name, Type baseType)
+		{
+			Type type = this.GetType(name);
+			if(type != null && baseType != null && !baseType.IsAssignableFrom(type))
+			{
+				return null;
 			}
 			return type;
 		}

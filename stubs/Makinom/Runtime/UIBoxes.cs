@@ -1827,6 +1827,15 @@ namespace VeldaRia.Makinom
 		}
 
 		/// <summary>
+		/// Creates a UI box with the selected settings, placed at a parent given as game object,
+		/// component or anything ComponentHelper.ToGameObject knows.
+		/// </summary>
+		public IUIBox Create(object parent)
+		{
+			return this.Create(ComponentHelper.ToGameObject(parent));
+		}
+
+		/// <summary>
 		/// Sets the content of the box created last.
 		/// </summary>
 		public void SetContent(UIContent title, UIContent content)

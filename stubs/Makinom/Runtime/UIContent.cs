@@ -502,7 +502,7 @@ namespace VeldaRia.Makinom.UI
 		/// <summary>
 		/// The description shown for the input.
 		/// </summary>
-		public string Description = "";
+		public UIText Description = new UIText();
 
 		/// <summary>
 		/// The input's highlight color.
@@ -592,7 +592,7 @@ namespace VeldaRia.Makinom.UI
 		/// </summary>
 		public override string GetDescription()
 		{
-			return this.Description;
+			return this.Description != null ? this.Description.text : "";
 		}
 	}
 
@@ -650,7 +650,7 @@ namespace VeldaRia.Makinom.UI
 		{
 			this.value = value;
 			this.initialValue = value;
-			this.Description = description != null ? description.text : "";
+			this.Description = description != null ? description : new UIText();
 		}
 
 		/// <summary>

@@ -759,6 +759,41 @@ namespace VeldaRia.Makinom.UI
 	public abstract class BaseInputOption<T> : BaseTypeData where T : IObjectSelection, new()
 	{
 		/// <summary>
+		/// The custom input settings used on the input's content.
+		/// </summary>
+		public UICustomInputSettings customInput = new UICustomInputSettings();
+
+		/// <summary>
+		/// The input's content (text, additional value content).
+		/// </summary>
+		public Content content = new Content("value", "<value>");
+
+		/// <summary>
+		/// The input shows a description.
+		/// </summary>
+		public bool addDescription = false;
+
+		/// <summary>
+		/// The input's description (used with addDescription).
+		/// </summary>
+		public LanguageData<TextImageContent> description;
+
+		/// <summary>
+		/// A new input content of a type, built from the content settings, with the description
+		/// (when added) and the custom input settings applied.
+		/// </summary>
+		protected virtual V CreateContent<V>() where V : UIInputContent, new()
+		{
+			V input = this.content.GetContent<V>();
+			if(this.addDescription && this.description != null)
+			{
+				input.Description = this.description.Current;
+			}
+			this.customInput.Use(input);
+			return input;
+		}
+
+		/// <summary>
 		/// The option's input.
 		/// </summary>
 		public abstract UIInputContent GetContent(IDataCall call);

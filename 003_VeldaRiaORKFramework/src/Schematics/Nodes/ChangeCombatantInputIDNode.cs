@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 
 using VeldaRia.Makinom;
+using static VeldaRia.Makinom.Maki;
 using VeldaRia.Makinom.Schematics;
 using VeldaRia.Makinom.Schematics.Nodes;
 using UnityEngine;
