@@ -262,17 +262,6 @@ namespace VeldaRia.Makinom.UI
 	}
 
 	/// <summary>
-	/// Changes the color of a UI element's graphics.
-	/// </summary>
-	public class UIColorChanger : BaseData
-	{
-		/// <summary>
-		/// The color.
-		/// </summary>
-		public Color color = Color.white;
-	}
-
-	/// <summary>
 	/// A point on a navigation bar: an object, its content and its position.
 	/// </summary>
 	public class NavigationBarPoint
@@ -396,7 +385,7 @@ namespace VeldaRia.Makinom.UI
 		/// <summary>
 		/// Creates a HUD of a setting from a prefab on a UI layer.
 		/// </summary>
-		public static IUIBase CreateHUD(HUDSetting settings, GameObject prefab, UILayerAsset layer)
+		public static IHUD CreateHUD(HUDSetting settings, GameObject prefab, UILayerAsset layer)
 		{
 			UIHUD hud = new UIHUD(settings, null);
 			hud.Prefab = prefab != null ? UnityEngine.Object.Instantiate(prefab) : null;
@@ -406,7 +395,7 @@ namespace VeldaRia.Makinom.UI
 		/// <summary>
 		/// Creates a HUD from a prefab under a parent.
 		/// </summary>
-		public static IUIBase CreateHUD(GameObject prefab, Transform parent)
+		public static IHUD CreateHUD(GameObject prefab, Transform parent)
 		{
 			UIHUD hud = new UIHUD((HUDSetting)null, null);
 			hud.Prefab = prefab != null ? UnityEngine.Object.Instantiate(prefab, parent) : null;
