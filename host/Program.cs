@@ -8,9 +8,9 @@ namespace Elsewhere.Host
 	/// <summary>
 	/// The host start program: it plays the base framework's part at the start of the game. It builds
 	/// the project data that the core reads, sets Maki.Data.ProjectAsset, calls ORK.Initialize() and
-	/// runs frames (each frame ticks Maki.Instance, and so the core's handlers), printing what it did.
-	/// The core is reached by name, so the host builds while the core's start (ORK.cs) is still left
-	/// out of the build; then it says so and stops.
+	/// runs frames (each frame ticks Maki.Instance, and so the core's handlers), printing what it did,
+	/// then runs a QTE window of the game. The core is reached by name, so the host builds while the
+	/// core's start (ORK.cs) is still left out of the build; then it says so and runs the rest.
 	/// </summary>
 	public static class Program
 	{
@@ -37,27 +37,33 @@ namespace Elsewhere.Host
 				frames = Program.DefaultFrames;
 			}
 
+			bool initialized = true;
 			if (Core.ORK == null)
 			{
 				Console.WriteLine("Host: the core's start (ORK.cs) is not in the build yet.");
-				return 0;
 			}
-
-			MakinomProjectAsset project = ProjectData.Create();
-			Console.WriteLine("Host: project data built: " + ProjectData.Describe(project));
-
-			Core.Start(project);
-			Console.WriteLine("Host: ORK.Initialize() called, ORK.Initialized = " + Core.Initialized);
-			foreach (string handler in Core.Handlers)
+			else
 			{
-				Console.WriteLine("Host: " + handler + " handler " + (Core.Get(handler) != null ? "created" : "missing"));
+				MakinomProjectAsset project = ProjectData.Create();
+				Console.WriteLine("Host: project data built: " + ProjectData.Describe(project));
+
+				Core.Start(project);
+				initialized = Core.Initialized;
+				Console.WriteLine("Host: ORK.Initialize() called, ORK.Initialized = " + initialized);
+				foreach (string handler in Core.Handlers)
+				{
+					Console.WriteLine("Host: " + handler + " handler " + (Core.Get(handler) != null ? "created" : "missing"));
+				}
 			}
 
 			Program.RunFrames(frames);
 			Console.WriteLine("Host: " + frames + " frames run (" + Time.frameCount + " in total, game time " +
 				Time.time.ToString("0.00") + " s)");
 
-			return Core.Initialized ? 0 : 1;
+			// The game's own job: a QTE window judged by the game's QTE judge.
+			QteRun.Run();
+
+			return initialized ? 0 : 1;
 		}
 
 		/// <summary>
