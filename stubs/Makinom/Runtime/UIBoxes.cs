@@ -590,6 +590,14 @@ namespace VeldaRia.Makinom.UI
 		/// </summary>
 		protected List<IUIBox> boxes = new List<IUIBox>();
 
+		public UIBaseLayout()
+		{
+		}
+
+		public UIBaseLayout(string name) : base(name)
+		{
+		}
+
 		/// <summary>
 		/// The screen layout (this layout).
 		/// </summary>
@@ -1042,6 +1050,19 @@ namespace VeldaRia.Makinom.Components
 		}
 
 		/// <summary>
+		/// The component's UI settings.
+		/// </summary>
+		public UIBoxComponentSettings settings = new UIBoxComponentSettings();
+
+		/// <summary>
+		/// Ends the typing: the whole text is shown.
+		/// </summary>
+		public void EndTypewriter()
+		{
+			this.typedCharacters = this.FullText.Length;
+		}
+
+		/// <summary>
 		/// True while the box's text is being typed out.
 		/// </summary>
 		public bool IsTyping
@@ -1328,13 +1349,15 @@ namespace VeldaRia.Makinom.Components
 			set;
 		}
 
+		private bool inControl = false;
+
 		/// <summary>
-		/// True when the box takes input (it has a control).
+		/// True when the box takes input (it has a control, or was made to take input).
 		/// </summary>
 		public bool InControl
 		{
-			get { return this.control != null; }
-			set { }
+			get { return this.inControl || this.control != null; }
+			set { this.inControl = value; }
 		}
 
 		/// <summary>
@@ -1820,5 +1843,16 @@ namespace VeldaRia.Makinom
 	/// </summary>
 	public class UIBoxAsset : MakinomGenericAsset<UIBoxSetting>
 	{
+	}
+
+	/// <summary>
+	/// The UI settings of a UI box component.
+	/// </summary>
+	public class UIBoxComponentSettings : BaseData
+	{
+		/// <summary>
+		/// The scroll rect of the box's content, or null.
+		/// </summary>
+		public UnityEngine.UI.ScrollRect contentScrollRect;
 	}
 }
