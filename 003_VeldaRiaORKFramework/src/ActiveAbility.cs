@@ -695,7 +695,7 @@ namespace VeldaRia.ORKFramework
 					AbilityState.CounterAttack == ability.State ||
 					user.Battle.CanUse(this.GetActionCost(user, ability, localVariables, selectedData))) &&
 				// ability combo
-				this.CanUseCombo(user.Abilities.LastAbility) == true &&
+				this.CanUseCombo(user.Abilities.LastAbility != null ? user.Abilities.LastAbility.Setting : null) == true &&
 				// turn based attack/general ability
 				(user.Battle.IsReuseBlocked(ability) == true ? false :
 					(AbilityState.BaseAttack == ability.State ||
@@ -734,7 +734,7 @@ namespace VeldaRia.ORKFramework
 					AbilityState.CounterAttack == ability.State ||
 					user.Battle.CheckActionCost(this.GetActionCost(user, ability, localVariables, selectedData))) &&
 				// ability combo
-				this.CanUseCombo(user.Abilities.LastAbility) == true &&
+				this.CanUseCombo(user.Abilities.LastAbility != null ? user.Abilities.LastAbility.Setting : null) == true &&
 				// turn based attack/general ability
 				(user.Battle.IsReuseBlocked(ability) == true ? false :
 					(AbilityState.BaseAttack == ability.State ||

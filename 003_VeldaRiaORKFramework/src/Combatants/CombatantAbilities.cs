@@ -789,7 +789,7 @@ namespace VeldaRia.ORKFramework.Combatants
 		/// Gets the abilities of the listed kinds.
 		/// </summary>
 		protected virtual List<AbilityShortcut> GetList(bool addAttacks, bool addCounter, bool addClass,
-			bool addActive, bool addPassive, bool addTemporary, bool ignoreAvailability)
+			bool addActive, bool addPassive, IncludeCheckType addTemporary, bool ignoreAvailability)
 		{
 			List<AbilityShortcut> list = new List<AbilityShortcut>();
 			if (addAttacks)
@@ -805,7 +805,8 @@ namespace VeldaRia.ORKFramework.Combatants
 			{
 				AbilityShortcut ability = all[i];
 				if ((addClass || AbilityState.Class != ability.State) &&
-					(addTemporary || !ability.IsTemporary) &&
+					(IncludeCheckType.Yes == addTemporary ||
+						(IncludeCheckType.Only == addTemporary) == ability.IsTemporary) &&
 					(ability.IsPassive ? addPassive : addActive) &&
 					(ignoreAvailability || ability.Setting.IsUseable(UseableIn.None) || ability.CanUse(this.owner, false, false)) &&
 					!ability.IsHidden)
@@ -820,7 +821,7 @@ namespace VeldaRia.ORKFramework.Combatants
 		/// Adds the abilities of the ability type (all for null) and the listed kinds to the list.
 		/// </summary>
 		public virtual void GetByType(bool mergeSubTypes, AbilityType type, bool addAttacks, bool addCounter, bool addClass,
-			bool addActive, bool addPassive, bool addTemporary, bool ignoreAvailability, ref List<AbilityShortcut> list)
+			bool addActive, bool addPassive, IncludeCheckType addTemporary, bool ignoreAvailability, ref List<AbilityShortcut> list)
 		{
 			List<AbilityShortcut> found = this.GetList(addAttacks, addCounter, addClass, addActive, addPassive, addTemporary, ignoreAvailability);
 			for (int i = 0; i < found.Count; i++)
@@ -833,10 +834,28 @@ namespace VeldaRia.ORKFramework.Combatants
 		}
 
 		/// <summary>
+		/// Adds the abilities of the ability type (all for null) and the listed kinds to a shortcut list (e.g. of a menu).
+		/// </summary>
+		public virtual void GetByType(bool mergeSubTypes, AbilityType type, bool addAttacks, bool addCounter, bool addClass,
+			bool addActive, bool addPassive, IncludeCheckType addTemporary, bool ignoreAvailability, ref List<IShortcut> list)
+		{
+			List<AbilityShortcut> found = new List<AbilityShortcut>();
+			this.GetByType(mergeSubTypes, type, addAttacks, addCounter, addClass, addActive, addPassive,
+				addTemporary, ignoreAvailability, ref found);
+			for (int i = 0; i < found.Count; i++)
+			{
+				if (!list.Contains(found[i]))
+				{
+					list.Add(found[i]);
+				}
+			}
+		}
+
+		/// <summary>
 		/// Gets the ability types (root types) of the listed abilities.
 		/// </summary>
 		public virtual List<AbilityType> GetTypes(bool showEmptyTypes, bool addAttacks, bool addCounter, bool addClass,
-			bool addActive, bool addPassive, bool addTemporary, bool ignoreAvailability)
+			bool addActive, bool addPassive, IncludeCheckType addTemporary, bool ignoreAvailability)
 		{
 			return this.GetTypes(null, showEmptyTypes, addAttacks, addCounter, addClass, addActive, addPassive, addTemporary, ignoreAvailability);
 		}
@@ -845,7 +864,7 @@ namespace VeldaRia.ORKFramework.Combatants
 		/// Gets the ability types below the parent type (root types for null) of the listed abilities.
 		/// </summary>
 		public virtual List<AbilityType> GetTypes(AbilityType parentType, bool showEmptyTypes, bool addAttacks, bool addCounter,
-			bool addClass, bool addActive, bool addPassive, bool addTemporary, bool ignoreAvailability)
+			bool addClass, bool addActive, bool addPassive, IncludeCheckType addTemporary, bool ignoreAvailability)
 		{
 			List<AbilityType> types = new List<AbilityType>();
 			List<AbilityShortcut> found = this.GetList(addAttacks, addCounter, addClass, addActive, addPassive, addTemporary, ignoreAvailability);
@@ -872,7 +891,7 @@ namespace VeldaRia.ORKFramework.Combatants
 		/// True if the combatant has listed abilities of the type.
 		/// </summary>
 		public virtual bool HasType(bool checkParent, AbilityType type, bool addAttacks, bool addCounter, bool addClass,
-			bool addActive, bool addPassive, bool addTemporary, bool ignoreAvailability, bool checkNewContent)
+			bool addActive, bool addPassive, IncludeCheckType addTemporary, bool ignoreAvailability, bool checkNewContent)
 		{
 			List<AbilityShortcut> found = this.GetList(addAttacks, addCounter, addClass, addActive, addPassive, addTemporary, ignoreAvailability);
 			for (int i = 0; i < found.Count; i++)
@@ -888,7 +907,7 @@ namespace VeldaRia.ORKFramework.Combatants
 		/// True if the combatant has new listed abilities of one of the types.
 		/// </summary>
 		public virtual bool HasNewTypes(bool checkParent, List<AbilityType> types, bool addAttacks, bool addCounter, bool addClass,
-			bool addActive, bool addPassive, bool addTemporary, bool ignoreAvailability)
+			bool addActive, bool addPassive, IncludeCheckType addTemporary, bool ignoreAvailability)
 		{
 			for (int i = 0; i < types.Count; i++)
 			{
