@@ -1572,35 +1572,35 @@ namespace VeldaRia.ORKFramework
 		}
 
 		/// <summary>
-		/// Gets the members' average level.
+		/// Gets the members' average level (whole levels).
 		/// </summary>
-		public virtual float AverageLevel
+		public virtual int AverageLevel
 		{
-			get { return this.Average(this.member, c => c.Status.Level); }
+			get { return (int)this.Average(this.member, c => c.Status.Level); }
 		}
 
 		/// <summary>
-		/// Gets the battle members' average level.
+		/// Gets the battle members' average level (whole levels).
 		/// </summary>
-		public virtual float AverageBattleLevel
+		public virtual int AverageBattleLevel
 		{
-			get { return this.Average(this.battle, c => c.Status.Level); }
+			get { return (int)this.Average(this.battle, c => c.Status.Level); }
 		}
 
 		/// <summary>
-		/// Gets the members' average class level.
+		/// Gets the members' average class level (whole levels).
 		/// </summary>
-		public virtual float AverageClassLevel
+		public virtual int AverageClassLevel
 		{
-			get { return this.Average(this.member, c => c.Class.Level); }
+			get { return (int)this.Average(this.member, c => c.Class.Level); }
 		}
 
 		/// <summary>
-		/// Gets the battle members' average class level.
+		/// Gets the battle members' average class level (whole levels).
 		/// </summary>
-		public virtual float AverageBattleClassLevel
+		public virtual int AverageBattleClassLevel
 		{
-			get { return this.Average(this.battle, c => c.Class.Level); }
+			get { return (int)this.Average(this.battle, c => c.Class.Level); }
 		}
 
 		/// <summary>
