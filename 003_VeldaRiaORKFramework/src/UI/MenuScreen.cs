@@ -11,25 +11,8 @@ namespace VeldaRia.ORKFramework.UI
 	/// A menu screen: a set of menu parts (e.g. inventory, equipment, description) shown for a user (combatant).
 	/// Menu screens are opened by call keys, menu items, HUD clicks or schematics and managed by the menu handler.
 	/// </summary>
-	public class MenuScreen : BaseIndexData
+	public class MenuScreen : UIBaseLayout
 	{
-		/// <summary>
-		/// Information on why a UI box of a menu screen closed.
-		/// </summary>
-		public enum ClosingInfo
-		{
-			/// The box closed without further action.
-			None,
-			/// The box closed by its default action (e.g. going back to the previous box).
-			Default,
-			/// The box was canceled.
-			Cancel,
-			/// The menu screen is exited.
-			Exit,
-			/// Go back to the first (root) box.
-			Root
-		}
-
 		/// <summary>
 		/// The name of the menu screen.
 		/// </summary>
