@@ -3046,7 +3046,7 @@ namespace VeldaRia.ORKFramework
 		/// <summary>
 		/// Unmarks the new shortcuts in the view.
 		/// </summary>
-		public bool UnmarkView(Combatant owner, object value)
+		public bool UnmarkView(Combatant owner, object value = null)
 		{
 			if (MarkNewContent.Equipment.UnmarkView(this, value))
 			{
@@ -3059,7 +3059,7 @@ namespace VeldaRia.ORKFramework
 		/// <summary>
 		/// Unmarks the new shortcuts when reselecting a inventory.
 		/// </summary>
-		public bool UnmarkSelection(Combatant owner, object value)
+		public bool UnmarkSelection(Combatant owner, object value = null)
 		{
 			if (MarkNewContent.Equipment.UnmarkSelection(this, value))
 			{

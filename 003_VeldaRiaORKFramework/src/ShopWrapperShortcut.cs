@@ -596,7 +596,7 @@ namespace VeldaRia.ORKFramework
 			}
 		}
 
-		public virtual bool CanBuy(Currency currency, Combatant combatant, int quantity, GetModifiedPrice priceModifier)
+		public virtual bool CanBuy(Currency currency, Combatant combatant, int quantity, GetModifiedPrice priceModifier = null)
 		{
 			// The character's eligibility is checked before any price, so an ineligible character
 			// never reaches the cost checks.
@@ -635,7 +635,7 @@ namespace VeldaRia.ORKFramework
 		}
 
 		public virtual string GetBuyPriceText(Currency currency, Combatant combatant, int quantity, 
-			GetModifiedPrice priceModifier)
+			GetModifiedPrice priceModifier = null)
 		{
 			if (this.buyPrice != null && this.buyPrice.Count > 0)
 			{
@@ -721,7 +721,7 @@ namespace VeldaRia.ORKFramework
 			return this.shortcut.GetBuyPriceShortcuts(currency, combatant);
 		}
 
-		public virtual void UseBuyPrice(Currency currency, Combatant combatant, int quantity, GetModifiedPrice priceModifier)
+		public virtual void UseBuyPrice(Currency currency, Combatant combatant, int quantity, GetModifiedPrice priceModifier = null)
 		{
 			if (this.buyPrice != null && this.buyPrice.Count > 0)
 			{
@@ -828,7 +828,7 @@ namespace VeldaRia.ORKFramework
 			}
 		}
 
-		public virtual int GetMaxBuyQuantity(Currency currency, Combatant combatant, GetModifiedPrice priceModifier)
+		public virtual int GetMaxBuyQuantity(Currency currency, Combatant combatant, GetModifiedPrice priceModifier = null)
 		{
 			if (this.buyPrice != null && this.buyPrice.Count > 0)
 			{
@@ -879,7 +879,7 @@ namespace VeldaRia.ORKFramework
 		}
 
 		public virtual string GetSellPriceText(Currency currency, Combatant combatant, int quantity,
-			GetModifiedPrice priceModifier)
+			GetModifiedPrice priceModifier = null)
 		{
 			return this.shortcut.GetSellPriceText(currency, combatant, quantity, 
 				priceModifier != null ? priceModifier : new GetModifiedPrice(this.shop.GetModifiedSellPrice));
@@ -897,7 +897,7 @@ namespace VeldaRia.ORKFramework
 			return this.shortcut.GetSellPriceShortcuts(currency, combatant);
 		}
 
-		public virtual void UseSellPrice(Currency currency, Combatant combatant, int quantity, GetModifiedPrice priceModifier)
+		public virtual void UseSellPrice(Currency currency, Combatant combatant, int quantity, GetModifiedPrice priceModifier = null)
 		{
 			this.shortcut.UseSellPrice(currency, combatant, quantity,
 				priceModifier != null ? priceModifier : new GetModifiedPrice(this.shop.GetModifiedSellPrice));
@@ -1229,7 +1229,7 @@ namespace VeldaRia.ORKFramework
 			return MarkNewContent.Shop.MarkEachChange(this);
 		}
 
-		public bool UnmarkView(Combatant owner, object value)
+		public bool UnmarkView(Combatant owner, object value = null)
 		{
 			// The wrapped inventory shortcut is unmarked as well, and only once the shop reports
 			// this entry as unmarked.
@@ -1244,7 +1244,7 @@ namespace VeldaRia.ORKFramework
 			return false;
 		}
 
-		public bool UnmarkSelection(Combatant owner, object value)
+		public bool UnmarkSelection(Combatant owner, object value = null)
 		{
 			if (MarkNewContent.Shop.UnmarkSelection(this, value))
 			{

@@ -498,7 +498,7 @@ namespace VeldaRia.ORKFramework
 		/// <param name="combatant">Combatant.</param>
 		/// <param name="quantity">Quantity.</param>
 		/// <param name="priceModifier">Price modifier.</param>
-		public virtual bool CanBuy (Currency currency, Combatant combatant, int quantity, GetModifiedPrice priceModifier)
+		public virtual bool CanBuy (Currency currency, Combatant combatant, int quantity, GetModifiedPrice priceModifier = null)
 		{
 			// Paying relies on the combined price from the last UpdateCart. The parameters are
 			// ignored. An empty cart passes.
@@ -520,7 +520,7 @@ namespace VeldaRia.ORKFramework
 		/// <param name="combatant">Combatant.</param>
 		/// <param name="quantity">Quantity.</param>
 		/// <param name="priceModifier">Price modifier.</param>
-		public virtual string GetBuyPriceText (Currency currency, Combatant combatant, int quantity, GetModifiedPrice priceModifier)
+		public virtual string GetBuyPriceText (Currency currency, Combatant combatant, int quantity, GetModifiedPrice priceModifier = null)
 		{
 			if (this.combinedPrice.Count > 0)
 			{
@@ -651,7 +651,7 @@ namespace VeldaRia.ORKFramework
 		/// <param name="combatant">Combatant.</param>
 		/// <param name="quantity">Quantity.</param>
 		/// <param name="priceModifier">Price modifier.</param>
-		public virtual string GetSellPriceText (Currency currency, Combatant combatant, int quantity, GetModifiedPrice priceModifier)
+		public virtual string GetSellPriceText (Currency currency, Combatant combatant, int quantity, GetModifiedPrice priceModifier = null)
 		{
 			if (this.combinedPrice.Count > 0)
 			{
