@@ -80,7 +80,7 @@ namespace VeldaRia.ORKFramework.UI
 		/// true whenever the interval elapsed, even if the index was out of range or the box was
 		/// inactive and nothing was redrawn.
 		/// </summary>
-		public virtual bool CheckAutoUpdate(int index, IUIBox box, object hudUser)
+		public virtual bool CheckAutoUpdate(int index, IUIBox box, object hudUser = null)
 		{
 			if(this.autoUpdate)
 			{

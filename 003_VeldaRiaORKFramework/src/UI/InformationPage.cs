@@ -41,7 +41,7 @@ namespace VeldaRia.ORKFramework.UI
 		/// </summary>
 		/// <param name="box">The information box.</param>
 		/// <param name="hudUser">The messsage user.</param>
-		public virtual void SetContent(IUIBox box, object hudUser)
+		public virtual void SetContent(IUIBox box, object hudUser = null)
 		{
 			// The title is only built when enabled; otherwise null leaves the box without a title,
 			// and the HUD user fills the message.

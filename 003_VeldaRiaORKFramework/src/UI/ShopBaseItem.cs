@@ -100,7 +100,7 @@ namespace VeldaRia.ORKFramework.UI
 		{
 			if (this.overridePrice == true)
 			{
-				return this.buyPrice.GetBuyPriceShortcuts(ORK.Currencies.Get(0), ORK.Game.ActiveGroup.Leader);
+				return this.buyPrice.GetBuyPriceShortcuts(ORK.Currencies.Get(0), ORK.Game.ActiveGroup.Leader, null, null);
 			}
 			return null;
 		}
