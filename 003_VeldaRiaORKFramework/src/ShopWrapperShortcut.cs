@@ -789,7 +789,7 @@ namespace VeldaRia.ORKFramework
 						{
 							// Only Value entries for the same status are merged, so a status cost
 							// never merges into an item cost.
-							if (list[i].type == CostCombinedType.Value && list[i].status == statusCost.Settings)
+							if (list[i].type == CostType.StatusValue && list[i].status == statusCost.Settings)
 							{
 								list[i].CostValue += (statusCost.Quantity * quantity);
 								found = true;

@@ -33,7 +33,7 @@ namespace VeldaRia.ORKFramework
 		/// <summary>
 		/// Handler of the changed event.
 		/// </summary>
-		protected Notify changedHandler;
+		protected NotifyCombatant changedHandler;
 
 		/// <summary>
 		/// Handler of the state changed event.
@@ -61,9 +61,9 @@ namespace VeldaRia.ORKFramework
 		}
 
 		/// <summary>
-		/// Occurs when research trees were added or removed or research items changed.
+		/// Occurs when research trees were added or removed or research items changed, with the combatant.
 		/// </summary>
-		public event Notify Changed
+		public event NotifyCombatant Changed
 		{
 			add
 			{
@@ -97,7 +97,7 @@ namespace VeldaRia.ORKFramework
 		{
 			if (this.changedHandler != null)
 			{
-				this.changedHandler();
+				this.changedHandler(this.owner);
 			}
 		}
 
