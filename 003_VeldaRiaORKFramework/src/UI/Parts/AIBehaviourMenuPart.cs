@@ -1465,7 +1465,7 @@ namespace VeldaRia.ORKFramework.UI.Parts
 					// gets -1.
 					this.slotAction.Add(i);
 				}
-				this.slotBackButton.AddButton<int>(this.slotChoice, this.slotAction);
+				this.slotBackButton.AddButton(this.slotChoice, this.slotAction);
 			}
 		}
 
