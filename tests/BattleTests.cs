@@ -92,13 +92,16 @@ namespace Elsewhere.Tests
 			ORK.Game.ActiveGroup.Join(hero, false, false);
 			ORK.Game.ActiveGroup.JoinBattle(hero);
 			Combatant monster = BattleTests.Create(monsters);
-			ORK.Battle.Join(hero);
-			ORK.Battle.Join(monster);
 
+			// The battle starts, its combatants join it and the battle system's turn order.
 			BattleSystem battleSystem = new BattleSystem("Turn Based");
 			battleSystem.settings = new TurnBasedBattleSystem();
 			ORK.Battle.StartBattle(null, battleSystem);
+			ORK.Battle.Join(hero);
+			ORK.Battle.Join(monster);
 			Assert.True(ORK.Battle.IsBattleRunning());
+			Assert.True(hero.Battle.InBattle);
+			Assert.True(monster.Battle.InBattle);
 
 			// A finished action checks the battle end: both sides still stand.
 			battleSystem.settings.AddCombatantAction(hero, new NoneAction(hero, false));

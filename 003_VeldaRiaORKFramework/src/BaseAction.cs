@@ -199,6 +199,11 @@ namespace VeldaRia.ORKFramework
 		protected GridPath gridPath;
 
 		/// <summary>
+		/// True once the action's cast time was checked (and the casting started if it has one).
+		/// </summary>
+		protected bool castChecked = false;
+
+		/// <summary>
 		/// Fired when the targets of the action changed.
 		/// </summary>
 		public event Notify TargetsChanged;
@@ -884,11 +889,45 @@ namespace VeldaRia.ORKFramework
 
 		/// <summary>
 		/// Checks if the action is still casting (uses a cast time).
+		/// The first check starts the user's casting when the action has a cast time,
+		/// the user's cast time tick finishes it.
 		/// </summary>
 		/// <returns><c>true</c> if casting.</returns>
 		public virtual bool IsCasting()
 		{
-			return false;
+			if (this.user == null)
+			{
+				return false;
+			}
+			if (!this.castChecked)
+			{
+				this.castChecked = true;
+				float time = this.GetCastTime();
+				if (time > 0)
+				{
+					this.user.Actions.StartCasting(this, time);
+				}
+			}
+			return this.user.Actions.GetCastingAction() == this;
+		}
+
+		/// <summary>
+		/// Gets the cast time of the action in seconds from the shortcut's cast time settings
+		/// (0 if the action has no cast time for the user).
+		/// </summary>
+		/// <returns>The cast time.</returns>
+		public virtual float GetCastTime()
+		{
+			ICastTime castTime = this.Shortcut as ICastTime;
+			if (castTime != null)
+			{
+				CastTime setting = castTime.GetCastTimeSetting(this.user);
+				if (setting != null)
+				{
+					return setting.GetTime(this.user);
+				}
+			}
+			return 0;
 		}
 
 		/// <summary>
