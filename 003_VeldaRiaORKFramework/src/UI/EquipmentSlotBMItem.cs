@@ -62,12 +62,12 @@ namespace VeldaRia.ORKFramework.UI
 				EquipmentSlot slot = owner.Equipment.GetSlot(equipmentSlot);
 				// An equipped slot stays usable for unequipping even with no fitting gear in the
 				// inventory. Blocked or linked slots are only active when their display type is
-				// ShowInactive.
+				// Show (Inactive shows them inactive, Hidden hides them).
 				content.IsActive = CheckUseConditions(owner) &&
 					!owner.Status.Effects.BlockEquipmentChange &&
 					slot.Available && !slot.Locked &&
-					(!slot.IsBlocked || parent.blockedSlotDisplay == BlockedSlotDisplayType.ShowInactive) &&
-					(!slot.IsLinked || parent.linkedSlotDisplay == BlockedSlotDisplayType.ShowInactive) &&
+					(!slot.IsBlocked || parent.blockedSlotDisplay == BlockedSlotDisplayType.Show) &&
+					(!slot.IsLinked || parent.linkedSlotDisplay == BlockedSlotDisplayType.Show) &&
 					((slot.Equipped && AddUnequip(owner, slot)) ||
 					owner.Inventory.Equipment.HasEquipmentForSlot(equipmentSlot));
 			}

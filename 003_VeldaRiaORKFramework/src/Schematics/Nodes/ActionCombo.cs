@@ -39,7 +39,7 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
 
 		/// <summary>
 		/// Null entries are skipped and count neither way. An empty list, or one holding only
-		/// nulls, returns false for both All and Any. With no combo selected, the result is always
+		/// nulls, returns false for both All and One. With no combo selected, the result is always
 		/// false.
 		/// </summary>
 		private bool Check(List<Combatant> list)
@@ -53,9 +53,9 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
 					{
 						if(list[i].Actions.HasActionCombo(this.combo.StoredAsset.Settings))
 						{
-							// Any stops at the first match. All keeps looping so that a later
+							// One stops at the first match. All keeps looping so that a later
 							// combatant without the combo can still fail the check.
-							if(Needed.Any == this.needed)
+							if(Needed.One == this.needed)
 							{
 								return true;
 							}

@@ -265,7 +265,7 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
 								(this.formation.StoredAsset != null &&
 									list[i].Group.GridFormation.IsFormation(this.formation.StoredAsset.Settings)))))
 					{
-						if(Needed.Any == this.needed)
+						if(Needed.One == this.needed)
 						{
 							return true;
 						}
@@ -326,7 +326,7 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
 					if(list[i].Group.InGridFormation &&
 						list[i].Group.GridFormation.Leader == list[i])
 					{
-						if(Needed.Any == this.needed)
+						if(Needed.One == this.needed)
 						{
 							return true;
 						}
@@ -385,7 +385,7 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
 					// formation counts as not in position.
 					if(list[i].Group.InGridFormation && list[i].Group.GridFormation.IsInPosition(list[i]))
 					{
-						if(Needed.Any == this.needed)
+						if(Needed.One == this.needed)
 						{
 							return true;
 						}
@@ -471,7 +471,7 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
 							this.checkGridDistance ? 
 								(int)this.distance.GetValue(schematic) : -1))
 					{
-						if(Needed.Any == this.needed)
+						if(Needed.One == this.needed)
 						{
 							return true;
 						}
@@ -530,7 +530,7 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
 		}
 
 		/// <summary>
-		/// The two branches share the same All/Any logic. Only the test for a single combatant
+		/// The two branches share the same All/One logic. Only the test for a single combatant
 		/// differs between them.
 		/// </summary>
 		private bool DoCheck(Schematic schematic, List<Combatant> list)
@@ -546,7 +546,7 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
 						// whose group isn't in formation fails.
 						if(list[i].Group.InGridFormation && list[i].Group.GridFormation.IsFormationPossible())
 						{
-							if(Needed.Any == this.needed)
+							if(Needed.One == this.needed)
 							{
 								return true;
 							}
@@ -565,7 +565,7 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
 						if(this.formation.StoredAsset != null && 
 							this.formation.StoredAsset.Settings.IsFormationPossible(list[i]))
 						{
-							if(Needed.Any == this.needed)
+							if(Needed.One == this.needed)
 							{
 								return true;
 							}
