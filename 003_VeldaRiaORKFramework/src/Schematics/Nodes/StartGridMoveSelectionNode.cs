@@ -21,7 +21,6 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
 
 		[EditorFoldout("User (Combatant)", "Define the combatant who'll be the user of the " +
 			"grid move selection.\nA user is required, the cell selection will otherwise fail."), EditorEndFoldout]
-		[EditorCondition("dataChange.changeType", ListChangeType.SetNull), EditorElseCondition]
 		public SchematicObjectSelection usedObject = new SchematicObjectSelection();
 
 		/// <summary>

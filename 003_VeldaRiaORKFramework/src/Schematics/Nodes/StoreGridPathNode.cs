@@ -22,7 +22,7 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
 
 		[EditorSeparator, EditorTitleLabel("Grid Path Settings")]
 		[EditorHelp("Cell Selection", "Select which cell will be stored:\n- Next: The next cell of the path.\n- Last: The last cell of the path.\n\n- All: All cells of the path.", "")]
-		[EditorCondition("dataChange.changeType", ListChangeType.SetNull), EditorElseCondition]
+		[EditorCondition("dataChange.changeType", ListChangeType.Clear), EditorElseCondition]
 		public GridPathCellSelection cellSelection = GridPathCellSelection.Next;
 		[EditorHelp("Store Combatant", "Store the combatants placed on the cell(s) instead of the cell itself.", "")]
 		public bool storeCombatant = false;
