@@ -1,4 +1,3 @@
-#if UNITY_5_3_OR_NEWER
 using UnityEngine;
 using VeldaRia.Makinom;
 using VeldaRia.Makinom.UI;
@@ -19,6 +18,11 @@ namespace VeldaRia.ORKFramework.UI
 			this.content = content;
 		}
 
+		/// <summary>
+		/// Goes back in the owner's battle menu.
+		/// </summary>
+		/// <param name="owner">The combatant owning the battle menu.</param>
+		/// <returns><c>true</c> if the owner has a battle menu.</returns>
 		public override bool Accepted(Combatant owner)
 		{
 			if(owner.Battle.BattleMenu != null)
@@ -30,4 +34,3 @@ namespace VeldaRia.ORKFramework.UI
 		}
 	}
 }
-#endif
