@@ -3,9 +3,11 @@ using UnityEngine;
 using static VeldaRia.Makinom.Maki.Game;
 using Xunit;
 
+// The engine stand-in and the global variables are shared by every test: run tests one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Elsewhere.Tests
 {
-	[Collection("Engine")]
 	public class GameTests
 	{
 		/// <summary>
@@ -14,19 +16,22 @@ namespace Elsewhere.Tests
 		/// </summary>
 		private static void RunWindow(float pressMs)
 		{
-			EngineHost.Reset();
-			new GameObject("QTE").AddComponent<QTEJudge>();
+			GameObject qte = new GameObject("QTE");
+			qte.AddComponent<QTEJudge>();
 			Variables.Set("qte_active", 1);
 			// The window opens on this frame.
 			EngineHost.Frame(0.02f);
 			if(pressMs < 0)
 			{
 				EngineHost.Frame(0.6f);
-				return;
 			}
-			EngineHost.PressKey(KeyCode.Space);
-			EngineHost.Frame(pressMs / 1000f);
-			EngineHost.ReleaseKey(KeyCode.Space);
+			else
+			{
+				EngineHost.PressKey(KeyCode.Space);
+				EngineHost.Frame(pressMs / 1000f);
+				EngineHost.ReleaseKey(KeyCode.Space);
+			}
+			Object.DestroyImmediate(qte);
 		}
 
 		[Theory]
