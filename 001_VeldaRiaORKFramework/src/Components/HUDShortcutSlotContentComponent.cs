@@ -385,7 +385,7 @@ namespace VeldaRia.ORKFramework.Components
 				if (this.shortcutWrapper.IsHighlighted == true)
 				{
 					this.MarkStateChanged ();
-					ORK.Game.Previews.HighlightedSlot.Clear ();
+					ORK.Game.Previews.HighlightedShortcutSlot.Clear ();
 				}
 				// Clears the tooltip only if it is still this slot's preview, so a tooltip set by
 				// another element stays.
