@@ -25,48 +25,90 @@ namespace VeldaRia.Makinom
 	public static class TextHelper
 	{
 		/// <summary>
-		/// Replaces the special text codes (the variable codes) in a text.
+		/// Replaces the special text codes in a text: <c>&lt;var=key&gt;</c> with the variable of
+		/// the given handler (the global variables when the handler has no such variable),
+		/// <c>&lt;localvar=key&gt;</c> with the given handler's variable.
 		/// </summary>
 		public static string ReplaceSpecials(string text, VariableHandler variables)
 		{
-			return TextHelper.ReplaceVariables(text, variables);
+			text = TextHelper.ReplaceVariables(text, variables);
+			if(variables != null)
+			{
+				text = TextHelper.ReplaceCode(text, "<localvar=", variables, false);
+			}
+			return text;
 		}
 
 		/// <summary>
-		/// Replaces every <c>&lt;var=key&gt;</c> code with the variable's string value; with no
-		/// variable handler the global variables are used.
+		/// Replaces every <c>&lt;var=key&gt;</c> code with the variable's value (string, int, float
+		/// or bool) from the handler, falling back to the global variables; a variable found
+		/// nowhere becomes an empty text.
 		/// </summary>
 		public static string ReplaceVariables(string text, VariableHandler variables)
+		{
+			return TextHelper.ReplaceCode(text, TextCode.Variable, variables, true);
+		}
+
+		private static string ReplaceCode(string text, string code, VariableHandler variables, bool useGlobal)
 		{
 			if(string.IsNullOrEmpty(text))
 			{
 				return text;
 			}
-			if(variables == null)
-			{
-				variables = Maki.Game.Variables;
-			}
 			StringBuilder builder = new StringBuilder();
 			int index = 0;
 			while(index < text.Length)
 			{
-				int start = text.IndexOf(TextCode.Variable, index, StringComparison.Ordinal);
+				int start = text.IndexOf(code, index, StringComparison.Ordinal);
 				if(start < 0)
 				{
 					break;
 				}
-				int end = text.IndexOf('>', start + TextCode.Variable.Length);
+				int end = text.IndexOf('>', start + code.Length);
 				if(end < 0)
 				{
 					break;
 				}
 				builder.Append(text, index, start - index);
-				string key = text.Substring(start + TextCode.Variable.Length, end - start - TextCode.Variable.Length);
-				builder.Append(variables.GetString(key));
+				string key = text.Substring(start + code.Length, end - start - code.Length);
+				string value = TextHelper.GetVariableText(variables, key);
+				if(value == null && useGlobal)
+				{
+					value = TextHelper.GetVariableText(Maki.Game.Variables, key);
+				}
+				builder.Append(value ?? "");
 				index = end + 1;
 			}
 			builder.Append(text, index, text.Length - index);
 			return builder.ToString();
+		}
+
+		/// <summary>
+		/// The text of a variable (string, int, float or bool), null when the handler has none.
+		/// </summary>
+		public static string GetVariableText(VariableHandler variables, string key)
+		{
+			if(variables == null)
+			{
+				return null;
+			}
+			if(variables.ContainsString(key))
+			{
+				return variables.GetString(key);
+			}
+			if(variables.ContainsInt(key))
+			{
+				return variables.GetInt(key).ToString();
+			}
+			if(variables.ContainsFloat(key))
+			{
+				return variables.GetFloat(key).ToString();
+			}
+			if(variables.ContainsBool(key))
+			{
+				return variables.GetBool(key).ToString();
+			}
+			return null;
 		}
 
 		/// <summary>
