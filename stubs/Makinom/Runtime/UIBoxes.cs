@@ -1865,3 +1865,22 @@ namespace VeldaRia.Makinom
 		public UnityEngine.UI.ScrollRect contentScrollRect;
 	}
 }
+
+namespace VeldaRia.Makinom
+{
+	/// <summary>
+	/// Calls on a UI box's control. Inside a box class the name Control is the box's control
+	/// (IUIBoxControl), so the hold-accept reset of the game's control is reachable from there too.
+	/// </summary>
+	public static class UIBoxControlExtensions
+	{
+		/// <summary>
+		/// Sets whether an accept is held for the game's control (Maki.Control.ResetHoldAccept);
+		/// the box control itself keeps no accept state.
+		/// </summary>
+		public static void ResetHoldAccept(this VeldaRia.Makinom.UI.IUIBoxControl control, bool hold)
+		{
+			Maki.Control.ResetHoldAccept(hold);
+		}
+	}
+}
