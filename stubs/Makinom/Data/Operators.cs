@@ -129,6 +129,14 @@ namespace VeldaRia.Makinom
 		}
 
 		/// <summary>
+		/// Returns the int value changed by the int change value (the result is cut to an int).
+		/// </summary>
+		public virtual int Use(int value, int change)
+		{
+			return (int)this.Use((float)value, (float)change);
+		}
+
+		/// <summary>
 		/// Changes the value by the change value.
 		/// </summary>
 		public virtual void Use(ref float value, float change)
