@@ -83,6 +83,22 @@ namespace VeldaRia.Makinom
 		}
 
 		/// <summary>
+		/// Adds the data of a key to the list.
+		/// </summary>
+		public virtual void Get(string key, ref List<object> list)
+		{
+			if(list == null)
+			{
+				list = new List<object>();
+			}
+			List<object> stored;
+			if(key != null && this.data.TryGetValue(key, out stored))
+			{
+				list.AddRange(stored);
+			}
+		}
+
+		/// <summary>
 		/// The first object of a key, or null.
 		/// </summary>
 		public virtual object GetFirst(string key)
