@@ -83,18 +83,18 @@ namespace VeldaRia.ORKFramework
 
 							if (ORK.Game.Console.Enabled)
 							{
-								ORK.Game.Console.AddLine(buffer.Text, this.type.Current);
+								ORK.Game.Console.AddLine(buffer.Text, this.type);
 							}
 							
 							if (ORK.ConsoleSettings.useCombatantConsoles)
 							{
 								// The user's console gets one line per target. A target that is
 								// the user itself gets only that one line.
-								user.Console.AddLine(buffer.Text, this.type.Current);
+								user.Console.AddLine(buffer.Text, this.type);
 
 								if (targets[i] != user)
 								{
-									targets[i].Console.AddLine(buffer.Text, this.type.Current);
+									targets[i].Console.AddLine(buffer.Text, this.type);
 								}
 							}
 						}
@@ -112,14 +112,14 @@ namespace VeldaRia.ORKFramework
 
 					if (ORK.Game.Console.Enabled)
 					{
-						ORK.Game.Console.AddLine(buffer.Text, this.type.Current);
+						ORK.Game.Console.AddLine(buffer.Text, this.type);
 					}
 
 					if (ORK.ConsoleSettings.useCombatantConsoles)
 					{
 						// The user gets the line once, and each non-null target other than the
 						// user also gets it once.
-						user.Console.AddLine(buffer.Text, this.type.Current);
+						user.Console.AddLine(buffer.Text, this.type);
 
 						if (targets != null)
 						{
@@ -129,7 +129,7 @@ namespace VeldaRia.ORKFramework
 								{
 									if (targets[i] != user)
 									{
-										targets[i].Console.AddLine(buffer.Text, this.type.Current);
+										targets[i].Console.AddLine(buffer.Text, this.type);
 									}
 								}
 							}
