@@ -394,6 +394,24 @@ namespace VeldaRia.ORKFramework
 		}
 
 		/// <summary>
+		/// Marks the shortcut as new content when it is added to the inventory the first time.
+		/// </summary>
+		/// <returns><c>true</c> if it was marked.</returns>
+		bool MarkFirstAdd();
+
+		/// <summary>
+		/// Marks the shortcut as new content when it is added to the inventory again.
+		/// </summary>
+		/// <returns><c>true</c> if it was marked.</returns>
+		bool MarkEachAdd();
+
+		/// <summary>
+		/// Marks the shortcut as new content when its quantity in the inventory changed.
+		/// </summary>
+		/// <returns><c>true</c> if it was marked.</returns>
+		bool MarkEachChange();
+
+		/// <summary>
 		/// Unmarks the new content state when viewed by a combatant.
 		/// </summary>
 		/// <param name="owner">The combatant.</param>

@@ -141,7 +141,7 @@ namespace VeldaRia.ORKFramework
 		[EditorEndCondition]
 		[EditorEndFoldout]
 		[EditorAutoInit]
-		public ConsoleTextClass consoleLevelUpClass;
+		public ConsoleTextLevelUp consoleLevelUpClass;
 		#endregion
 
 		#region Status

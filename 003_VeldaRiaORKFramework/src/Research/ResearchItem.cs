@@ -8,7 +8,7 @@ namespace VeldaRia.ORKFramework
 	/// <summary>
 	/// A research item of a combatant's research tree: its research count, whether it's in research and its progress.
 	/// </summary>
-	public class ResearchItem : IPreviewable, ITypeContent, ISaveData
+	public class ResearchItem : IMarkNewContent, IPreviewable, ITypeContent, ISaveData
 	{
 		/// <summary>
 		/// The research tree the item belongs to.
@@ -227,12 +227,24 @@ namespace VeldaRia.ORKFramework
 			{
 				return this.isNewContent;
 			}
+			set
+			{
+				if(value)
+				{
+					this.isNewContent = true;
+				}
+				else
+				{
+					this.UnmarkNewContent(null);
+				}
+			}
 		}
 
 		/// <summary>
 		/// Marks the item as viewed.
 		/// </summary>
-		public virtual void UnmarkNewContent()
+		/// <param name="value">The unmarking origin.</param>
+		public virtual void UnmarkNewContent(object value)
 		{
 			if (this.isNewContent)
 			{

@@ -8,7 +8,7 @@ namespace VeldaRia.ORKFramework
 	/// <summary>
 	/// A research tree of a combatant, holding the research items of the tree's settings.
 	/// </summary>
-	public class ResearchTree : IContent, ITypeContent, IPortraitContent, ISaveData
+	public class ResearchTree : IMarkNewContent, IContent, ITypeContent, IPortraitContent, ISaveData
 	{
 		/// <summary>
 		/// The research handler (combatant) the tree belongs to.
@@ -95,12 +95,24 @@ namespace VeldaRia.ORKFramework
 			{
 				return this.isNewContent;
 			}
+			set
+			{
+				if(value)
+				{
+					this.isNewContent = true;
+				}
+				else
+				{
+					this.UnmarkNewContent(null);
+				}
+			}
 		}
 
 		/// <summary>
 		/// Marks the tree as viewed.
 		/// </summary>
-		public virtual void UnmarkNewContent()
+		/// <param name="value">The unmarking origin.</param>
+		public virtual void UnmarkNewContent(object value)
 		{
 			this.isNewContent = false;
 		}
