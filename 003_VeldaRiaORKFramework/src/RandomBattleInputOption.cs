@@ -44,14 +44,14 @@ namespace VeldaRia.ORKFramework
 			if (this.chanceAsInt == true)
 			{
 				UIIntInputContent content = this.CreateContent<UIIntInputContent>();
-				content.InitValue(Mathf.RoundToInt(Game.RandomBattleChance), 0, (int)this.maxRandomBattleChance.GetValue(call), (int)this.valueChange.GetValue(call));
+				content.InitValue(Mathf.RoundToInt(ORK.Game.RandomBattleChance), 0, (int)this.maxRandomBattleChance.GetValue(call), (int)this.valueChange.GetValue(call));
 				return content;
 			}
 
 			UIFloatInputContent content2 = this.CreateContent<UIFloatInputContent>();
 			// The float path keeps the exact chance and uses the formatting string for the
 			// displayed values.
-			content2.InitValue(Game.RandomBattleChance, 0, this.maxRandomBattleChance.GetValue(call), this.valueChange.GetValue(call));
+			content2.InitValue(ORK.Game.RandomBattleChance, 0, this.maxRandomBattleChance.GetValue(call), this.valueChange.GetValue(call));
 			content2.Formatting = this.formatting.GetValue(call);
 			return content2;
 		}
@@ -64,11 +64,11 @@ namespace VeldaRia.ORKFramework
 		{
 			if (this.chanceAsInt == true && input is UIIntInputContent)
 			{
-				Game.RandomBattleChance = ((UIIntInputContent)input).Value;
+				ORK.Game.RandomBattleChance = ((UIIntInputContent)input).Value;
 			}
 			else if (this.chanceAsInt == false && input is UIFloatInputContent)
 			{
-				Game.RandomBattleChance = ((UIFloatInputContent)input).Value;
+				ORK.Game.RandomBattleChance = ((UIFloatInputContent)input).Value;
 			}
 		}
 
@@ -80,11 +80,11 @@ namespace VeldaRia.ORKFramework
 		{
 			if (this.chanceAsInt == true && input is UIIntInputContent)
 			{
-				Game.RandomBattleChance = ((UIIntInputContent)input).InitialValue;
+				ORK.Game.RandomBattleChance = ((UIIntInputContent)input).InitialValue;
 			}
 			else if (this.chanceAsInt == false && input is UIFloatInputContent)
 			{
-				Game.RandomBattleChance = ((UIFloatInputContent)input).InitialValue;
+				ORK.Game.RandomBattleChance = ((UIFloatInputContent)input).InitialValue;
 			}
 		}
 	}

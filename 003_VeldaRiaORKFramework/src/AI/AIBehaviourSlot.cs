@@ -24,11 +24,6 @@ namespace VeldaRia.ORKFramework.AI
 		protected AIBehaviourShortcut equipped;
 
 		/// <summary>
-		/// The slot is highlighted (e.g. while dragging a AI behaviour in a HUD).
-		/// </summary>
-		protected bool isHighlighted = false;
-
-		/// <summary>
 		/// Creates a slot of a combatant.
 		/// </summary>
 		/// <param name="owner">The combatant.</param>
@@ -94,20 +89,15 @@ namespace VeldaRia.ORKFramework.AI
 		/// </summary>
 		public bool IsHighlighted
 		{
-			get { return this.isHighlighted; }
+			get { return ORK.Game.Previews.HighlightedAIBehaviourSlot == this; }
 		}
 
 		/// <summary>
-		/// Sets the highlight of the slot.
+		/// Marks the slot as the highlighted slot.
 		/// </summary>
-		/// <param name="highlighted">Highlighted or not.</param>
-		public virtual void SetHighlighted(bool highlighted)
+		public virtual void SetHighlighted()
 		{
-			if (this.isHighlighted != highlighted)
-			{
-				this.isHighlighted = highlighted;
-				this.owner.UI.FireChanged();
-			}
+			ORK.Game.Previews.HighlightedAIBehaviourSlot = this;
 		}
 
 		/// <summary>
