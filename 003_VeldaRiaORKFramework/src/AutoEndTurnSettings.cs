@@ -163,7 +163,7 @@ namespace VeldaRia.ORKFramework
 			{
 				if (!combatant.Status.Effects.BlockDefend)
 				{
-					ActionCost cost = ORK.Battle.GetDefendActionCost(combatant);
+					float cost = ORK.Battle.GetDefendActionCost(combatant);
 					if (combatant.Battle.CheckActionCost(cost))
 					{
 						return false;
@@ -175,7 +175,7 @@ namespace VeldaRia.ORKFramework
 			{
 				if (!combatant.Status.Effects.BlockEscape)
 				{
-					ActionCost cost = ORK.Battle.GetEscapeActionCost(combatant);
+					float cost = ORK.Battle.GetEscapeActionCost(combatant);
 					if (combatant.Battle.CheckActionCost(cost))
 					{
 						return false;
@@ -188,7 +188,7 @@ namespace VeldaRia.ORKFramework
 				// Grid move only counts when a battle grid exists and movement isn't stopped.
 				if (ORK.Battle.Grid != null && !combatant.Status.Effects.StopMovement)
 				{
-					ActionCost cost = ORK.Battle.GetGridMoveActionCost(combatant);
+					float cost = ORK.Battle.GetGridMoveActionCost(combatant);
 					if (combatant.Battle.CheckActionCost(cost))
 					{
 						return false;

@@ -1,3 +1,4 @@
+using VeldaRia.Makinom;
 using System.Collections.Generic;
 using UnityEngine;
 

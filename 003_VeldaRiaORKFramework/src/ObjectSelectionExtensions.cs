@@ -18,7 +18,7 @@ namespace VeldaRia.ORKFramework
         /// actor's own objects, then its connected objects, then its game objects. Returns null for
         /// a null actor or when no source yields a combatant.
         /// </summary>
-        public static Combatant CombatantFromActor(SchematicRuntimeActor actor, Schematic schematic)
+        public static Combatant CombatantFromActor(this SchematicRuntimeActor actor, Schematic schematic)
         {
             if (actor != null)
             {

@@ -1,3 +1,4 @@
+using VeldaRia.Makinom;
 using System;
 using UnityEngine;
 

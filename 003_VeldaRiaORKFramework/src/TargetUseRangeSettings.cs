@@ -149,14 +149,14 @@ namespace VeldaRia.ORKFramework
 		{
 			// Inside battle the battle state of targets is taken into account; outside battle it
 			// is ignored.
-			return this.GetConditionalRange (user, variableSource).GetTargets (user, user, isEnemy, isDead, user.Battle.InBattle ? Consider.Enabled : Consider.Ignore);
+			return this.GetConditionalRange (user, variableSource).GetTargets (user, user, isEnemy, isDead, user.Battle.InBattle ? Consider.Yes : Consider.Ignore);
 		}
 		/// <summary>
 		/// Same as above, but targets are measured from the given cell instead of the user.
 		/// </summary>
 		public virtual List<Combatant> GetInRange (Combatant user, BattleGridCellComponent fromCell, IVariableSource variableSource, Consider isEnemy, Consider isDead)
 		{
-			return this.GetConditionalRange (user, variableSource).GetTargets (user, fromCell, isEnemy, isDead, user.Battle.InBattle ? Consider.Enabled : Consider.Ignore);
+			return this.GetConditionalRange (user, variableSource).GetTargets (user, fromCell, isEnemy, isDead, user.Battle.InBattle ? Consider.Yes : Consider.Ignore);
 		}
 		
 		#endregion

@@ -428,7 +428,7 @@ namespace VeldaRia.ORKFramework.Combatants
       /// True when any cell of this combatant is within the checked distance of any cell of the
       /// other; the main cells are tested first.
       /// </summary>
-      public bool CheckDistance(Combatant combatant, bool blockDiagonalDistance1, int checkFor, int checkFor2, ValueCheckType valueCheck, GridCellOriginCheck check)
+      public bool CheckDistance(Combatant combatant, bool blockDiagonalDistance1, int checkFor, int checkFor2, ValueCheckType valueCheck, GridCellOriginCheck check = null)
       {
          if (this.gridCell != null && combatant != null && combatant.Grid.Cell != null)
          {
@@ -453,7 +453,7 @@ namespace VeldaRia.ORKFramework.Combatants
       /// <summary>
       /// The origin check gets the exact pair that passed, so a size cell can be the origin.
       /// </summary>
-      public bool CheckDistance(BattleGridCellComponent cell, bool blockDiagonalDistance1, int checkFor, int checkFor2, ValueCheckType valueCheck, GridCellOriginCheck check)
+      public bool CheckDistance(BattleGridCellComponent cell, bool blockDiagonalDistance1, int checkFor, int checkFor2, ValueCheckType valueCheck, GridCellOriginCheck check = null)
       {
          if (this.gridCell != null && cell != null)
          {

@@ -309,7 +309,7 @@ namespace VeldaRia.ORKFramework.Components
 				}
 				if (moveObject && combatant.GameObject != null)
 				{
-					combatant.GameObject.transform.position = this.GetCellPosition(combatant);
+					combatant.GameObject.transform.position = this.GetCellWorldPosition(combatant);
 				}
 			}
 		}
@@ -448,13 +448,41 @@ namespace VeldaRia.ORKFramework.Components
 		}
 
 		/// <summary>
-		/// The position a combatant stands at on the cell.
+		/// The cell position of a combatant on the cell, from the 'Battle Grid Cell Positions' component
+		/// of the cell's prefab (the combatant's index among the occupants and guests).
+		/// </summary>
+		/// <param name="combatant">The combatant.</param>
+		/// <returns>The cell position, or null if the cell has none for the combatant.</returns>
+		public virtual BattleGridCellPosition GetCellPosition(Combatant combatant)
+		{
+			GameObject prefab = this.PrefabInstance != null ? this.PrefabInstance : this.gameObject;
+			BattleGridCellPositionsComponent positions = prefab.GetComponentInChildren<BattleGridCellPositionsComponent>();
+			if (positions != null)
+			{
+				int index = this.occupants.IndexOf(combatant);
+				if (index < 0)
+				{
+					index = this.guests.IndexOf(combatant);
+					if (index >= 0)
+					{
+						index += this.occupants.Count;
+					}
+				}
+				return positions.GetPosition(index);
+			}
+			return null;
+		}
+
+		/// <summary>
+		/// The position a combatant stands at on the cell (its cell position or the cell itself).
 		/// </summary>
 		/// <param name="combatant">The combatant.</param>
 		/// <returns>The position.</returns>
-		public virtual Vector3 GetCellPosition(Combatant combatant)
+		public virtual Vector3 GetCellWorldPosition(Combatant combatant)
 		{
-			return this.transform.position;
+			BattleGridCellPosition position = this.GetCellPosition(combatant);
+			return position != null && position.positionObject != null ?
+				position.positionObject.transform.position : this.transform.position;
 		}
 
 

@@ -166,6 +166,16 @@ namespace VeldaRia.ORKFramework.Components
 		}
 
 		/// <summary>
+		/// Sets a combatant as the target (its game object).
+		/// </summary>
+		/// <param name="newTarget">The target combatant.</param>
+		/// <param name="mode">Hunt the target or idle around it.</param>
+		public virtual void SetTarget(Combatant newTarget, MoveAIMode mode)
+		{
+			this.SetTarget(newTarget != null ? newTarget.GameObject : null, mode);
+		}
+
+		/// <summary>
 		/// Removes the target.
 		/// </summary>
 		/// <param name="stop">The combatant stops moving.</param>

@@ -680,6 +680,20 @@ namespace VeldaRia.ORKFramework.UI
 		}
 
 		/// <summary>
+		/// Sets the raycast position of the current target selection (a point without a game object).
+		/// </summary>
+		/// <param name="point">The position hit by the raycast.</param>
+		public virtual void SetRayPoint(Vector3 point)
+		{
+			if (this.rayAction != null)
+			{
+				this.rayAction.rayTargetSet = true;
+				this.rayAction.rayObject = null;
+				this.rayAction.rayPoint = point;
+			}
+		}
+
+		/// <summary>
 		/// Stops the current target or grid selection; the previous menu is shown again.
 		/// </summary>
 		public virtual void StopTargetSelection()

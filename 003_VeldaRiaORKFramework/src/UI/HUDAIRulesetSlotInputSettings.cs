@@ -127,7 +127,7 @@ namespace VeldaRia.ORKFramework.UI
 		public virtual bool DroppedOnSlot(AIRulesetSlot current, IUIBase origin, DragInfo drag) {
 			if (this.CanEquip && current != null && !current.Blocked && drag != null &&
 				drag.Content is DragShortcutWrapper wrapper && wrapper.Shortcut is AIRulesetShortcut shortcut &&
-				(shortcut.CanUse(current.Owner, false) || wrapper.User == current.Owner &&
+				(shortcut.CanUse(current.Owner, false, false) || wrapper.User == current.Owner &&
 					shortcut.Setting.CheckEquipConditions(current.Owner))) {
 				// The ruleset is removed from its previous user first, so moving it between slots
 				// or combatants doesn't leave it equipped twice.

@@ -128,7 +128,7 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
 						// The inventory's stack-type setting is overwritten on the shared box
 						// before adding, and it stays that way afterwards.
 						itembox.Inventory.UseStackType = this.useStackType;
-						itembox.Inventory.Add(loot, false);
+						itembox.Inventory.Add(loot, false, false);
 					}
 					else if (LootStoreType.SelectedData == this.storeType)
 					{

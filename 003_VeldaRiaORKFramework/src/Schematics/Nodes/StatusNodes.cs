@@ -1,3 +1,4 @@
+using VeldaRia.Makinom;
 namespace VeldaRia.ORKFramework.Schematics.Nodes {
 
     /// <summary>
