@@ -76,9 +76,9 @@ namespace VeldaRia.ORKFramework
 		{
 			for (int i = 0; i < this.scheduled.Count; i++)
 			{
+				// IsCasting starts the user's casting (CombatantActions.StartCasting plays the start casting schematic)
 				if (this.scheduled[i].IsCasting() && this.castingStarted.Add(this.scheduled[i]))
 				{
-					this.scheduled[i].PlayStartCastingSchematic();
 					this.FireChanged();
 				}
 			}

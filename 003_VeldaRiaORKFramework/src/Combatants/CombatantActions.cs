@@ -258,6 +258,15 @@ namespace VeldaRia.ORKFramework.Combatants
 			{
 				return;
 			}
+			// in battle the battle system uses the action bar and adds (or queues) the action
+			if (this.owner.Battle.InBattle && ORK.Battle.System != null)
+			{
+				ORK.Battle.System.settings.AddCombatantAction(this.owner, action);
+			}
+			else
+			{
+				ORK.Battle.Actions.AddAccess(action);
+			}
 			if (first)
 			{
 				this.chosen.Insert(0, action);
@@ -270,7 +279,6 @@ namespace VeldaRia.ORKFramework.Combatants
 			this.isPreChoosing = false;
 			if (this.owner.Battle.InBattle)
 			{
-				this.owner.Battle.UsedActionBar += action.ActionCost;
 				if (!this.owner.Battle.CheckActionCost(0) || action.endTurnFlag)
 				{
 					this.FinishedChoosing = true;
@@ -281,7 +289,6 @@ namespace VeldaRia.ORKFramework.Combatants
 				this.FinishedChoosing = true;
 			}
 			this.Fired = true;
-			ORK.Battle.Actions.AddAccess(action);
 			this.owner.Events.FireNextActionChanged();
 		}
 
