@@ -1,6 +1,7 @@
 using VeldaRia.Makinom;
 using System;
 using UnityEngine;
+using VeldaRia.Makinom;
 
 namespace VeldaRia.ORKFramework
 {

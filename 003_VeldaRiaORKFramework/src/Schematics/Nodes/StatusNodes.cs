@@ -1,4 +1,5 @@
 using VeldaRia.Makinom;
+
 namespace VeldaRia.ORKFramework.Schematics.Nodes {
 
     /// <summary>
