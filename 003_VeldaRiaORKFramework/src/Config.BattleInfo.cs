@@ -73,10 +73,11 @@ namespace VeldaRia.ORKFramework {
                 } else {
                     // The new box is anchored to the named child object of the combatant, moved by
                     // the position offset, and kept on the combatant for later updates.
-                    user.UI.BattleInfo = Maki.UI.CreateInfoBox(null, display, ORK.BattleTexts.infoBox, 
+                    user.UI.AddBattleInfo(Maki.UI.CreateInfoBox(null, display, ORK.BattleTexts.infoBox, 
                                                                ORK.BattleTexts.infoTime, 
                                             TransformHelper.GetChildObject(ORK.BattleTexts.infoChildName, user.GameObject), 
-                                                               ORK.BattleTexts.infoPosOff, false);
+                                                               ORK.BattleTexts.infoPosOff, false),
+                        ORK.BattleTexts.queueInfos.QueueType, ORK.BattleTexts.queueInfos.MaxDisplayCount);
                 }
             } else {
                 // Without combatant placement, boxes go through the notification queue under the

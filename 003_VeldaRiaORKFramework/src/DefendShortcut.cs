@@ -170,7 +170,7 @@ namespace VeldaRia.ORKFramework
 			// The action-cost check is skipped when checkTime is false, but every other condition
 			// always applies; a dead, busy or action-blocked user cannot defend.
 			return user != null && !user.Status.IsDead && user.Battle.InBattle && !user.Actions.BlockActionUse && 
-				user.Actions.ActionState == ActionStateType.None && !user.Status.Effects.BlockDefend &&
+				user.Actions.ActionState == CombatantActionState.Available && !user.Status.Effects.BlockDefend &&
 				(!checkTime || user.Battle.CanUse(ORK.Battle.GetDefendActionCost(user)));
 		}
 		

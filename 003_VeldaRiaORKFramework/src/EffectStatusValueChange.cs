@@ -44,7 +44,7 @@ namespace VeldaRia.ORKFramework
 		
 		public bool IsChangeStatus()
 		{
-			return(this.setting.changeBlock == StatusValueSettingBlock.Normal && !this.setting.absorb);
+			return(this.setting.changeBlock == ChangeBlock.None && !this.setting.absorb);
 		}
 		
 		public bool OnApply()

@@ -287,7 +287,7 @@ namespace VeldaRia.ORKFramework
 				}
 				else
 				{
-					screenPosition = Maki.UISystem.GetScreenCenter() + this.screenOffset;
+					screenPosition = (Vector3)Maki.UISystem.GetScreenCenter() + this.screenOffset;
 				}
 				// The point is mapped through the UI screen matrix, then y is flipped, as
 				// UpdateMouseCursorPosition also does, so it matches the coordinates given to

@@ -30,7 +30,7 @@ namespace VeldaRia.ORKFramework
 		public override void GetBonus(StatusPreviewInformation info)
 		{
 			// The bonus is stored in the chance bonus slot indexed by the Walk action chance type.
-			info.chanceBonus[(int)ActionChanceType.Walk] += bonus;
+			info.chanceBonus[5] += bonus;
 		}
 	}
 }

@@ -116,7 +116,7 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
 			get
 			{
 				// Uses the input node colour so the node groups visually with other input nodes.
-				return EditorSettings.inputNodeColor;
+				return Maki.EditorSettings.inputNodeColor;
 			}
 		}
 	}

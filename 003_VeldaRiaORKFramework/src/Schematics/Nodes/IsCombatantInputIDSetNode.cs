@@ -84,7 +84,7 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
 			get
 			{
 				// Uses the input node colour to match the other input nodes.
-				return EditorSettings.inputNodeColor;
+				return Maki.EditorSettings.inputNodeColor;
 			}
 		}
 	}
