@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 
 using VeldaRia.Makinom;
+using static VeldaRia.Makinom.Maki;
 using VeldaRia.Makinom.Schematics;
 using VeldaRia.Makinom.Schematics.Nodes;
 using UnityEngine;
@@ -116,7 +117,7 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
 			get
 			{
 				// Uses the input node colour so the node groups visually with other input nodes.
-				return EditorSettings.inputNodeColor;
+				return Maki.EditorSettings.inputNodeColor;
 			}
 		}
 	}

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 
 using VeldaRia.Makinom;
+using static VeldaRia.Makinom.Maki;
 using VeldaRia.Makinom.Schematics;
 using VeldaRia.Makinom.Schematics.Nodes;
 using UnityEngine;
@@ -95,7 +96,7 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
 			get
 			{
 				// Uses the input node colour to match the other input nodes.
-				return EditorSettings.inputNodeColor;
+				return Maki.EditorSettings.inputNodeColor;
 			}
 		}
 	}

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 
 using VeldaRia.Makinom;
+using static VeldaRia.Makinom.Maki;
 using VeldaRia.Makinom.Schematics;
 using VeldaRia.Makinom.Schematics.Nodes;
 using UnityEngine;
@@ -84,7 +85,7 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
 			get
 			{
 				// Uses the input node colour to match the other input nodes.
-				return EditorSettings.inputNodeColor;
+				return Maki.EditorSettings.inputNodeColor;
 			}
 		}
 	}
