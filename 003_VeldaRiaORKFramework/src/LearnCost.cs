@@ -202,7 +202,7 @@ namespace VeldaRia.ORKFramework
 				{
 					if (this.status.StoredAsset != null)
 					{
-						ORK.TextDisplaySettings.useCostDisplay.AddStatusValue(ref builder, combatant.Status.Get(this.status.StoredAsset.Settings), (int)this.costValue.GetValue(combatant.Call));
+						ORK.TextDisplaySettings.useCostDisplay.AddStatusValue(ref builder, combatant.Status.Get(this.status.StoredAsset.Settings), (int)this.costValue.GetValue(combatant.Call), false);
 					}
 				}
 				else if (LearnCostType.Item == this.type)

@@ -529,7 +529,7 @@ namespace VeldaRia.ORKFramework
 		/// </summary>
 		/// <returns>The get.</returns>
 		/// <param name="gameObject">Game object.</param>
-		public static Combatant GetCombatant(GameObject gameObject)
+		public static Combatant GetCombatant(this GameObject gameObject)
 		{
 			// Components are searched on the object, then its children, then its parents. A closer
 			// component wins when several exist in the hierarchy.
@@ -565,7 +565,7 @@ namespace VeldaRia.ORKFramework
 		/// </summary>
 		/// <returns>The get.</returns>
 		/// <param name="gameObjects">Game objects.</param>
-		public static List<Combatant> GetCombatants(List<GameObject> gameObjects)
+		public static List<Combatant> GetCombatants(this List<GameObject> gameObjects)
 		{
 			List<Combatant> combatants = new List<Combatant>();
 			if (gameObjects != null)

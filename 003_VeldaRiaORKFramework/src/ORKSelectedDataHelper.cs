@@ -76,7 +76,7 @@ namespace VeldaRia.ORKFramework
 		/// </summary>
 		/// <returns>The combatant.</returns>
 		/// <param name="data">Data.</param>
-		public static Combatant GetCombatant(List<object> data)
+		public static Combatant GetCombatant(this List<object> data)
 		{
 			if (data != null)
 			{
