@@ -17,7 +17,7 @@ namespace VeldaRia.ORKFramework
 		/// </summary>
 		/// <returns>The game object.</returns>
 		/// <param name="value">Value.</param>
-		public static GameObject ToGameObject(object value)
+		public static GameObject ToGameObject(this object value)
 		{
 			// Only a Combatant yields a game object here; any other value, including null, gives
 			// null.

@@ -286,7 +286,7 @@ namespace VeldaRia.ORKFramework
 				}
 				else
 				{
-					change = valueChange.GetChange(user, user, statusValue, 1.0f, 1.0f, localVariables, selectedData);
+					change = valueChange.GetChange(user, user, statusValue, 1.0f, 1.0f, localVariables, selectedData, null, false);
 					changeMax = change;
 				}
 				// Text selection: the positive text is used when an add yields a value above 0 or

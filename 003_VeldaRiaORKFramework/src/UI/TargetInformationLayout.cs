@@ -137,7 +137,7 @@ namespace VeldaRia.ORKFramework.UI
 			Combatant combatant,
 			StatusChangeInformation info,
 			IShortcut shortcut,
-			bool isBestiary)
+			bool isBestiary = false)
 		{
 			// Bestiary limits only apply while the combatant has an incomplete bestiary entry that
 			// does not yet reveal status values; in every other case the full status changes are

@@ -178,7 +178,7 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
 									// without touching the inventory. With lvl 99 and a maximum
 									// level of 10, level 10 is used, as the field help describes.
 									combatants[ic].Equipment.EquipAccess(slot,
-										new EquipShortcut(this.equip.StoredAsset.Settings, this.lvl),
+										new EquipShortcut(this.equip.StoredAsset.Settings, this.lvl, 1),
 										null,
 										this.keepEquipment ? combatants[ic] : null);
 								}
