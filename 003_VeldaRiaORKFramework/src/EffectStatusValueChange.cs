@@ -196,7 +196,7 @@ namespace VeldaRia.ORKFramework
 						this.PlayDamageAnimation(target);
 					}
 				}
-				else if(SimpleOperator.Subtract == this.setting.simpleOperator)
+				else if(SimpleOperator.Sub == this.setting.simpleOperator)
 				{
 					statusValue.AddValueAccess(-change, false, false, false, 
 					                           this.setting.ignoreLimit, this.setting.ignoreBarrier,
@@ -238,7 +238,7 @@ namespace VeldaRia.ORKFramework
 				if(!statusValue.IsConsumable() && statusValue.IsCombined() == isCombined)
 				{
 					if(SimpleOperator.Add == this.setting.simpleOperator ||
-					   SimpleOperator.Subtract == this.setting.simpleOperator)
+					   SimpleOperator.Sub == this.setting.simpleOperator)
 					{
 						// This ignores limit and barrier, shows no text or console entry, and
 						// passes no source.
@@ -263,7 +263,7 @@ namespace VeldaRia.ORKFramework
 				if(!statusValue.IsConsumable() && statusValue.IsCombined() == isCombined)
 				{
 					if(SimpleOperator.Add == this.setting.simpleOperator ||
-					   SimpleOperator.Subtract == this.setting.simpleOperator)
+					   SimpleOperator.Sub == this.setting.simpleOperator)
 					{
 						preview.statusChanges.statusValueMin[statusValue.ID] += this.changeDone;
 						preview.statusChanges.statusValueMax[statusValue.ID] += this.changeDone;

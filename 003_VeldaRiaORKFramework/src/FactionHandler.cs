@@ -162,7 +162,7 @@ namespace VeldaRia.ORKFramework
 		/// </summary>
 		public void MemberKilled(FactionSetting faction, FactionSetting faction2, float change)
 		{
-			this.ChangeSympathy(faction, faction2, change + faction.changeKill, SimpleOperator.ADD);
+			this.ChangeSympathy(faction, faction2, change + faction.changeKill, SimpleOperator.Add);
 			if(this.memberKilledHandler != null)
 			{
 				this.memberKilledHandler(faction, faction2);
@@ -171,7 +171,7 @@ namespace VeldaRia.ORKFramework
 		
 		public void ItemTaken(FactionSetting faction, FactionSetting faction2, float change)
 		{
-			this.ChangeSympathy(faction, faction2, change + faction.changeItem, SimpleOperator.ADD);
+			this.ChangeSympathy(faction, faction2, change + faction.changeItem, SimpleOperator.Add);
 			if(this.itemTakenHandler != null)
 			{
 				this.itemTakenHandler(faction, faction2);
@@ -183,7 +183,7 @@ namespace VeldaRia.ORKFramework
 		/// </summary>
 		public void CurrencyTaken(FactionSetting faction, FactionSetting faction2)
 		{
-			this.ChangeSympathy(faction, faction2, faction.changeCurrency, SimpleOperator.ADD);
+			this.ChangeSympathy(faction, faction2, faction.changeCurrency, SimpleOperator.Add);
 			if(this.currencyTakenHandler != null)
 			{
 				this.currencyTakenHandler(faction, faction2);
