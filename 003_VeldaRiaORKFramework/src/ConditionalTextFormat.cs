@@ -9,7 +9,7 @@ namespace VeldaRia.ORKFramework
 	public class TimeFormatConditionalText : BaseData
 	{
 		[EditorHelp("Time Check (s)", "This format is used when the displayed time (in seconds) is valid for this check.")]
-		public ValueCheck		timeCheck = new ValueCheck(ValueCheckType.Less, 60, 0);
+		public ValueCheck		timeCheck = new ValueCheck(ValueCheckType.IsLess, 60, 0);
 		[EditorSeparator()]
 		public TimeFormatText	formatText = new TimeFormatText();
 		
@@ -39,9 +39,9 @@ namespace VeldaRia.ORKFramework
 		/// </summary>
 		[EditorArray("Add Conditional Format", "Adds a conditional format for time values matching a defined value check.\nChecks in defined order, using first found match.", "", "Remove", "Removes this conditional format.", "", isCopy=true, isMove=true, foldout=true, foldoutText=new string[] {"Conditional Format", "A conditional format defines a separate format to be used for time values matching a defined value check.\nE.g. use separate formats for time values below 60 seconds, below 60 minutes (60*60 seconds), etc.", ""})]
 		public TimeFormatConditionalText[]	conditionalFormat = new TimeFormatConditionalText[] {
-																	new TimeFormatConditionalText("<days>d", "0", ValueCheckType.GreaterEqual, 60*60*24, 0),
-																	new TimeFormatConditionalText("<hours>h", "0", ValueCheckType.GreaterEqual, 60*60, 0),
-																	new TimeFormatConditionalText("<minutes>m", "0", ValueCheckType.GreaterEqual, 60, 0),
+																	new TimeFormatConditionalText("<days>d", "0", ValueCheckType.IsGreaterEqual, 60*60*24, 0),
+																	new TimeFormatConditionalText("<hours>h", "0", ValueCheckType.IsGreaterEqual, 60*60, 0),
+																	new TimeFormatConditionalText("<minutes>m", "0", ValueCheckType.IsGreaterEqual, 60, 0),
 																};
 		
 		public TimeFormatSettings()

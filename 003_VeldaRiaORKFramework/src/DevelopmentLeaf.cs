@@ -37,7 +37,7 @@ namespace VeldaRia.ORKFramework
         [EditorFoldout("Learn Costs", 
             "Define the costs for learning this ability or using this upgrade.\n" +
             "Learning/upgrading can cost 'Experience' type status values, items, equipment and currency.", "")]
-        public Needed costsNeeded = Needed.all;
+        public Needed costsNeeded = Needed.All;
         [EditorEndFoldout]
         [EditorArray("Add Learn Cost", "Adds a learn cost.", "",
 	    "Remove", "Removes this learn cost.", "",
@@ -152,7 +152,7 @@ namespace VeldaRia.ORKFramework
             }
             // In one-cost mode the first cost that both passes its check and actually consumes
             // wins; if none does, nothing is consumed, yet the variables were already set.
-            if (Needed.one == this.costsNeeded)
+            if (Needed.One == this.costsNeeded)
             {
                 for (int n = 0; n < this.learnCost.Length; n++)
                 {

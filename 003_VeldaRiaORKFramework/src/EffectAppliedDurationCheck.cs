@@ -95,7 +95,7 @@ namespace VeldaRia.ORKFramework
 					{
 						// OnlyOne returns on the first passing check; All returns on the first
 						// failing one, so later checks aren't evaluated.
-						if(Needed.OnlyOne == needed)
+						if(Needed.One == needed)
 						{
 							return true;
 						}

@@ -7,7 +7,7 @@ namespace VeldaRia.ORKFramework
 	public class QuestTypeGeneralCondition<T>: BaseGeneralCondition<T> where T: IObjectSelection, new()
 	{
 		[EditorHelp("Needed", "Either all or just one of the quest type conditions needs to be valid.", "")]
-		public Needed needed = Needed.all;
+		public Needed needed = Needed.All;
 
 		[
 		EditorArray("Add Quest Type Condition", "Adds a new quest type status condition.", "",
@@ -44,25 +44,25 @@ namespace VeldaRia.ORKFramework
 			// An empty condition list always passes, whatever Needed is set to.
 			if(this.questTypeStatus.Length != 0)
 			{
-				// The first passing entry settles Needed.one and the first failing entry settles
-				// Needed.all. For example, [pass, fail] with Needed.all returns false at index 1.
+				// The first passing entry settles Needed.One and the first failing entry settles
+				// Needed.All. For example, [pass, fail] with Needed.All returns false at index 1.
 				for(int index=0; index<this.questTypeStatus.Length; index++)
 				{
 					if(this.questTypeStatus[index].Check())
 					{
-						if(Needed.one == this.needed)
+						if(Needed.One == this.needed)
 						{
 							return true;
 						}
 					}
-					else if(this.needed == Needed.all)
+					else if(this.needed == Needed.All)
 					{
 						return false;
 					}
 				}
-				// Getting here means nothing returned early. With Needed.all every entry passed,
-				// and with Needed.one none did.
-				if(this.needed == Needed.all)
+				// Getting here means nothing returned early. With Needed.All every entry passed,
+				// and with Needed.One none did.
+				if(this.needed == Needed.All)
 					return true;
 				else
 					return false;

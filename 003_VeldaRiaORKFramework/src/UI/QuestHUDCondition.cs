@@ -66,7 +66,7 @@ namespace VeldaRia.ORKFramework.UI
 				{
 					if (this.questStatus[i].Check())
 					{
-						if (Needed.OneOf == this.needed)
+						if (Needed.One == this.needed)
 						{
 							// OneOf stops at the first valid entry.
 							return true;

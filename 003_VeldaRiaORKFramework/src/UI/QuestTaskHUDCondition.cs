@@ -69,7 +69,7 @@ namespace VeldaRia.ORKFramework.UI
 					{
 						// OneOf stops at the first valid task condition and All stops at the first
 						// invalid one.
-						if (Needed.OneOf == this.needed)
+						if (Needed.One == this.needed)
 						{
 							return true;
 						}

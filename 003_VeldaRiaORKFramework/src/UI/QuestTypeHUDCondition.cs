@@ -68,7 +68,7 @@ namespace VeldaRia.ORKFramework.UI
 					{
 						// OneOf stops at the first valid entry and All stops at the first invalid
 						// one.
-						if (Needed.OneOf == this.needed)
+						if (Needed.One == this.needed)
 						{
 							return true;
 						}

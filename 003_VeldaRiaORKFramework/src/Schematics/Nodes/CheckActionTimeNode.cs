@@ -25,7 +25,7 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
 		/// Either all or only one combatant's action time value check must be valid.
 		/// </summary>
 		[EditorHelp("Needed", "Either all or only one combatant's action time value check must be valid.", ""), EditorSeparator(), EditorTitleLabel("Check Object")]
-		public Needed needed = Needed.Either;
+		public Needed needed = Needed.One;
 		public SchematicObjectSelection checkObject =
 			new SchematicObjectSelection();
 		/// <summary>
@@ -84,7 +84,7 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
 					   : (this.useMax ? list[i].Battle.ActionTimeMax : list[i].Battle.ActionTime)), schematic))
 					{
 						// check valid
-						if (Needed.Either == this.needed)
+						if (Needed.One == this.needed)
 						{
 							// only one needed
 							return true;

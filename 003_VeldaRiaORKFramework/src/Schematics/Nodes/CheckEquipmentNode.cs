@@ -57,7 +57,7 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
 		[EditorHelp("Level Check",
 		            "Select the level of the equipment that will be checked for.")]
 		[EditorEndCondition(3)]
-		public LevelValueCheck levelCheck = new LevelValueCheck(ValueCheckType.GreaterEqual, 1);
+		public LevelValueCheck levelCheck = new LevelValueCheck(ValueCheckType.IsGreaterEqual, 1);
 		
 		public CheckEquipmentNode()
 		{
@@ -77,7 +77,7 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
 				// Falls back to 1 if the value cannot be read.
 				int value = 1;
 				data.Get("level", ref value);
-				this.levelCheck = new LevelValueCheck(ValueCheckType.GreaterEqual, value);
+				this.levelCheck = new LevelValueCheck(ValueCheckType.IsGreaterEqual, value);
 			}
 		}
 

@@ -35,7 +35,7 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
 		[EditorTitleLabel("Check")]
 		public bool blockDiagonalDistance1 = false;
 		[EditorHelp("Needed", "Either all or only one of the objects must match the defined check.", "")]
-		public Needed needed = Needed.AllMatch;
+		public Needed needed = Needed.All;
 		public ValueCheck<SchematicObjectSelection> check = new ValueCheck<SchematicObjectSelection>();
 
 		public CheckGridDistanceNode()
@@ -117,13 +117,13 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
 							{
 								// 'At Least One' returns on the first valid pair. 'All Match'
 								// returns false on the first invalid pair.
-								if (Needed.AtLeastOne == this.needed)
+								if (Needed.One == this.needed)
 								{
 									return true;
 								}
 								returnValue = true;
 							}
-							else if (this.needed == Needed.AllMatch)
+							else if (this.needed == Needed.All)
 							{
 								return false;
 							}

@@ -15,7 +15,7 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
 	public class CheckMoveAICautionNode : BaseSchematicCheckNode
 	{
 		[EditorHelp("Needed", "Either all or only one of the objects must be valid for being cautious of.")]
-		public Needed needed = Needed.Only;
+		public Needed needed = Needed.One;
 
 		[EditorTitleLabel("User Object")]
 		[EditorSeparator]
@@ -63,7 +63,7 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
 						{
 							if (user[u].Object.MoveAI.settings.caution.IsCautious(user[u], target[t]) == true)
 							{
-								if (Needed.Only == this.needed)
+								if (Needed.One == this.needed)
 								{
 									return true;
 								}

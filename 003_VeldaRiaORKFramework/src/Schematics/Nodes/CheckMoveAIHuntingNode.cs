@@ -15,7 +15,7 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
 	public class CheckMoveAIHuntingNode : BaseSchematicCheckNode
 	{
 		[EditorHelp("Needed", "Either all or only one of the objects must be valid hunting targets.")]
-		public Needed needed = Needed.Only;
+		public Needed needed = Needed.One;
 
 		[EditorTitleLabel("User Object")]
 		[EditorSeparator]
@@ -64,7 +64,7 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
 						{
 							if (user[u].Object.MoveAI.settings.hunting.IsHunting(user[u], target[t]) == true)
 							{
-								if (Needed.Only == this.needed)
+								if (Needed.One == this.needed)
 								{
 									return true;
 								}

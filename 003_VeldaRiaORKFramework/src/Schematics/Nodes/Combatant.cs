@@ -420,7 +420,7 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
 		[EditorHelp ("Needed", "Either all or only one combatant's turn check must be valid.", "")]
 		[EditorSeparator]
 		[EditorTitleLabel ("Check Object")]
-		public Needed needed = Needed.Any;
+		public Needed needed = Needed.One;
 		
 		public SchematicObjectSelection checkObject = new SchematicObjectSelection();
 		
@@ -463,7 +463,7 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
 							: list[i].Battle.Turn,
 						schematic))
 					{
-						if (Needed.Any == this.needed)
+						if (Needed.One == this.needed)
 						{
 							return true;
 						}

@@ -59,7 +59,7 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
 					if (list[i].Battle.ActionTimeRunning)
 					{
 						// check valid
-						if (Needed.Either == this.needed)
+						if (Needed.One == this.needed)
 						{
 							// only one needed
 							return true;

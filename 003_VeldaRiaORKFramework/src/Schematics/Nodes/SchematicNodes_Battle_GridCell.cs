@@ -341,7 +341,7 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
 					// A game object without a cell component counts as not empty.
 					if (cell != null && cell.IsEmpty)
 					{
-						if (Needed.Any == this.needed)
+						if (Needed.One == this.needed)
 						{
 							return true;
 						}
@@ -465,7 +465,7 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
 							}
 							if (diagonal)
 							{
-								if (Needed.Any == this.needed)
+								if (Needed.One == this.needed)
 								{
 									return true;
 								}
@@ -538,7 +538,7 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
 					var cell = list[i].GetComponent<BattleGridCellComponent>();
 					if (cell != null && cell.IsBlocked)
 					{
-						if (Needed.Any == this.needed)
+						if (Needed.One == this.needed)
 						{
 							return true;
 						}
