@@ -364,7 +364,7 @@ namespace VeldaRia.ORKFramework
 		/// Tries to unequip the equipment in this equipment slot.
 		/// </summary>
 		/// Use <c>Equip</c> to equip an item.
-		public virtual void Unequip(Combatant toInventory)
+		public virtual void Unequip(Combatant toInventory = null)
 		{
 			if(this.equipment != null)
 			{
@@ -384,7 +384,7 @@ namespace VeldaRia.ORKFramework
 		/// Checks if the equipment in this equipment slot can be unequipped.
 		/// </summary>
 		/// Checks whether the equipped equipment can be unequipped from that slot and, if a limited <c>toInventory</c> combatant is specified, whether it can collect the equipment.
-		public virtual bool CheckAllowUnequip(Combatant toInventory)
+		public virtual bool CheckAllowUnequip(Combatant toInventory = null)
 		{
 			// slotSetIndex is bounds-checked against the equipment's slot sets before indexing.
 			// The inventory capacity check runs only when a target inventory is given, it has a

@@ -76,7 +76,7 @@ namespace VeldaRia.ORKFramework
 		/// <param name="type">Value check type.</param>
 		/// <param name="value">Level value.</param>
 		/// <param name="value2">Check value 2.</param>
-		public LevelValueCheck(ValueCheckType type, int value, int value2) : base()
+		public LevelValueCheck(ValueCheckType type, int value, int value2 = 0) : base()
 		{
 			this.type = type;
 			this.value = value;

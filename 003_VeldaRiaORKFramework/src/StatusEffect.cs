@@ -959,7 +959,7 @@ namespace VeldaRia.ORKFramework
 				}
 				
 				// Auto effects and effects that never end have no duration to refresh.
-				if(this.setting.endAfter != EndAfterType.Never && !this.isAutoEffect)
+				if(this.setting.endAfter != EndAfterType.None && !this.isAutoEffect)
 				{
 					if(this.setting.effectRecast == EffectRecast.Add)
 					{
@@ -1135,7 +1135,7 @@ namespace VeldaRia.ORKFramework
 					}
 				}
 				
-				if(this.setting.endAfter != EndAfterType.Never && !this.isAutoEffect)
+				if(this.setting.endAfter != EndAfterType.None && !this.isAutoEffect)
 				{
 					// endAfter is computed through this.call after InitializeCalls, so the
 					// duration value sees the final local variables and the snapshot user.
@@ -1402,7 +1402,7 @@ namespace VeldaRia.ORKFramework
 		ChangeDuration(float value, FloatOperator floatOperator)
 		{
 			// only timed effects
-			if(this.setting.endAfter != EndAfterType.Never && !this.isAutoEffect)
+			if(this.setting.endAfter != EndAfterType.None && !this.isAutoEffect)
 			{
 				// change time
 				floatOperator.Use(ref this.endAfter, value);
@@ -1431,7 +1431,7 @@ namespace VeldaRia.ORKFramework
 			// For stackable effects that are a single instance or that end their stack on
 			// duration, one stack is removed through the effect list. Every other case removes
 			// this instance.
-			if(this.setting.stackable != EffectStacking.False &&
+			if(this.setting.stackable != EffectStacking.None &&
 				(EffectStacking.SingleInstance == this.setting.stackable ||
 					this.setting.endStackOnDuration))
 			{

@@ -154,9 +154,6 @@ namespace VeldaRia.ORKFramework
 					//value
 					statusValue.AddValueAccess(
 						value,
-						ignoreStatusChangeModifier: false,
-						onlyBaseValue: false,
-						notSource: false,
 						ignoreLimit: this.ignoreLimit,
 						ignoreBarrier: this.ignoreBarrier,
 						showFlyingText: this.showFlyingText,
@@ -175,9 +172,6 @@ namespace VeldaRia.ORKFramework
 					//value
 					statusValue.AddValueAccess(
 						-value,
-						ignoreStatusChangeModifier: false,
-						onlyBaseValue: false,
-						notSource: false,
 						ignoreLimit: this.ignoreLimit,
 						ignoreBarrier: this.ignoreBarrier,
 						showFlyingText: this.showFlyingText,
@@ -196,7 +190,7 @@ namespace VeldaRia.ORKFramework
 					//value
 					statusValue.SetValueAccess(
 						value,
-						onlyBaseValue: false,
+						isCritical: false,
 						ignoreLimit: this.ignoreLimit,
 						ignoreBarrier: this.ignoreBarrier,
 						showFlyingText: this.showFlyingText,

@@ -69,51 +69,64 @@ namespace VeldaRia.ORKFramework.Combatants
 		/// Plays the animation of the animation type (if the animation system defines one).
 		/// </summary>
 		/// <param name="type">The animation type.</param>
-		/// <returns>True, if an animation was played.</returns>
-		public virtual bool Play(AssetSelection<AnimationTypeAsset> type)
+		/// <returns>If an animation was played and its length.</returns>
+		public virtual PlayedAnimation Play(AssetSelection<AnimationTypeAsset> type)
 		{
-			return type != null && this.Play(type.StoredAsset);
+			return type != null ? this.Play(type.StoredAsset) : new PlayedAnimation();
 		}
 
 		/// <summary>
 		/// Plays the animation of the animation type (if the animation system defines one).
 		/// </summary>
 		/// <param name="type">The animation type asset.</param>
-		/// <returns>True, if an animation was played.</returns>
-		public virtual bool Play(AnimationTypeAsset type)
+		/// <returns>If an animation was played and its length.</returns>
+		public virtual PlayedAnimation Play(AnimationTypeAsset type)
 		{
-			return type != null && this.Play(type.Settings);
+			return type != null ? this.Play(type.Settings) : new PlayedAnimation();
 		}
 
 		/// <summary>
 		/// Plays the animation of the animation type (if the animation system defines one).
 		/// </summary>
 		/// <param name="type">The animation type.</param>
-		/// <returns>True, if an animation was played.</returns>
-		public virtual bool Play(AnimationType type)
+		/// <returns>If an animation was played and its length.</returns>
+		public virtual PlayedAnimation Play(AnimationType type)
 		{
+			PlayedAnimation played = new PlayedAnimation();
 			string name = this.owner.Object.AnimationSystem.GetAnimationName(type);
 			if (string.IsNullOrEmpty(name))
 			{
-				return false;
+				return played;
 			}
 			if (this.animator != null)
 			{
 				this.animator.Play(name);
+				if (this.animator.runtimeAnimatorController != null)
+				{
+					foreach (AnimationClip clip in this.animator.runtimeAnimatorController.animationClips)
+					{
+						if (clip != null && clip.name == name)
+						{
+							played.length = clip.length;
+						}
+					}
+				}
 			}
-			else if (this.animation != null)
+			else if (this.animation != null &&
+				this.animation.Play(name))
 			{
-				this.animation.Play(name);
+				played.length = this.animation[name].length;
 			}
 			else
 			{
-				return false;
+				return played;
 			}
+			played.played = true;
 			if (!this.playing.Contains(name))
 			{
 				this.playing.Add(name);
 			}
-			return true;
+			return played;
 		}
 
 		/// <summary>
@@ -162,5 +175,21 @@ namespace VeldaRia.ORKFramework.Combatants
 				}
 			}
 		}
+	}
+
+	/// <summary>
+	/// An animation played by a combatant's animations: if it was played and the length of its animation.
+	/// </summary>
+	public struct PlayedAnimation
+	{
+		/// <summary>
+		/// True, if an animation was played.
+		/// </summary>
+		public bool played;
+
+		/// <summary>
+		/// The length of the played animation (in seconds).
+		/// </summary>
+		public float length;
 	}
 }

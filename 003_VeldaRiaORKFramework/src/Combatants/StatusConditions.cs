@@ -381,6 +381,15 @@ namespace VeldaRia.ORKFramework
 		}
 
 		/// <summary>
+		/// Checks the conditions with a data call (e.g. the shop/menu user's call; no conditions are valid).
+		/// </summary>
+		/// <param name="call">The data call.</param>
+		public virtual bool Check(DataCall call)
+		{
+			return !this.conditions.Has || (call != null && this.conditions.Check(call));
+		}
+
+		/// <summary>
 		/// Removes the combatants that don't meet the conditions from the list.
 		/// </summary>
 		/// <param name="list">The combatants.</param>

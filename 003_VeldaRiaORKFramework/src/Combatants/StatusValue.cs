@@ -598,10 +598,10 @@ namespace VeldaRia.ORKFramework
 		/// </summary>
 		public void AddValueAccess(int change, bool isCritical = false, bool checkDeath = false, bool checkLevelUp = false,
 			bool ignoreLimit = false, bool ignoreBarrier = false, bool showFlyingText = false, bool showConsole = false,
-			StatusValueChangeSource source = null)
+			StatusValueChangeSource changeSource = null)
 		{
 			this.AddValue(change, isCritical, checkDeath, checkLevelUp,
-				ignoreLimit, ignoreBarrier, showFlyingText, showConsole, source);
+				ignoreLimit, ignoreBarrier, showFlyingText, showConsole, changeSource);
 		}
 
 		/// <summary>
@@ -613,9 +613,9 @@ namespace VeldaRia.ORKFramework
 		/// <param name="ignoreBarrier">True, if barriers are ignored.</param>
 		/// <param name="showFlyingText">True, if a flying text is shown.</param>
 		/// <param name="showConsole">True, if a console text is shown.</param>
-		/// <param name="source">The source of the change.</param>
+		/// <param name="changeSource">The source of the change.</param>
 		public void SetValueAccess(int value, bool isCritical, bool ignoreLimit, bool ignoreBarrier,
-			bool showFlyingText = false, bool showConsole = false, StatusValueChangeSource source = null)
+			bool showFlyingText = false, bool showConsole = false, StatusValueChangeSource changeSource = null)
 		{
 			int old = this.value;
 			this.value = this.Limit(value);
@@ -623,7 +623,7 @@ namespace VeldaRia.ORKFramework
 			{
 				this.baseValue = this.value;
 			}
-			this.Changed(old, value - old, this.value - old, isCritical, showFlyingText, showConsole, source,
+			this.Changed(old, value - old, this.value - old, isCritical, showFlyingText, showConsole, changeSource,
 				this.setting.consoleSet, this.setting.consoleSet);
 			this.CheckDeath();
 			this.CheckLevelUp();
