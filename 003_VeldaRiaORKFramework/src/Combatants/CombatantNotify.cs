@@ -6,11 +6,6 @@ namespace VeldaRia.ORKFramework
 	public delegate void NotifyCombatant(Combatant combatant);
 
 	/// <summary>
-	/// Notifies about a change of the player combatant.
-	/// </summary>
-	public delegate void PlayerChanged(Combatant newPlayer, Combatant oldPlayer);
-
-	/// <summary>
 	/// Notifies about a change of a combatant's value of two IDs (e.g. a modifier ID and its current attribute ID).
 	/// </summary>
 	public delegate void NotifyCombatantInt2(Combatant combatant, int id, int id2);
