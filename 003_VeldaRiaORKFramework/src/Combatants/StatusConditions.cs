@@ -381,12 +381,12 @@ namespace VeldaRia.ORKFramework
 		}
 
 		/// <summary>
-		/// Checks the conditions with a data call (e.g. the shop/menu user's call; no conditions are valid).
+		/// Checks the conditions with a data call (no conditions are valid).
 		/// </summary>
 		/// <param name="call">The data call.</param>
-		public virtual bool Check(DataCall call)
+		public virtual bool Check(IDataCall call)
 		{
-			return !this.conditions.Has || (call != null && this.conditions.Check(call));
+			return !this.conditions.Has || this.conditions.Check(call);
 		}
 
 		/// <summary>
