@@ -3150,7 +3150,7 @@ namespace VeldaRia.ORKFramework.UI
 							ShopPurchaseSelection selection = this.layout.GetPurchaseSelection(shortcut as ShopWrapperShortcut);
 							// After a manual purchase selection the focus stays where it is; in
 							// sell mode it always returns to the list.
-							if(!(selection != null && quantity > 0 && ShopPurchaseSelection.Type.Manual == selection.mode) || ShopMode.Sell == this.mode)
+							if(!(selection != null && quantity > 0 && ShopPurchaseMode.BuyAndUse == selection.mode) || ShopMode.Sell == this.mode)
 							{
 								this.listBox.RequestFocus();
 							}
