@@ -210,7 +210,7 @@ namespace VeldaRia.ORKFramework
 		/// <summary>
 		/// Creates the equip shortcut.
 		/// </summary>
-		public EquipShortcut(Equipment equipment, int level, int quantity = 1)
+		public EquipShortcut(Equipment equipment, int level, int quantity)
 		{
 			this.equipment = equipment;
 			this.level = level;

@@ -514,7 +514,7 @@ namespace VeldaRia.ORKFramework
 
 
 		public virtual int GetChange(Combatant user, Combatant target, StatusValue statusValue, float damageFactor, float damageMultiplier, VariableHandler localVariables, SelectedDataHandler selectedData,
-									StatusValueChangeSource source = null, bool showImmunityNotification = false)
+									StatusValueChangeSource source, bool showImmunityNotification)
 		{
 			DataCall call = null;
 			// A DataCall is only created when the value needs one. The same call is passed on so
