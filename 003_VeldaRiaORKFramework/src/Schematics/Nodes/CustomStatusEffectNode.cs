@@ -65,7 +65,7 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
 			var key = this.key.GetValue(schematic);
 			if (useSelectedData)
 			{
-				var effects = selectedData.GetSelectedData<StatusEffect>(schematic, SelectedDataHelper.Get);
+				var effects = selectedData.GetSelectedData<StatusEffect>(schematic, SelectedDataHelper.Get<StatusEffect>);
 				if (effects.Count > 0)
 				{
 					var targets = new List<Combatant>();
