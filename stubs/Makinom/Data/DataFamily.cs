@@ -175,7 +175,12 @@ namespace VeldaRia.Makinom
 		[EditorHelp("Hidden", "This type is hidden, e.g. not listed in menus.", "")]
 		public bool hidden = false;
 
-		[EditorHelp("Parent Type", "Optionally select the parent type of this type.", "")]
+		[EditorHelp("Is Sub Type", "This type is a sub type of a parent type.", "")]
+		public bool isSubType = false;
+
+		[EditorHelp("Parent Type", "Select the parent type of this type.", "")]
+		[EditorCondition("isSubType", true)]
+		[EditorEndCondition]
 		public AssetSelection<T> parentType = new AssetSelection<T>();
 
 		public BaseSubTypeData()
@@ -187,11 +192,15 @@ namespace VeldaRia.Makinom
 		}
 
 		/// <summary>
-		/// The parent type's settings, or null.
+		/// The parent type's settings, or null if this type isn't a sub type.
 		/// </summary>
 		public virtual V ParentType
 		{
-			get { return this.parentType.StoredAsset != null ? this.parentType.StoredAsset.Settings : null; }
+			get
+			{
+				return this.isSubType && this.parentType.StoredAsset != null ?
+					this.parentType.StoredAsset.Settings : null;
+			}
 		}
 
 		/// <summary>
