@@ -44,19 +44,19 @@ namespace VeldaRia.Makinom
 		}
 
 		/// <summary>
-		/// Limits a value to a range.
+		/// Limits a value to a range, in place.
 		/// </summary>
-		public static float Limit(float value, float min, float max)
+		public static void Limit(ref float value, float min, float max)
 		{
-			return value < min ? min : (value > max ? max : value);
+			value = value < min ? min : (value > max ? max : value);
 		}
 
 		/// <summary>
-		/// Limits a value to a range.
+		/// Limits a value to a range, in place (also called as an extension: index.Limit(0, count - 1)).
 		/// </summary>
-		public static int Limit(int value, int min, int max)
+		public static void Limit(ref this int value, int min, int max)
 		{
-			return value < min ? min : (value > max ? max : value);
+			value = value < min ? min : (value > max ? max : value);
 		}
 
 		/// <summary>
@@ -125,17 +125,39 @@ namespace VeldaRia.Makinom
 		/// <summary>
 		/// Applies a simple operator (add, sub, set) to a value.
 		/// </summary>
-		public static float UseSimpleOperator(float value, float change, SimpleOperator op)
+		public static void UseSimpleOperator(ref float value, float change, SimpleOperator op)
 		{
 			if(SimpleOperator.Add == op)
 			{
-				return value + change;
+				value += change;
 			}
 			else if(SimpleOperator.Sub == op)
 			{
-				return value - change;
+				value -= change;
 			}
-			return change;
+			else
+			{
+				value = change;
+			}
+		}
+
+		/// <summary>
+		/// Applies a simple operator (add, sub, set) to a value.
+		/// </summary>
+		public static void UseSimpleOperator(ref int value, int change, SimpleOperator op)
+		{
+			if(SimpleOperator.Add == op)
+			{
+				value += change;
+			}
+			else if(SimpleOperator.Sub == op)
+			{
+				value -= change;
+			}
+			else
+			{
+				value = change;
+			}
 		}
 
 		/// <summary>

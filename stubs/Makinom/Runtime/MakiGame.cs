@@ -49,7 +49,7 @@ namespace VeldaRia.Makinom
 			/// <summary>
 			/// The speed of text typing.
 			/// </summary>
-			public static float TextSpeed = 1;
+			public static int TextSpeed = 1;
 
 			/// <summary>
 			/// The auto save slot in use.

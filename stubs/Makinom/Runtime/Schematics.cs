@@ -147,6 +147,11 @@ namespace VeldaRia.Makinom.Schematics
 	public abstract class BaseActorType : BaseData
 	{
 		/// <summary>
+		/// Use a child object of the actor's game objects.
+		/// </summary>
+		public ChildObjectSettings childObject = new ChildObjectSettings();
+
+		/// <summary>
 		/// The name shown for the actor type.
 		/// </summary>
 		public virtual string EditorName

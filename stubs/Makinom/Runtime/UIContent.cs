@@ -105,13 +105,27 @@ namespace VeldaRia.Makinom
 			string typeDescriptionCode = "<typedescription>", string typeIconCode = "<typeicon>",
 			string typeCustomCode = "<typecustomcontent=")
 		{
+			ITypeContent typed = content as ITypeContent;
+			this.ReplaceContent(content, typed != null ? typed.GetTypeContent() : null, nameCode, shortNameCode,
+				descriptionCode, iconCode, customCode, typeNameCode, typeShortNameCode, typeDescriptionCode,
+				typeIconCode, typeCustomCode);
+		}
+
+		/// <summary>
+		/// Replaces the text codes of a content, and the type codes with the given type content
+		/// (e.g. a type and its parent type).
+		/// </summary>
+		public void ReplaceContent(IContent content, IContent type, string nameCode = "<name>",
+			string shortNameCode = "<shortname>", string descriptionCode = "<description>", string iconCode = "<icon>",
+			string customCode = "<customcontent=", string typeNameCode = "<typename>",
+			string typeShortNameCode = "<typeshortname>", string typeDescriptionCode = "<typedescription>",
+			string typeIconCode = "<typeicon>", string typeCustomCode = "<typecustomcontent=")
+		{
 			this.Replace(nameCode, content != null ? content.GetName() : "");
 			this.Replace(shortNameCode, content != null ? content.GetShortName() : "");
 			this.Replace(descriptionCode, content != null ? content.GetDescription() : "");
 			this.Replace(iconCode, content != null ? content.GetIconTextCode() : "");
 			this.ReplaceCustom(customCode, content);
-			ITypeContent typed = content as ITypeContent;
-			IContent type = typed != null ? typed.GetTypeContent() : null;
 			this.Replace(typeNameCode, type != null ? type.GetName() : "");
 			this.Replace(typeShortNameCode, type != null ? type.GetShortName() : "");
 			this.Replace(typeDescriptionCode, type != null ? type.GetDescription() : "");
@@ -364,6 +378,18 @@ namespace VeldaRia.Makinom.UI
 			{
 				this.additionalContent[i].ReplaceContent(content, nameCode, shortNameCode, descriptionCode, iconCode, customCode,
 					typeNameCode, typeShortNameCode, typeDescriptionCode, typeIconCode, typeCustomCode);
+			}
+		}
+
+		/// <summary>
+		/// Replaces the text codes of a content in all texts, the type codes with the given type content.
+		/// </summary>
+		public void ReplaceContent(IContent content, IContent type)
+		{
+			this.mainContent.ReplaceContent(content, type);
+			for(int i = 0; i < this.additionalContent.Count; i++)
+			{
+				this.additionalContent[i].ReplaceContent(content, type);
 			}
 		}
 
