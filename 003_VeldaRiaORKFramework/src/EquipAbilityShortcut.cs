@@ -146,7 +146,7 @@ namespace VeldaRia.ORKFramework
 		public override SelectedDataHandler GetSelectedData ()
 		{
 			SelectedDataHandler data = base.GetSelectedData ();
-			data.Change ("equipment", this.equipment, ListChangeType.Object);
+			data.Change ("equipment", this.equipment, ListChangeType.Set);
 			return data;
 		}
 		

@@ -128,9 +128,9 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
 			// was created. Selected data is left alone when nobody joined.
 			if (this.useStoreSelectedData && changedData.Count > 0)
 			{
-				// Reset passes no combatants, so the selected data is cleared instead of filled
+				// Clear passes no combatants, so the selected data is cleared instead of filled
 				// with this node's combatants.
-				if (ListChangeType.Reset == this.dataChange.changeType)
+				if (ListChangeType.Clear == this.dataChange.changeType)
 				{
 					this.dataChange.Change(null, schematic, true);
 				}
@@ -257,8 +257,8 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
 			// Selected data changes only if at least one combatant was processed.
 			if (this.useStoreSelectedData && changedData.Count > 0)
 			{
-				// Reset clears the selected data rather than storing the processed combatants.
-				if (ListChangeType.Reset == this.dataChange.changeType)
+				// Clear empties the selected data rather than storing the processed combatants.
+				if (ListChangeType.Clear == this.dataChange.changeType)
 				{
 					this.dataChange.Change(null, schematic, true);
 				}

@@ -121,7 +121,7 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
 					}
 				}
 				
-				dataHandler.Change(tmpKey, tmpList, ListChangeType.Override);
+				dataHandler.Change(tmpKey, tmpList, ListChangeType.Set);
 			}
 		}
 		

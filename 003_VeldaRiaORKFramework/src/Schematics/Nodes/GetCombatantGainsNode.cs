@@ -106,7 +106,7 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
 			List<Combatant> combatants = this.usedObject.GetCombatants(schematic);
 
 			// With no combatants, no gains are collected and selected data is left unchanged, even
-			// with 'RemoveAll' selected.
+			// with 'Clear' selected.
 			if (combatants.Count > 0)
 			{
 				for (int i = 0; i < combatants.Count; i++)
@@ -133,9 +133,9 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
 					else if (LootStoreType.SelectedData == this.storeType)
 					{
 						// collection is empty
-						if (this.dataChange.changeType == ListChangeType.RemoveAll)
+						if (this.dataChange.changeType == ListChangeType.Clear)
 						{
-							// 'RemoveAll' clears the selected data, whatever loot was collected.
+							// 'Clear' clears the selected data, whatever loot was collected.
 							this.dataChange.Change(null, schematic, true);
 						}
 						else

@@ -133,8 +133,8 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
 				
 				if (this.storeUsers)
 				{
-					// 'Remove All' clears the selected data even if users were found.
-					if (ListChangeType.RemoveAll == this.userDataChange.changeType)
+					// 'Clear' clears the selected data even if users were found.
+					if (ListChangeType.Clear == this.userDataChange.changeType)
 					{
 						this.userDataChange.Change(null, schematic);
 					}
@@ -165,7 +165,7 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
 							storeTargets[i].GetCombatants(ref cc, null);
 						}
 
-						if (ListChangeType.RemoveAll == this.targetDataChange.changeType)
+						if (ListChangeType.Clear == this.targetDataChange.changeType)
 						{
 							this.targetDataChange.Change(null, schematic);
 						}
@@ -180,7 +180,7 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
 					}
 					else
 					{
-						if (ListChangeType.RemoveAll == this.targetDataChange.changeType)
+						if (ListChangeType.Clear == this.targetDataChange.changeType)
 						{
 							this.targetDataChange.Change(null, schematic);
 						}

@@ -72,8 +72,8 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
 		/// <param name="schematic">Schematic.</param>
 		public override void Execute(Schematic schematic)
 		{
-			// 'Remove All' clears the selected data without checking any range.
-			if (ListChangeType.RemoveAll == this.dataChange.changeType)
+			// 'Clear' clears the selected data without checking any range.
+			if (ListChangeType.Clear == this.dataChange.changeType)
 			{
 				this.dataChange.Change(null, schematic);
 			}

@@ -34,7 +34,7 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
 		/// </summary>
 		[EditorHelp("All Status Effects", "Get all status effects of the combatant.", "")]
 		[EditorSeparator]
-		[EditorCondition("dataChange.changeType", ListChangeType.INDEX_STORE)]
+		[EditorCondition("dataChange.changeType", ListChangeType.Clear)]
 		[EditorElseCondition]
 		public bool allEffects = false;
 		/// <summary>
@@ -63,9 +63,9 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
 		/// <param name="schematic">Schematic.</param>
 		public override void Execute(Schematic schematic)
 		{
-			// Index store only changes the stored data index, so no effects are collected and no
+			// Clear only clears the selected data, so no effects are collected and no
 			// combatants are read.
-			if (ListChangeType.INDEX_STORE == dataChange.changeType)
+			if (ListChangeType.Clear == dataChange.changeType)
 			{
 				dataChange.Change(null, schematic, true);
 			}
