@@ -364,13 +364,15 @@ namespace VeldaRia.ORKFramework.Combatants
 		}
 
 		/// <summary>
-		/// Takes the first queued action, null if none.
+		/// Takes the first queued action and hands it to the battle's actions (fired), null if none.
 		/// </summary>
 		public virtual BaseAction DequeueAction()
 		{
 			if (this.queue.Count > 0)
 			{
 				BaseAction action = this.queue.Dequeue();
+				this.Fired = true;
+				ORK.Battle.Actions.AddAccess(action);
 				if (this.queue.Count == 0)
 				{
 					this.FinishAttackQueue = false;
