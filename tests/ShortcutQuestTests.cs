@@ -18,12 +18,24 @@ namespace Elsewhere.Tests
 			return ORK.Access.Combatant.CreateInstance(ORK.Combatants.Get(0), new Group(), false, false);
 		}
 
+		/// <summary>
+		/// The project's potion, used on an ally (the project data has no default target selections,
+		/// so an item without its own falls back to a single enemy).
+		/// </summary>
+		private static Item GetPotion()
+		{
+			Item potion = ORK.Items.Get(0);
+			potion.targetSelection.type = TargetSelectionType.Custom;
+			potion.targetSelection.custom = new TargetSelectionSettings(TargetType.Ally, TargetRange.Single);
+			return potion;
+		}
+
 		[Fact]
 		public void UsingAnItemShortcutConsumesItFromTheUsersInventory()
 		{
 			Core.Start(ProjectData.Create());
 			Combatant hero = ShortcutQuestTests.CreateHero();
-			Item potion = ORK.Items.Get(0);
+			Item potion = ShortcutQuestTests.GetPotion();
 			Assert.True(hero.Inventory.Add(new ItemShortcut(potion, 2), false, false, false));
 
 			IShortcut shortcut = hero.Inventory.Items.Get(potion);
@@ -42,6 +54,7 @@ namespace Elsewhere.Tests
 			taskAsset.Settings = new QuestTaskSetting("Find the key");
 			taskAsset.Settings.quest.SetAsset(questAsset);
 			taskAsset.Settings.finishQuest = true;
+			taskAsset.Settings.autoActivate = true;
 			project.Add(taskAsset);
 			Core.Start(project);
 
@@ -61,7 +74,7 @@ namespace Elsewhere.Tests
 		{
 			Core.Start(ProjectData.Create());
 			Combatant hero = ShortcutQuestTests.CreateHero();
-			Item potion = ORK.Items.Get(0);
+			Item potion = ShortcutQuestTests.GetPotion();
 			potion.useableIn = UseableIn.Battle;
 			hero.Inventory.Add(new ItemShortcut(potion, 1), false, false, false);
 
