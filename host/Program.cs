@@ -151,7 +151,7 @@ namespace Elsewhere.Host
 	/// <summary>
 	/// The project data the core reads, in its plainest form: the settings keep their defaults, the
 	/// asset lists hold the few entries the game's jobs need (status values, a combatant, an item,
-	/// an ability, a quest and a console type).
+	/// an ability, a quest, a console type and the difficulty the game runs in).
 	/// </summary>
 	public static class ProjectData
 	{
@@ -170,6 +170,7 @@ namespace Elsewhere.Host
 			ProjectData.Add(project, "AbilityAsset", "Ability", "Attack");
 			ProjectData.Add(project, "QuestAsset", "QuestSetting", "First Steps");
 			ProjectData.Add(project, "ConsoleTypeAsset", "ConsoleType", "Game");
+			ProjectData.Add(project, "DifficultyAsset", "Difficulty", "Normal");
 			return project;
 		}
 
