@@ -195,14 +195,6 @@ namespace VeldaRia.Makinom
 		}
 
 		/// <summary>
-		/// True if this type has a parent type (false for a root type).
-		/// </summary>
-		public bool isSubType
-		{
-			get { return this.ParentType != null; }
-		}
-
-		/// <summary>
 		/// True if other types use this type as parent.
 		/// </summary>
 		public abstract bool HasSubTypes();
