@@ -1,7 +1,7 @@
 using System;
-using System.Reflection;
 using UnityEngine;
 using VeldaRia.Makinom;
+using VeldaRia.ORKFramework;
 
 namespace Elsewhere.Host
 {
@@ -9,8 +9,7 @@ namespace Elsewhere.Host
 	/// The host start program: it plays the base framework's part at the start of the game. It builds
 	/// the project data that the core reads, sets Maki.Data.ProjectAsset, calls ORK.Initialize() and
 	/// runs frames (each frame ticks Maki.Instance, and so the core's handlers), printing what it did,
-	/// then runs a QTE window of the game. The core is reached by name, so the host builds while the
-	/// core's start (ORK.cs) is still left out of the build; then it says so and runs the rest.
+	/// then runs a QTE window of the game.
 	/// </summary>
 	public static class Program
 	{
@@ -27,7 +26,7 @@ namespace Elsewhere.Host
 		/// <summary>
 		/// Starts the core and runs frames.
 		/// </summary>
-		/// <returns>0 if the core initialized (or isn't in the build yet), 1 if it didn't initialize.</returns>
+		/// <returns>0 if the core initialized, 1 if it didn't.</returns>
 		/// <param name="args">The number of frames to run (optional).</param>
 		public static int Main(string[] args)
 		{
@@ -37,24 +36,17 @@ namespace Elsewhere.Host
 				frames = Program.DefaultFrames;
 			}
 
-			bool initialized = true;
-			if (Core.ORK == null)
-			{
-				Console.WriteLine("Host: the core's start (ORK.cs) is not in the build yet.");
-			}
-			else
-			{
-				MakinomProjectAsset project = ProjectData.Create();
-				Console.WriteLine("Host: project data built: " + ProjectData.Describe(project));
+			MakinomProjectAsset project = ProjectData.Create();
+			Console.WriteLine("Host: project data built: " + ProjectData.Describe(project));
 
-				Core.Start(project);
-				initialized = Core.Initialized;
-				Console.WriteLine("Host: ORK.Initialize() called, ORK.Initialized = " + initialized);
-				foreach (string handler in Core.Handlers)
-				{
-					Console.WriteLine("Host: " + handler + " handler " + (Core.Get(handler) != null ? "created" : "missing"));
-				}
-			}
+			Core.Start(project);
+			Console.WriteLine("Host: ORK.Initialize() called, ORK.Initialized = " + ORK.Initialized);
+			Program.Handler("Access", ORK.Access);
+			Program.Handler("Game", ORK.Game);
+			Program.Handler("Control", ORK.Control);
+			Program.Handler("Menu", ORK.Menu);
+			Program.Handler("Battle", ORK.Battle);
+			Program.Handler("SaveGame", ORK.SaveGame);
 
 			Program.RunFrames(frames);
 			Console.WriteLine("Host: " + frames + " frames run (" + Time.frameCount + " in total, game time " +
@@ -63,7 +55,17 @@ namespace Elsewhere.Host
 			// The game's own job: a QTE window judged by the game's QTE judge.
 			QteRun.Run();
 
-			return initialized ? 0 : 1;
+			return ORK.Initialized ? 0 : 1;
+		}
+
+		/// <summary>
+		/// Prints whether one of ORK's handlers was created.
+		/// </summary>
+		/// <param name="name">The handler's name.</param>
+		/// <param name="handler">The handler.</param>
+		private static void Handler(string name, object handler)
+		{
+			Console.WriteLine("Host: " + name + " handler " + (handler != null ? "created" : "missing"));
 		}
 
 		/// <summary>
@@ -80,45 +82,10 @@ namespace Elsewhere.Host
 	}
 
 	/// <summary>
-	/// The core's start, reached by name: ORK.Initialize(), ORK.Initialized and ORK's handlers.
+	/// The core's start as the base framework does it: the project data, then ORK.Initialize().
 	/// </summary>
 	public static class Core
 	{
-		/// <summary>
-		/// The name of the core's assembly.
-		/// </summary>
-		public const string AssemblyName = "VeldaRia.ORKFramework";
-
-		/// <summary>
-		/// The handlers ORK.Initialize() creates, by the names of ORK's properties.
-		/// </summary>
-		public static readonly string[] Handlers = new string[] { "Access", "Game", "Control", "Menu", "Battle", "SaveGame" };
-
-		/// <summary>
-		/// Gets a type of the core by its name in the core's namespace, or null if it isn't in the build.
-		/// </summary>
-		/// <returns>The type.</returns>
-		/// <param name="name">The type's name, e.g. "ORK".</param>
-		public static Type GetType(string name)
-		{
-			try
-			{
-				return Assembly.Load(Core.AssemblyName).GetType("VeldaRia.ORKFramework." + name);
-			}
-			catch (System.IO.FileNotFoundException)
-			{
-				return null;
-			}
-		}
-
-		/// <summary>
-		/// Gets the ORK class, or null while it isn't in the build.
-		/// </summary>
-		public static Type ORK
-		{
-			get { return Core.GetType("ORK"); }
-		}
-
 		/// <summary>
 		/// Sets the project data and calls ORK.Initialize().
 		/// </summary>
@@ -126,25 +93,7 @@ namespace Elsewhere.Host
 		public static void Start(MakinomProjectAsset project)
 		{
 			Maki.Data.ProjectAsset = project;
-			Core.ORK.GetMethod("Initialize", BindingFlags.Public | BindingFlags.Static).Invoke(null, null);
-		}
-
-		/// <summary>
-		/// Gets ORK.Initialized.
-		/// </summary>
-		public static bool Initialized
-		{
-			get { return (bool)Core.ORK.GetProperty("Initialized", BindingFlags.Public | BindingFlags.Static).GetValue(null); }
-		}
-
-		/// <summary>
-		/// Gets one of ORK's static properties, e.g. the game handler (ORK.Game).
-		/// </summary>
-		/// <returns>The value.</returns>
-		/// <param name="name">The property's name.</param>
-		public static object Get(string name)
-		{
-			return Core.ORK.GetProperty(name, BindingFlags.Public | BindingFlags.Static).GetValue(null);
+			ORK.Initialize();
 		}
 	}
 
@@ -162,31 +111,29 @@ namespace Elsewhere.Host
 		public static MakinomProjectAsset Create()
 		{
 			MakinomProjectAsset project = ScriptableObject.CreateInstance<MakinomProjectAsset>();
-			ProjectData.Add(project, "StatusValueAsset", "StatusValueSetting", "HP", 0, 100);
-			ProjectData.Add(project, "StatusValueAsset", "StatusValueSetting", "Level",
-				Enum.Parse(Core.GetType("ExperienceType"), "Level"));
-			ProjectData.Add(project, "CombatantAsset", "CombatantSetting", "Hero");
-			ProjectData.Add(project, "ItemAsset", "Item", "Potion");
-			ProjectData.Add(project, "AbilityAsset", "Ability", "Attack");
-			ProjectData.Add(project, "QuestAsset", "QuestSetting", "First Steps");
-			ProjectData.Add(project, "ConsoleTypeAsset", "ConsoleType", "Game");
-			ProjectData.Add(project, "DifficultyAsset", "Difficulty", "Normal");
+			ProjectData.Add<StatusValueAsset, StatusValueSetting>(project, new StatusValueSetting("HP", 0, 100));
+			ProjectData.Add<StatusValueAsset, StatusValueSetting>(project, new StatusValueSetting("Level", ExperienceType.Level));
+			ProjectData.Add<CombatantAsset, CombatantSetting>(project, new CombatantSetting("Hero"));
+			ProjectData.Add<ItemAsset, Item>(project, new Item("Potion"));
+			ProjectData.Add<AbilityAsset, Ability>(project, new Ability("Attack"));
+			ProjectData.Add<QuestAsset, QuestSetting>(project, new QuestSetting("First Steps"));
+			ProjectData.Add<ConsoleTypeAsset, ConsoleType>(project, new ConsoleType("Game"));
+			ProjectData.Add<DifficultyAsset, Difficulty>(project, new Difficulty("Normal"));
 			return project;
 		}
 
 		/// <summary>
-		/// Adds an asset of the core to the project, its settings created with the arguments.
+		/// Adds an asset of the core to the project, holding the settings.
 		/// </summary>
-		private static void Add(MakinomProjectAsset project, string assetType, string settingsType, params object[] args)
+		private static void Add<A, S>(MakinomProjectAsset project, S settings) where A : MakinomGenericAsset<S> where S : BaseIndexData, new()
 		{
-			ScriptableObject asset = ScriptableObject.CreateInstance(Core.GetType(assetType));
-			object settings = Activator.CreateInstance(Core.GetType(settingsType), args);
-			asset.GetType().GetProperty("Settings").SetValue(asset, settings);
+			A asset = ScriptableObject.CreateInstance<A>();
+			asset.Settings = settings;
 			project.Add(asset);
 		}
 
 		/// <summary>
-		/// Describes the project's assets, e.g. "7 assets (StatusValueAsset, ...)".
+		/// Describes the project's assets, e.g. "8 assets (StatusValueAsset, ...)".
 		/// </summary>
 		/// <returns>The description.</returns>
 		/// <param name="project">The project.</param>
