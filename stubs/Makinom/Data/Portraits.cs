@@ -195,40 +195,35 @@ namespace VeldaRia.Makinom
 
 		public virtual UIPortrait GetPortrait()
 		{
-			UIPortrait portrait = PortraitContent<T>.ToUIPortrait(this.mainPortrait.GetPortrait());
+			UIPortrait portrait = new UIPortrait(this.mainPortrait.GetPortrait());
 			for(int i = 0; i < this.additionalPortrait.Length; i++)
 			{
-				portrait.AddAdditionalPortrait(PortraitContent<T>.ToUIPortrait(this.additionalPortrait[i].content.GetPortrait()));
+				portrait.AddAdditionalPortrait(this.additionalPortrait[i].contentID,
+					this.additionalPortrait[i].content.GetPortrait());
 			}
 			return portrait;
 		}
 
 		public virtual UIPortrait GetPortrait(IDataCall call)
 		{
-			UIPortrait portrait = PortraitContent<T>.ToUIPortrait(this.mainPortrait.GetPortrait(call));
+			UIPortrait portrait = new UIPortrait(this.mainPortrait.GetPortrait(call));
 			for(int i = 0; i < this.additionalPortrait.Length; i++)
 			{
-				portrait.AddAdditionalPortrait(PortraitContent<T>.ToUIPortrait(this.additionalPortrait[i].content.GetPortrait(call)));
+				portrait.AddAdditionalPortrait(this.additionalPortrait[i].contentID,
+					this.additionalPortrait[i].content.GetPortrait(call));
 			}
 			return portrait;
 		}
 
 		public virtual UIPortrait GetPortrait(IPortraitContent content)
 		{
-			UIPortrait portrait = PortraitContent<T>.ToUIPortrait(this.mainPortrait.GetPortrait(content));
+			UIPortrait portrait = new UIPortrait(this.mainPortrait.GetPortrait(content));
 			for(int i = 0; i < this.additionalPortrait.Length; i++)
 			{
-				portrait.AddAdditionalPortrait(PortraitContent<T>.ToUIPortrait(this.additionalPortrait[i].content.GetPortrait(content)));
+				portrait.AddAdditionalPortrait(this.additionalPortrait[i].contentID,
+					this.additionalPortrait[i].content.GetPortrait(content));
 			}
 			return portrait;
-		}
-
-		/// <summary>
-		/// The UI portrait showing a portrait's texture.
-		/// </summary>
-		protected static UIPortrait ToUIPortrait(IPortrait portrait)
-		{
-			return new UIPortrait(portrait != null ? portrait.Texture : null);
 		}
 	}
 }
