@@ -140,7 +140,7 @@ namespace VeldaRia.Makinom
 
 		public StringValueCheck stringCheck = StringValueCheck.IsEqual;
 
-		[EditorHelp("Check", "The check of the number variable.", "")]
+		[EditorHelp("Check", "The check of the number variable (of a vector's length).", "")]
 		public ValueCheck<T> valueCheck = new ValueCheck<T>();
 
 		public VariableCheck()
@@ -179,7 +179,8 @@ namespace VeldaRia.Makinom
 				}
 				else
 				{
-					valid = handlers[i].ContainsVector3(usedKey);
+					// vectors are checked by their length
+					valid = this.valueCheck.Check(handlers[i].GetVector3(usedKey).magnitude, call);
 				}
 				if(!valid)
 				{
