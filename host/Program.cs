@@ -54,6 +54,8 @@ namespace Elsewhere.Host
 				{
 					Console.WriteLine("Host: " + handler + " handler " + (Core.Get(handler) != null ? "created" : "missing"));
 				}
+				// The player's inventory takes an item and the project's quest is added.
+				InventoryQuestRun.Run();
 			}
 
 			Program.RunFrames(frames);
