@@ -1,12 +1,12 @@
 using System;
+using VeldaRia.ORKFramework;
 
 namespace Elsewhere.Host
 {
 	/// <summary>
 	/// After the core's start: the player (the active group's leader, the project's first combatant
 	/// joined as leader when the group has none) takes the project's first item into its inventory,
-	/// and the project's first quest is added to the player's quests. The core is reached by name,
-	/// like the host's start.
+	/// and the project's first quest is added to the player's quests.
 	/// </summary>
 	public static class InventoryQuestRun
 	{
@@ -16,30 +16,25 @@ namespace Elsewhere.Host
 		/// <returns><c>true</c> if the inventory took the item and the quest was added.</returns>
 		public static bool Run()
 		{
-			dynamic game = Core.Get("Game");
-			dynamic group = game.ActiveGroup;
-			dynamic player = group.Leader;
+			Group group = ORK.Game.ActiveGroup;
+			Combatant player = group.Leader;
 			if (player == null)
 			{
-				dynamic access = Core.Get("Access");
-				dynamic combatants = Core.Get("Combatants");
-				player = access.Combatant.CreateInstance(combatants.Get(0), group, false, false);
+				player = ORK.Access.Combatant.CreateInstance(ORK.Combatants.Get(0), group, false, false);
 				group.Join(player, false, false);
 				group.SetLeader(player, false);
 			}
 
-			dynamic items = Core.Get("Items");
-			dynamic item = items.Get(0);
-			dynamic shortcut = Activator.CreateInstance(Core.GetType("ItemShortcut"), item, 1);
+			Item item = ORK.Items.Get(0);
+			ItemShortcut shortcut = new ItemShortcut(item, 1);
 			bool added = player.Inventory.Add(shortcut, false, false, false);
 			Console.WriteLine("Inventory: " + player.GetName() + " takes " + item.GetName() + ": " + added +
 				" (count " + player.Inventory.GetCount(shortcut) + ")");
 
-			dynamic quests = Core.Get("Quests");
-			dynamic quest = quests.Get(0);
-			bool questAdded = game.Quests.AddQuest(quest, false, false, false);
+			QuestSetting quest = ORK.Quests.Get(0);
+			bool questAdded = ORK.Game.Quests.AddQuest(quest, false, false, false);
 			Console.WriteLine("Quests: " + quest.GetName() + " added: " + questAdded +
-				" (has quest " + game.Quests.HasQuest(quest) + ")");
+				" (has quest " + ORK.Game.Quests.HasQuest(quest) + ")");
 			return added && questAdded;
 		}
 	}
