@@ -48,6 +48,9 @@ namespace Elsewhere.Host
 			Program.Handler("Battle", ORK.Battle);
 			Program.Handler("SaveGame", ORK.SaveGame);
 
+			// The player's inventory takes an item and the project's quest is added.
+			InventoryQuestRun.Run();
+
 			Program.RunFrames(frames);
 			Console.WriteLine("Host: " + frames + " frames run (" + Time.frameCount + " in total, game time " +
 				Time.time.ToString("0.00") + " s)");
