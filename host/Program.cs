@@ -7,9 +7,9 @@ namespace Elsewhere.Host
 {
 	/// <summary>
 	/// The host start program: it plays the base framework's part at the start of the game. It builds
-	/// the project data that the core reads, sets Maki.Data.ProjectAsset, calls ORK.Initialize() and
-	/// runs frames (each frame ticks Maki.Instance, and so the core's handlers), printing what it did,
-	/// then runs a QTE window of the game.
+	/// the project data that the core reads, sets Maki.Data.ProjectAsset, calls ORK.Initialize(), lets
+	/// the player take an item and a quest, runs frames (each frame ticks Maki.Instance, and so the
+	/// core's handlers) and then a QTE window of the game, printing what it did.
 	/// </summary>
 	public static class Program
 	{
