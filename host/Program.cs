@@ -7,9 +7,9 @@ namespace Elsewhere.Host
 {
 	/// <summary>
 	/// The host start program: it plays the base framework's part at the start of the game. It builds
-	/// the project data that the core reads, sets Maki.Data.ProjectAsset, calls ORK.Initialize() and
-	/// runs frames (each frame ticks Maki.Instance, and so the core's handlers), printing what it did,
-	/// then runs a QTE window of the game.
+	/// the project data that the core reads, sets Maki.Data.ProjectAsset, calls ORK.Initialize(), lets
+	/// the player take an item and a quest, runs frames (each frame ticks Maki.Instance, and so the
+	/// core's handlers) and then a QTE window of the game, printing what it did.
 	/// </summary>
 	public static class Program
 	{
@@ -47,6 +47,9 @@ namespace Elsewhere.Host
 			Program.Handler("Menu", ORK.Menu);
 			Program.Handler("Battle", ORK.Battle);
 			Program.Handler("SaveGame", ORK.SaveGame);
+
+			// The player's inventory takes an item and the project's quest is added.
+			InventoryQuestRun.Run();
 
 			Program.RunFrames(frames);
 			Console.WriteLine("Host: " + frames + " frames run (" + Time.frameCount + " in total, game time " +
