@@ -24,6 +24,8 @@ namespace Elsewhere.Host
 				group.Join(player, false, false);
 				group.SetLeader(player, false);
 			}
+			Console.WriteLine("Combatants: " + player.GetName() + " is in the player group: " +
+				group.IsMember(player) + " (leader " + group.Leader.GetName() + ")");
 
 			Item item = ORK.Items.Get(0);
 			ItemShortcut shortcut = new ItemShortcut(item, 1);
