@@ -29,11 +29,6 @@ namespace DG.Tweening
 			return new DOTweenInit();
 		}
 
-		/// <summary>Kept capacities.</summary>
-		public static void SetTweensCapacity(int tweenersCapacity, int sequencesCapacity)
-		{
-		}
-
 		internal static TweenerCore<float> To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration, bool _)
 		{
 			return new TweenerCore<float>(getter, setter, endValue, duration, (a, b, t) => a + (b - a) * t, (a, b) => a + b);
@@ -104,13 +99,6 @@ namespace DG.Tweening
 				v = x;
 				setter(x);
 			}, endValue, duration, true);
-		}
-
-		/// <summary>Tweens the alpha of a colour (the colour keeps its start rgb).</summary>
-		public static TweenerCore<Color> ToAlpha(DOGetter<Color> getter, DOSetter<Color> setter, float endValue, float duration)
-		{
-			return new TweenerCore<Color>(getter, setter, new Color(0, 0, 0, endValue), duration,
-				(a, b, f) => new Color(a.r, a.g, a.b, a.a + (b.a - a.a) * f), (a, b) => new Color(a.r, a.g, a.b, a.a + b.a));
 		}
 
 		/// <summary>A new, empty sequence.</summary>
@@ -190,41 +178,6 @@ namespace DG.Tweening
 			return found.Count;
 		}
 
-		public static int PauseAll()
-		{
-			return TweenManager.All.FindAll(t => t.playing).ConvertAll(t => t.Pause()).Count;
-		}
-
-		public static int PlayAll()
-		{
-			return TweenManager.All.FindAll(t => !t.playing).ConvertAll(t => t.Play()).Count;
-		}
-
-		/// <summary>Whether a tween with this target or id is running.</summary>
-		public static bool IsTweening(object targetOrId, bool alsoCheckIfIsPlaying = false)
-		{
-			return Find(targetOrId).Exists(t => !alsoCheckIfIsPlaying || t.playing);
-		}
-
-		/// <summary>The number of running tweens.</summary>
-		public static int TotalPlayingTweens()
-		{
-			return TweenManager.All.FindAll(t => t.playing).Count;
-		}
-
-		/// <summary>The running tweens with this target.</summary>
-		public static List<Tween> TweensByTarget(object target, bool playingOnly = false)
-		{
-			List<Tween> found = TweenManager.All.FindAll(t => !t.killed && Equals(t.target, target) && (!playingOnly || t.playing));
-			return found.Count > 0 ? found : null;
-		}
-
-		/// <summary>Advances all tweens by hand (the engine frames do this too).</summary>
-		public static void ManualUpdate(float deltaTime, float unscaledDeltaTime)
-		{
-			TweenManager.Update(deltaTime, unscaledDeltaTime);
-		}
-
 		/// <summary>Kills everything.</summary>
 		public static void Clear(bool destroy = false)
 		{
@@ -241,14 +194,9 @@ namespace DG.Tweening
 	/// <summary>The result of Init.</summary>
 	public interface IDOTweenInit
 	{
-		IDOTweenInit SetCapacity(int tweenersCapacity, int sequencesCapacity);
 	}
 
 	internal sealed class DOTweenInit : IDOTweenInit
 	{
-		public IDOTweenInit SetCapacity(int tweenersCapacity, int sequencesCapacity)
-		{
-			return this;
-		}
 	}
 }

@@ -55,18 +55,6 @@ namespace DG.Tweening
 			return t;
 		}
 
-		public static void TogglePause(this Tween t)
-		{
-			if(t.playing)
-			{
-				t.Pause();
-			}
-			else
-			{
-				t.Play();
-			}
-		}
-
 		/// <summary>Back to the start and playing.</summary>
 		public static void Restart(this Tween t, bool includeDelay = true, float changeDelayTo = -1)
 		{
@@ -86,27 +74,6 @@ namespace DG.Tweening
 				t.Goto(0);
 			}
 			t.playing = true;
-		}
-
-		/// <summary>Back to the start, paused.</summary>
-		public static void Rewind(this Tween t, bool includeDelay = true)
-		{
-			if(t == null || t.killed)
-			{
-				return;
-			}
-			t.delayElapsed = includeDelay ? 0 : t.delay;
-			t.complete = false;
-			t.completedLoops = 0;
-			if(t.started)
-			{
-				t.Goto(0);
-			}
-			t.playing = false;
-			if(t.onRewind != null)
-			{
-				t.onRewind();
-			}
 		}
 
 		/// <summary>Moves to a time (over all loops).</summary>
@@ -137,11 +104,6 @@ namespace DG.Tweening
 			return t != null && t.complete;
 		}
 
-		public static bool IsInitialized(this Tween t)
-		{
-			return t != null && t.started;
-		}
-
 		/// <summary>The length of one loop (or all loops).</summary>
 		public static float Duration(this Tween t, bool includeLoops = true)
 		{
@@ -154,23 +116,6 @@ namespace DG.Tweening
 			return includeLoops || t.LoopDuration <= 0 ? t.position : t.position - t.completedLoops * t.LoopDuration;
 		}
 
-		/// <summary>The part of the current loop (or all loops) done, 0..1.</summary>
-		public static float ElapsedPercentage(this Tween t, bool includeLoops = true)
-		{
-			float full = includeLoops ? t.FullDuration : t.LoopDuration;
-			return full > 0 ? Math.Min(1, t.Elapsed(includeLoops) / full) : 1;
-		}
-
-		public static float ElapsedDelay(this Tween t)
-		{
-			return Math.Min(t.delayElapsed, t.delay);
-		}
-
-		public static int CompletedLoops(this Tween t)
-		{
-			return t.completedLoops;
-		}
-
 		public static int Loops(this Tween t)
 		{
 			return t.loops;
@@ -179,23 +124,6 @@ namespace DG.Tweening
 		public static float Delay(this Tween t)
 		{
 			return t.delay;
-		}
-
-		/// <summary>A yield instruction that waits for the tween to complete or be killed.</summary>
-		public static YieldInstruction WaitForCompletion(this Tween t)
-		{
-			return null;
-		}
-
-		/// <summary>A coroutine wait until the tween completes or is killed.</summary>
-		public static CustomYieldInstruction WaitForCompletion(this Tween t, bool returnCustomYieldInstruction)
-		{
-			return new WaitUntil(() => t == null || t.killed || t.complete);
-		}
-
-		public static CustomYieldInstruction WaitForKill(this Tween t, bool returnCustomYieldInstruction)
-		{
-			return new WaitUntil(() => t == null || t.killed);
 		}
 	}
 
@@ -300,90 +228,12 @@ namespace DG.Tweening
 			return t.SetUpdate(isIndependentUpdate);
 		}
 
-		public static T SetAutoKill<T>(this T t) where T : Tween
-		{
-			return t.SetAutoKill(true);
-		}
-
-		public static T SetAutoKill<T>(this T t, bool autoKillOnCompletion) where T : Tween
-		{
-			if(t != null)
-			{
-				t.autoKill = autoKillOnCompletion;
-			}
-			return t;
-		}
-
-		public static T SetId<T>(this T t, object objectId) where T : Tween
-		{
-			if(t != null)
-			{
-				t.id = objectId;
-			}
-			return t;
-		}
-
-		public static T SetId<T>(this T t, string stringId) where T : Tween
-		{
-			if(t != null)
-			{
-				t.stringId = stringId;
-				t.id = stringId;
-			}
-			return t;
-		}
-
-		public static T SetId<T>(this T t, int intId) where T : Tween
-		{
-			if(t != null)
-			{
-				t.intId = intId;
-				t.id = intId;
-			}
-			return t;
-		}
-
 		public static T SetTarget<T>(this T t, object target) where T : Tween
 		{
 			if(t != null)
 			{
 				t.target = target;
 			}
-			return t;
-		}
-
-		/// <summary>Kills the tween when the game object is destroyed.</summary>
-		public static T SetLink<T>(this T t, GameObject gameObject) where T : Tween
-		{
-			if(t != null)
-			{
-				t.linkTarget = gameObject;
-			}
-			return t;
-		}
-
-		public static T SetLink<T>(this T t, GameObject gameObject, LinkBehaviour behaviour) where T : Tween
-		{
-			return t.SetLink(gameObject);
-		}
-
-		/// <summary>The end value is added to the start value.</summary>
-		public static T SetRelative<T>(this T t) where T : Tween
-		{
-			return t.SetRelative(true);
-		}
-
-		public static T SetRelative<T>(this T t, bool isRelative) where T : Tween
-		{
-			if(t != null && !t.started)
-			{
-				t.isRelative = isRelative;
-			}
-			return t;
-		}
-
-		public static T SetRecyclable<T>(this T t, bool recyclable = true) where T : Tween
-		{
 			return t;
 		}
 
@@ -416,47 +266,11 @@ namespace DG.Tweening
 			return t;
 		}
 
-		public static T OnPlay<T>(this T t, TweenCallback action) where T : Tween
-		{
-			if(t != null)
-			{
-				t.onPlay = action;
-			}
-			return t;
-		}
-
-		public static T OnPause<T>(this T t, TweenCallback action) where T : Tween
-		{
-			if(t != null)
-			{
-				t.onPause = action;
-			}
-			return t;
-		}
-
-		public static T OnRewind<T>(this T t, TweenCallback action) where T : Tween
-		{
-			if(t != null)
-			{
-				t.onRewind = action;
-			}
-			return t;
-		}
-
 		public static T OnUpdate<T>(this T t, TweenCallback action) where T : Tween
 		{
 			if(t != null)
 			{
 				t.onUpdate = action;
-			}
-			return t;
-		}
-
-		public static T OnStepComplete<T>(this T t, TweenCallback action) where T : Tween
-		{
-			if(t != null)
-			{
-				t.onStepComplete = action;
 			}
 			return t;
 		}
@@ -488,15 +302,6 @@ namespace DG.Tweening
 			return s;
 		}
 
-		public static Sequence Prepend(this Sequence s, Tween t)
-		{
-			if(s != null && !s.started)
-			{
-				s.Prepend(t);
-			}
-			return s;
-		}
-
 		public static Sequence Join(this Sequence s, Tween t)
 		{
 			if(s != null && !s.started)
@@ -524,29 +329,11 @@ namespace DG.Tweening
 			return s;
 		}
 
-		public static Sequence PrependInterval(this Sequence s, float interval)
-		{
-			if(s != null && !s.started)
-			{
-				s.PrependInterval(interval);
-			}
-			return s;
-		}
-
 		public static Sequence AppendCallback(this Sequence s, TweenCallback callback)
 		{
 			if(s != null && !s.started)
 			{
 				s.AppendCallback(callback);
-			}
-			return s;
-		}
-
-		public static Sequence PrependCallback(this Sequence s, TweenCallback callback)
-		{
-			if(s != null && !s.started)
-			{
-				s.InsertCallback(0, callback);
 			}
 			return s;
 		}
@@ -559,11 +346,5 @@ namespace DG.Tweening
 			}
 			return s;
 		}
-	}
-
-	/// <summary>Link behaviours (the tween is killed with its game object).</summary>
-	public enum LinkBehaviour
-	{
-		PauseOnDisable = 0, PauseOnDisablePlayOnEnable = 1, PauseOnDisableRestartOnEnable = 2, PlayOnEnable = 3, RestartOnEnable = 4, KillOnDisable = 5, KillOnDestroy = 6, CompleteOnDisable = 7, CompleteAndKillOnDisable = 8, RewindOnDisable = 9, RewindAndKillOnDisable = 10
 	}
 }

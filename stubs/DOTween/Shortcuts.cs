@@ -25,12 +25,6 @@ namespace DG.Tweening
 			return DOTween.Kill(target, complete);
 		}
 
-		/// <summary>Completes the tweens of this component.</summary>
-		public static int DOComplete(this Component target, bool withCallbacks = false)
-		{
-			return DOTween.Complete(target, withCallbacks);
-		}
-
 		public static TweenerCore<Vector3> DOScale(this Transform target, Vector3 endValue, float duration)
 		{
 			return Target(DOTween.To(() => target.localScale, x => target.localScale = x, endValue, duration), target);
@@ -41,31 +35,10 @@ namespace DG.Tweening
 			return target.DOScale(new Vector3(endValue, endValue, endValue), duration);
 		}
 
-		public static TweenerCore<Vector3> DOMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
-		{
-			return Target(DOTween.To(() => target.position, x => target.position = x, endValue, duration), target);
-		}
-
-		public static TweenerCore<Vector3> DOLocalMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
-		{
-			return Target(DOTween.To(() => target.localPosition, x => target.localPosition = x, endValue, duration), target);
-		}
-
-		public static TweenerCore<Vector2> DOAnchorPos(this RectTransform target, Vector2 endValue, float duration, bool snapping = false)
-		{
-			return Target(DOTween.To(() => target.anchoredPosition, x => target.anchoredPosition = x, endValue, duration), target);
-		}
-
 		/// <summary>Tweens only the Y of the anchored position.</summary>
 		public static TweenerCore<float> DOAnchorPosY(this RectTransform target, float endValue, float duration, bool snapping = false)
 		{
 			return Target(DOTween.To(() => target.anchoredPosition.y, y => target.anchoredPosition = new Vector2(target.anchoredPosition.x, y), endValue, duration), target);
-		}
-
-		/// <summary>Tweens only the X of the anchored position.</summary>
-		public static TweenerCore<float> DOAnchorPosX(this RectTransform target, float endValue, float duration, bool snapping = false)
-		{
-			return Target(DOTween.To(() => target.anchoredPosition.x, x => target.anchoredPosition = new Vector2(x, target.anchoredPosition.y), endValue, duration), target);
 		}
 
 		public static TweenerCore<Color> DOColor(this Graphic target, Color endValue, float duration)
@@ -76,21 +49,6 @@ namespace DG.Tweening
 		public static TweenerCore<Color> DOColor(this SpriteRenderer target, Color endValue, float duration)
 		{
 			return Target(DOTween.To(() => target.color, x => target.color = x, endValue, duration), target);
-		}
-
-		public static TweenerCore<Color> DOFade(this Graphic target, float endValue, float duration)
-		{
-			return Target(DOTween.ToAlpha(() => target.color, x => target.color = x, endValue, duration), target);
-		}
-
-		public static TweenerCore<Color> DOFade(this SpriteRenderer target, float endValue, float duration)
-		{
-			return Target(DOTween.ToAlpha(() => target.color, x => target.color = x, endValue, duration), target);
-		}
-
-		public static TweenerCore<float> DOFade(this CanvasGroup target, float endValue, float duration)
-		{
-			return Target(DOTween.To(() => target.alpha, x => target.alpha = x, endValue, duration), target);
 		}
 	}
 }

@@ -98,8 +98,6 @@ namespace DG.Tweening
 
 		public TweenCallback onPause;
 
-		public TweenCallback onRewind;
-
 		public TweenCallback onUpdate;
 
 		public TweenCallback onStepComplete;
@@ -117,12 +115,6 @@ namespace DG.Tweening
 
 		/// <summary>The kind of tween.</summary>
 		public abstract TweenType tweenType { get; }
-
-		/// <summary>Whether the tween runs backwards (never here).</summary>
-		public bool isBackwards
-		{
-			get { return false; }
-		}
 
 		/// <summary>The full length of one loop.</summary>
 		internal virtual float LoopDuration
@@ -452,32 +444,9 @@ namespace DG.Tweening
 			this.Place(t, atPosition);
 		}
 
-		internal void Prepend(Tween t)
-		{
-			float shift = t.delay + t.FullDuration;
-			foreach(Item i in this.items)
-			{
-				i.at += shift;
-			}
-			this.duration += shift;
-			this.lastAppend = 0;
-			t.isSequenced = true;
-			TweenManager.Remove(t);
-			this.items.Insert(0, new Item { at = 0, tween = t });
-		}
-
 		internal void AppendInterval(float interval)
 		{
 			this.lastAppend = this.duration;
-			this.duration += interval;
-		}
-
-		internal void PrependInterval(float interval)
-		{
-			foreach(Item i in this.items)
-			{
-				i.at += interval;
-			}
 			this.duration += interval;
 		}
 

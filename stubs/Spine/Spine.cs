@@ -164,10 +164,6 @@ namespace Spine
 
 		public float Delay { get; set; }
 
-		public float MixDuration { get; set; }
-
-		public float Alpha { get; set; } = 1;
-
 		public TrackEntry Next { get; internal set; }
 
 		/// <summary>The time within the animation (wrapped when looping, held at the end otherwise).</summary>
@@ -291,24 +287,6 @@ namespace Spine
 			return entry;
 		}
 
-		/// <summary>Queues an animation after the current one (plays at once on an empty track).</summary>
-		public TrackEntry AddAnimation(int trackIndex, string animationName, bool loop, float delay)
-		{
-			TrackEntry current = this.GetCurrent(trackIndex);
-			if(current == null)
-			{
-				TrackEntry e = this.SetAnimation(trackIndex, animationName, loop);
-				e.Delay = delay;
-				return e;
-			}
-			while(current.Next != null)
-			{
-				current = current.Next;
-			}
-			current.Next = new TrackEntry { Animation = this.Find(animationName), Loop = loop, TrackIndex = trackIndex, Delay = delay };
-			return current.Next;
-		}
-
 		private void EndEntry(TrackEntry entry)
 		{
 			entry.OnEnd();
@@ -404,8 +382,6 @@ namespace Spine
 		}
 
 		public SkeletonData SkeletonData { get; private set; }
-
-		public float DefaultMix { get; set; }
 	}
 }
 
@@ -535,27 +511,6 @@ namespace Spine.Unity
 			{
 				this.Initialize(false);
 				return this.state;
-			}
-		}
-
-		/// <summary>The name of the animation on track 0; setting it plays it.</summary>
-		public string AnimationName
-		{
-			get
-			{
-				TrackEntry entry = this.AnimationState.GetCurrent(0);
-				return entry != null && entry.Animation != null ? entry.Animation.Name : null;
-			}
-			set
-			{
-				if(string.IsNullOrEmpty(value))
-				{
-					this.AnimationState.ClearTrack(0);
-				}
-				else
-				{
-					this.AnimationState.SetAnimation(0, value, this.loop);
-				}
 			}
 		}
 

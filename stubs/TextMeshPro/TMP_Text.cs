@@ -59,18 +59,7 @@ namespace TMPro
 
 		public TextAlignmentOptions alignment { get; set; } = TextAlignmentOptions.TopLeft;
 
-		public bool enableAutoSizing { get; set; }
-
 		public bool richText { get; set; } = true;
-
-		public bool enableWordWrapping { get; set; } = true;
-
-		public int maxVisibleCharacters { get; set; } = 99999;
-
-		public TMP_TextInfo textInfo
-		{
-			get { return this.info; }
-		}
 
 		/// <summary>The colour's alpha.</summary>
 		public float alpha
@@ -102,18 +91,6 @@ namespace TMPro
 			this.info.wordCount = plain.Split(new char[] { ' ', '\n', '\t' }, System.StringSplitOptions.RemoveEmptyEntries).Length;
 			this.info.lineCount = plain.Length == 0 ? 0 : plain.Split('\n').Length;
 		}
-
-		/// <summary>An estimate of the width: half the font size a character.</summary>
-		public float preferredWidth
-		{
-			get { return this.info.characterCount * this.fontSize * 0.5f; }
-		}
-
-		/// <summary>An estimate of the height: the lines times the font size.</summary>
-		public float preferredHeight
-		{
-			get { return System.Math.Max(1, this.info.lineCount) * this.fontSize * 1.2f; }
-		}
 	}
 
 	/// <summary>TextMeshPro text on a UI canvas.</summary>
@@ -124,6 +101,5 @@ namespace TMPro
 	/// <summary>TextMeshPro text in the world.</summary>
 	public class TextMeshPro : TMP_Text
 	{
-		public int sortingOrder { get; set; }
 	}
 }

@@ -10,16 +10,9 @@ namespace UnityEngine
 	{
 		public float length { get; set; }
 
-		public float frameRate { get; set; } = 60;
-
 		public WrapMode wrapMode { get; set; }
 
 		public bool legacy { get; set; }
-
-		public bool isLooping
-		{
-			get { return this.wrapMode == WrapMode.Loop; }
-		}
 
 		public AnimationEvent[] events { get; set; } = new AnimationEvent[0];
 	}
@@ -35,14 +28,6 @@ namespace UnityEngine
 		public float time { get; set; }
 
 		public string functionName { get; set; }
-
-		public string stringParameter { get; set; }
-
-		public float floatParameter { get; set; }
-
-		public int intParameter { get; set; }
-
-		public Object objectReferenceParameter { get; set; }
 	}
 
 	/// <summary>Wrap modes.</summary>
@@ -57,29 +42,6 @@ namespace UnityEngine
 		public AnimationClip[] animationClips { get; set; } = new AnimationClip[0];
 	}
 
-	/// <summary>Overrides clips of a controller.</summary>
-	public class AnimatorOverrideController : RuntimeAnimatorController
-	{
-		private Dictionary<string, AnimationClip> overrides = new Dictionary<string, AnimationClip>();
-
-		public AnimatorOverrideController()
-		{
-		}
-
-		public AnimatorOverrideController(RuntimeAnimatorController controller)
-		{
-			this.runtimeAnimatorController = controller;
-		}
-
-		public RuntimeAnimatorController runtimeAnimatorController { get; set; }
-
-		public AnimationClip this[string name]
-		{
-			get { return this.overrides.TryGetValue(name, out AnimationClip c) ? c : null; }
-			set { this.overrides[name] = value; }
-		}
-	}
-
 	/// <summary>Parameter types of an animator.</summary>
 	public enum AnimatorControllerParameterType
 	{
@@ -92,78 +54,6 @@ namespace UnityEngine
 		public string name { get; set; }
 
 		public AnimatorControllerParameterType type { get; set; }
-
-		public int nameHash
-		{
-			get { return Animator.StringToHash(this.name); }
-		}
-	}
-
-	/// <summary>The state of an animator layer.</summary>
-	public struct AnimatorStateInfo
-	{
-		internal int hash;
-
-		internal float time;
-
-		internal float stateLength;
-
-		public int fullPathHash
-		{
-			get { return this.hash; }
-		}
-
-		public int shortNameHash
-		{
-			get { return this.hash; }
-		}
-
-		public int nameHash
-		{
-			get { return this.hash; }
-		}
-
-		public float normalizedTime
-		{
-			get { return this.stateLength > 0 ? this.time / this.stateLength : this.time; }
-		}
-
-		public float length
-		{
-			get { return this.stateLength; }
-		}
-
-		public float speed
-		{
-			get { return 1; }
-		}
-
-		public bool loop
-		{
-			get { return false; }
-		}
-
-		public bool IsName(string name)
-		{
-			return Animator.StringToHash(name) == this.hash || Animator.StringToHash(name.Substring(name.LastIndexOf('.') + 1)) == this.hash;
-		}
-
-		public bool IsTag(string tag)
-		{
-			return false;
-		}
-	}
-
-	/// <summary>Animator update modes.</summary>
-	public enum AnimatorUpdateMode
-	{
-		Normal = 0, AnimatePhysics = 1, UnscaledTime = 2
-	}
-
-	/// <summary>Animator culling modes.</summary>
-	public enum AnimatorCullingMode
-	{
-		AlwaysAnimate = 0, CullUpdateTransforms = 1, CullCompletely = 2
 	}
 
 	/// <summary>An animator: keeps its parameters and the state played per layer (state time runs with game time); nothing moves.</summary>
@@ -179,29 +69,9 @@ namespace UnityEngine
 
 		public float speed { get; set; } = 1;
 
-		public bool applyRootMotion { get; set; }
-
-		public AnimatorUpdateMode updateMode { get; set; }
-
-		public AnimatorCullingMode cullingMode { get; set; }
-
-		public bool keepAnimatorControllerStateOnDisable { get; set; }
-
-		public Avatar avatar { get; set; }
-
 		public bool isInitialized
 		{
 			get { return this.runtimeAnimatorController != null; }
-		}
-
-		public bool hasBoundPlayables
-		{
-			get { return this.runtimeAnimatorController != null; }
-		}
-
-		public int layerCount
-		{
-			get { return 1; }
 		}
 
 		/// <summary>The parameters set so far.</summary>
@@ -218,11 +88,6 @@ namespace UnityEngine
 				}
 				return list.ToArray();
 			}
-		}
-
-		public int parameterCount
-		{
-			get { return this.parameterValues.Count; }
 		}
 
 		/// <summary>A stable hash of a name.</summary>
@@ -261,14 +126,6 @@ namespace UnityEngine
 
 		public float GetFloat(int id) { return this.Get<float>(id); }
 
-		public void SetInteger(string name, int value) { this.Set(name, value); }
-
-		public void SetInteger(int id, int value) { this.parameterValues[id] = value; this.parameterNames[id] = id.ToString(); }
-
-		public int GetInteger(string name) { return this.Get<int>(StringToHash(name)); }
-
-		public int GetInteger(int id) { return this.Get<int>(id); }
-
 		public void SetBool(string name, bool value) { this.Set(name, value); }
 
 		public void SetBool(int id, bool value) { this.parameterValues[id] = value; this.parameterNames[id] = id.ToString(); }
@@ -282,10 +139,6 @@ namespace UnityEngine
 
 		public void SetTrigger(int id) { this.SetBool(id, true); }
 
-		public void ResetTrigger(string name) { this.Set(name, false); }
-
-		public void ResetTrigger(int id) { this.SetBool(id, false); }
-
 		/// <summary>Plays a state on a layer from a normalized time.</summary>
 		public void Play(string stateName, int layer = -1, float normalizedTime = 0)
 		{
@@ -295,82 +148,6 @@ namespace UnityEngine
 		public void Play(int stateNameHash, int layer = -1, float normalizedTime = 0)
 		{
 			this.layerStates[Math.Max(layer, 0)] = new KeyValuePair<int, float>(stateNameHash, Time.time - (float.IsInfinity(normalizedTime) ? 0 : normalizedTime));
-		}
-
-		public void PlayInFixedTime(string stateName, int layer = -1, float fixedTime = 0)
-		{
-			this.Play(StringToHash(stateName), layer, fixedTime);
-		}
-
-		public void CrossFade(string stateName, float normalizedTransitionDuration, int layer = -1, float normalizedTimeOffset = 0)
-		{
-			this.Play(stateName, layer, normalizedTimeOffset);
-		}
-
-		public void CrossFade(int stateHashName, float normalizedTransitionDuration, int layer = -1, float normalizedTimeOffset = 0)
-		{
-			this.Play(stateHashName, layer, normalizedTimeOffset);
-		}
-
-		public void CrossFadeInFixedTime(string stateName, float fixedTransitionDuration, int layer = -1, float fixedTimeOffset = 0)
-		{
-			this.Play(stateName, layer, fixedTimeOffset);
-		}
-
-		/// <summary>The state last played on the layer and its time.</summary>
-		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
-		{
-			KeyValuePair<int, float> state;
-			if(!this.layerStates.TryGetValue(layerIndex, out state))
-			{
-				return new AnimatorStateInfo();
-			}
-			float length = 0;
-			if(this.runtimeAnimatorController != null)
-			{
-				foreach(AnimationClip clip in this.runtimeAnimatorController.animationClips)
-				{
-					if(clip != null && StringToHash(clip.name) == state.Key)
-					{
-						length = clip.length;
-					}
-				}
-			}
-			return new AnimatorStateInfo { hash = state.Key, time = (Time.time - state.Value) * this.speed, stateLength = length };
-		}
-
-		public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex)
-		{
-			return new AnimatorStateInfo();
-		}
-
-		public bool IsInTransition(int layerIndex)
-		{
-			return false;
-		}
-
-		public bool HasState(int layerIndex, int stateID)
-		{
-			return true;
-		}
-
-		public int GetLayerIndex(string layerName)
-		{
-			return layerName == "Base Layer" ? 0 : -1;
-		}
-
-		public string GetLayerName(int layerIndex)
-		{
-			return "Base Layer";
-		}
-
-		public float GetLayerWeight(int layerIndex)
-		{
-			return 1;
-		}
-
-		public void SetLayerWeight(int layerIndex, float weight)
-		{
 		}
 
 		/// <summary>Advances nothing here (state time follows game time).</summary>
@@ -384,11 +161,6 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>An avatar, kept.</summary>
-	public class Avatar : Object
-	{
-	}
-
 	/// <summary>The state of a legacy animation.</summary>
 	public class AnimationState
 	{
@@ -399,8 +171,6 @@ namespace UnityEngine
 		public float time { get; set; }
 
 		public float speed { get; set; } = 1;
-
-		public float weight { get; set; } = 1;
 
 		public bool enabled { get; set; }
 
@@ -429,8 +199,6 @@ namespace UnityEngine
 
 		public AnimationClip clip { get; set; }
 
-		public bool playAutomatically { get; set; } = true;
-
 		public WrapMode wrapMode { get; set; }
 
 		public AnimationState this[string name]
@@ -438,24 +206,9 @@ namespace UnityEngine
 			get { return this.states.TryGetValue(name, out AnimationState s) ? s : null; }
 		}
 
-		public int GetClipCount()
-		{
-			return this.states.Count;
-		}
-
 		public void AddClip(AnimationClip clip, string newName)
 		{
 			this.states[newName] = new AnimationState { name = newName, clip = clip, wrapMode = clip != null ? clip.wrapMode : WrapMode.Default };
-		}
-
-		public void RemoveClip(string clipName)
-		{
-			this.states.Remove(clipName);
-		}
-
-		public AnimationClip GetClip(string name)
-		{
-			return this.states.TryGetValue(name, out AnimationState s) ? s.clip : null;
 		}
 
 		/// <summary>Whether an animation plays (non-looping ones end after their length).</summary>
@@ -511,26 +264,6 @@ namespace UnityEngine
 			return this.Play(animation);
 		}
 
-		public void CrossFade(string animation)
-		{
-			this.Play(animation);
-		}
-
-		public void CrossFade(string animation, float fadeLength)
-		{
-			this.Play(animation);
-		}
-
-		public void CrossFade(string animation, float fadeLength, PlayMode mode)
-		{
-			this.Play(animation);
-		}
-
-		public void Blend(string animation, float targetWeight = 1, float fadeLength = 0.3f)
-		{
-			this.Play(animation);
-		}
-
 		public void Stop()
 		{
 			this.playing = null;
@@ -542,10 +275,6 @@ namespace UnityEngine
 			{
 				this.playing = null;
 			}
-		}
-
-		public void Sample()
-		{
 		}
 
 		public IEnumerator GetEnumerator()

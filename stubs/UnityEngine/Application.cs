@@ -8,11 +8,6 @@ namespace UnityEngine
 	/// <summary>Writes messages to the console (warnings and errors to the error stream).</summary>
 	public static class Debug
 	{
-		/// <summary>Kept; true.</summary>
-		public static bool isDebugBuild
-		{
-			get { return true; }
-		}
 
 		private static void Write(LogType type, object message)
 		{
@@ -32,19 +27,13 @@ namespace UnityEngine
 
 		public static void Log(object message, Object context) { Write(LogType.Log, message); }
 
-		public static void LogFormat(string format, params object[] args) { Write(LogType.Log, string.Format(format, args)); }
-
 		public static void LogWarning(object message) { Write(LogType.Warning, message); }
 
 		public static void LogWarning(object message, Object context) { Write(LogType.Warning, message); }
 
-		public static void LogWarningFormat(string format, params object[] args) { Write(LogType.Warning, string.Format(format, args)); }
-
 		public static void LogError(object message) { Write(LogType.Error, message); }
 
 		public static void LogError(object message, Object context) { Write(LogType.Error, message); }
-
-		public static void LogErrorFormat(string format, params object[] args) { Write(LogType.Error, string.Format(format, args)); }
 
 		public static void LogException(Exception exception) { Write(LogType.Exception, exception); }
 
@@ -68,16 +57,6 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>Draws nothing.</summary>
-		public static void DrawLine(Vector3 start, Vector3 end, Color color = default(Color), float duration = 0, bool depthTest = true)
-		{
-		}
-
-		/// <summary>Draws nothing.</summary>
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color = default(Color), float duration = 0, bool depthTest = true)
-		{
-		}
-
 		/// <summary>Does nothing.</summary>
 		public static void Break()
 		{
@@ -88,22 +67,6 @@ namespace UnityEngine
 	public enum LogType
 	{
 		Error = 0, Assert = 1, Warning = 2, Log = 3, Exception = 4
-	}
-
-	/// <summary>The platforms.</summary>
-	public enum RuntimePlatform
-	{
-		OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11,
-		LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17, WSAPlayerX86 = 18, PS4 = 25, XboxOne = 27, Switch = 32
-	}
-
-	/// <summary>The system languages.</summary>
-	public enum SystemLanguage
-	{
-		Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian, Faroese,
-		Finnish, French, German, Greek, Hebrew, Hungarian, Icelandic, Indonesian, Italian, Japanese, Korean, Latvian, Lithuanian,
-		Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian, Spanish, Swedish, Thai, Turkish,
-		Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown
 	}
 
 	/// <summary>The running application: a player run (isPlaying), not the editor.</summary>
@@ -117,9 +80,6 @@ namespace UnityEngine
 
 		/// <summary>Fired when Quit is called.</summary>
 		public static event Action quitting;
-
-		/// <summary>Fired when the application gains or loses focus.</summary>
-		public static event Action<bool> focusChanged;
 
 		internal static void RaiseLog(string text, LogType type)
 		{
@@ -139,35 +99,6 @@ namespace UnityEngine
 		public static bool isEditor
 		{
 			get { return false; }
-		}
-
-		public static bool isFocused
-		{
-			get { return true; }
-		}
-
-		public static bool isMobilePlatform
-		{
-			get { return false; }
-		}
-
-		public static bool isConsolePlatform
-		{
-			get { return false; }
-		}
-
-		public static RuntimePlatform platform
-		{
-			get
-			{
-				return OperatingSystem.IsWindows() ? RuntimePlatform.WindowsPlayer :
-					(OperatingSystem.IsMacOS() ? RuntimePlatform.OSXPlayer : RuntimePlatform.LinuxPlayer);
-			}
-		}
-
-		public static SystemLanguage systemLanguage
-		{
-			get { return SystemLanguage.English; }
 		}
 
 		/// <summary>Set once Quit was called.</summary>
@@ -199,16 +130,6 @@ namespace UnityEngine
 			Console.WriteLine("OpenURL: " + url);
 		}
 
-		public static string dataPath
-		{
-			get { return AppContext.BaseDirectory; }
-		}
-
-		public static string streamingAssetsPath
-		{
-			get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); }
-		}
-
 		/// <summary>A folder for saved data under the user's application data.</summary>
 		public static string persistentDataPath
 		{
@@ -220,32 +141,16 @@ namespace UnityEngine
 			}
 		}
 
-		public static string temporaryCachePath
-		{
-			get { return Path.GetTempPath(); }
-		}
-
 		public static string productName { get; set; } = "Elsewhere";
 
 		public static string companyName { get; set; } = "DefaultCompany";
 
 		public static string version { get; set; } = "1.0";
 
-		public static string unityVersion
-		{
-			get { return "stand-in"; }
-		}
-
 		public static string identifier
 		{
 			get { return "com." + companyName + "." + productName; }
 		}
-
-		/// <summary>Kept.</summary>
-		public static int targetFrameRate { get; set; } = -1;
-
-		/// <summary>Kept.</summary>
-		public static bool runInBackground { get; set; }
 	}
 
 	/// <summary>The screen: its size is set by the host (EngineHost.SetScreenSize); resolution changes are kept.</summary>
@@ -262,11 +167,6 @@ namespace UnityEngine
 
 		public static int height { get; internal set; } = 1080;
 
-		public static float dpi
-		{
-			get { return 96; }
-		}
-
 		public static Resolution[] resolutions
 		{
 			get { return (Resolution[])all.Clone(); }
@@ -278,19 +178,6 @@ namespace UnityEngine
 		}
 
 		public static FullScreenMode fullScreenMode { get; set; } = FullScreenMode.FullScreenWindow;
-
-		public static bool fullScreen
-		{
-			get { return fullScreenMode != FullScreenMode.Windowed; }
-			set { fullScreenMode = value ? FullScreenMode.FullScreenWindow : FullScreenMode.Windowed; }
-		}
-
-		public static Rect safeArea
-		{
-			get { return new Rect(0, 0, width, height); }
-		}
-
-		public static int sleepTimeout { get; set; }
 
 		public static ScreenOrientation orientation { get; set; }
 
@@ -381,8 +268,6 @@ namespace UnityEngine
 		public static ShadowResolution shadowResolution { get; set; } = ShadowResolution.Medium;
 
 		public static int antiAliasing { get; set; }
-
-		public static int vSyncCount { get; set; } = 1;
 	}
 
 	/// <summary>Preferences kept in memory for the run.</summary>
@@ -410,10 +295,6 @@ namespace UnityEngine
 
 		public static string GetString(string key, string defaultValue) { return values.TryGetValue(key, out object v) && v is string s ? s : defaultValue; }
 
-		public static void DeleteKey(string key) { values.Remove(key); }
-
-		public static void DeleteAll() { values.Clear(); }
-
 		public static void Save() { }
 	}
 
@@ -422,92 +303,12 @@ namespace UnityEngine
 	{
 		public static bool visible { get; set; } = true;
 
-		public static CursorLockMode lockState { get; set; }
-
 		public static void SetCursor(Texture2D texture, Vector2 hotspot, CursorMode cursorMode) { }
-	}
-
-	/// <summary>Cursor lock modes.</summary>
-	public enum CursorLockMode
-	{
-		None = 0, Locked = 1, Confined = 2
 	}
 
 	/// <summary>Cursor modes.</summary>
 	public enum CursorMode
 	{
 		Auto = 0, ForceSoftware = 1
-	}
-
-	/// <summary>Loads assets from a Resources folder: there are none here, so loads return null.</summary>
-	public static class Resources
-	{
-		public static Object Load(string path) { return null; }
-
-		public static T Load<T>(string path) where T : Object { return null; }
-
-		public static Object Load(string path, Type systemTypeInstance) { return null; }
-
-		public static T[] LoadAll<T>(string path) where T : Object { return new T[0]; }
-
-		public static Object[] LoadAll(string path) { return new Object[0]; }
-
-		public static Object[] LoadAll(string path, Type systemTypeInstance) { return new Object[0]; }
-
-		/// <summary>The live objects of the type.</summary>
-		public static T[] FindObjectsOfTypeAll<T>() where T : Object { return Object.FindObjectsOfType<T>(true); }
-
-		public static void UnloadAsset(Object assetToUnload) { }
-
-		public static AsyncOperation UnloadUnusedAssets()
-		{
-			AsyncOperation op = new AsyncOperation();
-			op.Finish();
-			return op;
-		}
-
-		public static ResourceRequest LoadAsync(string path) { return LoadAsync(path, typeof(Object)); }
-
-		public static ResourceRequest LoadAsync<T>(string path) where T : Object { return LoadAsync(path, typeof(T)); }
-
-		public static ResourceRequest LoadAsync(string path, Type type)
-		{
-			ResourceRequest r = new ResourceRequest();
-			r.Finish();
-			return r;
-		}
-	}
-
-	/// <summary>An asynchronous resource load (finishes at once with no asset).</summary>
-	public class ResourceRequest : AsyncOperation
-	{
-		public Object asset
-		{
-			get { return null; }
-		}
-	}
-
-	/// <summary>Facts about the system.</summary>
-	public static class SystemInfo
-	{
-		public static string deviceUniqueIdentifier
-		{
-			get { return Environment.MachineName; }
-		}
-
-		public static string deviceName
-		{
-			get { return Environment.MachineName; }
-		}
-
-		public static string operatingSystem
-		{
-			get { return Environment.OSVersion.ToString(); }
-		}
-
-		public static int processorCount
-		{
-			get { return Environment.ProcessorCount; }
-		}
 	}
 }

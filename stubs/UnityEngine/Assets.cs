@@ -51,13 +51,6 @@ namespace UnityEngine
 		public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
 
 		public TextureWrapMode wrapMode { get; set; }
-
-		public int anisoLevel { get; set; } = 1;
-
-		public Vector2 texelSize
-		{
-			get { return new Vector2(this.width > 0 ? 1f / this.width : 0, this.height > 0 ? 1f / this.height : 0); }
-		}
 	}
 
 	/// <summary>A 2D texture that keeps its pixels.</summary>
@@ -84,31 +77,11 @@ namespace UnityEngine
 
 		public TextureFormat format { get; private set; } = TextureFormat.RGBA32;
 
-		public bool isReadable
-		{
-			get { return true; }
-		}
-
 		private static Texture2D Filled(Color c)
 		{
 			Texture2D t = new Texture2D(4, 4);
 			t.SetPixels(new Color[] { c, c, c, c, c, c, c, c, c, c, c, c, c, c, c, c });
 			return t;
-		}
-
-		public static Texture2D whiteTexture
-		{
-			get { return Filled(Color.white); }
-		}
-
-		public static Texture2D blackTexture
-		{
-			get { return Filled(Color.black); }
-		}
-
-		public static Texture2D grayTexture
-		{
-			get { return Filled(Color.gray); }
 		}
 
 		public void SetPixel(int x, int y, Color color)
@@ -117,18 +90,6 @@ namespace UnityEngine
 			{
 				this.pixels[y * this.texWidth + x] = color;
 			}
-		}
-
-		public Color GetPixel(int x, int y)
-		{
-			x = Mathf.Clamp(x, 0, this.texWidth - 1);
-			y = Mathf.Clamp(y, 0, this.texHeight - 1);
-			return this.pixels.Length > 0 ? this.pixels[y * this.texWidth + x] : Color.clear;
-		}
-
-		public Color GetPixelBilinear(float u, float v)
-		{
-			return this.GetPixel((int)(u * this.texWidth), (int)(v * this.texHeight));
 		}
 
 		public void SetPixels(Color[] colors)
@@ -145,42 +106,6 @@ namespace UnityEngine
 					this.SetPixel(x + i, y + j, colors[j * blockWidth + i]);
 				}
 			}
-		}
-
-		public Color[] GetPixels()
-		{
-			return (Color[])this.pixels.Clone();
-		}
-
-		public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
-		{
-			Color[] result = new Color[blockWidth * blockHeight];
-			for(int j = 0; j < blockHeight; j++)
-			{
-				for(int i = 0; i < blockWidth; i++)
-				{
-					result[j * blockWidth + i] = this.GetPixel(x + i, y + j);
-				}
-			}
-			return result;
-		}
-
-		public void SetPixels32(Color32[] colors)
-		{
-			for(int i = 0; i < colors.Length && i < this.pixels.Length; i++)
-			{
-				this.pixels[i] = colors[i];
-			}
-		}
-
-		public Color32[] GetPixels32()
-		{
-			Color32[] result = new Color32[this.pixels.Length];
-			for(int i = 0; i < result.Length; i++)
-			{
-				result[i] = this.pixels[i];
-			}
-			return result;
 		}
 
 		/// <summary>Nothing to upload here.</summary>
@@ -208,18 +133,6 @@ namespace UnityEngine
 		public bool Resize(int width, int height)
 		{
 			return this.Reinitialize(width, height);
-		}
-
-		/// <summary>Copies the pixels of the active render texture: none here, so the pixels are cleared.</summary>
-		public void ReadPixels(Rect source, int destX, int destY)
-		{
-			for(int j = 0; j < (int)source.height; j++)
-			{
-				for(int i = 0; i < (int)source.width; i++)
-				{
-					this.SetPixel(destX + i, destY + j, Color.clear);
-				}
-			}
 		}
 	}
 
@@ -280,11 +193,6 @@ namespace UnityEngine
 		/// <summary>The active render target.</summary>
 		public static RenderTexture active { get; set; }
 
-		public bool IsCreated()
-		{
-			return this.created;
-		}
-
 		private bool created;
 
 		public bool Create()
@@ -296,33 +204,6 @@ namespace UnityEngine
 		public void Release()
 		{
 			this.created = false;
-		}
-
-		public void DiscardContents()
-		{
-		}
-
-		public static RenderTexture GetTemporary(int width, int height)
-		{
-			return new RenderTexture(width, height, 0);
-		}
-
-		public static RenderTexture GetTemporary(int width, int height, int depthBuffer)
-		{
-			return new RenderTexture(width, height, depthBuffer);
-		}
-
-		public static RenderTexture GetTemporary(int width, int height, int depthBuffer, RenderTextureFormat format)
-		{
-			return new RenderTexture(width, height, depthBuffer, format);
-		}
-
-		public static void ReleaseTemporary(RenderTexture temp)
-		{
-			if(temp != null)
-			{
-				temp.Release();
-			}
 		}
 	}
 
@@ -365,11 +246,6 @@ namespace UnityEngine
 
 		public Rect rect { get; private set; }
 
-		public Rect textureRect
-		{
-			get { return this.rect; }
-		}
-
 		/// <summary>The pivot in pixels.</summary>
 		public Vector2 pivot { get; private set; }
 
@@ -401,11 +277,6 @@ namespace UnityEngine
 		public static Shader Find(string name)
 		{
 			return new Shader { name = name };
-		}
-
-		public static int PropertyToID(string name)
-		{
-			return name.GetHashCode();
 		}
 	}
 
@@ -444,24 +315,10 @@ namespace UnityEngine
 			set { this.SetTexture("_MainTex", value); }
 		}
 
-		public Vector2 mainTextureOffset
-		{
-			get { return this.properties.TryGetValue("_MainTex_ST_o", out object v) ? (Vector2)v : Vector2.zero; }
-			set { this.properties["_MainTex_ST_o"] = value; }
-		}
-
-		public Vector2 mainTextureScale
-		{
-			get { return this.properties.TryGetValue("_MainTex_ST_s", out object v) ? (Vector2)v : Vector2.one; }
-			set { this.properties["_MainTex_ST_s"] = value; }
-		}
-
 		private T Get<T>(string name, T defaultValue)
 		{
 			return this.properties.TryGetValue(name, out object v) && v is T t ? t : defaultValue;
 		}
-
-		public bool HasProperty(string name) { return this.properties.ContainsKey(name) || name == "_Color" || name == "_MainTex"; }
 
 		public void SetColor(string name, Color value) { this.properties[name] = value; }
 
@@ -475,23 +332,9 @@ namespace UnityEngine
 
 		public int GetInt(string name) { return (int)this.Get(name, 0f); }
 
-		public void SetVector(string name, Vector4 value) { this.properties[name] = value; }
-
-		public Vector4 GetVector(string name) { return this.Get(name, Vector4.zero); }
-
 		public void SetTexture(string name, Texture value) { this.properties[name] = value; }
 
 		public Texture GetTexture(string name) { return this.Get<Texture>(name, null); }
-
-		public void SetTextureOffset(string name, Vector2 value) { this.properties[name + "_ST_o"] = value; }
-
-		public void SetTextureScale(string name, Vector2 value) { this.properties[name + "_ST_s"] = value; }
-
-		public void EnableKeyword(string keyword) { this.properties["#" + keyword] = true; }
-
-		public void DisableKeyword(string keyword) { this.properties.Remove("#" + keyword); }
-
-		public bool IsKeywordEnabled(string keyword) { return this.properties.ContainsKey("#" + keyword); }
 	}
 
 	/// <summary>A mesh: keeps its vertices, triangles, uvs and colours.</summary>
@@ -505,11 +348,6 @@ namespace UnityEngine
 			set { this.verts = value != null ? (Vector3[])value.Clone() : new Vector3[0]; }
 		}
 
-		public int vertexCount
-		{
-			get { return this.verts.Length; }
-		}
-
 		public int[] triangles { get; set; } = new int[0];
 
 		public Vector2[] uv { get; set; } = new Vector2[0];
@@ -517,8 +355,6 @@ namespace UnityEngine
 		public Vector3[] normals { get; set; } = new Vector3[0];
 
 		public Color[] colors { get; set; } = new Color[0];
-
-		public Color32[] colors32 { get; set; } = new Color32[0];
 
 		public Bounds bounds { get; set; }
 
@@ -530,53 +366,12 @@ namespace UnityEngine
 			this.normals = new Vector3[0];
 			this.colors = new Color[0];
 		}
-
-		public void SetVertices(List<Vector3> inVertices) { this.vertices = inVertices.ToArray(); }
-
-		public void SetTriangles(int[] triangles, int submesh) { this.triangles = triangles; }
-
-		public void SetTriangles(List<int> triangles, int submesh) { this.triangles = triangles.ToArray(); }
-
-		public void SetUVs(int channel, List<Vector2> uvs) { this.uv = uvs.ToArray(); }
-
-		public void SetColors(List<Color> inColors) { this.colors = inColors.ToArray(); }
-
-		/// <summary>The box around the vertices.</summary>
-		public void RecalculateBounds()
-		{
-			if(this.verts.Length == 0)
-			{
-				this.bounds = new Bounds();
-				return;
-			}
-			Bounds b = new Bounds(this.verts[0], Vector3.zero);
-			foreach(Vector3 v in this.verts)
-			{
-				b.Encapsulate(v);
-			}
-			this.bounds = b;
-		}
-
-		public void RecalculateNormals()
-		{
-			this.normals = new Vector3[this.verts.Length];
-		}
-
-		public void MarkDynamic()
-		{
-		}
 	}
 
 	/// <summary>Holds the mesh of a renderer.</summary>
 	public class MeshFilter : Component
 	{
 		public Mesh mesh { get; set; }
-
-		public Mesh sharedMesh
-		{
-			get { return this.mesh; }
-			set { this.mesh = value; }
-		}
 	}
 
 	/// <summary>A font, known by name.</summary>
@@ -599,11 +394,6 @@ namespace UnityEngine
 		{
 			get { return true; }
 		}
-
-		public static Font CreateDynamicFontFromOSFont(string fontname, int size)
-		{
-			return new Font(fontname) { fontSize = size };
-		}
 	}
 
 	/// <summary>Font styles.</summary>
@@ -616,36 +406,6 @@ namespace UnityEngine
 	public enum TextAnchor
 	{
 		UpperLeft = 0, UpperCenter = 1, UpperRight = 2, MiddleLeft = 3, MiddleCenter = 4, MiddleRight = 5, LowerLeft = 6, LowerCenter = 7, LowerRight = 8
-	}
-
-	/// <summary>An asset of text or bytes.</summary>
-	public class TextAsset : Object
-	{
-		private byte[] data;
-
-		public TextAsset() : this("")
-		{
-		}
-
-		public TextAsset(string text)
-		{
-			this.data = System.Text.Encoding.UTF8.GetBytes(text ?? "");
-		}
-
-		public string text
-		{
-			get { return System.Text.Encoding.UTF8.GetString(this.data); }
-		}
-
-		public byte[] bytes
-		{
-			get { return this.data; }
-		}
-
-		public override string ToString()
-		{
-			return this.text;
-		}
 	}
 
 	/// <summary>A curve of keyframes, evaluated with linear segments between the keys.</summary>
@@ -680,22 +440,6 @@ namespace UnityEngine
 			get { return this.keyList[index]; }
 		}
 
-		public int AddKey(float time, float value)
-		{
-			return this.AddKey(new Keyframe(time, value));
-		}
-
-		public int AddKey(Keyframe key)
-		{
-			int i = 0;
-			while(i < this.keyList.Count && this.keyList[i].time < key.time)
-			{
-				i++;
-			}
-			this.keyList.Insert(i, key);
-			return i;
-		}
-
 		public float Evaluate(float time)
 		{
 			if(this.keyList.Count == 0)
@@ -727,11 +471,6 @@ namespace UnityEngine
 		{
 			return Linear(timeStart, valueStart, timeEnd, valueEnd);
 		}
-
-		public static AnimationCurve Constant(float timeStart, float timeEnd, float value)
-		{
-			return Linear(timeStart, value, timeEnd, value);
-		}
 	}
 
 	/// <summary>A key of an animation curve.</summary>
@@ -761,66 +500,5 @@ namespace UnityEngine
 		public float inTangent { get; set; }
 
 		public float outTangent { get; set; }
-	}
-
-	/// <summary>A colour gradient of colour keys (alpha from the alpha keys), evaluated linearly.</summary>
-	[Serializable]
-	public class Gradient
-	{
-		public GradientColorKey[] colorKeys { get; set; } = { new GradientColorKey(Color.white, 0), new GradientColorKey(Color.white, 1) };
-
-		public GradientAlphaKey[] alphaKeys { get; set; } = { new GradientAlphaKey(1, 0), new GradientAlphaKey(1, 1) };
-
-		public void SetKeys(GradientColorKey[] colorKeys, GradientAlphaKey[] alphaKeys)
-		{
-			this.colorKeys = colorKeys;
-			this.alphaKeys = alphaKeys;
-		}
-
-		public Color Evaluate(float time)
-		{
-			AnimationCurve r = new AnimationCurve(), g = new AnimationCurve(), b = new AnimationCurve(), a = new AnimationCurve();
-			foreach(GradientColorKey k in this.colorKeys)
-			{
-				r.AddKey(k.time, k.color.r);
-				g.AddKey(k.time, k.color.g);
-				b.AddKey(k.time, k.color.b);
-			}
-			foreach(GradientAlphaKey k in this.alphaKeys)
-			{
-				a.AddKey(k.time, k.alpha);
-			}
-			return new Color(r.Evaluate(time), g.Evaluate(time), b.Evaluate(time), this.alphaKeys.Length > 0 ? a.Evaluate(time) : 1);
-		}
-	}
-
-	/// <summary>A colour key of a gradient.</summary>
-	[Serializable]
-	public struct GradientColorKey
-	{
-		public Color color;
-
-		public float time;
-
-		public GradientColorKey(Color col, float time)
-		{
-			this.color = col;
-			this.time = time;
-		}
-	}
-
-	/// <summary>An alpha key of a gradient.</summary>
-	[Serializable]
-	public struct GradientAlphaKey
-	{
-		public float alpha;
-
-		public float time;
-
-		public GradientAlphaKey(float alpha, float time)
-		{
-			this.alpha = alpha;
-			this.time = time;
-		}
 	}
 }

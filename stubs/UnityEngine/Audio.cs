@@ -20,16 +20,6 @@ namespace UnityEngine
 
 		public int frequency { get; private set; } = 44100;
 
-		public bool preloadAudioData
-		{
-			get { return true; }
-		}
-
-		public AudioDataLoadState loadState
-		{
-			get { return AudioDataLoadState.Loaded; }
-		}
-
 		/// <summary>Makes an empty clip of the given samples.</summary>
 		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
 		{
@@ -47,22 +37,6 @@ namespace UnityEngine
 			Array.Copy(this.data, offsetSamples * this.channels, data, 0, Math.Min(data.Length, this.data.Length - offsetSamples * this.channels));
 			return true;
 		}
-
-		public bool LoadAudioData()
-		{
-			return true;
-		}
-
-		public bool UnloadAudioData()
-		{
-			return true;
-		}
-	}
-
-	/// <summary>Load states of a clip.</summary>
-	public enum AudioDataLoadState
-	{
-		Unloaded = 0, Loading = 1, Loaded = 2, Failed = 3
 	}
 
 	/// <summary>Plays an audio clip: keeps the clip, volume and whether it plays (the play time runs with the frames); nothing is heard.</summary>
@@ -87,25 +61,11 @@ namespace UnityEngine
 
 		public bool mute { get; set; }
 
-		public bool playOnAwake { get; set; } = true;
-
-		public float spatialBlend { get; set; }
-
-		public float panStereo { get; set; }
-
 		public float minDistance { get; set; } = 1;
 
 		public float maxDistance { get; set; } = 500;
 
 		public int priority { get; set; } = 128;
-
-		public bool ignoreListenerPause { get; set; }
-
-		public bool ignoreListenerVolume { get; set; }
-
-		public Audio.AudioMixerGroup outputAudioMixerGroup { get; set; }
-
-		public AudioRolloffMode rolloffMode { get; set; }
 
 		/// <summary>Whether the clip plays: true from Play until Stop, or until a non-looping clip's length has passed.</summary>
 		public bool isPlaying
@@ -151,17 +111,6 @@ namespace UnityEngine
 			this.Play();
 		}
 
-		public void PlayDelayed(float delay)
-		{
-			this.Play();
-			this.startedAt = Time.time + delay;
-		}
-
-		public void PlayScheduled(double time)
-		{
-			this.Play();
-		}
-
 		public void Stop()
 		{
 			this.playing = false;
@@ -173,16 +122,6 @@ namespace UnityEngine
 			if(this.playing && this.pausedTime < 0)
 			{
 				this.pausedTime = this.time;
-			}
-		}
-
-		public void UnPause()
-		{
-			if(this.pausedTime >= 0)
-			{
-				float t = this.pausedTime;
-				this.pausedTime = -1;
-				this.time = t;
 			}
 		}
 
@@ -200,67 +139,9 @@ namespace UnityEngine
 				this.playedOneShots.Add(clip);
 			}
 		}
-
-		/// <summary>Plays a clip at a point: a temporary game object with a playing source, destroyed after the clip.</summary>
-		public static void PlayClipAtPoint(AudioClip clip, Vector3 position)
-		{
-			PlayClipAtPoint(clip, position, 1);
-		}
-
-		public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume)
-		{
-			GameObject go = new GameObject("One shot audio");
-			go.transform.position = position;
-			AudioSource source = go.AddComponent<AudioSource>();
-			source.clip = clip;
-			source.volume = volume;
-			source.Play();
-			Object.Destroy(go, clip != null ? clip.length : 0);
-		}
-	}
-
-	/// <summary>Roll-off modes.</summary>
-	public enum AudioRolloffMode
-	{
-		Logarithmic = 0, Linear = 1, Custom = 2
-	}
-
-	/// <summary>The listener: global volume and pause, kept.</summary>
-	public class AudioListener : Behaviour
-	{
-		public static float volume { get; set; } = 1;
-
-		public static bool pause { get; set; }
 	}
 }
 
 namespace UnityEngine.Audio
 {
-	/// <summary>An audio mixer: keeps its exposed float values.</summary>
-	public class AudioMixer : UnityEngine.Object
-	{
-		private System.Collections.Generic.Dictionary<string, float> values = new System.Collections.Generic.Dictionary<string, float>();
-
-		public bool SetFloat(string name, float value)
-		{
-			this.values[name] = value;
-			return true;
-		}
-
-		public bool GetFloat(string name, out float value)
-		{
-			return this.values.TryGetValue(name, out value);
-		}
-
-		public bool ClearFloat(string name)
-		{
-			return this.values.Remove(name);
-		}
-	}
-
-	/// <summary>A group of an audio mixer.</summary>
-	public class AudioMixerGroup : UnityEngine.Object
-	{
-		public AudioMixer audioMixer { get; set; }
-	}
 }

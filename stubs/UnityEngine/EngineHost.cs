@@ -35,22 +35,6 @@ namespace UnityEngine
 			return call;
 		}
 
-		internal static void CancelInvokes(MonoBehaviour owner, string methodName)
-		{
-			foreach(Invocation call in pending)
-			{
-				if(call.owner == owner && (methodName == null || call.methodName == methodName))
-				{
-					call.cancelled = true;
-				}
-			}
-		}
-
-		internal static bool IsInvoking(MonoBehaviour owner, string methodName)
-		{
-			return pending.Exists(call => !call.cancelled && call.owner == owner && (methodName == null || call.methodName == methodName));
-		}
-
 		/// <summary>Host-side: advances Time by deltaTime (scaled by Time.timeScale for game time) without running scripts.</summary>
 		public static void AdvanceTime(float deltaTime)
 		{
@@ -258,21 +242,6 @@ namespace UnityEngine
 
 		/// <summary>The scale of game time (1 = real time, 0 = paused).</summary>
 		public static float timeScale { get; set; } = 1;
-
-		/// <summary>The fixed step, kept.</summary>
-		public static float fixedDeltaTime { get; set; } = 0.02f;
-
-		/// <summary>Same as deltaTime here.</summary>
-		public static float smoothDeltaTime
-		{
-			get { return deltaTime; }
-		}
-
-		/// <summary>Same as time here (no physics step).</summary>
-		public static float fixedTime
-		{
-			get { return time; }
-		}
 
 		internal static void Reset()
 		{

@@ -18,33 +18,8 @@ namespace UnityEngine.Events
 	[Serializable]
 	public abstract class UnityEventBase
 	{
-		/// <summary>Persistent (inspector) listeners: none here.</summary>
-		public int GetPersistentEventCount()
-		{
-			return 0;
-		}
-
-		public string GetPersistentMethodName(int index)
-		{
-			return "";
-		}
-
-		public Object GetPersistentTarget(int index)
-		{
-			return null;
-		}
-
-		public void SetPersistentListenerState(int index, UnityEventCallState state)
-		{
-		}
 
 		public abstract void RemoveAllListeners();
-	}
-
-	/// <summary>Call states of persistent listeners.</summary>
-	public enum UnityEventCallState
-	{
-		Off = 0, EditorAndRuntime = 1, RuntimeOnly = 2
 	}
 
 	/// <summary>An event without arguments.</summary>
@@ -52,10 +27,6 @@ namespace UnityEngine.Events
 	public class UnityEvent : UnityEventBase
 	{
 		private List<UnityAction> listeners = new List<UnityAction>();
-
-		public void AddListener(UnityAction call) { this.listeners.Add(call); }
-
-		public void RemoveListener(UnityAction call) { this.listeners.Remove(call); }
 
 		public override void RemoveAllListeners() { this.listeners.Clear(); }
 
@@ -74,10 +45,6 @@ namespace UnityEngine.Events
 	{
 		private List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
 
-		public void AddListener(UnityAction<T0> call) { this.listeners.Add(call); }
-
-		public void RemoveListener(UnityAction<T0> call) { this.listeners.Remove(call); }
-
 		public override void RemoveAllListeners() { this.listeners.Clear(); }
 
 		public void Invoke(T0 arg0)
@@ -95,10 +62,6 @@ namespace UnityEngine.Events
 	{
 		private List<UnityAction<T0, T1>> listeners = new List<UnityAction<T0, T1>>();
 
-		public void AddListener(UnityAction<T0, T1> call) { this.listeners.Add(call); }
-
-		public void RemoveListener(UnityAction<T0, T1> call) { this.listeners.Remove(call); }
-
 		public override void RemoveAllListeners() { this.listeners.Clear(); }
 
 		public void Invoke(T0 arg0, T1 arg1)
@@ -115,10 +78,6 @@ namespace UnityEngine.Events
 	public class UnityEvent<T0, T1, T2> : UnityEventBase
 	{
 		private List<UnityAction<T0, T1, T2>> listeners = new List<UnityAction<T0, T1, T2>>();
-
-		public void AddListener(UnityAction<T0, T1, T2> call) { this.listeners.Add(call); }
-
-		public void RemoveListener(UnityAction<T0, T1, T2> call) { this.listeners.Remove(call); }
 
 		public override void RemoveAllListeners() { this.listeners.Clear(); }
 

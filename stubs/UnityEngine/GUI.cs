@@ -13,10 +13,6 @@ namespace UnityEngine
 
 		public static Color color { get; set; } = Color.white;
 
-		public static Color backgroundColor { get; set; } = Color.white;
-
-		public static Color contentColor { get; set; } = Color.white;
-
 		public static bool enabled { get; set; } = true;
 
 		public static bool changed { get; set; }
@@ -34,10 +30,6 @@ namespace UnityEngine
 		public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode, bool alphaBlend) { }
 
 		public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode, bool alphaBlend, float imageAspect) { }
-
-		public static void DrawTextureWithTexCoords(Rect position, Texture image, Rect texCoords) { }
-
-		public static void DrawTextureWithTexCoords(Rect position, Texture image, Rect texCoords, bool alphaBlend) { }
 
 		public static void Label(Rect position, string text) { }
 
@@ -75,50 +67,6 @@ namespace UnityEngine
 
 		public static bool Toggle(Rect position, bool value, string text, GUIStyle style) { return value; }
 
-		public static string TextField(Rect position, string text) { return text; }
-
-		public static string TextField(Rect position, string text, int maxLength) { return text; }
-
-		public static string TextField(Rect position, string text, GUIStyle style) { return text; }
-
-		public static string TextArea(Rect position, string text) { return text; }
-
-		public static string PasswordField(Rect position, string password, char maskChar) { return password; }
-
-		public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue) { return value; }
-
-		public static float VerticalSlider(Rect position, float value, float topValue, float bottomValue) { return value; }
-
-		public static Vector2 BeginScrollView(Rect position, Vector2 scrollPosition, Rect viewRect) { return scrollPosition; }
-
-		public static void EndScrollView() { }
-
-		public static void BeginGroup(Rect position) { groups.Push(position); }
-
-		public static void BeginGroup(Rect position, GUIStyle style) { groups.Push(position); }
-
-		public static void EndGroup()
-		{
-			if(groups.Count > 0)
-			{
-				groups.Pop();
-			}
-		}
-
-		public static void BeginClip(Rect position) { groups.Push(position); }
-
-		public static void EndClip() { EndGroup(); }
-
-		public static void FocusControl(string name) { }
-
-		public static void SetNextControlName(string name) { }
-
-		public static string GetNameOfFocusedControl() { return ""; }
-
-		public static void DragWindow() { }
-
-		public static void DragWindow(Rect position) { }
-
 		/// <summary>A window: calls its function once with the id.</summary>
 		public delegate void WindowFunction(int id);
 
@@ -133,126 +81,6 @@ namespace UnityEngine
 			func(id);
 			return clientRect;
 		}
-	}
-
-	/// <summary>Auto-layout GUI: keeps nothing, draws nothing.</summary>
-	public class GUILayout
-	{
-		public static void Label(string text, params GUILayoutOption[] options) { }
-
-		public static void Label(string text, GUIStyle style, params GUILayoutOption[] options) { }
-
-		public static void Label(GUIContent content, params GUILayoutOption[] options) { }
-
-		public static void Label(Texture image, params GUILayoutOption[] options) { }
-
-		public static void Box(string text, params GUILayoutOption[] options) { }
-
-		public static bool Button(string text, params GUILayoutOption[] options) { return false; }
-
-		public static bool Button(string text, GUIStyle style, params GUILayoutOption[] options) { return false; }
-
-		public static bool Button(GUIContent content, params GUILayoutOption[] options) { return false; }
-
-		public static bool Toggle(bool value, string text, params GUILayoutOption[] options) { return value; }
-
-		public static string TextField(string text, params GUILayoutOption[] options) { return text; }
-
-		public static string TextArea(string text, params GUILayoutOption[] options) { return text; }
-
-		public static float HorizontalSlider(float value, float leftValue, float rightValue, params GUILayoutOption[] options) { return value; }
-
-		public static void Space(float pixels) { }
-
-		public static void FlexibleSpace() { }
-
-		public static void BeginHorizontal(params GUILayoutOption[] options) { }
-
-		public static void BeginHorizontal(GUIStyle style, params GUILayoutOption[] options) { }
-
-		public static void EndHorizontal() { }
-
-		public static void BeginVertical(params GUILayoutOption[] options) { }
-
-		public static void BeginVertical(GUIStyle style, params GUILayoutOption[] options) { }
-
-		public static void EndVertical() { }
-
-		public static void BeginArea(Rect screenRect) { }
-
-		public static void EndArea() { }
-
-		public static Vector2 BeginScrollView(Vector2 scrollPosition, params GUILayoutOption[] options) { return scrollPosition; }
-
-		public static void EndScrollView() { }
-
-		public static GUILayoutOption Width(float width) { return new GUILayoutOption(); }
-
-		public static GUILayoutOption Height(float height) { return new GUILayoutOption(); }
-
-		public static GUILayoutOption MinWidth(float width) { return new GUILayoutOption(); }
-
-		public static GUILayoutOption MaxWidth(float width) { return new GUILayoutOption(); }
-
-		public static GUILayoutOption MinHeight(float height) { return new GUILayoutOption(); }
-
-		public static GUILayoutOption MaxHeight(float height) { return new GUILayoutOption(); }
-
-		public static GUILayoutOption ExpandWidth(bool expand) { return new GUILayoutOption(); }
-
-		public static GUILayoutOption ExpandHeight(bool expand) { return new GUILayoutOption(); }
-	}
-
-	/// <summary>A layout option.</summary>
-	public sealed class GUILayoutOption
-	{
-	}
-
-	/// <summary>GUI helpers: the GUI matrix transforms.</summary>
-	public class GUIUtility
-	{
-		public static int hotControl { get; set; }
-
-		public static int keyboardControl { get; set; }
-
-		public static string systemCopyBuffer { get; set; } = "";
-
-		/// <summary>Turns the GUI matrix about a pivot.</summary>
-		public static void RotateAroundPivot(float angle, Vector2 pivotPoint)
-		{
-			Matrix4x4 m = Matrix4x4.TRS(pivotPoint, Quaternion.Euler(0, 0, angle), Vector3.one) * Matrix4x4.TRS(-pivotPoint, Quaternion.identity, Vector3.one);
-			GUI.matrix = m * GUI.matrix;
-		}
-
-		/// <summary>Scales the GUI matrix about a pivot.</summary>
-		public static void ScaleAroundPivot(Vector2 scale, Vector2 pivotPoint)
-		{
-			Matrix4x4 m = Matrix4x4.TRS(pivotPoint, Quaternion.identity, new Vector3(scale.x, scale.y, 1)) * Matrix4x4.TRS(-pivotPoint, Quaternion.identity, Vector3.one);
-			GUI.matrix = m * GUI.matrix;
-		}
-
-		public static Vector2 GUIToScreenPoint(Vector2 guiPoint)
-		{
-			return GUI.matrix.MultiplyPoint(guiPoint);
-		}
-
-		public static Vector2 ScreenToGUIPoint(Vector2 screenPoint)
-		{
-			return GUI.matrix.inverse.MultiplyPoint(screenPoint);
-		}
-
-		public static int GetControlID(FocusType focus)
-		{
-			return ++lastId;
-		}
-
-		private static int lastId;
-	}
-
-	/// <summary>Focus types.</summary>
-	public enum FocusType
-	{
-		Passive = 2, Keyboard = 1
 	}
 
 	/// <summary>Text or an image with a tooltip.</summary>
@@ -400,12 +228,6 @@ namespace UnityEngine
 
 		public GUIStyleState onNormal { get; set; } = new GUIStyleState();
 
-		public GUIStyleState onHover { get; set; } = new GUIStyleState();
-
-		public GUIStyleState onActive { get; set; } = new GUIStyleState();
-
-		public GUIStyleState onFocused { get; set; } = new GUIStyleState();
-
 		public RectOffset padding { get; set; } = new RectOffset();
 
 		public RectOffset margin { get; set; } = new RectOffset();
@@ -413,55 +235,6 @@ namespace UnityEngine
 		public RectOffset border { get; set; } = new RectOffset();
 
 		public RectOffset overflow { get; set; } = new RectOffset();
-
-		/// <summary>The height of a line: the font size (13 by default) plus a little.</summary>
-		public float lineHeight
-		{
-			get { return (this.fontSize > 0 ? this.fontSize : 13) * 1.2f; }
-		}
-
-		/// <summary>An estimate: half the font size a character, one line high, plus padding.</summary>
-		public Vector2 CalcSize(GUIContent content)
-		{
-			string text = content != null && content.text != null ? content.text : "";
-			int size = this.fontSize > 0 ? this.fontSize : 13;
-			string[] lines = text.Split('\n');
-			int longest = 0;
-			foreach(string line in lines)
-			{
-				longest = Math.Max(longest, line.Length);
-			}
-			float width = longest * size * 0.5f + this.padding.horizontal;
-			float height = lines.Length * this.lineHeight + this.padding.vertical;
-			if(content != null && content.image != null)
-			{
-				width += content.image.width;
-				height = Math.Max(height, content.image.height + this.padding.vertical);
-			}
-			return new Vector2(this.fixedWidth > 0 ? this.fixedWidth : width, this.fixedHeight > 0 ? this.fixedHeight : height);
-		}
-
-		/// <summary>The height of the content wrapped to the width.</summary>
-		public float CalcHeight(GUIContent content, float width)
-		{
-			Vector2 size = this.CalcSize(content);
-			if(!this.wordWrap || width <= 0 || size.x <= width)
-			{
-				return size.y;
-			}
-			float inner = Math.Max(1, width - this.padding.horizontal);
-			int lines = (int)Math.Ceiling((size.x - this.padding.horizontal) / inner);
-			return lines * this.lineHeight + this.padding.vertical;
-		}
-
-		public void CalcMinMaxWidth(GUIContent content, out float minWidth, out float maxWidth)
-		{
-			minWidth = maxWidth = this.CalcSize(content).x;
-		}
-
-		public void Draw(Rect position, GUIContent content, bool isHover, bool isActive, bool on, bool hasKeyboardFocus)
-		{
-		}
 	}
 
 	/// <summary>Where the image is placed in a style.</summary>
@@ -480,10 +253,6 @@ namespace UnityEngine
 		public GUIStyle label { get; set; } = new GUIStyle();
 
 		public GUIStyle button { get; set; } = new GUIStyle();
-
-		public GUIStyle textField { get; set; } = new GUIStyle();
-
-		public GUIStyle textArea { get; set; } = new GUIStyle();
 
 		public GUIStyle toggle { get; set; } = new GUIStyle();
 
@@ -528,11 +297,6 @@ namespace UnityEngine
 
 		public EventType type { get; set; }
 
-		public EventType rawType
-		{
-			get { return this.type; }
-		}
-
 		public Vector2 mousePosition { get; set; }
 
 		public Vector2 delta { get; set; }
@@ -557,32 +321,10 @@ namespace UnityEngine
 			get { return (this.modifiers & EventModifiers.Control) != 0; }
 		}
 
-		public bool alt
-		{
-			get { return (this.modifiers & EventModifiers.Alt) != 0; }
-		}
-
-		public bool isKey
-		{
-			get { return this.type == EventType.KeyDown || this.type == EventType.KeyUp; }
-		}
-
-		public bool isMouse
-		{
-			get { return this.type == EventType.MouseDown || this.type == EventType.MouseUp || this.type == EventType.MouseMove || this.type == EventType.MouseDrag; }
-		}
-
 		/// <summary>Marks the event as used.</summary>
 		public void Use()
 		{
 			this.type = EventType.Used;
-		}
-
-		public static Event KeyboardEvent(string key)
-		{
-			KeyCode code;
-			Enum.TryParse(key, true, out code);
-			return new Event { type = EventType.KeyDown, keyCode = code };
 		}
 	}
 }

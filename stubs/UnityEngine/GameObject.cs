@@ -326,12 +326,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		public bool TryGetComponent<T>(out T component)
-		{
-			component = this.GetComponent<T>();
-			return component != null;
-		}
-
 		public T[] GetComponents<T>()
 		{
 			List<T> list = new List<T>();
@@ -532,68 +526,6 @@ namespace UnityEngine
 			return list.ToArray();
 		}
 
-		/// <summary>Calls the named method on every component that has it.</summary>
-		public void SendMessage(string methodName)
-		{
-			this.SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-		}
-
-		/// <summary>Calls the named method with a value on every component that has it.</summary>
-		public void SendMessage(string methodName, object value)
-		{
-			this.SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-		}
-
-		/// <summary>Calls the named method with a value on every component that has it.</summary>
-		public void SendMessage(string methodName, object value, SendMessageOptions options)
-		{
-			bool received = false;
-			foreach(Component c in this.components.ToArray())
-			{
-				for(Type t = c.GetType(); t != null && t != typeof(Component); t = t.BaseType)
-				{
-					MethodInfo m = null;
-					foreach(MethodInfo candidate in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					{
-						if(candidate.Name == methodName && candidate.GetParameters().Length <= 1)
-						{
-							m = candidate;
-							break;
-						}
-					}
-					if(m != null)
-					{
-						m.Invoke(c, m.GetParameters().Length == 1 ? new object[] { value } : null);
-						received = true;
-						break;
-					}
-				}
-			}
-			if(!received && options == SendMessageOptions.RequireReceiver)
-			{
-				Debug.LogError("SendMessage " + methodName + " has no receiver!");
-			}
-		}
-
-		/// <summary>Calls the named method on this game object and its parents.</summary>
-		public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			for(Transform t = this.ownTransform; t != null; t = t.parent)
-			{
-				t.gameObject.SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
-			}
-		}
-
-		/// <summary>Calls the named method on this game object and its children.</summary>
-		public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			this.SendMessage(methodName, parameter, SendMessageOptions.DontRequireReceiver);
-			foreach(Transform child in this.ownTransform.children.ToArray())
-			{
-				child.gameObject.BroadcastMessage(methodName, parameter, options);
-			}
-		}
-
 		/// <summary>The first active game object with the name (a path "a/b" is looked up from a root).</summary>
 		public static GameObject Find(string name)
 		{
@@ -624,44 +556,10 @@ namespace UnityEngine
 			return null;
 		}
 
-		/// <summary>The first active game object with the tag.</summary>
-		public static GameObject FindWithTag(string tag)
-		{
-			return FindGameObjectWithTag(tag);
-		}
-
-		/// <summary>The first active game object with the tag.</summary>
-		public static GameObject FindGameObjectWithTag(string tag)
-		{
-			GameObject[] all = FindGameObjectsWithTag(tag);
-			return all.Length > 0 ? all[0] : null;
-		}
-
 		/// <summary>All active game objects with the tag.</summary>
 		public static GameObject[] FindGameObjectsWithTag(string tag)
 		{
 			return All.FindAll(go => go.activeInHierarchy && go.tag == tag).ToArray();
-		}
-
-		/// <summary>Makes a primitive: a game object with a mesh filter, a mesh renderer and a collider.</summary>
-		public static GameObject CreatePrimitive(PrimitiveType type)
-		{
-			GameObject go = new GameObject(type.ToString());
-			go.AddComponent<MeshFilter>().mesh = new Mesh();
-			go.AddComponent<MeshRenderer>();
-			if(type == PrimitiveType.Sphere)
-			{
-				go.AddComponent<SphereCollider>();
-			}
-			else if(type == PrimitiveType.Capsule)
-			{
-				go.AddComponent<CapsuleCollider>();
-			}
-			else if(type != PrimitiveType.Plane && type != PrimitiveType.Quad)
-			{
-				go.AddComponent<BoxCollider>();
-			}
-			return go;
 		}
 
 		internal static GameObject CloneTree(GameObject source, Dictionary<Object, Object> map)
@@ -719,11 +617,5 @@ namespace UnityEngine
 				root.ChangeHierarchyActive(true);
 			}
 		}
-	}
-
-	/// <summary>The kinds of primitive.</summary>
-	public enum PrimitiveType
-	{
-		Sphere = 0, Capsule = 1, Cylinder = 2, Cube = 3, Plane = 4, Quad = 5
 	}
 }

@@ -68,16 +68,6 @@ namespace UnityEngine
 
 		public Vector4 GetRow(int i) { return new Vector4(this[i, 0], this[i, 1], this[i, 2], this[i, 3]); }
 
-		public void SetColumn(int i, Vector4 v)
-		{
-			this[0, i] = v.x; this[1, i] = v.y; this[2, i] = v.z; this[3, i] = v.w;
-		}
-
-		public void SetRow(int i, Vector4 v)
-		{
-			this[i, 0] = v.x; this[i, 1] = v.y; this[i, 2] = v.z; this[i, 3] = v.w;
-		}
-
 		/// <summary>Translation, rotation and scale.</summary>
 		public static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s)
 		{
@@ -85,54 +75,15 @@ namespace UnityEngine
 			return new Matrix4x4(new Vector4(r.x, r.y, r.z, 0), new Vector4(u.x, u.y, u.z, 0), new Vector4(f.x, f.y, f.z, 0), new Vector4(pos.x, pos.y, pos.z, 1));
 		}
 
-		public void SetTRS(Vector3 pos, Quaternion q, Vector3 s)
-		{
-			this = TRS(pos, q, s);
-		}
-
-		public static Matrix4x4 Translate(Vector3 v) { return TRS(v, Quaternion.identity, Vector3.one); }
-
 		public static Matrix4x4 Rotate(Quaternion q) { return TRS(Vector3.zero, q, Vector3.one); }
 
 		public static Matrix4x4 Scale(Vector3 v) { return TRS(Vector3.zero, Quaternion.identity, v); }
-
-		public Vector3 MultiplyPoint(Vector3 p)
-		{
-			float x = this.m00 * p.x + this.m01 * p.y + this.m02 * p.z + this.m03;
-			float y = this.m10 * p.x + this.m11 * p.y + this.m12 * p.z + this.m13;
-			float z = this.m20 * p.x + this.m21 * p.y + this.m22 * p.z + this.m23;
-			float w = this.m30 * p.x + this.m31 * p.y + this.m32 * p.z + this.m33;
-			return w != 0 ? new Vector3(x / w, y / w, z / w) : new Vector3(x, y, z);
-		}
 
 		public Vector3 MultiplyPoint3x4(Vector3 p)
 		{
 			return new Vector3(this.m00 * p.x + this.m01 * p.y + this.m02 * p.z + this.m03,
 				this.m10 * p.x + this.m11 * p.y + this.m12 * p.z + this.m13,
 				this.m20 * p.x + this.m21 * p.y + this.m22 * p.z + this.m23);
-		}
-
-		public Vector3 MultiplyVector(Vector3 v)
-		{
-			return new Vector3(this.m00 * v.x + this.m01 * v.y + this.m02 * v.z,
-				this.m10 * v.x + this.m11 * v.y + this.m12 * v.z,
-				this.m20 * v.x + this.m21 * v.y + this.m22 * v.z);
-		}
-
-		public Matrix4x4 transpose
-		{
-			get
-			{
-				Matrix4x4 t = new Matrix4x4();
-				for(int r = 0; r < 4; r++)
-				{
-					for(int c = 0; c < 4; c++)
-					{
-						t[r, c] = this[c, r];
-					}
-				}
-				return t;
-			}
 		}
 
 		/// <summary>The inverse (zero when singular).</summary>
@@ -199,8 +150,6 @@ namespace UnityEngine
 		}
 
 		public static Matrix4x4 Inverse(Matrix4x4 m) { return m.inverse; }
-
-		public bool isIdentity { get { return this == identity; } }
 
 		public static Matrix4x4 operator *(Matrix4x4 a, Matrix4x4 b)
 		{
@@ -369,21 +318,6 @@ namespace UnityEngine
 			return this.Contains(new Vector2(point.x, point.y));
 		}
 
-		public bool Overlaps(Rect other)
-		{
-			return other.xMax > this.xMin && other.xMin < this.xMax && other.yMax > this.yMin && other.yMin < this.yMax;
-		}
-
-		public static Vector2 NormalizedToPoint(Rect r, Vector2 n)
-		{
-			return new Vector2(Mathf.Lerp(r.x, r.xMax, n.x), Mathf.Lerp(r.y, r.yMax, n.y));
-		}
-
-		public static Vector2 PointToNormalized(Rect r, Vector2 p)
-		{
-			return new Vector2(Mathf.InverseLerp(r.x, r.xMax, p.x), Mathf.InverseLerp(r.y, r.yMax, p.y));
-		}
-
 		public static bool operator ==(Rect a, Rect b) { return a.x == b.x && a.y == b.y && a.width == b.width && a.height == b.height; }
 
 		public static bool operator !=(Rect a, Rect b) { return !(a == b); }
@@ -397,27 +331,6 @@ namespace UnityEngine
 		public override string ToString()
 		{
 			return string.Format(CultureInfo.InvariantCulture, "(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", this.x, this.y, this.width, this.height);
-		}
-	}
-
-	/// <summary>An int rectangle.</summary>
-	[Serializable]
-	public struct RectInt
-	{
-		public int x;
-
-		public int y;
-
-		public int width;
-
-		public int height;
-
-		public RectInt(int x, int y, int width, int height)
-		{
-			this.x = x;
-			this.y = y;
-			this.width = width;
-			this.height = height;
 		}
 	}
 
@@ -451,17 +364,6 @@ namespace UnityEngine
 			this.m_Center = min + this.m_Extents;
 		}
 
-		public void Encapsulate(Vector3 point)
-		{
-			this.SetMinMax(Vector3.Min(this.min, point), Vector3.Max(this.max, point));
-		}
-
-		public void Encapsulate(Bounds bounds)
-		{
-			this.Encapsulate(bounds.min);
-			this.Encapsulate(bounds.max);
-		}
-
 		public void Expand(float amount)
 		{
 			this.m_Extents += new Vector3(amount, amount, amount) * 0.5f;
@@ -478,20 +380,9 @@ namespace UnityEngine
 			return point.x >= lo.x && point.x <= hi.x && point.y >= lo.y && point.y <= hi.y && point.z >= lo.z && point.z <= hi.z;
 		}
 
-		public bool Intersects(Bounds other)
-		{
-			Vector3 lo = this.min, hi = this.max, olo = other.min, ohi = other.max;
-			return lo.x <= ohi.x && hi.x >= olo.x && lo.y <= ohi.y && hi.y >= olo.y && lo.z <= ohi.z && hi.z >= olo.z;
-		}
-
 		public Vector3 ClosestPoint(Vector3 point)
 		{
 			return Vector3.Min(Vector3.Max(point, this.min), this.max);
-		}
-
-		public float SqrDistance(Vector3 point)
-		{
-			return (this.ClosestPoint(point) - point).sqrMagnitude;
 		}
 
 		public static bool operator ==(Bounds a, Bounds b) { return a.center == b.center && a.extents == b.extents; }
@@ -529,22 +420,6 @@ namespace UnityEngine
 		public override string ToString() { return "Origin: " + this.m_Origin + ", Dir: " + this.m_Direction; }
 	}
 
-	/// <summary>A 2D ray.</summary>
-	public struct Ray2D
-	{
-		public Ray2D(Vector2 origin, Vector2 direction)
-		{
-			this.origin = origin;
-			this.direction = direction.normalized;
-		}
-
-		public Vector2 origin { get; set; }
-
-		public Vector2 direction { get; set; }
-
-		public Vector2 GetPoint(float distance) { return this.origin + this.direction * distance; }
-	}
-
 	/// <summary>A plane: normal and distance from the origin.</summary>
 	public struct Plane
 	{
@@ -563,12 +438,6 @@ namespace UnityEngine
 		public Vector3 normal { get; set; }
 
 		public float distance { get; set; }
-
-		public float GetDistanceToPoint(Vector3 point) { return Vector3.Dot(this.normal, point) + this.distance; }
-
-		public bool GetSide(Vector3 point) { return this.GetDistanceToPoint(point) > 0; }
-
-		public Vector3 ClosestPointOnPlane(Vector3 point) { return point - this.normal * this.GetDistanceToPoint(point); }
 
 		/// <summary>Where the ray meets the plane (enter is the distance along it).</summary>
 		public bool Raycast(Ray ray, out float enter)
@@ -634,28 +503,9 @@ namespace UnityEngine
 			}
 		}
 
-		public static Vector3 onUnitSphere
-		{
-			get
-			{
-				double z = random.NextDouble() * 2 - 1, a = random.NextDouble() * Math.PI * 2, r = Math.Sqrt(1 - z * z);
-				return new Vector3((float)(Math.Cos(a) * r), (float)(Math.Sin(a) * r), (float)z);
-			}
-		}
-
-		public static Vector3 insideUnitSphere
-		{
-			get { return onUnitSphere * (float)Math.Pow(random.NextDouble(), 1.0 / 3); }
-		}
-
 		public static Quaternion rotation
 		{
 			get { return Quaternion.Euler(Range(0f, 360f), Range(0f, 360f), Range(0f, 360f)); }
-		}
-
-		public static Color ColorHSV()
-		{
-			return Color.HSVToRGB(value, value, value);
 		}
 	}
 
@@ -672,24 +522,6 @@ namespace UnityEngine
 		public static implicit operator int(LayerMask mask) { return mask.m_Mask; }
 
 		public static implicit operator LayerMask(int intVal) { return new LayerMask { m_Mask = intVal }; }
-
-		public static string LayerToName(int layer) { return layer >= 0 && layer < names.Length ? names[layer] : ""; }
-
-		public static int NameToLayer(string layerName) { return string.IsNullOrEmpty(layerName) ? -1 : Array.IndexOf(names, layerName); }
-
-		public static int GetMask(params string[] layerNames)
-		{
-			int mask = 0;
-			foreach(string n in layerNames)
-			{
-				int layer = NameToLayer(n);
-				if(layer >= 0)
-				{
-					mask |= 1 << layer;
-				}
-			}
-			return mask;
-		}
 	}
 
 	/// <summary>Offsets of the four sides of a rectangle.</summary>

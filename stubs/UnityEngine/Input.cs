@@ -142,12 +142,6 @@ namespace UnityEngine
 			return Array.Exists(Button(buttonName), down.Contains);
 		}
 
-		/// <summary>Whether a key of the named button went up this frame.</summary>
-		public static bool GetButtonUp(string buttonName)
-		{
-			return Array.Exists(Button(buttonName), up.Contains);
-		}
-
 		/// <summary>The axis value the host set, else -1/0/1 from the held keys of Horizontal/Vertical.</summary>
 		public static float GetAxis(string axisName)
 		{
@@ -195,18 +189,6 @@ namespace UnityEngine
 			return down.Contains(KeyCode.Mouse0 + button);
 		}
 
-		/// <summary>Whether the mouse button went up this frame.</summary>
-		public static bool GetMouseButtonUp(int button)
-		{
-			return up.Contains(KeyCode.Mouse0 + button);
-		}
-
-		/// <summary>Whether any key is held.</summary>
-		public static bool anyKey
-		{
-			get { return held.Count > 0; }
-		}
-
 		/// <summary>Whether any key went down this frame.</summary>
 		public static bool anyKeyDown
 		{
@@ -215,18 +197,6 @@ namespace UnityEngine
 
 		/// <summary>The mouse position in screen pixels (set by the host).</summary>
 		public static Vector3 mousePosition { get; internal set; }
-
-		/// <summary>The mouse wheel, zero here.</summary>
-		public static Vector2 mouseScrollDelta
-		{
-			get { return Vector2.zero; }
-		}
-
-		/// <summary>Whether a mouse is present.</summary>
-		public static bool mousePresent
-		{
-			get { return true; }
-		}
 
 		/// <summary>The touches: none here.</summary>
 		public static Touch[] touches
@@ -240,15 +210,6 @@ namespace UnityEngine
 			get { return 0; }
 		}
 
-		/// <summary>Kept.</summary>
-		public static bool multiTouchEnabled { get; set; }
-
-		/// <summary>Whether touches are supported: not here.</summary>
-		public static bool touchSupported
-		{
-			get { return false; }
-		}
-
 		/// <summary>A touch by index.</summary>
 		public static Touch GetTouch(int index)
 		{
@@ -258,12 +219,6 @@ namespace UnityEngine
 				throw new ArgumentException("Index out of bounds.");
 			}
 			return all[index];
-		}
-
-		/// <summary>The characters typed this frame: none here.</summary>
-		public static string inputString
-		{
-			get { return ""; }
 		}
 
 		/// <summary>Resets the axes set by the host.</summary>
@@ -276,15 +231,10 @@ namespace UnityEngine
 	/// <summary>A touch on the screen.</summary>
 	public struct Touch
 	{
-		public int fingerId { get; set; }
 
 		public Vector2 position { get; set; }
 
-		public Vector2 deltaPosition { get; set; }
-
 		public float deltaTime { get; set; }
-
-		public int tapCount { get; set; }
 
 		public TouchPhase phase { get; set; }
 	}

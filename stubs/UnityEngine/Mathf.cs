@@ -108,21 +108,6 @@ namespace UnityEngine
 
 		public static float LerpUnclamped(float a, float b, float t) { return a + (b - a) * t; }
 
-		public static float InverseLerp(float a, float b, float value)
-		{
-			return a != b ? Clamp01((value - a) / (b - a)) : 0;
-		}
-
-		public static float LerpAngle(float a, float b, float t)
-		{
-			float delta = Repeat(b - a, 360);
-			if(delta > 180)
-			{
-				delta -= 360;
-			}
-			return a + delta * Clamp01(t);
-		}
-
 		public static float MoveTowards(float current, float target, float maxDelta)
 		{
 			if(Math.Abs(target - current) <= maxDelta)
@@ -130,22 +115,6 @@ namespace UnityEngine
 				return target;
 			}
 			return current + Math.Sign(target - current) * maxDelta;
-		}
-
-		public static float DeltaAngle(float current, float target)
-		{
-			float delta = Repeat(target - current, 360);
-			return delta > 180 ? delta - 360 : delta;
-		}
-
-		public static float MoveTowardsAngle(float current, float target, float maxDelta)
-		{
-			float delta = DeltaAngle(current, target);
-			if(-maxDelta < delta && delta < maxDelta)
-			{
-				return target;
-			}
-			return MoveTowards(current, current + delta, maxDelta);
 		}
 
 		public static float Repeat(float t, float length) { return Clamp(t - (float)Math.Floor(t / length) * length, 0, length); }
@@ -156,58 +125,13 @@ namespace UnityEngine
 			return length - Math.Abs(t - length);
 		}
 
-		public static float SmoothStep(float from, float to, float t)
-		{
-			t = Clamp01(t);
-			t = t * t * (3 - 2 * t);
-			return from + (to - from) * t;
-		}
-
-		/// <summary>Moves towards the target like a critically damped spring.</summary>
-		public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime)
-		{
-			return SmoothDamp(current, target, ref currentVelocity, smoothTime, Infinity, Time.deltaTime);
-		}
-
-		/// <summary>Moves towards the target like a critically damped spring.</summary>
-		public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime, float maxSpeed)
-		{
-			return SmoothDamp(current, target, ref currentVelocity, smoothTime, maxSpeed, Time.deltaTime);
-		}
-
-		/// <summary>Moves towards the target like a critically damped spring.</summary>
-		public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime, float maxSpeed, float deltaTime)
-		{
-			smoothTime = Max(0.0001f, smoothTime);
-			float omega = 2f / smoothTime;
-			float x = omega * deltaTime;
-			float decay = 1f / (1f + x + 0.48f * x * x + 0.235f * x * x * x);
-			float change = current - target;
-			float maxChange = maxSpeed * smoothTime;
-			change = Clamp(change, -maxChange, maxChange);
-			float goal = current - change;
-			float temp = (currentVelocity + omega * change) * deltaTime;
-			currentVelocity = (currentVelocity - omega * temp) * decay;
-			float result = goal + (change + temp) * decay;
-			if(target - current > 0 == result > target)
-			{
-				result = target;
-				currentVelocity = deltaTime > 0 ? (result - target) / deltaTime : 0;
-			}
-			return result;
-		}
-
 		public static float Round(float f) { return (float)Math.Round(f); }
 
 		public static int RoundToInt(float f) { return (int)Math.Round(f); }
 
 		public static float Floor(float f) { return (float)Math.Floor(f); }
 
-		public static int FloorToInt(float f) { return (int)Math.Floor(f); }
-
 		public static float Ceil(float f) { return (float)Math.Ceiling(f); }
-
-		public static int CeilToInt(float f) { return (int)Math.Ceiling(f); }
 
 		public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
 
@@ -219,8 +143,6 @@ namespace UnityEngine
 
 		public static float Log(float f, float p) { return (float)Math.Log(f, p); }
 
-		public static float Log10(float f) { return (float)Math.Log10(f); }
-
 		public static float Sin(float f) { return (float)Math.Sin(f); }
 
 		public static float Cos(float f) { return (float)Math.Cos(f); }
@@ -231,8 +153,6 @@ namespace UnityEngine
 
 		public static float Acos(float f) { return (float)Math.Acos(f); }
 
-		public static float Atan(float f) { return (float)Math.Atan(f); }
-
 		public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
 
 		/// <summary>1 for zero or more, -1 below zero.</summary>
@@ -242,35 +162,6 @@ namespace UnityEngine
 		public static bool Approximately(float a, float b)
 		{
 			return Math.Abs(b - a) < Math.Max(1E-06f * Math.Max(Math.Abs(a), Math.Abs(b)), float.Epsilon * 8);
-		}
-
-		public static bool IsPowerOfTwo(int value) { return value > 0 && (value & (value - 1)) == 0; }
-
-		public static int NextPowerOfTwo(int value)
-		{
-			int p = 1;
-			while(p < value)
-			{
-				p <<= 1;
-			}
-			return p;
-		}
-
-		public static int ClosestPowerOfTwo(int value)
-		{
-			int next = NextPowerOfTwo(value);
-			int prev = next >> 1;
-			return value - prev < next - value ? Math.Max(prev, 1) : next;
-		}
-
-		/// <summary>Smooth noise in 0..1 from a hash of the lattice points.</summary>
-		public static float PerlinNoise(float x, float y)
-		{
-			int xi = FloorToInt(x), yi = FloorToInt(y);
-			float xf = x - xi, yf = y - yi;
-			float u = xf * xf * (3 - 2 * xf), v = yf * yf * (3 - 2 * yf);
-			float a = Hash(xi, yi), b = Hash(xi + 1, yi), c = Hash(xi, yi + 1), d = Hash(xi + 1, yi + 1);
-			return LerpUnclamped(LerpUnclamped(a, b, u), LerpUnclamped(c, d, u), v);
 		}
 
 		private static float Hash(int x, int y)

@@ -11,9 +11,6 @@ namespace UnityEngine
 	{
 		internal List<Coroutine> coroutines = new List<Coroutine>();
 
-		/// <summary>Kept, unused.</summary>
-		public bool useGUILayout { get; set; } = true;
-
 		internal override Component CloneFor(GameObject go)
 		{
 			MonoBehaviour copy = (MonoBehaviour)base.CloneFor(go);
@@ -57,40 +54,6 @@ namespace UnityEngine
 			Coroutine co = this.StartCoroutine(routine);
 			co.methodName = methodName;
 			return co;
-		}
-
-		/// <summary>Stops a coroutine.</summary>
-		public void StopCoroutine(Coroutine routine)
-		{
-			if(routine != null)
-			{
-				routine.done = true;
-				this.coroutines.Remove(routine);
-			}
-		}
-
-		/// <summary>Stops the coroutine that runs this enumerator.</summary>
-		public void StopCoroutine(IEnumerator routine)
-		{
-			foreach(Coroutine co in this.coroutines.ToArray())
-			{
-				if(co.Runs(routine))
-				{
-					this.StopCoroutine(co);
-				}
-			}
-		}
-
-		/// <summary>Stops the coroutines started by this method name.</summary>
-		public void StopCoroutine(string methodName)
-		{
-			foreach(Coroutine co in this.coroutines.ToArray())
-			{
-				if(co.methodName == methodName)
-				{
-					this.StopCoroutine(co);
-				}
-			}
 		}
 
 		/// <summary>Stops every coroutine of this script.</summary>
@@ -154,30 +117,6 @@ namespace UnityEngine
 			call.methodName = methodName;
 		}
 
-		/// <summary>Cancels every pending Invoke of this script.</summary>
-		public void CancelInvoke()
-		{
-			EngineHost.CancelInvokes(this, null);
-		}
-
-		/// <summary>Cancels the pending Invokes of the named method.</summary>
-		public void CancelInvoke(string methodName)
-		{
-			EngineHost.CancelInvokes(this, methodName);
-		}
-
-		/// <summary>Whether an Invoke of any method is pending.</summary>
-		public bool IsInvoking()
-		{
-			return EngineHost.IsInvoking(this, null);
-		}
-
-		/// <summary>Whether an Invoke of the named method is pending.</summary>
-		public bool IsInvoking(string methodName)
-		{
-			return EngineHost.IsInvoking(this, methodName);
-		}
-
 		/// <summary>Writes to the console.</summary>
 		public static void print(object message)
 		{
@@ -218,11 +157,6 @@ namespace UnityEngine
 		internal bool Runs(IEnumerator routine)
 		{
 			return this.stack.Contains(routine);
-		}
-
-		internal bool IsDone
-		{
-			get { return this.done; }
 		}
 
 		/// <summary>Whether the current wait is over.</summary>
@@ -389,38 +323,6 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>Waits until the condition is true.</summary>
-	public sealed class WaitUntil : CustomYieldInstruction
-	{
-		private Func<bool> predicate;
-
-		public WaitUntil(Func<bool> predicate)
-		{
-			this.predicate = predicate;
-		}
-
-		public override bool keepWaiting
-		{
-			get { return !this.predicate(); }
-		}
-	}
-
-	/// <summary>Waits while the condition is true.</summary>
-	public sealed class WaitWhile : CustomYieldInstruction
-	{
-		private Func<bool> predicate;
-
-		public WaitWhile(Func<bool> predicate)
-		{
-			this.predicate = predicate;
-		}
-
-		public override bool keepWaiting
-		{
-			get { return this.predicate(); }
-		}
-	}
-
 	/// <summary>A background operation (scene loads here finish at once).</summary>
 	public class AsyncOperation : YieldInstruction
 	{
@@ -439,9 +341,6 @@ namespace UnityEngine
 		{
 			get { return this.finished ? 1 : 0; }
 		}
-
-		/// <summary>Kept.</summary>
-		public bool allowSceneActivation { get; set; } = true;
 
 		/// <summary>Kept.</summary>
 		public int priority { get; set; }

@@ -24,20 +24,11 @@ namespace UnityEngine
 			set { this.objectName = value; }
 		}
 
-		/// <summary>Editor flags, kept.</summary>
-		public HideFlags hideFlags { get; set; }
-
 		internal Object CopyObject()
 		{
 			Object copy = (Object)this.MemberwiseClone();
 			copy.instanceId = nextId++;
 			return copy;
-		}
-
-		/// <summary>A unique id for this object.</summary>
-		public int GetInstanceID()
-		{
-			return this.instanceId;
 		}
 
 		public override string ToString()
@@ -245,31 +236,6 @@ namespace UnityEngine
 			return result;
 		}
 
-		/// <summary>The first live object of the type.</summary>
-		public static T FindObjectOfType<T>() where T : Object
-		{
-			return (T)FindObjectOfType(typeof(T));
-		}
-
-		/// <summary>The first live object of the type.</summary>
-		public static T FindObjectOfType<T>(bool includeInactive) where T : Object
-		{
-			return (T)FindObjectOfType(typeof(T), includeInactive);
-		}
-
-		/// <summary>The first live object of the type.</summary>
-		public static Object FindObjectOfType(Type type)
-		{
-			return FindObjectOfType(type, false);
-		}
-
-		/// <summary>The first live object of the type.</summary>
-		public static Object FindObjectOfType(Type type, bool includeInactive)
-		{
-			Object[] all = FindObjectsOfType(type, includeInactive);
-			return all.Length > 0 ? all[0] : null;
-		}
-
 		/// <summary>All live objects of the type on active game objects (in no set order).</summary>
 		public static T[] FindObjectsByType<T>(FindObjectsSortMode sortMode) where T : Object
 		{
@@ -280,18 +246,6 @@ namespace UnityEngine
 		public static T[] FindObjectsByType<T>(FindObjectsInactive findObjectsInactive, FindObjectsSortMode sortMode) where T : Object
 		{
 			return FindObjectsOfType<T>(findObjectsInactive == FindObjectsInactive.Include);
-		}
-
-		/// <summary>The first live object of the type.</summary>
-		public static T FindFirstObjectByType<T>() where T : Object
-		{
-			return FindObjectOfType<T>();
-		}
-
-		/// <summary>A live object of the type.</summary>
-		public static T FindAnyObjectByType<T>() where T : Object
-		{
-			return FindObjectOfType<T>();
 		}
 
 		/// <summary>All live objects of the type (components of active game objects, or game objects).</summary>
@@ -354,14 +308,6 @@ namespace UnityEngine
 	public enum FindObjectsInactive
 	{
 		Exclude = 0, Include = 1
-	}
-
-	/// <summary>Editor flags of an object.</summary>
-	[Flags]
-	public enum HideFlags
-	{
-		None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8,
-		DontSaveInBuild = 16, DontUnloadUnusedAsset = 32, DontSave = 52, HideAndDontSave = 61
 	}
 
 	/// <summary>A part of a game object.</summary>
@@ -430,11 +376,6 @@ namespace UnityEngine
 		public Component GetComponent(string type)
 		{
 			return this.owner.GetComponent(type);
-		}
-
-		public bool TryGetComponent<T>(out T component)
-		{
-			return this.owner.TryGetComponent(out component);
 		}
 
 		public T[] GetComponents<T>()
@@ -541,42 +482,6 @@ namespace UnityEngine
 		{
 			return this.owner.GetComponentsInParent(type, includeInactive);
 		}
-
-		/// <summary>Calls the named method on every component of the game object.</summary>
-		public void SendMessage(string methodName)
-		{
-			this.owner.SendMessage(methodName);
-		}
-
-		/// <summary>Calls the named method with a value on every component of the game object.</summary>
-		public void SendMessage(string methodName, object value)
-		{
-			this.owner.SendMessage(methodName, value);
-		}
-
-		/// <summary>Calls the named method with a value on every component of the game object.</summary>
-		public void SendMessage(string methodName, object value, SendMessageOptions options)
-		{
-			this.owner.SendMessage(methodName, value, options);
-		}
-
-		/// <summary>Calls the named method on the components of the game object and its parents.</summary>
-		public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			this.owner.SendMessageUpwards(methodName, value, options);
-		}
-
-		/// <summary>Calls the named method on the components of the game object and its children.</summary>
-		public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			this.owner.BroadcastMessage(methodName, parameter, options);
-		}
-	}
-
-	/// <summary>Whether a message needs a receiver.</summary>
-	public enum SendMessageOptions
-	{
-		RequireReceiver = 0, DontRequireReceiver = 1
 	}
 
 	/// <summary>A component that can be enabled and disabled.</summary>

@@ -130,18 +130,6 @@ namespace UnityEngine
 			return d > 0.999999f ? 0 : (float)Math.Acos(d) * 2 * Mathf.Rad2Deg;
 		}
 
-		public void ToAngleAxis(out float angle, out Vector3 axis)
-		{
-			Quaternion q = this.normalized;
-			if(q.w < 0)
-			{
-				q = new Quaternion(-q.x, -q.y, -q.z, -q.w);
-			}
-			angle = 2 * (float)Math.Acos(Mathf.Clamp(q.w, -1, 1)) * Mathf.Rad2Deg;
-			float s = (float)Math.Sqrt(1 - q.w * q.w);
-			axis = s < 1E-5f ? Vector3.right : new Vector3(q.x / s, q.y / s, q.z / s);
-		}
-
 		/// <summary>The rotation from one direction to another.</summary>
 		public static Quaternion FromToRotation(Vector3 from, Vector3 to)
 		{
@@ -218,21 +206,6 @@ namespace UnityEngine
 			return q.normalized;
 		}
 
-		public void SetLookRotation(Vector3 view)
-		{
-			this = LookRotation(view);
-		}
-
-		public void SetLookRotation(Vector3 view, Vector3 up)
-		{
-			this = LookRotation(view, up);
-		}
-
-		public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
-		{
-			return SlerpUnclamped(a, b, Mathf.Clamp01(t));
-		}
-
 		public static Quaternion SlerpUnclamped(Quaternion a, Quaternion b, float t)
 		{
 			float d = Dot(a, b);
@@ -263,12 +236,6 @@ namespace UnityEngine
 				b = new Quaternion(-b.x, -b.y, -b.z, -b.w);
 			}
 			return new Quaternion(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t, a.w + (b.w - a.w) * t).normalized;
-		}
-
-		public static Quaternion RotateTowards(Quaternion from, Quaternion to, float maxDegreesDelta)
-		{
-			float angle = Angle(from, to);
-			return angle == 0 ? to : SlerpUnclamped(from, to, Math.Min(1, maxDegreesDelta / angle));
 		}
 
 		public static Quaternion operator *(Quaternion a, Quaternion b)

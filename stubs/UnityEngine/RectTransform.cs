@@ -45,12 +45,6 @@ namespace UnityEngine
 			set { this.localPosition = new Vector3(value.x, value.y, this.localPosition.z); }
 		}
 
-		public Vector3 anchoredPosition3D
-		{
-			get { return this.localPosition; }
-			set { this.localPosition = value; }
-		}
-
 		private Rect ParentRect
 		{
 			get
@@ -80,55 +74,6 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>The lower-left corner relative to the lower-left anchor.</summary>
-		public Vector2 offsetMin
-		{
-			get { return this.anchoredPosition - Vector2.Scale(this.sizeDeltaValue, this.pivotValue); }
-			set
-			{
-				Vector2 offset = value - this.offsetMin;
-				this.sizeDelta -= offset;
-				this.anchoredPosition += Vector2.Scale(offset, Vector2.one - this.pivotValue);
-			}
-		}
-
-		/// <summary>The upper-right corner relative to the upper-right anchor.</summary>
-		public Vector2 offsetMax
-		{
-			get { return this.anchoredPosition + Vector2.Scale(this.sizeDeltaValue, Vector2.one - this.pivotValue); }
-			set
-			{
-				Vector2 offset = value - this.offsetMax;
-				this.sizeDelta += offset;
-				this.anchoredPosition += Vector2.Scale(offset, this.pivotValue);
-			}
-		}
-
-		/// <summary>Sets the size along an axis, keeping the anchors.</summary>
-		public void SetSizeWithCurrentAnchors(Axis axis, float size)
-		{
-			int i = (int)axis;
-			Vector2 delta = this.sizeDeltaValue;
-			delta[i] = size - this.ParentRect.size[i] * (this.anchorMaxValue[i] - this.anchorMinValue[i]);
-			this.sizeDelta = delta;
-		}
-
-		/// <summary>Places the rect at an inset from a parent edge with a size.</summary>
-		public void SetInsetAndSizeFromParentEdge(Edge edge, float inset, float size)
-		{
-			int axis = edge == Edge.Top || edge == Edge.Bottom ? 1 : 0;
-			bool end = edge == Edge.Top || edge == Edge.Right;
-			Vector2 aMin = this.anchorMinValue, aMax = this.anchorMaxValue, delta = this.sizeDeltaValue, pos = this.anchoredPosition;
-			aMin[axis] = end ? 1 : 0;
-			aMax[axis] = end ? 1 : 0;
-			delta[axis] = size;
-			pos[axis] = end ? -inset - size * (1 - this.pivotValue[axis]) : inset + size * this.pivotValue[axis];
-			this.anchorMinValue = aMin;
-			this.anchorMaxValue = aMax;
-			this.sizeDeltaValue = delta;
-			this.anchoredPosition = pos;
-		}
-
 		/// <summary>The four corners in local space (lower-left, upper-left, upper-right, lower-right).</summary>
 		public void GetLocalCorners(Vector3[] fourCornersArray)
 		{
@@ -147,10 +92,6 @@ namespace UnityEngine
 			{
 				fourCornersArray[i] = this.TransformPoint(fourCornersArray[i]);
 			}
-		}
-
-		public void ForceUpdateRectTransforms()
-		{
 		}
 
 		private void Changed()
@@ -223,83 +164,16 @@ namespace UnityEngine
 		{
 			return cam == null ? new Vector2(worldPoint.x, worldPoint.y) : (Vector2)cam.WorldToScreenPoint(worldPoint);
 		}
-
-		public static Rect PixelAdjustRect(RectTransform rectTransform, Canvas canvas)
-		{
-			return rectTransform.rect;
-		}
-	}
-
-	/// <summary>Canvas render modes.</summary>
-	public enum RenderMode
-	{
-		ScreenSpaceOverlay = 0, ScreenSpaceCamera = 1, WorldSpace = 2
 	}
 
 	/// <summary>A UI canvas: keeps its settings; a root canvas in overlay covers the screen.</summary>
 	public class Canvas : Behaviour
 	{
-		public RenderMode renderMode { get; set; }
-
-		public Camera worldCamera { get; set; }
-
-		public float planeDistance { get; set; } = 100;
-
-		public int sortingOrder { get; set; }
-
-		public string sortingLayerName { get; set; } = "Default";
-
-		public int sortingLayerID { get; set; }
-
-		public bool overrideSorting { get; set; }
-
-		public bool pixelPerfect { get; set; }
-
-		public float scaleFactor { get; set; } = 1;
-
-		public float referencePixelsPerUnit { get; set; } = 100;
-
-		public int targetDisplay { get; set; }
-
-		public AdditionalCanvasShaderChannels additionalShaderChannels { get; set; }
-
-		public bool isRootCanvas
-		{
-			get { return this.transform.parent == null || this.transform.parent.GetComponentInParent<Canvas>() == null; }
-		}
-
-		public Canvas rootCanvas
-		{
-			get
-			{
-				Canvas root = this;
-				for(Transform t = this.transform.parent; t != null; t = t.parent)
-				{
-					Canvas c = t.GetComponent<Canvas>();
-					if(c != null)
-					{
-						root = c;
-					}
-				}
-				return root;
-			}
-		}
 
 		public Rect pixelRect
 		{
 			get { return new Rect(0, 0, Screen.width, Screen.height); }
 		}
-
-		public static void ForceUpdateCanvases()
-		{
-		}
-	}
-
-	/// <summary>Extra shader channels of a canvas.</summary>
-	[Flags]
-	public enum AdditionalCanvasShaderChannels
-	{
-		None = 0, TexCoord1 = 1, TexCoord2 = 2, TexCoord3 = 4, Normal = 8, Tangent = 16
 	}
 
 	/// <summary>Alpha and interaction of a UI branch, kept.</summary>
@@ -309,8 +183,6 @@ namespace UnityEngine
 
 		public bool interactable { get; set; } = true;
 
-		public bool blocksRaycasts { get; set; } = true;
-
 		public bool ignoreParentGroups { get; set; }
 	}
 
@@ -319,17 +191,11 @@ namespace UnityEngine
 	{
 		private Color color = Color.white;
 
-		public bool cull { get; set; }
-
-		public int materialCount { get; set; }
-
 		public void SetColor(Color color) { this.color = color; }
 
 		public Color GetColor() { return this.color; }
 
 		public void SetAlpha(float alpha) { this.color.a = alpha; }
-
-		public float GetAlpha() { return this.color.a; }
 
 		public void Clear() { }
 	}

@@ -43,59 +43,19 @@ namespace UnityEngine
 			set { this.sharedMaterial = value; }
 		}
 
-		public Material[] sharedMaterials
-		{
-			get { return (Material[])this.mats.Clone(); }
-			set { this.mats = value != null ? (Material[])value.Clone() : new Material[0]; }
-		}
-
-		public Material[] materials
-		{
-			get { return this.sharedMaterials; }
-			set { this.sharedMaterials = value; }
-		}
-
 		/// <summary>A unit box at the transform's position.</summary>
 		public virtual Bounds bounds
 		{
 			get { return new Bounds(this.transform.position, this.transform.lossyScale); }
 		}
 
-		public int sortingOrder { get; set; }
-
-		public int sortingLayerID { get; set; }
-
-		public string sortingLayerName { get; set; } = "Default";
-
-		public bool receiveShadows { get; set; } = true;
-
-		public Rendering.ShadowCastingMode shadowCastingMode { get; set; } = Rendering.ShadowCastingMode.On;
-
 		private MaterialPropertyBlock block;
-
-		public void SetPropertyBlock(MaterialPropertyBlock properties)
-		{
-			this.block = properties;
-		}
-
-		public void GetPropertyBlock(MaterialPropertyBlock dest)
-		{
-			if(this.block != null)
-			{
-				dest.CopyFrom(this.block);
-			}
-		}
 	}
 
 	/// <summary>Per-renderer material values, kept.</summary>
 	public class MaterialPropertyBlock
 	{
 		private Dictionary<string, object> values = new Dictionary<string, object>();
-
-		internal void CopyFrom(MaterialPropertyBlock other)
-		{
-			this.values = new Dictionary<string, object>(other.values);
-		}
 
 		public void SetColor(string name, Color value) { this.values[name] = value; }
 
@@ -108,8 +68,6 @@ namespace UnityEngine
 		public void SetTexture(string name, Texture value) { this.values[name] = value; }
 
 		public void Clear() { this.values.Clear(); }
-
-		public bool isEmpty { get { return this.values.Count == 0; } }
 	}
 
 	/// <summary>Draws a sprite: keeps the sprite, colour and flips.</summary>
@@ -119,13 +77,7 @@ namespace UnityEngine
 
 		public Color color { get; set; } = Color.white;
 
-		public bool flipX { get; set; }
-
-		public bool flipY { get; set; }
-
 		public Vector2 size { get; set; } = Vector2.one;
-
-		public SpriteDrawMode drawMode { get; set; }
 
 		public override Bounds bounds
 		{
@@ -141,43 +93,10 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>Sprite draw modes.</summary>
-	public enum SpriteDrawMode
-	{
-		Simple = 0, Sliced = 1, Tiled = 2
-	}
-
-	/// <summary>Draws a mesh.</summary>
-	public class MeshRenderer : Renderer
-	{
-	}
-
-	/// <summary>Draws a skinned mesh.</summary>
-	public class SkinnedMeshRenderer : Renderer
-	{
-		public Mesh sharedMesh { get; set; }
-	}
-
 	/// <summary>Draws a line through points: keeps them.</summary>
 	public class LineRenderer : Renderer
 	{
 		private List<Vector3> points = new List<Vector3>();
-
-		public int positionCount
-		{
-			get { return this.points.Count; }
-			set
-			{
-				while(this.points.Count < value)
-				{
-					this.points.Add(Vector3.zero);
-				}
-				if(this.points.Count > value)
-				{
-					this.points.RemoveRange(value, this.points.Count - value);
-				}
-			}
-		}
 
 		public void SetPosition(int index, Vector3 position)
 		{
@@ -189,43 +108,7 @@ namespace UnityEngine
 			return this.points[index];
 		}
 
-		public void SetPositions(Vector3[] positions)
-		{
-			this.points = new List<Vector3>(positions);
-		}
-
-		public int GetPositions(Vector3[] positions)
-		{
-			int n = Math.Min(positions.Length, this.points.Count);
-			this.points.CopyTo(0, positions, 0, n);
-			return n;
-		}
-
-		public bool useWorldSpace { get; set; } = true;
-
 		public bool loop { get; set; }
-
-		public float startWidth { get; set; } = 1;
-
-		public float endWidth { get; set; } = 1;
-
-		public float widthMultiplier { get; set; } = 1;
-
-		public Color startColor { get; set; } = Color.white;
-
-		public Color endColor { get; set; } = Color.white;
-	}
-
-	/// <summary>Draws a trail: kept settings.</summary>
-	public class TrailRenderer : Renderer
-	{
-		public float time { get; set; } = 5;
-
-		public bool emitting { get; set; } = true;
-
-		public void Clear()
-		{
-		}
 	}
 
 	/// <summary>A particle system: keeps whether it plays; no particles are simulated.</summary>
@@ -238,26 +121,6 @@ namespace UnityEngine
 		public bool isPlaying
 		{
 			get { return this.playing && !this.paused; }
-		}
-
-		public bool isPaused
-		{
-			get { return this.paused; }
-		}
-
-		public bool isStopped
-		{
-			get { return !this.playing; }
-		}
-
-		public bool isEmitting
-		{
-			get { return this.playing && !this.paused; }
-		}
-
-		public int particleCount
-		{
-			get { return 0; }
 		}
 
 		public float time { get; set; }
@@ -275,10 +138,6 @@ namespace UnityEngine
 		internal float duration = 5;
 
 		internal bool looping = true;
-
-		internal float simulationSpeed = 1;
-
-		internal Color startColor = Color.white;
 
 		internal bool emissionEnabled = true;
 
@@ -339,15 +198,6 @@ namespace UnityEngine
 		{
 		}
 
-		public void Emit(int count)
-		{
-		}
-
-		public void Simulate(float t)
-		{
-			this.time += t;
-		}
-
 		/// <summary>Whether it (or a child, with withChildren) still plays.</summary>
 		public bool IsAlive()
 		{
@@ -406,18 +256,6 @@ namespace UnityEngine
 				get { return this.system.looping; }
 				set { this.system.looping = value; }
 			}
-
-			public float simulationSpeed
-			{
-				get { return this.system.simulationSpeed; }
-				set { this.system.simulationSpeed = value; }
-			}
-
-			public MinMaxGradient startColor
-			{
-				get { return new MinMaxGradient(this.system.startColor); }
-				set { this.system.startColor = value.color; }
-			}
 		}
 
 		/// <summary>The emission settings, kept on the system.</summary>
@@ -436,52 +274,12 @@ namespace UnityEngine
 				set { this.system.emissionEnabled = value; }
 			}
 		}
-
-		/// <summary>A colour or gradient value.</summary>
-		public struct MinMaxGradient
-		{
-			public MinMaxGradient(Color color)
-			{
-				this.color = color;
-			}
-
-			public Color color { get; set; }
-
-			public static implicit operator MinMaxGradient(Color color)
-			{
-				return new MinMaxGradient(color);
-			}
-		}
 	}
 
 	/// <summary>How a particle system stops.</summary>
 	public enum ParticleSystemStopBehavior
 	{
 		StopEmittingAndClear = 0, StopEmitting = 1
-	}
-
-	/// <summary>A light: kept settings.</summary>
-	public class Light : Behaviour
-	{
-		public Color color { get; set; } = Color.white;
-
-		public float intensity { get; set; } = 1;
-
-		public float range { get; set; } = 10;
-
-		public LightType type { get; set; } = LightType.Point;
-	}
-
-	/// <summary>Light types.</summary>
-	public enum LightType
-	{
-		Spot = 0, Directional = 1, Point = 2, Area = 3
-	}
-
-	/// <summary>How a camera clears.</summary>
-	public enum CameraClearFlags
-	{
-		Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4
 	}
 
 	/// <summary>Transparency sorting modes.</summary>
@@ -515,16 +313,6 @@ namespace UnityEngine
 			get { return null; }
 		}
 
-		public static Camera[] allCameras
-		{
-			get { return FindObjectsOfType<Camera>(); }
-		}
-
-		public static int allCamerasCount
-		{
-			get { return allCameras.Length; }
-		}
-
 		public float fieldOfView { get; set; } = 60;
 
 		public bool orthographic { get; set; }
@@ -533,15 +321,7 @@ namespace UnityEngine
 
 		public float nearClipPlane { get; set; } = 0.3f;
 
-		public float farClipPlane { get; set; } = 1000;
-
 		public float depth { get; set; }
-
-		public int cullingMask { get; set; } = -1;
-
-		public Color backgroundColor { get; set; } = new Color(0.19f, 0.3f, 0.47f, 0);
-
-		public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
 
 		public RenderTexture targetTexture { get; set; }
 
@@ -643,13 +423,5 @@ namespace UnityEngine.Rendering
 	public enum ShadowCastingMode
 	{
 		Off = 0, On = 1, TwoSided = 2, ShadowsOnly = 3
-	}
-
-	/// <summary>A sorting group: kept order.</summary>
-	public sealed class SortingGroup : UnityEngine.Behaviour
-	{
-		public int sortingOrder { get; set; }
-
-		public string sortingLayerName { get; set; } = "Default";
 	}
 }

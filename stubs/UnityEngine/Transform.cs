@@ -67,11 +67,6 @@ namespace UnityEngine
 			}
 		}
 
-		public int childCount
-		{
-			get { return this.children.Count; }
-		}
-
 		public void SetParent(Transform parent)
 		{
 			this.SetParent(parent, true);
@@ -131,46 +126,6 @@ namespace UnityEngine
 		public int GetSiblingIndex()
 		{
 			return this.parentTransform != null ? this.parentTransform.children.IndexOf(this) : 0;
-		}
-
-		public void SetSiblingIndex(int index)
-		{
-			if(this.parentTransform != null)
-			{
-				List<Transform> list = this.parentTransform.children;
-				list.Remove(this);
-				list.Insert(Mathf.Clamp(index, 0, list.Count), this);
-			}
-		}
-
-		public void SetAsFirstSibling()
-		{
-			this.SetSiblingIndex(0);
-		}
-
-		public void SetAsLastSibling()
-		{
-			this.SetSiblingIndex(int.MaxValue);
-		}
-
-		public void DetachChildren()
-		{
-			foreach(Transform child in this.children.ToArray())
-			{
-				child.SetParent(null, true);
-			}
-		}
-
-		public bool IsChildOf(Transform parent)
-		{
-			for(Transform t = this; t != null; t = t.parentTransform)
-			{
-				if(t == parent)
-				{
-					return true;
-				}
-			}
-			return false;
 		}
 
 		/// <summary>Finds a child by name or path ("a/b").</summary>
@@ -291,30 +246,10 @@ namespace UnityEngine
 			set { this.rotation = Quaternion.FromToRotation(Vector3.up, value); }
 		}
 
-		public Matrix4x4 localToWorldMatrix
-		{
-			get
-			{
-				Matrix4x4 local = Matrix4x4.TRS(this.localPos, this.localRot, this.localScl);
-				return this.parentTransform != null ? this.parentTransform.localToWorldMatrix * local : local;
-			}
-		}
-
-		public Matrix4x4 worldToLocalMatrix
-		{
-			get { return this.localToWorldMatrix.inverse; }
-		}
-
 		public void SetPositionAndRotation(Vector3 position, Quaternion rotation)
 		{
 			this.position = position;
 			this.rotation = rotation;
-		}
-
-		public void GetPositionAndRotation(out Vector3 position, out Quaternion rotation)
-		{
-			position = this.position;
-			rotation = this.rotation;
 		}
 
 		public Vector3 TransformPoint(Vector3 position)
@@ -350,52 +285,6 @@ namespace UnityEngine
 		public Vector3 TransformDirection(float x, float y, float z)
 		{
 			return this.TransformDirection(new Vector3(x, y, z));
-		}
-
-		public Vector3 InverseTransformDirection(Vector3 direction)
-		{
-			return Quaternion.Inverse(this.rotation) * direction;
-		}
-
-		public Vector3 InverseTransformDirection(float x, float y, float z)
-		{
-			return this.InverseTransformDirection(new Vector3(x, y, z));
-		}
-
-		/// <summary>Transforms a vector from local to world space (rotation and scale).</summary>
-		public Vector3 TransformVector(Vector3 vector)
-		{
-			return this.TransformPoint(vector) - this.TransformPoint(Vector3.zero);
-		}
-
-		public Vector3 InverseTransformVector(Vector3 vector)
-		{
-			return this.InverseTransformPoint(vector) - this.InverseTransformPoint(Vector3.zero);
-		}
-
-		public void Translate(Vector3 translation)
-		{
-			this.Translate(translation, Space.Self);
-		}
-
-		public void Translate(Vector3 translation, Space relativeTo)
-		{
-			this.position += relativeTo == Space.World ? translation : this.TransformDirection(translation);
-		}
-
-		public void Translate(float x, float y, float z)
-		{
-			this.Translate(new Vector3(x, y, z), Space.Self);
-		}
-
-		public void Translate(float x, float y, float z, Space relativeTo)
-		{
-			this.Translate(new Vector3(x, y, z), relativeTo);
-		}
-
-		public void Translate(Vector3 translation, Transform relativeTo)
-		{
-			this.position += relativeTo != null ? relativeTo.TransformDirection(translation) : translation;
 		}
 
 		public void Rotate(Vector3 eulers)
@@ -441,13 +330,6 @@ namespace UnityEngine
 			{
 				this.rotation = Quaternion.AngleAxis(angle, axis) * this.rotation;
 			}
-		}
-
-		public void RotateAround(Vector3 point, Vector3 axis, float angle)
-		{
-			Quaternion q = Quaternion.AngleAxis(angle, axis);
-			this.position = point + q * (this.position - point);
-			this.rotation = q * this.rotation;
 		}
 
 		public void LookAt(Transform target)
@@ -517,18 +399,6 @@ namespace UnityEngine
 		}
 
 		public MissingReferenceException(string message) : base(message)
-		{
-		}
-	}
-
-	/// <summary>Thrown when a field that was never assigned is used.</summary>
-	public class UnassignedReferenceException : Exception
-	{
-		public UnassignedReferenceException()
-		{
-		}
-
-		public UnassignedReferenceException(string message) : base(message)
 		{
 		}
 	}

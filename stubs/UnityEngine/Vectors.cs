@@ -41,8 +41,6 @@ namespace UnityEngine
 
 		public static Vector2 right { get { return new Vector2(1, 0); } }
 
-		public static Vector2 positiveInfinity { get { return new Vector2(float.PositiveInfinity, float.PositiveInfinity); } }
-
 		public static Vector2 negativeInfinity { get { return new Vector2(float.NegativeInfinity, float.NegativeInfinity); } }
 
 		public float sqrMagnitude { get { return this.x * this.x + this.y * this.y; } }
@@ -92,11 +90,6 @@ namespace UnityEngine
 
 		public static Vector2 Max(Vector2 a, Vector2 b) { return new Vector2(Math.Max(a.x, b.x), Math.Max(a.y, b.y)); }
 
-		public static Vector2 ClampMagnitude(Vector2 v, float maxLength)
-		{
-			return v.sqrMagnitude > maxLength * maxLength ? v.normalized * maxLength : v;
-		}
-
 		/// <summary>The unsigned angle in degrees.</summary>
 		public static float Angle(Vector2 from, Vector2 to)
 		{
@@ -104,18 +97,10 @@ namespace UnityEngine
 			return d < 1E-15f ? 0 : (float)Math.Acos(Mathf.Clamp(Dot(from, to) / d, -1, 1)) * Mathf.Rad2Deg;
 		}
 
-		/// <summary>The signed angle in degrees (counter-clockwise positive).</summary>
-		public static float SignedAngle(Vector2 from, Vector2 to)
-		{
-			return Angle(from, to) * Math.Sign(from.x * to.y - from.y * to.x);
-		}
-
 		public static Vector2 Reflect(Vector2 direction, Vector2 normal)
 		{
 			return direction - 2 * Dot(direction, normal) * normal;
 		}
-
-		public static Vector2 Perpendicular(Vector2 v) { return new Vector2(-v.y, v.x); }
 
 		public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
 
@@ -221,8 +206,6 @@ namespace UnityEngine
 
 		public static Vector3 back { get { return new Vector3(0, 0, -1); } }
 
-		public static Vector3 positiveInfinity { get { return new Vector3(float.PositiveInfinity, float.PositiveInfinity, float.PositiveInfinity); } }
-
 		public static Vector3 negativeInfinity { get { return new Vector3(float.NegativeInfinity, float.NegativeInfinity, float.NegativeInfinity); } }
 
 		public float sqrMagnitude { get { return this.x * this.x + this.y * this.y + this.z * this.z; } }
@@ -258,10 +241,6 @@ namespace UnityEngine
 
 		public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
 
-		public static float Magnitude(Vector3 v) { return v.magnitude; }
-
-		public static float SqrMagnitude(Vector3 v) { return v.sqrMagnitude; }
-
 		public static float Dot(Vector3 a, Vector3 b) { return a.x * b.x + a.y * b.y + a.z * b.z; }
 
 		public static Vector3 Cross(Vector3 a, Vector3 b)
@@ -276,73 +255,11 @@ namespace UnityEngine
 			return new Vector3(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t);
 		}
 
-		/// <summary>Spherical interpolation of direction and length.</summary>
-		public static Vector3 Slerp(Vector3 a, Vector3 b, float t)
-		{
-			t = Mathf.Clamp01(t);
-			float la = a.magnitude, lb = b.magnitude;
-			if(la < kEpsilon || lb < kEpsilon)
-			{
-				return LerpUnclamped(a, b, t);
-			}
-			Vector3 na = a / la, nb = b / lb;
-			float angle = (float)Math.Acos(Mathf.Clamp(Dot(na, nb), -1, 1));
-			if(angle < 1E-4f)
-			{
-				return LerpUnclamped(a, b, t);
-			}
-			Vector3 axis = Cross(na, nb);
-			if(axis.sqrMagnitude < 1E-10f)
-			{
-				axis = Math.Abs(na.x) < 0.9f ? Cross(na, right) : Cross(na, up);
-			}
-			Vector3 dir = Quaternion.AngleAxis(angle * t * Mathf.Rad2Deg, axis) * na;
-			return dir * (la + (lb - la) * t);
-		}
-
 		public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDistanceDelta)
 		{
 			Vector3 d = target - current;
 			float m = d.magnitude;
 			return m <= maxDistanceDelta || m == 0 ? target : current + d / m * maxDistanceDelta;
-		}
-
-		/// <summary>Rotates a direction towards another by at most the given radians and length change.</summary>
-		public static Vector3 RotateTowards(Vector3 current, Vector3 target, float maxRadiansDelta, float maxMagnitudeDelta)
-		{
-			float lc = current.magnitude, lt = target.magnitude;
-			if(lc < kEpsilon || lt < kEpsilon)
-			{
-				return MoveTowards(current, target, maxMagnitudeDelta);
-			}
-			float angle = Angle(current, target) * Mathf.Deg2Rad;
-			float t = angle > 0 ? Math.Min(1, maxRadiansDelta / angle) : 1;
-			Vector3 dir = Slerp(current / lc, target / lt, t).normalized;
-			return dir * Mathf.MoveTowards(lc, lt, maxMagnitudeDelta);
-		}
-
-		/// <summary>Moves towards the target like a critically damped spring, per axis.</summary>
-		public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 currentVelocity, float smoothTime)
-		{
-			return SmoothDamp(current, target, ref currentVelocity, smoothTime, Mathf.Infinity, Time.deltaTime);
-		}
-
-		/// <summary>Moves towards the target like a critically damped spring, per axis.</summary>
-		public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 currentVelocity, float smoothTime, float maxSpeed)
-		{
-			return SmoothDamp(current, target, ref currentVelocity, smoothTime, maxSpeed, Time.deltaTime);
-		}
-
-		/// <summary>Moves towards the target like a critically damped spring, per axis.</summary>
-		public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 currentVelocity, float smoothTime, float maxSpeed, float deltaTime)
-		{
-			float vx = currentVelocity.x, vy = currentVelocity.y, vz = currentVelocity.z;
-			Vector3 r = new Vector3(
-				Mathf.SmoothDamp(current.x, target.x, ref vx, smoothTime, maxSpeed, deltaTime),
-				Mathf.SmoothDamp(current.y, target.y, ref vy, smoothTime, maxSpeed, deltaTime),
-				Mathf.SmoothDamp(current.z, target.z, ref vz, smoothTime, maxSpeed, deltaTime));
-			currentVelocity = new Vector3(vx, vy, vz);
-			return r;
 		}
 
 		public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
@@ -351,20 +268,10 @@ namespace UnityEngine
 
 		public static Vector3 Max(Vector3 a, Vector3 b) { return new Vector3(Math.Max(a.x, b.x), Math.Max(a.y, b.y), Math.Max(a.z, b.z)); }
 
-		public static Vector3 ClampMagnitude(Vector3 v, float maxLength)
-		{
-			return v.sqrMagnitude > maxLength * maxLength ? v.normalized * maxLength : v;
-		}
-
 		public static Vector3 Project(Vector3 v, Vector3 onNormal)
 		{
 			float sq = Dot(onNormal, onNormal);
 			return sq < float.Epsilon ? zero : onNormal * (Dot(v, onNormal) / sq);
-		}
-
-		public static Vector3 ProjectOnPlane(Vector3 v, Vector3 planeNormal)
-		{
-			return v - Project(v, planeNormal);
 		}
 
 		public static Vector3 Reflect(Vector3 direction, Vector3 normal)
@@ -377,13 +284,6 @@ namespace UnityEngine
 		{
 			float d = (float)Math.Sqrt(from.sqrMagnitude * to.sqrMagnitude);
 			return d < 1E-15f ? 0 : (float)Math.Acos(Mathf.Clamp(Dot(from, to) / d, -1, 1)) * Mathf.Rad2Deg;
-		}
-
-		/// <summary>The angle in degrees, signed by the axis.</summary>
-		public static float SignedAngle(Vector3 from, Vector3 to, Vector3 axis)
-		{
-			float angle = Angle(from, to);
-			return Dot(axis, Cross(from, to)) < 0 ? -angle : angle;
 		}
 
 		public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
@@ -518,102 +418,5 @@ namespace UnityEngine
 			return "(" + this.x.ToString("F2", CultureInfo.InvariantCulture) + ", " + this.y.ToString("F2", CultureInfo.InvariantCulture) + ", " +
 				this.z.ToString("F2", CultureInfo.InvariantCulture) + ", " + this.w.ToString("F2", CultureInfo.InvariantCulture) + ")";
 		}
-	}
-
-	/// <summary>A 2D vector of ints.</summary>
-	[Serializable]
-	public struct Vector2Int : IEquatable<Vector2Int>
-	{
-		public int x;
-
-		public int y;
-
-		public Vector2Int(int x, int y)
-		{
-			this.x = x;
-			this.y = y;
-		}
-
-		public static Vector2Int zero { get { return new Vector2Int(0, 0); } }
-
-		public static Vector2Int one { get { return new Vector2Int(1, 1); } }
-
-		public static Vector2Int up { get { return new Vector2Int(0, 1); } }
-
-		public static Vector2Int down { get { return new Vector2Int(0, -1); } }
-
-		public static Vector2Int left { get { return new Vector2Int(-1, 0); } }
-
-		public static Vector2Int right { get { return new Vector2Int(1, 0); } }
-
-		public float magnitude { get { return (float)Math.Sqrt(this.x * this.x + this.y * this.y); } }
-
-		public int sqrMagnitude { get { return this.x * this.x + this.y * this.y; } }
-
-		public static float Distance(Vector2Int a, Vector2Int b) { return (a - b).magnitude; }
-
-		public static Vector2Int operator +(Vector2Int a, Vector2Int b) { return new Vector2Int(a.x + b.x, a.y + b.y); }
-
-		public static Vector2Int operator -(Vector2Int a, Vector2Int b) { return new Vector2Int(a.x - b.x, a.y - b.y); }
-
-		public static Vector2Int operator *(Vector2Int a, int d) { return new Vector2Int(a.x * d, a.y * d); }
-
-		public static bool operator ==(Vector2Int a, Vector2Int b) { return a.x == b.x && a.y == b.y; }
-
-		public static bool operator !=(Vector2Int a, Vector2Int b) { return !(a == b); }
-
-		public static implicit operator Vector2(Vector2Int v) { return new Vector2(v.x, v.y); }
-
-		public bool Equals(Vector2Int other) { return this == other; }
-
-		public override bool Equals(object other) { return other is Vector2Int v && this == v; }
-
-		public override int GetHashCode() { return this.x.GetHashCode() ^ (this.y.GetHashCode() << 2); }
-
-		public override string ToString() { return "(" + this.x + ", " + this.y + ")"; }
-	}
-
-	/// <summary>A 3D vector of ints.</summary>
-	[Serializable]
-	public struct Vector3Int : IEquatable<Vector3Int>
-	{
-		public int x;
-
-		public int y;
-
-		public int z;
-
-		public Vector3Int(int x, int y, int z)
-		{
-			this.x = x;
-			this.y = y;
-			this.z = z;
-		}
-
-		public static Vector3Int zero { get { return new Vector3Int(0, 0, 0); } }
-
-		public static Vector3Int one { get { return new Vector3Int(1, 1, 1); } }
-
-		public float magnitude { get { return (float)Math.Sqrt(this.x * this.x + this.y * this.y + this.z * this.z); } }
-
-		public static float Distance(Vector3Int a, Vector3Int b) { return (a - b).magnitude; }
-
-		public static Vector3Int operator +(Vector3Int a, Vector3Int b) { return new Vector3Int(a.x + b.x, a.y + b.y, a.z + b.z); }
-
-		public static Vector3Int operator -(Vector3Int a, Vector3Int b) { return new Vector3Int(a.x - b.x, a.y - b.y, a.z - b.z); }
-
-		public static bool operator ==(Vector3Int a, Vector3Int b) { return a.x == b.x && a.y == b.y && a.z == b.z; }
-
-		public static bool operator !=(Vector3Int a, Vector3Int b) { return !(a == b); }
-
-		public static implicit operator Vector3(Vector3Int v) { return new Vector3(v.x, v.y, v.z); }
-
-		public bool Equals(Vector3Int other) { return this == other; }
-
-		public override bool Equals(object other) { return other is Vector3Int v && this == v; }
-
-		public override int GetHashCode() { return this.x.GetHashCode() ^ (this.y.GetHashCode() << 4) ^ (this.z.GetHashCode() >> 4); }
-
-		public override string ToString() { return "(" + this.x + ", " + this.y + ", " + this.z + ")"; }
 	}
 }

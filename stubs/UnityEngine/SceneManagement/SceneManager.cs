@@ -29,35 +29,6 @@ namespace UnityEngine.SceneManagement
 			get { return this.sceneName != null ? "Assets/Scenes/" + this.sceneName + ".unity" : ""; }
 		}
 
-		public int buildIndex
-		{
-			get { return this.index; }
-		}
-
-		public bool isLoaded
-		{
-			get
-			{
-				int me = this.id;
-				return SceneManager.loaded.Exists(s => s.id == me);
-			}
-		}
-
-		public bool isDirty
-		{
-			get { return false; }
-		}
-
-		public int rootCount
-		{
-			get { return this.GetRootGameObjects().Length; }
-		}
-
-		public bool IsValid()
-		{
-			return this.id != 0;
-		}
-
 		/// <summary>The game objects of this scene without a parent.</summary>
 		public GameObject[] GetRootGameObjects()
 		{
@@ -99,12 +70,6 @@ namespace UnityEngine.SceneManagement
 		public LoadSceneMode loadSceneMode { get; set; }
 	}
 
-	/// <summary>Scene unload options.</summary>
-	public enum UnloadSceneOptions
-	{
-		None = 0, UnloadAllEmbeddedSceneObjects = 1
-	}
-
 	/// <summary>Loads scenes: a load makes a new, empty scene (Single destroys the game objects not kept with DontDestroyOnLoad) and fires sceneLoaded.</summary>
 	public static class SceneManager
 	{
@@ -128,44 +93,14 @@ namespace UnityEngine.SceneManagement
 			get { return loaded.Count; }
 		}
 
-		public static int sceneCountInBuildSettings
-		{
-			get { return buildScenes.Count; }
-		}
-
 		public static Scene GetActiveScene()
 		{
 			return active;
 		}
 
-		public static bool SetActiveScene(Scene scene)
-		{
-			if(!scene.isLoaded)
-			{
-				return false;
-			}
-			Scene old = active;
-			active = scene;
-			if(activeSceneChanged != null && old != scene)
-			{
-				activeSceneChanged(old, scene);
-			}
-			return true;
-		}
-
 		public static Scene GetSceneAt(int index)
 		{
 			return loaded[index];
-		}
-
-		public static Scene GetSceneByName(string name)
-		{
-			return loaded.Find(s => s.sceneName == name);
-		}
-
-		public static Scene GetSceneByBuildIndex(int buildIndex)
-		{
-			return loaded.Find(s => s.index == buildIndex);
 		}
 
 		public static void LoadScene(string sceneName)
@@ -233,74 +168,6 @@ namespace UnityEngine.SceneManagement
 			if(sceneLoaded != null)
 			{
 				sceneLoaded(scene, mode);
-			}
-		}
-
-		public static AsyncOperation LoadSceneAsync(string sceneName)
-		{
-			return LoadSceneAsync(sceneName, LoadSceneMode.Single);
-		}
-
-		public static AsyncOperation LoadSceneAsync(int sceneBuildIndex)
-		{
-			return LoadSceneAsync(sceneBuildIndex, LoadSceneMode.Single);
-		}
-
-		/// <summary>Loads the scene now; the operation is done.</summary>
-		public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
-		{
-			LoadScene(sceneName, mode);
-			AsyncOperation op = new AsyncOperation();
-			op.Finish();
-			return op;
-		}
-
-		public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode)
-		{
-			LoadScene(sceneBuildIndex, mode);
-			AsyncOperation op = new AsyncOperation();
-			op.Finish();
-			return op;
-		}
-
-		/// <summary>Unloads a scene: destroys its game objects; fires sceneUnloaded.</summary>
-		public static AsyncOperation UnloadSceneAsync(Scene scene)
-		{
-			foreach(GameObject go in scene.GetRootGameObjects())
-			{
-				Object.DestroyImmediate(go);
-			}
-			loaded.RemoveAll(s => s.id == scene.id);
-			if(active == scene && loaded.Count > 0)
-			{
-				active = loaded[0];
-			}
-			if(sceneUnloaded != null)
-			{
-				sceneUnloaded(scene);
-			}
-			AsyncOperation op = new AsyncOperation();
-			op.Finish();
-			return op;
-		}
-
-		public static AsyncOperation UnloadSceneAsync(string sceneName)
-		{
-			return UnloadSceneAsync(GetSceneByName(sceneName));
-		}
-
-		public static AsyncOperation UnloadSceneAsync(int sceneBuildIndex)
-		{
-			return UnloadSceneAsync(GetSceneByBuildIndex(sceneBuildIndex));
-		}
-
-		/// <summary>Moves a root game object (and its children) to another scene.</summary>
-		public static void MoveGameObjectToScene(GameObject go, Scene scene)
-		{
-			go.scene = scene;
-			foreach(Transform child in go.GetComponentsInChildren<Transform>(true))
-			{
-				child.gameObject.scene = scene;
 			}
 		}
 	}

@@ -83,16 +83,6 @@ namespace UnityEngine.UI
 
 		public Mode mode { get; set; }
 
-		public bool wrapAround { get; set; }
-
-		public Selectable selectOnUp { get; set; }
-
-		public Selectable selectOnDown { get; set; }
-
-		public Selectable selectOnLeft { get; set; }
-
-		public Selectable selectOnRight { get; set; }
-
 		public static Navigation defaultNavigation
 		{
 			get { return new Navigation { mode = Mode.Automatic }; }
@@ -123,16 +113,6 @@ namespace UnityEngine.UI
 		private bool pointerDown;
 
 		private bool hasSelection;
-
-		public static Selectable[] allSelectablesArray
-		{
-			get { return all.ToArray(); }
-		}
-
-		public static int allSelectableCount
-		{
-			get { return all.Count; }
-		}
 
 		public Navigation navigation { get; set; } = Navigation.defaultNavigation;
 
@@ -262,11 +242,6 @@ namespace UnityEngine.UI
 			return this.pointerInside && this.IsInteractable();
 		}
 
-		protected bool IsPressed()
-		{
-			return this.pointerDown && this.IsInteractable();
-		}
-
 		/// <summary>Tints the target graphic (or swaps its sprite) for the state.</summary>
 		protected virtual void DoStateTransition(SelectionState state, bool instant)
 		{
@@ -288,65 +263,6 @@ namespace UnityEngine.UI
 				AnimationTriggers t = this.animationTriggers;
 				this.animator.SetTrigger(state == SelectionState.Disabled ? t.disabledTrigger : state == SelectionState.Pressed ? t.pressedTrigger :
 					state == SelectionState.Selected ? t.selectedTrigger : state == SelectionState.Highlighted ? t.highlightedTrigger : t.normalTrigger);
-			}
-		}
-
-		/// <summary>The selectable in the direction: the explicit one, else the nearest selectable that way.</summary>
-		public virtual Selectable FindSelectable(Vector3 dir)
-		{
-			dir = dir.normalized;
-			Vector3 pos = this.transform.position;
-			Selectable best = null;
-			float bestScore = float.MinValue;
-			foreach(Selectable s in all)
-			{
-				if(s == this || !s.IsInteractable() || s.navigation.mode == Navigation.Mode.None)
-				{
-					continue;
-				}
-				Vector3 v = s.transform.position - pos;
-				float dot = Vector3.Dot(dir, v);
-				if(dot <= 0)
-				{
-					continue;
-				}
-				float score = dot / v.sqrMagnitude;
-				if(score > bestScore)
-				{
-					bestScore = score;
-					best = s;
-				}
-			}
-			return best;
-		}
-
-		public virtual Selectable FindSelectableOnLeft()
-		{
-			return this.navigation.mode == Navigation.Mode.Explicit ? this.navigation.selectOnLeft : this.FindSelectable(this.transform.rotation * Vector3.left);
-		}
-
-		public virtual Selectable FindSelectableOnRight()
-		{
-			return this.navigation.mode == Navigation.Mode.Explicit ? this.navigation.selectOnRight : this.FindSelectable(this.transform.rotation * Vector3.right);
-		}
-
-		public virtual Selectable FindSelectableOnUp()
-		{
-			return this.navigation.mode == Navigation.Mode.Explicit ? this.navigation.selectOnUp : this.FindSelectable(this.transform.rotation * Vector3.up);
-		}
-
-		public virtual Selectable FindSelectableOnDown()
-		{
-			return this.navigation.mode == Navigation.Mode.Explicit ? this.navigation.selectOnDown : this.FindSelectable(this.transform.rotation * Vector3.down);
-		}
-
-		public virtual void OnMove(AxisEventData eventData)
-		{
-			Selectable next = eventData.moveDir == MoveDirection.Left ? this.FindSelectableOnLeft() : eventData.moveDir == MoveDirection.Right ? this.FindSelectableOnRight() :
-				eventData.moveDir == MoveDirection.Up ? this.FindSelectableOnUp() : eventData.moveDir == MoveDirection.Down ? this.FindSelectableOnDown() : null;
-			if(next != null && next.IsActive())
-			{
-				eventData.selectedObject = next.gameObject;
 			}
 		}
 
@@ -425,21 +341,11 @@ namespace UnityEngine.UI
 				this.Press();
 			}
 		}
-
-		public virtual void OnSubmit(BaseEventData eventData)
-		{
-			this.Press();
-		}
 	}
 
 	/// <summary>A toggle: isOn, its group, onValueChanged.</summary>
 	public class Toggle : Selectable, IPointerClickHandler, ISubmitHandler
 	{
-		/// <summary>Toggle transitions.</summary>
-		public enum ToggleTransition
-		{
-			None = 0, Fade = 1
-		}
 
 		/// <summary>The value change event.</summary>
 		[Serializable]
@@ -450,8 +356,6 @@ namespace UnityEngine.UI
 		private bool isOnValue;
 
 		private ToggleGroup toggleGroup;
-
-		public ToggleTransition toggleTransition { get; set; } = ToggleTransition.Fade;
 
 		public Graphic graphic { get; set; }
 
@@ -547,11 +451,6 @@ namespace UnityEngine.UI
 				this.InternalToggle();
 			}
 		}
-
-		public virtual void OnSubmit(BaseEventData eventData)
-		{
-			this.InternalToggle();
-		}
 	}
 
 	/// <summary>A group where at most one toggle is on.</summary>
@@ -596,194 +495,6 @@ namespace UnityEngine.UI
 		public bool AnyTogglesOn()
 		{
 			return this.toggles.Exists(t => t.isOn);
-		}
-
-		public IEnumerable<Toggle> ActiveToggles()
-		{
-			return this.toggles.FindAll(t => t.isOn);
-		}
-
-		public Toggle GetFirstActiveToggle()
-		{
-			return this.toggles.Find(t => t.isOn);
-		}
-
-		public void SetAllTogglesOff(bool sendCallback = true)
-		{
-			bool old = this.allowSwitchOff;
-			this.allowSwitchOff = true;
-			foreach(Toggle t in this.toggles.ToArray())
-			{
-				if(sendCallback)
-				{
-					t.isOn = false;
-				}
-				else
-				{
-					t.SetIsOnWithoutNotify(false);
-				}
-			}
-			this.allowSwitchOff = old;
-		}
-	}
-
-	/// <summary>A slider: value clamped to min..max (rounded with wholeNumbers), onValueChanged.</summary>
-	public class Slider : Selectable
-	{
-		/// <summary>Directions.</summary>
-		public enum Direction
-		{
-			LeftToRight = 0, RightToLeft = 1, BottomToTop = 2, TopToBottom = 3
-		}
-
-		/// <summary>The value change event.</summary>
-		[Serializable]
-		public class SliderEvent : UnityEvent<float>
-		{
-		}
-
-		private float minValueField;
-
-		private float maxValueField = 1;
-
-		private float valueField;
-
-		private bool wholeNumbersField;
-
-		public RectTransform fillRect { get; set; }
-
-		public RectTransform handleRect { get; set; }
-
-		public Direction direction { get; set; }
-
-		public SliderEvent onValueChanged { get; set; } = new SliderEvent();
-
-		public float minValue
-		{
-			get { return this.minValueField; }
-			set
-			{
-				this.minValueField = value;
-				this.Set(this.valueField, true);
-			}
-		}
-
-		public float maxValue
-		{
-			get { return this.maxValueField; }
-			set
-			{
-				this.maxValueField = value;
-				this.Set(this.valueField, true);
-			}
-		}
-
-		public bool wholeNumbers
-		{
-			get { return this.wholeNumbersField; }
-			set
-			{
-				this.wholeNumbersField = value;
-				this.Set(this.valueField, true);
-			}
-		}
-
-		public virtual float value
-		{
-			get { return this.wholeNumbersField ? Mathf.Round(this.valueField) : this.valueField; }
-			set { this.Set(value, true); }
-		}
-
-		public float normalizedValue
-		{
-			get { return Mathf.Approximately(this.minValue, this.maxValue) ? 0 : Mathf.InverseLerp(this.minValue, this.maxValue, this.value); }
-			set { this.value = Mathf.Lerp(this.minValue, this.maxValue, value); }
-		}
-
-		public virtual void SetValueWithoutNotify(float input)
-		{
-			this.Set(input, false);
-		}
-
-		protected virtual void Set(float input, bool sendCallback)
-		{
-			float v = Mathf.Clamp(input, this.minValueField, this.maxValueField);
-			if(this.wholeNumbersField)
-			{
-				v = Mathf.Round(v);
-			}
-			if(this.valueField == v)
-			{
-				return;
-			}
-			this.valueField = v;
-			if(sendCallback)
-			{
-				this.onValueChanged.Invoke(v);
-			}
-		}
-	}
-
-	/// <summary>A scrollbar: value in 0..1 (stepped with numberOfSteps), size, onValueChanged.</summary>
-	public class Scrollbar : Selectable
-	{
-		/// <summary>Directions.</summary>
-		public enum Direction
-		{
-			LeftToRight = 0, RightToLeft = 1, BottomToTop = 2, TopToBottom = 3
-		}
-
-		/// <summary>The value change event.</summary>
-		[Serializable]
-		public class ScrollEvent : UnityEvent<float>
-		{
-		}
-
-		private float valueField;
-
-		private float sizeField = 0.2f;
-
-		public RectTransform handleRect { get; set; }
-
-		public Direction direction { get; set; }
-
-		public int numberOfSteps { get; set; }
-
-		public ScrollEvent onValueChanged { get; set; } = new ScrollEvent();
-
-		public float size
-		{
-			get { return this.sizeField; }
-			set { this.sizeField = Mathf.Clamp01(value); }
-		}
-
-		public float value
-		{
-			get
-			{
-				float v = this.valueField;
-				if(this.numberOfSteps > 1)
-				{
-					v = Mathf.Round(v * (this.numberOfSteps - 1)) / (this.numberOfSteps - 1);
-				}
-				return v;
-			}
-			set { this.Set(value, true); }
-		}
-
-		public virtual void SetValueWithoutNotify(float input)
-		{
-			this.Set(input, false);
-		}
-
-		private void Set(float input, bool sendCallback)
-		{
-			float old = this.valueField;
-			this.valueField = Mathf.Clamp01(input);
-			if(old != this.valueField && sendCallback)
-			{
-				this.onValueChanged.Invoke(this.value);
-			}
 		}
 	}
 }
