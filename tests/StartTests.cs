@@ -55,6 +55,21 @@ namespace Elsewhere.Tests
 		}
 
 		[Fact]
+		public void ANewGameOfTheBaseFrameworkClearsTheCoresGameData()
+		{
+			Core.Start(ProjectData.Create());
+			ORK.Statistic.ItemUsed(0);
+			ORK.Battle.Loot.Loot.Add(new ItemShortcut(ORK.Items.Get(0), 1));
+
+			Maki.Game.NewGame(true, false);
+
+			UIText text = new UIText("<statistic.used.item=0>");
+			ORK.Statistic.GetStatisticText(text);
+			Assert.Equal("0", text.text);
+			Assert.Empty(ORK.Battle.Loot.Loot);
+		}
+
+		[Fact]
 		public void StatisticCountsReplaceTheirTextCodesAndLoadFromTheSaveGame()
 		{
 			Core.Start(ProjectData.Create());
