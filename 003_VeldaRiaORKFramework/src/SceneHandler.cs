@@ -683,9 +683,10 @@ namespace VeldaRia.ORKFramework
 					foreach (string key in keys)
 					{
 						ItemBoxData box = this.itemBoxes[key];
+						box.Inventory.UseStackType = useAddType;
 						for (int i = 0; i < items.Count; i++)
 						{
-							ShortcutHelper.Add(box.Items, items[i].GetCopy(items[i].Quantity), useAddType);
+							box.Inventory.Add(items[i].GetCopy(items[i].Quantity), false, false, false);
 						}
 					}
 				}
@@ -695,14 +696,13 @@ namespace VeldaRia.ORKFramework
 					if (this.itemBoxes.TryGetValue(id, out box) == false)
 					{
 						box = new ItemBoxData();
-						// A new box gets an items list here; the shortcuts passed in are added
-						// without copying.
-						box.Items = new List<IShortcut>();
+						// The shortcuts passed in are added to a new box without copying.
 						this.itemBoxes.Add(id, box);
 					}
+					box.Inventory.UseStackType = useAddType;
 					for (int i = 0; i < items.Count; i++)
 					{
-						ShortcutHelper.Add(box.Items, items[i], useAddType);
+						box.Inventory.Add(items[i], false, false, false);
 					}
 				}
 			}
@@ -726,7 +726,7 @@ namespace VeldaRia.ORKFramework
 						ItemBoxData box = this.itemBoxes[key];
 						for (int i = 0; i < items.Count; i++)
 						{
-							ShortcutHelper.RemoveInventory(box.Items, items[i]);
+							box.Inventory.Remove(items[i], items[i].Quantity, false, false);
 						}
 					}
 				}
@@ -737,7 +737,7 @@ namespace VeldaRia.ORKFramework
 						ItemBoxData box = this.itemBoxes[id];
 						for (int i = 0; i < items.Count; i++)
 						{
-							ShortcutHelper.RemoveInventory(box.Items, items[i]);
+							box.Inventory.Remove(items[i], items[i].Quantity, false, false);
 						}
 					}
 				}
@@ -751,7 +751,7 @@ namespace VeldaRia.ORKFramework
 		/// <param name="empty">If true, it is set empty, otherwise removed.</param>
 		public virtual void ClearBox(string id, bool empty)
 		{
-			// An empty id with empty set keeps all box ids but gives each a new empty list;
+			// An empty id with empty set keeps all box ids but empties each box;
 			// without empty every box is discarded.
 			if (id == "")
 			{
@@ -760,7 +760,7 @@ namespace VeldaRia.ORKFramework
 					List<string> keys = new List<string>(this.itemBoxes.Keys);
 					foreach (string key in keys)
 					{
-						this.itemBoxes[key].Items = new List<IShortcut>();
+						this.itemBoxes[key].Inventory.Clear();
 					}
 				}
 				else
@@ -774,7 +774,7 @@ namespace VeldaRia.ORKFramework
 				{
 					if (empty == true)
 					{
-						this.itemBoxes[id].Items = new List<IShortcut>();
+						this.itemBoxes[id].Inventory.Clear();
 					}
 					else
 					{
@@ -795,7 +795,7 @@ namespace VeldaRia.ORKFramework
 				this.itemBoxes.ContainsKey(id) == true)
 			{
 				// Counts item entries in the box, not the summed quantity of the items.
-				return this.itemBoxes[id].Items.Count;
+				return this.itemBoxes[id].Inventory.Count;
 			}
 			return 0;
 		}
