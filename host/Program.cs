@@ -50,6 +50,7 @@ namespace Elsewhere.Host
 
 			// The player's inventory takes an item and the project's quest is added.
 			InventoryQuestRun.Run();
+			BattleRun.Run();
 
 			Program.RunFrames(frames);
 			Console.WriteLine("Host: " + frames + " frames run (" + Time.frameCount + " in total, game time " +
@@ -103,7 +104,8 @@ namespace Elsewhere.Host
 	/// <summary>
 	/// The project data the core reads, in its plainest form: the settings keep their defaults, the
 	/// asset lists hold the few entries the game's jobs need (status values, a combatant, an item,
-	/// an ability, a quest, a console type and the difficulty the game runs in).
+	/// an ability, a quest, a console type, the difficulty the game runs in, an enemy combatant and
+	/// two factions).
 	/// </summary>
 	public static class ProjectData
 	{
@@ -114,25 +116,51 @@ namespace Elsewhere.Host
 		public static MakinomProjectAsset Create()
 		{
 			MakinomProjectAsset project = ScriptableObject.CreateInstance<MakinomProjectAsset>();
-			ProjectData.Add<StatusValueAsset, StatusValueSetting>(project, new StatusValueSetting("HP", 0, 100));
+			// HP: consumable up to 100, a combatant dies when its HP reach 0
+			StatusValueSetting hp = new StatusValueSetting("HP", null, StatusValueDeathType.OnMinimum, false);
+			hp.maxValue = 100;
+			StatusValueAsset hpAsset = ProjectData.Add<StatusValueAsset, StatusValueSetting>(project, hp);
 			ProjectData.Add<StatusValueAsset, StatusValueSetting>(project, new StatusValueSetting("Level", ExperienceType.Level));
-			ProjectData.Add<CombatantAsset, CombatantSetting>(project, new CombatantSetting("Hero"));
+			// the ability deals 10 HP damage to a single enemy; it is the combatants' base attack
+			Ability attack = new Ability("Attack");
+			attack.level[0].active = new ActiveAbility();
+			attack.level[0].active.targetSelection.type = TargetSelectionType.Custom;
+			attack.level[0].active.targetSelection.custom = new TargetSelectionSettings(TargetType.Enemy, TargetRange.Single);
+			StatusValueStatusChangeType damage = new StatusValueStatusChangeType();
+			damage.status = new AssetSelection<StatusValueAsset>(hpAsset);
+			damage.simpleOperator = SimpleOperator.Sub;
+			damage.changeValue = new FloatValue<GameObjectSelection>(10);
+			TargetStatusChange targetChange = new TargetStatusChange();
+			targetChange.change = new StatusChangeType[] { new StatusChangeType() };
+			targetChange.change[0].settings = damage;
+			attack.level[0].active.targetChange = new TargetStatusChange[] { targetChange };
+			ActiveAbilitySelection baseAttack = new ActiveAbilitySelection();
+			CombatantSetting hero = new CombatantSetting("Hero");
+			hero.baseAttack = new ActiveAbilitySelection[] { baseAttack };
+			CombatantSetting monster = new CombatantSetting("Monster");
+			monster.baseAttack = hero.baseAttack;
+			ProjectData.Add<CombatantAsset, CombatantSetting>(project, hero);
 			ProjectData.Add<ItemAsset, Item>(project, new Item("Potion"));
-			ProjectData.Add<AbilityAsset, Ability>(project, new Ability("Attack"));
+			baseAttack.ability = new AssetSelection<AbilityAsset>(ProjectData.Add<AbilityAsset, Ability>(project, attack));
 			ProjectData.Add<QuestAsset, QuestSetting>(project, new QuestSetting("First Steps"));
 			ProjectData.Add<ConsoleTypeAsset, ConsoleType>(project, new ConsoleType("Game"));
 			ProjectData.Add<DifficultyAsset, Difficulty>(project, new Difficulty("Normal"));
+			ProjectData.Add<CombatantAsset, CombatantSetting>(project, monster);
+			ProjectData.Add<FactionAsset, FactionSetting>(project, new FactionSetting("Heroes"));
+			ProjectData.Add<FactionAsset, FactionSetting>(project, new FactionSetting("Monsters"));
 			return project;
 		}
 
 		/// <summary>
 		/// Adds an asset of the core to the project, holding the settings.
 		/// </summary>
-		private static void Add<A, S>(MakinomProjectAsset project, S settings) where A : MakinomGenericAsset<S> where S : BaseIndexData, new()
+		/// <returns>The asset.</returns>
+		private static A Add<A, S>(MakinomProjectAsset project, S settings) where A : MakinomGenericAsset<S> where S : BaseIndexData, new()
 		{
 			A asset = ScriptableObject.CreateInstance<A>();
 			asset.Settings = settings;
 			project.Add(asset);
+			return asset;
 		}
 
 		/// <summary>

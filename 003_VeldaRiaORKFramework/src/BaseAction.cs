@@ -184,6 +184,11 @@ namespace VeldaRia.ORKFramework
 		protected List<BaseAction> subActions;
 
 		/// <summary>
+		/// The action is performed as a sub action of another action (not by the battle system).
+		/// </summary>
+		protected bool isSubAction = false;
+
+		/// <summary>
 		/// The local variables of the action.
 		/// </summary>
 		protected VariableHandler variables;
@@ -1171,7 +1176,7 @@ namespace VeldaRia.ORKFramework
 			{
 				this.subActionFinishedCallback(this);
 			}
-			if (!this.outsideBattleOrder && ORK.Battle.System != null)
+			if (!this.isSubAction && ORK.Battle.System != null)
 			{
 				ORK.Battle.System.settings.ActionFinished(this);
 			}
@@ -1200,6 +1205,7 @@ namespace VeldaRia.ORKFramework
 					action.SelectedData = this.SelectedData;
 				}
 				action.outsideBattleOrder = true;
+				action.isSubAction = true;
 				this.subActions.Add(action);
 				action.PerformAction();
 			}
