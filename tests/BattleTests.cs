@@ -115,5 +115,18 @@ namespace Elsewhere.Tests
 			Assert.Equal(BattleOutcome.Victory, ORK.Battle.Outcome);
 			Assert.False(ORK.Battle.IsBattleRunning());
 		}
+
+		[Fact]
+		public void TheHostsBattleEndsWithAVictoryWhenTheMonstersHPReachZero()
+		{
+			// As the start program does it: the player leads the group, then player and monster
+			// attack each other by their AI until the monster's death action has been performed.
+			Core.Start(ProjectData.Create());
+			InventoryQuestRun.Run();
+
+			Assert.Equal(BattleOutcome.Victory, BattleRun.Run());
+			Assert.False(ORK.Battle.IsBattleRunning());
+			Assert.False(ORK.Game.ActiveGroup.Leader.Status.IsDead);
+		}
 	}
 }
