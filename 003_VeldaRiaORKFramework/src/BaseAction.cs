@@ -1133,8 +1133,8 @@ namespace VeldaRia.ORKFramework
 		}
 
 		/// <summary>
-		/// Ends the action: the battle system removes its cost and is notified, the callbacks are
-		/// called.
+		/// Ends the action: the battle system removes its cost (actions in the battle order), the
+		/// callbacks are called and the battle system is notified (all but sub actions).
 		/// </summary>
 		protected virtual void EndAction()
 		{
