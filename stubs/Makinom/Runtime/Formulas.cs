@@ -42,64 +42,19 @@ namespace VeldaRia.Makinom.Formulas
 	/// <summary>
 	/// Base of formula nodes: changes the call's value and returns the next node.
 	/// </summary>
-	public abstract class BaseFormulaNode : BaseData
+	public abstract class BaseFormulaNode : BaseNode
 	{
-		/// <summary>
-		/// The next node (-1: none, the formula ends).
-		/// </summary>
-		public int next = -1;
-
 		/// <summary>
 		/// Calculates the node, returns the next node.
 		/// </summary>
 		public abstract int Calculate(FormulaCall call);
 
 		/// <summary>
-		/// The details shown for the node.
-		/// </summary>
-		public virtual string GetNodeDetails()
-		{
-			return "";
-		}
-
-		/// <summary>
 		/// The node's color in the editor.
 		/// </summary>
-		public virtual Color EditorColor
+		public override Color EditorColor
 		{
 			get { return Maki.EditorSettings.valueNodeColor; }
-		}
-
-		/// <summary>
-		/// The number of next nodes.
-		/// </summary>
-		public virtual int GetNextCount()
-		{
-			return 1;
-		}
-
-		/// <summary>
-		/// The next node of an output.
-		/// </summary>
-		public virtual int GetNext(int index)
-		{
-			return this.next;
-		}
-
-		/// <summary>
-		/// Sets the next node of an output.
-		/// </summary>
-		public virtual void SetNext(int index, int next)
-		{
-			this.next = next;
-		}
-
-		/// <summary>
-		/// The name of an output.
-		/// </summary>
-		public virtual string GetNextName(int index)
-		{
-			return "Next";
 		}
 	}
 

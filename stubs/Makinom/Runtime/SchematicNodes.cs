@@ -7,13 +7,8 @@ namespace VeldaRia.Makinom.Schematics.Nodes
 	/// <summary>
 	/// Base of schematic nodes: one next node.
 	/// </summary>
-	public abstract class BaseSchematicNode : BaseData
+	public abstract class BaseSchematicNode : BaseNode
 	{
-		/// <summary>
-		/// The index of the next node (-1: none, the schematic finishes).
-		/// </summary>
-		public int next = -1;
-
 		/// <summary>
 		/// The node is still executed when the schematic is stopped before reaching it.
 		/// </summary>
@@ -23,6 +18,58 @@ namespace VeldaRia.Makinom.Schematics.Nodes
 		/// Executes the node; the node calls schematic.NodeFinished with its next node when done.
 		/// </summary>
 		public abstract void Execute(Schematic schematic);
+	}
+
+	/// <summary>
+	/// Base of check nodes: a success (next) and a failed (nextFail) output.
+	/// </summary>
+	public abstract class BaseSchematicCheckNode : BaseSchematicNode
+	{
+		/// <summary>
+		/// The index of the node used when the check fails.
+		/// </summary>
+		public int nextFail = -1;
+
+		public override int GetNextCount()
+		{
+			return 2;
+		}
+
+		public override int GetNext(int index)
+		{
+			return index == 0 ? this.next : this.nextFail;
+		}
+
+		public override void SetNext(int index, int next)
+		{
+			if(index == 0)
+			{
+				this.next = next;
+			}
+			else
+			{
+				this.nextFail = next;
+			}
+		}
+
+		public override string GetNextName(int index)
+		{
+			return index == 0 ? "Success" : "Failed";
+		}
+	}
+}
+
+namespace VeldaRia.Makinom
+{
+	/// <summary>
+	/// Base of the nodes of schematics and formulas: one next node.
+	/// </summary>
+	public abstract class BaseNode : BaseData
+	{
+		/// <summary>
+		/// The index of the next node (-1: none, the schematic or formula ends).
+		/// </summary>
+		public int next = -1;
 
 		/// <summary>
 		/// The details shown for the node.
@@ -70,44 +117,6 @@ namespace VeldaRia.Makinom.Schematics.Nodes
 		public virtual string GetNextName(int index)
 		{
 			return "Next";
-		}
-	}
-
-	/// <summary>
-	/// Base of check nodes: a success (next) and a failed (nextFail) output.
-	/// </summary>
-	public abstract class BaseSchematicCheckNode : BaseSchematicNode
-	{
-		/// <summary>
-		/// The index of the node used when the check fails.
-		/// </summary>
-		public int nextFail = -1;
-
-		public override int GetNextCount()
-		{
-			return 2;
-		}
-
-		public override int GetNext(int index)
-		{
-			return index == 0 ? this.next : this.nextFail;
-		}
-
-		public override void SetNext(int index, int next)
-		{
-			if(index == 0)
-			{
-				this.next = next;
-			}
-			else
-			{
-				this.nextFail = next;
-			}
-		}
-
-		public override string GetNextName(int index)
-		{
-			return index == 0 ? "Success" : "Failed";
 		}
 	}
 }
