@@ -155,7 +155,7 @@ namespace Elsewhere.Host
 		/// Adds an asset of the core to the project, holding the settings.
 		/// </summary>
 		/// <returns>The asset.</returns>
-		private static A Add<A, S>(MakinomProjectAsset project, S settings) where A : MakinomGenericAsset<S> where S : BaseIndexData, new()
+		public static A Add<A, S>(MakinomProjectAsset project, S settings) where A : MakinomGenericAsset<S> where S : BaseIndexData, new()
 		{
 			A asset = ScriptableObject.CreateInstance<A>();
 			asset.Settings = settings;

@@ -1,5 +1,5 @@
 // Stand-in for the base framework (VeldaRia.Makinom): a collection of objects by their GUID.
-// The GUID is read from the object's public GUID property.
+// The GUID is read from and set through the object's public GUID property.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -60,6 +60,18 @@ namespace VeldaRia.Makinom
 		}
 
 		/// <summary>
+		/// Sets the GUID of an object through its public GUID property.
+		/// </summary>
+		protected static void SetGUID(T item, string guid)
+		{
+			PropertyInfo property = item.GetType().GetProperty("GUID", BindingFlags.Public | BindingFlags.Instance);
+			if(property != null && property.CanWrite)
+			{
+				property.SetValue(item, guid, null);
+			}
+		}
+
+		/// <summary>
 		/// A new GUID that no object of the collection uses.
 		/// </summary>
 		public string CreateGUID()
@@ -73,7 +85,8 @@ namespace VeldaRia.Makinom
 		}
 
 		/// <summary>
-		/// Adds an object (an object with the same GUID is replaced).
+		/// Adds an object (added again, it moves to the end). An object with an empty GUID, or a GUID
+		/// that another object of the collection holds, gets a new GUID through its GUID setter.
 		/// </summary>
 		public void Add(T item)
 		{
@@ -83,6 +96,11 @@ namespace VeldaRia.Makinom
 			}
 			string guid = GUIDCollection<T>.GetGUID(item);
 			T old;
+			if(guid == "" || (guid != null && this.lookup.TryGetValue(guid, out old) && !object.ReferenceEquals(old, item)))
+			{
+				GUIDCollection<T>.SetGUID(item, this.CreateGUID());
+				guid = GUIDCollection<T>.GetGUID(item);
+			}
 			if(guid != null && this.lookup.TryGetValue(guid, out old))
 			{
 				this.list.Remove(old);
