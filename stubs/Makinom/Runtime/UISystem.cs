@@ -1,6 +1,8 @@
 // Stand-in for the base framework (VeldaRia.Makinom): the UI system. The UI system creates the
 // settings of the UI's parts: a settings base type is mapped to the type the UI system uses (the
-// system's extensions add their types); it also shows flying texts and navigation bar points.
+// system's extensions add their types, found in the game's assemblies, which it loads from the
+// application's folder as the engine loads a built game's assemblies; the Unity UI system also maps
+// each UnityUIx to its BaseUIx by name); it also shows flying texts and navigation bar points.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -28,12 +30,17 @@ namespace VeldaRia.Makinom.UI
 
 		private bool extensionsFound = false;
 
+		private static bool assembliesLoaded = false;
+
 		/// <summary>
-		/// Maps a settings base type to the type used by this UI system.
+		/// Maps a settings base type to the type used by this UI system (a type derived from the one
+		/// already mapped replaces it, whatever the order the extensions add them).
 		/// </summary>
 		public void AddType(Type baseType, Type type)
 		{
-			if(baseType != null && type != null && baseType.IsAssignableFrom(type))
+			Type old;
+			if(baseType != null && type != null && baseType.IsAssignableFrom(type) &&
+				!(this.types.TryGetValue(baseType, out old) && type.IsAssignableFrom(old)))
 			{
 				this.types[baseType] = type;
 			}
@@ -85,6 +92,7 @@ namespace VeldaRia.Makinom.UI
 				return;
 			}
 			this.extensionsFound = true;
+			BaseUISystem.LoadGameAssemblies();
 			foreach(System.Reflection.Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
 			{
 				Type[] found;
@@ -102,6 +110,42 @@ namespace VeldaRia.Makinom.UI
 					{
 						this.UseExtension(found[i]);
 					}
+				}
+			}
+		}
+
+		/// <summary>
+		/// Loads the assemblies in the application's folder that reference the base framework (once),
+		/// so their extensions are found whatever was loaded before.
+		/// </summary>
+		private static void LoadGameAssemblies()
+		{
+			if(BaseUISystem.assembliesLoaded)
+			{
+				return;
+			}
+			BaseUISystem.assembliesLoaded = true;
+			string name = typeof(BaseUISystem).Assembly.GetName().Name;
+			foreach(string file in System.IO.Directory.GetFiles(AppContext.BaseDirectory, "*.dll"))
+			{
+				try
+				{
+					bool references = false;
+					using(System.Reflection.PortableExecutable.PEReader reader = new System.Reflection.PortableExecutable.PEReader(System.IO.File.OpenRead(file)))
+					{
+						System.Reflection.Metadata.MetadataReader metadata = System.Reflection.Metadata.PEReaderExtensions.GetMetadataReader(reader);
+						foreach(System.Reflection.Metadata.AssemblyReferenceHandle handle in metadata.AssemblyReferences)
+						{
+							references |= metadata.GetString(metadata.GetAssemblyReference(handle).Name) == name;
+						}
+					}
+					if(references)
+					{
+						System.Reflection.Assembly.Load(System.Reflection.AssemblyName.GetAssemblyName(file));
+					}
+				}
+				catch(Exception)
+				{
 				}
 			}
 		}
@@ -140,6 +184,14 @@ namespace VeldaRia.Makinom.UI
 			if(typeof(UnityUISystemExtension).IsAssignableFrom(type))
 			{
 				((UnityUISystemExtension)Activator.CreateInstance(type)).FindTypes(this);
+			}
+			// the same-name pairs: UnityUIx is used for its base type BaseUIx
+			for(Type baseType = type.BaseType; type.Name.StartsWith("UnityUI") && baseType != null; baseType = baseType.BaseType)
+			{
+				if(baseType.Name == "BaseUI" + type.Name.Substring(7))
+				{
+					this.AddType(baseType, type);
+				}
 			}
 		}
 	}
