@@ -1,6 +1,7 @@
 // Stand-in for the base framework (VeldaRia.Makinom): UI boxes. A UI box keeps its content,
-// inputs, focus and open state and calls its control's callbacks (opened, closed, focus, accept,
-// cancel, input selection); its control ticks each frame through Maki.Instance. Nothing is drawn.
+// inputs, extension (created from its prefab), focus and open state and calls its control's
+// callbacks (opened, closed, focus, accept, cancel, input selection); its control ticks each
+// frame through Maki.Instance. Nothing is drawn.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -393,6 +394,17 @@ namespace VeldaRia.Makinom.UI
 		/// Scrolls the box's content to the bottom.
 		/// </summary>
 		void ScrollToBottom();
+	}
+
+	/// <summary>
+	/// A component on the root of a UI box's extension prefab, set up by the box.
+	/// </summary>
+	public interface IUIBoxExtension
+	{
+		/// <summary>
+		/// Sets up the extension for its box.
+		/// </summary>
+		void Init(IUIBox box);
 	}
 
 	/// <summary>
@@ -965,6 +977,8 @@ namespace VeldaRia.Makinom.Components
 
 		private object extension;
 
+		private GameObject extensionObject;
+
 		/// <summary>
 		/// The width of an input row on the screen.
 		/// </summary>
@@ -1275,8 +1289,28 @@ namespace VeldaRia.Makinom.Components
 			this.Offset = position;
 		}
 
+		/// <summary>
+		/// Sets the extension: a prefab is created below the box and the 'IUIBoxExtension' on its
+		/// root is set up for the box and used as the extension; the one created before is removed.
+		/// </summary>
 		public void SetExtension(object extension)
 		{
+			if(this.extensionObject != null)
+			{
+				Destroy(this.extensionObject);
+				this.extensionObject = null;
+			}
+			GameObject prefab = extension as GameObject;
+			if(prefab != null)
+			{
+				this.extensionObject = Instantiate(prefab, this.transform);
+				IUIBoxExtension component = this.extensionObject.GetComponent<IUIBoxExtension>();
+				if(component != null)
+				{
+					component.Init(this);
+				}
+				extension = component;
+			}
 			this.extension = extension;
 		}
 

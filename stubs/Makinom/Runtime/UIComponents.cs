@@ -104,6 +104,17 @@ namespace VeldaRia.Makinom.Components
 	}
 
 	/// <summary>
+	/// A component whose settings are one data object.
+	/// </summary>
+	public abstract class SerializedBehaviour<T> : MonoBehaviour where T : new()
+	{
+		/// <summary>
+		/// The settings of the component.
+		/// </summary>
+		public T settings = new T();
+	}
+
+	/// <summary>
 	/// Provides the user (content) that the HUD content components below it show.
 	/// </summary>
 	public class HUDContentProviderComponent : MonoBehaviour

@@ -1,0 +1,70 @@
+using Elsewhere.Host;
+using UnityEngine;
+using VeldaRia.Makinom;
+using VeldaRia.Makinom.Components;
+using VeldaRia.Makinom.UI;
+using VeldaRia.ORKFramework;
+using VeldaRia.ORKFramework.Components;
+using VeldaRia.ORKFramework.UI;
+using VeldaRia.ORKFramework.UI.Parts;
+using Xunit;
+
+namespace Elsewhere.Tests
+{
+	/// <summary>
+	/// The UI extension's research tree UI, shown by the core's research tree menu part.
+	/// </summary>
+	public class ResearchTreeTests
+	{
+		[Fact]
+		public void TheResearchTreeMenuPartShowsThePlayersTreeThroughTheUIResearchTreeComponent()
+		{
+			MakinomProjectAsset project = ProjectData.Create();
+			Core.Start(project);
+			ResearchTreeSetting setting = new ResearchTreeSetting("Magic");
+			setting.item = new ResearchItemSetting[] { new ResearchItemSetting(), new ResearchItemSetting() };
+			ProjectData.Add<ResearchTreeAsset, ResearchTreeSetting>(project, setting);
+			// the tree's UI prefab: a research tree component with a button for each item
+			GameObject prefab = new GameObject("Research Tree UI");
+			UIResearchTreeSingleComponent treeUI = prefab.AddComponent<UIResearchTreeSingleComponent>();
+			treeUI.settings.button = new UIResearchSingleButtonSettings[2];
+			for (int i = 0; i < 2; i++)
+			{
+				GameObject button = new GameObject("Item " + i);
+				button.transform.SetParent(prefab.transform);
+				treeUI.settings.button[i] = new UIResearchSingleButtonSettings();
+				treeUI.settings.button[i].index = i;
+				treeUI.settings.button[i].button = button.AddComponent<UIResearchItemButtonInput>();
+			}
+			((UnityUIResearchTreeSettings)setting.researchTreeUI.settings).prefab.SetAsset(prefab);
+
+			Combatant player = ORK.Access.Combatant.CreateInstance(ORK.Combatants.Get(0), ORK.Game.ActiveGroup, false, false);
+			ORK.Game.ActiveGroup.Join(player, false, false);
+			ORK.Game.ActiveGroup.SetLeader(player, false);
+			Assert.True(player.Research.AddTree(setting, false, false, false));
+			ResearchTreeViewMenuPart part = new ResearchTreeViewMenuPart();
+			part.typeDisplay = MenuTypeDisplay.Merged;
+			part.treeDisplay = MenuTypeDisplay.None;
+			MenuScreen screen = new MenuScreen("Research");
+			screen.part = new BaseMenuPart[] { part };
+			screen.Show();
+
+			UIBoxComponent box = null;
+			foreach (UIBoxComponent b in Object.FindObjectsOfType<UIBoxComponent>())
+			{
+				if (b.Extension is UIResearchTreeSingleComponent)
+				{
+					box = b;
+				}
+			}
+			Assert.NotNull(box);
+			ResearchTree tree = player.Research.GetFirstTree(setting);
+			Assert.Equal(2, box.InputComponents.Count);
+			for (int i = 0; i < 2; i++)
+			{
+				UIResearchItemButtonInput input = Assert.IsType<UIResearchItemButtonInput>(box.InputComponents[i]);
+				Assert.Same(tree.GetItem(i), input.Content.SchematicContext);
+			}
+		}
+	}
+}
