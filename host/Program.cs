@@ -63,7 +63,7 @@ namespace Elsewhere.Host
 		}
 
 		/// <summary>
-		/// Prints whether one of ORK's handlers was created.
+		/// Prints whether one of the core's handlers was created.
 		/// </summary>
 		/// <param name="name">The handler's name.</param>
 		/// <param name="handler">The handler.</param>

@@ -8,17 +8,17 @@ namespace VeldaRia.ORKFramework
 {
 	/// <summary>
 	/// The access handler: creates the control, save game and combatant handlers, runs the init
-	/// hooks of ORK's start and is the single way in for changes of actions, battles, combatants,
+	/// hooks of ORK.Initialize() and is the single way in for changes of actions, battles, combatants,
 	/// groups and inventories (the objects' XxxAccess methods call it, it calls their own methods).
 	/// It is part of the game settings, so a project can replace it by a derived handler.
 	/// </summary>
 	public class AccessHandler : BaseData
 	{
-		[EditorHelp("Before Register Schematic", "The schematic started when ORK is initialized, " +
+		[EditorHelp("Before Register Schematic", "The schematic started when the core is initialized, " +
 			"before its handlers are registered to the game's tick and scene events.", "")]
 		public AssetSource<MakinomSchematicAsset> beforeRegisterSchematic = new AssetSource<MakinomSchematicAsset>();
 
-		[EditorHelp("After Register Schematic", "The schematic started when ORK is initialized, " +
+		[EditorHelp("After Register Schematic", "The schematic started when the core is initialized, " +
 			"after its handlers are registered to the game's tick and scene events.", "")]
 		public AssetSource<MakinomSchematicAsset> afterRegisterSchematic = new AssetSource<MakinomSchematicAsset>();
 
@@ -100,7 +100,7 @@ namespace VeldaRia.ORKFramework
 		}
 
 		/// <summary>
-		/// Creates the save game handler, which adds ORK's data to the base framework's save games.
+		/// Creates the save game handler, which adds the core's data to the base framework's save games.
 		/// </summary>
 		/// <returns>The save game handler.</returns>
 		public virtual ISaveGameHandler CreateSaveGameHandler()
@@ -118,7 +118,7 @@ namespace VeldaRia.ORKFramework
 		}
 
 		/// <summary>
-		/// Called by ORK's start after the game handler is initialized, before the handlers are
+		/// Called by ORK.Initialize() after the game handler is initialized, before the handlers are
 		/// registered to the tick and scene events: starts the before register schematic, if one is set.
 		/// </summary>
 		public virtual void InitBeforeRegister()
@@ -127,7 +127,7 @@ namespace VeldaRia.ORKFramework
 		}
 
 		/// <summary>
-		/// Called by ORK's start after the handlers are registered and the options file is loaded:
+		/// Called by ORK.Initialize() after the handlers are registered and the options file is loaded:
 		/// starts the after register schematic, if one is set.
 		/// </summary>
 		public virtual void InitAfterRegister()

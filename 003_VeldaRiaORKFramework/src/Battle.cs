@@ -478,7 +478,7 @@ namespace VeldaRia.ORKFramework
 
 		/// <summary>
 		/// Ticks the running battle: the battle system's tick and the battle tick event.
-		/// Registered to the base framework's tick by ORK's start.
+		/// Registered to the base framework's tick by ORK.Initialize().
 		/// </summary>
 		public void Tick()
 		{

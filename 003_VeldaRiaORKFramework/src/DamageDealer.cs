@@ -8,7 +8,6 @@ namespace VeldaRia.ORKFramework
 	/// A damage dealer: while activated with an action, damage zones it touches are damaged by
 	/// the action (e.g. a weapon's collider hitting a combatant).
 	/// </summary>
-	[AddComponentMenu("VeldaRia ORK Framework/Battles/Damage Dealer")]
 	public class DamageDealer : MonoBehaviour
 	{
 		/// <summary>

@@ -4,7 +4,7 @@ namespace VeldaRia.ORKFramework
 {
 	/// <summary>
 	/// Loads the settings of the project's data (Maki.Data.ProjectAsset) on first use and keeps
-	/// them, so every settings object is loaded only once per cache; ORK's start replaces the cache.
+	/// them, so every settings object is loaded only once per cache; ORK.Initialize() replaces the cache.
 	/// The asset lists (abilities, items, ...) are loaded from the project's assets, the single
 	/// settings (game, battle, UI, ...) start with their defaults, as the project holds no data for them.
 	/// </summary>

@@ -5,7 +5,6 @@ namespace VeldaRia.ORKFramework.AI
 	/// <summary>
 	/// Limits the movement of move AIs to a range around this game object.
 	/// </summary>
-	[AddComponentMenu("VeldaRia ORK Framework/Move AI/Move AI Range")]
 	public class MoveAIRangeComponent : MonoBehaviour
 	{
 		/// <summary>

@@ -52,7 +52,6 @@ namespace VeldaRia.ORKFramework.Components
 	/// <summary>
 	/// A trigger area of a combatant: it knows how long other combatants have been within it.
 	/// </summary>
-	[AddComponentMenu("VeldaRia ORK Framework/Combatants/Combatant Trigger")]
 	public class CombatantTriggerComponent : MonoBehaviour
 	{
 		/// <summary>
@@ -190,7 +189,6 @@ namespace VeldaRia.ORKFramework.Components
 	/// <summary>
 	/// A zone combatants aren't spawned in.
 	/// </summary>
-	[AddComponentMenu("VeldaRia ORK Framework/Scenes/Block Combatant Spawn")]
 	public class BlockCombatantSpawn : BaseZoneComponent
 	{
 		/// <summary>
@@ -213,7 +211,6 @@ namespace VeldaRia.ORKFramework.Components
 	/// <summary>
 	/// Spawns combatant groups at its position, despawns and respawns them.
 	/// </summary>
-	[AddComponentMenu("VeldaRia ORK Framework/Combatants/Combatant Spawner")]
 	public class CombatantSpawner : MonoBehaviour
 	{
 		/// <summary>
@@ -486,7 +483,6 @@ namespace VeldaRia.ORKFramework
 	/// <summary>
 	/// A spawn point: combatants (e.g. the player) are spawned at its position by its ID.
 	/// </summary>
-	[AddComponentMenu("VeldaRia ORK Framework/Scenes/Spawn Point")]
 	public class SpawnPoint : MonoBehaviour
 	{
 		/// <summary>

@@ -9,7 +9,6 @@ namespace VeldaRia.ORKFramework.Components
 	/// A battle: starting it makes the player's group and the battle's combatants join a battle
 	/// of its battle system; a schematic starting it continues when the battle ended.
 	/// </summary>
-	[AddComponentMenu("VeldaRia ORK Framework/Battles/Battle")]
 	public class BattleComponent : BaseInteractionComponent
 	{
 		/// <summary>

@@ -6,7 +6,6 @@ namespace VeldaRia.ORKFramework.Components
 	/// The positions of the combatants standing on a grid cell, placed on the cell's prefab:
 	/// the first combatant on the cell uses the first position, the second the second, etc.
 	/// </summary>
-	[AddComponentMenu("ORK Framework/Battles/Battle Grid Cell Positions")]
 	public class BattleGridCellPositionsComponent : MonoBehaviour
 	{
 		/// <summary>

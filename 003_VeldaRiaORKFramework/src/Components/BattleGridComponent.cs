@@ -8,7 +8,6 @@ namespace VeldaRia.ORKFramework.Components
 	/// A battle grid: the cells (child objects with cell components) combatants are placed on
 	/// and move over in grid battles.
 	/// </summary>
-	[AddComponentMenu("VeldaRia ORK Framework/Battles/Battle Grid")]
 	public class BattleGridComponent : MonoBehaviour
 	{
 		private static BattleGridCellType defaultCellType;

@@ -7,7 +7,6 @@ namespace VeldaRia.ORKFramework.Components
 	/// An area (box around this game object) where move AIs are allowed to move, or which they
 	/// must not enter.
 	/// </summary>
-	[AddComponentMenu("VeldaRia ORK Framework/Move AI/Move AI Area")]
 	public class MoveAIArea : MonoBehaviour
 	{
 		/// <summary>

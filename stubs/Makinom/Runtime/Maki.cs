@@ -24,7 +24,7 @@ namespace VeldaRia.Makinom
 			{
 				if(Maki.handler == null)
 				{
-					GameObject gameObject = new GameObject("Makinom");
+					GameObject gameObject = new GameObject("Maki");
 					Maki.handler = gameObject.AddComponent<MakiHandler>();
 				}
 				return Maki.handler;
