@@ -469,6 +469,10 @@ namespace VeldaRia.ORKFramework
 			Combatant combatant = new Combatant(setting, group, showNotification, showConsole);
 			combatant.Init(level, classLevel, startClass, isLoading, learnAbilities, useStartInventory,
 				useStartEquipment, useInitSchematic, useStatusEffects);
+			if (group != null)
+			{
+				group.Join(combatant, showNotification, showConsole);
+			}
 			return combatant;
 		}
 
