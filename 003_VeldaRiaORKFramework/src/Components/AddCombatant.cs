@@ -113,7 +113,7 @@ namespace VeldaRia.ORKFramework.Components
 				if (this.combatant != null)
 				{
 					group.Join(this.combatant, false, false);
-					this.combatant.Object.SetGameObjectSimple(this.gameObject);
+					this.combatant.Object.GameObject = this.gameObject;
 					ORK.Game.Combatants.Add(this.combatant, false);
 				}
 			}
