@@ -712,7 +712,7 @@ namespace VeldaRia.ORKFramework
 			// its turn or left; removing one not in the set changes nothing.
 			if (this.turnCombatants.Count == 0)
 			{
-				ORK.Battle.Turn++;
+				this.NextBattleTurn();
 				this.SetBattleTurnCheck();
 			}
 		}
@@ -1397,6 +1397,7 @@ namespace VeldaRia.ORKFramework
 						action.User.Battle.ActionBar = this.maxTimebar;
 					}
 				}
+				this.CheckActionEffects(action, false);
 			}
 		}
 

@@ -141,11 +141,14 @@ namespace VeldaRia.ORKFramework
 		}
 
 		/// <summary>
-		/// A combatant ended its turn.
+		/// A combatant ended its turn: its status effects check the turn end and its turn reuse
+		/// times count down.
 		/// </summary>
 		/// <param name="combatant">Combatant.</param>
 		public virtual void CombatantTurnEnded(Combatant combatant)
 		{
+			combatant.Status.Effects.CheckTurn(false);
+			combatant.Battle.TurnEnded();
 			ORK.Battle.FireHUDUpdate();
 		}
 
@@ -270,6 +273,27 @@ namespace VeldaRia.ORKFramework
 		public virtual void TurnValuesUpdated()
 		{
 			ORK.Battle.FireHUDUpdate();
+		}
+
+		/// <summary>
+		/// A new battle turn starts: the status effects of the combatants in battle check the end of
+		/// the battle turn before (if one ran) and the start of the new one.
+		/// </summary>
+		protected virtual void NextBattleTurn()
+		{
+			List<Combatant> combatants = new List<Combatant>(ORK.Game.Combatants.GetInBattle());
+			if (ORK.Battle.Turn > 0)
+			{
+				for (int i = 0; i < combatants.Count; i++)
+				{
+					combatants[i].Status.Effects.CheckBattleTurn(false);
+				}
+			}
+			ORK.Battle.Turn++;
+			for (int i = 0; i < combatants.Count; i++)
+			{
+				combatants[i].Status.Effects.CheckBattleTurn(true);
+			}
 		}
 
 		/// <summary>
@@ -523,7 +547,28 @@ namespace VeldaRia.ORKFramework
 		/// <param name="action">The action.</param>
 		protected virtual void PerformAction(BaseAction action)
 		{
+			this.CheckActionEffects(action, true);
 			action.PerformAction();
+		}
+
+		/// <summary>
+		/// The status effects of an action's user and targets check the start or end of the action.
+		/// </summary>
+		/// <param name="action">The action.</param>
+		/// <param name="actionStart"><c>true</c> when the action starts, <c>false</c> when it ends.</param>
+		protected virtual void CheckActionEffects(BaseAction action, bool actionStart)
+		{
+			if (action != null && action.User != null)
+			{
+				action.User.Status.Effects.CheckAction(action, actionStart, true);
+				for (int i = 0; i < action.target.Count; i++)
+				{
+					if (action.target[i] != null && action.target[i] != action.User)
+					{
+						action.target[i].Status.Effects.CheckAction(action, actionStart, false);
+					}
+				}
+			}
 		}
 
 		/// <summary>

@@ -77,6 +77,10 @@ namespace VeldaRia.ORKFramework
 		/// <returns>The combatants of the phase.</returns>
 		protected override List<Combatant> GetTurnCombatants()
 		{
+			if (this.currentFaction != null)
+			{
+				this.CheckPhase(false);
+			}
 			List<Combatant> inBattle = ORK.Game.Combatants.GetInBattle();
 			List<FactionSetting> factions = new List<FactionSetting>();
 			if (ORK.Game.ActiveGroup != null && ORK.Game.ActiveGroup.Faction != null)
@@ -158,6 +162,33 @@ namespace VeldaRia.ORKFramework
 			if (this.phasedFactions.Count > 1)
 			{
 				ORK.Battle.Turn = turn;
+			}
+		}
+
+		/// <summary>
+		/// The next phase started: the battle turn only changes when the first faction's phase
+		/// starts again; the status effects of the combatants in battle check the phase start.
+		/// </summary>
+		protected override void NextBattleTurn()
+		{
+			if (this.phasedFactions.Count <= 1)
+			{
+				base.NextBattleTurn();
+			}
+			this.CheckPhase(true);
+		}
+
+		/// <summary>
+		/// The status effects of the combatants in battle check the start or end of the current
+		/// faction's phase.
+		/// </summary>
+		/// <param name="phaseStart"><c>true</c> when the phase starts, <c>false</c> when it ends.</param>
+		protected virtual void CheckPhase(bool phaseStart)
+		{
+			List<Combatant> combatants = new List<Combatant>(ORK.Game.Combatants.GetInBattle());
+			for (int i = 0; i < combatants.Count; i++)
+			{
+				combatants[i].Status.Effects.CheckPhase(phaseStart);
 			}
 		}
 

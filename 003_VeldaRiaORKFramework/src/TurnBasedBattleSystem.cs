@@ -171,7 +171,7 @@ namespace VeldaRia.ORKFramework
 				}
 			}
 			this.SortOrder();
-			ORK.Battle.Turn++;
+			this.NextBattleTurn();
 		}
 
 		/// <summary>
@@ -272,7 +272,11 @@ namespace VeldaRia.ORKFramework
 			this.current.Battle.ActionBar = this.actionsPerTurn.GetValue(this.current.Call);
 			this.current.Battle.UsedActionBar = 0;
 			this.current.Actions.Fired = false;
-			this.Choose(this.current, true);
+			this.current.Status.Effects.CheckTurn(true);
+			if (this.CanAct(this.current))
+			{
+				this.Choose(this.current, true);
+			}
 		}
 
 		/// <summary>
@@ -592,6 +596,7 @@ namespace VeldaRia.ORKFramework
 				}
 				this.LimitActionBar(action.User);
 			}
+			this.CheckActionEffects(action, false);
 		}
 
 		/// <summary>
