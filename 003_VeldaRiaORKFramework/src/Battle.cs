@@ -663,6 +663,7 @@ namespace VeldaRia.ORKFramework
 				combatant.Battle.StartBattle();
 				ORK.Game.Combatants.AddInBattle(combatant);
 				this.system.settings.CombatantJoinTurnOrder(combatant);
+				ORK.Game.Bestiary.Encounter(combatant);
 				if (this.CombatantJoined != null)
 				{
 					this.CombatantJoined(combatant);

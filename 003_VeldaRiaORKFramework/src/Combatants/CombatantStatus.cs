@@ -1232,6 +1232,18 @@ namespace VeldaRia.ORKFramework.Combatants
 					ORK.Battle.RemoveCombatant(this.owner, true, true);
 				}
 			}
+			// the factions that attacked the combatant lose sympathy, the bestiary learns the kill
+			List<FactionSetting> killerFactions = new List<FactionSetting>();
+			for (int i = 0; i < this.owner.Battle.AttackedBy.Count; i++)
+			{
+				FactionSetting killerFaction = this.owner.Battle.AttackedBy[i].Group.Faction;
+				if (this.owner.Group.Faction != null && !killerFactions.Contains(killerFaction))
+				{
+					killerFactions.Add(killerFaction);
+					ORK.Game.Faction.MemberKilled(this.owner.Group.Faction, killerFaction, death.sympathyChange);
+				}
+			}
+			ORK.Game.Bestiary.Killed(this.owner);
 			ORK.Access.Combatant.ClearAttackedBy(this.owner);
 			if (death.leaveOnDeath && this.owner.Group.Leader != this.owner)
 			{
