@@ -477,12 +477,21 @@ namespace VeldaRia.ORKFramework
 		}
 
 		/// <summary>
-		/// Ticks the running battle: the battle system's tick and the battle tick event.
+		/// Ticks the running battle: the battle system's tick and the battle tick event; outside
+		/// battles the scheduled field actions (e.g. items used in menus) are performed.
 		/// Registered to the base framework's tick by ORK's start.
 		/// </summary>
 		public void Tick()
 		{
-			if (this.IsBattleRunning() && !this.blockTick)
+			if (!this.IsBattleRunning())
+			{
+				BaseAction action = this.actions.NextPerformable();
+				if (action != null)
+				{
+					action.PerformAction();
+				}
+			}
+			else if (!this.blockTick)
 			{
 				if (this.waitForLastAction && !this.actions.HasActive())
 				{
