@@ -153,7 +153,8 @@ namespace VeldaRia.ORKFramework
 	public class ActionAccessHandler : BaseData
 	{
 		/// <summary>
-		/// Uses an ability's active level on targets.
+		/// Uses an ability's active level on targets; a use with use costs counts for an ability
+		/// that levels up by uses.
 		/// </summary>
 		public virtual void UseAbility(AbilityShortcut ability, Combatant user, List<Combatant> target,
 			GameObject flyingTextTargetObject, bool fromAction, bool doCounter, bool doUseCosts,
@@ -165,6 +166,10 @@ namespace VeldaRia.ORKFramework
 			{
 				level.Use(ability, user, target, flyingTextTargetObject, fromAction, doCounter, doUseCosts,
 					damageFactor, damageMultiplier, calculationOptions, localVariables, selectedData, notify, action);
+				if (doUseCosts)
+				{
+					ability.UsesExperience(user, 1);
+				}
 			}
 		}
 

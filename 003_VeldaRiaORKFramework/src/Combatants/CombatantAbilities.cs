@@ -154,11 +154,13 @@ namespace VeldaRia.ORKFramework.Combatants
 				{
 					return false;
 				}
+				known.UnregisterStatusChanges(this.owner);
 				this.learned.Remove(known);
 			}
 			ability.State = AbilityState.Learned;
 			ability.Owner = this.owner;
 			this.learned.Add(ability);
+			ability.RegisterStatusChanges(this.owner);
 			ability.SetStartEffects(this.owner);
 			this.owner.Events.FireAbilityAdded(ability);
 			this.ShowLearnNotifications(ability, showNotification, showConsole);
@@ -179,6 +181,7 @@ namespace VeldaRia.ORKFramework.Combatants
 			AbilityShortcut known = this.GetLearned(setting);
 			if (known != null)
 			{
+				known.UnregisterStatusChanges(this.owner);
 				this.learned.Remove(known);
 				this.owner.Events.FireAbilityRemoved(known);
 				this.ShowForgetNotifications(known, showNotification, showConsole);
