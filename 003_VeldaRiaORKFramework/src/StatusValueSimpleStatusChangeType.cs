@@ -154,6 +154,9 @@ namespace VeldaRia.ORKFramework
 					//value
 					statusValue.AddValueAccess(
 						value,
+						ignoreStatusChangeModifier: false,
+						onlyBaseValue: false,
+						notSource: false,
 						ignoreLimit: this.ignoreLimit,
 						ignoreBarrier: this.ignoreBarrier,
 						showFlyingText: this.showFlyingText,
@@ -172,6 +175,9 @@ namespace VeldaRia.ORKFramework
 					//value
 					statusValue.AddValueAccess(
 						-value,
+						ignoreStatusChangeModifier: false,
+						onlyBaseValue: false,
+						notSource: false,
 						ignoreLimit: this.ignoreLimit,
 						ignoreBarrier: this.ignoreBarrier,
 						showFlyingText: this.showFlyingText,
@@ -190,7 +196,7 @@ namespace VeldaRia.ORKFramework
 					//value
 					statusValue.SetValueAccess(
 						value,
-						isCritical: false,
+						onlyBaseValue: false,
 						ignoreLimit: this.ignoreLimit,
 						ignoreBarrier: this.ignoreBarrier,
 						showFlyingText: this.showFlyingText,

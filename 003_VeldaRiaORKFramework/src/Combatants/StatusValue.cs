@@ -596,12 +596,30 @@ namespace VeldaRia.ORKFramework
 		/// <summary>
 		/// Changes the value by an amount, within the bounds (the access used by the other parts).
 		/// </summary>
+		/// <param name="ignoreStatusChangeModifier">True, if the combatant's status change modifiers aren't
+		/// used on the change (the default: the change is final, e.g. a cost or already modified).</param>
+		/// <param name="onlyBaseValue">True, if only the base value of a normal status value is changed.</param>
+		/// <param name="notSource">True, if the change isn't done by its source (the source isn't passed on).</param>
 		public void AddValueAccess(int change, bool isCritical = false, bool checkDeath = false, bool checkLevelUp = false,
 			bool ignoreLimit = false, bool ignoreBarrier = false, bool showFlyingText = false, bool showConsole = false,
-			StatusValueChangeSource changeSource = null)
+			StatusValueChangeSource changeSource = null, bool ignoreStatusChangeModifier = true,
+			bool onlyBaseValue = false, bool notSource = false)
 		{
-			this.AddValue(change, isCritical, checkDeath, checkLevelUp,
-				ignoreLimit, ignoreBarrier, showFlyingText, showConsole, changeSource);
+			if (!ignoreStatusChangeModifier)
+			{
+				change = Mathf.RoundToInt(change * (change > 0 ?
+					this.owner.Status.GetPositiveChangeModifier(this.setting) :
+					this.owner.Status.GetNegativeChangeModifier(this.setting)) / 100f);
+			}
+			if (onlyBaseValue)
+			{
+				this.AddBaseValueAccess(change);
+			}
+			else
+			{
+				this.AddValue(change, isCritical, checkDeath, checkLevelUp,
+					ignoreLimit, ignoreBarrier, showFlyingText, showConsole, notSource ? null : changeSource);
+			}
 		}
 
 		/// <summary>
@@ -614,9 +632,16 @@ namespace VeldaRia.ORKFramework
 		/// <param name="showFlyingText">True, if a flying text is shown.</param>
 		/// <param name="showConsole">True, if a console text is shown.</param>
 		/// <param name="changeSource">The source of the change.</param>
-		public void SetValueAccess(int value, bool isCritical, bool ignoreLimit, bool ignoreBarrier,
-			bool showFlyingText = false, bool showConsole = false, StatusValueChangeSource changeSource = null)
+		/// <param name="onlyBaseValue">True, if only the base value of a normal status value is set.</param>
+		public void SetValueAccess(int value, bool isCritical = false, bool ignoreLimit = false, bool ignoreBarrier = false,
+			bool showFlyingText = false, bool showConsole = false, StatusValueChangeSource changeSource = null,
+			bool onlyBaseValue = false)
 		{
+			if (onlyBaseValue)
+			{
+				this.SetBaseValueAccess(value);
+				return;
+			}
 			int old = this.value;
 			this.value = this.Limit(value);
 			if (this.IsNormal())
