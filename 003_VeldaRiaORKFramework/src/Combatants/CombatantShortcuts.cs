@@ -180,14 +180,14 @@ namespace VeldaRia.ORKFramework.Combatants
 		}
 
 		/// <summary>
-		/// Gets a shortcut list (missing lists up to the index are created), null for a negative index.
+		/// Gets a shortcut list (missing lists up to the index are created), the current list for a negative index (-1).
 		/// </summary>
 		/// <param name="index">The list index.</param>
 		public virtual CombatantShortcutList GetList(int index)
 		{
 			if (index < 0)
 			{
-				return null;
+				index = this.currentIndex;
 			}
 			CombatantShortcutList[] used = this.Lists;
 			if (index >= used.Length)

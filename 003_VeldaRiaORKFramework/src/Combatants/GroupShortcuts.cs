@@ -50,14 +50,14 @@ namespace VeldaRia.ORKFramework
 		}
 
 		/// <summary>
-		/// Gets a list (missing lists up to the index are created), null for a negative index.
+		/// Gets a list (missing lists up to the index are created), the current list for a negative index (-1).
 		/// </summary>
 		/// <param name="index">The list index.</param>
 		public virtual GroupShortcutList GetList(int index)
 		{
 			if (index < 0)
 			{
-				return null;
+				index = this.currentIndex;
 			}
 			while (this.lists.Count <= index)
 			{
