@@ -243,7 +243,6 @@ namespace VeldaRia.ORKFramework
 				if (this.equipment != null)
 				{
 					count += this.Equipment.Count;
-					this.Equipment.Clear();
 				}
 				if (this.crafting != null)
 				{
