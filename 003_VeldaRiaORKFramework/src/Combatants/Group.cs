@@ -1751,7 +1751,7 @@ namespace VeldaRia.ORKFramework
 		}
 
 		/// <summary>
-		/// Loads the group's settings (not the members, see LoadMembers).
+		/// Loads the group's settings (not the members and the inventory, see LoadMembers).
 		/// </summary>
 		/// <param name="data">The saved data.</param>
 		public virtual void LoadGame(DataObject data)
@@ -1770,14 +1770,11 @@ namespace VeldaRia.ORKFramework
 			data.Get("sizeLimit", ref this.sizeLimit);
 			data.Get("maxBattleSize", ref this.maxBattleSize);
 			data.Get("noBattleJoin", ref this.noBattleJoinFlag);
-			if (data.Contains<DataObject>("inventory"))
-			{
-				this.Inventory.LoadGame(data.GetFile("inventory"));
-			}
 		}
 
 		/// <summary>
-		/// Loads the members of the group from saved data.
+		/// Loads the members of the group from saved data, then the group's inventory (the groups
+		/// are in place by then).
 		/// </summary>
 		/// <param name="data">The group's saved data.</param>
 		/// <param name="loadPositions">True, if the members' positions are loaded.</param>
@@ -1821,6 +1818,10 @@ namespace VeldaRia.ORKFramework
 				}
 			}
 			this.noBattleJoinFlag = noBattleJoin;
+			if (data.Contains<DataObject>("inventory"))
+			{
+				this.Inventory.LoadGame(data.GetFile("inventory"));
+			}
 			this.FireChanged();
 		}
 		#endregion
