@@ -1,14 +1,18 @@
+using System.Collections.Generic;
 using Elsewhere.Host;
 using UnityEngine;
 using VeldaRia.Makinom;
 using VeldaRia.ORKFramework;
+using VeldaRia.ORKFramework.Components;
 using Xunit;
 
 namespace Elsewhere.Tests
 {
 	/// <summary>
 	/// The core's combatants: created from the project's combatant setting, their status values kept
-	/// within bounds, experience raising the level, the death value killing them, groups taking them in.
+	/// within bounds, experience raising the level, the death value killing them, groups taking them in,
+	/// effects ending after their turns, abilities levelling, kills changing the factions' sympathy and
+	/// items used from shortcut slots.
 	/// </summary>
 	public class CombatantTests
 	{
@@ -112,6 +116,177 @@ namespace Elsewhere.Tests
 			Assert.Same(group, hero.Group);
 			Assert.Same(hero, group.Leader);
 			Assert.Contains(hero, group.GetGroup());
+		}
+
+		[Fact]
+		public void ACreatedCombatantIsAMemberOfItsGroupAndOfItsObject()
+		{
+			Core.Start(ProjectData.Create());
+			Combatant hero = ORK.Access.Combatant.CreateInstance(ORK.Combatants.Get(0), ORK.Game.ActiveGroup, false, false);
+			Assert.Same(hero, ORK.Game.ActiveGroup.Leader);
+
+			// an Add Combatant component creates the monster on its object when the scene starts
+			GameObject gameObject = new GameObject("Monster");
+			AddCombatant add = gameObject.AddComponent<AddCombatant>();
+			add.settings.combatant.combatant = new AssetSelection<CombatantAsset>(ORK.Combatants.GetAsset(1));
+			Program.RunFrames(1);
+
+			Combatant monster = gameObject.GetCombatant();
+			Assert.NotNull(monster);
+			Assert.Same(add.Combatant, monster);
+			Assert.Same(gameObject, monster.GameObject);
+			Assert.Same(monster, monster.Group.Leader);
+		}
+
+		[Fact]
+		public void EffectsEndAfterTheirTurnsAndActionsAndTurnReuseCountsDown()
+		{
+			// Poison ends after 2 turns of its target, Guard after 1 action of its target
+			MakinomProjectAsset project = ProjectData.Create();
+			StatusEffectSetting poison = new StatusEffectSetting("Poison");
+			poison.endAfter = EndAfterType.TurnEnd;
+			poison.endAfterDuration = new FloatValue<GameObjectSelection>(2);
+			StatusEffectSetting guard = new StatusEffectSetting("Guard");
+			guard.endAfter = EndAfterType.ActionEnd;
+			guard.endAfterDuration = new FloatValue<GameObjectSelection>(1);
+			guard.endAfterActionCheck = new EffectActionCheckSettings();
+			ProjectData.Add<StatusEffectAsset, StatusEffectSetting>(project, poison);
+			ProjectData.Add<StatusEffectAsset, StatusEffectSetting>(project, guard);
+			Core.Start(project);
+			InventoryQuestRun.Run();
+			Combatant hero = ORK.Game.ActiveGroup.Leader;
+			hero.Status.Effects.Add(poison, hero, null, false, false, null, null, null);
+			hero.Status.Effects.Add(guard, hero, null, false, false, null, null, null);
+			ItemShortcut potion = new ItemShortcut(ORK.Items.Get(0), 1);
+			hero.Battle.AddUseBlock(new UseBlock(UseBlockType.Item, UseBlockScope.All, 0, 2, ReuseType.Turn, false, ""));
+			Dictionary<StatusEffectSetting, int> endTurn = new Dictionary<StatusEffectSetting, int>();
+			ORK.Battle.TurnChanged += () =>
+			{
+				foreach (StatusEffectSetting effect in new StatusEffectSetting[] { poison, guard })
+				{
+					if (!endTurn.ContainsKey(effect) && hero.Status.Effects.Get(effect) == null)
+					{
+						endTurn.Add(effect, ORK.Battle.Turn);
+					}
+				}
+			};
+
+			// the start program's battle: 10 turns of the hero and the monster attacking each other
+			Assert.Equal(BattleOutcome.Victory, BattleRun.Run());
+
+			Assert.Equal(2, endTurn[guard]);
+			Assert.Equal(3, endTurn[poison]);
+			Assert.False(hero.Battle.IsReuseBlocked(potion));
+		}
+
+		[Fact]
+		public void AbilitiesLevelUpByUsesAndByExperience()
+		{
+			MakinomProjectAsset project = ProjectData.Create();
+			StatusValueAsset ap = ProjectData.Add<StatusValueAsset, StatusValueSetting>(project,
+				new StatusValueSetting("AP", ExperienceType.None));
+			Ability fire = new Ability("Fire");
+			fire.lvlType = LevelUpType.Uses;
+			Ability ice = new Ability("Ice");
+			ice.lvlType = LevelUpType.Auto;
+			ice.exp = new AssetSelection<StatusValueAsset>(ap);
+			foreach (Ability ability in new Ability[] { fire, ice })
+			{
+				// level 2 needs 2 points
+				ability.level = new AbilityLevel[] { new AbilityLevel(), new AbilityLevel() };
+				ability.level[0].active = new ActiveAbility();
+				ability.level[1].active = new ActiveAbility();
+				ability.level[1].lvlPoints = 2;
+				ProjectData.Add<AbilityAsset, Ability>(project, ability);
+			}
+			Core.Start(project);
+			Combatant hero = ORK.Access.Combatant.CreateInstance(ORK.Combatants.Get(0), new Group(), false, false);
+			AbilityShortcut fireShortcut = new AbilityShortcut(fire, 1, AbilityState.Learned);
+			AbilityShortcut iceShortcut = new AbilityShortcut(ice, 1, AbilityState.Learned);
+			hero.Abilities.Learn(fireShortcut, false, false);
+			hero.Abilities.Learn(iceShortcut, false, false);
+
+			// Fire is used twice (with its use costs), the hero gains 2 AP
+			for (int i = 0; i < 2; i++)
+			{
+				ORK.Access.Action.UseAbility(fireShortcut, hero, new List<Combatant> { hero }, null,
+					false, false, true, 1, 1, null, null, null, null, null);
+			}
+			hero.Status.Get(ap.Settings).AddValueAccess(2);
+
+			Assert.Equal(2, fireShortcut.Level);
+			Assert.Equal(2, iceShortcut.Level);
+
+			// a forgotten ability gains no more experience
+			hero.Abilities.Forget(ice, false, false);
+			hero.Status.Get(ap.Settings).AddValueAccess(5);
+			Assert.Equal(2, iceShortcut.LevelPoints);
+		}
+
+		[Fact]
+		public void KillingAMemberLowersItsFactionsSympathyAndTeachesTheBestiary()
+		{
+			Core.Start(ProjectData.Create());
+			FactionSetting heroes = ORK.Factions.Get(0);
+			FactionSetting monsters = ORK.Factions.Get(1);
+			ORK.Game.Faction.Init();
+			ORK.Game.Faction.ChangeSympathy(monsters, heroes, -50, SimpleOperator.Set);
+			ORK.GameSettings.bestiary.useBestiary = true;
+			ORK.Game.ActiveGroup.Faction = heroes;
+			Combatant hero = ORK.Access.Combatant.CreateInstance(ORK.Combatants.Get(0), ORK.Game.ActiveGroup, false, false);
+			Combatant monster = ORK.Access.Combatant.CreateInstance(ORK.Combatants.Get(1), new Group(monsters), false, false);
+
+			// the hero's attack (10 damage) until the monster's 100 HP are gone
+			AbilityShortcut attack = new AbilityShortcut(ORK.Abilities.Get(0), 1, AbilityState.Learned);
+			for (int i = 0; i < 10; i++)
+			{
+				ORK.Access.Action.UseAbility(attack, hero, new List<Combatant> { monster }, null,
+					false, false, true, 1, 1, null, null, null, null, null);
+			}
+
+			Assert.True(monster.Status.IsDead);
+			Assert.Equal(-60, ORK.Game.Faction.GetSympathy(monsters, heroes));
+			Assert.True(ORK.Game.Bestiary.IsKnown(monster));
+		}
+
+		[Fact]
+		public void AnItemUsedFromTheCurrentShortcutListIsPerformedInTheFieldAndUsedUp()
+		{
+			Core.Start(ProjectData.Create());
+			Combatant hero = ORK.Access.Combatant.CreateInstance(ORK.Combatants.Get(0), ORK.Game.ActiveGroup, false, false);
+			StatusValue hp = hero.Status.Get(ORK.StatusValues.Get(0));
+			hp.AddValueAccess(-60);
+			// the potion heals 20 HP of an ally
+			Item potion = ORK.Items.Get(0);
+			potion.targetSelection.type = TargetSelectionType.Custom;
+			potion.targetSelection.custom = new TargetSelectionSettings(TargetType.Ally, TargetRange.Single);
+			StatusValueStatusChangeType heal = new StatusValueStatusChangeType();
+			heal.status = new AssetSelection<StatusValueAsset>(ORK.StatusValues.GetAsset(0));
+			heal.simpleOperator = SimpleOperator.Add;
+			heal.changeValue = new FloatValue<GameObjectSelection>(20);
+			TargetStatusChange change = new TargetStatusChange();
+			change.change = new StatusChangeType[] { new StatusChangeType() };
+			change.change[0].settings = heal;
+			potion.targetChange = new TargetStatusChange[] { change };
+			hero.Inventory.Add(new ItemShortcut(potion, 1), false, false, false);
+
+			// a slot of the current shortcut list (list index -1) holds the potion
+			ShortcutSlot slot = new ShortcutSlot();
+			slot.SetShortcut(hero, hero.Inventory.Items.Get(potion));
+			Assert.NotNull(slot.GetShortcutForVisual(hero));
+
+			// used as a menu does it with 'Animate Use': the item action is performed in the next frame
+			Assert.True(slot.GetSlotWrapper(hero, false).UseOn(hero, true));
+			Program.RunFrames(1);
+			Assert.Equal(60, hp.GetValue());
+			Assert.Equal(0, hero.Inventory.GetCount(new ItemShortcut(potion, 1)));
+
+			// the slot keeps the used up potion, which can't be used again
+			DragShortcutWrapper kept = slot.GetSlotWrapper(hero, false);
+			Assert.NotNull(kept.Shortcut);
+			Assert.False(kept.UseOn(hero, true));
+			Program.RunFrames(1);
+			Assert.Equal(60, hp.GetValue());
 		}
 	}
 }

@@ -13,12 +13,18 @@ namespace Elsewhere.Tests
 		[Fact]
 		public void ASavedGameLoadsBackAsItWas()
 		{
-			Core.Start(ProjectData.Create());
+			MakinomProjectAsset project = ProjectData.Create();
+			ProjectData.Add<EquipmentAsset, Equipment>(project, new Equipment("Sword"));
+			Core.Start(project);
 			Combatant hero = ORK.Access.Combatant.CreateInstance(ORK.Combatants.Get(0), ORK.Game.ActiveGroup, false, false);
 			StatusValueSetting hp = ORK.StatusValues.Get(0);
 			hero.Status.Get(hp).AddValueAccess(-60);
 			Item potion = ORK.Items.Get(0);
 			hero.Inventory.Add(new ItemShortcut(potion, 3), false, false, false);
+			EquipShortcut sword = new EquipShortcut(ORK.Equipment.Get(0), 1, 1);
+			hero.Inventory.Add(sword, false, false, false);
+			// counting the inventory (e.g. an item box's count) leaves its equipment in place
+			Assert.Equal(2, hero.Inventory.Count);
 			hero.Variables.Set("quest", 2);
 			Maki.Game.Variables.Set("gold", 7);
 			Maki.SaveGame.Save(0);
@@ -36,6 +42,7 @@ namespace Elsewhere.Tests
 			Assert.Equal(1, ORK.Game.ActiveGroup.Size);
 			Assert.Equal(40, loaded.Status.Get(hp).GetValue());
 			Assert.Equal(3, loaded.Inventory.GetCount(new ItemShortcut(potion, 1)));
+			Assert.Equal(1, loaded.Inventory.GetCount(sword));
 			Assert.Equal(2, loaded.Variables.GetInt("quest"));
 			Assert.Equal(7, Maki.Game.Variables.GetInt("gold"));
 		}

@@ -978,7 +978,15 @@ namespace VeldaRia.ORKFramework
 					// With a use count, the item is only removed once the count has reached 0.
 					if(!item.HasUseCount || !(item.UseCount > 0))
 					{
+						int quantity = item.Quantity;
 						user.Inventory.RemoveAccess(item, 1, this.consumeShowNotification, this.consumeShowConsole);
+						// The used item loses the consumed one: the inventory takes it off the stack,
+						// but drops a stack of one (or finds the item elsewhere) without changing it,
+						// so it's taken here, e.g. a used up item kept in a shortcut slot says 0.
+						if(item.Quantity == quantity)
+						{
+							item.Quantity--;
+						}
 					}
 				}
 				else
