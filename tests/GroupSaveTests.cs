@@ -25,6 +25,7 @@ namespace Elsewhere.Tests
 			hero.Inventory.Add(sword, false, false, false);
 			// counting the inventory (e.g. an item box's count) leaves its equipment in place
 			Assert.Equal(2, hero.Inventory.Count);
+			Assert.Equal(1, hero.Inventory.GetCount(sword));
 			hero.Variables.Set("quest", 2);
 			Maki.Game.Variables.Set("gold", 7);
 			Maki.SaveGame.Save(0);
