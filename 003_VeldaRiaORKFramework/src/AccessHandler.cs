@@ -455,7 +455,7 @@ namespace VeldaRia.ORKFramework
 		}
 
 		/// <summary>
-		/// Creates a combatant at its start level and class.
+		/// Creates a combatant at its start level and class, as a member of the group.
 		/// </summary>
 		public virtual Combatant CreateInstance(CombatantSetting setting, Group group, bool showNotification, bool showConsole)
 		{
@@ -465,7 +465,7 @@ namespace VeldaRia.ORKFramework
 		}
 
 		/// <summary>
-		/// Creates a combatant.
+		/// Creates a combatant; it joins the group it's created for.
 		/// </summary>
 		public virtual Combatant CreateInstance(CombatantSetting setting, Group group, bool showNotification, bool showConsole,
 			int level, int classLevel, Class startClass, bool isLoading, bool learnAbilities, bool useStartInventory,
