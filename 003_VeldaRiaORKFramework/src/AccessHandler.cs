@@ -153,7 +153,8 @@ namespace VeldaRia.ORKFramework
 	public class ActionAccessHandler : BaseData
 	{
 		/// <summary>
-		/// Uses an ability's active level on targets.
+		/// Uses an ability's active level on targets; a use with use costs counts for an ability
+		/// that levels up by uses.
 		/// </summary>
 		public virtual void UseAbility(AbilityShortcut ability, Combatant user, List<Combatant> target,
 			GameObject flyingTextTargetObject, bool fromAction, bool doCounter, bool doUseCosts,
@@ -165,6 +166,10 @@ namespace VeldaRia.ORKFramework
 			{
 				level.Use(ability, user, target, flyingTextTargetObject, fromAction, doCounter, doUseCosts,
 					damageFactor, damageMultiplier, calculationOptions, localVariables, selectedData, notify, action);
+				if (doUseCosts)
+				{
+					ability.UsesExperience(user, 1);
+				}
 			}
 		}
 
@@ -450,7 +455,7 @@ namespace VeldaRia.ORKFramework
 		}
 
 		/// <summary>
-		/// Creates a combatant at its start level and class.
+		/// Creates a combatant at its start level and class, as a member of the group.
 		/// </summary>
 		public virtual Combatant CreateInstance(CombatantSetting setting, Group group, bool showNotification, bool showConsole)
 		{
@@ -460,7 +465,7 @@ namespace VeldaRia.ORKFramework
 		}
 
 		/// <summary>
-		/// Creates a combatant.
+		/// Creates a combatant; it joins the group it's created for.
 		/// </summary>
 		public virtual Combatant CreateInstance(CombatantSetting setting, Group group, bool showNotification, bool showConsole,
 			int level, int classLevel, Class startClass, bool isLoading, bool learnAbilities, bool useStartInventory,
@@ -469,6 +474,10 @@ namespace VeldaRia.ORKFramework
 			Combatant combatant = new Combatant(setting, group, showNotification, showConsole);
 			combatant.Init(level, classLevel, startClass, isLoading, learnAbilities, useStartInventory,
 				useStartEquipment, useInitSchematic, useStatusEffects);
+			if (group != null)
+			{
+				group.Join(combatant, showNotification, showConsole);
+			}
 			return combatant;
 		}
 
