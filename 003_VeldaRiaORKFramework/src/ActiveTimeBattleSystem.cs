@@ -1397,6 +1397,12 @@ namespace VeldaRia.ORKFramework
 						action.User.Battle.ActionBar = this.maxTimebar;
 					}
 				}
+				// The turn ends when the actions the combatant chose are done
+				if (action.User.Actions.Count == 0 &&
+					!action.IsType(ActionType.CounterAttack) && !action.autoAttackFlag)
+				{
+					this.CombatantTurnEnded(action.User);
+				}
 			}
 		}
 

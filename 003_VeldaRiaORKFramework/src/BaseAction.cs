@@ -1147,10 +1147,7 @@ namespace VeldaRia.ORKFramework
 			if (this.user != null)
 			{
 				this.ActionEndSetup();
-				if (this.user.Actions.Current == this)
-				{
-					this.user.Actions.Current = null;
-				}
+				this.user.Actions.ActionDone(this);
 			}
 			this.PlayFinishPerformingSchematic();
 

@@ -279,7 +279,7 @@ namespace VeldaRia.ORKFramework.Combatants
 			this.isPreChoosing = false;
 			if (this.owner.Battle.InBattle)
 			{
-				if (!this.owner.Battle.CheckActionCost(0) || action.endTurnFlag)
+				if (!ORK.Battle.System.settings.CanChoose(this.owner) || action.endTurnFlag)
 				{
 					this.FinishedChoosing = true;
 				}
@@ -293,12 +293,25 @@ namespace VeldaRia.ORKFramework.Combatants
 		}
 
 		/// <summary>
-		/// Called when a chosen action was performed (or removed): it's no longer chosen.
+		/// Called when a chosen action was performed (or removed): it's no longer chosen. The next
+		/// queued action is fired; when none is left, the actions of the turn are done and the
+		/// combatant can choose again.
 		/// </summary>
 		/// <param name="action">The action.</param>
 		public virtual void ActionDone(BaseAction action)
 		{
-			this.chosen.Remove(action);
+			if (this.chosen.Remove(action))
+			{
+				if (this.queue.Count > 0)
+				{
+					this.DequeueAction();
+				}
+				else if (this.chosen.Count == 0)
+				{
+					this.Fired = false;
+					this.FinishedChoosing = false;
+				}
+			}
 			if (this.current == action)
 			{
 				this.Current = null;
