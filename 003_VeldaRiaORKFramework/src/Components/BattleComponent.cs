@@ -168,6 +168,8 @@ namespace VeldaRia.ORKFramework.Components
 			}
 			this.startingSchematic = schematic;
 			this.running = true;
+			ORK.Battle.BattleEnded += this.BattleEnded;
+			ORK.Battle.StartBattle(this, this.battleSystem.GetBattleSystem());
 
 			List<Combatant> members = ORK.Game.ActiveGroup.GetBattle();
 			for (int i = 0; i < members.Count; i++)
@@ -183,9 +185,6 @@ namespace VeldaRia.ORKFramework.Components
 				ORK.Battle.Join(this.joinOnStart[i]);
 			}
 			this.joinOnStart.Clear();
-
-			ORK.Battle.BattleEnded += this.BattleEnded;
-			ORK.Battle.StartBattle(this, this.battleSystem.GetBattleSystem());
 			if (this.NotifyBattleStarted != null)
 			{
 				this.NotifyBattleStarted();
