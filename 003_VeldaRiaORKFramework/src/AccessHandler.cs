@@ -417,12 +417,27 @@ namespace VeldaRia.ORKFramework
 
 		/// <summary>
 		/// Adds the loot of a defeated combatant to a list; the player group's leader is the looter.
+		/// Its experience rewards are added to the battle's experience gains (for the player
+		/// combatant that killed it, if the reward is for the killer).
 		/// </summary>
 		public virtual void GetGainsFrom(Combatant combatant, List<IShortcut> loot, bool useStackType)
 		{
 			if (combatant != null)
 			{
 				combatant.Setting.loot.GetLoot(combatant, ORK.Game.ActiveGroup.Leader, ref loot, useStackType);
+				CombatantExperienceReward[] rewards = combatant.Setting.experienceReward;
+				for (int i = 0; i < rewards.Length; i++)
+				{
+					if (rewards[i].status.StoredAsset != null &&
+						(!rewards[i].useChance || Maki.GameSettings.CheckRandom(rewards[i].chance.GetValue(combatant.Call))))
+					{
+						Combatant killer = combatant.Battle.KilledBy;
+						this.AddExperience(rewards[i].status.StoredAsset.Settings,
+							(int)rewards[i].rewardValue.GetValue(combatant.Call),
+							combatant.Status.Level, combatant.Class.Level,
+							rewards[i].forKiller && killer != null && killer.IsPlayerControlled() ? killer : null);
+					}
+				}
 			}
 		}
 	}

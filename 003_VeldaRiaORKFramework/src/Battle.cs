@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using VeldaRia.Makinom;
+using VeldaRia.Makinom.Schematics;
 using VeldaRia.ORKFramework.Components;
 using VeldaRia.ORKFramework.UI;
 
@@ -419,7 +420,8 @@ namespace VeldaRia.ORKFramework
 
 		/// <summary>
 		/// Starts a battle in an arena with a battle system: the gains are cleared, the combatants
-		/// in battle join, the battle system starts and the battle started event is fired.
+		/// in battle join, the battle system starts and the battle started event is fired. The
+		/// battle system's start schematic plays before the battle ticks.
 		/// </summary>
 		/// <param name="arena">The battle arena, or null for a battle without arena.</param>
 		/// <param name="battleSystem">The battle system.</param>
@@ -442,6 +444,13 @@ namespace VeldaRia.ORKFramework
 			if (this.BattleStarted != null)
 			{
 				this.BattleStarted();
+			}
+			if (battleSystem.startSchematicAsset.StoredAsset != null)
+			{
+				this.blockTick = true;
+				Schematic.Play(battleSystem.startSchematicAsset.StoredAsset, this, null,
+					arena != null ? arena.gameObject : null, ORK.Game.ActiveGroup.Leader, true,
+					null, null, () => this.blockTick = false);
 			}
 		}
 
@@ -503,7 +512,8 @@ namespace VeldaRia.ORKFramework
 
 		/// <summary>
 		/// Checks if the battle is decided: victory when no living enemy of the player group is
-		/// left, defeat when the player group's battle group is dead.
+		/// left, defeat when the player group's battle group is dead, escape when no living member
+		/// of the player group is left in the battle.
 		/// </summary>
 		public void CheckBattleEnd()
 		{
@@ -517,6 +527,19 @@ namespace VeldaRia.ORKFramework
 				{
 					List<Combatant> inBattle = ORK.Game.Combatants.GetInBattle();
 					Combatant leader = ORK.Game.ActiveGroup.Leader;
+					bool escaped = true;
+					for (int i = 0; i < inBattle.Count; i++)
+					{
+						if (inBattle[i].Group == ORK.Game.ActiveGroup && !inBattle[i].Status.IsDead)
+						{
+							escaped = false;
+						}
+					}
+					if (escaped)
+					{
+						this.EndBattle(BattleOutcome.Escape);
+						return;
+					}
 					for (int i = 0; i < inBattle.Count; i++)
 					{
 						if (inBattle[i].IsEnemy(leader) && !inBattle[i].Status.IsDead)
@@ -566,13 +589,41 @@ namespace VeldaRia.ORKFramework
 		}
 
 		/// <summary>
-		/// Finishes the battle: the battle system ends, the outcome is counted, the combatants leave
-		/// the battle and the battle ended event is fired. The gains stay until they're collected.
+		/// Finishes the battle: the battle system ends and the outcome is counted. The battle
+		/// system's end schematic of the outcome plays (its collect battle gains node collects the
+		/// gains); without one the gains are collected without display. Then the combatants leave
+		/// the battle and the battle ended event is fired.
 		/// </summary>
 		protected void FinishBattle()
 		{
 			this.system.settings.EndBattle();
 			ORK.Statistic.BattleFinished(this.outcome);
+			AssetSource<MakinomSchematicAsset> end =
+				BattleOutcome.Victory == this.outcome ? this.system.victorySchematicAsset :
+				BattleOutcome.Escape == this.outcome ? this.system.escapeSchematicAsset :
+				BattleOutcome.Defeat == this.outcome ? this.system.defeatSchematicAsset :
+				this.system.leaveArenaSchematicAsset;
+			if (end.StoredAsset != null)
+			{
+				Schematic.Play(end.StoredAsset, this, null,
+					this.battleArena != null ? this.battleArena.gameObject : null, ORK.Game.ActiveGroup.Leader, true,
+					null, null, this.EndSchematicFinished);
+			}
+			else
+			{
+				CollectBattleGainsSettings<GameObjectSelection> collect = new CollectBattleGainsSettings<GameObjectSelection>();
+				collect.display = false;
+				collect.CollectGains(null, null, false);
+				this.EndSchematicFinished();
+			}
+		}
+
+		/// <summary>
+		/// The battle's end schematic finished (or there was none): the combatants leave the
+		/// battle and the battle ended event is fired. The gains left stay until they're collected.
+		/// </summary>
+		protected void EndSchematicFinished()
+		{
 			ORK.Game.Combatants.EndBattle();
 			this.isRunning = false;
 			this.battleEnd = false;
@@ -712,7 +763,8 @@ namespace VeldaRia.ORKFramework
 
 		/// <summary>
 		/// An enemy of the player group was defeated: it's counted, the enemy killed event is fired
-		/// and its loot is added to the battle's gains.
+		/// and its loot and experience are added to the battle's gains (dropped and collected at
+		/// once if the battle system's gains collection says so).
 		/// </summary>
 		/// <param name="combatant">The defeated combatant.</param>
 		public void EnemyDefeated(Combatant combatant)
@@ -726,7 +778,35 @@ namespace VeldaRia.ORKFramework
 				}
 				if (this.IsBattleRunning())
 				{
-					ORK.Access.Battle.GetGainsFrom(combatant);
+					BattleGainsCollection collection = this.system.ownGainsCollection ? this.system.gainsCollection : null;
+					ORK.Access.Battle.GetGainsFrom(combatant, this.loot.Loot, collection == null || collection.useInventoryAddType);
+					if (collection != null && collection.collectImmediately)
+					{
+						this.DropGains(combatant, collection);
+						collection.collectGains.CollectGains(combatant.Call, null, true);
+					}
+				}
+			}
+		}
+
+		/// <summary>
+		/// Drops the battle's gains into the game world at a defeated combatant, as the gains
+		/// collection says for items, AI, recipes and currency; dropped gains leave the battle's gains.
+		/// </summary>
+		/// <param name="combatant">The defeated combatant.</param>
+		/// <param name="collection">The gains collection settings.</param>
+		protected void DropGains(Combatant combatant, BattleGainsCollection collection)
+		{
+			List<IShortcut> gains = this.loot.Loot;
+			for (int i = gains.Count - 1; i >= 0; i--)
+			{
+				if ((collection.dropItems && (gains[i] is ItemShortcut || gains[i] is EquipShortcut)) ||
+					(collection.dropAI && (gains[i] is AIBehaviourShortcut || gains[i] is AIRulesetShortcut)) ||
+					(collection.dropRecipes && gains[i] is CraftingRecipeShortcut) ||
+					(collection.dropCurrency && gains[i] is CurrencyShortcut))
+				{
+					ORK.Game.Scene.Drop(gains[i], combatant.GameObject, -1);
+					gains.RemoveAt(i);
 				}
 			}
 		}

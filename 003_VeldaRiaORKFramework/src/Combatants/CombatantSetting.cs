@@ -256,6 +256,13 @@ namespace VeldaRia.ORKFramework
 		public CombatantLoot loot = new CombatantLoot();
 
 		/// <summary>
+		/// The experience rewards of defeating the combatant.
+		/// </summary>
+		[EditorArray("Add Experience Reward", "Adds an experience reward for defeating the combatant.", "",
+			"Remove", "Removes the experience reward.", "", isCopy = true, isMove = true)]
+		public CombatantExperienceReward[] experienceReward = new CombatantExperienceReward[0];
+
+		/// <summary>
 		/// Uses own steal settings.
 		/// </summary>
 		[EditorHelp("Own Steal Settings", "Use own steal settings.", "")]
