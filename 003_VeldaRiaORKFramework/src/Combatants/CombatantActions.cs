@@ -401,7 +401,7 @@ namespace VeldaRia.ORKFramework.Combatants
 		/// The combatant starts choosing its actions: a next action is used, AI controlled combatants
 		/// choose by AI, others open their battle menu.
 		/// </summary>
-		/// <param name="newTurn">True, if a new turn starts (the chosen actions are reset).</param>
+		/// <param name="newTurn">True, if a new turn starts (the chosen actions are reset, defending ends).</param>
 		/// <param name="openMenu">True, if the battle menu is opened for player controlled combatants.</param>
 		public virtual void ChooseAccess(bool newTurn, bool openMenu)
 		{
@@ -411,6 +411,7 @@ namespace VeldaRia.ORKFramework.Combatants
 				this.FinishedChoosing = false;
 				this.Fired = false;
 				this.owner.Battle.UsedActionBar = 0;
+				this.owner.Battle.Defending = false;
 			}
 			if (this.BlockActionUse)
 			{
@@ -440,12 +441,13 @@ namespace VeldaRia.ORKFramework.Combatants
 		/// <summary>
 		/// The combatant chooses its action by its AI.
 		/// </summary>
-		/// <param name="newTurn">True, if a new turn starts.</param>
+		/// <param name="newTurn">True, if a new turn starts (defending ends).</param>
 		public virtual void ChooseAutoAccess(bool newTurn)
 		{
 			if (newTurn)
 			{
 				this.FinishedChoosing = false;
+				this.owner.Battle.Defending = false;
 			}
 			BaseAction action = this.owner.AI.GetAction();
 			if (action != null)
