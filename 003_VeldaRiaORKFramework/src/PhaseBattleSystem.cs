@@ -148,17 +148,12 @@ namespace VeldaRia.ORKFramework
 		}
 
 		/// <summary>
-		/// Starts the next phase; the turn counter only increases when the first faction's phase
-		/// starts again.
+		/// Checks if the next phase is a new turn of the battle: the turn counter only increases
+		/// when the first faction's phase starts again.
 		/// </summary>
-		protected override void NewTurn()
+		protected override bool IsNewBattleTurn
 		{
-			int turn = ORK.Battle.Turn;
-			base.NewTurn();
-			if (this.phasedFactions.Count > 1)
-			{
-				ORK.Battle.Turn = turn;
-			}
+			get { return this.phasedFactions.Count <= 1; }
 		}
 
 		/// <summary>

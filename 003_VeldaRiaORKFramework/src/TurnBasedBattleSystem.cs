@@ -171,7 +171,18 @@ namespace VeldaRia.ORKFramework
 				}
 			}
 			this.SortOrder();
-			ORK.Battle.Turn++;
+			if (this.IsNewBattleTurn)
+			{
+				ORK.Battle.Turn++;
+			}
+		}
+
+		/// <summary>
+		/// Checks if a new turn (of the order) is a new turn of the battle, increasing its turn.
+		/// </summary>
+		protected virtual bool IsNewBattleTurn
+		{
+			get { return true; }
 		}
 
 		/// <summary>
