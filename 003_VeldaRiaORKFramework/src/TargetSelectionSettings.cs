@@ -456,13 +456,13 @@ namespace VeldaRia.ORKFramework
 
 		/// <summary>
 		/// Finds the targets of an action automatically: preferred targets first, otherwise the
-		/// allies or enemies of the user (targets in use range before others).
+		/// allies or enemies of the user (only targets in use range).
 		/// </summary>
 		/// <param name="action">The action.</param>
 		/// <param name="preferredTargets">Targets used first, can be null.</param>
 		/// <param name="allies">The allies of the user.</param>
 		/// <param name="enemies">The enemies of the user.</param>
-		/// <returns><c>true</c> if a target was found (or no target is needed).</returns>
+		/// <returns><c>true</c> if a target in use range was found (or no target is needed).</returns>
 		public virtual bool SetAutoTargets(BaseAction action, List<Combatant> preferredTargets,
 			List<Combatant> allies, List<Combatant> enemies)
 		{
@@ -498,28 +498,24 @@ namespace VeldaRia.ORKFramework
 			{
 				this.AddAutoTargets(action, preferredTargets, valid, inRange);
 			}
-			if (valid.Count == 0 || this.IsGroupTarget())
+			if (inRange.Count == 0 || this.IsGroupTarget())
 			{
 				this.AddAutoTargets(action, candidates, valid, inRange);
 			}
 
 			if (this.IsGroupTarget())
 			{
-				action.SetTargets(valid);
+				action.SetTargets(inRange);
 			}
 			else if (inRange.Count > 0)
 			{
 				action.SetTarget(inRange[0]);
 			}
-			else if (valid.Count > 0)
-			{
-				action.SetTarget(valid[0]);
-			}
 			else
 			{
 				action.SetTargets(new List<Combatant>());
 			}
-			return valid.Count > 0;
+			return inRange.Count > 0;
 		}
 
 		/// <summary>
