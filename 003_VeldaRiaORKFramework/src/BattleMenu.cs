@@ -22,6 +22,10 @@ namespace VeldaRia.ORKFramework
 		[EditorArray("Add Menu Item", "Adds a menu item.", "", "Remove", "Removes this menu item.", "", isCopy = true, isMove = true)]
 		public BattleMenuItem[] item = new BattleMenuItem[0];
 
+		[EditorFoldout("UI Box", "Select the UI box showing the battle menu's buttons.", "")]
+		[EditorEndFoldout]
+		public UIBoxLayoutSelection uiBox = new UIBoxLayoutSelection();
+
 		[EditorFoldout("Content Layout", "Define the layout of the battle menu's buttons.", "")]
 		[EditorEndFoldout]
 		public ORKButtonContentLayout contentLayout = new ORKButtonContentLayout();

@@ -9,9 +9,11 @@ namespace VeldaRia.ORKFramework.UI
 {
 	/// <summary>
 	/// The battle menu of a combatant while it's used: the shown entries, the sub menus opened
-	/// on top of each other, target and grid selections and the actions chosen through it.
+	/// on top of each other, target and grid selections and the actions chosen through it. The
+	/// entries (or the targets of a target selection) are shown in the battle menu's UI box,
+	/// accepting an input of the box accepts its entry (or target).
 	/// </summary>
-	public class ActiveBattleMenu
+	public class ActiveBattleMenu : IUIBoxControl, IUIBoxInput
 	{
 		/// <summary>
 		/// The game object of the raycast cursor.
@@ -93,6 +95,11 @@ namespace VeldaRia.ORKFramework.UI
 		/// The before action settings of the current target selection.
 		/// </summary>
 		protected BattleMenuTargetBeforeActionSettings beforeActionSettings;
+
+		/// <summary>
+		/// The UI box showing the entries or targets, <c>null</c> while none is shown.
+		/// </summary>
+		protected IUIBox box;
 
 		/// <summary>
 		/// A stored menu (entries, mode and selection).
@@ -362,6 +369,7 @@ namespace VeldaRia.ORKFramework.UI
 			{
 				this.items[this.index].Selected(this.owner);
 			}
+			this.ShowBox();
 			ORK.Battle.FireHUDUpdate();
 		}
 
@@ -370,9 +378,58 @@ namespace VeldaRia.ORKFramework.UI
 		/// </summary>
 		public virtual void Close()
 		{
-			this.isOpen = false;
 			this.StopTargetSelection();
+			this.isOpen = false;
+			this.CloseBox();
 			ORK.Battle.FireHUDUpdate();
+		}
+
+		/// <summary>
+		/// Shows the entries (in a target selection the targets) as the inputs of the battle menu's
+		/// UI box, creating and opening the box if none is open.
+		/// </summary>
+		protected virtual void ShowBox()
+		{
+			BattleMenu settings = this.Settings;
+			if (settings != null)
+			{
+				List<UIButtonInputContent> inputs = new List<UIButtonInputContent>();
+				if (BattleMenuMode.Target == this.mode)
+				{
+					for (int i = 0; i < this.targets.Count; i++)
+					{
+						inputs.Add(this.GetCombatantContent(this.targets[i], null));
+					}
+				}
+				else
+				{
+					for (int i = 0; i < this.items.Count; i++)
+					{
+						inputs.Add(this.items[i].content);
+					}
+				}
+				if (!UIBoxSetting.IsActive(this.box))
+				{
+					this.box = settings.uiBox.Create();
+					this.box.Control = this;
+				}
+				this.box.SetInputs(inputs);
+				this.box.SelectInput(BattleMenuMode.Target == this.mode ? 0 : this.index, false);
+				this.box.Open();
+			}
+		}
+
+		/// <summary>
+		/// Closes the battle menu's UI box.
+		/// </summary>
+		protected virtual void CloseBox()
+		{
+			if (this.box != null)
+			{
+				IUIBox tmpBox = this.box;
+				this.box = null;
+				tmpBox.Close();
+			}
 		}
 
 		/// <summary>
@@ -513,6 +570,7 @@ namespace VeldaRia.ORKFramework.UI
 				this.items = new List<BMItem>();
 				this.mode = BattleMenuMode.None;
 				this.isOpen = false;
+				this.CloseBox();
 				Combatant user = action.User != null ? action.User : this.owner;
 				user.Actions.AddAccess(action, false);
 				ORK.Battle.FireHUDUpdate();
@@ -533,6 +591,7 @@ namespace VeldaRia.ORKFramework.UI
 				if (close)
 				{
 					this.isOpen = false;
+					this.CloseBox();
 				}
 				Schematic schematic = new Schematic(asset);
 				if (reopen)
@@ -560,6 +619,7 @@ namespace VeldaRia.ORKFramework.UI
 				if (close)
 				{
 					this.isOpen = false;
+					this.CloseBox();
 				}
 				if (reset)
 				{
@@ -624,6 +684,7 @@ namespace VeldaRia.ORKFramework.UI
 			this.targetHighlight.SetActiveShortcut(this.owner, shortcut);
 			this.SelectTarget(0);
 			this.isOpen = true;
+			this.ShowBox();
 			return true;
 		}
 
@@ -784,6 +845,7 @@ namespace VeldaRia.ORKFramework.UI
 			this.selectionCell = cell;
 			this.reopenAfterSelection = reopen;
 			this.isOpen = true;
+			this.CloseBox();
 		}
 
 		/// <summary>
@@ -799,6 +861,191 @@ namespace VeldaRia.ORKFramework.UI
 				return true;
 			}
 			return false;
+		}
+
+
+		/*
+		============================================================================
+		UI box control
+		============================================================================
+		*/
+
+		/// <summary>
+		/// Ticks the focused UI box (the battle menu's own Tick checks its entries).
+		/// </summary>
+		/// <param name="origin">The UI box.</param>
+		/// <returns><c>false</c>, the box's own keys are used.</returns>
+		bool IUIBoxControl.Tick(IUIBox origin)
+		{
+			return false;
+		}
+
+		/// <summary>
+		/// Ticks the unfocused UI box.
+		/// </summary>
+		/// <param name="origin">The UI box.</param>
+		/// <returns><c>false</c>, nothing is used while unfocused.</returns>
+		public virtual bool UnfocusedTick(IUIBox origin)
+		{
+			return false;
+		}
+
+		/// <summary>
+		/// Ticks the UI box while it can't be controlled.
+		/// </summary>
+		/// <param name="origin">The UI box.</param>
+		/// <returns><c>false</c>, nothing is used while not controlable.</returns>
+		public virtual bool NotControlableTick(IUIBox origin)
+		{
+			return false;
+		}
+
+		/// <summary>
+		/// Called when the UI box opened.
+		/// </summary>
+		/// <param name="origin">The UI box.</param>
+		public virtual void BoxOpened(IUIBox origin)
+		{
+		}
+
+		/// <summary>
+		/// Called when the UI box closed.
+		/// </summary>
+		/// <param name="origin">The UI box.</param>
+		public virtual void BoxClosed(IUIBox origin)
+		{
+			if (this.box == origin)
+			{
+				this.box = null;
+			}
+		}
+
+		/// <summary>
+		/// Called when the UI box gained focus.
+		/// </summary>
+		/// <param name="origin">The UI box.</param>
+		public virtual void FocusGained(IUIBox origin)
+		{
+		}
+
+		/// <summary>
+		/// Called when the UI box lost focus.
+		/// </summary>
+		/// <param name="origin">The UI box.</param>
+		public virtual void FocusLost(IUIBox origin)
+		{
+		}
+
+		/// <summary>
+		/// Called when clicked outside of the UI box.
+		/// </summary>
+		/// <param name="origin">The UI box.</param>
+		public virtual void OutOfBoxClicked(IUIBox origin)
+		{
+		}
+
+		/// <summary>
+		/// Gets if the ok button is visible.
+		/// </summary>
+		/// <param name="origin">The UI box.</param>
+		/// <returns><c>true</c>.</returns>
+		public virtual bool IsOkButtonVisible(IUIBox origin)
+		{
+			return true;
+		}
+
+		/// <summary>
+		/// Gets if the ok button is active.
+		/// </summary>
+		/// <param name="origin">The UI box.</param>
+		/// <returns><c>true</c> if the selected input is active.</returns>
+		public virtual bool IsOkButtonActive(IUIBox origin)
+		{
+			UIInputContent input = origin.GetInput(origin.SelectedIndex);
+			return input != null && input.IsActive;
+		}
+
+		/// <summary>
+		/// Called when the selected input is accepted.
+		/// </summary>
+		/// <param name="origin">The UI box.</param>
+		public virtual void Accepted(IUIBox origin)
+		{
+			this.InputAccepted(origin, origin.SelectedIndex);
+		}
+
+		/// <summary>
+		/// Gets if the cancel button is visible.
+		/// </summary>
+		/// <param name="origin">The UI box.</param>
+		/// <returns><c>true</c> if going back is possible.</returns>
+		public virtual bool IsCancelButtonVisible(IUIBox origin)
+		{
+			return this.IsCancelButtonActive(origin);
+		}
+
+		/// <summary>
+		/// Gets if the cancel button is active: a selection or sub menu is left, or the battle
+		/// system allows going back in the root.
+		/// </summary>
+		/// <param name="origin">The UI box.</param>
+		/// <returns><c>true</c> if going back is possible.</returns>
+		public virtual bool IsCancelButtonActive(IUIBox origin)
+		{
+			return this.IsSpecialTick || this.stack.Count > 0 ||
+				(ORK.Battle.System != null && ORK.Battle.System.settings.IsMenuBackAllowed);
+		}
+
+		/// <summary>
+		/// Called when the UI box is canceled: the battle menu goes back.
+		/// </summary>
+		/// <param name="origin">The UI box.</param>
+		public virtual void Canceled(IUIBox origin)
+		{
+			if (this.box == origin)
+			{
+				this.Back();
+			}
+		}
+
+		/// <summary>
+		/// Called when an input is accepted: its entry (or target) is accepted.
+		/// </summary>
+		/// <param name="origin">The UI box.</param>
+		/// <param name="index">The input index.</param>
+		public virtual void InputAccepted(IUIBox origin, int index)
+		{
+			if (this.box == origin)
+			{
+				if (BattleMenuMode.Target == this.mode)
+				{
+					this.AcceptTarget(index);
+				}
+				else
+				{
+					this.Accept(index);
+				}
+			}
+		}
+
+		/// <summary>
+		/// Called when an input is selected: its entry (or target) is selected.
+		/// </summary>
+		/// <param name="origin">The UI box.</param>
+		/// <param name="index">The input index.</param>
+		public virtual void InputSelected(IUIBox origin, int index)
+		{
+			if (this.box == origin)
+			{
+				if (BattleMenuMode.Target == this.mode)
+				{
+					this.SelectTarget(index);
+				}
+				else
+				{
+					this.Select(index);
+				}
+			}
 		}
 	}
 }
