@@ -91,16 +91,30 @@ namespace VeldaRia.ORKFramework
 			}
 			if (cell != null)
 			{
-				List<BattleGridCellComponent> cells = new List<BattleGridCellComponent>();
-				finder.GetPath(cell, false, ref cells);
-				List<GridPath.PathCell> path = new List<GridPath.PathCell>();
-				for (int i = 0; i < cells.Count; i++)
-				{
-					path.Add(new GridPath.PathCell(cells[i]));
-				}
-				action = new GridMoveAction(user, cell, null);
-				action.GridPath = new GridPath(action, user, path, finder.GetCost(cell));
+				action = GridMoveSettings.CreateMoveAction(finder, user, cell);
 			}
+		}
+
+		/// <summary>
+		/// Creates the move action of a combatant to a cell found by a path finder, with the path
+		/// to the cell and its move cost.
+		/// </summary>
+		/// <param name="finder">The path finder that found the cell.</param>
+		/// <param name="user">The combatant.</param>
+		/// <param name="cell">The cell moved to.</param>
+		/// <returns>The move action.</returns>
+		public static GridMoveAction CreateMoveAction(GridPathFinder finder, Combatant user, BattleGridCellComponent cell)
+		{
+			List<BattleGridCellComponent> cells = new List<BattleGridCellComponent>();
+			finder.GetPath(cell, false, ref cells);
+			List<GridPath.PathCell> path = new List<GridPath.PathCell>();
+			for (int i = 0; i < cells.Count; i++)
+			{
+				path.Add(new GridPath.PathCell(cells[i]));
+			}
+			GridMoveAction action = new GridMoveAction(user, cell, null);
+			action.GridPath = new GridPath(action, user, path, finder.GetCost(cell));
+			return action;
 		}
 
 		/// <summary>

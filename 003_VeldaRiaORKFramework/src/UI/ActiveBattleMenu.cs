@@ -849,16 +849,23 @@ namespace VeldaRia.ORKFramework.UI
 		}
 
 		/// <summary>
-		/// Accepts a cell of the current grid move selection: the owner moves there.
+		/// Accepts a cell of the current grid move selection: the owner moves there along its path,
+		/// if the cell is in the owner's move range (of the grid move shortcut's move range type).
 		/// </summary>
 		/// <param name="cell">The cell.</param>
 		/// <returns><c>true</c> if the move action was added.</returns>
 		public virtual bool AcceptGridMoveCell(BattleGridCellComponent cell)
 		{
-			if (BattleMenuMode.GridMove == this.mode && cell != null && cell.CanOccupy(this.owner))
+			if (BattleMenuMode.GridMove == this.mode && cell != null)
 			{
-				this.AddAction(new GridMoveAction(this.owner, cell, null));
-				return true;
+				GridMoveShortcut shortcut = this.selectionShortcut as GridMoveShortcut;
+				GridPathFinder finder = new GridPathFinder();
+				finder.CreateMoveRange(this.owner, shortcut != null ? shortcut.gridMove.moveRangeType : MoveRangeType.Current);
+				if (finder.availableTargets.Contains(cell))
+				{
+					this.AddAction(GridMoveSettings.CreateMoveAction(finder, this.owner, cell));
+					return true;
+				}
 			}
 			return false;
 		}
