@@ -1318,6 +1318,7 @@ namespace VeldaRia.ORKFramework
 				}
 				// Perform next actions
 				this.performingActions = false;
+				ORK.Battle.CheckBattleEnd();
 				if (ORK.Battle.Actions.Has())
 				{
 					this.PerformNextAction();
