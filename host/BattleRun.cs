@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine;
 using VeldaRia.Makinom;
 using VeldaRia.ORKFramework;
 
@@ -12,7 +11,8 @@ namespace Elsewhere.Host
 	/// player (the active group's leader, of the project's first faction) fights the project's
 	/// monster (of the second faction); both choose their base attack (the project's ability) by
 	/// their battle AI while the frames run. Each step is printed: the start, the turns, the actions,
-	/// the HP changes, who died and the outcome.
+	/// the HP changes, who died and the outcome. Start and Finish run a battle of another battle
+	/// system, or one where the player chooses through its battle menu.
 	/// </summary>
 	public static class BattleRun
 	{
@@ -27,6 +27,19 @@ namespace Elsewhere.Host
 		/// <returns>The battle's outcome.</returns>
 		public static BattleOutcome Run()
 		{
+			BattleSystem battleSystem = new BattleSystem("Turn Based");
+			battleSystem.settings = new TurnBasedBattleSystem();
+			return BattleRun.Finish(BattleRun.Start(battleSystem, true));
+		}
+
+		/// <summary>
+		/// Starts a battle of the battle system between the player and a new monster of the project's data.
+		/// </summary>
+		/// <returns>The monster.</returns>
+		/// <param name="battleSystem">The battle system.</param>
+		/// <param name="auto">The player's group battles automatically, otherwise the player chooses through its battle menu.</param>
+		public static Combatant Start(BattleSystem battleSystem, bool auto)
+		{
 			// the project's two factions are enemies of each other from the start
 			FactionSetting heroes = ORK.Factions.Get(0);
 			FactionSetting monsters = ORK.Factions.Get(1);
@@ -39,7 +52,7 @@ namespace Elsewhere.Host
 			// the combatants have no game objects: every combatant is in battle range
 			ORK.BattleSettings.battleRange.infinite = true;
 
-			// the player's group battles automatically (its battle AI chooses), the monster is of the monsters
+			// with auto the player's group battles automatically (its battle AI chooses), the monster is of the monsters
 			ORK.Game.ActiveGroup.Faction = heroes;
 			Combatant player = ORK.Game.ActiveGroup.Leader;
 			ORK.Game.ActiveGroup.JoinBattle(player);
@@ -62,13 +75,24 @@ namespace Elsewhere.Host
 			ORK.Battle.EnemyKilled += c => Console.WriteLine("Battle: enemy " + c.GetName() + " killed");
 			ORK.Battle.BattleEnded += () => Console.WriteLine("Battle: ended, outcome " + ORK.Battle.Outcome);
 
-			BattleSystem battleSystem = new BattleSystem("Turn Based");
-			battleSystem.settings = new TurnBasedBattleSystem();
 			ORK.Battle.StartBattle(null, battleSystem);
-			ORK.Battle.SetGroupAuto(player);
+			if (auto)
+			{
+				ORK.Battle.SetGroupAuto(player);
+			}
 			ORK.Battle.Join(player);
 			ORK.Battle.Join(monster);
+			return monster;
+		}
 
+		/// <summary>
+		/// Runs frames until the battle ended (at most MaxFrames) and returns its outcome (None if it didn't end).
+		/// </summary>
+		/// <returns>The battle's outcome.</returns>
+		/// <param name="monster">The monster.</param>
+		public static BattleOutcome Finish(Combatant monster)
+		{
+			Combatant player = ORK.Game.ActiveGroup.Leader;
 			int frames = 0;
 			while (ORK.Battle.IsBattleRunning() && frames < BattleRun.MaxFrames)
 			{

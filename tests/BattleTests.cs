@@ -2,14 +2,17 @@ using System.Collections.Generic;
 using Elsewhere.Host;
 using UnityEngine;
 using VeldaRia.Makinom;
+using VeldaRia.Makinom.Components;
+using VeldaRia.Makinom.UI;
 using VeldaRia.ORKFramework;
+using VeldaRia.ORKFramework.UI;
 using Xunit;
 
 namespace Elsewhere.Tests
 {
 	/// <summary>
-	/// The core's battles: an action's results on its targets and the turn based battle system
-	/// running a battle to its end.
+	/// The core's battles: an action's results on its targets, the turn based and active time
+	/// battle systems running a battle to its end, the gains, escaping and the battle menu's box.
 	/// </summary>
 	public class BattleTests
 	{
@@ -114,6 +117,131 @@ namespace Elsewhere.Tests
 			battleSystem.settings.Tick();
 			Assert.Equal(BattleOutcome.Victory, ORK.Battle.Outcome);
 			Assert.False(ORK.Battle.IsBattleRunning());
+		}
+
+		/// <summary>
+		/// Starts the core with the project data as the start program does, plus the status values
+		/// the test adds.
+		/// </summary>
+		private static void StartHost(params StatusValueSetting[] statusValues)
+		{
+			MakinomProjectAsset project = ProjectData.Create();
+			for (int i = 0; i < statusValues.Length; i++)
+			{
+				StatusValueAsset asset = ScriptableObject.CreateInstance<StatusValueAsset>();
+				asset.Settings = statusValues[i];
+				project.Add(asset);
+			}
+			Core.Start(project);
+			InventoryQuestRun.Run();
+		}
+
+		private static int HP(Combatant combatant)
+		{
+			return combatant.Status.Get(ORK.StatusValues.Get(0)).GetValue();
+		}
+
+		[Fact]
+		public void ActiveTimeBattleRunsToItsEnd()
+		{
+			BattleTests.StartHost();
+			BattleSystem battleSystem = new BattleSystem("Active Time");
+			ActiveTimeBattleSystem activeTime = new ActiveTimeBattleSystem();
+			activeTime.timeValue = new FloatValue<GameObjectSelection>(100);
+			battleSystem.settings = activeTime;
+			Combatant monster = BattleRun.Start(battleSystem, true);
+			monster.Status.Get(ORK.StatusValues.Get(0)).InitValue(30);
+
+			Assert.Equal(BattleOutcome.Victory, BattleRun.Finish(monster));
+			Assert.True(monster.Status.IsDead);
+			Assert.False(ORK.Game.ActiveGroup.Leader.Status.IsDead);
+			Assert.True(ORK.Battle.Turn >= 3);
+		}
+
+		[Fact]
+		public void VictoryHandsTheMonstersLootAndExperienceToThePlayer()
+		{
+			StatusValueSetting exp = new StatusValueSetting("EXP", ExperienceType.None);
+			BattleTests.StartHost(exp);
+			CombatantSetting monsterSetting = ORK.Combatants.Get(1);
+			monsterSetting.loot.lootOrigin = CombatantLootOrigin.StartInventory;
+			ItemGain<GameObjectSelection> potions = new ItemGain<GameObjectSelection>();
+			((ItemItemSelection)potions.item.settings).item = new AssetSelection<ItemAsset>(ORK.Items.GetAsset(0));
+			potions.quantityValue = new FloatValue<GameObjectSelection>(2);
+			monsterSetting.startInventory.item = new ItemGain<GameObjectSelection>[] { potions };
+			CombatantExperienceReward reward = new CombatantExperienceReward();
+			reward.status = new AssetSelection<StatusValueAsset>(ORK.StatusValues.GetAsset(2));
+			reward.rewardValue = new FloatValue<GameObjectSelection>(30);
+			monsterSetting.experienceReward = new CombatantExperienceReward[] { reward };
+			Combatant player = ORK.Game.ActiveGroup.Leader;
+
+			Assert.Equal(BattleOutcome.Victory, BattleRun.Run());
+			// the player took one potion before the battle
+			Assert.Equal(3, player.Inventory.GetCount(new ItemShortcut(ORK.Items.Get(0), 1)));
+			Assert.Equal(30, player.Status.Get(exp).GetValue());
+			Assert.False(ORK.Battle.Loot.Has);
+		}
+
+		[Fact]
+		public void EscapeEndsTheBattle()
+		{
+			BattleTests.StartHost();
+			EscapeChanceBonusType escapeChance = new EscapeChanceBonusType();
+			escapeChance.bonus = 100;
+			Combatant player = ORK.Game.ActiveGroup.Leader;
+			player.Setting.bonus.useCustomBonus = true;
+			player.Setting.bonus.custom = new StatusBonusSetting();
+			player.Setting.bonus.custom.bonus = new StatusBonusSelection[] { StatusBonusSelection.Create(escapeChance) };
+			player.Status.ResetStatus(false);
+			BattleSystem battleSystem = new BattleSystem("Turn Based");
+			battleSystem.settings = new TurnBasedBattleSystem();
+			Combatant monster = BattleRun.Start(battleSystem, false);
+			player.Actions.AddNextAction(new EscapeAction(player), NextBattleActionChange.Add);
+
+			Assert.Equal(BattleOutcome.Escape, BattleRun.Finish(monster));
+			Assert.False(player.Battle.InBattle);
+			Assert.False(monster.Status.IsDead);
+		}
+
+		[Fact]
+		public void BattleMenuChoicesAreMadeThroughItsUIBox()
+		{
+			BattleTests.StartHost();
+			Combatant player = ORK.Game.ActiveGroup.Leader;
+			player.Abilities.Learn(new AbilityShortcut(ORK.Abilities.Get(0), 1, AbilityState.None), false, false);
+			BattleMenu menu = new BattleMenu("Battle Menu");
+			DefendBattleMenuItem defend = new DefendBattleMenuItem();
+			defend.useActionInfo = true;
+			menu.item = new BattleMenuItem[] { new BattleMenuItem(new AbilityBattleMenuItem()), new BattleMenuItem(defend) };
+			BattleMenuAsset menuAsset = ScriptableObject.CreateInstance<BattleMenuAsset>();
+			menuAsset.Settings = menu;
+			BattleSystem battleSystem = new BattleSystem("Turn Based");
+			battleSystem.settings = new TurnBasedBattleSystem();
+			battleSystem.battleMenu = new AssetSelection<BattleMenuAsset>(menuAsset);
+			Combatant monster = BattleRun.Start(battleSystem, false);
+			EngineHost.Frame(Program.FrameTime);
+
+			// the player's turn: the menu's box shows ability and defend; ability, then the
+			// attack, then the monster as target are accepted through the box
+			UIBoxComponent box = (UIBoxComponent)Maki.UI.Focus;
+			Assert.Equal(2, box.Inputs.Count);
+			box.Accept();
+			Assert.Equal("Attack", ((UIButtonInputContent)box.Inputs[0]).Content.GetName());
+			box.Accept();
+			Assert.Equal(monster.GetName(), ((UIButtonInputContent)box.Inputs[0]).Content.GetName());
+			box.Accept();
+			Assert.False(box.IsOpen);
+			Program.RunFrames(5);
+			Assert.Equal(90, BattleTests.HP(monster));
+			Assert.Equal(90, BattleTests.HP(player));
+
+			// the next turn: defend halves the monster's attack until the player's next turn
+			box = (UIBoxComponent)Maki.UI.Focus;
+			box.SelectInput(1, false);
+			box.Accept();
+			Program.RunFrames(5);
+			Assert.Equal(85, BattleTests.HP(player));
+			Assert.False(player.Battle.Defending);
 		}
 
 		[Fact]
