@@ -755,12 +755,14 @@ namespace VeldaRia.ORKFramework.UI
 		}
 
 		/// <summary>
-		/// Stops the current target or grid selection; the previous menu is shown again.
+		/// Stops the current target or grid selection; the previous menu is shown again (its box
+		/// closes, a reopened menu shows its entries in a new one).
 		/// </summary>
 		public virtual void StopTargetSelection()
 		{
 			if (this.IsSpecialTick)
 			{
+				this.CloseBox();
 				this.rayAction = null;
 				this.targets = new List<Combatant>();
 				this.selectionCell = null;
