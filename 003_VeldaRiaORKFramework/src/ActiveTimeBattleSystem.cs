@@ -1318,6 +1318,7 @@ namespace VeldaRia.ORKFramework
 				}
 				// Perform next actions
 				this.performingActions = false;
+				ORK.Battle.CheckBattleEnd();
 				if (ORK.Battle.Actions.Has())
 				{
 					this.PerformNextAction();
@@ -1398,6 +1399,12 @@ namespace VeldaRia.ORKFramework
 					}
 				}
 				this.CheckActionEffects(action, false);
+				// The turn ends when the actions the combatant chose are done
+				if (action.User.Actions.Count == 0 &&
+					!action.IsType(ActionType.CounterAttack) && !action.autoAttackFlag)
+				{
+					this.CombatantTurnEnded(action.User);
+				}
 			}
 		}
 

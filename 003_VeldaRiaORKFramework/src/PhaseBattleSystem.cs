@@ -152,20 +152,6 @@ namespace VeldaRia.ORKFramework
 		}
 
 		/// <summary>
-		/// Starts the next phase; the turn counter only increases when the first faction's phase
-		/// starts again.
-		/// </summary>
-		protected override void NewTurn()
-		{
-			int turn = ORK.Battle.Turn;
-			base.NewTurn();
-			if (this.phasedFactions.Count > 1)
-			{
-				ORK.Battle.Turn = turn;
-			}
-		}
-
-		/// <summary>
 		/// The next phase started: the battle turn only changes when the first faction's phase
 		/// starts again; the status effects of the combatants in battle check the phase start.
 		/// </summary>

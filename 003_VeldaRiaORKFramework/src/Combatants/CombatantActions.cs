@@ -279,7 +279,7 @@ namespace VeldaRia.ORKFramework.Combatants
 			this.isPreChoosing = false;
 			if (this.owner.Battle.InBattle)
 			{
-				if (!this.owner.Battle.CheckActionCost(0) || action.endTurnFlag)
+				if (!ORK.Battle.System.settings.CanChoose(this.owner) || action.endTurnFlag)
 				{
 					this.FinishedChoosing = true;
 				}
@@ -293,12 +293,25 @@ namespace VeldaRia.ORKFramework.Combatants
 		}
 
 		/// <summary>
-		/// Called when a chosen action was performed (or removed): it's no longer chosen.
+		/// Called when a chosen action was performed (or removed): it's no longer chosen. The next
+		/// queued action is fired; when none is left, the actions of the turn are done and the
+		/// combatant can choose again.
 		/// </summary>
 		/// <param name="action">The action.</param>
 		public virtual void ActionDone(BaseAction action)
 		{
-			this.chosen.Remove(action);
+			if (this.chosen.Remove(action))
+			{
+				if (this.queue.Count > 0)
+				{
+					this.DequeueAction();
+				}
+				else if (this.chosen.Count == 0)
+				{
+					this.Fired = false;
+					this.FinishedChoosing = false;
+				}
+			}
 			if (this.current == action)
 			{
 				this.Current = null;
@@ -388,7 +401,7 @@ namespace VeldaRia.ORKFramework.Combatants
 		/// The combatant starts choosing its actions: a next action is used, AI controlled combatants
 		/// choose by AI, others open their battle menu.
 		/// </summary>
-		/// <param name="newTurn">True, if a new turn starts (the chosen actions are reset).</param>
+		/// <param name="newTurn">True, if a new turn starts (the chosen actions are reset, defending ends).</param>
 		/// <param name="openMenu">True, if the battle menu is opened for player controlled combatants.</param>
 		public virtual void ChooseAccess(bool newTurn, bool openMenu)
 		{
@@ -398,6 +411,7 @@ namespace VeldaRia.ORKFramework.Combatants
 				this.FinishedChoosing = false;
 				this.Fired = false;
 				this.owner.Battle.UsedActionBar = 0;
+				this.owner.Battle.Defending = false;
 			}
 			if (this.BlockActionUse)
 			{
@@ -427,12 +441,13 @@ namespace VeldaRia.ORKFramework.Combatants
 		/// <summary>
 		/// The combatant chooses its action by its AI.
 		/// </summary>
-		/// <param name="newTurn">True, if a new turn starts.</param>
+		/// <param name="newTurn">True, if a new turn starts (defending ends).</param>
 		public virtual void ChooseAutoAccess(bool newTurn)
 		{
 			if (newTurn)
 			{
 				this.FinishedChoosing = false;
+				this.owner.Battle.Defending = false;
 			}
 			BaseAction action = this.owner.AI.GetAction();
 			if (action != null)
