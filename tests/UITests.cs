@@ -1,5 +1,9 @@
+using System.Linq;
 using Elsewhere.Host;
 using UnityEngine;
+using VeldaRia.Makinom;
+using VeldaRia.Makinom.Components;
+using VeldaRia.Makinom.UI;
 using VeldaRia.ORKFramework;
 using VeldaRia.ORKFramework.UI;
 using Xunit;
@@ -12,6 +16,12 @@ namespace Elsewhere.Tests
 	/// </summary>
 	public class UITests
 	{
+		private static string[] OpenBoxTexts()
+		{
+			return Object.FindObjectsOfType<UIBoxComponent>().Where(box => box.IsOpen && box.Content != null)
+				.Select(box => box.Content.mainContent.text).ToArray();
+		}
+
 		[Fact]
 		public void TheUISystemUsesTheUnityUITypesOfItsExtension()
 		{
@@ -26,6 +36,30 @@ namespace Elsewhere.Tests
 			Assert.IsType<UnityUIResearchItemSettings>(new UIResearchItemSettings().settings);
 			Assert.IsType<UnityUIBattleActionsHUDSettings>(new BattleActionsHUDSetting().settings);
 			Assert.IsType<UnityUICombatantHUDSettings>(new CombatantHUDSetting().settings);
+		}
+
+		[Fact]
+		public void AQueuedNotificationOpensWhenTheShownOneCloses()
+		{
+			MakinomProjectAsset project = ProjectData.Create();
+			QuestTaskAsset taskAsset = ScriptableObject.CreateInstance<QuestTaskAsset>();
+			taskAsset.Settings = new QuestTaskSetting("Find the key");
+			taskAsset.Settings.quest.SetAsset(project.GetAssets<QuestAsset>()[0]);
+			taskAsset.Settings.finishQuest = true;
+			taskAsset.Settings.autoActivate = true;
+			project.Add(taskAsset);
+			Core.Start(project);
+			ORK.QuestSettings.notifications.taskFinished.show = true;
+			ORK.QuestSettings.notifications.questFinished.show = true;
+			ORK.Game.Quests.AddQuest(ORK.Quests.Get(0), false, false, false);
+
+			ORK.Game.Quests.GetTask(taskAsset.Settings).SetFinished(ORK.Game.ActiveGroup.Leader, true, false, false, true);
+			Assert.Contains("Find the key finished", UITests.OpenBoxTexts());
+			Assert.DoesNotContain("First Steps finished", UITests.OpenBoxTexts());
+
+			Program.RunFrames(200);
+			Assert.DoesNotContain("Find the key finished", UITests.OpenBoxTexts());
+			Assert.Contains("First Steps finished", UITests.OpenBoxTexts());
 		}
 	}
 }

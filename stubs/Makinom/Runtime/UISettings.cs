@@ -1710,6 +1710,8 @@ namespace VeldaRia.Makinom
 
 		private Dictionary<string, List<IUIBox>> queues = new Dictionary<string, List<IUIBox>>();
 
+		private Dictionary<string, List<IUIBox>> waiting = new Dictionary<string, List<IUIBox>>();
+
 		public NotificationQueueSettings()
 		{
 		}
@@ -1740,16 +1742,8 @@ namespace VeldaRia.Makinom
 			{
 				return;
 			}
-			List<IUIBox> queue;
-			if(!this.queues.TryGetValue(key, out queue))
-			{
-				queue = new List<IUIBox>();
-				this.queues.Add(key, queue);
-			}
-			queue.RemoveAll(delegate(IUIBox entry)
-			{
-				return entry.IsClosingOrClosed && entry != box;
-			});
+			List<IUIBox> queue = NotificationQueueSettings.GetList(this.queues, key);
+			List<IUIBox> waiting = NotificationQueueSettings.GetList(this.waiting, key);
 			if(NotificationQueueType.Replace == this.queueType)
 			{
 				for(int i = 0; i < queue.Count; i++)
@@ -1757,24 +1751,56 @@ namespace VeldaRia.Makinom
 					queue[i].Close();
 				}
 				queue.Clear();
+				waiting.Clear();
 			}
-			queue.Add(box);
-			Maki.UI.AddNotification(key, box);
-			int open = 0;
-			for(int i = 0; i < queue.Count; i++)
+			waiting.Add(box);
+			this.OpenWaiting(key);
+		}
+
+		private static List<IUIBox> GetList(Dictionary<string, List<IUIBox>> lists, string key)
+		{
+			List<IUIBox> list;
+			if(!lists.TryGetValue(key, out list))
 			{
-				if(queue[i].IsOpen && queue[i] != box)
-				{
-					open++;
-				}
+				list = new List<IUIBox>();
+				lists.Add(key, list);
 			}
-			if(open < Math.Max(1, this.maxDisplayCount) && !Maki.UI.NotificationsPaused)
+			return list;
+		}
+
+		/// <summary>
+		/// Opens the waiting boxes of a key while fewer than the most notifications are shown;
+		/// boxes still waiting are opened when a box closes.
+		/// </summary>
+		private void OpenWaiting(string key)
+		{
+			List<IUIBox> queue = this.queues[key];
+			List<IUIBox> waiting = this.waiting[key];
+			queue.RemoveAll(delegate(IUIBox entry)
 			{
+				return entry.IsClosingOrClosed;
+			});
+			while(waiting.Count > 0 && queue.Count < Math.Max(1, this.maxDisplayCount) && !Maki.UI.NotificationsPaused)
+			{
+				IUIBox box = waiting[0];
+				waiting.RemoveAt(0);
+				queue.Add(box);
+				Maki.UI.AddNotification(key, box);
 				box.Open();
 			}
-			else
+			if(waiting.Count > 0)
 			{
-				box.CloseImmediately();
+				Maki.UI.UIClosed -= this.BoxClosed;
+				Maki.UI.UIClosed += this.BoxClosed;
+			}
+		}
+
+		private void BoxClosed(IUIBase closed)
+		{
+			Maki.UI.UIClosed -= this.BoxClosed;
+			foreach(string key in new List<string>(this.waiting.Keys))
+			{
+				this.OpenWaiting(key);
 			}
 		}
 	}
