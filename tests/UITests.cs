@@ -5,6 +5,7 @@ using VeldaRia.Makinom;
 using VeldaRia.Makinom.Components;
 using VeldaRia.Makinom.UI;
 using VeldaRia.ORKFramework;
+using VeldaRia.ORKFramework.Components;
 using VeldaRia.ORKFramework.UI;
 using Xunit;
 
@@ -60,6 +61,38 @@ namespace Elsewhere.Tests
 			Program.RunFrames(200);
 			Assert.DoesNotContain("Find the key finished", UITests.OpenBoxTexts());
 			Assert.Contains("First Steps finished", UITests.OpenBoxTexts());
+		}
+
+		[Fact]
+		public void AnAutoDisplayHUDShowsThePlayersHPAndRefreshesItsText()
+		{
+			MakinomProjectAsset project = ProjectData.Create();
+			HUDSetting hud = new HUDSetting();
+			hud.autoDisplay = true;
+			CombatantHUDSetting player = new CombatantHUDSetting();
+			player.player = true;
+			player.onlyLeader = true;
+			hud.settings = player;
+			GameObject prefab = new GameObject("Combatant HUD");
+			prefab.SetActive(false);
+			prefab.AddComponent<HUDContentProviderComponent>();
+			GameObject hp = new GameObject("HP");
+			hp.transform.SetParent(prefab.transform);
+			hp.AddComponent<HUDStatusValueContentProviderComponent>().settings.statusValue.SetAsset(project.GetAssets<StatusValueAsset>()[0]);
+			hp.AddComponent<ORK_HUDStatusTextContentComponent>().settings.settings = new StatusValueHUDStatusTextType();
+			((UnityUICombatantHUDSettings)player.settings).prefab.SetAsset(prefab);
+			ProjectData.Add<HUDAsset, HUDSetting>(project, hud);
+			Core.Start(project);
+			Maki.Game.NewGame(true, false);
+			InventoryQuestRun.Run();
+
+			Program.RunFrames(3);
+			ORK_HUDStatusTextContentComponent text = Object.FindObjectsOfType<ORK_HUDStatusTextContentComponent>()
+				.Single(component => component.gameObject.activeInHierarchy);
+			Assert.Equal("HP 100", text.text);
+
+			ORK.Game.ActiveGroup.Leader.Status.Get(ORK.StatusValues.Get(0)).AddValue(-7, false, true, false, false, false, false, false);
+			Assert.Equal("HP 93", text.text);
 		}
 	}
 }

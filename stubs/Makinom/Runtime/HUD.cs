@@ -1,6 +1,8 @@
 // Stand-in for the base framework (VeldaRia.Makinom): HUDs. A HUD setting creates a HUD instance
-// that ticks with Maki.Instance, opens its HUD while it is visible and closes it when not; HUDs
-// keep their user, position and open state. Nothing is drawn.
+// that ticks with Maki.Instance, opens its HUD while it is visible and closes it when not (the
+// project's HUDs set to display automatically get their instance on the first frame after the
+// project loaded); HUDs keep their user, position and open state and hand the user to their
+// prefab's content provider. Nothing is drawn.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -145,6 +147,8 @@ namespace VeldaRia.Makinom.UI
 	{
 		private List<HUDSetting> huds = new List<HUDSetting>();
 
+		private List<HUDInstance> instances = new List<HUDInstance>();
+
 		/// <summary>
 		/// The number of HUDs.
 		/// </summary>
@@ -173,17 +177,44 @@ namespace VeldaRia.Makinom.UI
 		}
 
 		/// <summary>
-		/// Takes the HUDs of a project.
+		/// Takes the HUDs of a project (removing the instances of the HUDs before); the HUDs set to
+		/// display automatically get their instances on the next frame, when the game is initialized.
 		/// </summary>
 		public void Load(MakinomProjectAsset project)
 		{
 			this.huds.Clear();
+			for(int i = 0; i < this.instances.Count; i++)
+			{
+				this.instances[i].Remove();
+			}
+			this.instances.Clear();
 			if(project != null)
 			{
 				List<HUDAsset> assets = project.GetAssets<HUDAsset>();
 				for(int i = 0; i < assets.Count; i++)
 				{
 					this.Add(assets[i].Settings);
+				}
+			}
+			Maki.Instance.Tick -= this.CreateInstances;
+			Maki.Instance.Tick += this.CreateInstances;
+		}
+
+		/// <summary>
+		/// Creates the instances of the HUDs set to display automatically.
+		/// </summary>
+		private void CreateInstances()
+		{
+			Maki.Instance.Tick -= this.CreateInstances;
+			for(int i = 0; i < this.huds.Count; i++)
+			{
+				if(this.huds[i].autoDisplay && this.huds[i].settings != null && this.huds[i].settings.UseAutoCreate)
+				{
+					HUDInstance instance = this.huds[i].CreateInstance();
+					if(instance != null)
+					{
+						this.instances.Add(instance);
+					}
 				}
 			}
 		}
@@ -678,7 +709,25 @@ namespace VeldaRia.Makinom
 
 		public UIBaseLayout Layout { get; set; }
 
-		public object User { get; set; }
+		private object user;
+
+		/// <summary>
+		/// The user; the content provider of the HUD's game object gets it (with the input ID).
+		/// </summary>
+		public object User
+		{
+			get { return this.user; }
+			set
+			{
+				this.user = value;
+				VeldaRia.Makinom.Components.HUDContentProviderComponent provider = this.Prefab != null ?
+					this.Prefab.GetComponent<VeldaRia.Makinom.Components.HUDContentProviderComponent>() : null;
+				if(provider != null)
+				{
+					provider.Init(value, this.InputID);
+				}
+			}
+		}
 
 		public Vector2 ScreenOffset { get; set; }
 
@@ -708,8 +757,8 @@ namespace VeldaRia.Makinom
 
 		public void Init(object user, int inputID)
 		{
-			this.User = user;
 			this.InputID = inputID;
+			this.User = user;
 		}
 
 		public void Open()

@@ -406,10 +406,53 @@ namespace VeldaRia.Makinom.Components
 		/// </summary>
 		public string text = "";
 
+		private DataCall registeredCall;
+
+		private List<VariableHandler> unregisterHandlers;
+
+		private bool isTimeUpdate = false;
+
+		/// <summary>
+		/// Registers the text settings with the provider's call (again when the user changed) and
+		/// shows the text.
+		/// </summary>
 		public override void UpdateContent()
 		{
-			UIText content = this.contentProvider != null ? this.settings.GetContent(this.contentProvider.DataCall) : null;
+			DataCall call = this.contentProvider != null ? this.contentProvider.DataCall : null;
+			if(call != this.registeredCall)
+			{
+				this.UnregisterText();
+				if(call != null)
+				{
+					this.settings.Register(call, this.TextChanged, ref this.unregisterHandlers, ref this.isTimeUpdate);
+					this.registeredCall = call;
+				}
+			}
+			this.TextChanged();
+		}
+
+		/// <summary>
+		/// Shows the text of the settings for the registered call (called when its values change).
+		/// </summary>
+		protected virtual void TextChanged()
+		{
+			UIText content = this.registeredCall != null ? this.settings.GetContent(this.registeredCall) : null;
 			this.text = content != null ? content.text : "";
+		}
+
+		private void UnregisterText()
+		{
+			if(this.registeredCall != null)
+			{
+				this.settings.Unregister(this.registeredCall, this.TextChanged, ref this.unregisterHandlers);
+				this.registeredCall = null;
+			}
+		}
+
+		public override void Unregister()
+		{
+			base.Unregister();
+			this.UnregisterText();
 		}
 	}
 
