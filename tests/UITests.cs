@@ -1,5 +1,6 @@
 using System.Linq;
 using Elsewhere.Host;
+using Elsewhere.UI;
 using UnityEngine;
 using VeldaRia.Makinom;
 using VeldaRia.Makinom.Components;
@@ -93,6 +94,40 @@ namespace Elsewhere.Tests
 
 			ORK.Game.ActiveGroup.Leader.Status.Get(ORK.StatusValues.Get(0)).AddValue(-7, false, true, false, false, false, false, false);
 			Assert.Equal("HP 93", text.text);
+		}
+
+		/// <summary>
+		/// The player's item added notification in its own UI box, the box asset holding the prefab.
+		/// </summary>
+		private static InventoryNotification NotificationInOwnBox(GameObject prefab)
+		{
+			UIBoxAsset boxAsset = ScriptableObject.CreateInstance<UIBoxAsset>();
+			boxAsset.Settings = new UIBoxSetting();
+			boxAsset.Settings.prefab.SetAsset(prefab);
+			InventoryNotification added = ORK.InventorySettings.notifications.itemAdded;
+			added.show = true;
+			added.ownBox = true;
+			added.box = new NotificationBoxSettings();
+			added.box.uiBox.box.SetAsset(boxAsset);
+			return added;
+		}
+
+		[Fact]
+		public void ANotificationBoxIsBuiltFromItsUIBoxPrefab()
+		{
+			Core.Start(ProjectData.Create());
+			GameObject prefab = new GameObject("Guarded Box");
+			prefab.SetActive(false);
+			prefab.AddComponent<GuardedUIBoxComponent>();
+			UITests.NotificationInOwnBox(prefab);
+			InventoryQuestRun.Run();
+			ORK.Game.ActiveGroup.Leader.Inventory.showNotifications = true;
+
+			ORK.Game.ActiveGroup.Leader.Inventory.Add(new ItemShortcut(ORK.Items.Get(0), 1), true, false, false);
+
+			GuardedUIBoxComponent box = Object.FindObjectsOfType<GuardedUIBoxComponent>().Single(component => component.IsOpen);
+			Assert.Equal("Potion (1) added", box.Content.mainContent.text);
+			Assert.NotSame(prefab, box.gameObject);
 		}
 	}
 }

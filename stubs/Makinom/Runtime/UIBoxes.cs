@@ -805,6 +805,12 @@ namespace VeldaRia.Makinom
 		/// </summary>
 		public UIBoxAudioSettings audio = new UIBoxAudioSettings();
 
+		/// <summary>
+		/// The box's prefab: a box is created as its instance (the UI box component on it is the
+		/// box); without a prefab a plain box is created.
+		/// </summary>
+		public AssetSource<GameObject> prefab = new AssetSource<GameObject>();
+
 		public UIBoxSetting()
 		{
 		}
@@ -1016,11 +1022,19 @@ namespace VeldaRia.Makinom.Components
 		public Vector3 Offset;
 
 		/// <summary>
-		/// Creates a UI box on a new game object.
+		/// Creates a UI box as an instance of the settings' prefab (active), or on a new game object
+		/// without a prefab; the UI box component on it is used, or added when it has none.
 		/// </summary>
 		public static UIBoxComponent Create(UIBoxSetting settings, GameObject parent)
 		{
-			UIBoxComponent box = new GameObject("UIBox").AddComponent<UIBoxComponent>();
+			GameObject prefab = settings != null ? settings.prefab.StoredAsset : null;
+			GameObject gameObject = prefab != null ? UnityEngine.Object.Instantiate(prefab) : new GameObject("UIBox");
+			gameObject.SetActive(true);
+			UIBoxComponent box = gameObject.GetComponent<UIBoxComponent>();
+			if(box == null)
+			{
+				box = gameObject.AddComponent<UIBoxComponent>();
+			}
 			box.Init(settings);
 			box.ParentObject = parent;
 			return box;
