@@ -781,6 +781,10 @@ namespace VeldaRia.Makinom
 					UnityEngine.Object.Destroy(this.Prefab);
 					this.Prefab = null;
 				}
+				else if(this.Prefab != null)
+				{
+					this.Prefab.SetActive(false);
+				}
 			}
 		}
 
