@@ -113,13 +113,24 @@ namespace Elsewhere.Tests
 		}
 
 		[Fact]
-		public void ANotificationBoxIsBuiltFromItsUIBoxPrefab()
+		public void ANotificationBoxIsBuiltFromItsUIBoxPrefabAndShowsThePortrait()
 		{
 			Core.Start(ProjectData.Create());
+			PortraitTypeAsset type = ScriptableObject.CreateInstance<PortraitTypeAsset>();
+			TypePrefabViewPortrait portrait = new TypePrefabViewPortrait();
+			portrait.portraitType.SetAsset(type);
+			portrait.portrait = new Portrait();
+			portrait.portrait.sprite = Sprite.Create(new Texture2D(2, 2), new Rect(0, 0, 2, 2), Vector2.zero);
+			ORK.Items.Get(0).portrait = new TypePrefabViewPortrait[] { portrait };
 			GameObject prefab = new GameObject("Guarded Box");
 			prefab.SetActive(false);
 			prefab.AddComponent<GuardedUIBoxComponent>();
-			UITests.NotificationInOwnBox(prefab);
+			GameObject speaker = new GameObject("Speaker");
+			speaker.transform.SetParent(prefab.transform);
+			speaker.AddComponent<StandingPortraitSlot>().sprite = speaker.AddComponent<UnityEngine.UI.Image>();
+			InventoryNotification added = UITests.NotificationInOwnBox(prefab);
+			added.showPortrait = true;
+			added.portraitType = new AssetSelection<PortraitTypeAsset>(type);
 			InventoryQuestRun.Run();
 			ORK.Game.ActiveGroup.Leader.Inventory.showNotifications = true;
 
@@ -127,7 +138,9 @@ namespace Elsewhere.Tests
 
 			GuardedUIBoxComponent box = Object.FindObjectsOfType<GuardedUIBoxComponent>().Single(component => component.IsOpen);
 			Assert.Equal("Potion (1) added", box.Content.mainContent.text);
-			Assert.NotSame(prefab, box.gameObject);
+			StandingPortraitSlot slot = box.GetComponentInChildren<StandingPortraitSlot>();
+			Assert.Same(portrait, slot.CurrentPortrait);
+			Assert.Same(portrait.portrait.sprite, slot.sprite.sprite);
 		}
 	}
 }

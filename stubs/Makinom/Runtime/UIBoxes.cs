@@ -1652,9 +1652,26 @@ namespace VeldaRia.Makinom.Components
 			}
 		}
 
+		/// <summary>
+		/// Sets the portrait: the box's portrait components show it, each the main portrait or
+		/// the additional portrait of its content ID (null: none).
+		/// </summary>
 		public void SetPortrait(UIPortrait portrait)
 		{
 			this.Portrait = portrait;
+			foreach(UIPortraitComponent component in this.GetComponentsInChildren<UIPortraitComponent>(true))
+			{
+				IPortrait shown = null;
+				if(portrait != null && component.contentID == "")
+				{
+					shown = portrait.Portrait;
+				}
+				else if(portrait != null)
+				{
+					portrait.AdditionalByID.TryGetValue(component.contentID, out shown);
+				}
+				component.SetPortrait(shown);
+			}
 		}
 
 		/// <summary>

@@ -666,18 +666,22 @@ namespace VeldaRia.Makinom.Components
 		public RawImage texture;
 
 		/// <summary>
+		/// In a UI box: the content ID of the additional portrait shown (empty: the main portrait).
+		/// </summary>
+		public string contentID = "";
+
+		/// <summary>
 		/// Shows a portrait (null: none).
 		/// </summary>
 		public virtual void SetPortrait(IPortrait portrait)
 		{
-			Portrait image = portrait as Portrait;
 			if(this.sprite != null)
 			{
-				this.sprite.sprite = image != null ? image.Sprite : null;
+				this.sprite.sprite = portrait != null ? portrait.Sprite : null;
 			}
 			if(this.texture != null)
 			{
-				this.texture.texture = image != null ? image.Texture : null;
+				this.texture.texture = portrait != null ? portrait.Texture : null;
 			}
 		}
 	}
