@@ -1,6 +1,9 @@
 using System.Collections.Generic;
 using Elsewhere.Host;
+using UnityEngine;
+using VeldaRia.Makinom;
 using VeldaRia.ORKFramework;
+using VeldaRia.ORKFramework.Components;
 using Xunit;
 
 namespace Elsewhere.Tests
@@ -14,7 +17,7 @@ namespace Elsewhere.Tests
 		[Fact]
 		public void UsingRemovingSplittingAndMergingFindTheRightStack()
 		{
-			VeldaRia.Makinom.MakinomProjectAsset project = ProjectData.Create();
+			MakinomProjectAsset project = ProjectData.Create();
 			ProjectData.Add<ItemAsset, Item>(project, new Item("Fang"));
 			Core.Start(project);
 			Combatant hero = ORK.Access.Combatant.CreateInstance(ORK.Combatants.Get(0), new Group(), false, false);
@@ -45,7 +48,7 @@ namespace Elsewhere.Tests
 		[Fact]
 		public void ACombatantHoldsTwoStatusEffectsAtOnce()
 		{
-			VeldaRia.Makinom.MakinomProjectAsset project = ProjectData.Create();
+			MakinomProjectAsset project = ProjectData.Create();
 			ProjectData.Add<StatusEffectAsset, StatusEffectSetting>(project, new StatusEffectSetting("Poison"));
 			ProjectData.Add<StatusEffectAsset, StatusEffectSetting>(project, new StatusEffectSetting("Regen"));
 			Core.Start(project);
@@ -57,6 +60,42 @@ namespace Elsewhere.Tests
 			Assert.Equal(2, hero.Status.Effects.Count);
 			Assert.NotNull(hero.Status.Effects.Get(ORK.StatusEffects.Get(0)));
 			Assert.NotNull(hero.Status.Effects.Get(ORK.StatusEffects.Get(1)));
+		}
+
+		/// <summary>
+		/// An item collector of Potions at a position.
+		/// </summary>
+		private static void CreateCollector(ItemAsset potion, float x, int quantity)
+		{
+			ItemCollector collector = new GameObject("Collector").AddComponent<ItemCollector>();
+			collector.transform.position = new Vector3(x, 0, 0);
+			ItemGain<GameObjectSelection> gain = new ItemGain<GameObjectSelection>();
+			((ItemItemSelection)gain.item.settings).item.SetAsset(potion);
+			gain.quantityValue = new FloatValue<GameObjectSelection>(quantity);
+			collector.settings.item = new ItemGain<GameObjectSelection>[] { gain };
+		}
+
+		[Fact]
+		public void TheInteractionKeyStartsTheNearestItemCollectorInRange()
+		{
+			MakinomProjectAsset project = ProjectData.Create();
+			InputKeyAsset key = ProjectData.Add<InputKeyAsset, InputKey>(project, new InputKey());
+			key.Settings.binding = new KeyCodeInputIDKeySetting { positiveKey = KeyCode.E };
+			Core.Start(project);
+			Maki.GameControls.interaction.interactionKey.SetAsset(key);
+			InventoryQuestRun.Run();
+			ORK.Control.ControlledPlayer = new GameObject("Hero");
+			ORK.Control.ControlledPlayer.transform.position = new Vector3(1000, 0, 0);
+			ItemAsset potion = project.GetAssets<ItemAsset>()[0];
+			InventoryEffectTests.CreateCollector(potion, 1001.5f, 5);
+			InventoryEffectTests.CreateCollector(potion, 1001, 2);
+			InventoryEffectTests.CreateCollector(potion, 997, 7);
+
+			EngineHost.PressKey(KeyCode.E);
+			Program.RunFrames(2);
+			EngineHost.ReleaseKey(KeyCode.E);
+
+			Assert.Equal(3, ORK.Game.ActiveGroup.Leader.Inventory.GetCount(new ItemShortcut(ORK.Items.Get(0), 1)));
 		}
 	}
 }

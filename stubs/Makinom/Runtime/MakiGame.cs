@@ -435,6 +435,8 @@ namespace VeldaRia.Makinom
 			{
 				private static List<GameObject> controllers = new List<GameObject>();
 
+				private static bool keyHeld = false;
+
 				/// <summary>
 				/// The currently selected interaction.
 				/// </summary>
@@ -478,6 +480,38 @@ namespace VeldaRia.Makinom
 				public static void RemoveInteractionControllersFrom(GameObject gameObject)
 				{
 					Interactions.controllers.Remove(gameObject);
+				}
+
+				/// <summary>
+				/// Called each frame: when the interaction key is pressed (and player control isn't
+				/// blocked), starts the interaction component (started by the interact input) nearest
+				/// to an active interaction controller within the controllers' range.
+				/// </summary>
+				public static void Tick()
+				{
+					bool held = InputKey.GetButton(Maki.GameControls.interaction.interactionKey.StoredAsset);
+					if(held && !Interactions.keyHeld && !Maki.Control.Blocked)
+					{
+						BaseInteractionComponent nearest = null;
+						float distance = Maki.GameControls.interaction.interactionController.range;
+						foreach(BaseInteractionComponent interaction in UnityEngine.Object.FindObjectsOfType<BaseInteractionComponent>())
+						{
+							for(int i = 0; interaction.enabled && interaction.startSettings.interactStartSetting.isInteract && i < Interactions.controllers.Count; i++)
+							{
+								if(Interactions.controllers[i] != null && Interactions.controllers[i].activeInHierarchy &&
+									Vector3.Distance(Interactions.controllers[i].transform.position, interaction.transform.position) <= distance)
+								{
+									nearest = interaction;
+									distance = Vector3.Distance(Interactions.controllers[i].transform.position, interaction.transform.position);
+								}
+							}
+						}
+						if(nearest != null)
+						{
+							nearest.Interact();
+						}
+					}
+					Interactions.keyHeld = held;
 				}
 
 				/// <summary>

@@ -53,7 +53,7 @@ namespace VeldaRia.Makinom
 		}
 
 		/// <summary>
-		/// Runs the framework's frame: the control handlers, then the Tick event.
+		/// Runs the framework's frame: the control handlers, the interaction key, then the Tick event.
 		/// </summary>
 		protected virtual void Update()
 		{
@@ -75,6 +75,7 @@ namespace VeldaRia.Makinom
 		{
 			Maki.Game.UpdateGameTime();
 			Maki.Control.Tick();
+			Maki.Game.Interactions.Tick();
 			if(this.Tick != null)
 			{
 				this.Tick();

@@ -714,6 +714,11 @@ namespace VeldaRia.Makinom
 		/// The interaction controllers.
 		/// </summary>
 		public InteractionControllerSettings interactionController = new InteractionControllerSettings();
+
+		/// <summary>
+		/// The key that starts the interaction nearest to an interaction controller.
+		/// </summary>
+		public AssetSelection<InputKeyAsset> interactionKey = new AssetSelection<InputKeyAsset>();
 	}
 
 	/// <summary>
@@ -721,6 +726,11 @@ namespace VeldaRia.Makinom
 	/// </summary>
 	public class InteractionControllerSettings : BaseData
 	{
+		/// <summary>
+		/// The distance from an interaction controller within which interactions are started.
+		/// </summary>
+		public float range = 2;
+
 		/// <summary>
 		/// Adds a game object as interaction controller.
 		/// </summary>
