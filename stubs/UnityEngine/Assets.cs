@@ -371,7 +371,39 @@ namespace UnityEngine
 	/// <summary>Holds the mesh of a renderer.</summary>
 	public class MeshFilter : Component
 	{
-		public Mesh mesh { get; set; }
+		private Mesh shared;
+
+		private bool ownCopy = false;
+
+		/// <summary>The mesh as set, shared with the other objects using it (this object's own copy once mesh made one).</summary>
+		public Mesh sharedMesh
+		{
+			get { return this.shared; }
+			set
+			{
+				this.shared = value;
+				this.ownCopy = false;
+			}
+		}
+
+		/// <summary>This object's own mesh: a copy of the shared mesh made on first use.</summary>
+		public Mesh mesh
+		{
+			get
+			{
+				if(!this.ownCopy && this.shared != null)
+				{
+					this.shared = Object.Instantiate(this.shared);
+					this.ownCopy = true;
+				}
+				return this.shared;
+			}
+			set
+			{
+				this.shared = value;
+				this.ownCopy = true;
+			}
+		}
 	}
 
 	/// <summary>A font, known by name.</summary>

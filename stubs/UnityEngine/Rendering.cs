@@ -43,10 +43,28 @@ namespace UnityEngine
 			set { this.sharedMaterial = value; }
 		}
 
-		/// <summary>A unit box at the transform's position.</summary>
+		/// <summary>The box around the vertices of the game object's mesh (MeshFilter) in world space; without a mesh a unit box at the transform's position.</summary>
 		public virtual Bounds bounds
 		{
-			get { return new Bounds(this.transform.position, this.transform.lossyScale); }
+			get
+			{
+				MeshFilter filter = this.GetComponent<MeshFilter>();
+				Vector3[] vertices = filter != null && filter.sharedMesh != null ? filter.sharedMesh.vertices : new Vector3[0];
+				if(vertices.Length == 0)
+				{
+					return new Bounds(this.transform.position, this.transform.lossyScale);
+				}
+				Vector3 min = this.transform.TransformPoint(vertices[0]), max = min;
+				for(int i = 1; i < vertices.Length; i++)
+				{
+					Vector3 point = this.transform.TransformPoint(vertices[i]);
+					min = Vector3.Min(min, point);
+					max = Vector3.Max(max, point);
+				}
+				Bounds bounds = new Bounds();
+				bounds.SetMinMax(min, max);
+				return bounds;
+			}
 		}
 
 		private MaterialPropertyBlock block;
