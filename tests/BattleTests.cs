@@ -151,11 +151,26 @@ namespace Elsewhere.Tests
 			battleSystem.settings = activeTime;
 			Combatant monster = BattleRun.Start(battleSystem, true);
 			monster.Status.Get(ORK.StatusValues.Get(0)).InitValue(30);
+			// the hero's Haste ends at the start of its 2nd turn, as in a turn based battle
+			Combatant hero = ORK.Game.ActiveGroup.Leader;
+			StatusEffectSetting haste = new StatusEffectSetting("Haste");
+			haste.endAfter = EndAfterType.TurnStart;
+			haste.endAfterDuration = new FloatValue<GameObjectSelection>(2);
+			hero.Status.Effects.Add(haste, hero, null, false, false, null, null, null);
+			int hasteEnded = 0;
+			ORK.Battle.TurnChanged += () =>
+			{
+				if (hasteEnded == 0 && hero.Status.Effects.Get(haste) == null)
+				{
+					hasteEnded = ORK.Battle.Turn;
+				}
+			};
 
 			Assert.Equal(BattleOutcome.Victory, BattleRun.Finish(monster));
 			Assert.True(monster.Status.IsDead);
-			Assert.False(ORK.Game.ActiveGroup.Leader.Status.IsDead);
+			Assert.False(hero.Status.IsDead);
 			Assert.True(ORK.Battle.Turn >= 3);
+			Assert.Equal(3, hasteEnded);
 		}
 
 		[Fact]

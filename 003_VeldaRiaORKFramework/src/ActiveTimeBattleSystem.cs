@@ -695,6 +695,8 @@ namespace VeldaRia.ORKFramework
 			this.performingActions = false;
 			this.selectingCombatant.Clear();
 			this.timeRunning = true;
+			// The first battle turn starts with the battle
+			this.NextBattleTurn();
 			// The round set is built after the battle starts, so only combatants in battle at that
 			// point count toward the first round.
 			this.SetBattleTurnCheck();
@@ -1116,6 +1118,11 @@ namespace VeldaRia.ORKFramework
 						combatant.Actions.CanChoose)
 					{
 						choosing = true;
+						// The first choice of a turn starts the combatant's turn
+						if (!combatant.Actions.Fired)
+						{
+							combatant.Status.Effects.CheckTurn(true);
+						}
 						if (ORK.Battle.IsGroupAuto(combatant))
 						{
 							// Actions.Fired is false for the first choice of a turn, so only that
