@@ -64,6 +64,8 @@ namespace Elsewhere.Tests
 			{
 				UIResearchItemButtonInput input = Assert.IsType<UIResearchItemButtonInput>(box.InputComponents[i]);
 				Assert.Same(tree.GetItem(i), input.Content.SchematicContext);
+				// the box's copy of the prefab's button, not the prefab's
+				Assert.Same(box.transform, input.transform.parent.parent);
 			}
 		}
 	}

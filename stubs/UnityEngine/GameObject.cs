@@ -589,8 +589,10 @@ namespace UnityEngine
 			return clone;
 		}
 
+		/// <summary>Sets up the copied components: references to objects of the copied hierarchy point at their copies, serialized fields are copied by value.</summary>
 		internal static void FinishClone(GameObject root, Dictionary<Object, Object> map)
 		{
+			Dictionary<object, object> copies = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
 			foreach(Object copy in map.Values)
 			{
 				if(copy is Component c && !(copy is Transform))
@@ -599,14 +601,9 @@ namespace UnityEngine
 					{
 						foreach(FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 						{
-							if(typeof(Object).IsAssignableFrom(f.FieldType))
+							if(typeof(Object).IsAssignableFrom(f.FieldType) || Object.IsSerialized(f))
 							{
-								Object value = (Object)f.GetValue(c);
-								Object mapped;
-								if(!ReferenceEquals(value, null) && map.TryGetValue(value, out mapped))
-								{
-									f.SetValue(c, mapped);
-								}
+								f.SetValue(c, Object.CopyValue(f.GetValue(c), map, copies));
 							}
 						}
 					}

@@ -11,6 +11,8 @@ namespace UnityEngine
 	{
 		private static int nextId = 1;
 
+		private static MethodInfo memberwiseClone = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
+
 		private int instanceId = nextId++;
 
 		private string objectName = "";
@@ -217,6 +219,8 @@ namespace UnityEngine
 				Object copy = (Object)original.MemberwiseClone();
 				copy.instanceId = nextId++;
 				copy.name = original.name + "(Clone)";
+				CopySerializedFields(copy, copy.GetType(), typeof(Object), new Dictionary<Object, Object>(),
+					new Dictionary<object, object>(ReferenceEqualityComparer.Instance));
 				return copy;
 			}
 			Dictionary<Object, Object> map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
@@ -234,6 +238,95 @@ namespace UnityEngine
 			Object result;
 			map.TryGetValue(original, out result);
 			return result;
+		}
+
+		/// <summary>A field the engine serializes: public or [SerializeField], not [NonSerialized] or readonly.</summary>
+		internal static bool IsSerialized(FieldInfo field)
+		{
+			return (field.IsPublic || field.IsDefined(typeof(SerializeField), false)) &&
+				!field.IsNotSerialized && !field.IsInitOnly && !field.IsLiteral && !field.IsStatic;
+		}
+
+		/// <summary>A class copied by value: marked [Serializable] (itself or a base class of the project's own), not an engine object or delegate.</summary>
+		private static bool IsSerializableClass(Type type)
+		{
+			if(!type.IsClass || typeof(Object).IsAssignableFrom(type) || typeof(Delegate).IsAssignableFrom(type))
+			{
+				return false;
+			}
+			for(Type t = type; t != null && t.Assembly != typeof(object).Assembly; t = t.BaseType)
+			{
+				if(t.IsSerializable)
+				{
+					return true;
+				}
+			}
+			return false;
+		}
+
+		/// <summary>
+		/// The value as a copy holds it: an engine object of the copied hierarchy becomes its copy (others stay),
+		/// serializable classes, arrays and lists are copied by value (each once), anything else stays.
+		/// </summary>
+		internal static object CopyValue(object value, Dictionary<Object, Object> map, Dictionary<object, object> copies)
+		{
+			object copy;
+			if(value == null || value is string || value.GetType().IsValueType)
+			{
+				return value;
+			}
+			else if(value is Object o)
+			{
+				Object mapped;
+				return map.TryGetValue(o, out mapped) ? mapped : value;
+			}
+			else if(copies.TryGetValue(value, out copy))
+			{
+				return copy;
+			}
+			else if(value is Array array && array.Rank == 1)
+			{
+				Array arrayCopy = (Array)array.Clone();
+				copies[value] = arrayCopy;
+				for(int i = 0; i < arrayCopy.Length; i++)
+				{
+					arrayCopy.SetValue(CopyValue(array.GetValue(i), map, copies), i);
+				}
+				return arrayCopy;
+			}
+			else if(value.GetType().IsGenericType && value.GetType().GetGenericTypeDefinition() == typeof(List<>))
+			{
+				System.Collections.IList list = (System.Collections.IList)Activator.CreateInstance(value.GetType());
+				copies[value] = list;
+				foreach(object entry in (System.Collections.IList)value)
+				{
+					list.Add(CopyValue(entry, map, copies));
+				}
+				return list;
+			}
+			else if(IsSerializableClass(value.GetType()))
+			{
+				copy = memberwiseClone.Invoke(value, null);
+				copies[value] = copy;
+				CopySerializedFields(copy, copy.GetType(), typeof(object), map, copies);
+				return copy;
+			}
+			return value;
+		}
+
+		/// <summary>Copies the serialized fields of the object's types below the given base type by value.</summary>
+		private static void CopySerializedFields(object target, Type type, Type baseType, Dictionary<Object, Object> map, Dictionary<object, object> copies)
+		{
+			for(Type t = type; t != null && t != baseType; t = t.BaseType)
+			{
+				foreach(FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if(IsSerialized(f))
+					{
+						f.SetValue(target, CopyValue(f.GetValue(target), map, copies));
+					}
+				}
+			}
 		}
 
 		/// <summary>All live objects of the type on active game objects (in no set order).</summary>

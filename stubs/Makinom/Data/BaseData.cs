@@ -24,8 +24,10 @@ namespace VeldaRia.Makinom
 	}
 
 	/// <summary>
-	/// Base of all settings classes. The public instance fields are the settings.
+	/// Base of all settings classes. The public instance fields are the settings
+	/// (serialized with their component: an instantiated copy gets its own).
 	/// </summary>
+	[Serializable]
 	public abstract class BaseData : IBaseData
 	{
 		/// <summary>
