@@ -49,7 +49,7 @@ namespace Elsewhere.Tests
 		public void ACombatantHoldsTwoStatusEffectsAtOnce()
 		{
 			MakinomProjectAsset project = ProjectData.Create();
-			ProjectData.Add<StatusEffectAsset, StatusEffectSetting>(project, new StatusEffectSetting("Poison"));
+			ProjectData.Add<StatusEffectAsset, StatusEffectSetting>(project, new StatusEffectSetting("Poison") { priority = 1 });
 			ProjectData.Add<StatusEffectAsset, StatusEffectSetting>(project, new StatusEffectSetting("Regen"));
 			Core.Start(project);
 			Combatant hero = ORK.Access.Combatant.CreateInstance(ORK.Combatants.Get(0), new Group(), false, false);
@@ -60,6 +60,8 @@ namespace Elsewhere.Tests
 			Assert.Equal(2, hero.Status.Effects.Count);
 			Assert.NotNull(hero.Status.Effects.Get(ORK.StatusEffects.Get(0)));
 			Assert.NotNull(hero.Status.Effects.Get(ORK.StatusEffects.Get(1)));
+			// sorted by priority: Regen (0) before Poison (1)
+			Assert.Same(ORK.StatusEffects.Get(1), hero.Status.Effects.GetEffects()[0].Setting);
 		}
 
 		/// <summary>

@@ -36,11 +36,11 @@ namespace VeldaRia.Makinom
 		}
 
 		/// <summary>
-		/// The objects, in the order they were added (a new list).
+		/// The objects, in the order they were added: the collection's own list (sorting it sorts the collection).
 		/// </summary>
 		public List<T> Values
 		{
-			get { return new List<T>(this.list); }
+			get { return this.list; }
 		}
 
 		/// <summary>
