@@ -166,7 +166,12 @@ namespace Elsewhere.Tests
 				}
 			};
 
+			// the hero's turn counts up as it starts (in turn) and ends (after turn)
+			List<string> turns = new List<string>();
+			hero.Events.TurnStateChanged += c => turns.Add(c.Battle.TurnState + " " + c.Battle.Turn);
+
 			Assert.Equal(BattleOutcome.Victory, BattleRun.Finish(monster));
+			Assert.Equal("InTurn 1, AfterTurn 1, InTurn 2, AfterTurn 2, InTurn 3, AfterTurn 3", string.Join(", ", turns));
 			Assert.True(monster.Status.IsDead);
 			Assert.False(hero.Status.IsDead);
 			Assert.True(ORK.Battle.Turn >= 3);
@@ -267,7 +272,14 @@ namespace Elsewhere.Tests
 			Core.Start(ProjectData.Create());
 			InventoryQuestRun.Run();
 
+			// the player's turn starts once in each battle turn, its turn counted up with the battle's
+			Combatant player = ORK.Game.ActiveGroup.Leader;
+			int turnStarts = 0;
+			player.Events.TurnStateChanged += c => turnStarts += CombatantTurnState.InTurn == c.Battle.TurnState && c.Battle.Turn == ORK.Battle.Turn ? 1 : 0;
+
 			Assert.Equal(BattleOutcome.Victory, BattleRun.Run());
+			Assert.Equal(ORK.Battle.Turn, turnStarts);
+			Assert.Equal(ORK.Battle.Turn, player.Battle.Turn);
 			Assert.False(ORK.Battle.IsBattleRunning());
 			Assert.False(ORK.Game.ActiveGroup.Leader.Status.IsDead);
 		}

@@ -1121,6 +1121,8 @@ namespace VeldaRia.ORKFramework
 						// The first choice of a turn starts the combatant's turn
 						if (!combatant.Actions.Fired)
 						{
+							combatant.Battle.Turn++;
+							combatant.Battle.TurnState = CombatantTurnState.InTurn;
 							combatant.Status.Effects.CheckTurn(true);
 						}
 						if (ORK.Battle.IsGroupAuto(combatant))

@@ -272,6 +272,8 @@ namespace VeldaRia.ORKFramework
 			this.current.Battle.ActionBar = this.actionsPerTurn.GetValue(this.current.Call);
 			this.current.Battle.UsedActionBar = 0;
 			this.current.Actions.Fired = false;
+			this.current.Battle.Turn++;
+			this.current.Battle.TurnState = CombatantTurnState.InTurn;
 			this.current.Status.Effects.CheckTurn(true);
 			if (this.CanAct(this.current))
 			{

@@ -1029,10 +1029,11 @@ namespace VeldaRia.ORKFramework.Combatants
 		}
 
 		/// <summary>
-		/// Counts down the turn reuse times at the end of the combatant's turn.
+		/// The combatant's turn ends (after turn state): the turn reuse times count down.
 		/// </summary>
 		public virtual void TurnEnded()
 		{
+			this.TurnState = CombatantTurnState.AfterTurn;
 			for (int i = this.useBlock.Count - 1; i >= 0; i--)
 			{
 				if (ReuseType.Turn == this.useBlock[i].reuseType)
