@@ -1121,9 +1121,7 @@ namespace VeldaRia.ORKFramework
 						// The first choice of a turn starts the combatant's turn
 						if (!combatant.Actions.Fired)
 						{
-							combatant.Battle.Turn++;
-							combatant.Battle.TurnState = CombatantTurnState.InTurn;
-							combatant.Status.Effects.CheckTurn(true);
+							this.CombatantTurnStarted(combatant);
 						}
 						if (ORK.Battle.IsGroupAuto(combatant))
 						{

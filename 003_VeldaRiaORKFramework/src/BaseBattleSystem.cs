@@ -141,6 +141,18 @@ namespace VeldaRia.ORKFramework
 		}
 
 		/// <summary>
+		/// A combatant's turn starts: its turn counts up (in turn) and its status effects check the
+		/// turn start.
+		/// </summary>
+		/// <param name="combatant">Combatant.</param>
+		protected virtual void CombatantTurnStarted(Combatant combatant)
+		{
+			combatant.Battle.Turn++;
+			combatant.Battle.TurnState = CombatantTurnState.InTurn;
+			combatant.Status.Effects.CheckTurn(true);
+		}
+
+		/// <summary>
 		/// A combatant ended its turn: its status effects check the turn end and its turn reuse
 		/// times count down.
 		/// </summary>

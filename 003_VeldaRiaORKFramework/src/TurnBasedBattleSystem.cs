@@ -272,9 +272,7 @@ namespace VeldaRia.ORKFramework
 			this.current.Battle.ActionBar = this.actionsPerTurn.GetValue(this.current.Call);
 			this.current.Battle.UsedActionBar = 0;
 			this.current.Actions.Fired = false;
-			this.current.Battle.Turn++;
-			this.current.Battle.TurnState = CombatantTurnState.InTurn;
-			this.current.Status.Effects.CheckTurn(true);
+			this.CombatantTurnStarted(this.current);
 			if (this.CanAct(this.current))
 			{
 				this.Choose(this.current, true);
