@@ -498,11 +498,12 @@ namespace VeldaRia.Makinom
 						{
 							for(int i = 0; interaction.enabled && interaction.startSettings.interactStartSetting.isInteract && i < Interactions.controllers.Count; i++)
 							{
-								if(Interactions.controllers[i] != null && Interactions.controllers[i].activeInHierarchy &&
-									Vector3.Distance(Interactions.controllers[i].transform.position, interaction.transform.position) <= distance)
+								float current = Interactions.controllers[i] != null && Interactions.controllers[i].activeInHierarchy ?
+									Vector3.Distance(Interactions.controllers[i].transform.position, interaction.transform.position) : float.MaxValue;
+								if(current <= distance)
 								{
 									nearest = interaction;
-									distance = Vector3.Distance(Interactions.controllers[i].transform.position, interaction.transform.position);
+									distance = current;
 								}
 							}
 						}
