@@ -1,6 +1,5 @@
 using VeldaRia.Makinom;
 using VeldaRia.ORKFramework.UI;
-using VeldaRia.Makinom.UI;
 
 namespace VeldaRia.ORKFramework
 {
@@ -12,7 +11,7 @@ namespace VeldaRia.ORKFramework
 	{
 		[EditorFoldout("Default Buttons", "The default buttons of menu actions.", "")]
 		[EditorEndFoldout]
-		public DefaultMenuButtons defaultButtons = new DefaultMenuButtons();
+		public DefaultButtonSettings defaultButtons = new DefaultButtonSettings();
 
 		[EditorFoldout("Default Status Value UI", "The default UI of status values in HUDs.", "")]
 		[EditorEndFoldout]
@@ -59,45 +58,6 @@ namespace VeldaRia.ORKFramework
 				combatant != null && combatant.Group != null &&
 				combatant.Group.GetGroup().Count > 1;
 		}
-	}
-
-	/// <summary>
-	/// The default buttons of menu actions.
-	/// </summary>
-	public class DefaultMenuButtons : BaseData
-	{
-		[EditorFoldout("Use Button", "The default use button.", "")]
-		[EditorEndFoldout]
-		public ContentInput useButton = new ContentInput("Use");
-
-		[EditorFoldout("Equip Button", "The default equip button.", "")]
-		[EditorEndFoldout]
-		public ContentInput equipButton = new ContentInput("Equip");
-
-		[EditorFoldout("Unequip Button", "The default unequip button.", "")]
-		[EditorEndFoldout]
-		public ContentInput unequipButton = new ContentInput("Unequip");
-
-		[EditorFoldout("Give Button", "The default give button.", "")]
-		[EditorEndFoldout]
-		public ContentInput giveButton = new ContentInput("Give");
-
-		[EditorFoldout("Drop Button", "The default drop button.", "")]
-		[EditorEndFoldout]
-		public ContentInput dropButton = new ContentInput("Drop");
-
-		[EditorFoldout("Remove Button", "The default remove button.", "")]
-		[EditorEndFoldout]
-		public ContentInput removeButton = new ContentInput("Remove");
-
-		[EditorFoldout("Level Up Button", "The default level up button.", "")]
-		[EditorEndFoldout]
-		public ContentInput levelUpButton = new ContentInput("Level Up");
-
-		[EditorFoldout("Back Button", "The default back button.", "")]
-		[EditorEndFoldout]
-		public ContentInput backButton = new ContentInput("Back");
-
 	}
 
 	/// <summary>
