@@ -125,7 +125,7 @@ namespace VeldaRia.ORKFramework
 
 		[EditorFoldout("Player Prefs Game Options", "Game options stored in the player prefs instead of save games.", "")]
 		[EditorEndFoldout]
-		public PlayerPrefsGameOptions playerPrefsGameOptions = new PlayerPrefsGameOptions();
+		public ORKPlayerPrefsGameOptions playerPrefsGameOptions = new ORKPlayerPrefsGameOptions();
 
 		/// <summary>
 		/// Initializes a new instance of the <see cref="VeldaRia.ORKFramework.ORKSaveGameSettings"/> class.
@@ -151,17 +151,5 @@ namespace VeldaRia.ORKFramework
 			}
 			return false;
 		}
-	}
-
-	/// <summary>
-	/// Game options stored in the player prefs.
-	/// </summary>
-	public class PlayerPrefsGameOptions : BaseData
-	{
-		[EditorHelp("Remember Selections", "The remember selections option is stored in the player prefs.", "")]
-		public bool rememberSelections = false;
-
-		[EditorHelp("Random Battle Chance", "The random battle chance option is stored in the player prefs.", "")]
-		public bool randomBattleChance = false;
 	}
 }
