@@ -22,7 +22,7 @@ namespace VeldaRia.ORKFramework
 		/// </summary>
 		[EditorArray("Add Faction Text", "Adds a faction text.", "",
 			"Remove", "Removes the faction text.", "", isCopy = true, isMove = true)]
-		public LanguageData<TextContent>[] factionText = new LanguageData<TextContent>[0];
+		public FactionText[] factionText = new FactionText[0];
 
 		/// <summary>
 		/// The sympathy change when a member is killed by another faction.
@@ -97,7 +97,7 @@ namespace VeldaRia.ORKFramework
 		{
 			for (int i = 0; i < this.factionText.Length; i++)
 			{
-				content.Replace("<factiontext" + i + ">", this.factionText[i].Current.text);
+				content.Replace("<factiontext" + i + ">", this.factionText[i].text.Current.text);
 			}
 			FactionSetting.ReplaceFactionTextsEmpty(content);
 		}
@@ -110,7 +110,7 @@ namespace VeldaRia.ORKFramework
 		{
 			for (int i = 0; i < this.factionText.Length; i++)
 			{
-				text.Replace("<factiontext" + i + ">", this.factionText[i].Current.text);
+				text.Replace("<factiontext" + i + ">", this.factionText[i].text.Current.text);
 			}
 			FactionSetting.ReplaceFactionTextsEmpty(text);
 		}
