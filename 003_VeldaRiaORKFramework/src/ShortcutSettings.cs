@@ -33,14 +33,16 @@ namespace VeldaRia.ORKFramework
 		[EditorHelp("Slot Index Offset", "The value added to a slot index when it is displayed, e.g. 1 shows the first slot as 1.", "")]
 		public int slotIndexOffset = 1;
 
+		[EditorArray("Add List Content", "Adds the default slot content of a shortcut list, used by its slots without own content.", "",
+			"Remove", "Removes the default slot content of this list.", "")]
 		[EditorFoldout("Default Slot Content", "The content of slots without own content.", "")]
 		[EditorEndFoldout]
-		public LanguageContentInformation defaultSlotContent = new LanguageContentInformation("Slot");
+		public ShortcutListContentInformation[] defaultSlotContent = new ShortcutListContentInformation[] { new ShortcutListContentInformation() };
 
-		[EditorArray("Add Shortcut List", "Adds the slot contents of a shortcut list.", "",
-			"Remove", "Removes the slot contents of this list.", "")]
+		[EditorArray("Add Slot Content", "Adds the own content of a shortcut slot.", "",
+			"Remove", "Removes this slot content.", "")]
 		[EditorEndFoldout]
-		public ShortcutListSlotContent[] listSlotContent = new ShortcutListSlotContent[0];
+		public ShortcutSlotContentInformation[] listSlotContent = new ShortcutSlotContentInformation[0];
 
 		[EditorHelp("Once Per List (items)", "Each of the items is only listed once in a shortcut list.", "")]
 		public bool oncePerListItems = false;
@@ -151,17 +153,27 @@ namespace VeldaRia.ORKFramework
 		/// <summary>
 		/// Gets the content of a slot of a shortcut list.
 		/// </summary>
-		/// <returns>The slot's own content, or the default slot content.</returns>
+		/// <returns>The slot's own content (of its list or all lists), the list's default slot content, or null.</returns>
 		/// <param name="listIndex">The shortcut list's index.</param>
 		/// <param name="slotIndex">The slot's index.</param>
 		public LanguageContentInformation GetSlotContent(int listIndex, int slotIndex)
 		{
-			if (listIndex >= 0 && listIndex < this.listSlotContent.Length &&
-				slotIndex >= 0 && slotIndex < this.listSlotContent[listIndex].slotContent.Length)
+			for (int i = 0; i < this.listSlotContent.Length; i++)
 			{
-				return this.listSlotContent[listIndex].slotContent[slotIndex];
+				if ((this.listSlotContent[i].listIndex == -1 || this.listSlotContent[i].listIndex == listIndex) &&
+					this.listSlotContent[i].index == slotIndex)
+				{
+					return this.listSlotContent[i].content;
+				}
 			}
-			return this.defaultSlotContent;
+			for (int i = 0; i < this.defaultSlotContent.Length; i++)
+			{
+				if (this.defaultSlotContent[i].listIndex == listIndex)
+				{
+					return this.defaultSlotContent[i].content;
+				}
+			}
+			return null;
 		}
 
 		/// <summary>
@@ -177,15 +189,5 @@ namespace VeldaRia.ORKFramework
 				"", "", "", "", "");
 			text.Replace("<slotindex>", slot != null ? this.GetFormattedSlotIndex(slot.SlotIndex) : "");
 		}
-	}
-
-	/// <summary>
-	/// The slot contents of a shortcut list.
-	/// </summary>
-	public class ShortcutListSlotContent : BaseData
-	{
-		[EditorArray("Add Slot Content", "Adds the content of a slot.", "",
-			"Remove", "Removes this slot content.", "")]
-		public LanguageContentInformation[] slotContent = new LanguageContentInformation[0];
 	}
 }

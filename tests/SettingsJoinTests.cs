@@ -1,0 +1,46 @@
+using Elsewhere.Host;
+using UnityEngine;
+using VeldaRia.Makinom;
+using VeldaRia.ORKFramework;
+using VeldaRia.ORKFramework.UI;
+using Xunit;
+
+namespace Elsewhere.Tests
+{
+	/// <summary>
+	/// The first commit's settings classes as the core's jobs use them: the shortcut slots' contents
+	/// in a HUD text.
+	/// </summary>
+	public class SettingsJoinTests
+	{
+		[Fact]
+		public void AShortcutSlotHUDTextShowsTheSlotsOwnContentOrItsListsDefaultContent()
+		{
+			Core.Start(ProjectData.Create());
+			Combatant player = ORK.Game.ActiveGroup.Leader;
+			ShortcutListContentInformation bag = new ShortcutListContentInformation();
+			bag.listIndex = 1;
+			bag.content = new LanguageContentInformation("Bag <slotindex>");
+			ORK.ShortcutSettings.defaultSlotContent = new ShortcutListContentInformation[] { new ShortcutListContentInformation(), bag };
+			ShortcutSlotContentInformation quick = new ShortcutSlotContentInformation();
+			quick.index = 2;
+			quick.content = new LanguageContentInformation("Quick");
+			ORK.ShortcutSettings.listSlotContent = new ShortcutSlotContentInformation[] { quick };
+			ShortcutSlotHUDStatusTextType hudText = new ShortcutSlotHUDStatusTextType();
+			hudText.text = new LanguageData<TextContent>(new TextContent("<slotname>"));
+
+			string[] texts = new string[4];
+			int[,] slots = new int[,] { { 0, 0 }, { 1, 4 }, { 1, 2 }, { 3, 0 } };
+			for (int i = 0; i < texts.Length; i++)
+			{
+				DragShortcutWrapper wrapper = new DragShortcutWrapper(null, player);
+				wrapper.SlotOrigin = new ShortcutSlotOrigin(player, false, slots[i, 0], slots[i, 1], true);
+				texts[i] = hudText.GetContent(new DataCall(wrapper)).text;
+			}
+
+			// a slot's own content is for all lists (-1), a list without default content has none
+			Assert.Equal(new string[] { "Slot 1", "Bag 5", "Quick", "" }, texts);
+		}
+
+	}
+}
