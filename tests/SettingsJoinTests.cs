@@ -9,10 +9,25 @@ namespace Elsewhere.Tests
 {
 	/// <summary>
 	/// The first commit's settings classes as the core's jobs use them: the shortcut slots' contents
-	/// in a HUD text.
+	/// in a HUD text, a loot drop's replacement loot after a victory.
 	/// </summary>
 	public class SettingsJoinTests
 	{
+		/// <summary>
+		/// A loot of one table dropping the project's item.
+		/// </summary>
+		private static LootAsset Loot(LootDrop drop, int quantity)
+		{
+			((ItemItemSelection)drop.item.item.settings).item = new AssetSelection<ItemAsset>(ORK.Items.GetAsset(0));
+			drop.item.quantityValue = new FloatValue<GameObjectSelection>(quantity);
+			LootTable table = new LootTable();
+			table.item = new LootDrop[] { drop };
+			LootAsset asset = ScriptableObject.CreateInstance<LootAsset>();
+			asset.Settings = new Loot("Loot");
+			asset.Settings.table = new LootTable[] { table };
+			return asset;
+		}
+
 		[Fact]
 		public void AShortcutSlotHUDTextShowsTheSlotsOwnContentOrItsListsDefaultContent()
 		{
@@ -42,5 +57,22 @@ namespace Elsewhere.Tests
 			Assert.Equal(new string[] { "Slot 1", "Bag 5", "Quick", "" }, texts);
 		}
 
+		[Fact]
+		public void ALootDropOfAnItemThePlayerHasIsReplacedByItsReplacementLoot()
+		{
+			Core.Start(ProjectData.Create());
+			InventoryQuestRun.Run();
+			LootDrop drop = new LootDrop();
+			drop.useReplacement = LootDropReplacement.Auto;
+			drop.replacementLoot = new AssetSelection<LootAsset>(SettingsJoinTests.Loot(new LootDrop(), 5));
+			CombatantSetting monsterSetting = ORK.Combatants.Get(1);
+			monsterSetting.loot.lootOrigin = CombatantLootOrigin.Loot;
+			monsterSetting.loot.loot = new AssetSelection<LootAsset>[] { new AssetSelection<LootAsset>(SettingsJoinTests.Loot(drop, 2)) };
+			Combatant player = ORK.Game.ActiveGroup.Leader;
+
+			Assert.Equal(BattleOutcome.Victory, BattleRun.Run());
+			// the player had one potion: the drop of 2 is replaced by the replacement loot's 5
+			Assert.Equal(6, player.Inventory.GetCount(new ItemShortcut(ORK.Items.Get(0), 1)));
+		}
 	}
 }

@@ -35,7 +35,7 @@ namespace VeldaRia.ORKFramework
 		/// </summary>
 		[EditorArray("Add Item", "Adds an item to the loot table.", "",
 			"Remove", "Removes this item.", "", isCopy = true, isMove = true)]
-		public ItemGain<GameObjectSelection>[] item = new ItemGain<GameObjectSelection>[0];
+		public LootDrop[] item = new LootDrop[0];
 
 		/// <summary>
 		/// Creates a new instance.
@@ -75,7 +75,7 @@ namespace VeldaRia.ORKFramework
 		{
 			for (int i = 0; i < this.item.Length; i++)
 			{
-				list.Add(this.item[i]);
+				list.Add(this.item[i].item);
 			}
 		}
 
@@ -90,7 +90,7 @@ namespace VeldaRia.ORKFramework
 		{
 			for (int i = 0; i < this.item.Length; i++)
 			{
-				IShortcut shortcut = this.item[i].CreateShortcutChance(combatant, looter);
+				IShortcut shortcut = this.item[i].CreateShortcut(combatant, looter, true);
 				if (shortcut != null)
 				{
 					ShortcutHelper.Add(list, shortcut, useAddType);
@@ -109,7 +109,7 @@ namespace VeldaRia.ORKFramework
 		{
 			for (int i = 0; i < this.item.Length; i++)
 			{
-				IShortcut shortcut = this.item[i].CreateShortcutChance(combatant, combatant);
+				IShortcut shortcut = this.item[i].CreateShortcut(combatant, combatant, true);
 				if (shortcut != null)
 				{
 					combatant.Inventory.AddAccess(shortcut, showNotification, showConsole, markNewContent);
