@@ -1,0 +1,78 @@
+using Elsewhere.Host;
+using UnityEngine;
+using VeldaRia.Makinom;
+using VeldaRia.ORKFramework;
+using VeldaRia.ORKFramework.UI;
+using Xunit;
+
+namespace Elsewhere.Tests
+{
+	/// <summary>
+	/// The first commit's settings classes as the core's jobs use them: the shortcut slots' contents
+	/// in a HUD text, a loot drop's replacement loot after a victory.
+	/// </summary>
+	public class SettingsJoinTests
+	{
+		/// <summary>
+		/// A loot of one table dropping the project's item.
+		/// </summary>
+		private static LootAsset Loot(LootDrop drop, int quantity)
+		{
+			((ItemItemSelection)drop.item.item.settings).item = new AssetSelection<ItemAsset>(ORK.Items.GetAsset(0));
+			drop.item.quantityValue = new FloatValue<GameObjectSelection>(quantity);
+			LootTable table = new LootTable();
+			table.item = new LootDrop[] { drop };
+			LootAsset asset = ScriptableObject.CreateInstance<LootAsset>();
+			asset.Settings = new Loot("Loot");
+			asset.Settings.table = new LootTable[] { table };
+			return asset;
+		}
+
+		[Fact]
+		public void AShortcutSlotHUDTextShowsTheSlotsOwnContentOrItsListsDefaultContent()
+		{
+			Core.Start(ProjectData.Create());
+			Combatant player = ORK.Game.ActiveGroup.Leader;
+			ShortcutListContentInformation bag = new ShortcutListContentInformation();
+			bag.listIndex = 1;
+			bag.content = new LanguageContentInformation("Bag <slotindex>");
+			ORK.ShortcutSettings.defaultSlotContent = new ShortcutListContentInformation[] { new ShortcutListContentInformation(), bag };
+			ShortcutSlotContentInformation quick = new ShortcutSlotContentInformation();
+			quick.index = 2;
+			quick.content = new LanguageContentInformation("Quick");
+			ORK.ShortcutSettings.listSlotContent = new ShortcutSlotContentInformation[] { quick };
+			ShortcutSlotHUDStatusTextType hudText = new ShortcutSlotHUDStatusTextType();
+			hudText.text = new LanguageData<TextContent>(new TextContent("<slotname>"));
+
+			string[] texts = new string[4];
+			int[,] slots = new int[,] { { 0, 0 }, { 1, 4 }, { 1, 2 }, { 3, 0 } };
+			for (int i = 0; i < texts.Length; i++)
+			{
+				DragShortcutWrapper wrapper = new DragShortcutWrapper(null, player);
+				wrapper.SlotOrigin = new ShortcutSlotOrigin(player, false, slots[i, 0], slots[i, 1], true);
+				texts[i] = hudText.GetContent(new DataCall(wrapper)).text;
+			}
+
+			// a slot's own content is for all lists (-1), a list without default content has none
+			Assert.Equal(new string[] { "Slot 1", "Bag 5", "Quick", "" }, texts);
+		}
+
+		[Fact]
+		public void ALootDropOfAnItemThePlayerHasIsReplacedByItsReplacementLoot()
+		{
+			Core.Start(ProjectData.Create());
+			InventoryQuestRun.Run();
+			LootDrop drop = new LootDrop();
+			drop.useReplacement = LootDropReplacement.Auto;
+			drop.replacementLoot = new AssetSelection<LootAsset>(SettingsJoinTests.Loot(new LootDrop(), 5));
+			CombatantSetting monsterSetting = ORK.Combatants.Get(1);
+			monsterSetting.loot.lootOrigin = CombatantLootOrigin.Loot;
+			monsterSetting.loot.loot = new AssetSelection<LootAsset>[] { new AssetSelection<LootAsset>(SettingsJoinTests.Loot(drop, 2)) };
+			Combatant player = ORK.Game.ActiveGroup.Leader;
+
+			Assert.Equal(BattleOutcome.Victory, BattleRun.Run());
+			// the player had one potion: the drop of 2 is replaced by the replacement loot's 5
+			Assert.Equal(6, player.Inventory.GetCount(new ItemShortcut(ORK.Items.Get(0), 1)));
+		}
+	}
+}
