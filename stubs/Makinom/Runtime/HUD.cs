@@ -2,7 +2,9 @@
 // that ticks with Maki.Instance, opens its HUD while it is visible and closes it when not (the
 // project's HUDs set to display automatically get their instance on the first frame after the
 // project loaded); HUDs keep their user, position and open state and hand the user to their
-// prefab's content provider. Nothing is drawn.
+// prefab's content provider. A navigation bar HUD's instance keeps the points of its point kinds
+// while it is open (registered with each kind for added and removed objects) and places them
+// around the player's forward direction each frame. Nothing is drawn.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -461,6 +463,181 @@ namespace VeldaRia.Makinom.UI
 			{
 				this.isOpen = false;
 				this.Close();
+			}
+		}
+	}
+
+	/// <summary>
+	/// A navigation bar HUD: shows points of objects (e.g. nearby combatants) around the player's
+	/// forward direction.
+	/// </summary>
+	public class NavigationBarHUDSetting : BaseHUDSetting
+	{
+		/// <summary>
+		/// The navigation bar's settings (of the UI system's type).
+		/// </summary>
+		public BaseUINavigationBarHUDSettings settings = Maki.UISystem.settings.Create<BaseUINavigationBarHUDSettings>();
+
+		public NavigationBarHUDSetting()
+		{
+		}
+
+		public override IUIBase CreateHUD(HUDSetting settings)
+		{
+			return new UIHUD(settings, null);
+		}
+
+		public override HUDInstance CreateInstance(HUDSetting settings)
+		{
+			return new NavigationBarHUDInstance(settings, this);
+		}
+	}
+
+	/// <summary>
+	/// The running navigation bar: while open, each point kind's points are kept (got on opening,
+	/// added and removed by the kind's notifications) and placed each frame; closing unregisters them.
+	/// </summary>
+	public class NavigationBarHUDInstance : HUDInstance
+	{
+		private BaseUINavigationBarHUDSettings typeSettings;
+
+		private IHUD hud;
+
+		private List<NavigationBarPoint>[] points;
+
+		public NavigationBarHUDInstance(HUDSetting settings, NavigationBarHUDSetting typeSettings)
+		{
+			this.settings = settings;
+			this.typeSettings = typeSettings.settings;
+			this.points = new List<NavigationBarPoint>[this.typeSettings.point.Length];
+			for(int i = 0; i < this.points.Length; i++)
+			{
+				this.points[i] = new List<NavigationBarPoint>();
+			}
+			this.hud = typeSettings.CreateHUD(settings) as IHUD;
+			this.isCalled = true;
+		}
+
+		/// <summary>
+		/// The points of a point kind (by its index), shown or not.
+		/// </summary>
+		public List<NavigationBarPoint> GetPoints(int index)
+		{
+			return this.points[index];
+		}
+
+		/// <summary>
+		/// Registers with each point kind and gets its points.
+		/// </summary>
+		public override void Register()
+		{
+			if(!this.isRegistered)
+			{
+				this.isRegistered = true;
+				for(int i = 0; i < this.points.Length; i++)
+				{
+					this.typeSettings.point[i].Register(i, this.PointAdded, this.PointRemoved, this.ResetPoints);
+					this.ResetPoints(i);
+				}
+			}
+		}
+
+		/// <summary>
+		/// Unregisters from each point kind and drops its points.
+		/// </summary>
+		public override void Unregister()
+		{
+			if(this.isRegistered)
+			{
+				this.isRegistered = false;
+				for(int i = 0; i < this.points.Length; i++)
+				{
+					this.typeSettings.point[i].Unregister(i, this.PointAdded, this.PointRemoved, this.ResetPoints);
+					this.points[i].Clear();
+				}
+			}
+		}
+
+		/// <summary>
+		/// Gets a point kind's points anew.
+		/// </summary>
+		private void ResetPoints(int index)
+		{
+			this.points[index].Clear();
+			this.typeSettings.point[index].GetObjectPoints(this.points[index]);
+		}
+
+		/// <summary>
+		/// Adds the point of an object added to a point kind.
+		/// </summary>
+		private void PointAdded(int index, object pointObject)
+		{
+			NavigationBarPoint point = this.typeSettings.point[index].CreateObjectPoint<NavigationBarPoint>(pointObject);
+			if(point != null)
+			{
+				this.points[index].Add(point);
+			}
+		}
+
+		/// <summary>
+		/// Removes the points of an object removed from a point kind.
+		/// </summary>
+		private void PointRemoved(int index, object pointObject)
+		{
+			for(int i = this.points[index].Count - 1; i >= 0; i--)
+			{
+				if(this.points[index][i].PointObject == pointObject)
+				{
+					this.points[index].RemoveAt(i);
+				}
+			}
+		}
+
+		public override IUIBase GetCursorOver()
+		{
+			return this.hud != null && this.hud.IsCursorOver ? this.hud : null;
+		}
+
+		public override IUIBase GetHUD()
+		{
+			return this.hud;
+		}
+
+		/// <summary>
+		/// Shown while there is a player.
+		/// </summary>
+		protected override bool IsVisible()
+		{
+			return Maki.Game.Player.GameObject != null;
+		}
+
+		protected override void Open()
+		{
+			this.Register();
+			this.hud.Open();
+		}
+
+		protected override void Close()
+		{
+			this.Unregister();
+			this.hud.Close();
+		}
+
+		/// <summary>
+		/// Places the points for the player's forward direction (its heading in the horizontal plane).
+		/// </summary>
+		protected override void TickVisible()
+		{
+			HorizontalPlaneType plane = Maki.GameSettings.horizontalPlane;
+			Transform player = Maki.Game.Player.GameObject.transform;
+			float forward = VectorHelper.HorizontalAngleGlobal(player,
+				player.position + (HorizontalPlaneType.XZ == plane ? player.forward : player.up), plane);
+			for(int i = 0; i < this.points.Length; i++)
+			{
+				for(int j = 0; j < this.points[i].Count; j++)
+				{
+					this.typeSettings.point[i].CheckObjectPoint(this.points[i][j], forward, plane);
+				}
 			}
 		}
 	}
