@@ -1,16 +1,19 @@
 using Elsewhere.Host;
 using UnityEngine;
 using VeldaRia.Makinom;
+using VeldaRia.Makinom.Schematics;
 using VeldaRia.Makinom.UI;
 using VeldaRia.ORKFramework;
 using VeldaRia.ORKFramework.Components;
+using VeldaRia.ORKFramework.Schematics;
 using VeldaRia.ORKFramework.UI;
 using Xunit;
 
 namespace Elsewhere.Tests
 {
 	/// <summary>
-	/// The core's plug-in types run by the base framework: a navigation bar's combatant points.
+	/// The core's plug-in types run by the base framework: a navigation bar's combatant points,
+	/// a schematic's actor types.
 	/// </summary>
 	public class NavigationActorMoveTests
 	{
@@ -25,6 +28,16 @@ namespace Elsewhere.Tests
 			hero.Object.GameObject = new GameObject("Hero");
 			ORK.Control.ControlledPlayer = hero.GameObject;
 			return hero;
+		}
+
+		/// <summary>
+		/// The data of a schematic's entry (an actor setting) holding its type.
+		/// </summary>
+		private static DataObject Entry(BaseData settings)
+		{
+			DataObject data = settings.GetData();
+			data.Set(BaseData.TypeKey, settings.GetType().FullName);
+			return data;
 		}
 
 		[Fact]
@@ -63,6 +76,30 @@ namespace Elsewhere.Tests
 			Program.RunFrames(1);
 			ORK.Game.Combatants.Add(monster, false);
 			Assert.Empty(instance.GetPoints(0));
+		}
+
+		[Fact]
+		public void ASchematicsActorSettingsResolveItsActorsByTheirTypes()
+		{
+			Combatant hero = StartWithPlayer();
+			hero.GameObject.transform.position = new Vector3(4, 0, 2);
+			Combatant monster = ORK.Access.Combatant.CreateInstance(ORK.Combatants.Get(1), new Group(ORK.Factions.Get(1)), false, false);
+			CombatantGroupActorType startingGroup = new CombatantGroupActorType();
+			startingGroup.alliedType = ActorAlliedCheckType.StartingObject;
+			MakinomSchematicAsset asset = ScriptableObject.CreateInstance<MakinomSchematicAsset>();
+			asset.Data.SetObject("actors", new DataObject[] { null, null,
+				Entry(new PlayerGroupActorType()), Entry(startingGroup), Entry(new UserBaseActorType()),
+				Entry(new TargetBaseActorType()), Entry(new TargetCenterActorType()) });
+
+			Schematic schematic = Schematic.Play(asset, null, null, hero, monster);
+			// the machine object stays actor 0; the player's leader; the starting object's group
+			Assert.Same(hero.GameObject, schematic.GetFirstActorObject(0));
+			Assert.Same(hero.GameObject, schematic.GetFirstActorObject(2));
+			Assert.Equal(new object[] { monster }, schematic.GetActor(3).GetObjects(schematic));
+			// without a battle action: the machine object's battle spot (its game object) and centre
+			Assert.Same(hero.GameObject, schematic.GetFirstActorObject(4));
+			Assert.Same(hero.GameObject, schematic.GetFirstActorObject(5));
+			Assert.Equal(new Vector3(4, 0, 2), schematic.GetFirstActorObject(6).transform.position);
 		}
 	}
 }

@@ -1,7 +1,8 @@
 // Stand-in for the base framework (VeldaRia.Makinom): schematics. A schematic runs the nodes of a
 // schematic asset: it starts at the first node and goes on with the node each node finishes with,
-// until no next node follows (finished) or it is stopped. It keeps its actors, local variables,
-// selected data, the node it was told to go next, and calls its finished callbacks.
+// until no next node follows (finished) or it is stopped. It keeps its actors (those of the
+// asset's actor settings get their actor type, created by its type), local variables, selected
+// data, the node it was told to go next, and calls its finished callbacks.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -285,6 +286,7 @@ namespace VeldaRia.Makinom.Schematics
 		{
 			this.asset = asset;
 			this.LoadNodes();
+			this.LoadActors();
 		}
 
 		/// <summary>
@@ -379,6 +381,34 @@ namespace VeldaRia.Makinom.Schematics
 						BaseSchematicNode node = (BaseSchematicNode)Activator.CreateInstance(type);
 						node.SetData(data[i]);
 						this.nodes.Add(node);
+					}
+				}
+			}
+		}
+
+		/// <summary>
+		/// Sets the actors of the asset: a data array 'actors' by actor ID, each entry holding its
+		/// actor type (an entry without one keeps its actor, e.g. the machine object at 0).
+		/// </summary>
+		private void LoadActors()
+		{
+			if(this.asset == null || this.asset.Data == null)
+			{
+				return;
+			}
+			DataObject[] data = this.asset.Data.GetFileArray("actors");
+			for(int i = 0; data != null && i < data.Length; i++)
+			{
+				string typeName = null;
+				if(data[i] != null && data[i].Get(BaseData.TypeKey, ref typeName))
+				{
+					Type type = Maki.ReflectionHandler.GetTypeOrInterface(typeName, typeof(BaseActorType));
+					if(type != null)
+					{
+						SchematicRuntimeActor actor = new SchematicRuntimeActor();
+						actor.ActorType = (BaseActorType)Activator.CreateInstance(type);
+						actor.ActorType.SetData(data[i]);
+						this.SetActor(i, actor);
 					}
 				}
 			}
