@@ -2,6 +2,7 @@ using Elsewhere.Host;
 using UnityEngine;
 using VeldaRia.Makinom;
 using VeldaRia.Makinom.Schematics;
+using VeldaRia.Makinom.Schematics.Nodes;
 using VeldaRia.Makinom.UI;
 using VeldaRia.ORKFramework;
 using VeldaRia.ORKFramework.Components;
@@ -13,7 +14,7 @@ namespace Elsewhere.Tests
 {
 	/// <summary>
 	/// The core's plug-in types run by the base framework: a navigation bar's combatant points,
-	/// a schematic's actor types.
+	/// a schematic's actor types and a move through the combatant's movement component.
 	/// </summary>
 	public class NavigationActorMoveTests
 	{
@@ -31,7 +32,7 @@ namespace Elsewhere.Tests
 		}
 
 		/// <summary>
-		/// The data of a schematic's entry (an actor setting) holding its type.
+		/// The data of a schematic's entry (a node or an actor setting) holding its type.
 		/// </summary>
 		private static DataObject Entry(BaseData settings)
 		{
@@ -100,6 +101,36 @@ namespace Elsewhere.Tests
 			Assert.Same(hero.GameObject, schematic.GetFirstActorObject(4));
 			Assert.Same(hero.GameObject, schematic.GetFirstActorObject(5));
 			Assert.Equal(new Vector3(4, 0, 2), schematic.GetFirstActorObject(6).transform.position);
+		}
+
+		[Fact]
+		public void AMoveNodeMovesACombatantThroughItsMovementComponentOnly()
+		{
+			Combatant hero = StartWithPlayer();
+			GameObject rock = new GameObject("Rock");
+			MoveObjectNode set = new MoveObjectNode();
+			set.setPosition = true;
+			set.position = new Vector3(5, 0, 5);
+			MoveObjectNode change = new MoveObjectNode();
+			change.position = new Vector3(2, 0, 0);
+			MoveObjectNode changeRock = new MoveObjectNode();
+			changeRock.moveObject.type = SchematicObjectType.StartingObject;
+			changeRock.position = new Vector3(2, 0, 0);
+			MoveObjectNode[] nodes = new MoveObjectNode[] { set, change, changeRock };
+			DataObject[] data = new DataObject[nodes.Length];
+			for (int i = 0; i < nodes.Length; i++)
+			{
+				nodes[i].moveComponent.type = new CombatantMovementComponentMoveComponentType();
+				nodes[i].next = i + 1;
+				data[i] = Entry(nodes[i]);
+			}
+			MakinomSchematicAsset asset = ScriptableObject.CreateInstance<MakinomSchematicAsset>();
+			asset.Data.SetObject("nodes", data);
+
+			Schematic.Play(asset, null, null, hero, rock);
+			// the hero is set to its position and moved on; the rock is no combatant and stays
+			Assert.Equal(new Vector3(7, 0, 5), hero.GameObject.transform.position);
+			Assert.Equal(Vector3.zero, rock.transform.position);
 		}
 	}
 }

@@ -2,7 +2,8 @@
 // schematic asset: it starts at the first node and goes on with the node each node finishes with,
 // until no next node follows (finished) or it is stopped. It keeps its actors (those of the
 // asset's actor settings get their actor type, created by its type), local variables, selected
-// data, the node it was told to go next, and calls its finished callbacks.
+// data, the node it was told to go next, and calls its finished callbacks. Its move node moves
+// game objects through a move component type.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -1043,6 +1044,58 @@ namespace VeldaRia.Makinom.Schematics
 				return null;
 			}
 			return Schematic.Play(this.schematic.StoredAsset, this, null, user, target, false, null, null, finished);
+		}
+	}
+}
+
+namespace VeldaRia.Makinom.Schematics.Nodes
+{
+	/// <summary>
+	/// Moves the game objects of a selection by a change, or sets their position, through the
+	/// node's move component settings.
+	/// </summary>
+	public class MoveObjectNode : BaseSchematicNode
+	{
+		/// <summary>
+		/// The moved game objects.
+		/// </summary>
+		public SchematicObjectSelection moveObject = new SchematicObjectSelection();
+
+		/// <summary>
+		/// Sets the position instead of moving by a change.
+		/// </summary>
+		public bool setPosition = false;
+
+		/// <summary>
+		/// The change (or the position set).
+		/// </summary>
+		public Vector3 position = Vector3.zero;
+
+		/// <summary>
+		/// How the game objects are moved (e.g. by a combatant's movement component).
+		/// </summary>
+		public MoveComponentSettings moveComponent = new MoveComponentSettings();
+
+		public MoveObjectNode()
+		{
+		}
+
+		public override void Execute(Schematic schematic)
+		{
+			List<GameObject> list = this.moveObject.GetGameObjects(schematic);
+			for(int i = 0; i < list.Count; i++)
+			{
+				MoveComponentSettings.Instance mover = new MoveComponentSettings.Instance(this.moveComponent, list[i]);
+				if(this.setPosition)
+				{
+					mover.SetPosition(this.position);
+				}
+				else
+				{
+					mover.ChangePosition(this.position);
+				}
+			}
+			schematic.NodeFinished(this.next);
 		}
 	}
 }
