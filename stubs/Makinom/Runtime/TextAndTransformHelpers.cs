@@ -1,5 +1,6 @@
 // Stand-in for the base framework (VeldaRia.Makinom): text codes, text/transform/content helpers,
-// selected data helpers, type reflection and tagged machines, written from the callers.
+// selected data helpers, type reflection, tagged machines and machines started by a notification
+// (registered while enabled), written from the callers.
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -665,6 +666,52 @@ namespace VeldaRia.Makinom
 				{
 					machines[i].StartMachine(startingObject, variables, selectedData);
 				}
+			}
+		}
+	}
+
+	/// <summary>
+	/// A machine started by a notification: while enabled, its notify start type (e.g. a combatant's
+	/// status value change) is registered and starts the machine's schematic when it notifies.
+	/// </summary>
+	public class NotifyMachineComponent : BaseMachineComponent
+	{
+		/// <summary>
+		/// The notification that starts the machine.
+		/// </summary>
+		public BaseNotifyMachineStart notifyStart;
+
+		/// <summary>
+		/// Registers the notification.
+		/// </summary>
+		protected virtual void OnEnable()
+		{
+			if(this.notifyStart != null)
+			{
+				this.notifyStart.Register(this.gameObject, this.StartMachine);
+			}
+		}
+
+		/// <summary>
+		/// Unregisters the notification.
+		/// </summary>
+		protected virtual void OnDisable()
+		{
+			if(this.notifyStart != null)
+			{
+				this.notifyStart.Unregister(this.gameObject, this.StartMachine);
+			}
+		}
+
+		/// <summary>
+		/// Starts this machine's schematic, the machine's game object being the starting object.
+		/// </summary>
+		public virtual void StartMachine()
+		{
+			MakinomSchematicAsset asset = this.schematicAsset.StoredAsset;
+			if(asset != null)
+			{
+				Schematic.Play(asset, this, null, this.gameObject, this.gameObject, false);
 			}
 		}
 	}
