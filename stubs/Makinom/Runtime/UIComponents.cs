@@ -1,6 +1,8 @@
 // Stand-in for the base framework (VeldaRia.Makinom): the UI components of the Unity UI: HUD
 // components and content providers (a provider hands its user to the content components below
-// it), list components that spawn a prefab per content, input components of UI boxes, portrait,
+// it), list components that spawn a prefab per content, condition components that show or hide
+// objects by the provider's user, click components that run click actions with it when clicked,
+// input components of UI boxes, portrait,
 // color changer and line renderer components. They keep their state; nothing is drawn.
 using System;
 using System.Collections.Generic;
@@ -512,6 +514,140 @@ namespace VeldaRia.Makinom.Components
 	/// </summary>
 	public abstract class BaseHUDIconBarContentComponent<T> : BaseHUDValueBarContentComponent<T> where T : IHUDValueBarSettings, new()
 	{
+	}
+
+	/// <summary>
+	/// Shows its objects while the HUD conditions are met by the user of the provider above it, hides
+	/// them when not: the conditions are registered with the provider's call and checked again when
+	/// the user changes or a condition notifies.
+	/// </summary>
+	public class HUDConditionComponent : MonoBehaviour
+	{
+		/// <summary>
+		/// The conditions, all must be met.
+		/// </summary>
+		public BaseHUDCondition[] condition = new BaseHUDCondition[0];
+
+		/// <summary>
+		/// The game objects shown or hidden.
+		/// </summary>
+		public GameObject[] objects = new GameObject[0];
+
+		/// <summary>
+		/// The provider of the user.
+		/// </summary>
+		protected HUDContentProviderComponent contentProvider;
+
+		private DataCall registeredCall;
+
+		private List<VariableHandler> unregisterHandlers;
+
+		/// <summary>
+		/// Finds the provider, registers with it and checks the conditions.
+		/// </summary>
+		protected virtual void Start()
+		{
+			this.contentProvider = this.GetComponentInParent<HUDContentProviderComponent>();
+			if(this.contentProvider != null)
+			{
+				this.contentProvider.UserChanged += this.UpdateContent;
+			}
+			this.UpdateContent();
+		}
+
+		/// <summary>
+		/// Registers the conditions with the provider's call (again when the user changed) and checks them.
+		/// </summary>
+		public virtual void UpdateContent()
+		{
+			this.UnregisterConditions();
+			if(this.contentProvider != null)
+			{
+				this.registeredCall = this.contentProvider.DataCall;
+				for(int i = 0; i < this.condition.Length; i++)
+				{
+					this.condition[i].Register(this.registeredCall, this.CheckConditions, ref this.unregisterHandlers);
+				}
+			}
+			this.CheckConditions();
+		}
+
+		/// <summary>
+		/// Shows the objects when all conditions are met for the registered call, hides them when not.
+		/// </summary>
+		public virtual void CheckConditions()
+		{
+			bool valid = this.registeredCall != null;
+			for(int i = 0; valid && i < this.condition.Length; i++)
+			{
+				valid = this.condition[i].Check(this.registeredCall);
+			}
+			for(int i = 0; i < this.objects.Length; i++)
+			{
+				if(this.objects[i] != null)
+				{
+					this.objects[i].SetActive(valid);
+				}
+			}
+		}
+
+		private void UnregisterConditions()
+		{
+			if(this.registeredCall != null)
+			{
+				for(int i = 0; i < this.condition.Length; i++)
+				{
+					this.condition[i].Unregister(this.registeredCall, this.CheckConditions);
+				}
+				if(this.unregisterHandlers != null)
+				{
+					for(int i = 0; i < this.unregisterHandlers.Count; i++)
+					{
+						this.unregisterHandlers[i].Changed -= this.CheckConditions;
+					}
+					this.unregisterHandlers = null;
+				}
+				this.registeredCall = null;
+			}
+		}
+
+		protected virtual void OnDestroy()
+		{
+			if(this.contentProvider != null)
+			{
+				this.contentProvider.UserChanged -= this.UpdateContent;
+			}
+			this.UnregisterConditions();
+		}
+	}
+
+	/// <summary>
+	/// Runs its HUD click actions with the user of the provider above it when clicked, until one is done.
+	/// </summary>
+	public class HUDClickComponent : MonoBehaviour, IPointerClickHandler
+	{
+		/// <summary>
+		/// The click actions, tried in order.
+		/// </summary>
+		public BaseHUDClickAction[] clickAction = new BaseHUDClickAction[0];
+
+		/// <summary>
+		/// A click runs the actions with the provider's call, the HUD being the origin.
+		/// </summary>
+		public virtual void OnPointerClick(PointerEventData data)
+		{
+			HUDContentProviderComponent provider = this.GetComponentInParent<HUDContentProviderComponent>();
+			if(provider != null)
+			{
+				for(int i = 0; i < this.clickAction.Length; i++)
+				{
+					if(this.clickAction[i].Click(provider.RootHUD, provider.DataCall))
+					{
+						return;
+					}
+				}
+			}
+		}
 	}
 
 	/// <summary>
