@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using VeldaRia.Makinom;
+using VeldaRia.Makinom.Schematics;
 using VeldaRia.Makinom.UI;
 
 namespace VeldaRia.ORKFramework
@@ -424,6 +425,10 @@ namespace VeldaRia.ORKFramework
 						type.consoleStartResearch.Print(this.Owner, this);
 					}
 				}
+				if (this.Setting.schematics.startSchematic.StoredAsset != null)
+				{
+					Schematic.Play(this.Setting.schematics.startSchematic.StoredAsset, this, null, this.Owner, this.Owner, true);
+				}
 				if (ResearchItemDuration.None == this.Setting.durationType)
 				{
 					this.Finish(showNotification, showConsole);
@@ -466,6 +471,10 @@ namespace VeldaRia.ORKFramework
 				{
 					type.consoleCancelResearch.Print(this.Owner, this);
 				}
+				if (this.Setting.schematics.cancelSchematic.StoredAsset != null)
+				{
+					Schematic.Play(this.Setting.schematics.cancelSchematic.StoredAsset, this, null, this.Owner, this.Owner, true);
+				}
 				this.FireChanged();
 				return true;
 			}
@@ -482,7 +491,7 @@ namespace VeldaRia.ORKFramework
 			this.inResearch = false;
 			this.progress = 0;
 			this.researchCount++;
-			this.Setting.settings.ResearchFinished(this, this.Owner, null);
+			this.Setting.settings.ResearchFinished(this, this.Owner, this.Setting.schematics.finishSchematic.StoredAsset);
 			ResearchType type = this.tree.Setting.TypeData;
 			if (showNotification)
 			{

@@ -141,6 +141,13 @@ namespace VeldaRia.ORKFramework
 		public LearnCost[] cost = new LearnCost[0];
 
 		/// <summary>
+		/// The schematics played when starting, canceling and finishing the research.
+		/// </summary>
+		[EditorFoldout("Schematic Settings", "Schematics played when the research of this item starts, is canceled or finishes.", "")]
+		[EditorEndFoldout]
+		public ResearchSchematicSettings schematics = new ResearchSchematicSettings();
+
+		/// <summary>
 		/// Creates a new instance.
 		/// </summary>
 		public ResearchItemSetting()
