@@ -76,5 +76,39 @@ namespace Elsewhere.Tests
 			Assert.Equal(1, item.ResearchCount);
 			Assert.True(ORK.Game.Quests.HasQuest(ORK.Quests.Get(0)));
 		}
+		[Fact]
+		public void AnEnemyStartsABattleWhenThePlayerComesInItsRange()
+		{
+			Combatant player = CoreSettingsJoinTests.StartHostile();
+			BattleSystemAsset battleSystem = ScriptableObject.CreateInstance<BattleSystemAsset>();
+			battleSystem.Settings = new BattleSystem("Turn Based");
+			battleSystem.Settings.settings = new TurnBasedBattleSystem();
+			ORK.BattleSettings.defaultBattleSystem = new AssetSelection<BattleSystemAsset>(battleSystem);
+			CombatantSetting monsterSetting = ORK.Combatants.Get(1);
+			monsterSetting.autoStartBattles = new AutoStartBattleSettings(true);
+			monsterSetting.autoStartBattles.useNearestArena = true;
+			BattleComponent arena = new GameObject("Arena").AddComponent<BattleComponent>();
+			arena.transform.position = new Vector3(10, 0, 0);
+			monsterSetting.prefab.prefab.SetAsset(new GameObject("Monster"));
+			ORK.Combatants.Get(0).prefab.prefab.SetAsset(new GameObject("Hero"));
+			player.Object.Spawn(Vector3.zero, false, Vector3.zero, false, Vector3.one);
+			Combatant monster = ORK.Access.Combatant.CreateInstance(monsterSetting, new Group(ORK.Factions.Get(1)), false, false);
+			monster.Object.Spawn(new Vector3(5, 0, 0), false, Vector3.zero, false, Vector3.one);
+			ORK.Game.Combatants.Add(monster, false);
+
+			// out of its range (2): no battle
+			Program.RunFrames(5);
+			Assert.False(ORK.Battle.IsBattleRunning());
+			// the player walks up to the monster: the monster starts a battle with the player's group in
+			// the placed battle within 20 of it
+			player.GameObject.transform.position = new Vector3(4, 0, 0);
+			EngineHost.Frame(Program.FrameTime);
+			Assert.True(ORK.Battle.IsBattleRunning());
+			Assert.Same(arena, ORK.Battle.BattleArena);
+			Assert.True(player.Battle.InBattle);
+			Assert.True(monster.Battle.InBattle);
+			ORK.Battle.SetGroupAuto(player);
+			Assert.Equal(BattleOutcome.Victory, BattleRun.Finish(monster));
+		}
 	}
 }

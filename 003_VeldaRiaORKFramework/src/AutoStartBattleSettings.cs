@@ -2,6 +2,7 @@ namespace VeldaRia.ORKFramework
 {
 	using System;
 	using VeldaRia.Makinom;
+	using VeldaRia.ORKFramework.Components;
 	
 	/// <summary>
 	/// Auto start battle settings.
@@ -134,6 +135,33 @@ namespace VeldaRia.ORKFramework
 				}
 				return false;
 			}
+		}
+
+		/// <summary>
+		/// Starts a battle of the user's battle group against the player's group, as the 'Start Battle' node does:
+		/// in the nearest 'Battle' component in range (when used), or in a new one.
+		/// </summary>
+		/// <param name="user">User.</param>
+		/// <param name="target">Target.</param>
+		public void StartBattle(Combatant user, Combatant target)
+		{
+			BattleComponent battle = null;
+			if (this.useNearestArena == true && user.GameObject != null) {
+				battle = ComponentHelper.GetNearest<BattleComponent>(user.GameObject.transform.position);
+				if (battle != null && 
+				    UnityEngine.Vector3.Distance(user.GameObject.transform.position, battle.transform.position) > this.arenaRange) {
+					battle = null;
+				}
+			}
+			if (battle == null) {
+				battle = BattleComponent.CreateBattle(user.Group.GetBattle());
+				if (this.setRotation == true && target.GameObject != null) {
+					battle.transform.rotation = target.GameObject.transform.rotation;
+				}
+			} else {
+				battle.JoinOnStart(user.Group.GetBattle());
+			}
+			battle.StartInteraction(null);
 		}
 
 		/// <summary>

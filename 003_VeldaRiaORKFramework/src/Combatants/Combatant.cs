@@ -1325,6 +1325,12 @@ namespace VeldaRia.ORKFramework
 					this.actions.Tick(battleTime);
 					this.ai.TickDecisionTime(battleTime, true);
 				}
+				Combatant player = ORK.Game.ActiveGroup.Leader;
+				if (!ORK.Battle.IsBattleRunning() && this.IsEnemy(player) &&
+					this.setting.autoStartBattles.Check(this, player))
+				{
+					this.setting.autoStartBattles.StartBattle(this, player);
+				}
 			}
 			if (this.battle.BattleMenu != null && this.battle.BattleMenu.IsSpecialTick)
 			{

@@ -458,6 +458,11 @@ namespace VeldaRia.ORKFramework
 		public CombatantAISettings ai = new CombatantAISettings();
 
 		/// <summary>
+		/// The auto start battle settings (a battle starts when the player comes within range or is detected).
+		/// </summary>
+		public AutoStartBattleSettings autoStartBattles = new AutoStartBattleSettings();
+
+		/// <summary>
 		/// The death settings.
 		/// </summary>
 		public CombatantDeathSettings death = new CombatantDeathSettings();
