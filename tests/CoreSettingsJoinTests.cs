@@ -110,5 +110,34 @@ namespace Elsewhere.Tests
 			ORK.Battle.SetGroupAuto(player);
 			Assert.Equal(BattleOutcome.Victory, BattleRun.Finish(monster));
 		}
+		[Fact]
+		public void ATurnEndsByItselfWhenTheCombatantCanDoNothingMore()
+		{
+			Combatant player = CoreSettingsJoinTests.StartHostile();
+			// the player's attack is blocked: with its last action per turn kept open, nothing is left to do
+			StatusEffectSetting stun = new StatusEffectSetting("Stun");
+			stun.blockAttack = true;
+			player.Status.Effects.Add(stun, player, null, false, false, null, null, null);
+			BattleSystem battleSystem = new BattleSystem("Turn Based");
+			TurnBasedBattleSystem turnBased = new TurnBasedBattleSystem();
+			turnBased.autoEndTurn.exceedActionsPerTurn = new FloatValue<GameObjectSelection>(1);
+			turnBased.autoEndTurn.checkItems = false;
+			battleSystem.settings = turnBased;
+			Combatant monster = BattleRun.Start(battleSystem, true);
+			List<BaseAction> playerActions = new List<BaseAction>();
+			ORK.Battle.Actions.Changed += () =>
+			{
+				List<BaseAction> actions = new List<BaseAction>();
+				ORK.Battle.Actions.GetActions(ref actions, true, true, false, false, -1, null, null);
+				playerActions.AddRange(actions.FindAll(a => a.User == player && !playerActions.Contains(a)));
+			};
+
+			Program.RunFrames(8);
+			// the player's turns ended without an action, the monster attacked
+			Assert.True(player.Battle.Turn >= 3);
+			Assert.Empty(playerActions);
+			Assert.True(player.Status.Get(ORK.StatusValues.Get(0)).GetValue() < 100);
+			Assert.Equal(100, monster.Status.Get(ORK.StatusValues.Get(0)).GetValue());
+		}
 	}
 }

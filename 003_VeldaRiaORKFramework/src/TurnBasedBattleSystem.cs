@@ -23,6 +23,10 @@ namespace VeldaRia.ORKFramework
 		[EditorEndFoldout]
 		public ActionCost defaultActionCost = new ActionCost();
 
+		[EditorFoldout("Auto End Turn", "A combatant's turn ends automatically when it can't do anything more.", "")]
+		[EditorEndFoldout]
+		public AutoEndTurnSettings autoEndTurn = new AutoEndTurnSettings();
+
 		/// <summary>
 		/// The combatants still to act this turn, in order.
 		/// </summary>
@@ -233,12 +237,17 @@ namespace VeldaRia.ORKFramework
 		}
 
 		/// <summary>
-		/// Lets a combatant choose its actions.
+		/// Lets a combatant choose its actions, or ends its turn when it can't do anything more (auto end turn).
 		/// </summary>
 		/// <param name="combatant">Combatant.</param>
 		/// <param name="first">The first choice of the turn.</param>
 		protected virtual void Choose(Combatant combatant, bool first)
 		{
+			if (this.autoEndTurn.CheckEndTurn(combatant))
+			{
+				this.EndCurrentTurn();
+				return;
+			}
 			this.currentChose = true;
 			if (ORK.Battle.IsGroupAuto(combatant))
 			{
