@@ -76,6 +76,7 @@ namespace Elsewhere.Tests
 			Assert.Equal(1, item.ResearchCount);
 			Assert.True(ORK.Game.Quests.HasQuest(ORK.Quests.Get(0)));
 		}
+
 		[Fact]
 		public void AnEnemyStartsABattleWhenThePlayerComesInItsRange()
 		{
@@ -110,6 +111,7 @@ namespace Elsewhere.Tests
 			ORK.Battle.SetGroupAuto(player);
 			Assert.Equal(BattleOutcome.Victory, BattleRun.Finish(monster));
 		}
+
 		[Fact]
 		public void ATurnEndsByItselfWhenTheCombatantCanDoNothingMore()
 		{
@@ -138,6 +140,26 @@ namespace Elsewhere.Tests
 			Assert.Empty(playerActions);
 			Assert.True(player.Status.Get(ORK.StatusValues.Get(0)).GetValue() < 100);
 			Assert.Equal(100, monster.Status.Get(ORK.StatusValues.Get(0)).GetValue());
+		}
+
+		[Fact]
+		public void AnAbilityLimitedToShortcutSlotsIsAvailableOnlyFromItsSlot()
+		{
+			Combatant player = CoreSettingsJoinTests.StartHostile();
+			Combatant monster = ORK.Access.Combatant.CreateInstance(ORK.Combatants.Get(1), new Group(ORK.Factions.Get(1)), false, false);
+			AbilityShortcut playerAbility = new AbilityShortcut(ORK.Abilities.Get(0), 1, AbilityState.None);
+			AbilityShortcut monsterAbility = new AbilityShortcut(ORK.Abilities.Get(0), 1, AbilityState.None);
+			player.Abilities.Learn(playerAbility, false, false);
+			monster.Abilities.Learn(monsterAbility, false, false);
+			ORK.Combatants.Get(0).abilityAvailability.limitAvailability = CombatantAbilityAvailability.Type.PlayerOnly;
+			ORK.Combatants.Get(1).abilityAvailability.limitAvailability = CombatantAbilityAvailability.Type.PlayerOnly;
+
+			// the player's ability isn't listed until it's set in a shortcut slot (it can be set); the monster isn't limited
+			Assert.DoesNotContain(playerAbility, player.Abilities.GetAbilities(UseableIn.Battle));
+			Assert.Contains(monsterAbility, monster.Abilities.GetAbilities(UseableIn.Battle));
+			Assert.True(ShortcutHelper.CanAssignShortcutSlot(player, playerAbility));
+			player.Shortcuts.Current[0] = playerAbility;
+			Assert.Contains(playerAbility, player.Abilities.GetAbilities(UseableIn.Battle));
 		}
 	}
 }

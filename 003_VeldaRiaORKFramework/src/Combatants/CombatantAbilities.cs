@@ -650,7 +650,7 @@ namespace VeldaRia.ORKFramework.Combatants
 			List<AbilityShortcut> list = this.GetAll();
 			for (int i = list.Count - 1; i >= 0; i--)
 			{
-				if (!list[i].IsUseable(useIn))
+				if (!list[i].IsUseable(useIn) || !this.IsAvailable(list[i]))
 				{
 					list.RemoveAt(i);
 				}
@@ -689,7 +689,18 @@ namespace VeldaRia.ORKFramework.Combatants
 			return (IncludeCheckType.Yes == addTemporary ||
 					(IncludeCheckType.Only == addTemporary) == ability.IsTemporary) &&
 				(ability.IsPassive ? addPassiveToggleable && ability.IsPassiveToggleable : ability.IsUseable(useIn)) &&
-				(ignoreAvailability || ability.CanUse(this.owner, false, false));
+				(ignoreAvailability || ability.CanUse(this.owner, false, false)) &&
+				this.IsAvailable(ability);
+		}
+
+		/// <summary>
+		/// True if the ability is available by the combatant's ability availability (e.g. only from shortcut slots).
+		/// </summary>
+		/// <param name="ability">The ability.</param>
+		protected virtual bool IsAvailable(AbilityShortcut ability)
+		{
+			return !this.owner.Setting.abilityAvailability.IsAvailabilityLimited(this.owner) ||
+				this.owner.Setting.abilityAvailability.IsAvailable(this.owner, ability);
 		}
 
 		/// <summary>
@@ -812,7 +823,7 @@ namespace VeldaRia.ORKFramework.Combatants
 						(IncludeCheckType.Only == addTemporary) == ability.IsTemporary) &&
 					(ability.IsPassive ? addPassive : addActive) &&
 					(ignoreAvailability || ability.Setting.IsUseable(UseableIn.None) || ability.CanUse(this.owner, false, false)) &&
-					!ability.IsHidden)
+					!ability.IsHidden && this.IsAvailable(ability))
 				{
 					list.Add(ability);
 				}

@@ -202,6 +202,11 @@ namespace VeldaRia.ORKFramework
 		public LearnAbilitySetting abilityDevelopment = new LearnAbilitySetting();
 
 		/// <summary>
+		/// The availability of the combatant's abilities (e.g. only from shortcut slots).
+		/// </summary>
+		public CombatantAbilityAvailability abilityAvailability = new CombatantAbilityAvailability();
+
+		/// <summary>
 		/// The base attacks (used in order, a timeout restarts from the first).
 		/// </summary>
 		[EditorArray("Add Base Attack", "Adds a base attack.", "",
