@@ -155,8 +155,8 @@ namespace VeldaRia.ORKFramework
 	}
 
 	/// <summary>
-	/// Settings of collecting items: the start settings of created item collectors and the open
-	/// collection dialogue.
+	/// Settings of collecting items: the start settings of created item collectors, the collecting
+	/// combatant's animation and the open collection dialogue.
 	/// </summary>
 	public class ItemCollectionSettings : BaseData
 	{
@@ -169,6 +169,10 @@ namespace VeldaRia.ORKFramework
 		[EditorCondition("useDefaultStartSettings", true)]
 		[EditorEndCondition]
 		public BaseInteractionComponent.StartSettings defaultStartSettings = new BaseInteractionComponent.StartSettings(true);
+
+		[EditorFoldout("Collection Animation", "The animation and sound of the combatant collecting the items.", "")]
+		[EditorEndFoldout]
+		public ItemCollectionAnimation animation = new ItemCollectionAnimation();
 
 		private Action<bool> openDialogue;
 

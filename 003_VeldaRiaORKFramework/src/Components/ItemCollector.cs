@@ -336,12 +336,18 @@ namespace VeldaRia.ORKFramework.Components
 		}
 
 		/// <summary>
-		/// Called when collecting finished: a collected single collector is removed, a waiting schematic continues.
+		/// Called when collecting finished: the collecting combatant plays the collection animation, a collected
+		/// single collector is removed, a waiting schematic continues.
 		/// </summary>
 		/// <param name="collected">The items were collected.</param>
 		/// <param name="combatant">The collecting combatant.</param>
 		public virtual void CollectionFinished(bool collected, Combatant combatant)
 		{
+			if (collected)
+			{
+				(ItemCollectorType.Box == this.settings.collectionType ?
+					ORK.InventorySettings.itemBoxCollection : ORK.InventorySettings.itemCollection).animation.Play(combatant);
+			}
 			if (collected && ItemCollectorType.Single == this.settings.collectionType)
 			{
 				this.SetCollected();
