@@ -1,9 +1,13 @@
+using System.Linq;
 using Elsewhere.Host;
 using UnityEngine;
 using VeldaRia.Makinom;
+using VeldaRia.Makinom.Components;
+using VeldaRia.Makinom.UI;
 using VeldaRia.ORKFramework;
 using VeldaRia.ORKFramework.Animations;
 using VeldaRia.ORKFramework.Components;
+using VeldaRia.ORKFramework.UI;
 using Xunit;
 
 namespace Elsewhere.Tests
@@ -47,6 +51,55 @@ namespace Elsewhere.Tests
 			Assert.Equal(2, hero.Inventory.GetCount(new ItemShortcut(ORK.Items.Get(0), 1)));
 			Assert.True(heroAnimation.IsPlaying("pickup"));
 			Assert.Equal(new AudioClip[] { clip }, heroObject.GetComponent<AudioSource>().playedOneShots);
+		}
+
+		[Fact]
+		public void AnObjectHUDIsShownOnItsObjectWhileItsConditionHoldsAndRemovedWithIt()
+		{
+			MakinomProjectAsset project = ProjectData.Create();
+			HUDSetting hud = new HUDSetting();
+			hud.autoDisplay = true;
+			ObjectHUDSetting objectHUD = new ObjectHUDSetting();
+			hud.settings = objectHUD;
+			GameObject prefab = new GameObject("Object HUD");
+			prefab.SetActive(false);
+			prefab.AddComponent<HUDContentProviderComponent>();
+			((UnityUIObjectHUDSettings)objectHUD.settings).prefab.SetAsset(prefab);
+			HUDAsset hudAsset = ProjectData.Add<HUDAsset, HUDSetting>(project, hud);
+			QuestTypeAsset questType = ProjectData.Add<QuestTypeAsset, QuestType>(project, new QuestType("Main"));
+			project.GetAssets<QuestAsset>()[0].Settings.questType.SetAsset(questType);
+			Core.Start(project);
+			Maki.Game.NewGame(true, false);
+			// the chest's HUD is shown while a main quest is active
+			GameObject chest = new GameObject("Chest");
+			chest.SetActive(false);
+			ObjectHUDSelection selection = new ObjectHUDSelection();
+			selection.hud.SetAsset(hudAsset);
+			QuestTypeGeneralCondition<GameObjectSelection> questActive = new QuestTypeGeneralCondition<GameObjectSelection>();
+			questActive.questTypeStatus = new CheckQuestTypeStatus[] { new CheckQuestTypeStatus() };
+			questActive.questTypeStatus[0].questType.SetAsset(questType);
+			selection.condition.condition = new BaseGeneralCondition<GameObjectSelection>[] { questActive };
+			chest.AddComponent<ObjectHUDComponent>().hud = new ObjectHUDSelection[] { selection };
+			chest.SetActive(true);
+
+			Program.RunFrames(2);
+			Assert.Empty(ObjectHUDConsoleTests.ShownHUDs(chest));
+			InventoryQuestRun.Run();
+			Program.RunFrames(2);
+			Assert.Single(ObjectHUDConsoleTests.ShownHUDs(chest));
+
+			Object.Destroy(chest);
+			Program.RunFrames(2);
+			Assert.Empty(ObjectHUDConsoleTests.ShownHUDs(chest));
+		}
+
+		/// <summary>
+		/// The shown HUDs whose user is the game object.
+		/// </summary>
+		private static HUDContentProviderComponent[] ShownHUDs(GameObject user)
+		{
+			return Object.FindObjectsOfType<HUDContentProviderComponent>()
+				.Where(provider => provider.gameObject.activeInHierarchy && (object)provider.User == user).ToArray();
 		}
 	}
 }
