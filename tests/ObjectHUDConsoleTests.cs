@@ -101,5 +101,30 @@ namespace Elsewhere.Tests
 			return Object.FindObjectsOfType<HUDContentProviderComponent>()
 				.Where(provider => provider.gameObject.activeInHierarchy && (object)provider.User == user).ToArray();
 		}
+
+		[Fact]
+		public void DefendDeathAndLevelUpPrintTheirConsoleLines()
+		{
+			Core.Start(ProjectData.Create());
+			InventoryQuestRun.Run();
+			BattleSystem battleSystem = new BattleSystem("Turn Based");
+			battleSystem.settings = new TurnBasedBattleSystem();
+			Combatant monster = BattleRun.Start(battleSystem, true);
+			Combatant hero = ORK.Game.ActiveGroup.Leader;
+			// in the scene, within the console's action range of the player
+			hero.GameObject = new GameObject("Hero");
+			monster.GameObject = new GameObject("Monster");
+			monster.Actions.AddNextAction(new DefendAction(monster), NextBattleActionChange.Add);
+			Assert.Equal(BattleOutcome.Victory, BattleRun.Finish(monster));
+			StatusDevelopmentAsset development = ScriptableObject.CreateInstance<StatusDevelopmentAsset>();
+			development.Settings = new StatusDevelopment("Hero");
+			development.Settings.maxLevel = 2;
+			hero.Setting.statusDevelopment.SetAsset(development);
+			hero.Status.ForceLevelUp();
+
+			string lines = ORK.Game.Console.GetLines(false, 100);
+			Assert.StartsWith("Monster defends.\n", lines);
+			Assert.EndsWith("Monster dies.\nHero reached level 2.\n", lines);
+		}
 	}
 }

@@ -114,6 +114,18 @@ namespace VeldaRia.ORKFramework
 		[EditorEndFoldout]
 		public ConsoleTextActionPreview actionCastCancel = new ConsoleTextActionPreview("<username> stops casting <name>.");
 
+		[EditorFoldout("Defend Text", "The text displayed when a combatant defends.", "")]
+		[EditorEndFoldout]
+		public ConsoleTextActionSimple actionDefend = new ConsoleTextActionSimple("<username> defends.");
+
+		[EditorFoldout("Escape Text", "The text displayed when a combatant tries to escape.", "")]
+		[EditorEndFoldout]
+		public ConsoleTextActionSimple actionEscape = new ConsoleTextActionSimple("<username> tries to escape.");
+
+		[EditorFoldout("Death Text", "The text displayed when a combatant dies.", "")]
+		[EditorEndFoldout]
+		public ConsoleTextActionSimple actionDeath = new ConsoleTextActionSimple("<username> dies.");
+
 		[EditorFoldout("Status Value Changes", "The display of status value changes in action texts (<targetchanges>).", "")]
 		[EditorEndFoldout]
 		public StatusValueChangeDisplay actionStatusValueChanges = new StatusValueChangeDisplay();
@@ -214,6 +226,10 @@ namespace VeldaRia.ORKFramework
 		public ConsoleTextAI aiRulesetRemove = new ConsoleTextAI("Lost <quantity> <name>.");
 
 		// level up
+		[EditorFoldout("Level Up Combatant", "The text displayed when a combatant reaches a new level (<level>).", "")]
+		[EditorEndFoldout]
+		public ConsoleTextCombatant levelUpCombatant = new ConsoleTextCombatant("<name> reached level <level>.");
+
 		[EditorFoldout("Level Up Ability", "The text displayed when it reaches a new level (<level>).", "")]
 		[EditorEndFoldout]
 		public ConsoleTextLevelUp levelUpAbility = new ConsoleTextLevelUp("<name> of <username> reached level <level>.");

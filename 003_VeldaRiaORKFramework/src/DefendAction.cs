@@ -60,13 +60,17 @@ namespace VeldaRia.ORKFramework
 		}
 
 		/// <summary>
-		/// Sets up the action: the user is the target and the battle animation is added.
+		/// Sets up the action: the user is the target, the battle animation is added and the console text printed.
 		/// </summary>
 		protected override void ActionStartSetup()
 		{
 			this.target = new List<Combatant>();
 			this.target.Add(this.user);
 			this.user.GetBattleAnimation(BattleAnimationType.Defend, ref this.schematics);
+			if (ORK.ConsoleSettings.displayActions)
+			{
+				ORK.ConsoleSettings.actionDefend.Print(this.user);
+			}
 		}
 
 		/// <summary>

@@ -1012,7 +1012,7 @@ namespace VeldaRia.ORKFramework.Combatants
 		}
 
 		/// <summary>
-		/// Raises the level by one: status development, learned abilities, level up texts and bonuses.
+		/// Raises the level by one: status development, learned abilities, level up texts, console text and bonuses.
 		/// </summary>
 		/// <returns>The level up content.</returns>
 		public virtual UIContent LevelUp()
@@ -1028,6 +1028,10 @@ namespace VeldaRia.ORKFramework.Combatants
 				this.owner.Setting.abilityDevelopment.Init(this.owner, false);
 				this.owner.Class.LearnAbilitiesBaseLevelUp(ref abilityText);
 				uiContent = ORK.BattleEnd.levelUp.GetLevelText(this.owner, levelUpText, devText, abilityText);
+				if (ORK.ConsoleSettings.displayLevelUp && ORK.ConsoleSettings.levelUpRange.InRange(this.owner))
+				{
+					ORK.ConsoleSettings.levelUpCombatant.Print(this.owner);
+				}
 				for (int i = 0; i < this.statusValue.Length; i++)
 				{
 					if (this.statusValue[i].IsExperience())

@@ -59,11 +59,15 @@ namespace VeldaRia.ORKFramework
 		}
 
 		/// <summary>
-		/// Gets the death battle animation of the combatant.
+		/// Gets the death battle animation of the combatant and prints the console text.
 		/// </summary>
 		protected override void ActionStartSetup()
 		{
 			this.user.GetBattleAnimation(BattleAnimationType.Death, ref this.schematics);
+			if (ORK.ConsoleSettings.displayActions)
+			{
+				ORK.ConsoleSettings.actionDeath.Print(this.user);
+			}
 		}
 
 		/// <summary>
