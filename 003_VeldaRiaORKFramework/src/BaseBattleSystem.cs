@@ -141,14 +141,15 @@ namespace VeldaRia.ORKFramework
 		}
 
 		/// <summary>
-		/// A combatant's turn starts: its turn counts up (in turn) and its status effects check the
-		/// turn start.
+		/// A combatant's turn starts: its turn counts up (in turn), it can move on the grid again and
+		/// its status effects check the turn start.
 		/// </summary>
 		/// <param name="combatant">Combatant.</param>
 		protected virtual void CombatantTurnStarted(Combatant combatant)
 		{
 			combatant.Battle.Turn++;
 			combatant.Battle.TurnState = CombatantTurnState.InTurn;
+			combatant.Battle.ResetGridMove();
 			combatant.Status.Effects.CheckTurn(true);
 		}
 

@@ -232,8 +232,7 @@ namespace VeldaRia.ORKFramework
 					availableCells.RemoveAll(cell => !combatant.Grid.CanMoveTo(cell, true, -1));
 				}
 			}
-			this.selection.allowCancel = canCancel;
-			this.selection.Start(combatant, availableCells, delegate(List<BattleGridCellComponent> cells)
+			this.Start(combatant, availableCells, canCancel, delegate(List<BattleGridCellComponent> cells)
 			{
 				bool accepted = cells != null && cells.Count > 0;
 				if (accepted)
@@ -245,6 +244,19 @@ namespace VeldaRia.ORKFramework
 					notify(accepted);
 				}
 			});
+		}
+
+		/// <summary>
+		/// Starts selecting a cell a combatant moves to (e.g. from the battle menu).
+		/// </summary>
+		/// <param name="combatant">The moving combatant.</param>
+		/// <param name="availableCells">The cells that can be selected.</param>
+		/// <param name="canCancel">If set to <c>true</c> the selection can be canceled.</param>
+		/// <param name="notify">Called with the accepted cell, null when canceled.</param>
+		public void Start(Combatant combatant, List<BattleGridCellComponent> availableCells, bool canCancel, NotifyCellList notify)
+		{
+			this.selection.allowCancel = canCancel;
+			this.selection.Start(combatant, availableCells, notify);
 		}
 	}
 

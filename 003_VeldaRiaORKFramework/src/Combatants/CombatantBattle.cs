@@ -344,7 +344,7 @@ namespace VeldaRia.ORKFramework.Combatants
 		}
 
 		/// <summary>
-		/// Gets or sets the maximum grid move range (at battle start, the grid move range bonuses).
+		/// Gets or sets the maximum grid move range (set at each turn start, see ResetGridMove).
 		/// </summary>
 		public virtual float GridMoveRangeMax
 		{
@@ -456,14 +456,24 @@ namespace VeldaRia.ORKFramework.Combatants
 			this.ItemStolen = false;
 			this.CurrencyStolen = false;
 			this.KilledBy = null;
-			this.GridMoveState = GridMoveState.Available;
-			this.gridMoveRangeMax = this.owner.Status.GetGridMoveRangeBonus();
-			this.gridMoveRange = this.gridMoveRangeMax;
+			this.ResetGridMove();
 			this.lastTargets.Clear();
 			this.attackedBy.Clear();
 			this.attacked.Clear();
 			this.RemoveBattleStartBlocks();
 			this.owner.Events.FireBattleStateChanged();
+		}
+
+		/// <summary>
+		/// The combatant can move on the grid again (at battle start and each turn start): its move
+		/// range is the move command's move range plus its grid move range bonuses.
+		/// </summary>
+		public virtual void ResetGridMove()
+		{
+			this.GridMoveState = GridMoveState.Available;
+			this.gridMoveRangeMax = ORK.BattleGridSettings.moveCommand.moveRange.GetValue(this.owner.Call) +
+				this.owner.Status.GetGridMoveRangeBonus();
+			this.gridMoveRange = this.gridMoveRangeMax;
 		}
 
 		/// <summary>

@@ -810,7 +810,8 @@ namespace VeldaRia.ORKFramework.UI
 		}
 
 		/// <summary>
-		/// Starts selecting a cell to move to.
+		/// Starts selecting a cell to move to: the move command's cell selection over the cells in the
+		/// owner's move range; the accepted cell is moved to, canceling goes back to the menu.
 		/// </summary>
 		/// <param name="shortcut">The grid move shortcut, <c>null</c> for the default move.</param>
 		/// <param name="reopen">The battle menu opens again when the selection is cancelled.</param>
@@ -818,6 +819,16 @@ namespace VeldaRia.ORKFramework.UI
 		public virtual void StartGridMoveSelection(GridMoveShortcut shortcut, bool reopen, bool fromMenu)
 		{
 			this.StartGridSelection(BattleMenuMode.GridMove, shortcut, this.owner.Grid.Cell, reopen || fromMenu);
+			GridPathFinder finder = new GridPathFinder();
+			finder.CreateMoveRange(this.owner, shortcut != null ? shortcut.gridMove.moveRangeType : MoveRangeType.Current);
+			ORK.BattleGridSettings.moveCommand.Start(this.owner, finder.availableTargets, this.reopenAfterSelection,
+				delegate (List<BattleGridCellComponent> cells)
+				{
+					if (cells == null || !this.AcceptGridMoveCell(cells[0]))
+					{
+						this.StopTargetSelection();
+					}
+				});
 		}
 
 		/// <summary>

@@ -1,0 +1,121 @@
+using System.Collections.Generic;
+using Elsewhere.Host;
+using UnityEngine;
+using VeldaRia.Makinom;
+using VeldaRia.Makinom.Components;
+using VeldaRia.Makinom.UI;
+using VeldaRia.ORKFramework;
+using VeldaRia.ORKFramework.Components;
+using VeldaRia.ORKFramework.UI;
+using Xunit;
+
+namespace Elsewhere.Tests
+{
+	/// <summary>
+	/// Grid battles: the player moves on a row of grid cells through its battle menu's Move and the
+	/// grid's cell selection, chosen by keys.
+	/// </summary>
+	public class GridTests
+	{
+		/// <summary>
+		/// Starts the core as the start program does, with keys for the grid's cell selection (D
+		/// right, Return accept, Escape cancel), and a turn based battle on a row of cells whose
+		/// battle menu has Move; the player stands on cell 0, the monster on the last cell.
+		/// </summary>
+		/// <returns>The cells.</returns>
+		/// <param name="count">The number of cells.</param>
+		private static BattleGridCellComponent[] StartBattle(int count)
+		{
+			MakinomProjectAsset project = ProjectData.Create();
+			InputKeyAsset right = GridTests.Key(project, KeyCode.D);
+			InputKeyAsset accept = GridTests.Key(project, KeyCode.Return);
+			InputKeyAsset cancel = GridTests.Key(project, KeyCode.Escape);
+			Core.Start(project);
+			InventoryQuestRun.Run();
+			ORK.BattleGridSettings.cellSelection.rightKey.SetAsset(right);
+			ORK.BattleGridSettings.cellSelection.acceptKey.inputKey.SetAsset(accept);
+			Maki.UIBoxes.controls.cancelKey.SetAsset(cancel);
+
+			GridMoveBattleMenuItem move = new GridMoveBattleMenuItem();
+			move.useActionInfo = true;
+			BattleMenu menu = new BattleMenu("Battle Menu");
+			menu.item = new BattleMenuItem[] { new BattleMenuItem(move) };
+			BattleMenuAsset menuAsset = ScriptableObject.CreateInstance<BattleMenuAsset>();
+			menuAsset.Settings = menu;
+			BattleSystem battleSystem = new BattleSystem("Turn Based");
+			battleSystem.settings = new TurnBasedBattleSystem();
+			battleSystem.battleMenu = new AssetSelection<BattleMenuAsset>(menuAsset);
+			Combatant monster = BattleRun.Start(battleSystem, false);
+
+			ORK.Battle.Grid = new GameObject("Grid").AddComponent<BattleGridComponent>();
+			BattleGridCellComponent[] cells = new BattleGridCellComponent[count];
+			for (int i = 0; i < count; i++)
+			{
+				GameObject cell = new GameObject("Cell " + i);
+				cell.transform.SetParent(ORK.Battle.Grid.transform);
+				cells[i] = cell.AddComponent<BattleGridCellComponent>();
+				cells[i].CubeCoord = new CubeCoord(i, 0, 0);
+			}
+			cells[0].Place(ORK.Game.ActiveGroup.Leader, false, false);
+			cells[count - 1].Place(monster, false, false);
+			return cells;
+		}
+
+		private static InputKeyAsset Key(MakinomProjectAsset project, KeyCode keyCode)
+		{
+			InputKeyAsset key = ProjectData.Add<InputKeyAsset, InputKey>(project, new InputKey());
+			key.Settings.binding = new KeyCodeInputIDKeySetting { positiveKey = keyCode };
+			return key;
+		}
+
+		/// <summary>
+		/// Presses a key for one frame.
+		/// </summary>
+		private static void Press(KeyCode key)
+		{
+			EngineHost.PressKey(key);
+			EngineHost.Frame(Program.FrameTime);
+			EngineHost.ReleaseKey(key);
+			EngineHost.Frame(Program.FrameTime);
+		}
+
+		/// <summary>
+		/// Accepts the battle menu's Move and moves the selected cell right a number of times.
+		/// </summary>
+		private static void Move(int right)
+		{
+			EngineHost.Frame(Program.FrameTime);
+			((UIBoxComponent)Maki.UI.Focus).Accept();
+			for (int i = 0; i < right; i++)
+			{
+				GridTests.Press(KeyCode.D);
+			}
+		}
+
+		[Fact]
+		public void ThePlayerMovesOnTheGridInEachOfItsTurns()
+		{
+			BattleGridCellComponent[] cells = GridTests.StartBattle(8);
+			Combatant player = ORK.Game.ActiveGroup.Leader;
+
+			// turn 1: Move, two cells right, accepted: the player moves there (2 of its 3 cells)
+			GridTests.Move(2);
+			GridTests.Press(KeyCode.Return);
+			Program.RunFrames(5);
+			Assert.Same(cells[2], player.Grid.Cell);
+			Assert.True(cells[2].IsOccupant(player));
+			Assert.False(cells[0].HasOccupant);
+
+			// turn 2: the move range is 3 again; a canceled selection goes back to the menu
+			GridTests.Move(3);
+			GridTests.Press(KeyCode.Escape);
+			Assert.Same(cells[2], player.Grid.Cell);
+			Assert.Equal(2, player.Battle.Turn);
+			Assert.Equal(3, player.Battle.GridMoveRange);
+			GridTests.Move(3);
+			GridTests.Press(KeyCode.Return);
+			Program.RunFrames(5);
+			Assert.Same(cells[5], player.Grid.Cell);
+		}
+	}
+}
