@@ -13,7 +13,7 @@ namespace Elsewhere.Tests
 {
 	/// <summary>
 	/// Grid battles: the player moves on a row of grid cells through its battle menu's Move and the
-	/// grid's cell selection, chosen by keys.
+	/// grid's cell selection, chosen by keys; cells shared by allies.
 	/// </summary>
 	public class GridTests
 	{
@@ -116,6 +116,32 @@ namespace Elsewhere.Tests
 			GridTests.Press(KeyCode.Return);
 			Program.RunFrames(5);
 			Assert.Same(cells[5], player.Grid.Cell);
+		}
+
+		[Fact]
+		public void TwoAlliesShareACellWithinTheGridsCellOccupation()
+		{
+			BattleGridCellComponent[] cells = GridTests.StartBattle(8);
+			Combatant player = ORK.Game.ActiveGroup.Leader;
+			Combatant ally = ORK.Access.Combatant.CreateInstance(ORK.Combatants.Get(0), new Group(ORK.Factions.Get(0)), false, false);
+			cells[1].Place(ally, false, false);
+
+			// a cell holds a single combatant: the ally's cell can't be accepted
+			GridTests.Move(1);
+			GridTests.Press(KeyCode.Return);
+			Assert.Same(player, ORK.BattleGridSettings.SelectingCombatant);
+			GridTests.Press(KeyCode.Escape);
+			Assert.Same(cells[0], player.Grid.Cell);
+
+			// two allies can share a cell
+			ORK.BattleGridSettings.occupation.singleOccupant = false;
+			ORK.BattleGridSettings.occupation.allyLimit = 2;
+			GridTests.Move(1);
+			GridTests.Press(KeyCode.Return);
+			Program.RunFrames(5);
+			Assert.Same(cells[1], player.Grid.Cell);
+			Assert.True(cells[1].IsOccupant(player) && cells[1].IsOccupant(ally));
+			Assert.Same(cells[1], ally.Grid.Cell);
 		}
 	}
 }

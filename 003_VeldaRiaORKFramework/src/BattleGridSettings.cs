@@ -7,7 +7,7 @@ namespace VeldaRia.ORKFramework
 {
 	/// <summary>
 	/// Battle grid settings and the state of the grid's cell selection: the grid type, the cell
-	/// selection, the move, orientation, examine and placement commands, the selected cell and the
+	/// occupation, the cell selection, the move, orientation, examine and placement commands, the selected cell and the
 	/// combatant selecting it.
 	/// </summary>
 	public class BattleGridSettings : BaseData
@@ -22,6 +22,10 @@ namespace VeldaRia.ORKFramework
 
 		[EditorEndFoldout]
 		public HorizontalPlaneOverride horizontalPlane = new HorizontalPlaneOverride();
+
+		[EditorFoldout("Cell Occupation", "How many combatants can occupy a cell.", "")]
+		[EditorEndFoldout]
+		public GridCellOccupation occupation = new GridCellOccupation();
 
 		[EditorFoldout("Cell Selection", "The default cell selection.", "")]
 		[EditorEndFoldout]

@@ -260,16 +260,43 @@ namespace VeldaRia.ORKFramework.Components
 		}
 
 		/// <summary>
-		/// Checks if a combatant can occupy the cell: the cell isn't blocked and is empty (or
-		/// already occupied by the combatant).
+		/// Checks if a combatant can occupy the cell: the cell isn't blocked and is empty, already
+		/// occupied by the combatant or can be shared with it (the grid's cell occupation).
 		/// </summary>
 		/// <param name="combatant">The combatant.</param>
 		/// <returns><c>true</c> if it can occupy the cell.</returns>
 		public virtual bool CanOccupy(Combatant combatant)
 		{
 			return !this.IsBlocked &&
-				(this.occupants.Count == 0 || this.IsOccupant(combatant)) &&
+				(this.occupants.Count == 0 || this.IsOccupant(combatant) || this.CanShare(combatant)) &&
 				(this.MarkedForCombatant == null || this.MarkedForCombatant == combatant);
+		}
+
+		/// <summary>
+		/// Checks if a combatant can share the cell with its occupants: cells aren't for a single
+		/// occupant and fewer than the ally limit of the player's allies (the enemy limit of the
+		/// player's enemies) occupy it, counting the combatant's side.
+		/// </summary>
+		/// <param name="combatant">The combatant.</param>
+		/// <returns><c>true</c> if it can share the cell.</returns>
+		protected virtual bool CanShare(Combatant combatant)
+		{
+			GridCellOccupation occupation = ORK.BattleGridSettings.occupation;
+			if (occupation.singleOccupant)
+			{
+				return false;
+			}
+			Combatant player = ORK.Game.ActiveGroup.Leader;
+			bool enemy = combatant.IsEnemy(player);
+			int count = 0;
+			for (int i = 0; i < this.occupants.Count; i++)
+			{
+				if (this.occupants[i].IsEnemy(player) == enemy)
+				{
+					count++;
+				}
+			}
+			return count < (enemy ? occupation.enemyLimit : occupation.allyLimit);
 		}
 
 		/// <summary>
