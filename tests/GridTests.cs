@@ -3,6 +3,8 @@ using Elsewhere.Host;
 using UnityEngine;
 using VeldaRia.Makinom;
 using VeldaRia.Makinom.Components;
+using VeldaRia.Makinom.Schematics;
+using VeldaRia.Makinom.Schematics.Nodes;
 using VeldaRia.Makinom.UI;
 using VeldaRia.ORKFramework;
 using VeldaRia.ORKFramework.Components;
@@ -13,7 +15,8 @@ namespace Elsewhere.Tests
 {
 	/// <summary>
 	/// Grid battles: the player moves on a row of grid cells through its battle menu's Move and the
-	/// grid's cell selection, chosen by keys; cells shared by allies.
+	/// grid's cell selection, chosen by keys; cells shared by allies, the move cell's potential
+	/// attackers and the cell selection's schematics.
 	/// </summary>
 	public class GridTests
 	{
@@ -142,6 +145,66 @@ namespace Elsewhere.Tests
 			Assert.Same(cells[1], player.Grid.Cell);
 			Assert.True(cells[1].IsOccupant(player) && cells[1].IsOccupant(ally));
 			Assert.Same(cells[1], ally.Grid.Cell);
+		}
+
+		/// <summary>
+		/// A schematic node logging its text, the schematic's user (machine object) and cell
+		/// (starting object).
+		/// </summary>
+		public class LogNode : BaseSchematicNode
+		{
+			public static List<string> Log = new List<string>();
+
+			public string text = "";
+
+			public override void Execute(Schematic schematic)
+			{
+				LogNode.Log.Add(this.text + " " + ((Combatant)schematic.User).GetName() + " " + ((BattleGridCellComponent)schematic.Target).name);
+				schematic.NodeFinished(this.next);
+			}
+		}
+
+		private static AssetSource<MakinomSchematicAsset> Logging(string text)
+		{
+			DataObject node = new LogNode { text = text }.GetData();
+			node.Set(BaseData.TypeKey, typeof(LogNode).FullName);
+			MakinomSchematicAsset asset = ScriptableObject.CreateInstance<MakinomSchematicAsset>();
+			asset.Data.Set("nodes", new DataObject[] { node });
+			return new AssetSource<MakinomSchematicAsset>(asset);
+		}
+
+		[Fact]
+		public void TheMoveCellSelectionPlaysItsSchematicsAndHighlightsTheCellsAttackers()
+		{
+			Combatant monster = GridTests.StartBattle(8)[7].MainOccupant;
+			GridCellSelectionSchematics schematics = ORK.BattleGridSettings.cellSelection.schematics;
+			schematics.validCellSchematicAsset = GridTests.Logging("valid");
+			schematics.invalidCellSchematicAsset = GridTests.Logging("invalid");
+			schematics.acceptSchematicAsset = GridTests.Logging("accept");
+			schematics.cancelSchematicAsset = GridTests.Logging("cancel");
+			GridCellPotentialAttackedSettings attacked = ORK.BattleGridSettings.moveCommand.potentialAttacked;
+			attacked.highlightSchematicAsset = GridTests.Logging("attacked by");
+			attacked.stopHighlightSchematicAsset = GridTests.Logging("safe from");
+			PrefabCombatantHighlightType mark = new PrefabCombatantHighlightType();
+			mark.prefab = new AssetSource<GameObject>(new GameObject("Mark"));
+			attacked.highlight.highlight = new BaseCombatantHighlightType[] { mark };
+			monster.GameObject = new GameObject("Monster");
+			ORK.BattleSettings.useRange.range = new UseRange[] { new UseRange() };
+			LogNode.Log.Clear();
+
+			// the monster (3 cells move range, attack range 1) could attack cell 3, not cells 1 and 2
+			GridTests.Move(3);
+			Assert.NotNull(monster.Object.GetHighlightInstance(mark));
+			GridTests.Press(KeyCode.Escape);
+			Assert.Null(monster.Object.GetHighlightInstance(mark));
+			GridTests.Move(1);
+			GridTests.Press(KeyCode.Return);
+			Assert.Equal(new string[]
+			{
+				"invalid Hero Cell 0", "valid Hero Cell 1", "valid Hero Cell 2", "valid Hero Cell 3",
+				"attacked by Monster Cell 3", "cancel Hero Cell 3", "safe from Monster Cell 3",
+				"invalid Hero Cell 0", "valid Hero Cell 1", "accept Hero Cell 1"
+			}, LogNode.Log);
 		}
 	}
 }

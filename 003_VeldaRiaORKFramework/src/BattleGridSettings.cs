@@ -192,7 +192,8 @@ namespace VeldaRia.ORKFramework
 	}
 
 	/// <summary>
-	/// Moving on the grid: which cells a combatant can move to and the selection of the move's cell.
+	/// Moving on the grid: which cells a combatant can move to, the selection of the move's cell and
+	/// the enemies highlighted that could attack the selected cell.
 	/// </summary>
 	public class GridMoveCommandSettings : BaseData
 	{
@@ -215,6 +216,10 @@ namespace VeldaRia.ORKFramework
 		[EditorFoldout("Cell Selection", "The selection of the move's cell.", "")]
 		[EditorEndFoldout]
 		public GridCustomCellSelectionSettings selection = new GridCustomCellSelectionSettings();
+
+		[EditorFoldout("Potential Attacked", "While a move cell is selected, the enemies that could attack it are highlighted.", "")]
+		[EditorEndFoldout]
+		public GridCellPotentialAttackedSettings potentialAttacked = new GridCellPotentialAttackedSettings();
 
 		/// <summary>
 		/// Starts selecting a cell a combatant moves to; the move becomes a sub action of an action.
@@ -260,7 +265,7 @@ namespace VeldaRia.ORKFramework
 		public void Start(Combatant combatant, List<BattleGridCellComponent> availableCells, bool canCancel, NotifyCellList notify)
 		{
 			this.selection.allowCancel = canCancel;
-			this.selection.Start(combatant, availableCells, notify);
+			this.selection.Start(combatant, availableCells, notify, this.potentialAttacked);
 		}
 	}
 

@@ -142,7 +142,7 @@ namespace VeldaRia.ORKFramework
 		{
 			if (this.enabled)
 			{
-				this.highlight.Highlight(target, user, shortcut);
+				this.highlight.Highlight(user, target, shortcut);
 			}
 		}
 
@@ -165,7 +165,7 @@ namespace VeldaRia.ORKFramework
 		{
 			if (this.enabled)
 			{
-				this.highlight.StopHighlight(target, user, shortcut);
+				this.highlight.StopHighlight(user, target, shortcut);
 			}
 		}
 	}

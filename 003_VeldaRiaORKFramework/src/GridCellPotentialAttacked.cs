@@ -608,6 +608,8 @@ namespace VeldaRia.ORKFramework
 					this.highlight.StopHighlight(target, currentHighlights[i].user,
 						currentHighlights[i].shortcut);
 				}
+				// The stopped attackers are no longer highlighted, a second stop doesn't stop them again.
+				currentHighlights = null;
 			}
 		}
 		

@@ -26,7 +26,7 @@ namespace VeldaRia.ORKFramework
 
 	/// <summary>
 	/// Grid cell selection with input keys: the selection moves between neighbouring cells, the
-	/// accept key accepts the selected cell.
+	/// accept key accepts the selected cell; its schematics play on the selection's cells.
 	/// </summary>
 	public class GridCellSelectionSettings : BaseData
 	{
@@ -49,6 +49,10 @@ namespace VeldaRia.ORKFramework
 		/// The sound played when a selection is cancelled.
 		/// </summary>
 		public UIAudioSelection cancelAudio = new UIAudioSelection();
+
+		[EditorFoldout("Schematics", "Schematics played on a valid, invalid, accepted or canceled cell.", "")]
+		[EditorEndFoldout]
+		public GridCellSelectionSchematics schematics = new GridCellSelectionSchematics();
 
 		/// <summary>
 		/// Creates new cell selection settings.

@@ -119,6 +119,10 @@ namespace VeldaRia.ORKFramework
 		GridCellCheck
 			acceptCheckFunction = null;
 
+		// The enemies that could attack the selected cell are highlighted (e.g. the move command's).
+		GridCellPotentialAttackedSettings
+			potentialAttacked = null;
+
 		bool
 			canSelect = true;
 		bool
@@ -145,6 +149,14 @@ namespace VeldaRia.ORKFramework
 			this.canSelect = true;
 
 			this.previousCameraControlTarget = null;
+		}
+
+		/// <summary>
+		/// The cell selection used: the own cell selection or the battle grid's.
+		/// </summary>
+		GridCellSelectionSettings CellSelection
+		{
+			get{ return (this.ownCellSelection == true ? this.selection : ORK.BattleGridSettings.cellSelection); }
 		}
 
 		void InfoReplace(UIContent content)
@@ -177,8 +189,10 @@ namespace VeldaRia.ORKFramework
 			}
 		}
 
-		public void Start(Combatant combatant, List<BattleGridCellComponent> availableCells, NotifyCellList notify)
+		public void Start(Combatant combatant, List<BattleGridCellComponent> availableCells, NotifyCellList notify,
+			GridCellPotentialAttackedSettings potentialAttacked = null)
 		{
+			this.potentialAttacked = potentialAttacked;
 			// Remembered here so ResetCameraControlTarget can return the camera to whatever it
 			// followed before the selection started.
 			this.previousCameraControlTarget = ORK.Control.CameraControlTarget;
@@ -239,6 +253,12 @@ namespace VeldaRia.ORKFramework
 		void StopHighlights()
 		{
 			this.StopSelectedCellHighlight();
+			if(this.potentialAttacked != null && ORK.BattleGridSettings.SelectingCombatant != null)
+			{
+				this.potentialAttacked.StopHighlight(ORK.BattleGridSettings.SelectingCombatant, ORK.BattleGridSettings.SelectedCell);
+				this.potentialAttacked.ClearCache();
+				this.potentialAttacked = null;
+			}
 			if(this.availableCells != null && this.availableCells.Count > 0)
 			{
 				BattleGridHelper.StopHighlight(this.availableCells, GridCellHighlight.UseRange);
@@ -300,7 +320,13 @@ namespace VeldaRia.ORKFramework
 						ORK.BattleGridSettings.cellSelection.PlayCancelAudio();
 					}
 
-					this.Close(false);
+					// Input waits while the cancel schematic plays, Clear sets it back on close.
+					this.canSelect = false;
+					if(this.CellSelection.schematics.StartCancelCellSchematic(ORK.BattleGridSettings.SelectingCombatant,
+						ORK.BattleGridSettings.SelectedCell, null, null, this.CancelSelection) == false)
+					{
+						this.CancelSelection();
+					}
 				}
 				else
 				{
@@ -322,6 +348,11 @@ namespace VeldaRia.ORKFramework
 					}
 				}
 			}
+		}
+
+		void CancelSelection()
+		{
+			this.Close(false);
 		}
 
 		public void SelectCell(BattleGridCellComponent cell, bool isHover)
@@ -378,10 +409,23 @@ namespace VeldaRia.ORKFramework
 						{
 							BattleGridHelper.Highlight(ORK.BattleGridSettings.SelectedCell, ORK.BattleGridHighlights.GetSelectionHighlight(GridCellHighlight.TargetCellSelection, ORK.BattleGridSettings.SelectedCell));
 						}
+						this.CellSelection.schematics.StartValidCellSchematic(ORK.BattleGridSettings.SelectingCombatant, ORK.BattleGridSettings.SelectedCell, null, null);
+						if(this.potentialAttacked != null)
+						{
+							this.potentialAttacked.Highlight(ORK.BattleGridSettings.SelectingCombatant, ORK.BattleGridSettings.SelectedCell);
+						}
 					}
-					else if(ORK.BattleGridHighlights.noTargetCellSelectionHighlight.enable == true)
+					else
 					{
-						BattleGridHelper.Highlight(ORK.BattleGridSettings.SelectedCell, ORK.BattleGridHighlights.GetSelectionHighlight(GridCellHighlight.NoTargetCellSelection, ORK.BattleGridSettings.SelectedCell));
+						this.CellSelection.schematics.StartInvalidCellSchematic(ORK.BattleGridSettings.SelectingCombatant, ORK.BattleGridSettings.SelectedCell, null, null);
+						if(this.potentialAttacked != null)
+						{
+							this.potentialAttacked.StopHighlight(ORK.BattleGridSettings.SelectingCombatant, ORK.BattleGridSettings.SelectedCell);
+						}
+						if(ORK.BattleGridHighlights.noTargetCellSelectionHighlight.enable == true)
+						{
+							BattleGridHelper.Highlight(ORK.BattleGridSettings.SelectedCell, ORK.BattleGridHighlights.GetSelectionHighlight(GridCellHighlight.NoTargetCellSelection, ORK.BattleGridSettings.SelectedCell));
+						}
 					}
 				}
 				else
@@ -403,7 +447,7 @@ namespace VeldaRia.ORKFramework
 			{
 				this.CloseInfoBox();
 
-				// Blocks Tick from handling input while the accept question is open.
+				// Blocks Tick from handling input while the accept schematic plays or the accept question is open.
 				// AcceptQuestionClosed sets it back on decline, and Clear sets it back on close.
 				this.canSelect = false;
 				// Make sure the accepted cell is the selected one, so selectedCells holds its
@@ -413,19 +457,28 @@ namespace VeldaRia.ORKFramework
 					this.SelectCell(cell, true);
 				}
 
-				if(this.showAcceptQuestion == true)
+				// The accepted cell is used after the accept schematic, if it waits for it.
+				if(this.CellSelection.schematics.StartAcceptCellSchematic(ORK.BattleGridSettings.SelectingCombatant, cell, null, null, this.AcceptSchematicFinished) == false)
 				{
-					this.acceptQuestion.Show(ORK.BattleGridSettings.SelectingCombatant.GetName(), ORK.BattleGridSettings.SelectingCombatant.InputID, this.AcceptQuestionClosed);
-				}
-				else
-				{
-					this.UseSelectedCell();
+					this.AcceptSchematicFinished();
 				}
 			}
 			else
 			{
 				// A cell that cannot be accepted is only selected, and the selection continues.
 				this.SelectCell(cell, true);
+			}
+		}
+
+		void AcceptSchematicFinished()
+		{
+			if(this.showAcceptQuestion == true)
+			{
+				this.acceptQuestion.Show(ORK.BattleGridSettings.SelectingCombatant.GetName(), ORK.BattleGridSettings.SelectingCombatant.InputID, this.AcceptQuestionClosed);
+			}
+			else
+			{
+				this.UseSelectedCell();
 			}
 		}
 

@@ -255,10 +255,10 @@ namespace VeldaRia.ORKFramework
 		/// <summary>
 		/// Highlights the target.
 		/// </summary>
-		/// <param name="target">The highlighted combatant.</param>
 		/// <param name="user">The user (e.g. of the action).</param>
+		/// <param name="target">The highlighted combatant.</param>
 		/// <param name="shortcut">The used shortcut, can be null.</param>
-		public virtual void Highlight(Combatant target, Combatant user, IShortcut shortcut)
+		public virtual void Highlight(Combatant user, Combatant target, IShortcut shortcut)
 		{
 			for (int i = 0; i < this.highlight.Length; i++)
 			{
@@ -269,10 +269,10 @@ namespace VeldaRia.ORKFramework
 		/// <summary>
 		/// Stops highlighting the target.
 		/// </summary>
-		/// <param name="target">The highlighted combatant.</param>
 		/// <param name="user">The user (e.g. of the action).</param>
+		/// <param name="target">The highlighted combatant.</param>
 		/// <param name="shortcut">The used shortcut, can be null.</param>
-		public virtual void StopHighlight(Combatant target, Combatant user, IShortcut shortcut)
+		public virtual void StopHighlight(Combatant user, Combatant target, IShortcut shortcut)
 		{
 			for (int i = 0; i < this.highlight.Length; i++)
 			{
