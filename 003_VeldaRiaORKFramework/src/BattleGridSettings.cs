@@ -7,7 +7,7 @@ namespace VeldaRia.ORKFramework
 {
 	/// <summary>
 	/// Battle grid settings and the state of the grid's cell selection: the grid type, the cell
-	/// selection, the move, orientation, examine and placement commands, the selected cell and the
+	/// occupation, the cell selection, the move, orientation, examine and placement commands, the selected cell and the
 	/// combatant selecting it.
 	/// </summary>
 	public class BattleGridSettings : BaseData
@@ -22,6 +22,10 @@ namespace VeldaRia.ORKFramework
 
 		[EditorEndFoldout]
 		public HorizontalPlaneOverride horizontalPlane = new HorizontalPlaneOverride();
+
+		[EditorFoldout("Cell Occupation", "How many combatants can occupy a cell.", "")]
+		[EditorEndFoldout]
+		public GridCellOccupation occupation = new GridCellOccupation();
 
 		[EditorFoldout("Cell Selection", "The default cell selection.", "")]
 		[EditorEndFoldout]
@@ -188,7 +192,8 @@ namespace VeldaRia.ORKFramework
 	}
 
 	/// <summary>
-	/// Moving on the grid: which cells a combatant can move to and the selection of the move's cell.
+	/// Moving on the grid: which cells a combatant can move to, the selection of the move's cell and
+	/// the enemies highlighted that could attack the selected cell.
 	/// </summary>
 	public class GridMoveCommandSettings : BaseData
 	{
@@ -212,6 +217,10 @@ namespace VeldaRia.ORKFramework
 		[EditorEndFoldout]
 		public GridCustomCellSelectionSettings selection = new GridCustomCellSelectionSettings();
 
+		[EditorFoldout("Potential Attacked", "While a move cell is selected, the enemies that could attack it are highlighted.", "")]
+		[EditorEndFoldout]
+		public GridCellPotentialAttackedSettings potentialAttacked = new GridCellPotentialAttackedSettings();
+
 		/// <summary>
 		/// Starts selecting a cell a combatant moves to; the move becomes a sub action of an action.
 		/// </summary>
@@ -232,8 +241,7 @@ namespace VeldaRia.ORKFramework
 					availableCells.RemoveAll(cell => !combatant.Grid.CanMoveTo(cell, true, -1));
 				}
 			}
-			this.selection.allowCancel = canCancel;
-			this.selection.Start(combatant, availableCells, delegate(List<BattleGridCellComponent> cells)
+			this.Start(combatant, availableCells, canCancel, delegate(List<BattleGridCellComponent> cells)
 			{
 				bool accepted = cells != null && cells.Count > 0;
 				if (accepted)
@@ -245,6 +253,19 @@ namespace VeldaRia.ORKFramework
 					notify(accepted);
 				}
 			});
+		}
+
+		/// <summary>
+		/// Starts selecting a cell a combatant moves to (e.g. from the battle menu).
+		/// </summary>
+		/// <param name="combatant">The moving combatant.</param>
+		/// <param name="availableCells">The cells that can be selected.</param>
+		/// <param name="canCancel">If set to <c>true</c> the selection can be canceled.</param>
+		/// <param name="notify">Called with the accepted cell, null when canceled.</param>
+		public void Start(Combatant combatant, List<BattleGridCellComponent> availableCells, bool canCancel, NotifyCellList notify)
+		{
+			this.selection.allowCancel = canCancel;
+			this.selection.Start(combatant, availableCells, notify, this.potentialAttacked);
 		}
 	}
 
