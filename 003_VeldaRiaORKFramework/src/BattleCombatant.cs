@@ -37,7 +37,7 @@ namespace VeldaRia.ORKFramework
 		/// </summary>
 		/// <param name="allowLevelZone">Level zones change the combatants' levels.</param>
 		/// <param name="position">The spawn position.</param>
-		/// <returns>The group.</returns>
+		/// <returns>The group, null if no combatant was created.</returns>
 		public virtual Group GetGroup(bool allowLevelZone, Vector3 position)
 		{
 			FactionSetting factionSetting = FactionSetting.Get(this.faction);
@@ -46,8 +46,7 @@ namespace VeldaRia.ORKFramework
 				return this.group.StoredAsset.Settings.CreateGroup(factionSetting, allowLevelZone, position);
 			}
 			Group newGroup = new Group(factionSetting);
-			this.combatant.Create(newGroup, allowLevelZone, position);
-			return newGroup;
+			return this.combatant.Create(newGroup, allowLevelZone, position) != null ? newGroup : null;
 		}
 
 		/// <summary>

@@ -309,7 +309,8 @@ namespace VeldaRia.ORKFramework
 		/// </remarks>
 		public bool UseOn(Combatant target, bool animate)
 		{
-	        if (this.shortcut != null)
+	        // A kept shortcut of a slot that isn't available (e.g. its item is gone) isn't used.
+	        if (this.shortcut != null && (this.slotOrigin == null || this.slotOrigin.IsAvailable))
 			{
 	            // For group targets the target must be in the possible target list and the whole
 	            // group is passed on; otherwise only the given target is used.

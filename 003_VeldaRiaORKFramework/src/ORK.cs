@@ -135,8 +135,10 @@ namespace VeldaRia.ORKFramework
 			this.ClearRegisters();
 			
 			// A fresh cache on every Init, so every settings property below reads from new cached
-			// data instead of what an earlier run loaded.
+			// data instead of what an earlier run loaded; its asset lists are loaded at once, so
+			// every data entry has its ID from the start.
 			this.dataCache = new ORKDataHandlerCache();
+			this.dataCache.LoadAssetLists();
 
 			// The ORKHandler component is added only once and only while playing; later Init calls
 			// reuse the stored reference.

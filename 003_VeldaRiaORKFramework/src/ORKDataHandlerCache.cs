@@ -3,8 +3,9 @@ using VeldaRia.Makinom;
 namespace VeldaRia.ORKFramework
 {
 	/// <summary>
-	/// Loads the settings of the project's data (Maki.Data.ProjectAsset) on first use and keeps
-	/// them, so every settings object is loaded only once per cache; ORK.Initialize() replaces the cache.
+	/// Loads the settings of the project's data (Maki.Data.ProjectAsset) and keeps them, so every
+	/// settings object is loaded only once per cache; ORK.Initialize() replaces the cache and loads
+	/// its asset lists, the other settings are loaded on first use.
 	/// The asset lists (abilities, items, ...) are loaded from the project's assets, the single
 	/// settings (game, battle, UI, ...) start with their defaults, as the project holds no data for them.
 	/// </summary>
@@ -86,6 +87,21 @@ namespace VeldaRia.ORKFramework
 		private MakinomProjectAsset Project
 		{
 			get { return Maki.Data.ProjectAsset; }
+		}
+
+		/// <summary>
+		/// Loads all asset lists (the settings created from the project), so each entry has its ID
+		/// (its index in its list) from the start.
+		/// </summary>
+		public void LoadAssetLists()
+		{
+			foreach (System.Reflection.PropertyInfo property in typeof(ORKDataHandlerCache).GetProperties())
+			{
+				if (property.PropertyType.GetConstructor(new System.Type[] { typeof(MakinomProjectAsset) }) != null)
+				{
+					property.GetValue(this, null);
+				}
+			}
 		}
 
 		/// <summary>

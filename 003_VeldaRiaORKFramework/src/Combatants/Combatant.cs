@@ -1367,6 +1367,7 @@ namespace VeldaRia.ORKFramework
 			data.Set("isAggressive", this.isAggressive);
 			data.Set("inputID", this.inputID);
 			data.Set("class", this.classHandler.SaveGame());
+			data.Set("abilities", this.abilities.SaveGame());
 			data.Set("status", this.status.SaveGame());
 			data.Set("effects", this.status.Effects.SaveGame());
 			data.Set("equipment", this.equipment.SaveGame());
@@ -1404,6 +1405,10 @@ namespace VeldaRia.ORKFramework
 			if (data.Contains<DataObject>("class"))
 			{
 				this.classHandler.LoadGame(data.GetFile("class"));
+			}
+			if (data.Contains<DataObject>("abilities"))
+			{
+				this.abilities.LoadGame(data.GetFile("abilities"));
 			}
 			if (data.Contains<DataObject>("status"))
 			{

@@ -1234,5 +1234,47 @@ namespace VeldaRia.ORKFramework.Combatants
 			return false;
 		}
 		#endregion
+
+		#region Save game
+		/// <summary>
+		/// Saves the learned abilities (with their levels).
+		/// </summary>
+		/// <returns>The abilities' data.</returns>
+		public virtual DataObject SaveGame()
+		{
+			DataObject[] learned = new DataObject[this.learned.Count];
+			for (int i = 0; i < learned.Length; i++)
+			{
+				learned[i] = this.learned[i].SaveGame();
+			}
+			DataObject data = new DataObject();
+			data.Set("learned", learned);
+			return data;
+		}
+
+		/// <summary>
+		/// Loads the learned abilities (without notifications, shortcut slots or start effects).
+		/// </summary>
+		/// <param name="data">The abilities' data.</param>
+		public virtual void LoadGame(DataObject data)
+		{
+			DataObject[] learned = data.GetFileArray("learned");
+			if (learned != null)
+			{
+				for (int i = 0; i < learned.Length; i++)
+				{
+					AbilityShortcut ability = new AbilityShortcut();
+					ability.LoadGame(learned[i]);
+					if (ability.Setting != null)
+					{
+						ability.Owner = this.owner;
+						this.learned.Add(ability);
+						ability.RegisterStatusChanges(this.owner);
+					}
+				}
+				this.MarkChanged();
+			}
+		}
+		#endregion
 	}
 }

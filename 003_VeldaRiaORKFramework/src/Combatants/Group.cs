@@ -525,7 +525,7 @@ namespace VeldaRia.ORKFramework
 
 		/// <summary>
 		/// A combatant joins the group: it's added to the members (and the battle group while not full)
-		/// and becomes the leader if the group has none.
+		/// and becomes the leader if the group has none. A size limit of 0 or below is unlimited.
 		/// </summary>
 		/// <param name="combatant">The combatant.</param>
 		/// <param name="showNotification">True, if a notification is shown.</param>
@@ -534,7 +534,7 @@ namespace VeldaRia.ORKFramework
 		public virtual bool Join(Combatant combatant, bool showNotification, bool showConsole)
 		{
 			if (combatant == null || this.member.Contains(combatant) ||
-				(this.sizeLimit >= 0 && this.member.Count >= this.sizeLimit))
+				(this.sizeLimit > 0 && this.member.Count >= this.sizeLimit))
 			{
 				return false;
 			}

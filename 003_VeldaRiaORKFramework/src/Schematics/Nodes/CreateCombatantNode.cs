@@ -60,15 +60,19 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
                 GameObject player = ORK.Game.GetPlayer();
                 Group group = this.combatantSetting.GetGroup(true,
                     player != null ? player.transform.position : Vector3.zero);
-                // The battle system is set on the group before its members are stored.
-                group.BattleSystem = this.battleSystem.GetBattleSystem();
-                System.Collections.Generic.List<Combatant> newCombatants = new System.Collections.Generic.List<Combatant>();
-                // All members of the new group are collected, so a group setting with several
-                // members stores all of them.
-                group.GetMembers(MenuCombatantScope.Group, ref newCombatants);
-                // The created combatants are only stored in selected data, not registered; a
-                // Register Combatant node is needed for that.
-                this.dataChange.Change(newCombatants, schematic, true);
+                // No group when no combatant was created.
+                if (group != null)
+                {
+                    // The battle system is set on the group before its members are stored.
+                    group.BattleSystem = this.battleSystem.GetBattleSystem();
+                    System.Collections.Generic.List<Combatant> newCombatants = new System.Collections.Generic.List<Combatant>();
+                    // All members of the new group are collected, so a group setting with several
+                    // members stores all of them.
+                    group.GetMembers(MenuCombatantScope.Group, ref newCombatants);
+                    // The created combatants are only stored in selected data, not registered; a
+                    // Register Combatant node is needed for that.
+                    this.dataChange.Change(newCombatants, schematic, true);
+                }
             }
 
             // Always continues with next, even when nothing was created.
