@@ -61,9 +61,10 @@ namespace Elsewhere.Host
 			for (int i = 0; i < combatants.Length; i++)
 			{
 				combatants[i].Status.Get(ORK.StatusValues.Get(0)).ValueChanged += BattleRun.HPChanged;
-				// registered in the scene, as their spawned game objects would be
-				ORK.Game.Combatants.Add(combatants[i], false);
 			}
+			// the player is registered in the scene as a member of the player group; the monster, created
+			// without spawning, is registered by hand, as its spawned game object would be
+			ORK.Game.Combatants.Add(monster, false);
 
 			List<BaseAction> seen = new List<BaseAction>();
 			ORK.Battle.BattleStarted += () => Console.WriteLine("Battle: started");

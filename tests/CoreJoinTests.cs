@@ -5,17 +5,123 @@ using VeldaRia.Makinom;
 using VeldaRia.Makinom.Schematics;
 using VeldaRia.Makinom.Schematics.Nodes;
 using VeldaRia.ORKFramework;
+using VeldaRia.ORKFramework.Components;
 using VeldaRia.ORKFramework.Schematics.Nodes;
 using Xunit;
 
 namespace Elsewhere.Tests
 {
 	/// <summary>
-	/// The core's jobs as a new user joins them: abilities told apart by their IDs, learned
-	/// abilities in save games, and the slips of groups, spawn nodes and kept shortcut slots.
+	/// The core's jobs as a new user joins them: battles on spawned and placed monsters, abilities
+	/// told apart by their IDs, learned abilities in save games, and the slips of groups, spawn nodes
+	/// and kept shortcut slots.
 	/// </summary>
 	public class CoreJoinTests
 	{
+		/// <summary>
+		/// Starts the core with the project data (and a turn based default battle system) as the start
+		/// program does; the player's group and the project's monsters are enemies.
+		/// </summary>
+		private static void Start(MakinomProjectAsset project)
+		{
+			BattleSystem battleSystem = new BattleSystem("Turn Based");
+			battleSystem.settings = new TurnBasedBattleSystem();
+			BattleSystemAsset system = ProjectData.Add<BattleSystemAsset, BattleSystem>(project, battleSystem);
+			Core.Start(project);
+			InventoryQuestRun.Run();
+			ORK.BattleSettings.defaultBattleSystem.SetAsset(system);
+			ORK.BattleSettings.battleRange.infinite = true;
+			ORK.Game.ActiveGroup.Faction = ORK.Factions.Get(0);
+			ORK.Game.Faction.Init();
+			ORK.Game.Faction.ChangeSympathy(ORK.Factions.Get(0), ORK.Factions.Get(1), -100, SimpleOperator.Set);
+			ORK.Game.Faction.ChangeSympathy(ORK.Factions.Get(1), ORK.Factions.Get(0), -100, SimpleOperator.Set);
+			ORK.Combatants.Get(1).prefab.prefab.SetAsset(new GameObject("Monster"));
+		}
+
+		/// <summary>
+		/// The player's group fights the next battles automatically.
+		/// </summary>
+		private static void Auto()
+		{
+			ORK.Battle.BattleStarted += () => ORK.Battle.SetGroupAuto(ORK.Game.ActiveGroup.Leader);
+		}
+
+		[Fact]
+		public void ASpawnedMonsterIsFoughtWithoutRegistrationByHandAndDropsItsLoot()
+		{
+			CoreJoinTests.Start(ProjectData.Create());
+			CoreJoinTests.Auto();
+			// the monster carries 2 potions, the default gains collection drops items where it falls
+			ItemGain<GameObjectSelection> potions = new ItemGain<GameObjectSelection>();
+			((ItemItemSelection)potions.item.settings).item.SetAsset(ORK.Items.GetAsset(0));
+			potions.quantityValue = new FloatValue<GameObjectSelection>(2);
+			ORK.Combatants.Get(1).startInventory.item = new ItemGain<GameObjectSelection>[] { potions };
+			ORK.Combatants.Get(1).loot.lootOrigin = CombatantLootOrigin.StartInventory;
+			ORK.BattleEnd.gainsCollection.collectImmediately = true;
+			ORK.BattleEnd.gainsCollection.collectGains = new CollectBattleGainsSettings<GameObjectSelection>();
+			ORK.BattleEnd.gainsCollection.dropItems = true;
+
+			// a schematic spawns the monster and starts a battle on it
+			SpawnCombatantNode spawn = new SpawnCombatantNode();
+			spawn.combatantSetting.faction.SetAsset(ORK.Factions.GetAsset(1));
+			spawn.combatantSetting.combatant.combatant.SetAsset(ORK.Combatants.GetAsset(1));
+			spawn.useStoreSelectedData = true;
+			spawn.dataChange = new SelectedDataChange<SchematicObjectSelection>("monster");
+			spawn.next = 1;
+			StartBattleNode battle = new StartBattleNode();
+			battle.onObject = new SchematicObjectSelection("monster");
+			new Schematic(new List<BaseSchematicNode> { spawn, battle }).PlaySchematic(
+				null, null, null, null, false, MachineUpdateType.Default, 0);
+			Combatant player = ORK.Game.ActiveGroup.Leader;
+			Combatant monster = ORK.Game.Combatants.GetInBattle().Find(c => c != player);
+			GameObject body = monster.GameObject;
+			Assert.Same(monster, ORK.Game.Combatants.Get(monster.GUID));
+
+			Assert.Equal(BattleOutcome.Victory, BattleRun.Finish(monster));
+			Assert.Equal(1, player.Inventory.GetCount(new ItemShortcut(ORK.Items.Get(0), 1)));
+			// its object gone, the monster leaves the scene's combatants
+			Object.Destroy(body);
+			Program.RunFrames(1);
+			Assert.Null(ORK.Game.Combatants.Get(monster.GUID));
+		}
+
+		[Fact]
+		public void APlacedBattleStartedByTheInteractionKeyFightsItsChildCombatants()
+		{
+			MakinomProjectAsset project = ProjectData.Create();
+			InputKeyAsset key = ProjectData.Add<InputKeyAsset, InputKey>(project, new InputKey());
+			key.Settings.binding = new KeyCodeInputIDKeySetting { positiveKey = KeyCode.E };
+			CoreJoinTests.Start(project);
+			Maki.GameControls.interaction.interactionKey.SetAsset(key);
+			ORK.Control.ControlledPlayer = new GameObject("Hero");
+			ORK.Control.ControlledPlayer.transform.position = new Vector3(5000, 0, 0);
+			BattleComponent battle = new GameObject("Battle").AddComponent<BattleComponent>();
+			battle.transform.position = new Vector3(5000, 0, 0);
+			Program.RunFrames(1);
+
+			// without combatants on its children the battle has no enemy and ends at once
+			EngineHost.PressKey(KeyCode.E);
+			Program.RunFrames(2);
+			EngineHost.ReleaseKey(KeyCode.E);
+			Assert.Equal(BattleOutcome.Victory, ORK.Battle.Outcome);
+			Assert.False(ORK.Battle.IsBattleRunning());
+
+			// a monster added on a child object joins it
+			CoreJoinTests.Auto();
+			AddCombatant monster = new GameObject("Monster").AddComponent<AddCombatant>();
+			monster.transform.SetParent(battle.transform);
+			monster.settings.combatant.combatant.SetAsset(ORK.Combatants.GetAsset(1));
+			monster.settings.faction.SetAsset(ORK.Factions.GetAsset(1));
+			Program.RunFrames(1);
+			EngineHost.PressKey(KeyCode.E);
+			Program.RunFrames(2);
+			EngineHost.ReleaseKey(KeyCode.E);
+			Assert.True(monster.Combatant.Battle.InBattle);
+			Assert.Equal(BattleOutcome.Victory, BattleRun.Finish(monster.Combatant));
+			Assert.True(monster.Combatant.Status.IsDead);
+			Object.Destroy(battle.gameObject);
+		}
+
 		[Fact]
 		public void AnAbilityBlockedByItsReuseLeavesTheOthersUsable()
 		{

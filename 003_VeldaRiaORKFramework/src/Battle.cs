@@ -774,7 +774,7 @@ namespace VeldaRia.ORKFramework
 		/// <summary>
 		/// An enemy of the player group was defeated: it's counted, the enemy killed event is fired
 		/// and its loot and experience are added to the battle's gains (dropped and collected at
-		/// once if the battle system's gains collection says so).
+		/// once if the gains collection says so: the battle system's own, else the battle end settings' default).
 		/// </summary>
 		/// <param name="combatant">The defeated combatant.</param>
 		public void EnemyDefeated(Combatant combatant)
@@ -788,7 +788,7 @@ namespace VeldaRia.ORKFramework
 				}
 				if (this.IsBattleRunning())
 				{
-					BattleGainsCollection collection = this.system.ownGainsCollection ? this.system.gainsCollection : null;
+					BattleGainsCollection collection = this.system.ownGainsCollection ? this.system.gainsCollection : ORK.BattleEnd.gainsCollection;
 					ORK.Access.Battle.GetGainsFrom(combatant, this.loot.Loot, collection == null || collection.useInventoryAddType);
 					if (collection != null && collection.collectImmediately)
 					{

@@ -4,8 +4,8 @@ using VeldaRia.ORKFramework.UI;
 namespace VeldaRia.ORKFramework
 {
 	/// <summary>
-	/// Battle end settings: who gets experience and status values, the loot dialogues, level up
-	/// texts and the level up dialogue.
+	/// Battle end settings: who gets experience and status values, the default battle gains
+	/// collection, the loot dialogues, level up texts and the level up dialogue.
 	/// </summary>
 	public class BattleEndSettings : BaseData
 	{
@@ -26,6 +26,11 @@ namespace VeldaRia.ORKFramework
 		[EditorHelp("Regenerate After Battle", "Living combatants of the battle are regenerated when the battle ends.", "")]
 		[EditorEndFoldout]
 		public bool regenerateAfterBattle = false;
+
+		[EditorFoldout("Battle Gains Collection", "The default battle gains collection, used by battle systems without their own.\n"
+		+ "Select if battle gains (loot, experience) are collected immediately after an enemy has been defeated or at the end of the battle.", "")]
+		[EditorEndFoldout]
+		public BattleGainsCollection gainsCollection = new BattleGainsCollection();
 
 		[EditorArray("Add Loot Dialogue", "Adds a loot dialogue.", "", "Remove", "Removes this loot dialogue.", "")]
 		[EditorFoldout("Loot Dialogues", "The dialogues showing the battle gains.", "")]

@@ -18,12 +18,19 @@ namespace VeldaRia.ORKFramework.Components
 		protected Combatant combatant;
 
 		/// <summary>
-		/// Gets or sets the combatant.
+		/// Gets or sets the combatant; a combatant set on its game object is registered in the scene.
 		/// </summary>
 		public virtual Combatant Combatant
 		{
 			get { return this.combatant; }
-			set { this.combatant = value; }
+			set
+			{
+				this.combatant = value;
+				if (this.combatant != null)
+				{
+					ORK.Game.Combatants.Add(this.combatant, false);
+				}
+			}
 		}
 
 		/// <summary>
@@ -37,14 +44,16 @@ namespace VeldaRia.ORKFramework.Components
 		}
 
 		/// <summary>
-		/// The combatant loses its game object when the component is destroyed.
+		/// The combatant loses its game object when the component is destroyed and is no longer
+		/// registered in the scene (unless it got another game object).
 		/// </summary>
 		protected virtual void OnDestroy()
 		{
 			if (!this.PreventDestroyReset && this.combatant != null &&
-				this.combatant.GameObject == this.gameObject)
+				(this.combatant.GameObject == this.gameObject || this.combatant.GameObject == null))
 			{
 				this.combatant.Object.SetGameObjectSimple(null);
+				ORK.Game.Combatants.Remove(this.combatant);
 			}
 		}
 	}

@@ -525,7 +525,8 @@ namespace VeldaRia.ORKFramework
 
 		/// <summary>
 		/// A combatant joins the group: it's added to the members (and the battle group while not full)
-		/// and becomes the leader if the group has none. A size limit of 0 or below is unlimited.
+		/// and becomes the leader if the group has none; the player group's members are registered
+		/// in the scene. A size limit of 0 or below is unlimited.
 		/// </summary>
 		/// <param name="combatant">The combatant.</param>
 		/// <param name="showNotification">True, if a notification is shown.</param>
@@ -545,6 +546,10 @@ namespace VeldaRia.ORKFramework
 			this.inactive.Remove(combatant);
 			this.member.Add(combatant);
 			combatant.SetGroup(this);
+			if (this == ORK.Game.ActiveGroup)
+			{
+				ORK.Game.Combatants.Add(combatant, false);
+			}
 			if (!this.noBattleJoinFlag && this.battle.Count < this.MaxBattleSize)
 			{
 				this.battle.Add(combatant);

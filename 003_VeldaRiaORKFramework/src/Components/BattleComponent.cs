@@ -6,8 +6,9 @@ using VeldaRia.Makinom.Schematics;
 namespace VeldaRia.ORKFramework.Components
 {
 	/// <summary>
-	/// A battle: starting it makes the player's group and the battle's combatants join a battle
-	/// of its battle system; a schematic starting it continues when the battle ended.
+	/// A battle: starting it makes the player's group, the battle's combatants and the combatants on
+	/// its child objects join a battle of its battle system; a schematic starting it continues when
+	/// the battle ended.
 	/// </summary>
 	public class BattleComponent : BaseInteractionComponent
 	{
@@ -184,6 +185,17 @@ namespace VeldaRia.ORKFramework.Components
 				ORK.Battle.Join(this.joinOnStart[i]);
 			}
 			this.joinOnStart.Clear();
+			// the combatants on the child objects (placed in the scene)
+			List<GameObject> children = new List<GameObject>();
+			foreach (Transform child in this.transform)
+			{
+				children.Add(child.gameObject);
+			}
+			List<Combatant> placed = ORKComponentHelper.GetCombatants(children);
+			for (int i = 0; i < placed.Count; i++)
+			{
+				ORK.Battle.Join(placed[i]);
+			}
 			if (this.NotifyBattleStarted != null)
 			{
 				this.NotifyBattleStarted();
@@ -192,6 +204,8 @@ namespace VeldaRia.ORKFramework.Components
 			{
 				BattleComponent.GlobalNotifyBattleStarted();
 			}
+			// a battle without enemies is over
+			ORK.Battle.CheckBattleEnd();
 			return true;
 		}
 
