@@ -128,9 +128,7 @@ namespace Elsewhere.Tests
 			MakinomProjectAsset project = ProjectData.Create();
 			for (int i = 0; i < statusValues.Length; i++)
 			{
-				StatusValueAsset asset = ScriptableObject.CreateInstance<StatusValueAsset>();
-				asset.Settings = statusValues[i];
-				project.Add(asset);
+				ProjectData.Add<StatusValueAsset, StatusValueSetting>(project, statusValues[i]);
 			}
 			Core.Start(project);
 			InventoryQuestRun.Run();

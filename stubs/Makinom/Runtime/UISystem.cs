@@ -144,7 +144,10 @@ namespace VeldaRia.Makinom.UI
 						System.Reflection.Assembly.Load(System.Reflection.AssemblyName.GetAssemblyName(file));
 					}
 				}
-				catch(Exception)
+				catch(BadImageFormatException)
+				{
+				}
+				catch(InvalidOperationException)
 				{
 				}
 			}
