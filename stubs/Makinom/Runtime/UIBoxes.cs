@@ -1,7 +1,8 @@
 // Stand-in for the base framework (VeldaRia.Makinom): UI boxes. A UI box keeps its content,
 // inputs, extension (created from its prefab), focus and open state and calls its control's
 // callbacks (opened, closed, focus, accept, cancel, input selection); its control ticks each
-// frame through Maki.Instance. Nothing is drawn.
+// frame through Maki.Instance. A closed box's game object is inactive, opening activates it.
+// Nothing is drawn.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -1534,6 +1535,7 @@ namespace VeldaRia.Makinom.Components
 			{
 				return;
 			}
+			this.gameObject.SetActive(true);
 			this.openDelay = delay;
 			this.time = 0;
 			this.closingInfo = UIBaseLayout.ClosingInfo.None;
@@ -1610,6 +1612,7 @@ namespace VeldaRia.Makinom.Components
 		{
 			bool focused = this.IsFocused;
 			this.state = UIBoxState.Closed;
+			this.gameObject.SetActive(false);
 			if(focused)
 			{
 				Maki.UI.Focus = null;
