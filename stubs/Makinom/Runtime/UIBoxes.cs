@@ -1137,10 +1137,10 @@ namespace VeldaRia.Makinom.Components
 		public void InputAccepted(int index)
 		{
 			IUIBoxInput input = this.control as IUIBoxInput;
-			if(input != null && index >= 0 && index < this.inputList.Count)
+			if(input != null && index >= 0 && index < this.InputCount)
 			{
 				this.selectedIndex = index;
-				if(this.inputList[index].IsActive)
+				if(this.IsInputActive(index))
 				{
 					input.InputAccepted(this, index);
 				}
@@ -1204,6 +1204,23 @@ namespace VeldaRia.Makinom.Components
 		public List<Component> InputComponents
 		{
 			get { return this.inputComponents; }
+		}
+
+		/// <summary>
+		/// The number of inputs: the input components when the box was given them, else the input contents.
+		/// </summary>
+		private int InputCount
+		{
+			get { return this.inputComponents.Count > 0 ? this.inputComponents.Count : this.inputList.Count; }
+		}
+
+		/// <summary>
+		/// True when the input at an index is active (its component's or content's).
+		/// </summary>
+		private bool IsInputActive(int index)
+		{
+			return this.inputComponents.Count > 0 ? ((UIInputComponent)this.inputComponents[index]).IsActive :
+				this.inputList[index].IsActive;
 		}
 
 		/// <summary>
@@ -1306,7 +1323,8 @@ namespace VeldaRia.Makinom.Components
 
 		/// <summary>
 		/// Sets the extension: a prefab is created below the box and the 'IUIBoxExtension' on its
-		/// root is set up for the box and used as the extension; the one created before is removed.
+		/// root is set up for the box and used as the extension; the one created before is removed,
+		/// with the input components it gave the box.
 		/// </summary>
 		public void SetExtension(object extension)
 		{
@@ -1314,6 +1332,7 @@ namespace VeldaRia.Makinom.Components
 			{
 				Destroy(this.extensionObject);
 				this.extensionObject = null;
+				this.inputComponents.Clear();
 			}
 			GameObject prefab = extension as GameObject;
 			if(prefab != null)
@@ -1422,7 +1441,7 @@ namespace VeldaRia.Makinom.Components
 			get { return this.selectedIndex; }
 			set
 			{
-				if(value >= 0 && value < this.inputList.Count)
+				if(value >= 0 && value < this.InputCount)
 				{
 					this.selectedIndex = value;
 				}
@@ -1674,7 +1693,7 @@ namespace VeldaRia.Makinom.Components
 
 		public void SelectInput(int index, bool playAudio)
 		{
-			if(index >= 0 && index < this.inputList.Count && index != this.selectedIndex)
+			if(index >= 0 && index < this.InputCount && index != this.selectedIndex)
 			{
 				this.selectedIndex = index;
 				if(playAudio)
@@ -1740,9 +1759,9 @@ namespace VeldaRia.Makinom.Components
 				return;
 			}
 			IUIBoxInput input = this.control as IUIBoxInput;
-			if(input != null && this.selectedIndex < this.inputList.Count)
+			if(input != null && this.selectedIndex < this.InputCount)
 			{
-				if(this.inputList[this.selectedIndex].IsActive)
+				if(this.IsInputActive(this.selectedIndex))
 				{
 					input.InputAccepted(this, this.selectedIndex);
 				}
