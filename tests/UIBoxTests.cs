@@ -1,3 +1,4 @@
+using System.Linq;
 using Elsewhere.Host;
 using Elsewhere.UI;
 using TMPro;
@@ -5,6 +6,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using VeldaRia.Makinom;
 using VeldaRia.Makinom.Components;
+using VeldaRia.Makinom.UI;
 using VeldaRia.ORKFramework;
 using VeldaRia.ORKFramework.Components;
 using VeldaRia.ORKFramework.UI;
@@ -116,6 +118,59 @@ namespace Elsewhere.Tests
 			// the first item's button: a click researches it (no duration: at once)
 			((UIResearchItemButtonInput)box.InputComponents[0]).OnPointerClick(new PointerEventData(null) { clickCount = 1 });
 			Assert.True(tree.GetItem(0).IsComplete);
+		}
+
+		/// <summary>
+		/// An item type filter for a box's choice.
+		/// </summary>
+		private static ItemTypeUIInputFilterType TypeFilter(ItemTypeAsset type, bool single, bool checkUnavailable)
+		{
+			ItemTypeUIInputFilterType filter = new ItemTypeUIInputFilterType();
+			filter.itemType.SetAsset(type);
+			filter.isSingleFilter = single;
+			filter.checkUnavailable = checkUnavailable;
+			return filter;
+		}
+
+		[Fact]
+		public void AnInventoryBoxsItemTypeFiltersDisplayOnlyTheInputsTheyAccept()
+		{
+			MakinomProjectAsset project = ProjectData.Create();
+			ItemTypeAsset medicine = ProjectData.Add<ItemTypeAsset, ItemType>(project, new ItemType("Medicine"));
+			ItemTypeAsset magic = ProjectData.Add<ItemTypeAsset, ItemType>(project, new ItemType("Magic"));
+			ItemTypeAsset key = ProjectData.Add<ItemTypeAsset, ItemType>(project, new ItemType("Key"));
+			project.GetAssets<ItemAsset>()[0].Settings.itemType.SetAsset(medicine);
+			Item ether = new Item("Ether");
+			ether.itemType.SetAsset(magic);
+			ProjectData.Add<ItemAsset, Item>(project, ether);
+			// the item box's filters: medicine, magic (used alone), key (unavailable without a key item)
+			UIBoxSetting boxSetting = new UIBoxSetting();
+			boxSetting.inputFilter = new BaseUIInputFilterType[] { UIBoxTests.TypeFilter(medicine, false, false),
+				UIBoxTests.TypeFilter(magic, true, false), UIBoxTests.TypeFilter(key, false, true) };
+			Core.Start(project);
+			InventoryQuestRun.Run();
+			ORK.Game.ActiveGroup.Leader.Inventory.Add(new ItemShortcut(ether, 1), false, false, false);
+			MultiContentMenuPart part = new MultiContentMenuPart();
+			part.typeDisplay = MenuTypeDisplay.Merged;
+			part.uiBox2.box.box.SetAsset(ProjectData.Add<UIBoxAsset, UIBoxSetting>(project, boxSetting));
+			MenuScreen screen = new MenuScreen("Inventory");
+			screen.part = new BaseMenuPart[] { part };
+			screen.Show();
+			UIBoxComponent box = (UIBoxComponent)Maki.UI.Focus;
+			string[] Displayed() => box.Inputs.Where(input => !input.IsHidden).Select(input => input.ToString()).ToArray();
+
+			Assert.Contains("Medicine", box.FilterInputs[0].ToString());
+			Assert.Equal(new[] { "Ether", "Potion" }, Displayed());
+			box.ToggleFilter(0);
+			Assert.Equal(new[] { "Potion" }, Displayed());
+			// the single filter is used alone; the unavailable one can't be enabled
+			box.ToggleFilter(1);
+			Assert.Equal(new[] { "Ether" }, Displayed());
+			Assert.False(box.FilterInputs[2].IsActive);
+			box.ToggleFilter(2);
+			Assert.Equal(new[] { "Ether" }, Displayed());
+			box.ToggleFilter(1);
+			Assert.Equal(new[] { "Ether", "Potion" }, Displayed());
 		}
 	}
 }

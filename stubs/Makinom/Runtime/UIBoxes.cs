@@ -2,7 +2,8 @@
 // inputs, extension (created from its prefab), focus and open state and calls its control's
 // callbacks (opened, closed, focus, accept, cancel, input selection); its control ticks each
 // frame through Maki.Instance. A closed box's game object is inactive, opening activates it.
-// Nothing is drawn.
+// Inputs given as components are selected and accepted as input contents are. The input filters of
+// its settings hide the inputs that none of the enabled filters accepts. Nothing is drawn.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -824,6 +825,12 @@ namespace VeldaRia.Makinom
 		/// </summary>
 		public AssetSource<GameObject> prefab = new AssetSource<GameObject>();
 
+		/// <summary>
+		/// The input filters of the box's choice: the box shows their contents (toggles); while filters
+		/// are enabled, only the inputs one of them accepts are displayed.
+		/// </summary>
+		public BaseUIInputFilterType[] inputFilter = new BaseUIInputFilterType[0];
+
 		public UIBoxSetting()
 		{
 		}
@@ -978,6 +985,10 @@ namespace VeldaRia.Makinom.Components
 
 		private List<Component> inputComponents = new List<Component>();
 
+		private List<UIInputContent> filterInputs = new List<UIInputContent>();
+
+		private List<bool> filterEnabled = new List<bool>();
+
 		private Dictionary<int, Color> highlights = new Dictionary<int, Color>();
 
 		private int selectedTab = 0;
@@ -1061,6 +1072,11 @@ namespace VeldaRia.Makinom.Components
 		public virtual void Init(UIBoxSetting settings)
 		{
 			this.boxSettings = settings != null ? settings : new UIBoxSetting();
+			for(int i = 0; i < this.boxSettings.inputFilter.Length; i++)
+			{
+				this.filterInputs.Add(this.boxSettings.inputFilter[i].GetContent());
+				this.filterEnabled.Add(false);
+			}
 			this.IsFocusable = true;
 			this.FocusOnOpen = true;
 			this.InputID = Maki.Control.InputID;
@@ -1215,12 +1231,78 @@ namespace VeldaRia.Makinom.Components
 		}
 
 		/// <summary>
-		/// True when the input at an index is active (its component's or content's).
+		/// True when the input at an index is active (its component's or content's, a hidden content is not).
 		/// </summary>
 		private bool IsInputActive(int index)
 		{
 			return this.inputComponents.Count > 0 ? ((UIInputComponent)this.inputComponents[index]).IsActive :
-				this.inputList[index].IsActive;
+				this.inputList[index].IsActive && !this.inputList[index].IsHidden;
+		}
+
+		/// <summary>
+		/// The contents of the box's input filters (toggles), in the order of its settings.
+		/// </summary>
+		public List<UIInputContent> FilterInputs
+		{
+			get { return this.filterInputs; }
+		}
+
+		/// <summary>
+		/// Enables or disables an input filter (a click on its toggle) and filters the inputs: a single
+		/// filter is used alone (enabling it disables the others, enabling another disables it); an
+		/// unavailable filter can't be enabled.
+		/// </summary>
+		public void ToggleFilter(int index)
+		{
+			if(index >= 0 && index < this.filterInputs.Count &&
+				(this.filterEnabled[index] || this.filterInputs[index].IsActive))
+			{
+				bool enable = !this.filterEnabled[index];
+				for(int i = 0; enable && i < this.filterEnabled.Count; i++)
+				{
+					if(this.boxSettings.inputFilter[index].IsSingleFilter || this.boxSettings.inputFilter[i].IsSingleFilter)
+					{
+						this.filterEnabled[i] = false;
+					}
+				}
+				this.filterEnabled[index] = enable;
+				this.FilterInputList();
+			}
+		}
+
+		/// <summary>
+		/// Filters the inputs: a filter checking its availability is unavailable (its content inactive,
+		/// disabled) when it accepts none of the inputs; while filters are enabled, the inputs none of
+		/// them accepts are hidden.
+		/// </summary>
+		private void FilterInputList()
+		{
+			BaseUIInputFilterType[] filter = this.boxSettings.inputFilter;
+			DataCall call = new DataCall(this.SchematicContext);
+			for(int i = 0; i < filter.Length; i++)
+			{
+				if(filter[i].CheckUnavailable)
+				{
+					this.filterInputs[i].IsActive = false;
+					for(int j = 0; j < this.inputList.Count; j++)
+					{
+						this.filterInputs[i].IsActive |= filter[i].IsInputDisplayed(call, this.inputList[j], this.filterInputs[i]);
+					}
+					this.filterEnabled[i] &= this.filterInputs[i].IsActive;
+				}
+			}
+			bool filtered = this.filterEnabled.Contains(true);
+			for(int i = 0; i < this.inputList.Count; i++)
+			{
+				this.inputList[i].IsHidden = filtered;
+				for(int j = 0; filtered && j < filter.Length; j++)
+				{
+					if(this.filterEnabled[j] && filter[j].IsInputDisplayed(call, this.inputList[i], this.filterInputs[j]))
+					{
+						this.inputList[i].IsHidden = false;
+					}
+				}
+			}
 		}
 
 		/// <summary>
@@ -1689,6 +1771,7 @@ namespace VeldaRia.Makinom.Components
 			{
 				this.selectedIndex = this.inputList.Count > 0 ? this.inputList.Count - 1 : 0;
 			}
+			this.FilterInputList();
 		}
 
 		public void SelectInput(int index, bool playAudio)
