@@ -1,7 +1,9 @@
 // Stand-in for the base framework (VeldaRia.Makinom): UI boxes. A UI box keeps its content,
 // inputs, extension (created from its prefab), focus and open state and calls its control's
 // callbacks (opened, closed, focus, accept, cancel, input selection); its control ticks each
-// frame through Maki.Instance. Nothing is drawn.
+// frame through Maki.Instance. A closed box's game object is inactive, opening activates it.
+// Inputs given as components are selected and accepted as input contents are. The input filters of
+// its settings hide the inputs that none of the enabled filters accepts. Nothing is drawn.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -823,6 +825,12 @@ namespace VeldaRia.Makinom
 		/// </summary>
 		public AssetSource<GameObject> prefab = new AssetSource<GameObject>();
 
+		/// <summary>
+		/// The input filters of the box's choice: the box shows their contents (toggles); while filters
+		/// are enabled, only the inputs one of them accepts are displayed.
+		/// </summary>
+		public BaseUIInputFilterType[] inputFilter = new BaseUIInputFilterType[0];
+
 		public UIBoxSetting()
 		{
 		}
@@ -977,6 +985,10 @@ namespace VeldaRia.Makinom.Components
 
 		private List<Component> inputComponents = new List<Component>();
 
+		private List<UIInputContent> filterInputs = new List<UIInputContent>();
+
+		private List<bool> filterEnabled = new List<bool>();
+
 		private Dictionary<int, Color> highlights = new Dictionary<int, Color>();
 
 		private int selectedTab = 0;
@@ -1060,6 +1072,11 @@ namespace VeldaRia.Makinom.Components
 		public virtual void Init(UIBoxSetting settings)
 		{
 			this.boxSettings = settings != null ? settings : new UIBoxSetting();
+			for(int i = 0; i < this.boxSettings.inputFilter.Length; i++)
+			{
+				this.filterInputs.Add(this.boxSettings.inputFilter[i].GetContent());
+				this.filterEnabled.Add(false);
+			}
 			this.IsFocusable = true;
 			this.FocusOnOpen = true;
 			this.InputID = Maki.Control.InputID;
@@ -1136,10 +1153,10 @@ namespace VeldaRia.Makinom.Components
 		public void InputAccepted(int index)
 		{
 			IUIBoxInput input = this.control as IUIBoxInput;
-			if(input != null && index >= 0 && index < this.inputList.Count)
+			if(input != null && index >= 0 && index < this.InputCount)
 			{
 				this.selectedIndex = index;
-				if(this.inputList[index].IsActive)
+				if(this.IsInputActive(index))
 				{
 					input.InputAccepted(this, index);
 				}
@@ -1203,6 +1220,89 @@ namespace VeldaRia.Makinom.Components
 		public List<Component> InputComponents
 		{
 			get { return this.inputComponents; }
+		}
+
+		/// <summary>
+		/// The number of inputs: the input components when the box was given them, else the input contents.
+		/// </summary>
+		private int InputCount
+		{
+			get { return this.inputComponents.Count > 0 ? this.inputComponents.Count : this.inputList.Count; }
+		}
+
+		/// <summary>
+		/// True when the input at an index is active (its component's or content's, a hidden content is not).
+		/// </summary>
+		private bool IsInputActive(int index)
+		{
+			return this.inputComponents.Count > 0 ? ((UIInputComponent)this.inputComponents[index]).IsActive :
+				this.inputList[index].IsActive && !this.inputList[index].IsHidden;
+		}
+
+		/// <summary>
+		/// The contents of the box's input filters (toggles), in the order of its settings.
+		/// </summary>
+		public List<UIInputContent> FilterInputs
+		{
+			get { return this.filterInputs; }
+		}
+
+		/// <summary>
+		/// Enables or disables an input filter (a click on its toggle) and filters the inputs: a single
+		/// filter is used alone (enabling it disables the others, enabling another disables it); an
+		/// unavailable filter can't be enabled.
+		/// </summary>
+		public void ToggleFilter(int index)
+		{
+			if(index >= 0 && index < this.filterInputs.Count &&
+				(this.filterEnabled[index] || this.filterInputs[index].IsActive))
+			{
+				bool enable = !this.filterEnabled[index];
+				for(int i = 0; enable && i < this.filterEnabled.Count; i++)
+				{
+					if(this.boxSettings.inputFilter[index].IsSingleFilter || this.boxSettings.inputFilter[i].IsSingleFilter)
+					{
+						this.filterEnabled[i] = false;
+					}
+				}
+				this.filterEnabled[index] = enable;
+				this.FilterInputList();
+			}
+		}
+
+		/// <summary>
+		/// Filters the inputs: a filter checking its availability is unavailable (its content inactive,
+		/// disabled) when it accepts none of the inputs; while filters are enabled, the inputs none of
+		/// them accepts are hidden.
+		/// </summary>
+		private void FilterInputList()
+		{
+			BaseUIInputFilterType[] filter = this.boxSettings.inputFilter;
+			DataCall call = new DataCall(this.SchematicContext);
+			for(int i = 0; i < filter.Length; i++)
+			{
+				if(filter[i].CheckUnavailable)
+				{
+					this.filterInputs[i].IsActive = false;
+					for(int j = 0; j < this.inputList.Count; j++)
+					{
+						this.filterInputs[i].IsActive |= filter[i].IsInputDisplayed(call, this.inputList[j], this.filterInputs[i]);
+					}
+					this.filterEnabled[i] &= this.filterInputs[i].IsActive;
+				}
+			}
+			bool filtered = this.filterEnabled.Contains(true);
+			for(int i = 0; i < this.inputList.Count; i++)
+			{
+				this.inputList[i].IsHidden = filtered;
+				for(int j = 0; filtered && j < filter.Length; j++)
+				{
+					if(this.filterEnabled[j] && filter[j].IsInputDisplayed(call, this.inputList[i], this.filterInputs[j]))
+					{
+						this.inputList[i].IsHidden = false;
+					}
+				}
+			}
 		}
 
 		/// <summary>
@@ -1305,7 +1405,8 @@ namespace VeldaRia.Makinom.Components
 
 		/// <summary>
 		/// Sets the extension: a prefab is created below the box and the 'IUIBoxExtension' on its
-		/// root is set up for the box and used as the extension; the one created before is removed.
+		/// root is set up for the box and used as the extension; the one created before is removed,
+		/// with the input components it gave the box.
 		/// </summary>
 		public void SetExtension(object extension)
 		{
@@ -1313,6 +1414,7 @@ namespace VeldaRia.Makinom.Components
 			{
 				Destroy(this.extensionObject);
 				this.extensionObject = null;
+				this.inputComponents.Clear();
 			}
 			GameObject prefab = extension as GameObject;
 			if(prefab != null)
@@ -1421,7 +1523,7 @@ namespace VeldaRia.Makinom.Components
 			get { return this.selectedIndex; }
 			set
 			{
-				if(value >= 0 && value < this.inputList.Count)
+				if(value >= 0 && value < this.InputCount)
 				{
 					this.selectedIndex = value;
 				}
@@ -1534,6 +1636,7 @@ namespace VeldaRia.Makinom.Components
 			{
 				return;
 			}
+			this.gameObject.SetActive(true);
 			this.openDelay = delay;
 			this.time = 0;
 			this.closingInfo = UIBaseLayout.ClosingInfo.None;
@@ -1610,6 +1713,7 @@ namespace VeldaRia.Makinom.Components
 		{
 			bool focused = this.IsFocused;
 			this.state = UIBoxState.Closed;
+			this.gameObject.SetActive(false);
 			if(focused)
 			{
 				Maki.UI.Focus = null;
@@ -1667,11 +1771,12 @@ namespace VeldaRia.Makinom.Components
 			{
 				this.selectedIndex = this.inputList.Count > 0 ? this.inputList.Count - 1 : 0;
 			}
+			this.FilterInputList();
 		}
 
 		public void SelectInput(int index, bool playAudio)
 		{
-			if(index >= 0 && index < this.inputList.Count && index != this.selectedIndex)
+			if(index >= 0 && index < this.InputCount && index != this.selectedIndex)
 			{
 				this.selectedIndex = index;
 				if(playAudio)
@@ -1737,9 +1842,9 @@ namespace VeldaRia.Makinom.Components
 				return;
 			}
 			IUIBoxInput input = this.control as IUIBoxInput;
-			if(input != null && this.selectedIndex < this.inputList.Count)
+			if(input != null && this.selectedIndex < this.InputCount)
 			{
-				if(this.inputList[this.selectedIndex].IsActive)
+				if(this.IsInputActive(this.selectedIndex))
 				{
 					input.InputAccepted(this, this.selectedIndex);
 				}

@@ -1,0 +1,176 @@
+using System.Linq;
+using Elsewhere.Host;
+using Elsewhere.UI;
+using TMPro;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using VeldaRia.Makinom;
+using VeldaRia.Makinom.Components;
+using VeldaRia.Makinom.UI;
+using VeldaRia.ORKFramework;
+using VeldaRia.ORKFramework.Components;
+using VeldaRia.ORKFramework.UI;
+using VeldaRia.ORKFramework.UI.Parts;
+using Xunit;
+using static VeldaRia.Makinom.Maki.Game;
+
+namespace Elsewhere.Tests
+{
+	/// <summary>
+	/// The base framework's UI boxes as the core and the game use them: closing, inputs given as
+	/// components, input filters.
+	/// </summary>
+	public class UIBoxTests
+	{
+		/// <summary>
+		/// Presses a key for a frame.
+		/// </summary>
+		private static void Press(KeyCode key)
+		{
+			EngineHost.PressKey(key);
+			EngineHost.Frame(Program.FrameTime);
+			EngineHost.ReleaseKey(key);
+			EngineHost.Frame(Program.FrameTime);
+		}
+
+		[Fact]
+		public void AClosedLockBoxIsInactiveAndTheNextAttemptStartsAfresh()
+		{
+			Core.Start(ProjectData.Create());
+			// the game's lock box: a guarded choice box with a lock of four slots (answer 0000)
+			GameObject prefab = new GameObject("Lock Box");
+			prefab.SetActive(false);
+			GameObject area = new GameObject("LockMinigame Area");
+			area.transform.SetParent(new GameObject("Dialogue Area").transform);
+			area.transform.parent.SetParent(prefab.transform);
+			for (int i = 0; i < 4; i++)
+			{
+				GameObject slot = new GameObject("Slot" + i);
+				slot.transform.SetParent(area.transform);
+				new GameObject("DigitText").AddComponent<TextMeshProUGUI>().transform.SetParent(slot.transform);
+				new GameObject("UpArrow").AddComponent<CanvasGroup>().transform.SetParent(slot.transform);
+				new GameObject("DownArrow").AddComponent<CanvasGroup>().transform.SetParent(slot.transform);
+			}
+			prefab.AddComponent<GuardedUIBoxComponent>();
+			prefab.AddComponent<LockMinigameController>();
+			ContentQuestionControl question = new ContentQuestionControl();
+			question.uiBox.box.box.SetAsset(ProjectData.Add<UIBoxAsset, UIBoxSetting>(Maki.Data.ProjectAsset, new UIBoxSetting()));
+			question.uiBox.box.StoredAsset.Settings.prefab.SetAsset(prefab);
+
+			// the first attempt: a digit turned up, then the box closed by its 'No' choice
+			question.Show(null, null, null);
+			UIBoxComponent first = (UIBoxComponent)Maki.UI.Focus;
+			UIBoxTests.Press(KeyCode.UpArrow);
+			first.InputAccepted(1);
+			Assert.False(first.gameObject.activeSelf);
+			UIBoxTests.Press(KeyCode.UpArrow);
+			UIBoxTests.Press(KeyCode.Return);
+			Assert.Equal(0, Variables.GetInt("lock_minigame_done"));
+
+			// the second attempt: 0000 submitted is the answer
+			question.Show(null, null, null);
+			UIBoxTests.Press(KeyCode.Return);
+			Assert.Equal(1, Variables.GetInt("lock_minigame_done"));
+			Assert.Equal(1, Variables.GetInt("lock_minigame_success"));
+			((UIBoxComponent)Maki.UI.Focus).InputAccepted(0);
+		}
+
+		[Fact]
+		public void AResearchItemIsChosenByTheKeysOrItsButtonThroughTheResearchTreeUIsBox()
+		{
+			MakinomProjectAsset project = ProjectData.Create();
+			Core.Start(project);
+			ResearchTreeSetting setting = new ResearchTreeSetting("Magic");
+			setting.item = new ResearchItemSetting[] { new ResearchItemSetting(), new ResearchItemSetting() };
+			ProjectData.Add<ResearchTreeAsset, ResearchTreeSetting>(project, setting);
+			GameObject prefab = new GameObject("Research Tree UI");
+			UIResearchTreeSingleComponent treeUI = prefab.AddComponent<UIResearchTreeSingleComponent>();
+			treeUI.settings.button = new UIResearchSingleButtonSettings[2];
+			for (int i = 0; i < 2; i++)
+			{
+				GameObject button = new GameObject("Item " + i);
+				button.transform.SetParent(prefab.transform);
+				button.AddComponent<UnityEngine.UI.Button>();
+				treeUI.settings.button[i] = new UIResearchSingleButtonSettings();
+				treeUI.settings.button[i].index = i;
+				treeUI.settings.button[i].button = button.AddComponent<UIResearchItemButtonInput>();
+			}
+			((UnityUIResearchTreeSettings)setting.researchTreeUI.settings).prefab.SetAsset(prefab);
+			InventoryQuestRun.Run();
+			Combatant player = ORK.Game.ActiveGroup.Leader;
+			Assert.True(player.Research.AddTree(setting, false, false, false));
+			ResearchTreeViewMenuPart part = new ResearchTreeViewMenuPart();
+			part.typeDisplay = MenuTypeDisplay.Merged;
+			part.treeDisplay = MenuTypeDisplay.None;
+			part.showStartQuestion = false;
+			MenuScreen screen = new MenuScreen("Research");
+			screen.part = new BaseMenuPart[] { part };
+			screen.Show();
+			UIBoxComponent box = (UIBoxComponent)Maki.UI.Focus;
+			ResearchTree tree = player.Research.GetFirstTree(setting);
+
+			// the accept key takes the selected second item
+			box.SelectInput(1, false);
+			Assert.Equal(1, box.SelectedIndex);
+			box.Accept();
+			Assert.False(tree.GetItem(0).IsComplete);
+			Assert.True(tree.GetItem(1).IsComplete);
+			// the first item's button: a click researches it (no duration: at once)
+			((UIResearchItemButtonInput)box.InputComponents[0]).OnPointerClick(new PointerEventData(null) { clickCount = 1 });
+			Assert.True(tree.GetItem(0).IsComplete);
+		}
+
+		/// <summary>
+		/// An item type filter for a box's choice.
+		/// </summary>
+		private static ItemTypeUIInputFilterType TypeFilter(ItemTypeAsset type, bool single, bool checkUnavailable)
+		{
+			ItemTypeUIInputFilterType filter = new ItemTypeUIInputFilterType();
+			filter.itemType.SetAsset(type);
+			filter.isSingleFilter = single;
+			filter.checkUnavailable = checkUnavailable;
+			return filter;
+		}
+
+		[Fact]
+		public void AnInventoryBoxsItemTypeFiltersDisplayOnlyTheInputsTheyAccept()
+		{
+			MakinomProjectAsset project = ProjectData.Create();
+			ItemTypeAsset medicine = ProjectData.Add<ItemTypeAsset, ItemType>(project, new ItemType("Medicine"));
+			ItemTypeAsset magic = ProjectData.Add<ItemTypeAsset, ItemType>(project, new ItemType("Magic"));
+			ItemTypeAsset key = ProjectData.Add<ItemTypeAsset, ItemType>(project, new ItemType("Key"));
+			project.GetAssets<ItemAsset>()[0].Settings.itemType.SetAsset(medicine);
+			Item ether = new Item("Ether");
+			ether.itemType.SetAsset(magic);
+			ProjectData.Add<ItemAsset, Item>(project, ether);
+			// the item box's filters: medicine, magic (used alone), key (unavailable without a key item)
+			UIBoxSetting boxSetting = new UIBoxSetting();
+			boxSetting.inputFilter = new BaseUIInputFilterType[] { UIBoxTests.TypeFilter(medicine, false, false),
+				UIBoxTests.TypeFilter(magic, true, false), UIBoxTests.TypeFilter(key, false, true) };
+			Core.Start(project);
+			InventoryQuestRun.Run();
+			ORK.Game.ActiveGroup.Leader.Inventory.Add(new ItemShortcut(ether, 1), false, false, false);
+			MultiContentMenuPart part = new MultiContentMenuPart();
+			part.typeDisplay = MenuTypeDisplay.Merged;
+			part.uiBox2.box.box.SetAsset(ProjectData.Add<UIBoxAsset, UIBoxSetting>(project, boxSetting));
+			MenuScreen screen = new MenuScreen("Inventory");
+			screen.part = new BaseMenuPart[] { part };
+			screen.Show();
+			UIBoxComponent box = (UIBoxComponent)Maki.UI.Focus;
+			string[] Displayed() => box.Inputs.Where(input => !input.IsHidden).Select(input => input.ToString()).ToArray();
+
+			Assert.Contains("Medicine", box.FilterInputs[0].ToString());
+			Assert.Equal(new[] { "Ether", "Potion" }, Displayed());
+			box.ToggleFilter(0);
+			Assert.Equal(new[] { "Potion" }, Displayed());
+			// the single filter is used alone; the unavailable one can't be enabled
+			box.ToggleFilter(1);
+			Assert.Equal(new[] { "Ether" }, Displayed());
+			Assert.False(box.FilterInputs[2].IsActive);
+			box.ToggleFilter(2);
+			Assert.Equal(new[] { "Ether" }, Displayed());
+			box.ToggleFilter(1);
+			Assert.Equal(new[] { "Ether", "Potion" }, Displayed());
+		}
+	}
+}
