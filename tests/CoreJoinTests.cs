@@ -88,6 +88,8 @@ namespace Elsewhere.Tests
 		[Fact]
 		public void APlacedBattleStartedByTheInteractionKeyFightsItsChildCombatants()
 		{
+			// only this test's interaction controllers and battles are in the scene
+			EngineHost.Reset();
 			MakinomProjectAsset project = ProjectData.Create();
 			InputKeyAsset key = ProjectData.Add<InputKeyAsset, InputKey>(project, new InputKey());
 			key.Settings.binding = new KeyCodeInputIDKeySetting { positiveKey = KeyCode.E };

@@ -80,6 +80,8 @@ namespace Elsewhere.Tests
 		[Fact]
 		public void TheInteractionKeyStartsTheNearestItemCollectorInRange()
 		{
+			// only this test's interaction controllers and collectors are in the scene
+			EngineHost.Reset();
 			MakinomProjectAsset project = ProjectData.Create();
 			InputKeyAsset key = ProjectData.Add<InputKeyAsset, InputKey>(project, new InputKey());
 			key.Settings.binding = new KeyCodeInputIDKeySetting { positiveKey = KeyCode.E };
