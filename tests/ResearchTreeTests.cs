@@ -1,5 +1,6 @@
 using Elsewhere.Host;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using VeldaRia.Makinom;
 using VeldaRia.Makinom.Components;
 using VeldaRia.Makinom.UI;
@@ -17,7 +18,7 @@ namespace Elsewhere.Tests
 	public class ResearchTreeTests
 	{
 		[Fact]
-		public void TheResearchTreeMenuPartShowsThePlayersTreeThroughTheUIResearchTreeComponent()
+		public void TheResearchTreeMenuPartShowsThePlayersTreeThroughTheUIResearchTreeComponentWhoseItemsAreChosen()
 		{
 			MakinomProjectAsset project = ProjectData.Create();
 			Core.Start(project);
@@ -32,6 +33,7 @@ namespace Elsewhere.Tests
 			{
 				GameObject button = new GameObject("Item " + i);
 				button.transform.SetParent(prefab.transform);
+				button.AddComponent<UnityEngine.UI.Button>();
 				treeUI.settings.button[i] = new UIResearchSingleButtonSettings();
 				treeUI.settings.button[i].index = i;
 				treeUI.settings.button[i].button = button.AddComponent<UIResearchItemButtonInput>();
@@ -45,6 +47,7 @@ namespace Elsewhere.Tests
 			ResearchTreeViewMenuPart part = new ResearchTreeViewMenuPart();
 			part.typeDisplay = MenuTypeDisplay.Merged;
 			part.treeDisplay = MenuTypeDisplay.None;
+			part.showStartQuestion = false;
 			MenuScreen screen = new MenuScreen("Research");
 			screen.part = new BaseMenuPart[] { part };
 			screen.Show();
@@ -67,6 +70,16 @@ namespace Elsewhere.Tests
 				// the box's copy of the prefab's button, not the prefab's
 				Assert.Same(box.transform, input.transform.parent.parent);
 			}
+
+			// the box chooses the items it was given as components: the accept key takes the
+			// selected second item, a click on the first item's button researches it (at once)
+			box.SelectInput(1, false);
+			Assert.Equal(1, box.SelectedIndex);
+			box.Accept();
+			Assert.False(tree.GetItem(0).IsComplete);
+			Assert.True(tree.GetItem(1).IsComplete);
+			((UIResearchItemButtonInput)box.InputComponents[0]).OnPointerClick(new PointerEventData(null) { clickCount = 1 });
+			Assert.True(tree.GetItem(0).IsComplete);
 		}
 	}
 }

@@ -3,12 +3,10 @@ using Elsewhere.Host;
 using Elsewhere.UI;
 using TMPro;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using VeldaRia.Makinom;
 using VeldaRia.Makinom.Components;
 using VeldaRia.Makinom.UI;
 using VeldaRia.ORKFramework;
-using VeldaRia.ORKFramework.Components;
 using VeldaRia.ORKFramework.UI;
 using VeldaRia.ORKFramework.UI.Parts;
 using Xunit;
@@ -73,51 +71,6 @@ namespace Elsewhere.Tests
 			Assert.Equal(1, Variables.GetInt("lock_minigame_done"));
 			Assert.Equal(1, Variables.GetInt("lock_minigame_success"));
 			((UIBoxComponent)Maki.UI.Focus).InputAccepted(0);
-		}
-
-		[Fact]
-		public void AResearchItemIsChosenByTheKeysOrItsButtonThroughTheResearchTreeUIsBox()
-		{
-			MakinomProjectAsset project = ProjectData.Create();
-			Core.Start(project);
-			ResearchTreeSetting setting = new ResearchTreeSetting("Magic");
-			setting.item = new ResearchItemSetting[] { new ResearchItemSetting(), new ResearchItemSetting() };
-			ProjectData.Add<ResearchTreeAsset, ResearchTreeSetting>(project, setting);
-			GameObject prefab = new GameObject("Research Tree UI");
-			UIResearchTreeSingleComponent treeUI = prefab.AddComponent<UIResearchTreeSingleComponent>();
-			treeUI.settings.button = new UIResearchSingleButtonSettings[2];
-			for (int i = 0; i < 2; i++)
-			{
-				GameObject button = new GameObject("Item " + i);
-				button.transform.SetParent(prefab.transform);
-				button.AddComponent<UnityEngine.UI.Button>();
-				treeUI.settings.button[i] = new UIResearchSingleButtonSettings();
-				treeUI.settings.button[i].index = i;
-				treeUI.settings.button[i].button = button.AddComponent<UIResearchItemButtonInput>();
-			}
-			((UnityUIResearchTreeSettings)setting.researchTreeUI.settings).prefab.SetAsset(prefab);
-			InventoryQuestRun.Run();
-			Combatant player = ORK.Game.ActiveGroup.Leader;
-			Assert.True(player.Research.AddTree(setting, false, false, false));
-			ResearchTreeViewMenuPart part = new ResearchTreeViewMenuPart();
-			part.typeDisplay = MenuTypeDisplay.Merged;
-			part.treeDisplay = MenuTypeDisplay.None;
-			part.showStartQuestion = false;
-			MenuScreen screen = new MenuScreen("Research");
-			screen.part = new BaseMenuPart[] { part };
-			screen.Show();
-			UIBoxComponent box = (UIBoxComponent)Maki.UI.Focus;
-			ResearchTree tree = player.Research.GetFirstTree(setting);
-
-			// the accept key takes the selected second item
-			box.SelectInput(1, false);
-			Assert.Equal(1, box.SelectedIndex);
-			box.Accept();
-			Assert.False(tree.GetItem(0).IsComplete);
-			Assert.True(tree.GetItem(1).IsComplete);
-			// the first item's button: a click researches it (no duration: at once)
-			((UIResearchItemButtonInput)box.InputComponents[0]).OnPointerClick(new PointerEventData(null) { clickCount = 1 });
-			Assert.True(tree.GetItem(0).IsComplete);
 		}
 
 		/// <summary>
