@@ -41,42 +41,65 @@ namespace Elsewhere.Tests
 			return data;
 		}
 
+		/// <summary>
+		/// A monster of a faction placed in the scene by an add combatant component.
+		/// </summary>
+		private static GameObject Place(int faction, Vector3 position)
+		{
+			GameObject gameObject = new GameObject("Monster");
+			gameObject.transform.position = position;
+			AddCombatantSettings settings = gameObject.AddComponent<AddCombatant>().settings;
+			settings.combatant.combatant = new AssetSelection<CombatantAsset>(ORK.Combatants.GetAsset(1));
+			settings.faction.SetAsset(ORK.Factions.GetAsset(faction));
+			return gameObject;
+		}
+
 		[Fact]
-		public void ANavigationBarShowsNearbyCombatantsWhileOpen()
+		public void ANavigationBarShowsTheCombatantsItsKindsListNowWhileOpen()
 		{
 			StartWithPlayer();
-			CombatantNavigationBarPoint combatants = new CombatantNavigationBarPoint();
-			combatants.combatantType = TargetType.All;
+			ORK.Game.ActiveGroup.Faction = ORK.Factions.Get(0);
+			ORK.Game.Faction.Init();
+			ORK.Game.Faction.ChangeSympathy(ORK.Factions.Get(0), ORK.Factions.Get(1), -100, SimpleOperator.Set);
+			CombatantNavigationBarPoint all = new CombatantNavigationBarPoint();
+			all.combatantType = TargetType.All;
+			all.range = new RangeValue(50);
 			NavigationBarHUDSetting bar = new NavigationBarHUDSetting();
-			bar.settings.point = new BaseNavigationBarPoint[] { combatants };
+			bar.settings.point = new BaseNavigationBarPoint[] { new CombatantNavigationBarPoint(), all };
 			HUDSetting hud = new HUDSetting();
 			hud.settings = bar;
 			NavigationBarHUDInstance instance = (NavigationBarHUDInstance)hud.CreateInstance();
 
-			// a monster placed ahead on the right joins the scene: its point shows at 45 degrees
-			GameObject monsterObject = new GameObject("Monster");
-			monsterObject.transform.position = new Vector3(10, 0, 10);
-			monsterObject.AddComponent<AddCombatant>().settings.combatant.combatant =
-				new AssetSelection<CombatantAsset>(ORK.Combatants.GetAsset(1));
+			// an enemy at 40 is out of the enemies' range (30); coming ahead on the right it shows at 45 degrees
+			GameObject monsterObject = Place(1, new Vector3(0, 0, 40));
 			Program.RunFrames(2);
 			Combatant monster = monsterObject.GetCombatant();
+			Assert.Empty(instance.GetPoints(0));
+			Assert.Same(monster, Assert.Single(instance.GetPoints(1)).PointObject);
+			monsterObject.transform.position = new Vector3(10, 0, 10);
+			Program.RunFrames(1);
 			NavigationBarPoint point = Assert.Single(instance.GetPoints(0));
 			Assert.Same(monster, point.PointObject);
 			Assert.True(point.IsVisible);
 			Assert.Equal(45, point.PositionDegree, 3);
 
-			// out of range it is hidden; leaving the scene removes its point
+			// an ally placed while open shows on all only; out of range the enemy has no point
+			GameObject allyObject = Place(0, new Vector3(-10, 0, 10));
 			monsterObject.transform.position = new Vector3(0, 0, 100);
-			Program.RunFrames(1);
-			Assert.False(point.IsVisible);
-			ORK.Game.Combatants.Remove(monster);
+			Program.RunFrames(2);
+			Combatant ally = allyObject.GetCombatant();
 			Assert.Empty(instance.GetPoints(0));
+			point = Assert.Single(instance.GetPoints(1));
+			Assert.Same(ally, point.PointObject);
+			Assert.Equal(-45, point.PositionDegree, 3);
 
-			// the closed bar is unregistered: a combatant joining adds no point
+			// leaving the scene removes its point; the closed bar is unregistered and takes no points
+			ORK.Game.Combatants.Remove(ally);
+			Assert.Empty(instance.GetPoints(1));
 			instance.visible = false;
 			Program.RunFrames(1);
-			ORK.Game.Combatants.Add(monster, false);
-			Assert.Empty(instance.GetPoints(0));
+			ORK.Game.Combatants.Add(ally, false);
+			Assert.Empty(instance.GetPoints(1));
 		}
 
 		[Fact]

@@ -495,7 +495,8 @@ namespace VeldaRia.Makinom.UI
 
 	/// <summary>
 	/// The running navigation bar: while open, each point kind's points are kept (got on opening,
-	/// added and removed by the kind's notifications) and placed each frame; closing unregisters them.
+	/// added and removed by the kind's notifications, a kind that isn't fixed gets them anew each
+	/// frame) and placed each frame; closing unregisters them.
 	/// </summary>
 	public class NavigationBarHUDInstance : HUDInstance
 	{
@@ -624,7 +625,8 @@ namespace VeldaRia.Makinom.UI
 		}
 
 		/// <summary>
-		/// Places the points for the player's forward direction (its heading in the horizontal plane).
+		/// Gets the points of the kinds that aren't fixed anew (their objects move in and out of range)
+		/// and places the points for the player's forward direction (its heading in the horizontal plane).
 		/// </summary>
 		protected override void TickVisible()
 		{
@@ -634,6 +636,10 @@ namespace VeldaRia.Makinom.UI
 				player.position + (HorizontalPlaneType.XZ == plane ? player.forward : player.up), plane);
 			for(int i = 0; i < this.points.Length; i++)
 			{
+				if(!this.typeSettings.point[i].IsFixed)
+				{
+					this.ResetPoints(i);
+				}
 				for(int j = 0; j < this.points[i].Count; j++)
 				{
 					this.typeSettings.point[i].CheckObjectPoint(this.points[i][j], forward, plane);
