@@ -54,7 +54,7 @@ namespace Elsewhere.Tests
 		}
 
 		[Fact]
-		public void AnObjectHUDIsShownOnItsObjectWhileItsConditionHoldsAndRemovedWithIt()
+		public void AnObjectHUDIsShownOnItsEnabledObjectWhileItsConditionHoldsAndRemovedWithIt()
 		{
 			MakinomProjectAsset project = ProjectData.Create();
 			HUDSetting hud = new HUDSetting();
@@ -85,6 +85,13 @@ namespace Elsewhere.Tests
 			Program.RunFrames(2);
 			Assert.Empty(ObjectHUDConsoleTests.ShownHUDs(chest));
 			InventoryQuestRun.Run();
+			Program.RunFrames(2);
+			Assert.Single(ObjectHUDConsoleTests.ShownHUDs(chest));
+			// hidden while the chest is disabled, shown again when enabled
+			chest.SetActive(false);
+			Program.RunFrames(2);
+			Assert.Empty(ObjectHUDConsoleTests.ShownHUDs(chest));
+			chest.SetActive(true);
 			Program.RunFrames(2);
 			Assert.Single(ObjectHUDConsoleTests.ShownHUDs(chest));
 

@@ -275,7 +275,7 @@ namespace VeldaRia.Makinom.UI
 		protected bool isOpen = false;
 
 		/// <summary>
-		/// The instance ticks (was called).
+		/// The instance is called (shows its HUD while visible).
 		/// </summary>
 		protected bool isCalled = false;
 
@@ -304,7 +304,7 @@ namespace VeldaRia.Makinom.UI
 		}
 
 		/// <summary>
-		/// The instance ticks (is called); an instance not called keeps its HUD as it is.
+		/// The instance is called (its HUD shown while visible); an instance not called closes its HUD.
 		/// </summary>
 		public bool IsCalled
 		{
@@ -428,15 +428,11 @@ namespace VeldaRia.Makinom.UI
 		}
 
 		/// <summary>
-		/// Opens or closes the HUD by its visibility; ticks it while visible.
+		/// Opens or closes the HUD by its visibility (closes it while not called); ticks it while visible.
 		/// </summary>
 		public virtual void Tick()
 		{
-			if(!this.isCalled)
-			{
-				return;
-			}
-			if(this.visible && this.IsVisible())
+			if(this.isCalled && this.visible && this.IsVisible())
 			{
 				if(!this.isOpen)
 				{
