@@ -275,7 +275,7 @@ namespace VeldaRia.Makinom.UI
 		protected bool isOpen = false;
 
 		/// <summary>
-		/// The instance ticks (was called).
+		/// The instance is called (shows its HUD while visible).
 		/// </summary>
 		protected bool isCalled = false;
 
@@ -304,7 +304,7 @@ namespace VeldaRia.Makinom.UI
 		}
 
 		/// <summary>
-		/// The instance ticks (is called); an instance not called keeps its HUD as it is.
+		/// The instance is called (its HUD shown while visible); an instance not called closes its HUD.
 		/// </summary>
 		public bool IsCalled
 		{
@@ -428,15 +428,11 @@ namespace VeldaRia.Makinom.UI
 		}
 
 		/// <summary>
-		/// Opens or closes the HUD by its visibility; ticks it while visible.
+		/// Opens or closes the HUD by its visibility (closes it while not called); ticks it while visible.
 		/// </summary>
 		public virtual void Tick()
 		{
-			if(!this.isCalled)
-			{
-				return;
-			}
-			if(this.visible && this.IsVisible())
+			if(this.isCalled && this.visible && this.IsVisible())
 			{
 				if(!this.isOpen)
 				{
@@ -495,7 +491,8 @@ namespace VeldaRia.Makinom.UI
 
 	/// <summary>
 	/// The running navigation bar: while open, each point kind's points are kept (got on opening,
-	/// added and removed by the kind's notifications) and placed each frame; closing unregisters them.
+	/// added and removed by the kind's notifications, a kind that isn't fixed gets them anew each
+	/// frame) and placed each frame; closing unregisters them.
 	/// </summary>
 	public class NavigationBarHUDInstance : HUDInstance
 	{
@@ -624,7 +621,8 @@ namespace VeldaRia.Makinom.UI
 		}
 
 		/// <summary>
-		/// Places the points for the player's forward direction (its heading in the horizontal plane).
+		/// Gets the points of the kinds that aren't fixed anew (their objects move in and out of range)
+		/// and places the points for the player's forward direction (its heading in the horizontal plane).
 		/// </summary>
 		protected override void TickVisible()
 		{
@@ -634,6 +632,10 @@ namespace VeldaRia.Makinom.UI
 				player.position + (HorizontalPlaneType.XZ == plane ? player.forward : player.up), plane);
 			for(int i = 0; i < this.points.Length; i++)
 			{
+				if(!this.typeSettings.point[i].IsFixed)
+				{
+					this.ResetPoints(i);
+				}
 				for(int j = 0; j < this.points[i].Count; j++)
 				{
 					this.typeSettings.point[i].CheckObjectPoint(this.points[i][j], forward, plane);
