@@ -119,6 +119,25 @@ namespace Elsewhere.Tests
 		}
 
 		[Fact]
+		public void AnIndexPastTheGroupGivesItsFirstMemberAndAFullGroupLeavesANewCombatantOutside()
+		{
+			Core.Start(ProjectData.Create());
+			Group group = ORK.Game.ActiveGroup;
+			Combatant hero = ORK.Access.Combatant.CreateInstance(ORK.Combatants.Get(0), group, false, false);
+			GroupMemberSelection member9 = new GroupMemberSelection { type = GroupMemberSelectionType.Index, index = 9 };
+			Assert.Same(hero, member9.GetGroupMember(hero));
+			Assert.Same(hero, member9.GetBattleGroupMember(hero));
+
+			// the full group refuses the new combatant: it's in a group of its own, of the group's faction
+			group.SizeLimit = 1;
+			Combatant refused = ORK.Access.Combatant.CreateInstance(ORK.Combatants.Get(0), group, false, false);
+			Assert.Equal(1, group.Size);
+			Assert.NotSame(group, refused.Group);
+			Assert.Same(group.Faction, refused.Group.Faction);
+			Assert.False(refused.IsPlayerControlled());
+		}
+
+		[Fact]
 		public void ACreatedCombatantIsAMemberOfItsGroupAndOfItsObject()
 		{
 			Core.Start(ProjectData.Create());

@@ -480,7 +480,8 @@ namespace VeldaRia.ORKFramework
 		}
 
 		/// <summary>
-		/// Creates a combatant; it joins the group it's created for.
+		/// Creates a combatant; it joins the group it's created for
+		/// (refused by the group, e.g. a full one, it gets an own group of the group's faction).
 		/// </summary>
 		public virtual Combatant CreateInstance(CombatantSetting setting, Group group, bool showNotification, bool showConsole,
 			int level, int classLevel, Class startClass, bool isLoading, bool learnAbilities, bool useStartInventory,
@@ -489,9 +490,9 @@ namespace VeldaRia.ORKFramework
 			Combatant combatant = new Combatant(setting, group, showNotification, showConsole);
 			combatant.Init(level, classLevel, startClass, isLoading, learnAbilities, useStartInventory,
 				useStartEquipment, useInitSchematic, useStatusEffects);
-			if (group != null)
+			if (group != null && !group.Join(combatant, showNotification, showConsole))
 			{
-				group.Join(combatant, showNotification, showConsole);
+				combatant.SetGroup(new Group(group.Faction));
 			}
 			return combatant;
 		}

@@ -1085,21 +1085,22 @@ namespace VeldaRia.ORKFramework
 		}
 
 		/// <summary>
-		/// Gets the member at the index.
+		/// Gets the member at the index, the first member if the index is out of range (null for an empty group).
 		/// </summary>
 		/// <param name="index">The index.</param>
 		public virtual Combatant MemberAt(int index)
 		{
-			return index >= 0 && index < this.member.Count ? this.member[index] : null;
+			return this.member.Count > 0 ? this.member[index >= 0 && index < this.member.Count ? index : 0] : null;
 		}
 
 		/// <summary>
-		/// Gets the battle member at the index.
+		/// Gets the battle member at the index, the first battle member if the index is out of range
+		/// (null for an empty battle group).
 		/// </summary>
 		/// <param name="index">The index.</param>
 		public virtual Combatant BattleMemberAt(int index)
 		{
-			return index >= 0 && index < this.battle.Count ? this.battle[index] : null;
+			return this.battle.Count > 0 ? this.battle[index >= 0 && index < this.battle.Count ? index : 0] : null;
 		}
 
 		/// <summary>

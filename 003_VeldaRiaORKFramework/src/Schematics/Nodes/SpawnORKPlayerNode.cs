@@ -104,7 +104,7 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
 		{
 			if (useMember)
 			{
-				// A null member (the index matches no one) skips spawning entirely, but the node
+				// A null member (an empty group) skips spawning entirely, but the node
 				// still finishes below.
 				Combatant _member = onlyBattle ? ORK.Game.ActiveGroup.BattleMemberAt(memberIndex) : ORK.Game.ActiveGroup.MemberAt(memberIndex);
 				if (_member != null)
