@@ -138,6 +138,36 @@ namespace Elsewhere.Tests
 		}
 
 		[Fact]
+		public void APassiveAbilityGivesItsBonusOnlyWhileAvailable()
+		{
+			MakinomProjectAsset project = ProjectData.Create();
+			StatusValueAsset defence = ProjectData.Add<StatusValueAsset, StatusValueSetting>(project,
+				new StatusValueSetting("Defence", 0, 999));
+			// Toughness: a passive ability, +15 Defence
+			Ability toughness = new Ability("Toughness");
+			toughness.useableIn = UseableIn.None;
+			toughness.level[0].passive = new PassiveAbility();
+			StatusValueBonusType bonus = new StatusValueBonusType { bonus = 15 };
+			bonus.status.SetAsset(defence);
+			toughness.level[0].passive.bonus.useCustomBonus = true;
+			toughness.level[0].passive.bonus.custom = new StatusBonusSetting();
+			toughness.level[0].passive.bonus.custom.bonus = new StatusBonusSelection[] { StatusBonusSelection.Create(bonus) };
+			ProjectData.Add<AbilityAsset, Ability>(project, toughness);
+			Core.Start(project);
+			// the hero's abilities are only available in its shortcut slots
+			ORK.Combatants.Get(0).abilityAvailability.limitAvailability = CombatantAbilityAvailability.Type.Enabled;
+			Combatant hero = ORK.Access.Combatant.CreateInstance(ORK.Combatants.Get(0), new Group(), false, false);
+			AbilityShortcut learned = new AbilityShortcut(toughness, 1, AbilityState.Learned);
+			hero.Abilities.Learn(learned, false, false);
+			hero.Status.ResetStatus(false);
+			Assert.Equal(1, hero.Status.Get(defence.Settings).GetValue());
+
+			new ShortcutSlot().SetShortcut(hero, learned);
+			hero.Status.ResetStatus(false);
+			Assert.Equal(16, hero.Status.Get(defence.Settings).GetValue());
+		}
+
+		[Fact]
 		public void ACreatedCombatantIsAMemberOfItsGroupAndOfItsObject()
 		{
 			Core.Start(ProjectData.Create());

@@ -1095,7 +1095,7 @@ namespace VeldaRia.ORKFramework.Combatants
 
 		#region Bonuses and effects
 		/// <summary>
-		/// Adds the bonuses of the passive abilities.
+		/// Adds the bonuses of the available passive abilities.
 		/// </summary>
 		/// <param name="info">The bonus information.</param>
 		public virtual void GetStatusBonus(ref StatusPreviewInformation info)
@@ -1103,7 +1103,10 @@ namespace VeldaRia.ORKFramework.Combatants
 			List<AbilityShortcut> list = this.GetAll();
 			for (int i = 0; i < list.Count; i++)
 			{
-				list[i].GetStatusBonus(ref info);
+				if (this.IsAvailable(list[i]))
+				{
+					list[i].GetStatusBonus(ref info);
+				}
 			}
 		}
 
