@@ -67,7 +67,7 @@ namespace Elsewhere.Tests
 		/// <summary>
 		/// An item collector of Potions at a position.
 		/// </summary>
-		private static void CreateCollector(ItemAsset potion, float x, int quantity)
+		private static ItemCollector CreateCollector(ItemAsset potion, float x, int quantity)
 		{
 			ItemCollector collector = new GameObject("Collector").AddComponent<ItemCollector>();
 			collector.transform.position = new Vector3(x, 0, 0);
@@ -75,6 +75,30 @@ namespace Elsewhere.Tests
 			((ItemItemSelection)gain.item.settings).item.SetAsset(potion);
 			gain.quantityValue = new FloatValue<GameObjectSelection>(quantity);
 			collector.settings.item = new ItemGain<GameObjectSelection>[] { gain };
+			return collector;
+		}
+
+		[Fact]
+		public void AnItemBoxPlaysItsCollectionSoundOnlyWhenItGaveSomething()
+		{
+			Core.Start(ProjectData.Create());
+			InventoryQuestRun.Run();
+			ItemCollectionAnimation animation = ORK.InventorySettings.itemBoxCollection.animation;
+			animation.playSound = true;
+			animation.audioSetting = new PlayAudioCombatant();
+			animation.audioSetting.audioClip = new AssetSource<AudioClip>(AudioClip.Create("open", 10, 1, 10, false));
+			Combatant hero = ORK.Game.ActiveGroup.Leader;
+			hero.GameObject = new GameObject("Hero");
+			ItemCollector box = InventoryEffectTests.CreateCollector(ORK.Items.GetAsset(0), 0, 2);
+			box.settings.collectionType = ItemCollectorType.Box;
+			box.settings.boxID = "chest";
+
+			// opened twice: the second time the box is empty
+			box.Interact();
+			box.Interact();
+
+			Assert.Equal(3, hero.Inventory.GetCount(new ItemShortcut(ORK.Items.Get(0), 1)));
+			Assert.Single(hero.GameObject.GetComponent<AudioSource>().playedOneShots);
 		}
 
 		[Fact]

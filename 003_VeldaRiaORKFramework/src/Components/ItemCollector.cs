@@ -298,8 +298,9 @@ namespace VeldaRia.ORKFramework.Components
 			}
 			else if (ItemCollectorType.Box == this.settings.collectionType)
 			{
+				int count = this.ItemBox.Inventory.Count;
 				this.ItemBox.TakeAll(player);
-				this.CollectionFinished(true, player);
+				this.CollectionFinished(this.ItemBox.Inventory.Count < count, player);
 			}
 			else
 			{
