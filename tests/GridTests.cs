@@ -100,6 +100,9 @@ namespace Elsewhere.Tests
 		{
 			BattleGridCellComponent[] cells = GridTests.StartBattle(8);
 			Combatant player = ORK.Game.ActiveGroup.Leader;
+			// the move range as a move range HUD shows it (refreshed by its change event)
+			float shown = -1;
+			player.Events.GridMoveRangeChangedSimple += () => shown = player.Battle.GridMoveRange;
 
 			// turn 1: Move, two cells right, accepted: the player moves there (2 of its 3 cells)
 			GridTests.Move(2);
@@ -115,6 +118,7 @@ namespace Elsewhere.Tests
 			Assert.Same(cells[2], player.Grid.Cell);
 			Assert.Equal(2, player.Battle.Turn);
 			Assert.Equal(3, player.Battle.GridMoveRange);
+			Assert.Equal(3, shown);
 			GridTests.Move(3);
 			GridTests.Press(KeyCode.Return);
 			Program.RunFrames(5);

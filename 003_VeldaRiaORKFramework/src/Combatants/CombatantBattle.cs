@@ -474,6 +474,7 @@ namespace VeldaRia.ORKFramework.Combatants
 			this.gridMoveRangeMax = ORK.BattleGridSettings.moveCommand.moveRange.GetValue(this.owner.Call) +
 				this.owner.Status.GetGridMoveRangeBonus();
 			this.gridMoveRange = this.gridMoveRangeMax;
+			this.owner.Events.FireGridMoveRangeChanged();
 		}
 
 		/// <summary>
