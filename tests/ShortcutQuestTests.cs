@@ -3,13 +3,15 @@ using Elsewhere.Host;
 using UnityEngine;
 using VeldaRia.Makinom;
 using VeldaRia.ORKFramework;
+using VeldaRia.ORKFramework.UI;
 using Xunit;
 
 namespace Elsewhere.Tests
 {
 	/// <summary>
 	/// Shortcuts and quests through the core as the host starts it: an item used from the
-	/// inventory, a quest added to the player's quests and its task finished.
+	/// inventory, a HUD slot of the current shortcut list, a quest added to the player's quests
+	/// and its task finished.
 	/// </summary>
 	public class ShortcutQuestTests
 	{
@@ -43,6 +45,36 @@ namespace Elsewhere.Tests
 
 			Assert.True(used);
 			Assert.Equal(1, hero.Inventory.GetCount(shortcut));
+		}
+
+		[Fact]
+		public void AHUDSlotOfTheCurrentListShowsThatListsNameAndRefusesAClickOnItsDroppedItem()
+		{
+			Core.Start(ProjectData.Create());
+			InventoryQuestRun.Run();
+			Combatant hero = ORK.Game.ActiveGroup.Leader;
+			ShortcutListContentInformation bag = new ShortcutListContentInformation();
+			bag.listIndex = 1;
+			bag.content = new LanguageContentInformation("Bag <slotindex>");
+			ORK.ShortcutSettings.defaultSlotContent = new ShortcutListContentInformation[] { new ShortcutListContentInformation(), bag };
+			ShortcutSlotHUDStatusTextType hudText = new ShortcutSlotHUDStatusTextType();
+			hudText.text = new LanguageData<TextContent>(new TextContent("<slotname>"));
+			HUDShortcutSlotInputSettings input = new HUDShortcutSlotInputSettings();
+			input.clickUseType = ShortcutHUDClickUseType.Use;
+			input.useAutoTarget = true;
+			input.useClickUse = true;
+			// a slot of the current shortcut list (-1) keeps the dropped potion
+			ShortcutSlot slot = new ShortcutSlot();
+			slot.SetShortcut(hero, hero.Inventory.Items.Get(ShortcutQuestTests.GetPotion()));
+			hero.Inventory.Remove(new ItemShortcut(ORK.Items.Get(0), 1), 1, false, false);
+
+			Assert.Equal("Slot 1", hudText.GetContent(new DataCall(slot.GetSlotWrapper(hero, false))).text);
+			// refused (fail sound): neither an auto target action nor a target selection
+			Assert.True(input.Clicked(slot.GetSlotWrapper(hero, false), null));
+			Assert.Equal(0, hero.Actions.Count);
+			Assert.Empty(hero.Battle.BattleMenu.Targets);
+			hero.Shortcuts.SetList(1);
+			Assert.Equal("Bag 1", hudText.GetContent(new DataCall(slot.GetSlotWrapper(hero, false))).text);
 		}
 
 		[Fact]

@@ -341,7 +341,12 @@ namespace VeldaRia.ORKFramework
 		/// <returns><c>true</c>, if the shortcut will be used, <c>false</c> otherwise.</returns>
 		public bool AutoUse()
 		{
-	        if (this.shortcut is AbilityShortcut)
+	        // A kept shortcut of a slot that isn't available (e.g. its item is gone) isn't used.
+	        if (this.slotOrigin != null && !this.slotOrigin.IsAvailable)
+	        {
+	            return false;
+	        }
+	        else if (this.shortcut is AbilityShortcut)
 	        {
 	            return ((AbilityShortcut)this.shortcut).AutoUse(this.user);
 	        }
@@ -368,9 +373,10 @@ namespace VeldaRia.ORKFramework
 	                return true;
 	            }
 	            
-				// Only the basic use check runs here; the cached IsUseable result is not
-				// consulted, so a click is never blocked by a stale cache.
-				if (this.shortcut.CanUse(this.user, true, true))
+				// Only the slot's availability and the basic use check run here; the cached
+				// IsUseable result is not consulted, so a click is never blocked by a stale cache.
+				if ((this.slotOrigin == null || this.slotOrigin.IsAvailable) &&
+					this.shortcut.CanUse(this.user, true, true))
 	            {
 	                if (this.shortcut is AbilityShortcut)
 	                {

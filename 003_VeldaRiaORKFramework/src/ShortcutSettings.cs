@@ -154,10 +154,14 @@ namespace VeldaRia.ORKFramework
 		/// Gets the content of a slot of a shortcut list.
 		/// </summary>
 		/// <returns>The slot's own content (of its list or all lists), the list's default slot content, or null.</returns>
-		/// <param name="listIndex">The shortcut list's index.</param>
+		/// <param name="listIndex">The shortcut list's index, -1 (the current list) uses the first list.</param>
 		/// <param name="slotIndex">The slot's index.</param>
 		public LanguageContentInformation GetSlotContent(int listIndex, int slotIndex)
 		{
+			if (listIndex < 0)
+			{
+				listIndex = 0;
+			}
 			for (int i = 0; i < this.listSlotContent.Length; i++)
 			{
 				if ((this.listSlotContent[i].listIndex == -1 || this.listSlotContent[i].listIndex == listIndex) &&
@@ -184,7 +188,7 @@ namespace VeldaRia.ORKFramework
 		/// <param name="slot">The slot, or null.</param>
 		public void ReplaceSlotContent(UIText text, ShortcutSlotOrigin slot)
 		{
-			text.ReplaceContent(slot != null ? this.GetSlotContent(slot.ListIndex, slot.SlotIndex) : null,
+			text.ReplaceContent(slot != null ? this.GetSlotContent(slot.CurrentListIndex, slot.SlotIndex) : null,
 				"<slotname>", "<slotshortname>", "<slotdescription>", "<sloticon>", "<slotcustomcontent=",
 				"", "", "", "", "");
 			text.Replace("<slotindex>", slot != null ? this.GetFormattedSlotIndex(slot.SlotIndex) : "");

@@ -50,7 +50,7 @@ namespace VeldaRia.ORKFramework
 		public virtual LanguageContentInformation GetSlotContent()
 		{
 			// The slot layout depends only on the list and slot indices, never on the group flag
-			// or a combatant.
+			// or a combatant, so the current list (-1) uses the first list's content.
 			return ORK.ShortcutSettings.GetSlotContent(this.listIndex, this.index);
 			
 		}

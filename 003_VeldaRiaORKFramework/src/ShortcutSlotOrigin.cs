@@ -99,6 +99,21 @@ namespace VeldaRia.ORKFramework
 		}
 		
 		/// <summary>
+		/// Gets the list index, the owner's current list for -1.
+		/// </summary>
+		public virtual int CurrentListIndex
+		{
+			get
+			{
+				if(this.listIndex < 0 && this.owner != null)
+				{
+					return this.isGroupShortcut ? this.owner.Group.Shortcuts.CurrentIndex : this.owner.Shortcuts.CurrentIndex;
+				}
+				return this.listIndex;
+			}
+		}
+		
+		/// <summary>
 		/// Gets or sets the slot index.
 		/// </summary>
 		public virtual int SlotIndex

@@ -172,6 +172,14 @@ namespace VeldaRia.ORKFramework.Combatants
 		}
 
 		/// <summary>
+		/// Gets the index of the current list.
+		/// </summary>
+		public virtual int CurrentIndex
+		{
+			get { return this.currentIndex; }
+		}
+
+		/// <summary>
 		/// Gets the current list.
 		/// </summary>
 		public virtual CombatantShortcutList Current

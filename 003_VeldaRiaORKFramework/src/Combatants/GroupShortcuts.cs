@@ -42,6 +42,14 @@ namespace VeldaRia.ORKFramework
 		}
 
 		/// <summary>
+		/// Gets the index of the current list.
+		/// </summary>
+		public virtual int CurrentIndex
+		{
+			get { return this.currentIndex; }
+		}
+
+		/// <summary>
 		/// Gets the current list.
 		/// </summary>
 		public virtual GroupShortcutList Current
