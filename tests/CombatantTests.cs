@@ -156,14 +156,15 @@ namespace Elsewhere.Tests
 			Core.Start(project);
 			// the hero's abilities are only available in its shortcut slots
 			ORK.Combatants.Get(0).abilityAvailability.limitAvailability = CombatantAbilityAvailability.Type.Enabled;
-			Combatant hero = ORK.Access.Combatant.CreateInstance(ORK.Combatants.Get(0), new Group(), false, false);
+			Combatant hero = ORK.Access.Combatant.CreateInstance(ORK.Combatants.Get(0), ORK.Game.ActiveGroup, false, false);
 			AbilityShortcut learned = new AbilityShortcut(toughness, 1, AbilityState.Learned);
 			hero.Abilities.Learn(learned, false, false);
-			hero.Status.ResetStatus(false);
+			Program.RunFrames(1);
 			Assert.Equal(1, hero.Status.Get(defence.Settings).GetValue());
 
+			// setting the slot recalculates the status at the next frame
 			new ShortcutSlot().SetShortcut(hero, learned);
-			hero.Status.ResetStatus(false);
+			Program.RunFrames(1);
 			Assert.Equal(16, hero.Status.Get(defence.Settings).GetValue());
 		}
 

@@ -221,6 +221,8 @@ namespace VeldaRia.ORKFramework.Combatants
 			{
 				this.GetList(index);
 				this.currentIndex = index;
+				// passive abilities can be available only in the current list's slots
+				this.owner.Status.MarkResetStatus();
 				this.owner.Events.FireShortcutsChanged();
 			}
 		}
@@ -428,6 +430,7 @@ namespace VeldaRia.ORKFramework.Combatants
 				{
 					this.shortcut[index] = value;
 				}
+				this.owner.Status.MarkResetStatus();
 				this.owner.Events.FireShortcutsChanged();
 			}
 		}

@@ -84,6 +84,8 @@ namespace VeldaRia.ORKFramework
 			{
 				this.GetList(index);
 				this.currentIndex = index;
+				// passive abilities can be available only in the current list's slots
+				this.owner.MarkResetStatus();
 				this.owner.FireChanged();
 			}
 		}
@@ -199,6 +201,7 @@ namespace VeldaRia.ORKFramework
 				{
 					this.slot[index] = value;
 				}
+				this.owner.MarkResetStatus();
 				this.owner.FireChanged();
 			}
 		}
