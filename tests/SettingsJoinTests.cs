@@ -1,6 +1,8 @@
 using Elsewhere.Host;
 using UnityEngine;
 using VeldaRia.Makinom;
+using VeldaRia.Makinom.Components;
+using VeldaRia.Makinom.UI;
 using VeldaRia.ORKFramework;
 using VeldaRia.ORKFramework.UI;
 using Xunit;
@@ -9,7 +11,8 @@ namespace Elsewhere.Tests
 {
 	/// <summary>
 	/// The first commit's settings classes as the core's jobs use them: the shortcut slots' contents
-	/// in a HUD text, a loot drop's replacement loot after a victory.
+	/// in a HUD text, a loot drop's replacement loot after a victory, the project's save game settings
+	/// keeping the options in the player prefs.
 	/// </summary>
 	public class SettingsJoinTests
 	{
@@ -73,6 +76,35 @@ namespace Elsewhere.Tests
 			Assert.Equal(BattleOutcome.Victory, BattleRun.Run());
 			// the player had one potion: the drop of 2 is replaced by the replacement loot's 5
 			Assert.Equal(6, player.Inventory.GetCount(new ItemShortcut(ORK.Items.Get(0), 1)));
+		}
+
+		[Fact]
+		public void OptionsKeptInThePlayerPrefsByTheProjectsSaveGameSettingsComeBackAtTheNextStart()
+		{
+			ORKSaveGameSettings saveGame = new ORKSaveGameSettings();
+			saveGame.playerPrefsGameOptions.rememberSelections = true;
+			saveGame.playerPrefsGameOptions.randomBattleChance = true;
+			MakinomProjectAsset project = ProjectData.Create();
+			project.SetSettings("ORKSaveGameSettings", saveGame.GetData());
+			Core.Start(project);
+			OptionsStartMenuOption options = new OptionsStartMenuOption("Options");
+			options.optionMenu.option = new BaseInputOption<GameObjectSelection>[] { new RememberSelectionsInputOption<GameObjectSelection>(),
+				new VeldaRia.ORKFramework.UI.RandomBattleInputOption<GameObjectSelection>() };
+			ORK.StartMenu.menu.option = new StartMenuOption[] { new StartMenuOption(options) };
+
+			// the start menu's options: remember selections off, random battle chance 40, accepted
+			ORK.StartMenu.menu.Show();
+			((UIBoxComponent)Maki.UI.Focus).InputAccepted(0);
+			UIBoxComponent box = (UIBoxComponent)Maki.UI.Focus;
+			((UIBoolInputContent)box.Inputs[0]).Value = false;
+			((UIFloatInputContent)box.Inputs[1]).Value = 40;
+			box.InputAccepted(0);
+			// the accepted options show the start menu again
+			ORK.StartMenu.menu.CloseStartMenu();
+			Core.Start(project);
+
+			Assert.False(ORK.Game.RememberSelections);
+			Assert.Equal(40, ORK.Game.RandomBattleChance);
 		}
 	}
 }

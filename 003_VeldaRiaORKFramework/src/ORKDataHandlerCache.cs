@@ -82,11 +82,27 @@ namespace VeldaRia.ORKFramework
 		private OptionsSettings options;
 
 		/// <summary>
-		/// Gets the project asset the asset lists are loaded from.
+		/// Gets the project asset the settings are loaded from.
 		/// </summary>
 		private MakinomProjectAsset Project
 		{
 			get { return Maki.Data.ProjectAsset; }
+		}
+
+		/// <summary>
+		/// Creates a single settings object, loaded from the project's settings data when the project
+		/// holds data for it (the key is the settings class's name), else with its defaults (also while
+		/// no project is set, e.g. while the project's data is built).
+		/// </summary>
+		private T Load<T>() where T : BaseData, new()
+		{
+			T settings = new T();
+			DataObject data = this.Project != null ? this.Project.GetSettings(typeof(T).Name) : null;
+			if (data != null)
+			{
+				settings.SetData(data);
+			}
+			return settings;
 		}
 
 		/// <summary>
@@ -188,7 +204,7 @@ namespace VeldaRia.ORKFramework
 			{
 				if (this.gameSettings == null)
 				{
-					this.gameSettings = new ORKGameSettings();
+					this.gameSettings = this.Load<ORKGameSettings>();
 				}
 				return this.gameSettings;
 			}
@@ -203,7 +219,7 @@ namespace VeldaRia.ORKFramework
 			{
 				if (this.consoleSettings == null)
 				{
-					this.consoleSettings = new ConsoleSettings();
+					this.consoleSettings = this.Load<ConsoleSettings>();
 				}
 				return this.consoleSettings;
 			}
@@ -218,7 +234,7 @@ namespace VeldaRia.ORKFramework
 			{
 				if (this.gameControls == null)
 				{
-					this.gameControls = new ORKGameControlsSettings();
+					this.gameControls = this.Load<ORKGameControlsSettings>();
 				}
 				return this.gameControls;
 			}
@@ -233,7 +249,7 @@ namespace VeldaRia.ORKFramework
 			{
 				if (this.areaSettings == null)
 				{
-					this.areaSettings = new AreaSettings();
+					this.areaSettings = this.Load<AreaSettings>();
 				}
 				return this.areaSettings;
 			}
@@ -398,7 +414,7 @@ namespace VeldaRia.ORKFramework
 			{
 				if (this.inventorySettings == null)
 				{
-					this.inventorySettings = new InventorySettings();
+					this.inventorySettings = this.Load<InventorySettings>();
 				}
 				return this.inventorySettings;
 			}
@@ -503,7 +519,7 @@ namespace VeldaRia.ORKFramework
 			{
 				if (this.craftingSettings == null)
 				{
-					this.craftingSettings = new CraftingSettings();
+					this.craftingSettings = this.Load<CraftingSettings>();
 				}
 				return this.craftingSettings;
 			}
@@ -728,7 +744,7 @@ namespace VeldaRia.ORKFramework
 			{
 				if (this.targetSettings == null)
 				{
-					this.targetSettings = new BattleTargetSettings();
+					this.targetSettings = this.Load<BattleTargetSettings>();
 				}
 				return this.targetSettings;
 			}
@@ -743,7 +759,7 @@ namespace VeldaRia.ORKFramework
 			{
 				if (this.battleCamera == null)
 				{
-					this.battleCamera = new BattleCameraSettings();
+					this.battleCamera = this.Load<BattleCameraSettings>();
 				}
 				return this.battleCamera;
 			}
@@ -758,7 +774,7 @@ namespace VeldaRia.ORKFramework
 			{
 				if (this.battleSettings == null)
 				{
-					this.battleSettings = new BattleSettings();
+					this.battleSettings = this.Load<BattleSettings>();
 				}
 				return this.battleSettings;
 			}
@@ -773,7 +789,7 @@ namespace VeldaRia.ORKFramework
 			{
 				if (this.battleGridSettings == null)
 				{
-					this.battleGridSettings = new BattleGridSettings();
+					this.battleGridSettings = this.Load<BattleGridSettings>();
 				}
 				return this.battleGridSettings;
 			}
@@ -788,7 +804,7 @@ namespace VeldaRia.ORKFramework
 			{
 				if (this.battleGridHighlights == null)
 				{
-					this.battleGridHighlights = new BattleGridHighlightSettings();
+					this.battleGridHighlights = this.Load<BattleGridHighlightSettings>();
 				}
 				return this.battleGridHighlights;
 			}
@@ -803,7 +819,7 @@ namespace VeldaRia.ORKFramework
 			{
 				if (this.battleSpots == null)
 				{
-					this.battleSpots = new BattleSpotsSettings();
+					this.battleSpots = this.Load<BattleSpotsSettings>();
 				}
 				return this.battleSpots;
 			}
@@ -818,7 +834,7 @@ namespace VeldaRia.ORKFramework
 			{
 				if (this.battleTexts == null)
 				{
-					this.battleTexts = new BattleTextsSettings();
+					this.battleTexts = this.Load<BattleTextsSettings>();
 				}
 				return this.battleTexts;
 			}
@@ -833,7 +849,7 @@ namespace VeldaRia.ORKFramework
 			{
 				if (this.battleEnd == null)
 				{
-					this.battleEnd = new BattleEndSettings();
+					this.battleEnd = this.Load<BattleEndSettings>();
 				}
 				return this.battleEnd;
 			}
@@ -848,7 +864,7 @@ namespace VeldaRia.ORKFramework
 			{
 				if (this.startMenu == null)
 				{
-					this.startMenu = new StartMenuSettings();
+					this.startMenu = this.Load<StartMenuSettings>();
 				}
 				return this.startMenu;
 			}
@@ -863,7 +879,7 @@ namespace VeldaRia.ORKFramework
 			{
 				if (this.saveGameSettings == null)
 				{
-					this.saveGameSettings = new ORKSaveGameSettings();
+					this.saveGameSettings = this.Load<ORKSaveGameSettings>();
 				}
 				return this.saveGameSettings;
 			}
@@ -878,7 +894,7 @@ namespace VeldaRia.ORKFramework
 			{
 				if (this.logSettings == null)
 				{
-					this.logSettings = new LogSettings();
+					this.logSettings = this.Load<LogSettings>();
 				}
 				return this.logSettings;
 			}
@@ -938,7 +954,7 @@ namespace VeldaRia.ORKFramework
 			{
 				if (this.questSettings == null)
 				{
-					this.questSettings = new QuestSettings();
+					this.questSettings = this.Load<QuestSettings>();
 				}
 				return this.questSettings;
 			}
@@ -998,7 +1014,7 @@ namespace VeldaRia.ORKFramework
 			{
 				if (this.textDisplaySettings == null)
 				{
-					this.textDisplaySettings = new TextDisplaySettings();
+					this.textDisplaySettings = this.Load<TextDisplaySettings>();
 				}
 				return this.textDisplaySettings;
 			}
@@ -1013,7 +1029,7 @@ namespace VeldaRia.ORKFramework
 			{
 				if (this.cursorSettings == null)
 				{
-					this.cursorSettings = new CursorSettings();
+					this.cursorSettings = this.Load<CursorSettings>();
 				}
 				return this.cursorSettings;
 			}
@@ -1028,7 +1044,7 @@ namespace VeldaRia.ORKFramework
 			{
 				if (this.uiSettings == null)
 				{
-					this.uiSettings = new ORKUISettings();
+					this.uiSettings = this.Load<ORKUISettings>();
 				}
 				return this.uiSettings;
 			}
@@ -1043,7 +1059,7 @@ namespace VeldaRia.ORKFramework
 			{
 				if (this.notificationSettings == null)
 				{
-					this.notificationSettings = new NotificationSettings();
+					this.notificationSettings = this.Load<NotificationSettings>();
 				}
 				return this.notificationSettings;
 			}
@@ -1088,7 +1104,7 @@ namespace VeldaRia.ORKFramework
 			{
 				if (this.shortcutSettings == null)
 				{
-					this.shortcutSettings = new ShortcutSettings();
+					this.shortcutSettings = this.Load<ShortcutSettings>();
 				}
 				return this.shortcutSettings;
 			}
