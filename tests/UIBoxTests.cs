@@ -16,7 +16,7 @@ namespace Elsewhere.Tests
 {
 	/// <summary>
 	/// The base framework's UI boxes as the core and the game use them: closing, inputs given as
-	/// components, input filters.
+	/// components, input filters, the focus after a sub menu's action.
 	/// </summary>
 	public class UIBoxTests
 	{
@@ -124,6 +124,54 @@ namespace Elsewhere.Tests
 			Assert.Equal(new[] { "Ether" }, Displayed());
 			box.ToggleFilter(1);
 			Assert.Equal(new[] { "Ether", "Potion" }, Displayed());
+		}
+
+		[Fact]
+		public void AnInventoryBoxHasTheFocusAndItsKeysAfterDropThroughItsSubMenu()
+		{
+			MakinomProjectAsset project = ProjectData.Create();
+			Item ether = new Item("Ether");
+			ether.dropable = true;
+			ether.targetSelection.type = TargetSelectionType.Custom;
+			ether.targetSelection.custom = new TargetSelectionSettings(TargetType.Self, TargetRange.Single);
+			ProjectData.Add<ItemAsset, Item>(project, ether);
+			ProjectData.Add<CurrencyAsset, Currency>(project, new Currency("Gold"));
+			InputKeyAsset accept = ProjectData.Add<InputKeyAsset, InputKey>(project, new InputKey());
+			accept.Settings.binding = new KeyCodeInputIDKeySetting { positiveKey = KeyCode.Return };
+			InputKeyAsset subMenuKey = ProjectData.Add<InputKeyAsset, InputKey>(project, new InputKey());
+			subMenuKey.Settings.binding = new KeyCodeInputIDKeySetting { positiveKey = KeyCode.S };
+			UIBoxSetting boxSetting = new UIBoxSetting();
+			boxSetting.ownControls = true;
+			boxSetting.controls.acceptKey.SetAsset(accept);
+			Core.Start(project);
+			InventoryQuestRun.Run();
+			Combatant player = ORK.Game.ActiveGroup.Leader;
+			player.GameObject = new GameObject("Hero");
+			player.Inventory.Add(new ItemShortcut(ether, 2), false, false, false);
+			ORK.QuantitySelections.quantityDrop.quantitySelection.SetAsset(ProjectData.Add<QuantitySelectionAsset, QuantitySelection>(project, new QuantitySelection("Drop")));
+			MultiContentMenuPart part = new MultiContentMenuPart();
+			part.typeDisplay = MenuTypeDisplay.Merged;
+			part.targetRange = MenuTargetRange.User;
+			part.uiBox2.box.box.SetAsset(ProjectData.Add<UIBoxAsset, UIBoxSetting>(project, boxSetting));
+			part.useSubMenu = true;
+			part.subMenu = new SubMenu();
+			part.subMenu.key.SetAsset(subMenuKey);
+			part.subMenu.item = new SubMenuItem[] { new SubMenuItem() };
+			part.subMenu.item[0].action = new MenuActionSetting(new DropMenuAction());
+			MenuScreen screen = new MenuScreen("Inventory");
+			screen.part = new BaseMenuPart[] { part };
+			screen.Show();
+			UIBoxComponent box = (UIBoxComponent)Maki.UI.Focus;
+
+			// the sub menu's Drop on the Ethers, the quantity selection's 1 accepted
+			UIBoxTests.Press(KeyCode.S);
+			((UIBoxComponent)Maki.UI.Focus).InputAccepted(0);
+			((UIBoxComponent)Maki.UI.Focus).InputAccepted(0);
+			Assert.Equal(1, player.Inventory.GetCount(new ItemShortcut(ether, 1)));
+			Assert.Same(box, Maki.UI.Focus);
+			// the accept key uses the Ether left
+			UIBoxTests.Press(KeyCode.Return);
+			Assert.Equal(0, player.Inventory.GetCount(new ItemShortcut(ether, 1)));
 		}
 	}
 }
