@@ -126,8 +126,10 @@ namespace Elsewhere.Tests
 			Assert.Equal(new[] { "Ether", "Potion" }, Displayed());
 		}
 
-		[Fact]
-		public void AnInventoryBoxHasTheFocusAndItsKeysAfterDropThroughItsSubMenu()
+		[Theory]
+		[InlineData(false)]
+		[InlineData(true)]
+		public void AnInventoryBoxHasTheFocusAndItsKeysAfterDropOrRemoveThroughItsSubMenu(bool remove)
 		{
 			MakinomProjectAsset project = ProjectData.Create();
 			Item ether = new Item("Ether");
@@ -148,7 +150,8 @@ namespace Elsewhere.Tests
 			Combatant player = ORK.Game.ActiveGroup.Leader;
 			player.GameObject = new GameObject("Hero");
 			player.Inventory.Add(new ItemShortcut(ether, 2), false, false, false);
-			ORK.QuantitySelections.quantityDrop.quantitySelection.SetAsset(ProjectData.Add<QuantitySelectionAsset, QuantitySelection>(project, new QuantitySelection("Drop")));
+			QuantityDefault quantity = remove ? ORK.QuantitySelections.quantityRemove : ORK.QuantitySelections.quantityDrop;
+			quantity.quantitySelection.SetAsset(ProjectData.Add<QuantitySelectionAsset, QuantitySelection>(project, new QuantitySelection("Quantity")));
 			MultiContentMenuPart part = new MultiContentMenuPart();
 			part.typeDisplay = MenuTypeDisplay.Merged;
 			part.targetRange = MenuTargetRange.User;
@@ -157,13 +160,13 @@ namespace Elsewhere.Tests
 			part.subMenu = new SubMenu();
 			part.subMenu.key.SetAsset(subMenuKey);
 			part.subMenu.item = new SubMenuItem[] { new SubMenuItem() };
-			part.subMenu.item[0].action = new MenuActionSetting(new DropMenuAction());
+			part.subMenu.item[0].action = new MenuActionSetting(remove ? new RemoveMenuAction() : new DropMenuAction());
 			MenuScreen screen = new MenuScreen("Inventory");
 			screen.part = new BaseMenuPart[] { part };
 			screen.Show();
 			UIBoxComponent box = (UIBoxComponent)Maki.UI.Focus;
 
-			// the sub menu's Drop on the Ethers, the quantity selection's 1 accepted
+			// the sub menu's Drop or Remove on the Ethers, the quantity selection's 1 accepted
 			UIBoxTests.Press(KeyCode.S);
 			((UIBoxComponent)Maki.UI.Focus).InputAccepted(0);
 			((UIBoxComponent)Maki.UI.Focus).InputAccepted(0);

@@ -32,11 +32,8 @@ namespace VeldaRia.ORKFramework.UI
 			if (this.CanUse(shortcut, parent))
 			{
 				Currency defaultCurrency = ORK.Currencies.Get(0);
-				// The calling UI box gets the focus back when the quantity selection ends.
-				IUIBox calledByBox = subMenu != null ? subMenu.CalledByBox : null;
 				QuantityData data = new QuantityData(parent.Screen.Combatant, parent.Screen.pauseGame,
-					(tmpShortcut, tmpQuantity, mode) => parent.SubMenuClosed(true, calledByBox),
-					shortcut, shortcut.Quantity, parent.Screen.Combatant.Inventory.GetCount(shortcut),
+					null, shortcut, shortcut.Quantity, parent.Screen.Combatant.Inventory.GetCount(shortcut),
 					defaultCurrency, parent.Screen.Combatant.Inventory.GetCurrency(defaultCurrency),
 					QuantitySelectionMode.Drop, null,
 					parent.Screen.Combatant.Inventory.DropAccess, null);

@@ -359,12 +359,6 @@ namespace VeldaRia.ORKFramework.UI
 					{
 						tmpParent.SubMenuClosed(false, tmpCalledBy);
 					}
-					// An action that isn't used (e.g. drop, sort) gives the focus back to the calling
-					// UI box, unless it showed a box that took the focus (e.g. a quantity selection).
-					else if (tmpParent != null && Maki.UI.Focus == null)
-					{
-						tmpParent.SubMenuClosed(true, tmpCalledBy);
-					}
 				}
 				else if (tmpParent != null)
 				{

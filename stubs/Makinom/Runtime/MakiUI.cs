@@ -31,6 +31,8 @@ namespace VeldaRia.Makinom
 
 			private static List<IUIBox> boxes = new List<IUIBox>();
 
+			private static List<IUIBox> focusHistory = new List<IUIBox>();
+
 			/// <summary>
 			/// True while the focus can't change.
 			/// </summary>
@@ -77,6 +79,11 @@ namespace VeldaRia.Makinom
 					if(UI.focus != value && (!UI.FocusBlocked || value == null))
 					{
 						UI.focus = value;
+						if(value != null)
+						{
+							UI.focusHistory.Remove(value);
+							UI.focusHistory.Add(value);
+						}
 						if(UI.FocusChanged != null)
 						{
 							UI.FocusChanged();
@@ -215,6 +222,18 @@ namespace VeldaRia.Makinom
 			}
 
 			/// <summary>
+			/// Gives the focus to the latest open box that had it, while no box has it (called by a
+			/// focused box that closed).
+			/// </summary>
+			public static void FocusLast()
+			{
+				if(UI.focus == null && UI.focusHistory.Count > 0)
+				{
+					UI.focusHistory[UI.focusHistory.Count - 1].RequestFocus();
+				}
+			}
+
+			/// <summary>
 			/// Registers an opened UI box (called by the box).
 			/// </summary>
 			public static void BoxOpened(IUIBox box)
@@ -231,6 +250,7 @@ namespace VeldaRia.Makinom
 			public static void BoxClosed(IUIBase box)
 			{
 				UI.boxes.Remove(box as IUIBox);
+				UI.focusHistory.Remove(box as IUIBox);
 				foreach(List<IUIBox> list in UI.notifications.Values)
 				{
 					list.Remove(box as IUIBox);

@@ -2,6 +2,7 @@
 // inputs, extension (created from its prefab), focus and open state and calls its control's
 // callbacks (opened, closed, focus, accept, cancel, input selection); its control ticks each
 // frame through Maki.Instance. A closed box's game object is inactive, opening activates it.
+// A focused box that closes gives the focus back to the latest open box that had it before.
 // Inputs given as components are selected and accepted as input contents are. The input filters of
 // its settings hide the inputs that none of the enabled filters accepts. Nothing is drawn.
 using System;
@@ -1726,6 +1727,10 @@ namespace VeldaRia.Makinom.Components
 			if(this.control != null)
 			{
 				this.control.BoxClosed(this);
+			}
+			if(focused)
+			{
+				Maki.UI.FocusLast();
 			}
 		}
 
