@@ -28,6 +28,30 @@ namespace Elsewhere.Tests
 			return combatant;
 		}
 
+		/// <summary>
+		/// Starts the core with the project and creates the hero, its abilities only available in its
+		/// shortcut slots, with a passive ability of the bonus learned (in no slot).
+		/// </summary>
+		/// <returns>The hero.</returns>
+		/// <param name="project">The project.</param>
+		/// <param name="bonus">The passive ability's bonus.</param>
+		/// <param name="passive">The learned passive ability.</param>
+		private static Combatant CreateSlotLimitedHero(MakinomProjectAsset project, StatusBonusSetting bonus, out AbilityShortcut passive)
+		{
+			Ability ability = new Ability("Passive");
+			ability.useableIn = UseableIn.None;
+			ability.level[0].passive = new PassiveAbility();
+			ability.level[0].passive.bonus.useCustomBonus = true;
+			ability.level[0].passive.bonus.custom = bonus;
+			ProjectData.Add<AbilityAsset, Ability>(project, ability);
+			Core.Start(project);
+			ORK.Combatants.Get(0).abilityAvailability.limitAvailability = CombatantAbilityAvailability.Type.Enabled;
+			Combatant hero = ORK.Access.Combatant.CreateInstance(ORK.Combatants.Get(0), ORK.Game.ActiveGroup, false, false);
+			passive = new AbilityShortcut(ability, 1, AbilityState.Learned);
+			hero.Abilities.Learn(passive, false, false);
+			return hero;
+		}
+
 		[Fact]
 		public void AStatusValueChangeStaysWithinItsBounds()
 		{
@@ -144,21 +168,12 @@ namespace Elsewhere.Tests
 			StatusValueAsset defence = ProjectData.Add<StatusValueAsset, StatusValueSetting>(project,
 				new StatusValueSetting("Defence", 0, 999));
 			// Toughness: a passive ability, +15 Defence
-			Ability toughness = new Ability("Toughness");
-			toughness.useableIn = UseableIn.None;
-			toughness.level[0].passive = new PassiveAbility();
 			StatusValueBonusType bonus = new StatusValueBonusType { bonus = 15 };
 			bonus.status.SetAsset(defence);
-			toughness.level[0].passive.bonus.useCustomBonus = true;
-			toughness.level[0].passive.bonus.custom = new StatusBonusSetting();
-			toughness.level[0].passive.bonus.custom.bonus = new StatusBonusSelection[] { StatusBonusSelection.Create(bonus) };
-			ProjectData.Add<AbilityAsset, Ability>(project, toughness);
-			Core.Start(project);
-			// the hero's abilities are only available in its shortcut slots
-			ORK.Combatants.Get(0).abilityAvailability.limitAvailability = CombatantAbilityAvailability.Type.Enabled;
-			Combatant hero = ORK.Access.Combatant.CreateInstance(ORK.Combatants.Get(0), ORK.Game.ActiveGroup, false, false);
-			AbilityShortcut learned = new AbilityShortcut(toughness, 1, AbilityState.Learned);
-			hero.Abilities.Learn(learned, false, false);
+			StatusBonusSetting toughness = new StatusBonusSetting();
+			toughness.bonus = new StatusBonusSelection[] { StatusBonusSelection.Create(bonus) };
+			AbilityShortcut learned;
+			Combatant hero = CreateSlotLimitedHero(project, toughness, out learned);
 			Program.RunFrames(1);
 			Assert.Equal(1, hero.Status.Get(defence.Settings).GetValue());
 
@@ -166,6 +181,28 @@ namespace Elsewhere.Tests
 			new ShortcutSlot().SetShortcut(hero, learned);
 			Program.RunFrames(1);
 			Assert.Equal(16, hero.Status.Get(defence.Settings).GetValue());
+		}
+
+		[Fact]
+		public void APassiveAbilityBlocksAStatusEffectOnlyWhileAvailable()
+		{
+			MakinomProjectAsset project = ProjectData.Create();
+			StatusEffectAsset asset = ProjectData.Add<StatusEffectAsset, StatusEffectSetting>(project,
+				new StatusEffectSetting("Poison"));
+			StatusEffectSetting poison = asset.Settings;
+			// Immunity: a passive ability removing Poison as its auto effect, so Poison can't be applied
+			StatusBonusSetting immunity = new StatusBonusSetting();
+			immunity.statusEffects.effect = new StatusEffectChange[] { new StatusEffectChange { effectCast = EffectCast.Remove } };
+			immunity.statusEffects.effect[0].effect.SetAsset(asset);
+			AbilityShortcut learned;
+			Combatant hero = CreateSlotLimitedHero(project, immunity, out learned);
+			hero.Status.Effects.Add(poison, hero, null, false, false, null, null, null);
+			Assert.NotNull(hero.Status.Effects.Get(poison));
+
+			hero.Status.Effects.Remove(poison, false, null);
+			new ShortcutSlot().SetShortcut(hero, learned);
+			hero.Status.Effects.Add(poison, hero, null, false, false, null, null, null);
+			Assert.Null(hero.Status.Effects.Get(poison));
 		}
 
 		[Fact]

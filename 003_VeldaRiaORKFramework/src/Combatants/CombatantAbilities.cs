@@ -1111,19 +1111,22 @@ namespace VeldaRia.ORKFramework.Combatants
 		}
 
 		/// <summary>
-		/// Sets the start effects of the abilities.
+		/// Sets the start effects of the available abilities.
 		/// </summary>
 		public virtual void SetStartEffects()
 		{
 			List<AbilityShortcut> list = this.GetAll();
 			for (int i = 0; i < list.Count; i++)
 			{
-				list[i].SetStartEffects(this.owner);
+				if (this.IsAvailable(list[i]))
+				{
+					list[i].SetStartEffects(this.owner);
+				}
 			}
 		}
 
 		/// <summary>
-		/// True if no ability prevents the effect.
+		/// True if no available ability prevents the effect.
 		/// </summary>
 		/// <param name="effect">The status effect.</param>
 		public virtual bool CanApplyEffect(StatusEffectSetting effect)
@@ -1131,7 +1134,7 @@ namespace VeldaRia.ORKFramework.Combatants
 			List<AbilityShortcut> list = this.GetAll();
 			for (int i = 0; i < list.Count; i++)
 			{
-				if (!list[i].CanApplyEffect(this.owner, effect))
+				if (this.IsAvailable(list[i]) && !list[i].CanApplyEffect(this.owner, effect))
 				{
 					return false;
 				}
@@ -1140,7 +1143,7 @@ namespace VeldaRia.ORKFramework.Combatants
 		}
 
 		/// <summary>
-		/// True if no ability prevents removing the effect.
+		/// True if no available ability prevents removing the effect.
 		/// </summary>
 		/// <param name="effect">The status effect.</param>
 		public virtual bool CanRemoveEffect(StatusEffectSetting effect)
@@ -1148,7 +1151,7 @@ namespace VeldaRia.ORKFramework.Combatants
 			List<AbilityShortcut> list = this.GetAll();
 			for (int i = 0; i < list.Count; i++)
 			{
-				if (!list[i].CanRemoveEffect(this.owner, effect))
+				if (this.IsAvailable(list[i]) && !list[i].CanRemoveEffect(this.owner, effect))
 				{
 					return false;
 				}
@@ -1157,31 +1160,37 @@ namespace VeldaRia.ORKFramework.Combatants
 		}
 
 		/// <summary>
-		/// Uses the attack effects of the abilities on the target.
+		/// Uses the attack effects of the available abilities on the target.
 		/// </summary>
 		public virtual void UseAttackEffects(Combatant target, bool isBlocked, bool isCritical)
 		{
 			List<AbilityShortcut> list = this.GetAll();
 			for (int i = 0; i < list.Count; i++)
 			{
-				list[i].UseAttackEffects(this.owner, target, isBlocked, isCritical);
+				if (this.IsAvailable(list[i]))
+				{
+					list[i].UseAttackEffects(this.owner, target, isBlocked, isCritical);
+				}
 			}
 		}
 
 		/// <summary>
-		/// Uses the defence effects of the abilities on the attacker.
+		/// Uses the defence effects of the available abilities on the attacker.
 		/// </summary>
 		public virtual void UseDefenceEffects(Combatant target, bool isBlocked, bool isCritical)
 		{
 			List<AbilityShortcut> list = this.GetAll();
 			for (int i = 0; i < list.Count; i++)
 			{
-				list[i].UseDefenceEffects(this.owner, target, isBlocked, isCritical);
+				if (this.IsAvailable(list[i]))
+				{
+					list[i].UseDefenceEffects(this.owner, target, isBlocked, isCritical);
+				}
 			}
 		}
 
 		/// <summary>
-		/// Lets the abilities replace an effect.
+		/// Lets the available abilities replace an effect.
 		/// </summary>
 		/// <param name="effect">The status effect, replaced by the replacement.</param>
 		/// <returns>True, if it was replaced.</returns>
@@ -1190,7 +1199,7 @@ namespace VeldaRia.ORKFramework.Combatants
 			List<AbilityShortcut> list = this.GetAll();
 			for (int i = 0; i < list.Count; i++)
 			{
-				if (list[i].CheckEffectReplacement(this.owner, ref effect))
+				if (this.IsAvailable(list[i]) && list[i].CheckEffectReplacement(this.owner, ref effect))
 				{
 					return true;
 				}
