@@ -128,13 +128,20 @@ namespace Elsewhere.Tests
 			Assert.Same(hero, member9.GetGroupMember(hero));
 			Assert.Same(hero, member9.GetBattleGroupMember(hero));
 
-			// the full group refuses the new combatant: it's in a group of its own, of the group's faction
+			// the full group refuses the new combatant: it's in a group of its own, of the group's faction,
+			// which holds its start inventory (2 potions), the full group's inventory unchanged
 			group.SizeLimit = 1;
+			ItemGain<GameObjectSelection> potions = new ItemGain<GameObjectSelection>();
+			((ItemItemSelection)potions.item.settings).item.SetAsset(ORK.Items.GetAsset(0));
+			potions.quantityValue = new FloatValue<GameObjectSelection>(2);
+			ORK.Combatants.Get(0).startInventory.item = new ItemGain<GameObjectSelection>[] { potions };
 			Combatant refused = ORK.Access.Combatant.CreateInstance(ORK.Combatants.Get(0), group, false, false);
 			Assert.Equal(1, group.Size);
 			Assert.NotSame(group, refused.Group);
 			Assert.Same(group.Faction, refused.Group.Faction);
 			Assert.False(refused.IsPlayerControlled());
+			Assert.Equal(0, group.Inventory.GetCount(new ItemShortcut(ORK.Items.Get(0), 1)));
+			Assert.Equal(2, refused.Group.Inventory.GetCount(new ItemShortcut(ORK.Items.Get(0), 1)));
 		}
 
 		[Fact]

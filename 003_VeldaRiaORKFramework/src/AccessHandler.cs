@@ -481,18 +481,19 @@ namespace VeldaRia.ORKFramework
 
 		/// <summary>
 		/// Creates a combatant; it joins the group it's created for
-		/// (refused by the group, e.g. a full one, it gets an own group of the group's faction).
+		/// (a full group refuses it: it's created in an own group of the group's faction, with its start inventory).
 		/// </summary>
 		public virtual Combatant CreateInstance(CombatantSetting setting, Group group, bool showNotification, bool showConsole,
 			int level, int classLevel, Class startClass, bool isLoading, bool learnAbilities, bool useStartInventory,
 			bool useStartEquipment, bool useInitSchematic, bool useStatusEffects)
 		{
-			Combatant combatant = new Combatant(setting, group, showNotification, showConsole);
+			bool refused = group != null && group.IsFull;
+			Combatant combatant = new Combatant(setting, refused ? new Group(group.Faction) : group, showNotification, showConsole);
 			combatant.Init(level, classLevel, startClass, isLoading, learnAbilities, useStartInventory,
 				useStartEquipment, useInitSchematic, useStatusEffects);
-			if (group != null && !group.Join(combatant, showNotification, showConsole))
+			if (group != null && !refused)
 			{
-				combatant.SetGroup(new Group(group.Faction));
+				group.Join(combatant, showNotification, showConsole);
 			}
 			return combatant;
 		}

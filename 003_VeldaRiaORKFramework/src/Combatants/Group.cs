@@ -418,6 +418,14 @@ namespace VeldaRia.ORKFramework
 		}
 
 		/// <summary>
+		/// True if the group's size limit is reached: it refuses a new member.
+		/// </summary>
+		public virtual bool IsFull
+		{
+			get { return this.sizeLimit > 0 && this.member.Count >= this.sizeLimit; }
+		}
+
+		/// <summary>
 		/// Gets or sets the maximum battle group size (the battle settings' size if not set).
 		/// </summary>
 		public virtual int MaxBattleSize
@@ -534,8 +542,7 @@ namespace VeldaRia.ORKFramework
 		/// <returns>True, if the combatant joined.</returns>
 		public virtual bool Join(Combatant combatant, bool showNotification, bool showConsole)
 		{
-			if (combatant == null || this.member.Contains(combatant) ||
-				(this.sizeLimit > 0 && this.member.Count >= this.sizeLimit))
+			if (combatant == null || this.member.Contains(combatant) || this.IsFull)
 			{
 				return false;
 			}
