@@ -197,19 +197,23 @@ namespace Elsewhere.Tests
 			StatusEffectAsset asset = ProjectData.Add<StatusEffectAsset, StatusEffectSetting>(project,
 				new StatusEffectSetting("Poison"));
 			StatusEffectSetting poison = asset.Settings;
-			// Immunity: a passive ability removing Poison as its auto effect, so Poison can't be applied
+			// Immunity: a passive ability removing Poison as its auto effect, so Poison can't be applied,
+			// and blocking the status changes of attacks
 			StatusBonusSetting immunity = new StatusBonusSetting();
 			immunity.statusEffects.effect = new StatusEffectChange[] { new StatusEffectChange { effectCast = EffectCast.Remove } };
 			immunity.statusEffects.effect[0].effect.SetAsset(asset);
+			immunity.blockChange.blockChangesAttacks = true;
 			AbilityShortcut learned;
 			Combatant hero = CreateSlotLimitedHero(project, immunity, out learned);
 			hero.Status.Effects.Add(poison, hero, null, false, false, null, null, null);
 			Assert.NotNull(hero.Status.Effects.Get(poison));
+			Assert.False(hero.Status.Effects.IsAttackChangesBlocked());
 
 			hero.Status.Effects.Remove(poison, false, null);
 			new ShortcutSlot().SetShortcut(hero, learned);
 			hero.Status.Effects.Add(poison, hero, null, false, false, null, null, null);
 			Assert.Null(hero.Status.Effects.Get(poison));
+			Assert.True(hero.Status.Effects.IsAttackChangesBlocked());
 		}
 
 		[Fact]

@@ -1208,14 +1208,14 @@ namespace VeldaRia.ORKFramework.Combatants
 		}
 
 		/// <summary>
-		/// True if an ability blocks attack changes.
+		/// True if an available ability blocks attack changes.
 		/// </summary>
 		public virtual bool IsAttackChangesBlocked()
 		{
 			List<AbilityShortcut> list = this.GetAll();
 			for (int i = 0; i < list.Count; i++)
 			{
-				if (list[i].IsAttackChangesBlocked(this.owner))
+				if (this.IsAvailable(list[i]) && list[i].IsAttackChangesBlocked(this.owner))
 				{
 					return true;
 				}
@@ -1224,7 +1224,7 @@ namespace VeldaRia.ORKFramework.Combatants
 		}
 
 		/// <summary>
-		/// True if an ability blocks the ability's changes.
+		/// True if an available ability blocks the ability's changes.
 		/// </summary>
 		/// <param name="ability">The ability.</param>
 		public virtual bool IsAbilityChangesBlocked(AbilityShortcut ability)
@@ -1232,7 +1232,7 @@ namespace VeldaRia.ORKFramework.Combatants
 			List<AbilityShortcut> list = this.GetAll();
 			for (int i = 0; i < list.Count; i++)
 			{
-				if (list[i].IsAbilityChangesBlocked(this.owner, ability))
+				if (this.IsAvailable(list[i]) && list[i].IsAbilityChangesBlocked(this.owner, ability))
 				{
 					return true;
 				}
@@ -1241,7 +1241,7 @@ namespace VeldaRia.ORKFramework.Combatants
 		}
 
 		/// <summary>
-		/// True if an ability blocks the item's changes.
+		/// True if an available ability blocks the item's changes.
 		/// </summary>
 		/// <param name="item">The item.</param>
 		public virtual bool IsItemChangesBlocked(ItemShortcut item)
@@ -1249,7 +1249,7 @@ namespace VeldaRia.ORKFramework.Combatants
 			List<AbilityShortcut> list = this.GetAll();
 			for (int i = 0; i < list.Count; i++)
 			{
-				if (list[i].IsItemChangesBlocked(this.owner, item))
+				if (this.IsAvailable(list[i]) && list[i].IsItemChangesBlocked(this.owner, item))
 				{
 					return true;
 				}
