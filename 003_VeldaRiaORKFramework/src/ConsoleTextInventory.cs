@@ -81,12 +81,12 @@ namespace VeldaRia.ORKFramework
 				// battle console
 				if (ORK.Game.Console.Enabled)
 				{
-					ORK.Game.Console.AddLine(ct.Text, (ConsoleTypeAsset)this.type);
+					ORK.Game.Console.AddLine(ct.Text, this.type);
 				}
 				// combatant console
 				if (ORK.ConsoleSettings.useCombatantConsoles)
 				{
-					owner.Console.AddLine(ct.Text, (ConsoleTypeAsset)this.type);
+					owner.Console.AddLine(ct.Text, this.type);
 				}
 			}
 		}
@@ -115,7 +115,7 @@ namespace VeldaRia.ORKFramework
 				// battle console
 				if (ORK.Game.Console.Enabled)
 				{
-					ORK.Game.Console.AddLine(ct.Text, (ConsoleTypeAsset)this.type);
+					ORK.Game.Console.AddLine(ct.Text, this.type);
 				}
 				// combatant console
 				if (ORK.ConsoleSettings.useCombatantConsoles && owners != null)
@@ -126,7 +126,7 @@ namespace VeldaRia.ORKFramework
 						{
 							// Every listed owner gets the same line, so an owner listed twice gets
 							// it twice.
-							owners[n].Console.AddLine(ct.Text, (ConsoleTypeAsset)this.type);
+							owners[n].Console.AddLine(ct.Text, this.type);
 						}
 					}
 				}

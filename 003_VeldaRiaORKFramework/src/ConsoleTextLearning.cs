@@ -67,11 +67,11 @@ namespace VeldaRia.ORKFramework
 
 				if (ORK.Game.Console.Enabled)
 				{
-					ORK.Game.Console.AddLine(text.Text, (ConsoleTypeAsset)this.type);
+					ORK.Game.Console.AddLine(text.Text, this.type);
 				}
 				if (ORK.ConsoleSettings.useCombatantConsoles && user != null)
 				{
-					user.Console.AddLine(text.Text, (ConsoleTypeAsset)this.type);
+					user.Console.AddLine(text.Text, this.type);
 				}
 			}
 		}

@@ -2686,12 +2686,12 @@ namespace VeldaRia.ORKFramework
 			if (this.Setting.ownMenuTargetSelection)
 			{
 				this.Setting.menuTargetSelection.Use(this, parent, useAction,
-					ORK.CombatantSelections.equipTarget.StoredAsset as CombatantSelectionAsset);
+					ORK.CombatantSelections.equipTarget.StoredAsset);
 			}
 			else if (this.ItemType != null)
 			{
 				this.ItemType.menuTargetSelection.Use(this, parent, useAction,
-					ORK.CombatantSelections.equipTarget.StoredAsset as CombatantSelectionAsset);
+					ORK.CombatantSelections.equipTarget.StoredAsset);
 			}
 		}
 
@@ -2811,11 +2811,11 @@ namespace VeldaRia.ORKFramework
 			{
 				if (equipmentLevel != null && equipmentLevel.overrideContent.ownDescription)
 				{
-					description = (string)equipmentLevel.overrideContent.description.Current;
+					description = equipmentLevel.overrideContent.description.Current;
 				}
 				else if (this.equipment != null)
 				{
-					description = (string)this.equipment.languageContent.Current.description;
+					description = this.equipment.languageContent.Current.description;
 				}
 			}
 			else
