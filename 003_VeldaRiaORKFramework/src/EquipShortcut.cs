@@ -792,10 +792,10 @@ namespace VeldaRia.ORKFramework
 			get 
 			{ 
 				// A Default override on the equipment falls through to the item type, and then to
-				// the global setting. The item type only overrides when its value is not 0.
+				// the global setting. The item type only overrides when its value is not Default.
 				if (this.Setting.keepZeroQuantity == ToggleSettingOverride.Default)
 				{
-					if (this.ItemType != null && this.ItemType.keepZeroQuantity != 0)
+					if (this.ItemType != null && this.ItemType.keepZeroQuantity != ToggleSettingOverride.Default)
 					{
 						return ToggleSettingOverride.Yes == this.ItemType.keepZeroQuantity;
 					}
