@@ -786,10 +786,10 @@ namespace VeldaRia.ORKFramework
 		{
 			get
 			{
-				InventoryStackLimit lstackLimit = this.InventoryStackLimit;
+				InventoryStackLimit limit = this.InventoryStackLimit;
 				// -1 means unlimited. For example, a limit of 5 with limitStack on gives 5, and
 				// with limitStack off gives -1 even though maxQuantity is set.
-				return lstackLimit.limitStack ? lstackLimit.maxQuantity : -1;
+				return limit.limitStack ? limit.maxQuantity : -1;
 			}
 		}
         #endregion
