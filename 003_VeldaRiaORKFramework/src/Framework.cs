@@ -551,9 +551,9 @@ namespace VeldaRia.ORKFramework
         /// <summary>
         /// The given list is kept by reference, not copied.
         /// </summary>
-        public ShopData(float spaceLimitChange, System.Collections.Generic.List<ShopWrapperShortcut> items)
+        public ShopData(float spaceLimit, System.Collections.Generic.List<ShopWrapperShortcut> items)
         {
-            spaceLimit = spaceLimitChange;
+            this.spaceLimit = spaceLimit;
             this.items = items;
         }
 
