@@ -251,14 +251,14 @@ namespace VeldaRia.ORKFramework
 
 				if (this.mouseTouch.Active == true)
 				{
-					Vector3 mouseTvPos = Vector3.zero;
-					if (this.mouseTouch.Interacted(ref mouseTvPos) == true)
+					Vector3 mousePosition = Vector3.zero;
+					if (this.mouseTouch.Interacted(ref mousePosition) == true)
 					{
 						// The touch or click point on screen is turned into a world point, then
 						// snapped to the nearest grid position, so the ray point is always a grid
 						// cell.
-						mouseTvPos = this.GetRayPoint(user.GameObject, mouseTvPos);
-						this.lastFound = TransformHelper.GetNearest(mouseTvPos, this.foundPositions);
+						mousePosition = this.GetRayPoint(user.GameObject, mousePosition);
+						this.lastFound = TransformHelper.GetNearest(mousePosition, this.foundPositions);
 
 						user.Battle.BattleMenu.SetRayPoint(this.lastFound);
 						if (parent.rotateToRaycast == true)
