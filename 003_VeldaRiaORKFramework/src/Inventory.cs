@@ -1353,12 +1353,12 @@ namespace VeldaRia.ORKFramework
 
 				// This records whether any container accepts the entry at all. Containers without
 				// settings accept everything.
-				bool noAllowed = false;
+				bool anyAllowed = false;
 				for (int a = 0; a < this.container.Length; a++)
 				{
 					if (this.container[a].Settings == null || this.container[a].Settings.IsAllowed(shortcut))
 					{
-						noAllowed = true;
+						anyAllowed = true;
 						// Any accepting container with a free slot allows the add.
 						if (this.container[a].FreeSlots > 0)
 						{
@@ -1369,7 +1369,7 @@ namespace VeldaRia.ORKFramework
 
 				// When no container accepts the entry, it is not restricted by slots and may be
 				// added. When some accept it but all are full, the add is refused.
-				return noAllowed == false;
+				return anyAllowed == false;
 			}
 
 			// Without containers, slots never restrict adding.
