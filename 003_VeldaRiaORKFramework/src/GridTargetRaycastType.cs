@@ -311,11 +311,11 @@ namespace VeldaRia.ORKFramework
 				// user leads the active group; otherwise the screen center is used.
 				if (this.useMousePosition == true && (!this.mouseOnlyPlayer || ORK.Game.ActiveGroup.Leader == user))
 				{
-					source = (Vector3)this.screenOffset + (Vector3)Maki.Control.MousePosition;
+					source = this.screenOffset + (Vector3)Maki.Control.MousePosition;
 				}
 				else
 				{
-					source = (Vector3)Maki.UISystem.GetScreenCenter() + (Vector3)this.screenOffset;
+					source = (Vector3)Maki.UISystem.GetScreenCenter() + this.screenOffset;
 				}
                 // GUI coordinates are mapped through the UI screen matrix and the y axis is
                 // flipped, because Unity screen points count y from the bottom.

@@ -2676,9 +2676,7 @@ namespace VeldaRia.ORKFramework
 			}
 			if (addEquipment == true && this.equipment != null)
 			{
-				// The cast selects the generic GetCount(itemType, checkParent) of the base
-				// collection for equipment.
-				count += ((InventoryCollection<EquipShortcut, Equipment>)this.Equipment).GetCount(itemType, checkParent);
+				count += this.Equipment.GetCount(itemType, checkParent);
 			}
 			if (addAIBehaviours == true && this.aiBehaviours != null)
 			{

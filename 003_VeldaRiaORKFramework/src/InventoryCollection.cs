@@ -170,9 +170,9 @@ namespace VeldaRia.ORKFramework
             {
             // Stacks that keep zero quantity stay listed with quantity 0, and no slot is freed.
             // The removed schematic still plays in both cases.
-            if (!ignoreKeepZeroQuantity && ((IInventoryShortcut)item).KeepZeroQuantity)
+            if (!ignoreKeepZeroQuantity && item.KeepZeroQuantity)
                 {
-                ((IShortcut)item).Quantity = 0;
+                item.Quantity = 0;
                 }
             else
                 {
