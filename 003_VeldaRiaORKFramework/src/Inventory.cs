@@ -2410,7 +2410,6 @@ namespace VeldaRia.ORKFramework
 		/// </returns>
 		public virtual bool Has<T>(Makinom.IDataCall call, ItemGain<T>[] list) where T : Makinom.IObjectSelection, new()
 		{
-			Combatant combatant = this.GetOwner();
 			for (int i1 = 0; i1 < list.Length; i1++)
 			{
 				// Gains whose chance check fails are skipped. Every gain that passes must be
