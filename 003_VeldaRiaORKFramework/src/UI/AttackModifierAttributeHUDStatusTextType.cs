@@ -137,19 +137,19 @@ namespace VeldaRia.ORKFramework.UI
 			{
 				int changeValue = 0;
 				float valueCheck = 0f;
-				bool hasChange = false;
+				bool isPreview = false;
 
-				// The origin fills changeValue, valueCheck and hasChange; the check runs on
+				// The origin fills changeValue, valueCheck and isPreview; the check runs on
 				// valueCheck, so a failed origin or failed check returns null and the element
 				// stays hidden.
 				if (valueOrigin.GetAttackModifierAttribute(
 						wrapper.Modifier, wrapper.SubIndex, 
-						ref changeValue, ref valueCheck, ref hasChange) && 
+						ref changeValue, ref valueCheck, ref isPreview) && 
 					(!checkValue || check.Check(valueCheck, wrapper.Modifier.Owner.Call)))
 				{
 					// Change is preview minus current, e.g. preview 30 and current 20 give +10;
 					// without a preview it stays 0.
-					float change = hasChange ? 
+					float change = isPreview ? 
 						wrapper.Modifier.GetPreviewValue(wrapper.SubIndex) - 
 						wrapper.Modifier.GetValue(wrapper.SubIndex) : 0f;
 
@@ -175,9 +175,9 @@ namespace VeldaRia.ORKFramework.UI
 						bestiary.IsComplete ||
 						bestiary.status.attackModifier[wrapper.Modifier.ID].attribute[wrapper.ID])
 					{
-						content.Replace("<change>", GetChangeText(wrapper.Modifier, wrapper.SubIndex, change, hasChange));
-						content.Replace("<changeabs>", GetChangeText(wrapper.Modifier, wrapper.SubIndex, Mathf.Abs(change), hasChange));
-						content.Replace("<value>", GetCurrentValueText(wrapper.Modifier, wrapper.SubIndex, valueCheck, hasChange));
+						content.Replace("<change>", GetChangeText(wrapper.Modifier, wrapper.SubIndex, change, isPreview));
+						content.Replace("<changeabs>", GetChangeText(wrapper.Modifier, wrapper.SubIndex, Mathf.Abs(change), isPreview));
+						content.Replace("<value>", GetCurrentValueText(wrapper.Modifier, wrapper.SubIndex, valueCheck, isPreview));
 					}
 					else
 					{

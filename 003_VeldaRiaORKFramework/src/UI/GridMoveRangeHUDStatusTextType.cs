@@ -65,11 +65,11 @@ namespace VeldaRia.ORKFramework.UI
 				{
 					int diff = 0;
 					float value = 0;
-					bool equal = false;
+					bool isPreview = false;
 
 					// The origin fills in the range value and its preview difference. False means
 					// there is nothing to display.
-					if(this.valueOrigin.GetGridMoveRange(combatant, ref diff, ref value, ref equal))
+					if(this.valueOrigin.GetGridMoveRange(combatant, ref diff, ref value, ref isPreview))
 					{
 						// Percent of the maximum, e.g. a value of 3 with a maximum of 5 gives 60.
 						float percent = ValueHelper.GetPercent(value, 0, combatant.Battle.GridMoveRangeMax) * 100f;
