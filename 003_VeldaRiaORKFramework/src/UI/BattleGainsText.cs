@@ -135,7 +135,7 @@ namespace VeldaRia.ORKFramework.UI
 		{
 			// The title is only read when useTitle is set, so an unused title never has to be
 			// filled in. Callers get null instead of an empty content and must handle that case.
-			return this.useTitle ? (UIContent)this.title.GetContent() : null;
+			return this.useTitle ? this.title.GetContent() : null;
 		}
 
 		/// <summary>
