@@ -87,7 +87,7 @@ namespace VeldaRia.ORKFramework.UI
 				{
 					// The cast makes a fresh UIText from the current language's text, so the
 					// replacements below do not alter the stored text.
-					UIText uiText = (UIText)this.text.Current;
+					UIText uiText = this.text.Current;
 					// The parent type fills the type placeholders such as <typename>.
 					uiText.ReplaceContent(aiType, aiType.ParentType);
 
@@ -109,7 +109,7 @@ namespace VeldaRia.ORKFramework.UI
 				// secondaryTypeIndex do not apply to it.
 				AIType aiType = (AIType)call.User;
 
-				UIText uiText = (UIText)this.text.Current;
+				UIText uiText = this.text.Current;
 				uiText.ReplaceContent(aiType, aiType.ParentType);
 
 				if (this.useContentIcon)

@@ -86,7 +86,7 @@ namespace VeldaRia.ORKFramework.UI
 						// Remaining is ActionBar minus the used value. For example, an ActionBar
 						// of 2 with 0.5 used gives 1.5.
 						float remaining = combatant.Battle.ActionBar - usedValue;
-						UIText txt = (UIText)(change > 0 ? this.positivePreviewText.Current : change < 0 ? this.negativePreviewText.Current : this.text.Current);
+						UIText txt = (change > 0 ? this.positivePreviewText.Current : change < 0 ? this.negativePreviewText.Current : this.text.Current);
 						// Codes are replaced in this order so that <value> comes last. Replacing
 						// it first would corrupt the <valuemax>, <valueremaining> and <valueused>
 						// codes, which begin with "<value".

@@ -156,7 +156,7 @@ namespace VeldaRia.ORKFramework.UI
 					// The text is picked by the sign of changeValue from the origin, not by the
 					// computed change, so both must agree for the matching text to show.
 					UIText content = 
-							(UIText)(changeValue > 0 ? positivePreviewText.Current : 
+							(changeValue > 0 ? positivePreviewText.Current : 
 											changeValue < 0 ? negativePreviewText.Current :
 											text.Current);
 
@@ -220,7 +220,7 @@ namespace VeldaRia.ORKFramework.UI
 				{
 					if (modifier.Setting.previewUseNoChangeValueText)
 					{
-						UIText content = (UIText)modifier.Setting.previewNoChangeValueText.Current;
+						UIText content = modifier.Setting.previewNoChangeValueText.Current;
 						content.Replace("<value>", useCustomFormat ?
 							value.ToString(valueFormat) : 
 							modifier.Setting.FormatValue(value));
@@ -230,7 +230,7 @@ namespace VeldaRia.ORKFramework.UI
 				else if (ORK.TextDisplaySettings.preview.attackModifierUseNoChangeValueText)
 				{
 					UIText content =
-						(UIText)ORK.TextDisplaySettings.preview.attackModifierNoChangeValueText.Current;
+						ORK.TextDisplaySettings.preview.attackModifierNoChangeValueText.Current;
 					content.Replace("<value>", useCustomFormat ?
 						value.ToString(valueFormat) :
 						modifier.Setting.FormatValue(value));
@@ -258,7 +258,7 @@ namespace VeldaRia.ORKFramework.UI
 				{
 					if (modifier.Setting.previewUseNoChangeChangeText)
 					{
-						UIText content = (UIText)modifier.Setting.previewNoChangeChangeText.Current;
+						UIText content = modifier.Setting.previewNoChangeChangeText.Current;
 						content.Replace("<change>", useCustomFormat ?
 							value.ToString(changeFormat) : 
 							modifier.Setting.FormatChangeValue(value));
@@ -271,7 +271,7 @@ namespace VeldaRia.ORKFramework.UI
 				else if (ORK.TextDisplaySettings.preview.attackModifierUseNoChangeChangeText)
 				{
 					UIText content = 
-							(UIText)ORK.TextDisplaySettings.preview.attackModifierNoChangeChangeText.Current;
+							ORK.TextDisplaySettings.preview.attackModifierNoChangeChangeText.Current;
 					content.Replace("<change>", useCustomFormat ?
 						value.ToString(changeFormat) : 
 						modifier.Setting.FormatChangeValue(value));

@@ -71,7 +71,7 @@ namespace VeldaRia.ORKFramework.UI
 				{
 					// The cast builds a separate UIText for the current language, leaving the
 					// stored text untouched.
-					UIText uiText = (UIText)this.text.Current;
+					UIText uiText = this.text.Current;
 					uiText.ReplaceContent(ct, ct.ParentType);
 
 					if (this.useContentIcon)
@@ -89,7 +89,7 @@ namespace VeldaRia.ORKFramework.UI
 				// Secondary type settings are ignored for a plain crafting type.
 				CraftingType ct = (CraftingType)call.User;
 
-				UIText uiText = (UIText)this.text.Current;
+				UIText uiText = this.text.Current;
 				uiText.ReplaceContent(ct, ct.ParentType);
 
 				if (this.useContentIcon)

@@ -129,7 +129,7 @@ namespace VeldaRia.ORKFramework.UI
 						: 0f;
 					// The sign of change picks the text: above zero the positive text, below zero
 					// the negative text, zero the normal text.
-					UIText newText = (UIText)(change > 0 ? this.positivePreviewText.Current :
+					UIText newText = (change > 0 ? this.positivePreviewText.Current :
 						change < 0 ? this.negativePreviewText.Current : this.text.Current);
 					// fill in content
 					newText.ReplaceContent(defenceModifierWrapper);
@@ -166,7 +166,7 @@ namespace VeldaRia.ORKFramework.UI
 						newText.Replace("<changeabs>", this.useCustomFormat
 							? Mathf.Abs(changeValue).ToString(this.changeFormat)
 							: defenceModifierWrapper.Modifier.Setting.FormatChangeValue(Mathf.Abs(changeValue)));
-						newText.Replace("<value>", (string)ORK.Game.Bestiary.Settings.defenceModifier.unknownText.Current);
+						newText.Replace("<value>", ORK.Game.Bestiary.Settings.defenceModifier.unknownText.Current);
 					}
 					// fill in special content
 					newText.ReplaceSpecials(this.variableOrigin.GetFirstHandler(call));

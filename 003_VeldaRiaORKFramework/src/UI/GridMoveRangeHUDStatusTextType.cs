@@ -76,7 +76,7 @@ namespace VeldaRia.ORKFramework.UI
 
 						// A positive difference picks the positive preview text, a negative one
 						// the negative preview text, and zero the normal text.
-						UIText contentText = (UIText)(diff > 0 ? this.positivePreviewText.Current : diff < 0 ? this.negativePreviewText.Current : this.text.Current);
+						UIText contentText = (diff > 0 ? this.positivePreviewText.Current : diff < 0 ? this.negativePreviewText.Current : this.text.Current);
 						
 						// <rangemax> and <rangepercent> must be replaced before <range>; otherwise
 						// the Replace would match the start of those longer codes.

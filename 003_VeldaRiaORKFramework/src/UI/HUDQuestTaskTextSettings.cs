@@ -100,7 +100,7 @@ namespace VeldaRia.ORKFramework.UI
 			QuestTask task = call.User as QuestTask;
 			if (task != null && this.CheckQuestTask(task))
 			{
-				UIText text = (UIText)this.text.Current;
+				UIText text = this.text.Current;
 				text.ReplaceContent(task);
 				if (this.useContentIcon)
 				{

@@ -225,8 +225,8 @@ namespace VeldaRia.ORKFramework.UI {
                     if (taken >= count) {
                         break;
                     }
-                    // The cast assumes every effect's type is a StatusEffectTypeAsset.
-                    if (typeAssets == null || typeAssets.Contains((StatusEffectTypeAsset)effects[i].Setting.type)) {
+                    // The effect's type selection is looked up by its stored asset.
+                    if (typeAssets == null || typeAssets.Contains(effects[i].Setting.type)) {
                         result.Add(effects[i]);
                         taken++;
                     }
