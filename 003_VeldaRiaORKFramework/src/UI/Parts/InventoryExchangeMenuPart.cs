@@ -418,25 +418,25 @@ namespace VeldaRia.ORKFramework.UI.Parts
 		/// </summary>
 		protected bool CheckChangeTypeKeys(IUIBox origin)
 		{
-			int ret = this.typeSettings.UseTypeChangeKeys(origin, this.InputID);
-			if (ret != 0)
+			int change = this.typeSettings.UseTypeChangeKeys(origin, this.InputID);
+			if (change != 0)
 			{
 				if (MenuTypeDisplay.UIBox == this.typeDisplay)
 				{
 					// Type change keys step through the choices with wrap-around, e.g. stepping
 					// back from index 0 with 5 choices selects index 4.
-					int i = this.typeSettings.CurrentIndex + ret;
-					if (i < 0)
+					int index = this.typeSettings.CurrentIndex + change;
+					if (index < 0)
 					{
-						i = this.typeChoice.Count - 1;
+						index = this.typeChoice.Count - 1;
 					}
-					else if (i >= this.typeChoice.Count)
+					else if (index >= this.typeChoice.Count)
 					{
-						i = 0;
+						index = 0;
 					}
 					if (this.box != null)
 					{
-						this.box.SelectedIndex = i;
+						this.box.SelectedIndex = index;
 					}
 					if (this.itemBox.Box == origin || this.itemBox2.Box == origin)
 					{
@@ -448,7 +448,7 @@ namespace VeldaRia.ORKFramework.UI.Parts
 					// Without a type box the type list is rebuilt first, so the wrap-around uses
 					// the current type count.
 					this.CreateTypeList();
-					this.typeSettings.CurrentIndex += ret;
+					this.typeSettings.CurrentIndex += change;
 					if (this.typeSettings.CurrentIndex < 0)
 					{
 						this.typeSettings.CurrentIndex = this.typeSettings.Types.Count - 1;

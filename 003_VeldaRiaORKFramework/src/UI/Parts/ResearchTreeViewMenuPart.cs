@@ -989,29 +989,29 @@ namespace VeldaRia.ORKFramework.UI.Parts
 		/// <param name="origin">Origin.</param>
 		protected virtual bool CheckChangeTypeKeys(IUIBox origin)
 		{
-			// v is the direction from the type change keys: non-zero when pressed, 0 otherwise.
-			int v = this.typeSettings.UseTypeChangeKeys(origin, this.InputID);
-			if (v != 0)
+			// The change is the direction from the type change keys: non-zero when pressed, 0 otherwise.
+			int change = this.typeSettings.UseTypeChangeKeys(origin, this.InputID);
+			if (change != 0)
 			{
 				if (MenuTypeDisplay.UIBox == this.typeDisplay)
 				{
 					// The new type index wraps around the ends. For example, with 4 type choices,
-					// index 0 with v = -1 becomes 3. The count includes a possible back button
+					// index 0 with change = -1 becomes 3. The count includes a possible back button
 					// entry.
-					int k = this.typeSettings.CurrentIndex + v;
-					if (k < 0)
+					int index = this.typeSettings.CurrentIndex + change;
+					if (index < 0)
 					{
-						k = this.typeChoice.Count - 1;
+						index = this.typeChoice.Count - 1;
 					}
-					else if (k >= this.typeChoice.Count)
+					else if (index >= this.typeChoice.Count)
 					{
-						k = 0;
+						index = 0;
 					}
 					if (this.box != null)
 					{
 						// Setting the selected index triggers the selection logic, which rebuilds
 						// the trees in 'Multi' display.
-						this.box.SelectedIndex = k;
+						this.box.SelectedIndex = index;
 					}
 					if (this.box2 == origin)
 					{
@@ -1023,7 +1023,7 @@ namespace VeldaRia.ORKFramework.UI.Parts
 					// The type list is rebuilt first, so the wrap uses the current number of
 					// types.
 					this.CreateTypeList();
-					this.typeSettings.CurrentIndex += v;
+					this.typeSettings.CurrentIndex += change;
 					if (this.typeSettings.CurrentIndex < 0)
 					{
 						this.typeSettings.CurrentIndex = this.typeSettings.Types.Count - 1;
@@ -1053,35 +1053,35 @@ namespace VeldaRia.ORKFramework.UI.Parts
 		/// <param name="origin">Origin.</param>
 		protected virtual bool CheckChangeTreeKeys(IUIBox origin)
 		{
-			var v = 0;
+			var change = 0;
 			if (this.useTreeKeys)
 			{
 				if (this.nextTreeKey.GetButton(origin, this.InputID))
 				{
-					v = 1;
+					change = 1;
 				}
 				else if (this.prevTreeKey.GetButton(origin, this.InputID))
 				{
-					v = -1;
+					change = -1;
 				}
 			}
-			if (v != 0)
+			if (change != 0)
 			{
 				if (MenuTypeDisplay.UIBox == this.treeDisplay)
 				{
-					// With 3 tree choices, index 2 with v = 1 wraps to 0.
-					int k = this.current2 + v;
-					if (k < 0)
+					// With 3 tree choices, index 2 with change = 1 wraps to 0.
+					int index = this.current2 + change;
+					if (index < 0)
 					{
-						k = this.treeChoice.Count - 1;
+						index = this.treeChoice.Count - 1;
 					}
-					else if (k >= this.treeChoice.Count)
+					else if (index >= this.treeChoice.Count)
 					{
-						k = 0;
+						index = 0;
 					}
 					if (box2 != null)
 					{
-						box2.SelectedIndex = k;
+						box2.SelectedIndex = index;
 					}
 					if (this.box3 == origin)
 					{
@@ -1093,7 +1093,7 @@ namespace VeldaRia.ORKFramework.UI.Parts
 				{
 					// Without a tree box, trees are cycled inside the tree view box.
 					this.CreateTypeList();
-					this.current2 += v;
+					this.current2 += change;
 					if (this.current2 < 0)
 					{
 						this.current2 = this.trees.Count - 1;
@@ -1106,7 +1106,7 @@ namespace VeldaRia.ORKFramework.UI.Parts
 					// stepping once more in the same direction.
 					if (current2 >= 0 && current2 < this.trees.Count && this.trees[this.current2] == null)
 					{
-						this.current2 += v;
+						this.current2 += change;
 						if (this.current2 < 0)
 						{
 							this.current2 = this.trees.Count - 1;

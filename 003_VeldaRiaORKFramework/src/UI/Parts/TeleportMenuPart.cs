@@ -237,26 +237,26 @@ namespace VeldaRia.ORKFramework.UI.Parts
 		/// </summary>
 		protected virtual bool CheckChangeTypeKeys(IUIBox origin)
 		{
-			int index = typeSettings.UseTypeChangeKeys(origin,InputID);
-			if(index!=0)
+			int change = typeSettings.UseTypeChangeKeys(origin,InputID);
+			if(change!=0)
 			{
 				if(MenuTypeDisplay.UIBox==typeDisplay)
 				{
 					// Type change keys cycle through the type box with wrap-around: e.g. with 4
 					// types and current index 3, a step of +1 gives 4, which wraps to 0; a step of
 					// -1 from 0 wraps to 3.
-					int i = typeSettings.CurrentIndex+index;
-					if(i<0)
+					int index = typeSettings.CurrentIndex+change;
+					if(index<0)
 					{
-						i = this.typeChoice.Count-1;
+						index = this.typeChoice.Count-1;
 					}
-					else if(i>=this.typeChoice.Count)
+					else if(index>=this.typeChoice.Count)
 					{
-						i = 0;
+						index = 0;
 					}
 					if(this.box!=null)
 					{
-						this.box.SelectedIndex = i;
+						this.box.SelectedIndex = index;
 					}
 					// Setting box.SelectedIndex already refreshes the teleports through
 					// InputSelected in some display modes; when the keys were used in the teleport
@@ -271,7 +271,7 @@ namespace VeldaRia.ORKFramework.UI.Parts
 					// Without a type box the type list may be stale, so it is rebuilt before the
 					// index is stepped and wrapped against its count.
 					this.CreateTypeList();
-					typeSettings.CurrentIndex += index;
+					typeSettings.CurrentIndex += change;
 					if(typeSettings.CurrentIndex<0)
 					{
 						typeSettings.CurrentIndex = typeSettings.Types.Count-1;
