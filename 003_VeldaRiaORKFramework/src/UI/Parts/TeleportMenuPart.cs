@@ -703,30 +703,30 @@ namespace VeldaRia.ORKFramework.UI.Parts
 				this.CreateTypeList();
 				for(int i=0;i<this.typeSettings.Types.Count;i++)
 				{
-					UIButtonInputContent b = null;
+					UIButtonInputContent button = null;
 					if(typeSettings.IsAllType(typeSettings.Types[i]))
 					{
-						b = this.typeContentLayout.GetContent(typeSettings.allTypeButton.GetContent());
+						button = this.typeContentLayout.GetContent(typeSettings.allTypeButton.GetContent());
 						// Empty types are only shown inactive when they are displayed but not set
 						// as active; otherwise IsActive keeps the layout's value.
 						if(this.typeSettings.showEmptyTypes==true && this.typeSettings.activeEmptyTypes==false)
 						{
-							b.IsActive = ORK.Teleports.HasAnyAreaType(this.showUnavailableTeleports);
+							button.IsActive = ORK.Teleports.HasAnyAreaType(this.showUnavailableTeleports);
 						}
 					}
 					else
 					{
-						b = this.typeContentLayout.GetContent(this.typeSettings.Types[i]);
+						button = this.typeContentLayout.GetContent(this.typeSettings.Types[i]);
 						if(this.typeSettings.showEmptyTypes==true && this.typeSettings.activeEmptyTypes==false)
 						{
-							b.IsActive = ORK.Teleports.HasAreaType(MenuTypeDisplay.UIBox == this.typeDisplay || this.typeSettings.mergeSubTypes,this.typeSettings.Types[i],this.showUnavailableTeleports);
+							button.IsActive = ORK.Teleports.HasAreaType(MenuTypeDisplay.UIBox == this.typeDisplay || this.typeSettings.mergeSubTypes,this.typeSettings.Types[i],this.showUnavailableTeleports);
 						}
 						if(typeSettings.enableTypeTooltip == true)
 						{
-							b.Tooltip = this.typeSettings.Types[i];
+							button.Tooltip = this.typeSettings.Types[i];
 						}
 					}
-					typeChoice.Add(b);
+					typeChoice.Add(button);
 				}
 				if(MenuTypeDisplay.UIBox == this.typeDisplay)
 				{
@@ -788,14 +788,14 @@ namespace VeldaRia.ORKFramework.UI.Parts
 						// teleports; the index pairing assumes no nulls before the back button.
 						if(this.teleports[i]!=null)
 						{
-							UIButtonInputContent b = this.contentLayout.GetContent(this.teleports[i]);
+							UIButtonInputContent button = this.contentLayout.GetContent(this.teleports[i]);
 							if(this.showUnavailableTeleports==true)
 							{
-								b.IsActive = this.teleports[i].Available();
+								button.IsActive = this.teleports[i].Available();
 							}
-							this.teleportPortrait.SetButtonPortrait(b,this.teleports[i],this.screen.Combatant);
-							b.SchematicContext = this.teleports[i];
-							this.teleportChoice.Add(b);
+							this.teleportPortrait.SetButtonPortrait(button,this.teleports[i],this.screen.Combatant);
+							button.SchematicContext = this.teleports[i];
+							this.teleportChoice.Add(button);
 						}
 					}
 				}
@@ -1025,12 +1025,12 @@ namespace VeldaRia.ORKFramework.UI.Parts
 					// list limits against -1.
 					ValueHelper.Limit(ref this.current2,0,this.teleportChoice.Count-1);
 				}
-				UIContent t = this.useTitle?this.screen.GetUserContent(this.title.GetContent()):null;
-				UIContent m = this.screen.GetUserContent(this.message.GetContent());
+				UIContent title = this.useTitle?this.screen.GetUserContent(this.title.GetContent()):null;
+				UIContent message = this.screen.GetUserContent(this.message.GetContent());
 				// The type replacement in title and message depends on whether types are merged.
-				typeSettings.ReplaceTypeContent(MenuTypeDisplay.Merged==this.typeDisplay,t,m);
+				typeSettings.ReplaceTypeContent(MenuTypeDisplay.Merged==this.typeDisplay,title,message);
 				this.box2.SchematicContext = this.screen.Combatant;
-				this.box2.SetContent(t,m);
+				this.box2.SetContent(title,message);
 				this.box2.SetHeaderContent(this.headers.GetContent());
 				this.teleportPortrait.SetBoxPortrait(this.box2,this.screen.Combatant);
 				this.box2.SetInputs<UIButtonInputContent>(this.teleportChoice);
