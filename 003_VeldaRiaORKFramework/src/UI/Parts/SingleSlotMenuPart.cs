@@ -1353,19 +1353,19 @@ namespace VeldaRia.ORKFramework.UI.Parts
 		/// </summary>
 		protected virtual void ShowComparison()
 		{
-			IContent body = this.slotSettings.settings.GetComparisonContent(this);
-			IContent other = null;
+			IContent currentContent = this.slotSettings.settings.GetComparisonContent(this);
+			IContent selectedContent = null;
 			if (UIBoxSetting.IsActive(this.listBox) && 
 			    this.listItems != null && this.currentListContent >= 0 && 
 			    this.currentListContent < this.listItems.Count)
 			{
 				// Button entries have a null item, so their comparison side is null, and the
 				// comparison shows only the slot's current content.
-				other = (this.listItems[this.currentListContent] != null) ? 
+				selectedContent = (this.listItems[this.currentListContent] != null) ? 
 					this.listItems[this.currentListContent].GetDrag(
 						this.screen.Combatant) : null;
 			}
-			this.screen.ShowComparison(body, other);
+			this.screen.ShowComparison(currentContent, selectedContent);
 		}
 		
 		/// <summary>
