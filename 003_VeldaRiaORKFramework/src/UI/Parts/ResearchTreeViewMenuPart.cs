@@ -834,11 +834,11 @@ namespace VeldaRia.ORKFramework.UI.Parts
 			else
 			{
 				// Sub types are checked too when types have their own box or sub types are merged.
-				var m = MenuTypeDisplay.UIBox == this.typeDisplay || this.typeSettings.mergeSubTypes;
+				var checkParent = MenuTypeDisplay.UIBox == this.typeDisplay || this.typeSettings.mergeSubTypes;
 				for (var n = 0; n < this.typeSettings.availableType.Length; n++)
 				{
 					if (this.typeSettings.availableType[n].StoredAsset != null
-						&& combatant.Research.HasType(m, this.typeSettings.availableType[n].StoredAsset.Settings,
+						&& combatant.Research.HasType(checkParent, this.typeSettings.availableType[n].StoredAsset.Settings,
 							this.addResearchable, this.addNotResearchableLimit, this.addNotResearchableCosts,
 							this.addNotResearchableRequirements, this.addInResearch, this.addComplete))
 					{
@@ -2529,16 +2529,16 @@ namespace VeldaRia.ORKFramework.UI.Parts
 		{
 			if (item != null)
 			{
-				var t = item.GetResearchDisplayType();
+				var displayType = item.GetResearchDisplayType();
 				// Only items whose display type is enabled in the 'Research Item Display' settings
 				// get a button. Others return null and are left out of items and itemChoice,
 				// keeping both lists in step.
-				if ((this.addResearchable && ResearchDisplayType.Normal == t)
-				|| (this.addNotResearchableLimit && ResearchDisplayType.LimitFail == t)
-				|| (this.addNotResearchableCosts && ResearchDisplayType.CostsFail == t)
-				|| (this.addNotResearchableRequirements && ResearchDisplayType.RequirementsFail == t)
-				|| (this.addInResearch && ResearchDisplayType.InResearch == t)
-				|| (this.addComplete && ResearchDisplayType.Complete == t))
+				if ((this.addResearchable && ResearchDisplayType.Normal == displayType)
+				|| (this.addNotResearchableLimit && ResearchDisplayType.LimitFail == displayType)
+				|| (this.addNotResearchableCosts && ResearchDisplayType.CostsFail == displayType)
+				|| (this.addNotResearchableRequirements && ResearchDisplayType.RequirementsFail == displayType)
+				|| (this.addInResearch && ResearchDisplayType.InResearch == displayType)
+				|| (this.addComplete && ResearchDisplayType.Complete == displayType))
 				{
 					var uiInputContent = new UIButtonInputContent();
 
@@ -2549,16 +2549,16 @@ namespace VeldaRia.ORKFramework.UI.Parts
 						// When accepting in the tree view box starts or cancels research, only
 						// researchable items and cancellable in-research items are active. '&&'
 						// binds tighter than '||' here.
-						uiInputContent.IsActive = ResearchDisplayType.Normal == t || ResearchDisplayType.InResearch == t && item.CanCancel();
+						uiInputContent.IsActive = ResearchDisplayType.Normal == displayType || ResearchDisplayType.InResearch == displayType && item.CanCancel();
 					}
 
 					// Items whose research result is already usable by the combatant provide a
 					// shortcut that can be dragged. Otherwise only a tooltip is set, and only if
 					// enabled.
-					var s = item.Setting.settings.GetShortcutFromUser(this.screen.Combatant);
-					if (s != null)
+					var shortcut = item.Setting.settings.GetShortcutFromUser(this.screen.Combatant);
+					if (shortcut != null)
 					{
-						var drag = s.GetDrag(this.screen.Combatant);
+						var drag = shortcut.GetDrag(this.screen.Combatant);
 						this.drag.Use(uiInputContent, drag);
 					}
 					else if (this.drag.enableTooltip)
@@ -2588,27 +2588,27 @@ namespace VeldaRia.ORKFramework.UI.Parts
 				this.detailsAction = new List<int>();
 				if (MenuDetailsBoxMode.Use == this.detailsBoxMode)
 				{
-					var r = this.items[this.current3].GetResearchDisplayType();
-					var t = this.items[this.current3].CanResearch();
-					var c = this.items[this.current3].CanCancel();
+					var type = this.items[this.current3].GetResearchDisplayType();
+					var canResearch = this.items[this.current3].CanResearch();
+					var canCancel = this.items[this.current3].CanCancel();
 					// With Show All Buttons the start button is shown even when unavailable, but
 					// inactive. Hide For Completed removes it for completed items. Without Show
 					// All Buttons it appears only when research can start.
 					if (this.showStartResearchButton && (this.detailsShowAllButtons ? (
-							!this.detailsHideButtonsCompleted || !(ResearchDisplayType.Complete == r)
-						) : t))
+							!this.detailsHideButtonsCompleted || !(ResearchDisplayType.Complete == type)
+						) : canResearch))
 					{
 						var uiInputContent = this.startResearchButton.GetContent();
-						uiInputContent.IsActive = t;
+						uiInputContent.IsActive = canResearch;
 						this.detailsChoice.Add(uiInputContent);
 						this.detailsAction.Add(0);
 					}
 					if (this.showCancelResearchButton && (this.detailsShowAllButtons ? (
-							!this.detailsHideButtonsCompleted || !(ResearchDisplayType.Complete == r)
-						) : c))
+							!this.detailsHideButtonsCompleted || !(ResearchDisplayType.Complete == type)
+						) : canCancel))
 					{
 						var uiInputContent = this.cancelResearchButton.GetContent();
-						uiInputContent.IsActive = c;
+						uiInputContent.IsActive = canCancel;
 						// Cancel First inserts at index 0 in both lists, so the button and its
 						// action code stay aligned.
 						if (this.detailsCancelFirst)
