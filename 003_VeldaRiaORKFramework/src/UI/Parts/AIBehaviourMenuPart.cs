@@ -1444,7 +1444,7 @@ namespace VeldaRia.ORKFramework.UI.Parts
 							ORK.AIBehaviours.GetSlotContent(i),
 							this.screen.Combatant.AI.AIBehaviourSlot[i].AIBehaviour, screen.Combatant, dragData);
 						this.dragSlot.Use(content, dragData);
-						((UIInputContent)content).SchematicContext = this.screen.Combatant.AI.AIBehaviourSlot[i].AIBehaviour;
+						content.SchematicContext = this.screen.Combatant.AI.AIBehaviourSlot[i].AIBehaviour;
 						slotPortrait.SetButtonPortrait(content, this.screen.Combatant.AI.AIBehaviourSlot[i].AIBehaviour, screen.Combatant);
 					}
 					else if (useEmptyLayout)

@@ -108,11 +108,11 @@ namespace VeldaRia.ORKFramework.UI.Parts
 				// still forwards the state to any existing box.
 				if(this.box is IUIBox)
 				{
-					((IUIBox)this.box).IsControlable = value;
+					this.box.IsControlable = value;
 				}
 				if(this.box2 is IUIBox)
 				{
-					((IUIBox)this.box2).IsControlable = value;
+					this.box2.IsControlable = value;
 				}
 			}
 		}

@@ -3118,9 +3118,9 @@ namespace VeldaRia.ORKFramework.UI.Parts
 				{
 					if (this.useTitleItem)
 					{
-						titleContent.ReplaceContent((IContent)null);
+						titleContent.ReplaceContent(null);
 					}
-					messageContent.ReplaceContent((IContent)null);
+					messageContent.ReplaceContent(null);
 				}
 
 				this.box3.SchematicContext = this.screen.Combatant;
@@ -3254,7 +3254,7 @@ namespace VeldaRia.ORKFramework.UI.Parts
 						}
 						else
 						{
-							title.ReplaceContent((IContent)null);
+							title.ReplaceContent(null);
 						}
 					}
 
