@@ -105,8 +105,7 @@ namespace VeldaRia.ORKFramework
                             uiContent.mainContent.texture = texture;
                         }
                     }
-                    UIContent result = uiContent;
-                    return result;
+                    return uiContent;
                 }
                 if (this.useSourceContent)
                 {
@@ -138,8 +137,7 @@ namespace VeldaRia.ORKFramework
                             uiContent.mainContent.texture = texture;
                         }
                     }
-                    UIContent result = uiContent;
-                    return result;
+                    return uiContent;
                 }
             }
             // Plain content is used when no source content applies or its flag is off.
