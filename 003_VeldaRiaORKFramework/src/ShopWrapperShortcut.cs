@@ -501,7 +501,7 @@ namespace VeldaRia.ORKFramework
 			get
 			{
 				return  this.shortcut is IInventoryShortcut ? 
-					((IPriceShortcut)(IInventoryShortcut)this.shortcut).Sellable : false;
+					this.shortcut.Sellable : false;
 			}
 		}
 
