@@ -305,10 +305,10 @@ namespace VeldaRia.ORKFramework
             {
                 if (entry.Key != this.activeID)
                 {
-                    var c = entry.Value.GetMember (combatant);
-                    if (c != null)
+                    var member = entry.Value.GetMember (combatant);
+                    if (member != null)
                     {
-                        return c;
+                        return member;
                     }
                 }
             }
