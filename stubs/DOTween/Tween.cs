@@ -468,38 +468,38 @@ namespace DG.Tweening
 			if(loopIndex != this.lastLoop)
 			{
 				this.lastLoop = loopIndex;
-				foreach(Item i in this.items)
+				foreach(Item item in this.items)
 				{
-					i.fired = false;
+					item.fired = false;
 				}
 			}
-			foreach(Item i in this.items.ToArray())
+			foreach(Item item in this.items.ToArray())
 			{
 				if(this.killed)
 				{
 					return;
 				}
-				if(i.callback != null)
+				if(item.callback != null)
 				{
-					if(!i.fired && t >= i.at)
+					if(!item.fired && t >= item.at)
 					{
-						i.fired = true;
-						i.callback();
+						item.fired = true;
+						item.callback();
 					}
 				}
-				else if(!i.tween.killed)
+				else if(!item.tween.killed)
 				{
-					float local = t - i.at - i.tween.delay;
-					float full = i.tween.FullDuration;
-					if(local >= 0 || i.tween.started)
+					float local = t - item.at - item.tween.delay;
+					float full = item.tween.FullDuration;
+					if(local >= 0 || item.tween.started)
 					{
 						float pos = Math.Min(Math.Max(local, 0), full);
-						if(i.tween.complete && pos >= full)
+						if(item.tween.complete && pos >= full)
 						{
 							continue;
 						}
-						i.tween.complete = false;
-						i.tween.Goto(pos);
+						item.tween.complete = false;
+						item.tween.Goto(pos);
 					}
 				}
 			}
