@@ -253,8 +253,7 @@ namespace UnityEngine
 			{
 				return;
 			}
-			bool wasActive = this.activeInHierarchy;
-			if(wasActive)
+			if(this.activeInHierarchy)
 			{
 				this.ChangeHierarchyActive(false);
 			}
