@@ -77,13 +77,6 @@ namespace UnityEngine
 
 		public TextureFormat format { get; private set; } = TextureFormat.RGBA32;
 
-		private static Texture2D Filled(Color c)
-		{
-			Texture2D t = new Texture2D(4, 4);
-			t.SetPixels(new Color[] { c, c, c, c, c, c, c, c, c, c, c, c, c, c, c, c });
-			return t;
-		}
-
 		public void SetPixel(int x, int y, Color color)
 		{
 			if(x >= 0 && y >= 0 && x < this.texWidth && y < this.texHeight)

@@ -163,15 +163,5 @@ namespace UnityEngine
 		{
 			return Math.Abs(b - a) < Math.Max(1E-06f * Math.Max(Math.Abs(a), Math.Abs(b)), float.Epsilon * 8);
 		}
-
-		private static float Hash(int x, int y)
-		{
-			unchecked
-			{
-				int h = x * 374761393 + y * 668265263;
-				h = (h ^ (h >> 13)) * 1274126177;
-				return ((h ^ (h >> 16)) & 0xFFFF) / 65535f;
-			}
-		}
 	}
 }

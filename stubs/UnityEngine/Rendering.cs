@@ -66,8 +66,6 @@ namespace UnityEngine
 				return bounds;
 			}
 		}
-
-		private MaterialPropertyBlock block;
 	}
 
 	/// <summary>Per-renderer material values, kept.</summary>

@@ -7,7 +7,7 @@ using UnityEngine.EventSystems;
 namespace UnityEngine.UI
 {
 
-	/// <summary>A scrolling view: keeps the content position as normalized values; onValueChanged fires on change.</summary>
+	/// <summary>A scrolling view: a drag moves its content; onValueChanged is kept.</summary>
 	public class ScrollRect : UIBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler, IScrollHandler, IInitializePotentialDragHandler
 	{
 
@@ -16,8 +16,6 @@ namespace UnityEngine.UI
 		public class ScrollRectEvent : UnityEvent<Vector2>
 		{
 		}
-
-		private Vector2 normalized = new Vector2(0, 1);
 
 		public RectTransform content { get; set; }
 
