@@ -759,7 +759,7 @@ MarkNewContent.Ability.MarkFirstAdd(this.currentClass);
 			{
 				// Every slot is copied, so the returned array is independent of the live slots and
 				// can be passed as a preview without touching the fighter.
-				newClass[i] = (ClassSlot)this.slot[i].GetCopy();
+				newClass[i] = this.slot[i].GetCopy();
 				if (newClass[i].Settings == slotSettings)
 				{
 					current = newClass[i];
