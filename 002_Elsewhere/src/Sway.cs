@@ -52,14 +52,11 @@ public class Sway : MonoBehaviour
             // Swings alternate sides and shrink. With the defaults they are 0.3, -0.225, 0.15 and
             // -0.075.
             float targetShear = i % 2 == 0 ? shearAmount * (1f - (float)i / swayLoops) : -shearAmount * (1f - (float)i / swayLoops);
-            int loopIndex = i;
-            float capturedTarget = targetShear;
-            float capturedDuration = duration;
             seq.Append(DOTween.To(() => currentShear, x =>
             {
                 currentShear = x;
                 ShearMesh(x);
-            }, capturedTarget, capturedDuration).SetEase(loopIndex == 0 ? Ease.InOutQuad : Ease.InOutSine));
+            }, targetShear, duration).SetEase(i == 0 ? Ease.InOutQuad : Ease.InOutSine));
         }
         seq.OnComplete(ResetSway);
         swayTween = seq;
