@@ -494,12 +494,12 @@ namespace VeldaRia.ORKFramework.Combatants
 		/// <summary>
 		/// Sets the battle spot rotation.
 		/// </summary>
-		/// <param name="position">rotation to set.</param>
-		public virtual void SetBattleSpotRotation(Vector3 position)
+		/// <param name="rotation">rotation to set.</param>
+		public virtual void SetBattleSpotRotation(Vector3 rotation)
 		{
 			if (this.battleSpot != null)
 			{
-				this.battleSpot.transform.eulerAngles = position;
+				this.battleSpot.transform.eulerAngles = rotation;
 			}
 		}
 		
