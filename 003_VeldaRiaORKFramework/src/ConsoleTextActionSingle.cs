@@ -76,7 +76,7 @@ namespace VeldaRia.ORKFramework
 					ORK.ConsoleSettings.actionRange.InRange(user))
 				{
 					// text settings	
-					UIText ct = (UIText)this.text.Current;
+					UIText ct = this.text.Current;
 					// parse placeholders
 					ct.ReplaceContent(user,
 						"<username>", "<usershortname>", "<userdescription>", "<usericon>", "<usercustomcontent=",

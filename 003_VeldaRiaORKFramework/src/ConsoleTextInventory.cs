@@ -67,7 +67,7 @@ namespace VeldaRia.ORKFramework
 				ORK.Game.Console.Enabled))
 			{
 				// text settings	
-				UIText ct = (UIText)this.text.Current;
+				UIText ct = this.text.Current;
 				// parse placeholders
 				ct.ReplaceContent(shortcut);
 				// ownInventoryOwnerNames picks the console's own name settings for <usernames>
@@ -103,7 +103,7 @@ namespace VeldaRia.ORKFramework
 				ORK.Game.Console.Enabled))
 			{
 				// text settings	
-				UIText ct = (UIText)this.text.Current;
+				UIText ct = this.text.Current;
 				// parse placeholders
 				ct.ReplaceContent(shortcut);
 				// Same choice of name source as the single-owner overload, applied to the whole

@@ -57,7 +57,7 @@ namespace VeldaRia.ORKFramework
 		{
 			if (this.enabled && (ORK.ConsoleSettings.useCombatantConsoles || ORK.Game.Console.Enabled))
 			{
-				UIText text = (UIText)this.text.Current;
+				UIText text = this.text.Current;
 				text.ReplaceContent(content);
 				if (user != null)
 				{

@@ -187,7 +187,7 @@ namespace VeldaRia.ORKFramework
 			if (b.Length > 0)
 			{
 				// insert info text
-				UIText infoText = (UIText)this.infoText.Current;
+				UIText infoText = this.infoText.Current;
 				if (infoText.IsEmpty == false)
 				{
 					b.Insert(0, infoText.Text);
@@ -314,7 +314,7 @@ namespace VeldaRia.ORKFramework
 			if (b.Length > 0)
 			{
 				// insert info
-				UIText infoText = (UIText)this.infoText.Current;
+				UIText infoText = this.infoText.Current;
 				if (infoText.IsEmpty == false)
 				{
 					b.Insert(0, infoText.Text);
@@ -437,7 +437,7 @@ namespace VeldaRia.ORKFramework
 		{
 			// <statuspercent> is replaced before <status>, so the shorter code is not matched
 			// inside the longer one.
-			UIText text = (UIText)this.text.Current;
+			UIText text = this.text.Current;
 			text.Replace("<statuspercent>", this.svBonusPercentDisplay.GetPercentText(info));
 			text.Replace("<status>", this.svBonusDisplay.GetValueText(info));
 			// All codes are built even when the text does not use them, so each call runs every
@@ -474,7 +474,7 @@ namespace VeldaRia.ORKFramework
 					{
 						continue;
 					}
-					UIText text = (UIText)bonusTexts.negativeChange.Current;
+					UIText text = bonusTexts.negativeChange.Current;
 					// An empty value text skips only the value line; the percent part below still
 					// runs for this status value.
 					if (text.IsEmpty == false)
@@ -495,7 +495,7 @@ namespace VeldaRia.ORKFramework
 					{
 						continue;
 					}
-					UIText text = (UIText)bonusTexts.positiveChange.Current;
+					UIText text = bonusTexts.positiveChange.Current;
 					if (text.IsEmpty == false)
 					{
 						if (b.Length > 0)
@@ -514,7 +514,7 @@ namespace VeldaRia.ORKFramework
 					{
 						continue;
 					}
-					UIText text = (UIText)bonusTexts.noChange.Current;
+					UIText text = bonusTexts.noChange.Current;
 					if (text.IsEmpty == false)
 					{
 						if (b.Length > 0)
@@ -538,7 +538,7 @@ namespace VeldaRia.ORKFramework
 					{
 						continue;
 					}
-					UIText text = (UIText)bonusPercentTexts.negativeChange.Current;
+					UIText text = bonusPercentTexts.negativeChange.Current;
 					if (text.IsEmpty == true)
 						continue;
 					if (b.Length > 0)
@@ -556,7 +556,7 @@ namespace VeldaRia.ORKFramework
 					{
 						continue;
 					}
-					UIText text = (UIText)bonusPercentTexts.positiveChange.Current;
+					UIText text = bonusPercentTexts.positiveChange.Current;
 					if (text.IsEmpty == true)
 						continue;
 					if (b.Length > 0)
@@ -574,7 +574,7 @@ namespace VeldaRia.ORKFramework
 					{
 						continue;
 					}
-					UIText text = (UIText)bonusPercentTexts.noChange.Current;
+					UIText text = bonusPercentTexts.noChange.Current;
 					if (text.IsEmpty == true)
 						continue;
 					if (b.Length > 0)
@@ -589,7 +589,7 @@ namespace VeldaRia.ORKFramework
 			if (b.Length > 0)
 			{
 				// insert info text
-				UIText infoText = (UIText)this.svCombinedInfoText.Current;
+				UIText infoText = this.svCombinedInfoText.Current;
 				if (infoText.IsEmpty == false)
 				{
 					b.Insert(0, infoText.Text);

@@ -1241,7 +1241,7 @@ namespace VeldaRia.ORKFramework
 				if (type != null)
 				{
 					// before last line
-					UIText label = (UIText)type.Settings.beforeLineText.Current;
+					UIText label = type.Settings.beforeLineText.Current;
 					if (label.IsEmpty == false)
 					{
 						text = label.Text + text;
