@@ -721,9 +721,9 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
 					// The price is scaled by the modifier, converted, then rounded and cut to int,
 					// e.g. a price of 10 with modifier 1.45 gives 14.5, which Floor turns into 14
 					// and Ceil into 15.
-					return (int)ValueHelper.GetRounded(this.ExchangeCurrency(currency2, ((float)quantity) * priceModifier), this.priceRounding);
+					return (int)ValueHelper.GetRounded(this.ExchangeCurrency(currency2, quantity * priceModifier), this.priceRounding);
 				}
-				return (int)ValueHelper.GetRounded(((float)quantity) * priceModifier, this.priceRounding);
+				return (int)ValueHelper.GetRounded(quantity * priceModifier, this.priceRounding);
 			});
 		}
 

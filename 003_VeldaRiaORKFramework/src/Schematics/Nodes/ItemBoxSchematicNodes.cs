@@ -154,7 +154,7 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
 				{
 					// Decryption happens before parsing, so the flag must match the one used when
 					// saving.
-					data.LoadGame(new XMLParser((this.decryptData == true ? SecurityHandler.LoadGame(xml) : xml), (AssetLookUp)null).Parse());
+					data.LoadGame(new XMLParser((this.decryptData == true ? SecurityHandler.LoadGame(xml) : xml), null).Parse());
 				}
 			}
 			schematic.NodeFinished(this.next);
