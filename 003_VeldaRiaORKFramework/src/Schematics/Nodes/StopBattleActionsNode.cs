@@ -69,11 +69,11 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
 			if (data.Contains<bool>("all")) // bool to type conversion
 			{
 				// The default of true means a key present but unreadable results in All.
-				var dummy = true;
-				data.Get("all", ref dummy);
+				var all = true;
+				data.Get("all", ref all);
 				// Casting by number ties this line to the enum order: reordering Type would change
 				// how old data loads.
-				this.type = (Type)(dummy ? 0 : 1);
+				this.type = (Type)(all ? 0 : 1);
 			}
 		}
 
