@@ -22,9 +22,6 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
 		/// </summary>
 		public enum Type
 		{
-			/// <summary>
-			/// The values are relied on by SetData, where 0 is All and 1 is Combatant.
-			/// </summary>
 			All,
 			Combatant,
 			SelectedData
@@ -71,9 +68,7 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
 				// The default of true means a key present but unreadable results in All.
 				var all = true;
 				data.Get("all", ref all);
-				// Casting by number ties this line to the enum order: reordering Type would change
-				// how old data loads.
-				this.type = (Type)(all ? 0 : 1);
+				this.type = all ? Type.All : Type.Combatant;
 			}
 		}
 
