@@ -80,7 +80,7 @@ namespace VeldaRia.ORKFramework
 					// The header is written with no attribute separator after it, so the first
 					// attribute entry is placed after the header using the attribute separator,
 					// since the builder is no longer empty.
-					text = (UIText)this.modifierHeader.Current;
+					text = this.modifierHeader.Current;
 					if (text.IsEmpty == false)
 					{
 						text.ReplaceContent(setting);
@@ -97,7 +97,7 @@ namespace VeldaRia.ORKFramework
 						if (info.attackModifier[i].bonus[j] < 0)
 						{
 							// negative change
-							text = (UIText)bonusTexts.negativeChange.Current;
+							text = bonusTexts.negativeChange.Current;
 							if (text.IsEmpty == true)
 								continue;
 							if (b.Length > 0)
@@ -113,7 +113,7 @@ namespace VeldaRia.ORKFramework
 						if (info.attackModifier[i].bonus[j] > 0)
 						{
 							// positive change
-							text = (UIText)bonusTexts.positiveChange.Current;
+							text = bonusTexts.positiveChange.Current;
 							if (text.IsEmpty == true)
 								continue;
 							if (b.Length > 0)
@@ -129,7 +129,7 @@ namespace VeldaRia.ORKFramework
 						if (bonusTexts.showNoValueChange == true)
 						{
 							// no change
-							text = (UIText)bonusTexts.noChange.Current;
+							text = bonusTexts.noChange.Current;
 							if (text.IsEmpty == true)
 								continue;
 							if (b.Length > 0)
@@ -152,7 +152,7 @@ namespace VeldaRia.ORKFramework
 						if (info.attackModifier[i].factor[j] == 0f)
 						{
 							// immunity
-							text = (UIText)bonusTexts.immunity.Current;
+							text = bonusTexts.immunity.Current;
 							if (text.IsEmpty == true)
 								continue;
 							if (b.Length > 0)
@@ -168,7 +168,7 @@ namespace VeldaRia.ORKFramework
 						if (info.attackModifier[i].factor[j] != 1)
 						{
 							// factor
-							text = (UIText)bonusTexts.factorValue.Current;
+							text = bonusTexts.factorValue.Current;
 							if (text.IsEmpty == true)
 								continue;
 							if (b.Length > 0)
@@ -220,7 +220,7 @@ namespace VeldaRia.ORKFramework
 							b.Append("\n");
 						}
 					}
-					text = (UIText)this.modifierHeader.Current;
+					text = this.modifierHeader.Current;
 					if (text.IsEmpty == false)
 					{
 						text.ReplaceContent(setting);
@@ -232,7 +232,7 @@ namespace VeldaRia.ORKFramework
 						if (info.defenceModifier[i].bonus[j] < 0)
 						{
 							// negative change
-							text = (UIText)bonusTexts.negativeChange.Current;
+							text = bonusTexts.negativeChange.Current;
 							if (text.IsEmpty == true)
 								continue;
 							if (b.Length > 0)
@@ -248,7 +248,7 @@ namespace VeldaRia.ORKFramework
 						if (info.defenceModifier[i].bonus[j] > 0)
 						{
 							// positive change
-							text = (UIText)bonusTexts.positiveChange.Current;
+							text = bonusTexts.positiveChange.Current;
 							if (text.IsEmpty == true)
 								continue;
 							if (b.Length > 0)
@@ -264,7 +264,7 @@ namespace VeldaRia.ORKFramework
 						if (bonusTexts.showNoValueChange == true)
 						{
 							// no change
-							text = (UIText)bonusTexts.noChange.Current;
+							text = bonusTexts.noChange.Current;
 							if (text.IsEmpty == true)
 								continue;
 							if (b.Length > 0)
@@ -283,7 +283,7 @@ namespace VeldaRia.ORKFramework
 						if (info.defenceModifier[i].factor[j] == 0f)
 						{
 							// immunity
-							text = (UIText)bonusTexts.immunity.Current;
+							text = bonusTexts.immunity.Current;
 							if (text.IsEmpty == true)
 								continue;
 							if (b.Length > 0)
@@ -297,7 +297,7 @@ namespace VeldaRia.ORKFramework
 						if (info.defenceModifier[i].factor[j] != 1)
 						{
 							// factor
-							text = (UIText)bonusTexts.factorValue.Current;
+							text = bonusTexts.factorValue.Current;
 							if (text.IsEmpty == true)
 								continue;
 							if (b.Length > 0)

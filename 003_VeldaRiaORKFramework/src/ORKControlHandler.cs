@@ -1247,7 +1247,7 @@ namespace VeldaRia.ORKFramework
 						text = label.Text + text;
 					}
 					// after last line
-					label = (UIText)type.Settings.afterLineText.Current;
+					label = type.Settings.afterLineText.Current;
 					if (label.IsEmpty == false)
 					{
 						text = text + label.Text;

@@ -165,7 +165,7 @@ namespace VeldaRia.ORKFramework
                         {
                             this.AddTextRange(
                                 builder,
-                                (UIText)this.negativeChangeRange.Current,
+                                this.negativeChangeRange.Current,
                                 combatant.Status[i],
                                 info.statusValueMin[i],
                                 info.statusValueMax[i],
@@ -180,7 +180,7 @@ namespace VeldaRia.ORKFramework
                             // false.
                             this.AddTextRange(
                                 builder,
-                                (UIText)this.positiveChangeRange.Current,
+                                this.positiveChangeRange.Current,
                                 combatant.Status[i],
                                 info.statusValueMin[i],
                                 info.statusValueMax[i],
@@ -200,7 +200,7 @@ namespace VeldaRia.ORKFramework
                         {
                             this.AddText(
                                 builder,
-                                (UIText)this.negativeChange.Current,
+                                this.negativeChange.Current,
                                 combatant.Status[i],
                                 info.statusValueMin[i],
                                 newValue,
@@ -211,7 +211,7 @@ namespace VeldaRia.ORKFramework
                         {
                             this.AddText(
                                 builder,
-                                (UIText)this.positiveChange.Current,
+                                this.positiveChange.Current,
                                 combatant.Status[i],
                                 info.statusValueMin[i],
                                 newValue,
@@ -224,7 +224,7 @@ namespace VeldaRia.ORKFramework
                             // zero here.
                             this.AddText(
                                 builder,
-                                (UIText)this.noChange.Current,
+                                this.noChange.Current,
                                 combatant.Status[i],
                                 0,
                                 newValue,
