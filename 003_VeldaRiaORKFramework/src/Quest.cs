@@ -763,7 +763,7 @@ namespace VeldaRia.ORKFramework
 				{
 					if(keyValue.Value.Setting.replaceTexts)
 					{
-						questText = (string)keyValue.Value.Setting.text.Current;
+						questText = keyValue.Value.Setting.text.Current;
 					}
 					else
 					{
