@@ -2385,7 +2385,9 @@ namespace VeldaRia.ORKFramework
 		/// <param name="combatant">Combatant.</param>
 		public string GetInfo(Combatant combatant)
 		{
-			return GetUseCostText(combatant);
+			string text = GetUseCostText(combatant);
+
+			return text;
 		}
 
 		/// <summary>

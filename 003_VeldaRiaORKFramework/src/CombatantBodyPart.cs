@@ -443,7 +443,8 @@ namespace VeldaRia.ORKFramework
 		/// <returns>Returns this combatant's data container.</returns>
 		public override DataObject SaveGame()
 		{
-			return base.SaveGame();
+			DataObject container = base.SaveGame();
+			return container;
 		}
 		
 		/// <summary>

@@ -410,11 +410,11 @@ namespace VeldaRia.ORKFramework
 				// them in one flat set.
 				change.useOnSettings.SetData(data);
 				// block
-				ChangeBlock changeBlock = ChangeBlock.None;
-				data.Get("changeBlock", ref changeBlock);
+				ChangeBlock none = ChangeBlock.None;
+				data.Get("changeBlock", ref none);
 				// A legacy block setting takes precedence over absorb, which in turn takes
 				// precedence over a plain value change.
-				if(ChangeBlock.None != changeBlock)
+				if(ChangeBlock.None != none)
 				{
 					change.settings = new BlockStatusValueEffectStatusChangeType();
 				}

@@ -603,10 +603,10 @@ namespace VeldaRia.ORKFramework
 				{
 					// A missing combatants entry leaves the collection untouched; a present one
 					// creates it through the property.
-					var combatantData = data.GetFile("combatants");
-					if(combatantData != null)
+					var combat = data.GetFile("combatants");
+					if(combat != null)
 					{
-						this.Combatants.LoadGame(combatantData);
+						this.Combatants.LoadGame(combat);
 					}
 				}
 			}

@@ -118,7 +118,7 @@ namespace VeldaRia.ORKFramework
 		protected virtual void LevelUp(ResearchItem researchItem, Combatant combatant,
 			List<KeyValuePair<Combatant, UIContent>> levelUp)
 		{
-			UIContent content = null;
+			UIContent languageContent = null;
 			if (this.useClassLevel == true)
 			{
 				// When the research tree belongs to a class, that class's level is raised instead
@@ -132,17 +132,17 @@ namespace VeldaRia.ORKFramework
 				}
 				else
 				{
-					content = combatant.Class.ForceLevelUp();
+					languageContent = combatant.Class.ForceLevelUp();
 				}
 			}
 			else
 			{
-				content = combatant.Status.ForceLevelUp();
+				languageContent = combatant.Status.ForceLevelUp();
 			}
 			
-			if (this.showDialogue == true && content != null)
+			if (this.showDialogue == true && languageContent != null)
 			{
-				levelUp.Add(new KeyValuePair<Combatant, UIContent>(combatant, content));
+				levelUp.Add(new KeyValuePair<Combatant, UIContent>(combatant, languageContent));
 			}
 		}
 		

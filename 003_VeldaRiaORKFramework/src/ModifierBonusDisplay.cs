@@ -80,7 +80,7 @@ namespace VeldaRia.ORKFramework
 					// The header is written with no attribute separator after it, so the first
 					// attribute entry is placed after the header using the attribute separator,
 					// since the builder is no longer empty.
-					text = this.modifierHeader.Current;
+					text = (UIText)this.modifierHeader.Current;
 					if (text.IsEmpty == false)
 					{
 						text.ReplaceContent(setting);
@@ -97,7 +97,7 @@ namespace VeldaRia.ORKFramework
 						if (info.attackModifier[i].bonus[j] < 0)
 						{
 							// negative change
-							text = bonusTexts.negativeChange.Current;
+							text = (UIText)bonusTexts.negativeChange.Current;
 							if (text.IsEmpty == true)
 								continue;
 							if (b.Length > 0)
@@ -113,7 +113,7 @@ namespace VeldaRia.ORKFramework
 						if (info.attackModifier[i].bonus[j] > 0)
 						{
 							// positive change
-							text = bonusTexts.positiveChange.Current;
+							text = (UIText)bonusTexts.positiveChange.Current;
 							if (text.IsEmpty == true)
 								continue;
 							if (b.Length > 0)
@@ -129,7 +129,7 @@ namespace VeldaRia.ORKFramework
 						if (bonusTexts.showNoValueChange == true)
 						{
 							// no change
-							text = bonusTexts.noChange.Current;
+							text = (UIText)bonusTexts.noChange.Current;
 							if (text.IsEmpty == true)
 								continue;
 							if (b.Length > 0)
@@ -152,7 +152,7 @@ namespace VeldaRia.ORKFramework
 						if (info.attackModifier[i].factor[j] == 0f)
 						{
 							// immunity
-							text = bonusTexts.immunity.Current;
+							text = (UIText)bonusTexts.immunity.Current;
 							if (text.IsEmpty == true)
 								continue;
 							if (b.Length > 0)
@@ -168,7 +168,7 @@ namespace VeldaRia.ORKFramework
 						if (info.attackModifier[i].factor[j] != 1)
 						{
 							// factor
-							text = bonusTexts.factorValue.Current;
+							text = (UIText)bonusTexts.factorValue.Current;
 							if (text.IsEmpty == true)
 								continue;
 							if (b.Length > 0)
@@ -187,7 +187,7 @@ namespace VeldaRia.ORKFramework
 			if (b.Length > 0)
 			{
 				// insert info text
-				UIText infoText = this.infoText.Current;
+				UIText infoText = (UIText)this.infoText.Current;
 				if (infoText.IsEmpty == false)
 				{
 					b.Insert(0, infoText.Text);
@@ -220,7 +220,7 @@ namespace VeldaRia.ORKFramework
 							b.Append("\n");
 						}
 					}
-					text = this.modifierHeader.Current;
+					text = (UIText)this.modifierHeader.Current;
 					if (text.IsEmpty == false)
 					{
 						text.ReplaceContent(setting);
@@ -232,7 +232,7 @@ namespace VeldaRia.ORKFramework
 						if (info.defenceModifier[i].bonus[j] < 0)
 						{
 							// negative change
-							text = bonusTexts.negativeChange.Current;
+							text = (UIText)bonusTexts.negativeChange.Current;
 							if (text.IsEmpty == true)
 								continue;
 							if (b.Length > 0)
@@ -248,7 +248,7 @@ namespace VeldaRia.ORKFramework
 						if (info.defenceModifier[i].bonus[j] > 0)
 						{
 							// positive change
-							text = bonusTexts.positiveChange.Current;
+							text = (UIText)bonusTexts.positiveChange.Current;
 							if (text.IsEmpty == true)
 								continue;
 							if (b.Length > 0)
@@ -264,7 +264,7 @@ namespace VeldaRia.ORKFramework
 						if (bonusTexts.showNoValueChange == true)
 						{
 							// no change
-							text = bonusTexts.noChange.Current;
+							text = (UIText)bonusTexts.noChange.Current;
 							if (text.IsEmpty == true)
 								continue;
 							if (b.Length > 0)
@@ -283,7 +283,7 @@ namespace VeldaRia.ORKFramework
 						if (info.defenceModifier[i].factor[j] == 0f)
 						{
 							// immunity
-							text = bonusTexts.immunity.Current;
+							text = (UIText)bonusTexts.immunity.Current;
 							if (text.IsEmpty == true)
 								continue;
 							if (b.Length > 0)
@@ -297,7 +297,7 @@ namespace VeldaRia.ORKFramework
 						if (info.defenceModifier[i].factor[j] != 1)
 						{
 							// factor
-							text = bonusTexts.factorValue.Current;
+							text = (UIText)bonusTexts.factorValue.Current;
 							if (text.IsEmpty == true)
 								continue;
 							if (b.Length > 0)
@@ -314,7 +314,7 @@ namespace VeldaRia.ORKFramework
 			if (b.Length > 0)
 			{
 				// insert info
-				UIText infoText = this.infoText.Current;
+				UIText infoText = (UIText)this.infoText.Current;
 				if (infoText.IsEmpty == false)
 				{
 					b.Insert(0, infoText.Text);
@@ -437,7 +437,7 @@ namespace VeldaRia.ORKFramework
 		{
 			// <statuspercent> is replaced before <status>, so the shorter code is not matched
 			// inside the longer one.
-			UIText text = this.text.Current;
+			UIText text = (UIText)this.text.Current;
 			text.Replace("<statuspercent>", this.svBonusPercentDisplay.GetPercentText(info));
 			text.Replace("<status>", this.svBonusDisplay.GetValueText(info));
 			// All codes are built even when the text does not use them, so each call runs every
@@ -474,7 +474,7 @@ namespace VeldaRia.ORKFramework
 					{
 						continue;
 					}
-					UIText text = bonusTexts.negativeChange.Current;
+					UIText text = (UIText)bonusTexts.negativeChange.Current;
 					// An empty value text skips only the value line; the percent part below still
 					// runs for this status value.
 					if (text.IsEmpty == false)
@@ -495,7 +495,7 @@ namespace VeldaRia.ORKFramework
 					{
 						continue;
 					}
-					UIText text = bonusTexts.positiveChange.Current;
+					UIText text = (UIText)bonusTexts.positiveChange.Current;
 					if (text.IsEmpty == false)
 					{
 						if (b.Length > 0)
@@ -514,7 +514,7 @@ namespace VeldaRia.ORKFramework
 					{
 						continue;
 					}
-					UIText text = bonusTexts.noChange.Current;
+					UIText text = (UIText)bonusTexts.noChange.Current;
 					if (text.IsEmpty == false)
 					{
 						if (b.Length > 0)
@@ -538,7 +538,7 @@ namespace VeldaRia.ORKFramework
 					{
 						continue;
 					}
-					UIText text = bonusPercentTexts.negativeChange.Current;
+					UIText text = (UIText)bonusPercentTexts.negativeChange.Current;
 					if (text.IsEmpty == true)
 						continue;
 					if (b.Length > 0)
@@ -556,7 +556,7 @@ namespace VeldaRia.ORKFramework
 					{
 						continue;
 					}
-					UIText text = bonusPercentTexts.positiveChange.Current;
+					UIText text = (UIText)bonusPercentTexts.positiveChange.Current;
 					if (text.IsEmpty == true)
 						continue;
 					if (b.Length > 0)
@@ -574,7 +574,7 @@ namespace VeldaRia.ORKFramework
 					{
 						continue;
 					}
-					UIText text = bonusPercentTexts.noChange.Current;
+					UIText text = (UIText)bonusPercentTexts.noChange.Current;
 					if (text.IsEmpty == true)
 						continue;
 					if (b.Length > 0)
@@ -589,7 +589,7 @@ namespace VeldaRia.ORKFramework
 			if (b.Length > 0)
 			{
 				// insert info text
-				UIText infoText = this.svCombinedInfoText.Current;
+				UIText infoText = (UIText)this.svCombinedInfoText.Current;
 				if (infoText.IsEmpty == false)
 				{
 					b.Insert(0, infoText.Text);

@@ -305,10 +305,10 @@ namespace VeldaRia.ORKFramework
             {
                 if (entry.Key != this.activeID)
                 {
-                    var member = entry.Value.GetMember (combatant);
-                    if (member != null)
+                    var c = entry.Value.GetMember (combatant);
+                    if (c != null)
                     {
-                        return member;
+                        return c;
                     }
                 }
             }
@@ -369,28 +369,28 @@ namespace VeldaRia.ORKFramework
                 bool setScale = false;
                 Vector3 scale = Vector3.one;
 
-                var oldFieldLeader = this.ActiveGroup.FieldLeader;
-                if (oldFieldLeader != null)
+                var oldFleader = this.ActiveGroup.FieldLeader;
+                if (oldFleader != null)
                 {
                     // Only the field leader shows inventory notifications; the flag moves to the
                     // new player below.
-                    oldFieldLeader.Inventory.showNotifications = false;
-                    if (oldFieldLeader.GameObject != null)
+                    oldFleader.Inventory.showNotifications = false;
+                    if (oldFleader.GameObject != null)
                     {
-                        Maki.Game.Interactions.RemoveInteractionControllersFrom (oldFieldLeader.GameObject);
+                        Maki.Game.Interactions.RemoveInteractionControllersFrom (oldFleader.GameObject);
 
                         hasGameObject = true;
                         if (newPlayer.GameObject == null)
                         {
-                            pos = oldFieldLeader.GameObject.transform.position;
-                            rot = oldFieldLeader.GameObject.transform.eulerAngles;
-                            scale = oldFieldLeader.GameObject.transform.localScale;
+                            pos = oldFleader.GameObject.transform.position;
+                            rot = oldFleader.GameObject.transform.eulerAngles;
+                            scale = oldFleader.GameObject.transform.localScale;
 
                             if (ORK.GameControls.switchKeepScale)
                             {
                                 setScale = true;
                             }
-                            oldFieldLeader.Object.DestroyPrefabAccess ();
+                            oldFleader.Object.DestroyPrefabAccess ();
                         }
                     }
                 }
@@ -407,7 +407,7 @@ namespace VeldaRia.ORKFramework
 
                 newPlayer.Inventory.showNotifications = true;
 
-                this.FirePlayerChanged (newPlayer, oldFieldLeader);
+                this.FirePlayerChanged (newPlayer, oldFleader);
             }
         }
         

@@ -393,13 +393,13 @@ namespace VeldaRia.ORKFramework
 								// If origin is inside the area, the target itself is clamped to
 								// the area's edge; if origin is outside, the area point nearest
 								// origin is used instead.
-								Vector3 closestPoint = this.moveAIArea[i].IsWithin(origin) ? minPoint : origin;
-								this.moveAIArea[i].ClosestPoint(ref closestPoint);
-								float distance = Vector3.Distance(origin, closestPoint);
+								Vector3 closetPoint = this.moveAIArea[i].IsWithin(origin) ? minPoint : origin;
+								this.moveAIArea[i].ClosestPoint(ref closetPoint);
+								float distance = Vector3.Distance(origin, closetPoint);
 								if (distance < minDistance)
 								{
 									minDistance = distance;
-									minPoint = closestPoint;
+									minPoint = closetPoint;
 								}
 							}
 						}
@@ -428,13 +428,13 @@ namespace VeldaRia.ORKFramework
 						}
 						else
 						{
-							Vector3 closestPoint = this.moveAIArea[i].IsWithin(origin) ? point : origin;
-							this.moveAIArea[i].ClosestPoint(ref closestPoint);
-							float distance = Vector3.Distance(origin, closestPoint);
+							Vector3 closetPoint = this.moveAIArea[i].IsWithin(origin) ? point : origin;
+							this.moveAIArea[i].ClosestPoint(ref closetPoint);
+							float distance = Vector3.Distance(origin, closetPoint);
 							if (distance < minDistance)
 							{
 								minDistance = distance;
-								minPoint = closestPoint;
+								minPoint = closetPoint;
 							}
 						}
 					}
@@ -1268,12 +1268,12 @@ namespace VeldaRia.ORKFramework
 					SaveOption.Game == ORK.SaveGameSettings.battlesSaveOption ||
 					ORK.SaveGameSettings.saveSpawnedCombatants != CombatantSaveOption.None)
 				{
-					DataObject globalSceneData = data.GetFile("globalScene");
-					if (globalSceneData != null)
+					DataObject remove = data.GetFile("globalScene");
+					if (remove != null)
 					{
 						// The global scene is replaced only if present in the save; otherwise the
 						// instance cleared by Clear() is kept.
-						this.globalScene = new ORKSceneData(globalSceneData);
+						this.globalScene = new ORKSceneData(remove);
 					}
 					
 					DataObject[] sceneData = data.GetFileArray("scenes");

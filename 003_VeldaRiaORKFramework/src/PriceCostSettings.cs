@@ -51,9 +51,9 @@ namespace VeldaRia.ORKFramework
 				// create new cost setting
 				CostSetting cs = new CostSetting();
 				cs.type = CostType.Item;
-				var item = new CurrencyItemSelection();
-				item.currency.SetAsset(ORK.Currencies.GetAsset(0));
-				cs.item = new ItemGain<GameObjectSelection>(item);
+				var s = new CurrencyItemSelection();
+				s.currency.SetAsset(ORK.Currencies.GetAsset(0));
+				cs.item = new ItemGain<GameObjectSelection>(s);
 				cs.item.quantityValue.SetData(priceData);
 				// The array may be null, so it is replaced with an empty one before it is resized.
 				if (this.cost == null)
@@ -102,10 +102,10 @@ namespace VeldaRia.ORKFramework
 			var shortcuts = new List<IShortcut>();
 			for (int i = 0; i < this.cost.Length; i++)
 			{
-				var shortcut = this.cost[i].CreateShortcut(call);
-				if (shortcut != null)
+				var sc = this.cost[i].CreateShortcut(call);
+				if (sc != null)
 				{
-					shortcuts.Add(shortcut);
+					shortcuts.Add(sc);
 				}
 			}
 			return shortcuts;

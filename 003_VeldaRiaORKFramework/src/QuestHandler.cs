@@ -300,12 +300,12 @@ namespace VeldaRia.ORKFramework
 		/// <param name="quest">Quest.</param>
 		public bool CanAddQuest(QuestSetting quest)
 		{
-			Quest playerQuest = null;
-			if (this.quests.TryGetValue(quest, out playerQuest))
+			Quest dq = null;
+			if (this.quests.TryGetValue(quest, out dq))
 			{
 				// An existing quest can only be added again when its setting is repeatable and it
 				// is finished; a failed or active one blocks re-adding.
-				return (playerQuest.Setting.repeatable && playerQuest.IsFinished());
+				return (dq.Setting.repeatable && dq.IsFinished());
 			}
 			return true;
 		}
@@ -321,10 +321,10 @@ namespace VeldaRia.ORKFramework
 			// a null key.
 			if (quest != null)
 			{
-				Quest playerQuest = null;
-				if (this.quests.TryGetValue(quest, out playerQuest))
+				Quest dq = null;
+				if (this.quests.TryGetValue(quest, out dq))
 				{
-					return playerQuest;
+					return dq;
 				}
 			}
 			return null;
@@ -363,56 +363,56 @@ namespace VeldaRia.ORKFramework
 			    (ignoreRequirements ||
 			    quest.CheckConditions(leader)))
 			{
-				var newQuest = new Quest(quest, true, false, false, false);
+				var nq = new Quest(quest, true, false, false, false);
 				
 				// addedQuests remembers every quest ever added, so a repeat add gets the each-add
 				// new-content mark and only the first add gets the first-add mark.
 				if (this.addedQuests.Contains(quest))
 				{
-					MarkNewContent.Quests.MarkEachAdd(newQuest);
+					MarkNewContent.Quests.MarkEachAdd(nq);
 				}
 				else
 				{
 					this.addedQuests.Add(quest);
-					MarkNewContent.Quests.MarkFirstAdd(newQuest);
+					MarkNewContent.Quests.MarkFirstAdd(nq);
 				}
 				
 				// Indexer assignment replaces the finished instance of a repeatable quest rather
 				// than throwing on the duplicate key.
-				this.quests[quest] = newQuest;
+				this.quests[quest] = nq;
 				
 				if (showNotification)
 				{
-					newQuest.Notifications.questAdded.Show(newQuest);
+					nq.Notifications.questAdded.Show(nq);
 				}
 				if (showConsole && ORK.ConsoleSettings.displayQuests)
 				{
 					// Console text falls back from the quest's own text, to its type's text, to
 					// the global text.
-					if (newQuest.Setting.ownConsoleAdd)
+					if (nq.Setting.ownConsoleAdd)
 					{
-						newQuest.Setting.addQuest.PrintNoRange(leader, newQuest);
+						nq.Setting.addQuest.PrintNoRange(leader, nq);
 					}
-					else if (newQuest.Setting.TypeData != null && newQuest.Setting.TypeData.ownConsoleAdd)
+					else if (nq.Setting.TypeData != null && nq.Setting.TypeData.ownConsoleAdd)
 					{
-						newQuest.Setting.TypeData.addQuest.PrintNoRange(leader, newQuest);
+						nq.Setting.TypeData.addQuest.PrintNoRange(leader, nq);
 					}
 					else
 					{
-						ORK.ConsoleSettings.addQuest.PrintNoRange(leader, newQuest);
+						ORK.ConsoleSettings.addQuest.PrintNoRange(leader, nq);
 					}
 				}
 				
 				// Initial checks run before SetActive so the quest starts from its checked state
 				// when it becomes active.
-				newQuest.InitialChecks(true, true);
-				newQuest.SetActive(leader, showNotification, showConsole);
+				nq.InitialChecks(true, true);
+				nq.SetActive(leader, showNotification, showConsole);
 				
-				for(int n = 0; n < newQuest.Setting.addLogText.Length; n++)
+				for(int n = 0; n < nq.Setting.addLogText.Length; n++)
 				{
-					if (newQuest.Setting.addLogText[n].StoredAsset != null)
+					if (nq.Setting.addLogText[n].StoredAsset != null)
 					{
-						ORK.Game.Logs.LearnText(newQuest.Setting.addLogText[n].StoredAsset.Settings, showNotification, showConsole);
+						ORK.Game.Logs.LearnText(nq.Setting.addLogText[n].StoredAsset.Settings, showNotification, showConsole);
 					}
 				}
 				
@@ -430,36 +430,36 @@ namespace VeldaRia.ORKFramework
 		/// <param name="showConsole">Show console log text.</param>
 		public void RemoveQuest(QuestSetting quest, bool showConsole)
 		{
-			Quest playerQuest = null;
-			if (this.quests.TryGetValue(quest, out playerQuest))
+			Quest rq = null;
+			if (this.quests.TryGetValue(quest, out rq))
 			{
 				var leader = ORK.Game.ActiveGroup.Leader;
 				// Removed from the dictionary before QuestInactivated, so the active-list update
 				// and marker rebuild no longer see it.
 				this.quests.Remove(quest);
-				playerQuest.Unregister(leader);
+				rq.Unregister(leader);
 				
 				if (showConsole && ORK.ConsoleSettings.displayQuests)
 				{
-					if (playerQuest.Setting.ownConsoleRemove)
+					if (rq.Setting.ownConsoleRemove)
 					{
-						playerQuest.Setting.removeQuest.PrintNoRange(leader, playerQuest);
+						rq.Setting.removeQuest.PrintNoRange(leader, rq);
 					}
-					else if (playerQuest.Setting.TypeData != null && playerQuest.Setting.TypeData.ownConsoleRemove)
+					else if (rq.Setting.TypeData != null && rq.Setting.TypeData.ownConsoleRemove)
 					{
-						playerQuest.Setting.TypeData.removeQuest.PrintNoRange(leader, playerQuest);
+						rq.Setting.TypeData.removeQuest.PrintNoRange(leader, rq);
 					}
 					else
 					{
-						ORK.ConsoleSettings.removeQuest.PrintNoRange(leader, playerQuest);
+						ORK.ConsoleSettings.removeQuest.PrintNoRange(leader, rq);
 					}
 				}
 				
 				// QuestInactivated already marks the data changed, so the else branch only covers
 				// quests that were not active.
-				if (playerQuest.IsActive())
+				if (rq.IsActive())
 				{
-					this.QuestInactivated(playerQuest);
+					this.QuestInactivated(rq);
 				}
 				else
 				{
@@ -906,10 +906,10 @@ namespace VeldaRia.ORKFramework
 		/// <param name="task">Task.</param>
 		public Texture GetTaskIcon(QuestTaskSetting task)
 		{
-			var playerTask = this.GetTask(task);
-			if (playerTask != null)
+			var pt = this.GetTask(task);
+			if (pt != null)
 			{
-				return playerTask.GetIconTexture();
+				return pt.GetIconTexture();
 			}
 			return task.GetIconTexture();
 		}
@@ -953,15 +953,15 @@ namespace VeldaRia.ORKFramework
 		/// <returns>Savegame class object (DataObject).</returns>
 		public DataObject SaveGame()
 		{
-			var data = new DataObject();
+			var d = new DataObject();
 			
-			var questData = new Dictionary<string, DataObject>();
+			var qs = new Dictionary<string, DataObject>();
 			foreach (var quest in this.quests)
 			{
 				// Quests are keyed by setting GUID; Add would throw if two settings shared a GUID.
-				questData.Add(quest.Key.GUID, quest.Value.SaveGame());
+				qs.Add(quest.Key.GUID, quest.Value.SaveGame());
 			}
-			data.SetData(questData, typeof(DataObject));
+			d.SetData(qs, typeof(DataObject));
 			
 			// The key is only written when there are entries; LoadGame accepts a missing key.
 			if (this.addedQuests.Count > 0)
@@ -971,10 +971,10 @@ namespace VeldaRia.ORKFramework
 				{
 					guids[n] = this.addedQuests[n].GUID;
 				}
-				data.Set("addedQuests", guids);
+				d.Set("addedQuests", guids);
 			}
 			
-			return data;
+			return d;
 		}
 		
 		/// <summary>
@@ -994,28 +994,28 @@ namespace VeldaRia.ORKFramework
 				{
 					for(int n = 0; n < guids.Length; n++)
 					{
-						var quest = ORK.Quests.Get(guids[n]);
+						var q = ORK.Quests.Get(guids[n]);
 						// GUIDs no longer found in the settings are dropped silently.
-						if (quest != null)
+						if (q != null)
 						{
-							this.addedQuests.Add(quest);
+							this.addedQuests.Add(q);
 						}
 					}
 				}
 				
-				var questData = data.GetData<DataObject>(typeof(DataObject));
-				if (questData != null && questData.Count > 0)
+				var qs = data.GetData<DataObject>(typeof(DataObject));
+				if (qs != null && qs.Count > 0)
 				{
-					foreach(var entry in questData)
+					foreach(var q in qs)
 					{
-						var quest = ORK.Quests.Get(entry.Key);
-						if (quest != null)
+						var nq = ORK.Quests.Get(q.Key);
+						if (nq != null)
 						{
-							this.quests.Add(quest, new Quest(quest, entry.Value));
+							this.quests.Add(nq, new Quest(nq, q.Value));
 							// backup for missing added quests
-							if (!this.addedQuests.Contains(quest))
+							if (!this.addedQuests.Contains(nq))
 							{
-								this.addedQuests.Add(quest);
+								this.addedQuests.Add(nq);
 							}
 						}
 					}

@@ -179,15 +179,15 @@ namespace VeldaRia.ORKFramework
 						// percent bonus.
 						if (ValueSetter.Value == set)
 						{
-							var svBonus = new StatusValueRandomBonusType();
-							svBonus.SetData(files[i]);
-							bonus.Add(Create(svBonus));
+							var money = new StatusValueRandomBonusType();
+							money.SetData(files[i]);
+							bonus.Add(Create(money));
 						}
 						else
 						{
-							var svBonus = new StatusValuePercentRandomBonusType();
-							svBonus.SetData(files[i]);
-							bonus.Add(Create(svBonus));
+							var money = new StatusValuePercentRandomBonusType();
+							money.SetData(files[i]);
+							bonus.Add(Create(money));
 						}
 					}
 					if (bonus.Count > 0)
@@ -219,9 +219,9 @@ namespace VeldaRia.ORKFramework
 					var bonus = new List<RandomStatusBonusSelection>();
 					for (int i = 0; i < files.Length; i++)
 					{
-						var attackModifierBonus = new AttackModifierRandomBonusType();
-						attackModifierBonus.SetData(files[i]);
-						bonus.Add(Create(attackModifierBonus));
+						var amb = new AttackModifierRandomBonusType();
+						amb.SetData(files[i]);
+						bonus.Add(Create(amb));
 					}
 					if (bonus.Count > 0)
 					{
@@ -250,9 +250,9 @@ namespace VeldaRia.ORKFramework
 					var bonus = new List<RandomStatusBonusSelection>();
 					for (int i = 0; i < files.Length; i++)
 					{
-						var defenceModifierBonus = new DefenceModifierRandomBonusType();
-						defenceModifierBonus.SetData(files[i]);
-						bonus.Add(Create(defenceModifierBonus));
+						var amb = new DefenceModifierRandomBonusType();
+						amb.SetData(files[i]);
+						bonus.Add(Create(amb));
 					}
 					if (bonus.Count > 0)
 					{

@@ -1074,10 +1074,10 @@ namespace VeldaRia.ORKFramework
 				}
 				
 				// store combatant added by added combatant
-				AddCombatant[] addCombatants = GameObject.FindObjectsOfType<AddCombatant>();
-				for (int i = 0; i < addCombatants.Length; i ++)
+				AddCombatant[] acomp = GameObject.FindObjectsOfType<AddCombatant>();
+				for (int i = 0; i < acomp.Length; i ++)
 				{
-					addCombatants[i].StoreSpawned();
+					acomp[i].StoreSpawned();
 				}
 			}
 			

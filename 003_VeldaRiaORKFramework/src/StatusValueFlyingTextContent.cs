@@ -68,13 +68,13 @@ namespace VeldaRia.ORKFramework
                 if (this.useAttributeSourceContent && source.attackModifierAttribute != null)
                 {
                     VeldaRia.Makinom.IContent sourceContentObject = (VeldaRia.Makinom.IContent)source.source;
-                    VeldaRia.Makinom.UI.UIContent uiContent = this.attributeSourceContent.GetContent();
+                    VeldaRia.Makinom.UI.UIContent uIContent = this.attributeSourceContent.GetContent();
                     // Status value tags are replaced first, then the source-prefixed tags, then
                     // the attribute-prefixed tags. Each uses its own prefix, so one object's
                     // values don't fill another's tags.
-                    uiContent.ReplaceContent(contentInformation);
-                    uiContent.ReplaceContent(sourceContentObject, "<sourcename>", "<sourceshortname>", "<sourcedescription>", "<sourceicon>", "<sourcetypecustomcontent=", "<sourcetypename>", "<sourcetypeshortname>", "<sourcetypedescription>", "<sourcetypeicon>", "<sourcetypecustomcontent=");
-                    uiContent.ReplaceContent(source.attackModifierAttribute, "<attributename>", "<attributeshortname>", "<attributedescription>", "<attributeicon>", "<attributetypecustomcontent=", "<attributetypename>", "<attributetypeshortname>", "<attributetypedescription>", "<attributetypeicon>", "<attributetypecustomcontent=");
+                    uIContent.ReplaceContent(contentInformation);
+                    uIContent.ReplaceContent(sourceContentObject, "<sourcename>", "<sourceshortname>", "<sourcedescription>", "<sourceicon>", "<sourcetypecustomcontent=", "<sourcetypename>", "<sourcetypeshortname>", "<sourcetypedescription>", "<sourcetypeicon>", "<sourcetypecustomcontent=");
+                    uIContent.ReplaceContent(source.attackModifierAttribute, "<attributename>", "<attributeshortname>", "<attributedescription>", "<attributeicon>", "<attributetypecustomcontent=", "<attributetypename>", "<attributetypeshortname>", "<attributetypedescription>", "<attributetypeicon>", "<attributetypecustomcontent=");
                     VeldaRia.Makinom.IContent mainIconContent = null;
                     // Defined leaves mainIconContent null, keeping the icon defined in
                     // attributeSourceContent.
@@ -92,27 +92,28 @@ namespace VeldaRia.ORKFramework
                     }
                     if (mainIconContent != null)
                     {
-                        UnityEngine.Sprite sprite = mainIconContent.GetIconSprite();
+                        UnityEngine.Sprite n = mainIconContent.GetIconSprite();
                         // Sprite and texture are set independently; a missing one leaves the
                         // defined value in place rather than clearing it.
-                        if (sprite != null)
+                        if (n != null)
                         {
-                            uiContent.mainContent.sprite = sprite;
+                            uIContent.mainContent.sprite = n;
                         }
                         UnityEngine.Texture texture = mainIconContent.GetIconTexture();
                         if (texture != null)
                         {
-                            uiContent.mainContent.texture = texture;
+                            uIContent.mainContent.texture = texture;
                         }
                     }
-                    return uiContent;
+                    UIContent result = uIContent;
+                    return result;
                 }
                 if (this.useSourceContent)
                 {
                     VeldaRia.Makinom.IContent sourceContentObject = (VeldaRia.Makinom.IContent)source.source;
-                    VeldaRia.Makinom.UI.UIContent uiContent = this.sourceContent.GetContent();
-                    uiContent.ReplaceContent(contentInformation);
-                    uiContent.ReplaceContent(sourceContentObject, "<sourcename>", "<sourceshortname>", "<sourcedescription>", "<sourceicon>", "<sourcetypecustomcontent=", "<sourcetypename>", "<sourcetypeshortname>", "<sourcetypedescription>", "<sourcetypeicon>", "<sourcetypecustomcontent=");
+                    VeldaRia.Makinom.UI.UIContent uIContent = this.sourceContent.GetContent();
+                    uIContent.ReplaceContent(contentInformation);
+                    uIContent.ReplaceContent(sourceContentObject, "<sourcename>", "<sourceshortname>", "<sourcedescription>", "<sourceicon>", "<sourcetypecustomcontent=", "<sourcetypename>", "<sourcetypeshortname>", "<sourcetypedescription>", "<sourcetypeicon>", "<sourcetypecustomcontent=");
                     VeldaRia.Makinom.IContent mainIconContent = null;
                     // Defined leaves mainIconContent null, keeping the icon defined in
                     // sourceContent.
@@ -126,18 +127,19 @@ namespace VeldaRia.ORKFramework
                     }
                     if (mainIconContent != null)
                     {
-                        UnityEngine.Sprite sprite = mainIconContent.GetIconSprite();
-                        if (sprite != null)
+                        UnityEngine.Sprite n = mainIconContent.GetIconSprite();
+                        if (n != null)
                         {
-                            uiContent.mainContent.sprite = sprite;
+                            uIContent.mainContent.sprite = n;
                         }
                         UnityEngine.Texture texture = mainIconContent.GetIconTexture();
                         if (texture != null)
                         {
-                            uiContent.mainContent.texture = texture;
+                            uIContent.mainContent.texture = texture;
                         }
                     }
-                    return uiContent;
+                    UIContent result = uIContent;
+                    return result;
                 }
             }
             // Plain content is used when no source content applies or its flag is off.
@@ -147,10 +149,10 @@ namespace VeldaRia.ORKFramework
             // acts as the fallback.
             if (this.useContentIcon && contentInformation != null && u.mainContent != null)
             {
-                UnityEngine.Sprite sprite = contentInformation.GetIconSprite();
-                if (sprite != null)
+                UnityEngine.Sprite n = contentInformation.GetIconSprite();
+                if (n != null)
                 {
-                    u.mainContent.sprite = sprite;
+                    u.mainContent.sprite = n;
                 }
                 UnityEngine.Texture texture = contentInformation.GetIconTexture();
                 if (texture != null)

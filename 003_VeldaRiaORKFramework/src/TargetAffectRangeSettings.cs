@@ -215,17 +215,17 @@ namespace VeldaRia.ORKFramework
 					{
 						// Each target gets its own range, chosen by conditions against that target
 						// and measured from it.
-						var inRange = this.GetConditionalRangeInternal(user, targets[i], variableSource)
+						var arr = this.GetConditionalRangeInternal(user, targets[i], variableSource)
 							.GetTargets(targets[i], user, Consider.No, isDead, (user.Battle.InBattle ? Consider.Yes : Consider.Ignore));
-						for (var j = 0; j < inRange.Count; ++j)
+						for (var j = 0; j < arr.Count; ++j)
 						{
 							// Contains skips duplicates, and canTarget filters only added
 							// combatants, so chosen targets stay. For example, targets [A, B],
 							// where A's range finds [A, C] and B's finds [C, D], give [A, B, C, D]
 							// when C and D pass canTarget.
-							if (!rangeTargets.Contains(inRange[j]) && canTarget(user, inRange[j]))
+							if (!rangeTargets.Contains(arr[j]) && canTarget(user, arr[j]))
 							{
-								rangeTargets.Add(inRange[j]);
+								rangeTargets.Add(arr[j]);
 							}
 						}
 					}

@@ -161,15 +161,15 @@ namespace VeldaRia.ORKFramework
 			// end, including when no target passes CheckCombatant.
 			bool started = false;
 
-			List<Combatant> validTargets = new List<Combatant> ();
+			List<Combatant> t = new List<Combatant> ();
 			for (int i = 0; i < targets.Count; i++)
 			{
 				if (CheckCombatant (targets[i]))
 				{
-					validTargets.Add (targets[i]);
+					t.Add (targets[i]);
 				}
 			}
-			if (validTargets.Count > 0)
+			if (t.Count > 0)
 			{
 				if (this.type == GridCellEventType.Ability)
 				{
@@ -196,7 +196,7 @@ namespace VeldaRia.ORKFramework
 						if (shortcut != null)
 						{
 							ActiveAbility active = shortcut.GetActiveLevel ();
-							if (active.TargetSelection.CanTargetAny (combatant, validTargets))
+							if (active.TargetSelection.CanTargetAny (combatant, t))
 							{
 								if (this.animateAbility)
 								{
@@ -212,11 +212,11 @@ namespace VeldaRia.ORKFramework
 										action.rayTargetSet = true;
 										action.rayPoint = cell.transform.position;
 										action.rayObject = cell.gameObject;
-										action.target = validTargets;
+										action.target = t;
 									}
 									else
 									{
-										active.TargetSelection.SetTargets (action, combatant, validTargets);
+										active.TargetSelection.SetTargets (action, combatant, t);
 									}
 									// The callback runs only when the action finishes, not when it
 									// starts.
@@ -235,14 +235,14 @@ namespace VeldaRia.ORKFramework
 									// Use ability
 									active.TargetSelection.CheckTargets (
 										combatant,
-										ref validTargets,
+										ref t,
 										shortcut
 									);
 
 									active.UseAccess (
 										shortcut,
 										combatant,
-										validTargets,
+										t,
 										null,
 										false,
 										false,
@@ -267,15 +267,15 @@ namespace VeldaRia.ORKFramework
 				{
 					// Change status effect
 
-					for (int i = 0; i < validTargets.Count; i++)
+					for (int i = 0; i < t.Count; i++)
 					{
-						if (validTargets[i] != null)
+						if (t[i] != null)
 						{
 							// The user is the source if set, otherwise each target changes its own
 							// effect.
 							this.statusEffect.ChangeEffect (
-								this.user != null ? this.user : validTargets[i],
-								validTargets[i],
+								this.user != null ? this.user : t[i],
+								t[i],
 								false,
 								null,
 								null,
@@ -297,7 +297,7 @@ namespace VeldaRia.ORKFramework
 						// Registered before playing, so the schematic reports its end to the
 						// caller.
 						schematic.Notify (finishedCallback);
-						schematic.PlaySchematic (this, null, cell.gameObject, validTargets,
+						schematic.PlaySchematic (this, null, cell.gameObject, t,
 							false, MachineUpdateType.Update, Maki.Control.InputID);
 					}
 				}

@@ -105,7 +105,7 @@ namespace VeldaRia.ORKFramework.AI
 		{
 			for (int i = 0; i < ORK.AITypes.Count; i++)
 			{
-				if (ORK.AITypes.Get(i).ParentType == this)
+				if ((object)ORK.AITypes.Get(i).ParentType == (object)this)
 				{
 					return true;
 				}

@@ -754,15 +754,15 @@ MarkNewContent.Ability.MarkFirstAdd(this.currentClass);
 			this.InitSlots();
 			ClassSlot current = null;
 			//copy to new item list
-			ClassSlot[] fake = new ClassSlot[this.slot.Length];
-			for (int i = 0; i < fake.Length; i++)
+			ClassSlot[] newClass = new ClassSlot[this.slot.Length];
+			for (int i = 0; i < newClass.Length; i++)
 			{
 				// Every slot is copied, so the returned array is independent of the live slots and
 				// can be passed as a preview without touching the fighter.
-				fake[i] = this.slot[i].GetCopy();
-				if (fake[i].Settings == slotSettings)
+				newClass[i] = (ClassSlot)this.slot[i].GetCopy();
+				if (newClass[i].Settings == slotSettings)
 				{
-					current = fake[i];
+					current = newClass[i];
 				}
 			}
 			
@@ -773,13 +773,13 @@ MarkNewContent.Ability.MarkFirstAdd(this.currentClass);
 				if (current == null)
 				{
 					//find first
-					for (int i = 0; i < fake.Length; i++)
+					for (int i = 0; i < newClass.Length; i++)
 					{
-						if (fake[i].Available && 
-						    fake[i].Equipped &&
-						    (settings == null || fake[i].Class == oldClass))
+						if (newClass[i].Available && 
+						    newClass[i].Equipped &&
+						    (settings == null || newClass[i].Class == oldClass))
 						{
-							current = fake[i];
+							current = newClass[i];
 							break;
 						}
 					}
@@ -803,25 +803,25 @@ MarkNewContent.Ability.MarkFirstAdd(this.currentClass);
 					if (current == null)
 					{
 						//find first empty
-						for (int i = 0; i < fake.Length; i++)
+						for (int i = 0; i < newClass.Length; i++)
 						{
-							if (fake[i].Available && 
-							    !fake[i].Equipped &&
-							    fake[i].CanEquip(instance))
+							if (newClass[i].Available && 
+							    !newClass[i].Equipped &&
+							    newClass[i].CanEquip(instance))
 							{
-								current = fake[i];
+								current = newClass[i];
 								break;
 							}
 						}
 						//find first replace
 						if (current == null)
 						{
-							for (int i = 0; i < fake.Length; i++)
+							for (int i = 0; i < newClass.Length; i++)
 							{
-								if (fake[i].Available && 
-								    fake[i].CanEquip(instance))
+								if (newClass[i].Available && 
+								    newClass[i].CanEquip(instance))
 								{
-									current = fake[i];
+									current = newClass[i];
 									break;
 								}
 							}
@@ -846,7 +846,7 @@ MarkNewContent.Ability.MarkFirstAdd(this.currentClass);
 					}
 				}
 			}
-			return fake;
+			return newClass;
 		}
 
 		/// <summary>
@@ -2286,12 +2286,12 @@ instance.UseRemoveSchematic();
 			{
 				data.Set("currentClassGUID", this.currentClass.Settings.GUID);
 			}
-			DataObject classes = new DataObject();
+			DataObject chars = new DataObject();
 			foreach (KeyValuePair<Class, ClassShortcut> cs in this.classes)
 			{
-				classes.Set(cs.Key.GUID, cs.Value.SaveGame());
+				chars.Set(cs.Key.GUID, cs.Value.SaveGame());
 			}
-			data.Set("classes", classes);
+			data.Set("classes", chars);
 			//class slots
 			if (this.slot != null)
 			{

@@ -200,30 +200,30 @@ namespace VeldaRia.ORKFramework.Combatants
 						this.owner.Animations.UpdateGameObject();
 						if (this.owner.Setting.ObjectVariables.useObjectVariables)
 						{
-							var component = this.owner.Setting.ObjectVariables.objectVariables.AddComponent(this.prefabInstance);
-							if (component != null)
+							var var = this.owner.Setting.ObjectVariables.objectVariables.AddComponent(this.prefabInstance);
+							if (var != null)
 							{
 								// A local component, or one with an empty object ID, shares the
 								// combatant's existing variables and selected data. In every case
 								// the combatant adopts the component's handler if it has none yet.
-								if (component.settings.isLocal || component.settings.objectID == "")
+								if (var.settings.isLocal || var.settings.objectID == "")
 								{
 									if (this.owner.HasVariables)
 									{
-										component.Handler = owner.Variables;
+										var.Handler = owner.Variables;
 									}
 									if (this.owner.HasSelectedData)
 									{
-										component.SelectedData = owner.SelectedData;
+										var.SelectedData = owner.SelectedData;
 									}
 								}
 								if (!this.owner.HasVariables)
 								{
-									this.owner.Variables = component.Handler;
+									this.owner.Variables = var.Handler;
 								}
 								if (!this.owner.HasSelectedData)
 								{
-									this.owner.SelectedData = component.SelectedData;
+									this.owner.SelectedData = var.SelectedData;
 								}
 							}
 						}
@@ -494,12 +494,12 @@ namespace VeldaRia.ORKFramework.Combatants
 		/// <summary>
 		/// Sets the battle spot rotation.
 		/// </summary>
-		/// <param name="rotation">rotation to set.</param>
-		public virtual void SetBattleSpotRotation(Vector3 rotation)
+		/// <param name="position">rotation to set.</param>
+		public virtual void SetBattleSpotRotation(Vector3 position)
 		{
 			if (this.battleSpot != null)
 			{
-				this.battleSpot.transform.eulerAngles = rotation;
+				this.battleSpot.transform.eulerAngles = position;
 			}
 		}
 		

@@ -271,12 +271,12 @@ namespace VeldaRia.ORKFramework.Combatants
 					&& ((CombatantObjectHUDSetting)hud.settings).CheckFaction(
 						this.lastFaction)) {
 
-					CombatantObjectHUDInstance hudInstance
+					CombatantObjectHUDInstance combatant
 						= (CombatantObjectHUDInstance)hud.CreateInstance();
 
-					hudInstance.SetCombatant(this.owner);
+					combatant.SetCombatant(this.owner);
 
-					this.hudInstances.Add(hudInstance);
+					this.hudInstances.Add(combatant);
 				}
 			}
 		}
@@ -292,16 +292,16 @@ namespace VeldaRia.ORKFramework.Combatants
 				|| !this.owner.Object.Renderer.enabled
 				|| !this.owner.Object.Renderer.gameObject.activeInHierarchy) { // check for disabled
 				
-				Renderer[] renderers = this.owner.Object.GameObject.transform.root
+				Renderer[] rens = this.owner.Object.GameObject.transform.root
 					.GetComponentsInChildren<Renderer>(false);
 
-				if (renderers != null) {
-					for (int i = 0; i < renderers.Length; i++) {
+				if (rens != null) {
+					for (int i = 0; i < rens.Length; i++) {
 						// The first enabled, active renderer other than the current one wins; if
 						// none qualifies the old renderer is kept.
-						if (renderers[i] != null && renderers[i] != this.owner.Object.Renderer 
-							&& renderers[i].enabled && renderers[i].gameObject.activeInHierarchy) {
-							this.owner.Object.Renderer = renderers[i];
+						if (rens[i] != null && rens[i] != this.owner.Object.Renderer 
+							&& rens[i].enabled && rens[i].gameObject.activeInHierarchy) {
+							this.owner.Object.Renderer = rens[i];
 							break;
 						}
 					}
@@ -320,13 +320,13 @@ namespace VeldaRia.ORKFramework.Combatants
 		{
 			// A change of either the group faction or the enemy relation to the active group's
 			// leader rebuilds all HUDs.
-			bool isEnemy = this.owner.IsEnemy(ORK.Game.ActiveGroup.Leader);
+			bool isE = this.owner.IsEnemy(ORK.Game.ActiveGroup.Leader);
 			
 			if (this.lastFaction != this.owner.Group.Faction
-				|| this.isEnemyOfPlayer != isEnemy) {
+				|| this.isEnemyOfPlayer != isE) {
 				
 				this.lastFaction = this.owner.Group.Faction;
-				this.isEnemyOfPlayer = isEnemy;
+				this.isEnemyOfPlayer = isE;
 				// The bestiary reference is dropped so it is looked up again for the new relation.
 				this.owner.Bestiary = null;
 

@@ -87,20 +87,20 @@ namespace VeldaRia.ORKFramework.UI
 				{
 					// The cast makes a fresh UIText from the current language's text, so the
 					// replacements below do not alter the stored text.
-					UIText uiText = this.text.Current;
+					UIText local = (UIText)this.text.Current;
 					// The parent type fills the type placeholders such as <typename>.
-					uiText.ReplaceContent(aiType, aiType.ParentType);
+					local.ReplaceContent(aiType, aiType.ParentType);
 
 					if (this.useContentIcon)
 					{
-						uiText.UseContentIcons(aiType);
+						local.UseContentIcons(aiType);
 					}
 
 					// Specials are replaced last, after content and icons, using the first
 					// variable handler of the configured origin.
-					uiText.ReplaceSpecials(this.variableOrigin.GetFirstHandler(call));
+					local.ReplaceSpecials(this.variableOrigin.GetFirstHandler(call));
 
-					return uiText;
+					return local;
 				}
 			}
 			else if (call.User is AIType)
@@ -109,17 +109,17 @@ namespace VeldaRia.ORKFramework.UI
 				// secondaryTypeIndex do not apply to it.
 				AIType aiType = (AIType)call.User;
 
-				UIText uiText = this.text.Current;
-				uiText.ReplaceContent(aiType, aiType.ParentType);
+				UIText local = (UIText)this.text.Current;
+				local.ReplaceContent(aiType, aiType.ParentType);
 
 				if (this.useContentIcon)
 				{
-					uiText.UseContentIcons(aiType);
+					local.UseContentIcons(aiType);
 				}
 
-				uiText.ReplaceSpecials(this.variableOrigin.GetFirstHandler(call));
+				local.ReplaceSpecials(this.variableOrigin.GetFirstHandler(call));
 
-				return uiText;
+				return local;
 			}
 
 			return null;

@@ -34,9 +34,10 @@ namespace VeldaRia.ORKFramework.UI
 		{
 			// The item's own button content wins over the default 'Back' button; it is never set
 			// inactive.
-			return item.ownContent ?
+			UIButtonInputContent result = item.ownContent ?
 				item.button.GetContent() :
 				ORK.UISettings.defaultButtons.backButton.GetContent();
+			return result;
 		}
 	}
 }

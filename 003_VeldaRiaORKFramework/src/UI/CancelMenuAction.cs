@@ -32,9 +32,10 @@ namespace VeldaRia.ORKFramework.UI
 			SubMenu subMenu, SubMenuItem item, IShortcut shortcut)
 		{
 			// Unlike 'Back', the default button comes from the Makinom UI settings.
-			return item.ownContent ?
+			UIButtonInputContent result = item.ownContent ?
 				item.button.GetContent() :
 				Maki.UISettings.defaultButtons.cancelButton.GetContent();
+			return result;
 		}
 	}
 }

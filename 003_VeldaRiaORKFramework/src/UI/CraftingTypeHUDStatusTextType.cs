@@ -71,17 +71,17 @@ namespace VeldaRia.ORKFramework.UI
 				{
 					// The cast builds a separate UIText for the current language, leaving the
 					// stored text untouched.
-					UIText uiText = this.text.Current;
-					uiText.ReplaceContent(ct, ct.ParentType);
+					UIText local = (UIText)this.text.Current;
+					local.ReplaceContent(ct, ct.ParentType);
 
 					if (this.useContentIcon)
 					{
-						uiText.UseContentIcons(ct);
+						local.UseContentIcons(ct);
 					}
 
-					uiText.ReplaceSpecials(this.variableOrigin.GetFirstHandler(call));
+					local.ReplaceSpecials(this.variableOrigin.GetFirstHandler(call));
 
-					return uiText;
+					return local;
 				}
 			}
 			else if (call.User is CraftingType)
@@ -89,17 +89,17 @@ namespace VeldaRia.ORKFramework.UI
 				// Secondary type settings are ignored for a plain crafting type.
 				CraftingType ct = (CraftingType)call.User;
 
-				UIText uiText = this.text.Current;
-				uiText.ReplaceContent(ct, ct.ParentType);
+				UIText local = (UIText)this.text.Current;
+				local.ReplaceContent(ct, ct.ParentType);
 
 				if (this.useContentIcon)
 				{
-					uiText.UseContentIcons(ct);
+					local.UseContentIcons(ct);
 				}
 
-				uiText.ReplaceSpecials(this.variableOrigin.GetFirstHandler(call));
+				local.ReplaceSpecials(this.variableOrigin.GetFirstHandler(call));
 
-				return uiText;
+				return local;
 			}
 
 			return null;

@@ -39,10 +39,10 @@ namespace VeldaRia.ORKFramework.UI
 		{
 			base.UpdateContent(menu, input);
 			
-			UIDropdownInputContent dropdown = input as UIDropdownInputContent;
-			if(dropdown != null)
+			UIDropdownInputContent i = input as UIDropdownInputContent;
+			if(i != null)
 			{
-				dropdown.Value = this.GetCurrentIndex();
+				i.Value = this.GetCurrentIndex();
 			}
 		}
 		

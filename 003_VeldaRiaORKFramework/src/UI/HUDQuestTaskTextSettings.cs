@@ -97,20 +97,20 @@ namespace VeldaRia.ORKFramework.UI
 		{
 			// Returns null when the user isn't a QuestTask or the task's state isn't selected for
 			// display.
-			QuestTask task = call.User as QuestTask;
-			if (task != null && this.CheckQuestTask(task))
+			QuestTask quest = call.User as QuestTask;
+			if (quest != null && this.CheckQuestTask(quest))
 			{
-				UIText text = this.text.Current;
-				text.ReplaceContent(task);
+				UIText text = (UIText)this.text.Current;
+				text.ReplaceContent(quest);
 				if (this.useContentIcon)
 				{
-					text.UseContentIcons(task);
+					text.UseContentIcons(quest);
 				}
 				text.ReplaceSpecials(this.variableOrigin.GetFirstHandler(call));
-				if (task != null)
+				if (quest != null)
 				{
-					text.texture = task.GetIconTexture();
-					text.sprite = task.GetIconSprite();
+					text.texture = quest.GetIconTexture();
+					text.sprite = quest.GetIconSprite();
 				}
 				return text;
 			}

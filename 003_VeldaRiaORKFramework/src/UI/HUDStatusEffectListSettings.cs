@@ -218,17 +218,17 @@ namespace VeldaRia.ORKFramework.UI {
                 // Unlike the combatant overload, the type filter is applied here while counting,
                 // so count limits how many matching effects are taken.
                 var typeAssets = limitDisplay ? this.GetTypes() : null;
-                // taken counts the matching effects added so far; there is no start index or time
+                // from counts matching effects taken so far, not a start index; there is no time
                 // cycling here.
-                int taken = 0;
+                int from = 0;
                 for (int i = 0; i < effects.Count; i++) {
-                    if (taken >= count) {
+                    if (from >= count) {
                         break;
                     }
-                    // The effect's type selection is looked up by its stored asset.
-                    if (typeAssets == null || typeAssets.Contains(effects[i].Setting.type)) {
+                    // The cast assumes every effect's type is a StatusEffectTypeAsset.
+                    if (typeAssets == null || typeAssets.Contains((StatusEffectTypeAsset)effects[i].Setting.type)) {
                         result.Add(effects[i]);
-                        taken++;
+                        from++;
                     }
                 }
             }

@@ -121,7 +121,8 @@ namespace VeldaRia.ORKFramework.UI
 			ICustomTextCodes content2 = content as ICustomTextCodes;
 			if(content2 != null)
 			{
-				content2.ReplaceCustomTextCodes(ref uiText.text, Maki.Game.Variables);
+				var vars = Maki.Game.Variables;
+				content2.ReplaceCustomTextCodes(ref uiText.text, vars);
 			}
 
 			// Combatant-dependent codes such as use costs, changes and inventory counts fall back

@@ -190,7 +190,7 @@ namespace VeldaRia.ORKFramework.UI
 			if (collectExp)
 			{
 				// create party list
-				List<Combatant> party = null;
+				var party = null as List<Combatant>;
 				// The whole group or only battle members get gains, based on the battle end
 				// setting.
 				if (ORK.BattleEnd.wholePartyExp)

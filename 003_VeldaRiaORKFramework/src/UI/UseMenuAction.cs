@@ -173,10 +173,10 @@ namespace VeldaRia.ORKFramework.UI
 					if(parent.TargetRange == MenuTargetRange.User
 						|| MenuTargetSelection.IsOnScreenCombatant(shortcut) == true)
 					{
-						ITargetRange targetRange = shortcut as ITargetRange;
+						ITargetRange ert = shortcut as ITargetRange;
 						// Group targets hit the combatant's whole battle group; everything else
 						// targets only the screen's combatant.
-						if(targetRange != null && targetRange.IsGroupTarget() == true)
+						if(ert != null && ert.IsGroupTarget() == true)
 						{
 							ORK.Access.Action.UseShortcut(
 								shortcut,

@@ -64,7 +64,7 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
 			{
 				if (useLanguage)
 				{
-					value = this.languageDescription.Current;
+					value = (string) this.languageDescription.Current;
 				}
 				else
 				{

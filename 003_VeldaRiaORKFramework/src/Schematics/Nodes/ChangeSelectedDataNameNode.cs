@@ -64,7 +64,7 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
 			{
 				if(this.useLanguage == true)
 				{
-					text = this.languageName.Current;
+					text = (string) this.languageName.Current;
 				}
 				else
 				{

@@ -960,11 +960,11 @@ namespace VeldaRia.ORKFramework.UI.Parts
 
 					for (int i = 0; i < this.classes.Count; i++)
 					{
-						bool isEquipped = (slot != null && slot.IsEquipped(this.classes[i]));
+						bool eql = (slot != null && slot.IsEquipped(this.classes[i]));
 						// The equipped class appears only when addEquipped is on. Other classes
 						// appear if allClasses is on or the class can be used.
 						if (this.classes[i] != null
-							&& (isEquipped == true
+							&& (eql == true
 								? this.addEquipped
 								: (this.allClasses || this.classes[i].CanUse(this.screen.Combatant, false, true))))
 						{
@@ -976,7 +976,7 @@ namespace VeldaRia.ORKFramework.UI.Parts
 									this.screen.Combatant, dragClass));
 							this.dragClass.Use(button, dragClass);
 							button.SchematicContext = this.classes[i];
-							if (isEquipped == true)
+							if (eql == true)
 							{
 								// The equipped entry stays clickable only if it can be unequipped,
 								// since accepting it unequips.
@@ -1176,8 +1176,8 @@ namespace VeldaRia.ORKFramework.UI.Parts
 
 		protected virtual void ShowComparison()
 		{
-			IContent currentContent = null;
-			IContent selectedContent = null;
+			IContent current = null;
+			IContent current2 = null;
 			if (this.classSlots != null
 				&& this.current >= 0 && this.current < this.classSlots.Count)
 			{
@@ -1185,7 +1185,7 @@ namespace VeldaRia.ORKFramework.UI.Parts
 				// An empty or missing slot compares as the slot itself. An equipped slot compares
 				// as its class's drag content, to match what is used for classes in the class
 				// list.
-				currentContent = (slot == null || slot.Equipped == false
+				current = (slot == null || slot.Equipped == false
 					? (IContent)slot
 					: slot.Class.GetDrag(this.screen.Combatant));
 			}
@@ -1194,12 +1194,12 @@ namespace VeldaRia.ORKFramework.UI.Parts
 				&& this.classes != null
 				&& this.current2 >= 0 && this.current2 < this.classes.Count)
 			{
-				selectedContent = (this.classes[this.current2] != null)
+				current2 = (this.classes[this.current2] != null)
 					? this.classes[this.current2].GetDrag(this.screen.Combatant)
 					: null;
 			}
 
-			this.screen.ShowComparison(currentContent, selectedContent);
+			this.screen.ShowComparison(current, current2);
 		}
 
 		public override void Refresh()
@@ -1321,28 +1321,28 @@ namespace VeldaRia.ORKFramework.UI.Parts
 					ValueHelper.Limit(ref this.current2, 0, this.classChoice.Count - 1);
 				}
 
-				UIContent title = this.useTitle ? this.screen.GetUserContent(this.title.GetContent()) : null;
-				UIContent message = this.screen.GetUserContent(this.message.GetContent());
+				UIContent t = this.useTitle ? this.screen.GetUserContent(this.title.GetContent()) : null;
+				UIContent c = this.screen.GetUserContent(this.message.GetContent());
 				if (this.typeChoice != null && this.current >= 0 && this.current < this.typeChoice.Count
 					&& this.classSlots[this.current] != null)
 				{
 					if (this.useTitle == true)
 					{
-						title.ReplaceContent(this.classSlots[this.current]);
+						t.ReplaceContent(this.classSlots[this.current]);
 					}
-					message.ReplaceContent(this.classSlots[this.current]);
+					c.ReplaceContent(this.classSlots[this.current]);
 				}
 				else
 				{
 					if (this.useTitle == true)
 					{
-						title.ReplaceContent(null);
+						t.ReplaceContent(null);
 					}
-					message.ReplaceContent(null);
+					c.ReplaceContent(null);
 				}
 
 				this.box2.SchematicContext = this.screen.Combatant;
-				this.box2.SetContent(title, message);
+				this.box2.SetContent(t, c);
 				this.box2.SetHeaderContent(this.headers.GetContent());
 				
 				this.classPortrait.SetBoxPortrait(this.box2, this.screen.Combatant);

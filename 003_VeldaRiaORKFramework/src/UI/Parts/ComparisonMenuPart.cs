@@ -108,11 +108,11 @@ namespace VeldaRia.ORKFramework.UI.Parts
 				// still forwards the state to any existing box.
 				if(this.box is IUIBox)
 				{
-					this.box.IsControlable = value;
+					((IUIBox)this.box).IsControlable = value;
 				}
 				if(this.box2 is IUIBox)
 				{
-					this.box2.IsControlable = value;
+					((IUIBox)this.box2).IsControlable = value;
 				}
 			}
 		}
@@ -316,17 +316,18 @@ namespace VeldaRia.ORKFramework.UI.Parts
 				}
 				if(this.box != null)
 				{
-					UIContent message;
-					UIContent title;
+					UIContent content1;
+					UIContent content2object;
 					UIPortrait portrait;
 					// Outside a menu screen the active group's leader is used as the combatant the
 					// content is described for.
 					this.content.GetContent(this.screen != null ? this.screen.Combatant :
 					                        ORK.Game.ActiveGroup.Leader, currentContent,
-					                        out message, out title, out portrait);
+					                        out content1, out content2object, out portrait);
 					this.box.SetPortrait(portrait);
-					// The title is passed before the message, the order SetContent takes.
-					this.box.SetContent(title, message);
+					// The description is passed before the title content, matching the order
+					// SetContent expects here.
+					this.box.SetContent(content2object, content1);
 					this.box.Open();
 				}
 			}
@@ -353,14 +354,14 @@ namespace VeldaRia.ORKFramework.UI.Parts
 				}
 				if(this.box2 != null)
 				{
-					UIContent message;
-					UIContent title;
+					UIContent content1;
+					UIContent content2object;
 					UIPortrait portrait;
 					this.content2.GetContent(this.screen != null ? this.screen.Combatant :
 					                         ORK.Game.ActiveGroup.Leader, selectedContent,
-					                         out message, out title, out portrait);
+					                         out content1, out content2object, out portrait);
 					this.box2.SetPortrait(portrait);
-					this.box2.SetContent(title, message);
+					this.box2.SetContent(content2object, content1);
 					this.box2.Open();
 				}
 			}

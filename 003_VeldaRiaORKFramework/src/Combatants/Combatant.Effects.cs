@@ -1640,11 +1640,11 @@ namespace VeldaRia.ORKFramework.Combatants
 		/// <param name="change">Change.</param>
 		public void CheckStatusValueChange(StatusValueSetting status, int change)
 		{
-			bool checkStatusBounds = false;
+			bool c = false;
 			List<StatusEffect> effectList = this.effect.Values;
 			for (int i = 0; i < effectList.Count; i++)
 			{
-				if (effectList[i].StatusValueChangeCheck(status, change, ref checkStatusBounds))
+				if (effectList[i].StatusValueChangeCheck(status, change, ref c))
 				{
 					this.removeList.Add(effectList[i]);
 				}
@@ -1661,7 +1661,7 @@ namespace VeldaRia.ORKFramework.Combatants
 				}
 			}
 			
-			if (checkStatusBounds)
+			if (c)
 			{
 				this.owner.Status.CheckStatusBounds();
 			}
