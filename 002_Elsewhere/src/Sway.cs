@@ -48,18 +48,15 @@ public class Sway : MonoBehaviour
         {
             // Each swing is shorter than the last. With the defaults of 4 loops and 0.15 s, they
             // last 0.15, 0.125, 0.1 and 0.075 s.
-            float duration = swayDuration * (1f - (float)i / (swayLoops * 1.5f));
+            float duration = swayDuration * (1f - i / (swayLoops * 1.5f));
             // Swings alternate sides and shrink. With the defaults they are 0.3, -0.225, 0.15 and
             // -0.075.
             float targetShear = i % 2 == 0 ? shearAmount * (1f - (float)i / swayLoops) : -shearAmount * (1f - (float)i / swayLoops);
-            int loopIndex = i;
-            float capturedTarget = targetShear;
-            float capturedDuration = duration;
             seq.Append(DOTween.To(() => currentShear, x =>
             {
                 currentShear = x;
                 ShearMesh(x);
-            }, capturedTarget, capturedDuration).SetEase(loopIndex == 0 ? Ease.InOutQuad : Ease.InOutSine));
+            }, targetShear, duration).SetEase(i == 0 ? Ease.InOutQuad : Ease.InOutSine));
         }
         seq.OnComplete(ResetSway);
         swayTween = seq;

@@ -368,7 +368,7 @@ namespace VeldaRia.ORKFramework
 					{
                         // The reference is kept so the notification can still use the entry after
                         // it leaves the list.
-                        AIBehaviourShortcut newIem = this.itemList[i];
+                        AIBehaviourShortcut removeShortcut = this.itemList[i];
 						if (this.itemList[i].Quantity <= quantity)
 						{
 							// Removal is capped at what is held, e.g. removing 5 from a stack of 3
@@ -381,7 +381,7 @@ namespace VeldaRia.ORKFramework
 							this.itemList[i].Quantity -= quantity;
 						}
 
-                        this.RemoveNotification(newIem, quantity, showNotification, showConsole);
+                        this.RemoveNotification(removeShortcut, quantity, showNotification, showConsole);
                         break;
 					}
 				}

@@ -136,13 +136,13 @@ namespace VeldaRia.ORKFramework
 		/// <returns><c>true</c>, if the shortcut is equal to this shortcut, otherwise <c>false</c>.</returns>
 		public bool IsEqual(IShortcut shortcut)
 		{
-			var asb = shortcut as AIBehaviourShortcut;
+			var other = shortcut as AIBehaviourShortcut;
 			
 			// The behaviour is compared by reference, along with the raw quantity field and the
 			// custom name and description. The guid, timestamp and new flag are ignored, so two
 			// separately created stacks of the same behaviour and size count as equal.
-			return asb != null && this.aiBehaviour == asb.aiBehaviour && this.quantity == asb.quantity &&
-				this.name == asb.name && this.description == asb.description;
+			return other != null && this.aiBehaviour == other.aiBehaviour && this.quantity == other.quantity &&
+				this.name == other.name && this.description == other.description;
 		}
 		/// <summary>
 		/// The quantity of the shortcut.

@@ -366,7 +366,7 @@ namespace VeldaRia.ORKFramework
 				{
 					if (this.itemList[i].ID == shortcut.ID)
 					{
-						AIRulesetShortcut newIem = this.itemList[i];
+						AIRulesetShortcut removeShortcut = this.itemList[i];
 						// Removal is capped at what is held, e.g. 5 from a stack of 3 reports 3.
 						if (this.itemList[i].Quantity <= quantity)
 						{
@@ -378,7 +378,7 @@ namespace VeldaRia.ORKFramework
 							this.itemList[i].Quantity -= quantity;
 						}
 
-                        this.RemoveNotification(newIem, quantity, showNotification, showConsole);
+                        this.RemoveNotification(removeShortcut, quantity, showNotification, showConsole);
                         break;
                     }
 				}

@@ -2385,9 +2385,7 @@ namespace VeldaRia.ORKFramework
 		/// <param name="combatant">Combatant.</param>
 		public string GetInfo(Combatant combatant)
 		{
-			string text = GetUseCostText(combatant);
-
-			return text;
+			return GetUseCostText(combatant);
 		}
 
 		/// <summary>

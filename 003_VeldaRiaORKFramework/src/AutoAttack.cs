@@ -44,11 +44,11 @@ namespace VeldaRia.ORKFramework
             else if (type == AutoAttackType.ShortcutSlotAbility)
             {
                 Combatant c = null;
-                AbilityShortcut access = this.shortcutSlot.GetShortcut(user, out c) as AbilityShortcut;
+                AbilityShortcut abilityShortcut = this.shortcutSlot.GetShortcut(user, out c) as AbilityShortcut;
                 // The slot may resolve to a different combatant's shortcut; only the user's own
                 // ability is accepted.
-                if (access != null && user == c)
-                    return access;
+                if (abilityShortcut != null && user == c)
+                    return abilityShortcut;
             }
             return null;
         }

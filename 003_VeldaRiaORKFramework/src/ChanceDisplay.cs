@@ -55,7 +55,7 @@ namespace VeldaRia.ORKFramework
 		/// </summary>
 		public ChanceDisplay(string text)
 		{
-			this.infoText = new LanguageData<TextContent>((TextContent)text);
+			this.infoText = new LanguageData<TextContent>(text);
 		}
 		#endregion
 		#region functions

@@ -190,7 +190,7 @@ namespace VeldaRia.ORKFramework
 			{
 				// With an own icon, the override texture wins even if it is null, hiding the class
 				// texture.
-				result = (Texture)this.overrideContent.icon.Current.image.texture;
+				result = this.overrideContent.icon.Current.image.texture;
 			}
 			return result;
 		}
@@ -205,7 +205,7 @@ namespace VeldaRia.ORKFramework
 				this.addClass.addClass.StoredAsset.Settings.GetIconSprite() : null;
 			if (this.overrideContent.ownIcon == true)
 			{
-				result = (Sprite)this.overrideContent.icon.Current.image.sprite;
+				result = this.overrideContent.icon.Current.image.sprite;
 			}
 			return result;
 		}

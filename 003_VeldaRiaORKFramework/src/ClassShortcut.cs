@@ -2129,12 +2129,12 @@ namespace VeldaRia.ORKFramework
 			// shortcutabilities
 			if (this.shortcutList != null)
 			{
-				DataObject[] toolshortcutData = new DataObject[this.shortcutList.Length];
+				DataObject[] shortcutData = new DataObject[this.shortcutList.Length];
 				for (int i = 0; i < this.shortcutList.Length; ++i)
 				{
-					toolshortcutData[i] = this.shortcutList[i].SaveGame();
+					shortcutData[i] = this.shortcutList[i].SaveGame();
 				}
-				data.Set("shortcutList", toolshortcutData);
+				data.Set("shortcutList", shortcutData);
 			}
 
 			this.settings.customSettings.SaveGame(data, this.customSettings);
@@ -2216,11 +2216,11 @@ namespace VeldaRia.ORKFramework
 				}
 
 				// class ability
-				var classabilityData = data.GetFile("classAbility");
-				if (classabilityData != null)
+				var classAbilityData = data.GetFile("classAbility");
+				if (classAbilityData != null)
 				{
 					AbilityShortcut ability = new AbilityShortcut();
-					ability.LoadGame(classabilityData);
+					ability.LoadGame(classAbilityData);
 
 					// A class ability whose setting cannot be resolved is dropped, leaving the
 					// lazy getter to create a new one.
@@ -2244,17 +2244,17 @@ namespace VeldaRia.ORKFramework
 				}
 				
 				// shortcutabilities
-				var toolshortcutData = data.GetFileArray("shortcutList");
-				if (toolshortcutData != null)
+				var shortcutData = data.GetFileArray("shortcutList");
+				if (shortcutData != null)
 				{
-					this.shortcutList = new CombatantShortcutList[toolshortcutData.Length];
-					for (int i = 0; i < toolshortcutData.Length; ++i)
+					this.shortcutList = new CombatantShortcutList[shortcutData.Length];
+					for (int i = 0; i < shortcutData.Length; ++i)
 					{
 						// Always true, since the array is sized to the data length.
 						if (i < this.shortcutList.Length)
 						{
 							this.shortcutList[i] = new CombatantShortcutList(this.owner);
-							this.shortcutList[i].LoadGame(toolshortcutData[i]);
+							this.shortcutList[i].LoadGame(shortcutData[i]);
 						}
 					}
 				}

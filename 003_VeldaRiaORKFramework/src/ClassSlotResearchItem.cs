@@ -186,7 +186,7 @@ namespace VeldaRia.ORKFramework
 				this.classSlot.classSlot.StoredAsset.Settings.GetIconTexture() : null;
 			if (this.overrideContent.ownIcon == true)
 			{
-				result = (Texture)this.overrideContent.icon.Current.image.texture;
+				result = this.overrideContent.icon.Current.image.texture;
 			}
 			return result;
 		}
@@ -201,7 +201,7 @@ namespace VeldaRia.ORKFramework
 				this.classSlot.classSlot.StoredAsset.Settings.GetIconSprite() : null;
 			if (this.overrideContent.ownIcon == true)
 			{
-				result = (Sprite)this.overrideContent.icon.Current.image.sprite;
+				result = this.overrideContent.icon.Current.image.sprite;
 			}
 			return result;
 		}

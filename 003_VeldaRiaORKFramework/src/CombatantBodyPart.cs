@@ -443,8 +443,7 @@ namespace VeldaRia.ORKFramework
 		/// <returns>Returns this combatant's data container.</returns>
 		public override DataObject SaveGame()
 		{
-			DataObject container = base.SaveGame();
-			return container;
+			return base.SaveGame();
 		}
 		
 		/// <summary>

@@ -45,7 +45,7 @@ namespace VeldaRia.ORKFramework
 			{
 				// The current language's text is taken, then placeholders are replaced on that
 				// content before printing.
-				UIText content = (UIText)this.text.Current;
+				UIText content = this.text.Current;
 				content.ReplaceContent(shortcut);
 				// The quantity is formatted by the shortcut, so the displayed format follows the
 				// AI content's own rules.

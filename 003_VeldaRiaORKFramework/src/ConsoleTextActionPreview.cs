@@ -44,7 +44,7 @@ namespace VeldaRia.ORKFramework
 		///<summary>Creates a new console text action.</summary>
 		public ConsoleTextActionPreview(string text)
 		{
-			this.text = new LanguageData<TextContent>((TextContent)text);
+			this.text = new LanguageData<TextContent>(text);
 		}
 
 

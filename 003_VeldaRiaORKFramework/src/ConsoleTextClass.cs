@@ -59,7 +59,7 @@ namespace VeldaRia.ORKFramework
 			{
 				// The cast assumes the current language's TextContent is a UIText; a different
 				// type would throw here.
-				UIText text = (UIText)this.text.Current;
+				UIText text = this.text.Current;
 
 				text.ReplaceContent(combatant);
 				// The type tags are passed as empty strings, so only the class's own name,

@@ -54,7 +54,7 @@ namespace VeldaRia.ORKFramework
 		{
 			if(this.enabled && (ORK.ConsoleSettings.useCombatantConsoles || ORK.Game.Console.Enabled))
 			{
-				UIText text = (UIText)this.text.Current;
+				UIText text = this.text.Current;
 
 				text.ReplaceContent(combatant);
 				// The slot's type tags are passed as empty strings, so only the slot-prefixed tags

@@ -43,7 +43,7 @@ namespace VeldaRia.ORKFramework
 			// its own below.
 			if (this.enabled && (ORK.ConsoleSettings.useCombatantConsoles || ORK.Game.Console.Enabled))
 			{
-				UIText content = (UIText)this.text.Current;
+				UIText content = this.text.Current;
 				content.ReplaceContent(combatant);
 				// Class placeholders use a class prefix, so they do not clash with the combatant's
 				// own <name> placeholders.

@@ -45,7 +45,7 @@ namespace VeldaRia.ORKFramework
 			// its own below.
 			if (this.enabled && (ORK.ConsoleSettings.useCombatantConsoles || ORK.Game.Console.Enabled))
 			{
-				UIText text = (UIText)this.text.Current;
+				UIText text = this.text.Current;
 				text.ReplaceContent(content);
 				// User placeholders use a user prefix, so the recipe keeps the plain <name>
 				// placeholders.

@@ -82,7 +82,7 @@ namespace VeldaRia.ORKFramework
 					// gives "1.40", "1.4" and "1" instead of "-1.40", "-1.4" and "-1".
 					change = Mathf.Abs (change);
 				}
-				UIText t = (UIText)this.text.Current;
+				UIText t = this.text.Current;
 				
 				t.ReplaceContent (equip);
 				// User tags carry a "user" prefix so the combatant's data doesn't replace the

@@ -57,7 +57,7 @@ namespace VeldaRia.ORKFramework
 		{
 			if (this.enabled && (ORK.ConsoleSettings.useCombatantConsoles || ORK.Game.Console.Enabled))
 			{
-				UIText text = (UIText)this.text.Current;
+				UIText text = this.text.Current;
 				text.ReplaceContent(content);
 				if (user != null)
 				{
@@ -67,11 +67,11 @@ namespace VeldaRia.ORKFramework
 
 				if (ORK.Game.Console.Enabled)
 				{
-					ORK.Game.Console.AddLine(text.Text, (ConsoleTypeAsset)this.type);
+					ORK.Game.Console.AddLine(text.Text, this.type);
 				}
 				if (ORK.ConsoleSettings.useCombatantConsoles && user != null)
 				{
-					user.Console.AddLine(text.Text, (ConsoleTypeAsset)this.type);
+					user.Console.AddLine(text.Text, this.type);
 				}
 			}
 		}

@@ -46,7 +46,7 @@ namespace VeldaRia.ORKFramework
 				IContent sourceType = item.GetTypeContent();
 				IContent containingType = item.ResearchTree.GetTypeContent();
 
-				UIText content = (UIText)this.text.Current;
+				UIText content = this.text.Current;
 				// Item, tree and user placeholders use separate prefixes, so all three can appear
 				// in one text.
 				content.ReplaceContent(item);

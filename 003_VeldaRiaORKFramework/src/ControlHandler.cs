@@ -707,12 +707,12 @@ namespace VeldaRia.ORKFramework {
                 Combatant player = ORK.Game.ActiveGroup.Leader;
 
                 if(player != null) {
-                    Boolean gfxVis = Maki.UI.IsControledBoxVisible();
+                    Boolean uiControlled = Maki.UI.IsControledBoxVisible();
 
                     // group target selection
                     if(ORK.TargetSettings.groupTargetSelection.Length != 0) {
                         for(int i = 0; i < ORK.TargetSettings.groupTargetSelection.Length; i++) {
-                            ORK.TargetSettings.groupTargetSelection[i].Tick(player, gfxVis, i, 
+                            ORK.TargetSettings.groupTargetSelection[i].Tick(player, uiControlled, i, 
                                                                             player.Group.SelectedTargets);
                         }
                     }
@@ -735,7 +735,7 @@ namespace VeldaRia.ORKFramework {
                             this.lastTargetUser.SelectedTargets.SetCursors();
                         }
                         for(int i = 0; i < ORK.TargetSettings.individualTargetSelection.Length; i++) {
-                            ORK.TargetSettings.individualTargetSelection[i].Tick(targetUser, gfxVis, i, 
+                            ORK.TargetSettings.individualTargetSelection[i].Tick(targetUser, uiControlled, i, 
                                                                         targetUser.SelectedTargets);
                         }
                     }

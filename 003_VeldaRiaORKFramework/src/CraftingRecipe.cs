@@ -414,24 +414,24 @@ namespace VeldaRia.ORKFramework
 				data.Get("outcomeSchematicPerItem", ref this.craftingSchematics.outcomeSchematicPerItem);
 				// The outcome item lists are rebuilt from scratch, so the array length always
 				// matches the stored entries. An empty stored array gives an empty outcome.
-				DataObject[] dato = data.GetFileArray("outcome");
-				this.outcomeSettings.outcome = new ItemGain<GameObjectSelection>[dato.Length];
-				for (int i = 0; i < dato.Length; i++)
+				DataObject[] outcomeData = data.GetFileArray("outcome");
+				this.outcomeSettings.outcome = new ItemGain<GameObjectSelection>[outcomeData.Length];
+				for (int i = 0; i < outcomeData.Length; i++)
 				{
 					this.outcomeSettings.outcome[i] = new ItemGain<GameObjectSelection>();
-					this.outcomeSettings.outcome[i].SetData(dato[i]);
+					this.outcomeSettings.outcome[i].SetData(outcomeData[i]);
 				}
 				data.Get("critOutcomeShowNotification", ref this.criticalOutcomeSettings.showNotification);
 				data.Get("critOutcomeShowConsole", ref this.criticalOutcomeSettings.showConsole);
 				this.craftingSchematics.criticalOutcomeSchematicAsset.SetData(data.GetFile("critOutcomeSchematicAsset"));
 				data.Get("critOutcomeSchematicWait", ref this.craftingSchematics.criticalOutcomeSchematicWait);
 				data.Get("critOutcomeSchematicPerItem", ref this.craftingSchematics.criticalOutcomeSchematicPerItem);
-				dato = data.GetFileArray("critOutcome");
-				this.criticalOutcomeSettings.outcome = new ItemGain<GameObjectSelection>[dato.Length];
-				for (int i = 0; i < dato.Length; i++)
+				outcomeData = data.GetFileArray("critOutcome");
+				this.criticalOutcomeSettings.outcome = new ItemGain<GameObjectSelection>[outcomeData.Length];
+				for (int i = 0; i < outcomeData.Length; i++)
 				{
 					this.criticalOutcomeSettings.outcome[i] = new ItemGain<GameObjectSelection>();
-					this.criticalOutcomeSettings.outcome[i].SetData(dato[i]);
+					this.criticalOutcomeSettings.outcome[i].SetData(outcomeData[i]);
 				}
 				// Own crafting schematics are enabled only if the old data set at least one
 				// schematic asset. Otherwise the settings are dropped so the recipe falls back to
@@ -458,14 +458,14 @@ namespace VeldaRia.ORKFramework
 				// In this layout the outcome schematic fields sit inside nested "outcomeSettings"
 				// and "criticalOutcomeSettings" files under generic key names, and are moved into
 				// the crafting schematics here.
-				DataObject datoSet = data.GetFile("outcomeSettings");
-				this.craftingSchematics.outcomeSchematicAsset.SetData(datoSet.GetFile("schematicAsset"));
-				datoSet.Get("schematicWait", ref this.craftingSchematics.outcomeSchematicWait);
-				datoSet.Get("schematicPerItem", ref this.craftingSchematics.outcomeSchematicPerItem);
-				datoSet = data.GetFile("criticalOutcomeSettings");
-				this.craftingSchematics.criticalOutcomeSchematicAsset.SetData(datoSet.GetFile("schematicAsset"));
-				datoSet.Get("schematicWait", ref this.craftingSchematics.criticalOutcomeSchematicWait);
-				datoSet.Get("schematicPerItem", ref this.craftingSchematics.criticalOutcomeSchematicPerItem);
+				DataObject settingsData = data.GetFile("outcomeSettings");
+				this.craftingSchematics.outcomeSchematicAsset.SetData(settingsData.GetFile("schematicAsset"));
+				settingsData.Get("schematicWait", ref this.craftingSchematics.outcomeSchematicWait);
+				settingsData.Get("schematicPerItem", ref this.craftingSchematics.outcomeSchematicPerItem);
+				settingsData = data.GetFile("criticalOutcomeSettings");
+				this.craftingSchematics.criticalOutcomeSchematicAsset.SetData(settingsData.GetFile("schematicAsset"));
+				settingsData.Get("schematicWait", ref this.craftingSchematics.criticalOutcomeSchematicWait);
+				settingsData.Get("schematicPerItem", ref this.craftingSchematics.criticalOutcomeSchematicPerItem);
 				// Same rule as the older layout: keep own schematics only when any schematic asset
 				// is set, otherwise use the defaults.
 				if (this.craftingSchematics.failSchematicAsset.StoredAsset != null ||
@@ -1044,18 +1044,18 @@ namespace VeldaRia.ORKFramework
 						ORK.CraftingSettings.audioSettings.PlayCritical();
 					}
 					//notification
-					var notify2 = this.ownNotifications == true ? this.notifications :
+					var notificationSettings = this.ownNotifications == true ? this.notifications :
 						(this.TypeData != null && this.TypeData.ownNotifications == true) ? this.TypeData.notifications :
 						ORK.CraftingSettings.notifications;
-					if (notify2.useCritical == true)
+					if (notificationSettings.useCritical == true)
 					{
 						//critical finished
-						notify2.recipeCriticalFinished.Show(combatant, this, yield);
+						notificationSettings.recipeCriticalFinished.Show(combatant, this, yield);
 					}
 					else
 					{
 						//success finished
-						notify2.recipeFinished.Show(combatant, this, yield);
+						notificationSettings.recipeFinished.Show(combatant, this, yield);
 					}
 				}
 				else

@@ -410,11 +410,11 @@ namespace VeldaRia.ORKFramework
 				// them in one flat set.
 				change.useOnSettings.SetData(data);
 				// block
-				ChangeBlock none = ChangeBlock.None;
-				data.Get("changeBlock", ref none);
+				ChangeBlock changeBlock = ChangeBlock.None;
+				data.Get("changeBlock", ref changeBlock);
 				// A legacy block setting takes precedence over absorb, which in turn takes
 				// precedence over a plain value change.
-				if(ChangeBlock.None != none)
+				if(ChangeBlock.None != changeBlock)
 				{
 					change.settings = new BlockStatusValueEffectStatusChangeType();
 				}

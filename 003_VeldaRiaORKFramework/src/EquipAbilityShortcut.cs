@@ -37,8 +37,7 @@ namespace VeldaRia.ORKFramework
 			this.equipAbility = equipAbility;
 			this.index = index;
 			
-			// The cast requires the stored asset's settings to be an Ability.
-			this.ability = (Ability)this.equipAbility.ability.ability.StoredAsset.Settings;
+			this.ability = this.equipAbility.ability.ability.StoredAsset.Settings;
 			
 			this.level = this.equipAbility.ability.level;
 			this.useLevel = this.equipAbility.ability.level;

@@ -792,10 +792,10 @@ namespace VeldaRia.ORKFramework
 			get 
 			{ 
 				// A Default override on the equipment falls through to the item type, and then to
-				// the global setting. The item type only overrides when its value is not 0.
+				// the global setting. The item type only overrides when its value is not Default.
 				if (this.Setting.keepZeroQuantity == ToggleSettingOverride.Default)
 				{
-					if (this.ItemType != null && this.ItemType.keepZeroQuantity != 0)
+					if (this.ItemType != null && this.ItemType.keepZeroQuantity != ToggleSettingOverride.Default)
 					{
 						return ToggleSettingOverride.Yes == this.ItemType.keepZeroQuantity;
 					}
@@ -1308,7 +1308,7 @@ namespace VeldaRia.ORKFramework
 				this.customSettings = this.equipment.level[this.level - 1].customSettings.LoadGame(this, customLevelUpSave);
 
 				// level up schematic
-			    MakinomSchematicAsset schemStart = (this.equipment.level[this.level - 1].ownEquipSchematics ? 
+			    MakinomSchematicAsset schematic = (this.equipment.level[this.level - 1].ownEquipSchematics ? 
 			        this.equipment.level[this.level - 1].schematics.levelUpSchematicAsset.StoredAsset :
 			        (
 			            this.equipment.ownEquipSchematics ? 
@@ -1316,9 +1316,9 @@ namespace VeldaRia.ORKFramework
 			            ORK.InventorySettings.inventorySchematics.equipmentEquipSchematics.levelUpSchematicAsset.StoredAsset
 			        )
 			                                           );
-			    if (schemStart != null)
+			    if (schematic != null)
 			    {
-			        Schematic.Play(schemStart, this, null, combatant, combatant, true, null, this.GetSelectedData());
+			        Schematic.Play(schematic, this, null, combatant, combatant, true, null, this.GetSelectedData());
 			    }
 
 				// level up console
@@ -1588,7 +1588,7 @@ namespace VeldaRia.ORKFramework
 				EquipmentLevel equipmentLevel = this.GetEquipmentLevel();
 				if (equipmentLevel != null)
 				{
-					MakinomSchematicAsset schemStart = (equipmentLevel.ownEquipSchematics ? 
+					MakinomSchematicAsset schematic = (equipmentLevel.ownEquipSchematics ? 
 						equipmentLevel.schematics.equipSchematicAsset.StoredAsset :
 						(
 							this.equipment.ownEquipSchematics ? 
@@ -1596,9 +1596,9 @@ namespace VeldaRia.ORKFramework
 							ORK.InventorySettings.inventorySchematics.equipmentEquipSchematics.equipSchematicAsset.StoredAsset
 						)
 					);
-					if (schemStart != null)
+					if (schematic != null)
 					{
-						Schematic.Play(schemStart, this, null, combatant, combatant, true, null, this.GetSelectedData());
+						Schematic.Play(schematic, this, null, combatant, combatant, true, null, this.GetSelectedData());
 					}
 				}
 			}
@@ -1615,7 +1615,7 @@ namespace VeldaRia.ORKFramework
 				EquipmentLevel equipmentLevel = this.GetEquipmentLevel();
 				if (equipmentLevel != null)
 				{
-					MakinomSchematicAsset schemStart = (equipmentLevel.ownEquipSchematics ? 
+					MakinomSchematicAsset schematic = (equipmentLevel.ownEquipSchematics ? 
 						equipmentLevel.schematics.unequipSchematicAsset.StoredAsset :
 						(
 							this.equipment.ownEquipSchematics ? 
@@ -1623,9 +1623,9 @@ namespace VeldaRia.ORKFramework
 							ORK.InventorySettings.inventorySchematics.equipmentEquipSchematics.unequipSchematicAsset.StoredAsset
 						)
 					);
-					if (schemStart != null)
+					if (schematic != null)
 					{
-						Schematic.Play(schemStart, this, null, combatant, combatant, true, null, this.GetSelectedData());
+						Schematic.Play(schematic, this, null, combatant, combatant, true, null, this.GetSelectedData());
 					}
 				}
 			}
@@ -2597,10 +2597,10 @@ namespace VeldaRia.ORKFramework
 					}
 					else if (EquipmentDurabilityType.Schematic == equipmentLevel.durabilityType)
 					{
-						MakinomSchematicAsset schemStart = equipmentLevel.outwornSchematicAsset.StoredAsset;
-						if (schemStart != null)
+						MakinomSchematicAsset schematic = equipmentLevel.outwornSchematicAsset.StoredAsset;
+						if (schematic != null)
 						{
-							Schematic.Play(schemStart, this, null, combatant, combatant, true, null, selection);
+							Schematic.Play(schematic, this, null, combatant, combatant, true, null, selection);
 						}
 					}
 				}
@@ -2686,12 +2686,12 @@ namespace VeldaRia.ORKFramework
 			if (this.Setting.ownMenuTargetSelection)
 			{
 				this.Setting.menuTargetSelection.Use(this, parent, useAction,
-					ORK.CombatantSelections.equipTarget.StoredAsset as CombatantSelectionAsset);
+					ORK.CombatantSelections.equipTarget.StoredAsset);
 			}
 			else if (this.ItemType != null)
 			{
 				this.ItemType.menuTargetSelection.Use(this, parent, useAction,
-					ORK.CombatantSelections.equipTarget.StoredAsset as CombatantSelectionAsset);
+					ORK.CombatantSelections.equipTarget.StoredAsset);
 			}
 		}
 
@@ -2811,11 +2811,11 @@ namespace VeldaRia.ORKFramework
 			{
 				if (equipmentLevel != null && equipmentLevel.overrideContent.ownDescription)
 				{
-					description = (string)equipmentLevel.overrideContent.description.Current;
+					description = equipmentLevel.overrideContent.description.Current;
 				}
 				else if (this.equipment != null)
 				{
-					description = (string)this.equipment.languageContent.Current.description;
+					description = this.equipment.languageContent.Current.description;
 				}
 			}
 			else

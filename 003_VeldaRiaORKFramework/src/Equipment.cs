@@ -786,10 +786,10 @@ namespace VeldaRia.ORKFramework
 		{
 			get
 			{
-				InventoryStackLimit lstackLimit = this.InventoryStackLimit;
+				InventoryStackLimit limit = this.InventoryStackLimit;
 				// -1 means unlimited. For example, a limit of 5 with limitStack on gives 5, and
 				// with limitStack off gives -1 even though maxQuantity is set.
-				return lstackLimit.limitStack ? lstackLimit.maxQuantity : -1;
+				return limit.limitStack ? limit.maxQuantity : -1;
 			}
 		}
         #endregion
@@ -1055,7 +1055,7 @@ namespace VeldaRia.ORKFramework
 			{
 				// The <level> tag is filled in for both override and base names, using the
 				// formatted level, so both paths show the same number style.
-				string name = (string) this.level[lvl - 1].overrideContent.name.Current;
+				string name = this.level[lvl - 1].overrideContent.name.Current;
 				return name.Replace("<level>", this.FormatLevel(lvl));
 			}
 			// For example, lvl 3 with "Sword <level>" and default formatting gives "Sword 3". The
@@ -1076,7 +1076,7 @@ namespace VeldaRia.ORKFramework
 			if (lvl >= 1 && lvl <= this.level.Length
 				&& this.level[lvl - 1].overrideContent.ownShortName)
 			{
-				string name = (string) this.level[lvl - 1].overrideContent.shortName.Current;
+				string name = this.level[lvl - 1].overrideContent.shortName.Current;
 				return name.Replace("<level>", this.FormatLevel(lvl));
 			}
 			return this.GetShortName().Replace("<level>", this.FormatLevel(lvl));
@@ -1178,7 +1178,7 @@ namespace VeldaRia.ORKFramework
 			if (lvl >= 1 && lvl <= this.level.Length
                 && this.level[lvl - 1].overrideContent.ownDescription)
 			{
-                value = this.ReplaceContent((string)this.level[lvl - 1].overrideContent.description.Current);
+                value = this.ReplaceContent(this.level[lvl - 1].overrideContent.description.Current);
 			}
 			else
 			{

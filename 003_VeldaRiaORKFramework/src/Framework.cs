@@ -53,7 +53,7 @@ namespace VeldaRia.ORKFramework
             {
                 LogText logText = ORK.LogTexts.Get(i);
                 // Texts are matched to this log by reference comparison of their type data.
-                if ((object)logText.TypeData == (object)settings &&
+                if (logText.TypeData == settings &&
                     !texts.Contains(logText))
                 {
                     added = true;
@@ -73,7 +73,7 @@ namespace VeldaRia.ORKFramework
                 for (int i = 0; i < ORK.LogTexts.Count; i++)
                 {
                     LogText logText = ORK.LogTexts.Get(i);
-                    if ((object)logText.TypeData == (object)settings &&
+                    if (logText.TypeData == settings &&
                         !texts.Contains(logText))
                     {
                         return false;
@@ -453,7 +453,7 @@ namespace VeldaRia.ORKFramework
             System.Collections.Generic.List<IShortcut> list = new System.Collections.Generic.List<IShortcut>();
             // The items are gathered into a separate list first, since items are removed from the
             // box while looping.
-            Inventory.GetAll(true, false, true, true, (LevelValueCheck)null, true, true, true, (ItemType)null, true, ref list);
+            Inventory.GetAll(true, false, true, true, null, true, true, true, null, true, ref list);
             for (int i = 0; i < list.Count; i++)
             {
                 // Items the combatant cannot collect stay in the box and only raise the inventory
@@ -551,9 +551,9 @@ namespace VeldaRia.ORKFramework
         /// <summary>
         /// The given list is kept by reference, not copied.
         /// </summary>
-        public ShopData(float spaceLimitChange, System.Collections.Generic.List<ShopWrapperShortcut> items)
+        public ShopData(float spaceLimit, System.Collections.Generic.List<ShopWrapperShortcut> items)
         {
-            spaceLimit = spaceLimitChange;
+            this.spaceLimit = spaceLimit;
             this.items = items;
         }
 

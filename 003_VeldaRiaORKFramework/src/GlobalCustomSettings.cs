@@ -67,19 +67,19 @@ namespace VeldaRia.ORKFramework
 				{
 					// The old settings' data is captured first and handed to the new type, so
 					// fields with matching names keep their values.
-					var bef = this.settings.GetData();
-					var type = ReflectionTypeHandler.Instance.CreateInstance(this.type, typeof(BaseGlobalCustomSettingsType));
-					if (type is BaseGlobalCustomSettingsType)
+					var data = this.settings.GetData();
+					var obj = ReflectionTypeHandler.Instance.CreateInstance(this.type, typeof(BaseGlobalCustomSettingsType));
+					if (obj is BaseGlobalCustomSettingsType)
 					{
-						this.settings = (BaseGlobalCustomSettingsType)type;
-						this.settings.SetData(bef);
+						this.settings = (BaseGlobalCustomSettingsType)obj;
+						this.settings.SetData(data);
 					}
 					else
 					{
 						// If the type name can't be created as a global settings type, this falls
 						// back to the debug type and rewrites the name to match.
 						this.settings = new DebugGlobalCustomSettingsType();
-						this.settings.SetData(bef);
+						this.settings.SetData(data);
 						this.type = this.settings.GetType().ToString();
 					}
 				}

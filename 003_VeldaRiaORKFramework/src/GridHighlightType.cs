@@ -45,19 +45,19 @@ namespace VeldaRia.ORKFramework
 				{
 					// Existing data is carried over into the new highlight type wherever field
 					// names match.
-					var bef = this.settings.GetData();
-					var type = ReflectionTypeHandler.Instance.CreateInstance(this.type, typeof(BaseGridHighlightType));
-					if (type is BaseGridHighlightType)
+					var data = this.settings.GetData();
+					var obj = ReflectionTypeHandler.Instance.CreateInstance(this.type, typeof(BaseGridHighlightType));
+					if (obj is BaseGridHighlightType)
 					{
-						this.settings = (BaseGridHighlightType)type;
-						this.settings.SetData(bef);
+						this.settings = (BaseGridHighlightType)obj;
+						this.settings.SetData(data);
 					}
 					else
 					{
 						// If the type name can't be created, this falls back to the prefab
 						// highlight and resets the name to match.
 						this.settings = new PrefabGridHighlightType();
-						this.settings.SetData(bef);
+						this.settings.SetData(data);
 						this.type = this.settings.GetType().ToString();
 					}
 				}

@@ -251,14 +251,14 @@ namespace VeldaRia.ORKFramework
 
 				if (this.mouseTouch.Active == true)
 				{
-					Vector3 mouseTvPos = Vector3.zero;
-					if (this.mouseTouch.Interacted(ref mouseTvPos) == true)
+					Vector3 mousePosition = Vector3.zero;
+					if (this.mouseTouch.Interacted(ref mousePosition) == true)
 					{
 						// The touch or click point on screen is turned into a world point, then
 						// snapped to the nearest grid position, so the ray point is always a grid
 						// cell.
-						mouseTvPos = this.GetRayPoint(user.GameObject, mouseTvPos);
-						this.lastFound = TransformHelper.GetNearest(mouseTvPos, this.foundPositions);
+						mousePosition = this.GetRayPoint(user.GameObject, mousePosition);
+						this.lastFound = TransformHelper.GetNearest(mousePosition, this.foundPositions);
 
 						user.Battle.BattleMenu.SetRayPoint(this.lastFound);
 						if (parent.rotateToRaycast == true)
@@ -311,11 +311,11 @@ namespace VeldaRia.ORKFramework
 				// user leads the active group; otherwise the screen center is used.
 				if (this.useMousePosition == true && (!this.mouseOnlyPlayer || ORK.Game.ActiveGroup.Leader == user))
 				{
-					source = (Vector3)this.screenOffset + (Vector3)Maki.Control.MousePosition;
+					source = this.screenOffset + (Vector3)Maki.Control.MousePosition;
 				}
 				else
 				{
-					source = (Vector3)Maki.UISystem.GetScreenCenter() + (Vector3)this.screenOffset;
+					source = (Vector3)Maki.UISystem.GetScreenCenter() + this.screenOffset;
 				}
                 // GUI coordinates are mapped through the UI screen matrix and the y axis is
                 // flipped, because Unity screen points count y from the bottom.

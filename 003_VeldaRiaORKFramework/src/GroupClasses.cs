@@ -155,14 +155,14 @@ namespace VeldaRia.ORKFramework
 		public virtual DataObject SaveGame()
 		{
 			DataObject container = new DataObject();
-			DataObject ccontainer = new DataObject();
+			DataObject classContainer = new DataObject();
 			foreach (KeyValuePair<Class, GroupClass> v in this.classes)
 			{
 				// Classes are stored by GUID so LoadGame can look them up again with
 				// ORK.Classes.Get.
-				ccontainer.Set(v.Key.GUID, v.Value.SaveGame());
+				classContainer.Set(v.Key.GUID, v.Value.SaveGame());
 			}
-			container.Set("classes", ccontainer);
+			container.Set("classes", classContainer);
 			return container;
 		}
 		
@@ -177,10 +177,10 @@ namespace VeldaRia.ORKFramework
 			this.Clear();
 			if (data != null)
 			{
-				DataObject classConatiner = data.GetFile("classes");
-				if (classConatiner != null)
+				DataObject classContainer = data.GetFile("classes");
+				if (classContainer != null)
 				{
-					Dictionary<string, DataObject> classContainers = classConatiner.GetData<DataObject>(typeof(DataObject));
+					Dictionary<string, DataObject> classContainers = classContainer.GetData<DataObject>(typeof(DataObject));
 					if (classContainers != null && classContainers.Count > 0)
 					{
 						foreach (KeyValuePair<string, DataObject> cc in classContainers)

@@ -85,8 +85,8 @@ namespace VeldaRia.ORKFramework
 			// When preview blink is on and the blink phase is hidden, the current value is shown
 			// instead of the configured origin, so the element alternates between preview and
 			// current values.
-			HUDStatusOriginType origin = (HUDStatusOriginType)((this.usePreviewBlink == true &&
-				ORK.Game.Previews.PreviewBlinkVisible == false) ? (int)HUDStatusOriginType.Current : (int)this.origin);
+			HUDStatusOriginType origin = (this.usePreviewBlink == true &&
+				ORK.Game.Previews.PreviewBlinkVisible == false) ? HUDStatusOriginType.Current : this.origin;
 			
 			if (origin == HUDStatusOriginType.Current)
 			{
@@ -185,8 +185,8 @@ namespace VeldaRia.ORKFramework
 		public virtual bool GetStatusValueForBar(StatusValue statusValue, int currentValue,
 							ref int change, ref float displayedValue, ref int maxValue, ref bool isPreview)
 		{
-			HUDStatusOriginType origin = (HUDStatusOriginType)((this.usePreviewBlink == true &&
-				ORK.Game.Previews.PreviewBlinkVisible == false) ? (int)HUDStatusOriginType.Current : (int)this.origin);
+			HUDStatusOriginType origin = (this.usePreviewBlink == true &&
+				ORK.Game.Previews.PreviewBlinkVisible == false) ? HUDStatusOriginType.Current : this.origin;
 			
 			if (origin == HUDStatusOriginType.Current)
 			{
@@ -274,8 +274,8 @@ namespace VeldaRia.ORKFramework
 		public virtual bool GetAttackModifierAttribute(AttackModifierValues modifier, int subIndex,
 												ref int change, ref float value, ref bool isPreview)
 		{
-			HUDStatusOriginType origin = (HUDStatusOriginType)((this.usePreviewBlink == true &&
-				ORK.Game.Previews.PreviewBlinkVisible == false) ? (int)HUDStatusOriginType.Current : (int)this.origin);
+			HUDStatusOriginType origin = (this.usePreviewBlink == true &&
+				ORK.Game.Previews.PreviewBlinkVisible == false) ? HUDStatusOriginType.Current : this.origin;
 			
 			if (origin == HUDStatusOriginType.Current)
 			{
@@ -351,8 +351,8 @@ namespace VeldaRia.ORKFramework
 		public virtual bool GetDefenceModifierAttribute(DefenceModifierValues modifier, int subIndex,
 										ref int change, ref float value, ref bool isPreview)
 		{
-			HUDStatusOriginType origin = (HUDStatusOriginType)((this.usePreviewBlink == true &&
-				ORK.Game.Previews.PreviewBlinkVisible == false) ? (int)HUDStatusOriginType.Current : (int)this.origin);
+			HUDStatusOriginType origin = (this.usePreviewBlink == true &&
+				ORK.Game.Previews.PreviewBlinkVisible == false) ? HUDStatusOriginType.Current : this.origin;
 			
 			if (origin == HUDStatusOriginType.Current)
 			{
@@ -428,8 +428,8 @@ namespace VeldaRia.ORKFramework
 		public virtual bool GetDefenceModifiereID(DefenceModifierID modifier,
 												ref int value)
 		{
-			HUDStatusOriginType origin = (HUDStatusOriginType)((this.usePreviewBlink == true &&
-				ORK.Game.Previews.PreviewBlinkVisible == false) ? (int)HUDStatusOriginType.Current : (int)this.origin);
+			HUDStatusOriginType origin = (this.usePreviewBlink == true &&
+				ORK.Game.Previews.PreviewBlinkVisible == false) ? HUDStatusOriginType.Current : this.origin;
 			
 			if (origin == HUDStatusOriginType.Current)
 			{
@@ -497,8 +497,8 @@ namespace VeldaRia.ORKFramework
 		public virtual bool GetActionsPerTurn(Combatant combatant, bool invertUsedActions,
 									ref int change, ref float usedValue, ref bool isPreview)
 		{
-			HUDStatusOriginType origin = (HUDStatusOriginType)((this.usePreviewBlink == true &&
-				ORK.Game.Previews.PreviewBlinkVisible == false) ? (int)HUDStatusOriginType.Current : (int)this.origin);
+			HUDStatusOriginType origin = (this.usePreviewBlink == true &&
+				ORK.Game.Previews.PreviewBlinkVisible == false) ? HUDStatusOriginType.Current : this.origin;
 			
 			if (origin == HUDStatusOriginType.Current)
 			{
@@ -590,8 +590,8 @@ namespace VeldaRia.ORKFramework
 		public virtual bool GetGridMoveRange(Combatant combatant,
 								ref int change, ref float range, ref bool isPreview)
 		{
-			HUDStatusOriginType origin = (HUDStatusOriginType)((this.usePreviewBlink == true &&
-				ORK.Game.Previews.PreviewBlinkVisible == false) ? (int)HUDStatusOriginType.Current : (int)this.origin);
+			HUDStatusOriginType origin = (this.usePreviewBlink == true &&
+				ORK.Game.Previews.PreviewBlinkVisible == false) ? HUDStatusOriginType.Current : this.origin;
 			
 			if (origin == HUDStatusOriginType.Current)
 			{

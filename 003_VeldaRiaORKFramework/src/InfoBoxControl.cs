@@ -123,9 +123,9 @@ namespace VeldaRia.ORKFramework
 			{
 				// The callback is cleared before it runs, so a callback that calls Show again
 				// keeps its new callback and a second close does not fire the old one.
-				var cback = this.callback;
+				var callback = this.callback;
 				this.callback = null;
-				cback();
+				callback();
 			}
 		}
 		

@@ -1353,12 +1353,12 @@ namespace VeldaRia.ORKFramework
 
 				// This records whether any container accepts the entry at all. Containers without
 				// settings accept everything.
-				bool noAllowed = false;
+				bool anyAllowed = false;
 				for (int a = 0; a < this.container.Length; a++)
 				{
 					if (this.container[a].Settings == null || this.container[a].Settings.IsAllowed(shortcut))
 					{
-						noAllowed = true;
+						anyAllowed = true;
 						// Any accepting container with a free slot allows the add.
 						if (this.container[a].FreeSlots > 0)
 						{
@@ -1369,7 +1369,7 @@ namespace VeldaRia.ORKFramework
 
 				// When no container accepts the entry, it is not restricted by slots and may be
 				// added. When some accept it but all are full, the add is refused.
-				return noAllowed == false;
+				return anyAllowed == false;
 			}
 
 			// Without containers, slots never restrict adding.
@@ -2410,7 +2410,6 @@ namespace VeldaRia.ORKFramework
 		/// </returns>
 		public virtual bool Has<T>(Makinom.IDataCall call, ItemGain<T>[] list) where T : Makinom.IObjectSelection, new()
 		{
-			Combatant combatant = this.GetOwner();
 			for (int i1 = 0; i1 < list.Length; i1++)
 			{
 				// Gains whose chance check fails are skipped. Every gain that passes must be
@@ -2676,9 +2675,7 @@ namespace VeldaRia.ORKFramework
 			}
 			if (addEquipment == true && this.equipment != null)
 			{
-				// The cast selects the generic GetCount(itemType, checkParent) of the base
-				// collection for equipment.
-				count += ((InventoryCollection<EquipShortcut, Equipment>)this.Equipment).GetCount(itemType, checkParent);
+				count += this.Equipment.GetCount(itemType, checkParent);
 			}
 			if (addAIBehaviours == true && this.aiBehaviours != null)
 			{

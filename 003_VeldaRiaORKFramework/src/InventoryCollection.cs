@@ -170,9 +170,9 @@ namespace VeldaRia.ORKFramework
             {
             // Stacks that keep zero quantity stay listed with quantity 0, and no slot is freed.
             // The removed schematic still plays in both cases.
-            if (!ignoreKeepZeroQuantity && ((IInventoryShortcut)item).KeepZeroQuantity)
+            if (!ignoreKeepZeroQuantity && item.KeepZeroQuantity)
                 {
-                ((IShortcut)item).Quantity = 0;
+                item.Quantity = 0;
                 }
             else
                 {
@@ -753,10 +753,10 @@ namespace VeldaRia.ORKFramework
         /// <returns>True if added successfully.</returns>
         public virtual bool Add(T shortcut, bool showNotification, bool showConsole, bool markNewContent)
             {
-            // The parent may adjust the quantity first, so addQ holds the amount after that check.
+            // The parent may adjust the quantity first, so requestedQuantity holds the amount after that check.
             this.parent.CheckQuantity(shortcut);
-            int aq = 0;
-            int addQ = shortcut.Quantity;
+            int addedQuantity = 0;
+            int requestedQuantity = shortcut.Quantity;
             // A zero quantity only goes through for items that keep zero-quantity entries;
             // negative amounts are never added.
             if (shortcut.Quantity > 0 || (shortcut.Quantity == 0 && shortcut.KeepZeroQuantity))
@@ -784,10 +784,10 @@ namespace VeldaRia.ORKFramework
                         }
                     }
 
-                this.AddToList(shortcut, ref aq, showNotification, showConsole, markNewContent);
+                this.AddToList(shortcut, ref addedQuantity, showNotification, showConsole, markNewContent);
                 // The item is only listed as received, and the types rebuilt, when some amount was
                 // really placed.
-                if (aq > 0)
+                if (addedQuantity > 0)
                     {
                     if (markFirst)
                         {
@@ -798,17 +798,17 @@ namespace VeldaRia.ORKFramework
                         this.parent.AutoAddShortcut(shortcut);
                         }
                     this.dataChanged = true;
-                    this.AddNotification(shortcut, aq, showNotification, showConsole);
+                    this.AddNotification(shortcut, addedQuantity, showNotification, showConsole);
                     }
                 }
-            // Counts the shortfall against addQ, the quantity before AddToList, because AddToList
+            // Counts the shortfall against requestedQuantity, the quantity before AddToList, because AddToList
             // can lower shortcut.Quantity as it places parts. Example: asking for 12 with room for
             // 8 shows 4 as not added.
-            if (addQ > 0 && aq < addQ && this.parent.showNotifications && showNotification)
+            if (requestedQuantity > 0 && addedQuantity < requestedQuantity && this.parent.showNotifications && showNotification)
                 {
-                ORK.InventorySettings.notifications.full.Show(this.parent.GetOwner(), shortcut, addQ - aq);
+                ORK.InventorySettings.notifications.full.Show(this.parent.GetOwner(), shortcut, requestedQuantity - addedQuantity);
                 }
-            return aq > 0;
+            return addedQuantity > 0;
             }
         /// <summary>
         /// Add an item add notification.
@@ -862,21 +862,21 @@ namespace VeldaRia.ORKFramework
                                     // Only part fits: fill this stack to its limit, then keep
                                     // scanning with the rest. Example: limit 10, stack holds 7,
                                     // adding 5 moves 3 here and leaves 2 on the shortcut.
-                                    int mQ = stackLimit - this.itemList[i].Quantity;
+                                    int remainingStack = stackLimit - this.itemList[i].Quantity;
                                     // no space if the item is not allowed to occupy an occupied space (specified in shortcut)
-                                    if (shortcut.InventorySpacePerStack || this.parent.CheckSpace(shortcut.GetOccupiedSpace(mQ), true))
+                                    if (shortcut.InventorySpacePerStack || this.parent.CheckSpace(shortcut.GetOccupiedSpace(remainingStack), true))
                                         {
-                                        addedQuantity = ValueHelper.AdditionOverflowSafe(addedQuantity, mQ);
+                                        addedQuantity = ValueHelper.AdditionOverflowSafe(addedQuantity, remainingStack);
                                         // The shortcut keeps the remaining amount, so later equal
                                         // stacks and the new-entry code below only see what is
                                         // left.
-                                        shortcut.Quantity -= mQ;
+                                        shortcut.Quantity -= remainingStack;
                                         this.itemList[i].Quantity = stackLimit;
                                         if (markNewContent)
                                             {
                                             this.itemList[i].MarkEachChange();
                                             }
-                                        this.FireAdded(this.itemList[i], mQ, showNotification, showConsole, markNewContent);
+                                        this.FireAdded(this.itemList[i], remainingStack, showNotification, showConsole, markNewContent);
                                         }
                                     else
                                         {
@@ -989,19 +989,19 @@ namespace VeldaRia.ORKFramework
                 {
                 // Works on the parent's instance with this GUID, not the passed reference.
                 T os = this.parent.Get<T>(shortcut.GUID);
-                float sccn = 0f;
-                // Without per-stack space the two terms cancel and sccn is 0, because the split
+                float spaceChange = 0f;
+                // Without per-stack space the two terms cancel and spaceChange is 0, because the split
                 // only divides space already held. With per-stack space the new stack needs its
                 // own space for newQuantity.
                 if (!os.InventorySpacePerStack)
                     {
-                    sccn = -os.GetOccupiedSpace(newQuantity);
+                    spaceChange = -os.GetOccupiedSpace(newQuantity);
                     }
-                sccn += os.GetOccupiedSpace(newQuantity);
+                spaceChange += os.GetOccupiedSpace(newQuantity);
                 // A container that can take the shortcut holds the new stack directly; otherwise
                 // the new stack has to fit a free slot.
                 InventoryContainer ic = this.parent.GetContainerFor(os);
-                if (ic != null && ic.CanAdd(os) && this.parent.CheckSpace(sccn, true))
+                if (ic != null && ic.CanAdd(os) && this.parent.CheckSpace(spaceChange, true))
                     {
                     T s = (T)os.Split(newQuantity);
                     this.parent.SetTimestamp(s);
@@ -1013,7 +1013,7 @@ namespace VeldaRia.ORKFramework
                     this.parent.MarkFireChanged();
                     return s;
                     }
-                else if (this.parent.CanAddToSlot(os) && this.parent.CheckSpace(sccn, true))
+                else if (this.parent.CanAddToSlot(os) && this.parent.CheckSpace(spaceChange, true))
                     {
                     T s = (T)os.Split(newQuantity);
                     this.AddToItemList(s, true);
@@ -1076,9 +1076,9 @@ namespace VeldaRia.ORKFramework
         /// <param name="showConsole">Add a message to the console?</param>
         public virtual void Remove(T shortcut, int quantity, bool showNotification, bool showConsole)
             {
-            // rq sums what was really removed over all three passes and feeds the remove
+            // removedQuantity sums what was really removed over all three passes and feeds the remove
             // notification.
-            int rq = 0;
+            int removedQuantity = 0;
             if (quantity == -1)
                 {
                 quantity = shortcut.Quantity;
@@ -1091,7 +1091,7 @@ namespace VeldaRia.ORKFramework
                     if (s.Quantity <= quantity)
                         {
                         quantity -= s.Quantity;
-                        rq = s.Quantity;
+                        removedQuantity = s.Quantity;
                         this.parent.CheckSpace(-s.GetOccupiedSpace(s.Quantity), true);
                         // Stacks that keep zero quantity stay in the list with quantity 0, so the
                         // loops below skip entries whose quantity is 0.
@@ -1100,7 +1100,7 @@ namespace VeldaRia.ORKFramework
                     else
                         {
                         s.Quantity -= quantity;
-                        rq = quantity;
+                        removedQuantity = quantity;
                         // Per-stack space is held by the stack while it exists, so a partial
                         // removal frees no space.
                         if (!s.InventorySpacePerStack)
@@ -1120,7 +1120,7 @@ namespace VeldaRia.ORKFramework
                         if (this.itemList[i].Quantity <= quantity)
                             {
                             quantity -= this.itemList[i].Quantity;
-                            rq = ValueHelper.AdditionOverflowSafe(rq, this.itemList[i].Quantity);
+                            removedQuantity = ValueHelper.AdditionOverflowSafe(removedQuantity, this.itemList[i].Quantity);
                             this.parent.CheckSpace(-shortcut.GetOccupiedSpace(this.itemList[i].Quantity), true);
                             // Steps the index back because the entry may leave the list, so the
                             // next entry is not skipped. With keep-zero quantity the entry stays
@@ -1134,7 +1134,7 @@ namespace VeldaRia.ORKFramework
                         else
                             {
                             this.itemList[i].Quantity -= quantity;
-                            rq = ValueHelper.AdditionOverflowSafe(rq, quantity);
+                            removedQuantity = ValueHelper.AdditionOverflowSafe(removedQuantity, quantity);
                             if (!shortcut.InventorySpacePerStack)
                                 {
                                 this.parent.CheckSpace(-shortcut.GetOccupiedSpace(quantity), true);
@@ -1154,7 +1154,7 @@ namespace VeldaRia.ORKFramework
                         if (this.itemList[i].Quantity <= quantity)
                             {
                             quantity -= this.itemList[i].Quantity;
-                            rq = ValueHelper.AdditionOverflowSafe(rq, this.itemList[i].Quantity);
+                            removedQuantity = ValueHelper.AdditionOverflowSafe(removedQuantity, this.itemList[i].Quantity);
                             this.parent.CheckSpace(-shortcut.GetOccupiedSpace(this.itemList[i].Quantity), true);
                             this.RemoveFromItemList(this.itemList[i--], false);
                             if (quantity <= 0)
@@ -1165,7 +1165,7 @@ namespace VeldaRia.ORKFramework
                         else
                             {
                             this.itemList[i].Quantity -= quantity;
-                            rq = ValueHelper.AdditionOverflowSafe(rq, quantity);
+                            removedQuantity = ValueHelper.AdditionOverflowSafe(removedQuantity, quantity);
                             if (!shortcut.InventorySpacePerStack)
                                 {
                                 this.parent.CheckSpace(-shortcut.GetOccupiedSpace(quantity), true);
@@ -1177,7 +1177,7 @@ namespace VeldaRia.ORKFramework
                 }
             // Set even when nothing was removed, so the type lists are rebuilt on the next query.
             this.dataChanged = true;
-            this.RemoveNotification(shortcut, rq, showNotification, showConsole);
+            this.RemoveNotification(shortcut, removedQuantity, showNotification, showConsole);
             }
         /// <summary>
         /// A remove item notification.

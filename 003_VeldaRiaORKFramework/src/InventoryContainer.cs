@@ -103,10 +103,10 @@ namespace VeldaRia.ORKFramework
 			}
 			else if (this.parent is ItemBoxInventory)
 			{
-				ItemBoxInventory inventoy = (ItemBoxInventory)this.parent;
-				if (inventoy.ItemBox != null && inventoy.ItemBox.Collector != null && inventoy.ItemBox.Collector.settings.useContainerSlots)
+				ItemBoxInventory inventory = (ItemBoxInventory)this.parent;
+				if (inventory.ItemBox != null && inventory.ItemBox.Collector != null && inventory.ItemBox.Collector.settings.useContainerSlots)
 				{
-					slots = inventoy.ItemBox.Collector.settings.containerSlots;
+					slots = inventory.ItemBox.Collector.settings.containerSlots;
 				}
 			}
 			// The float sum is truncated, not rounded. Example: 2.5 + 3.7 = 6.2 gives 6 slots.
@@ -857,10 +857,10 @@ namespace VeldaRia.ORKFramework
 		/// </summary>
 		public DataObject SaveGame()
 		{
-			var dat = new DataObject();
+			var data = new DataObject();
 			// Only the length and the occupied slots' index and GUID are saved. Contents are
 			// resolved from the inventory again on load.
-			dat.Set("slotCount", this.slot.Length);
+			data.Set("slotCount", this.slot.Length);
 			List<DataObject> list = new List<DataObject>();
 			for (int i = 0; i < this.slot.Length; i++)
 			{
@@ -872,8 +872,8 @@ namespace VeldaRia.ORKFramework
 					list.Add(item);
 				}
 			}
-			dat.Set("slots", list.ToArray());
-			return dat;
+			data.Set("slots", list.ToArray());
+			return data;
 		}
 		/// <summary>
 		/// Loads the data of this instance.

@@ -276,16 +276,16 @@ namespace VeldaRia.ORKFramework
 			// player-controlled group play nothing either.
 			if(combatant != null && (!this.onlyPlayerGroup || combatant.IsPlayerControlled()))
 			{
-				var slot = this.GetSchematics(shortcut);
+				var schematics = this.GetSchematics(shortcut);
 				// An unset added schematic means nothing plays for this kind, even when a removed
 				// schematic is set.
-				if(slot.addedSchematicAsset.StoredAsset != null)
+				if(schematics.addedSchematicAsset.StoredAsset != null)
 				{
 					// The shortcut is handed to the schematic as selected data under the action
 					// key, so the schematic can read which good was added.
 					SelectedDataHandler selectedData = SelectedDataHelper.CreateSelectedData(SelectedDataHelper.Action, shortcut);
 					// The combatant is passed as both machine object and starting object.
-					Schematic.Play(slot.addedSchematicAsset.StoredAsset, null, null, combatant, combatant, true, null, selectedData);
+					Schematic.Play(schematics.addedSchematicAsset.StoredAsset, null, null, combatant, combatant, true, null, selectedData);
 				}
 			}
 		}
@@ -299,13 +299,13 @@ namespace VeldaRia.ORKFramework
 		{
 			if(combatant != null && (!this.onlyPlayerGroup || combatant.IsPlayerControlled()))
 			{
-				var slot = this.GetSchematics(shortcut);
+				var schematics = this.GetSchematics(shortcut);
 				// Same rules as for adding: the removed schematic is chosen by the same lookup and
 				// skipped when unset.
-				if(slot.removedSchematicAsset.StoredAsset != null)
+				if(schematics.removedSchematicAsset.StoredAsset != null)
 				{
 					SelectedDataHandler selectedData = SelectedDataHelper.CreateSelectedData(SelectedDataHelper.Action, shortcut);
-					Schematic.Play(slot.removedSchematicAsset.StoredAsset, null, null, combatant, combatant, true, null, selectedData);
+					Schematic.Play(schematics.removedSchematicAsset.StoredAsset, null, null, combatant, combatant, true, null, selectedData);
 				}
 			}
 		}

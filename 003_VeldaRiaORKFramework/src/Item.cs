@@ -686,9 +686,9 @@ namespace VeldaRia.ORKFramework
 				data.Get("ownBattleInfoText", ref b);
 				if (b)
 				{
-					AlliedStateSettings<ActionInfo> bit = new AlliedStateSettings<ActionInfo>();
-					bit.settings.SetData(data);
-					this.actionInfo = new AlliedStateSettings<ActionInfo>[] { bit };
+					AlliedStateSettings<ActionInfo> info = new AlliedStateSettings<ActionInfo>();
+					info.settings.SetData(data);
+					this.actionInfo = new AlliedStateSettings<ActionInfo>[] { info };
 				}
 			}
 			// Old data without the flag gets its menu selection loaded and kept only when it sets

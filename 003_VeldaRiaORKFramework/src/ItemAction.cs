@@ -32,11 +32,11 @@ namespace VeldaRia.ORKFramework
 			if (ItemAbilityType.Use == this.item.Setting.itemAbility
 			&& null != this.item.Setting.useAbility.StoredAsset)
 			{
-				AbilityLevel targetSelection = this.item.Setting.useAbility.StoredAsset.Settings.GetLevel(
+				AbilityLevel abilityLevel = this.item.Setting.useAbility.StoredAsset.Settings.GetLevel(
 					this.item.Setting.abilityLevel - 1);
-				if (null != targetSelection && null != targetSelection.active)
+				if (null != abilityLevel && null != abilityLevel.active)
 				{
-					this.targetDead = targetSelection.active.TargetSelection.isDead;
+					this.targetDead = abilityLevel.active.TargetSelection.isDead;
 				}
 			}
 			this.actionCost = this.item.GetActionCost(this.user, ORK.Battle.System);

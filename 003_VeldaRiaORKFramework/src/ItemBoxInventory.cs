@@ -603,10 +603,10 @@ namespace VeldaRia.ORKFramework
 				{
 					// A missing combatants entry leaves the collection untouched; a present one
 					// creates it through the property.
-					var combat = data.GetFile("combatants");
-					if(combat != null)
+					var combatantData = data.GetFile("combatants");
+					if(combatantData != null)
 					{
-						this.Combatants.LoadGame(combat);
+						this.Combatants.LoadGame(combatantData);
 					}
 				}
 			}

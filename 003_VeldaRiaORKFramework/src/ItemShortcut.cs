@@ -1576,7 +1576,7 @@ namespace VeldaRia.ORKFramework
 			
 			if (string.IsNullOrEmpty(this.description))
 			{
-                desc = (string)this.Setting.languageContent.Current.description;
+                desc = this.Setting.languageContent.Current.description;
 			}
             else
             {

@@ -118,7 +118,7 @@ namespace VeldaRia.ORKFramework
 		protected virtual void LevelUp(ResearchItem researchItem, Combatant combatant,
 			List<KeyValuePair<Combatant, UIContent>> levelUp)
 		{
-			UIContent languageContent = null;
+			UIContent content = null;
 			if (this.useClassLevel == true)
 			{
 				// When the research tree belongs to a class, that class's level is raised instead
@@ -132,17 +132,17 @@ namespace VeldaRia.ORKFramework
 				}
 				else
 				{
-					languageContent = combatant.Class.ForceLevelUp();
+					content = combatant.Class.ForceLevelUp();
 				}
 			}
 			else
 			{
-				languageContent = combatant.Status.ForceLevelUp();
+				content = combatant.Status.ForceLevelUp();
 			}
 			
-			if (this.showDialogue == true && languageContent != null)
+			if (this.showDialogue == true && content != null)
 			{
-				levelUp.Add(new KeyValuePair<Combatant, UIContent>(combatant, languageContent));
+				levelUp.Add(new KeyValuePair<Combatant, UIContent>(combatant, content));
 			}
 		}
 		

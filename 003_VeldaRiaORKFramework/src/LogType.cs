@@ -78,8 +78,8 @@ namespace VeldaRia.ORKFramework
 		{
 			for (int i = 0; i < ORK.LogTypes.Count; i++)
 			{
-				LogType at = ORK.LogTypes.Get(i).ParentType;
-				if (at == this)
+				LogType parent = ORK.LogTypes.Get(i).ParentType;
+				if (parent == this)
 					return true;
 			}
 			return false;

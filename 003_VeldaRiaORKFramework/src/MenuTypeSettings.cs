@@ -322,17 +322,17 @@ namespace VeldaRia.ORKFramework
 
 
 			//ensure valid current type
-			bool newType = false;
+			bool keepCurrent = false;
 			// The current type is kept only if the rebuilt list still holds that same instance.
 			if (this.currentType != null) {
 				for (int i = 0; i < this.types.Count; i++) {
 					if (this.types[i] == this.currentType) {
-						newType = true;
+						keepCurrent = true;
 						break;
 					}
 				}
 			}
-			if (!newType) {
+			if (!keepCurrent) {
 				// Otherwise it falls back to the first entry, which may be the 'All' dummy. On an
 				// empty list it becomes default(V).
 				this.currentType = (this.types.Count > 0 ? this.types[0] : default(V));

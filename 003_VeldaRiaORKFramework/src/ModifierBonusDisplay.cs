@@ -80,7 +80,7 @@ namespace VeldaRia.ORKFramework
 					// The header is written with no attribute separator after it, so the first
 					// attribute entry is placed after the header using the attribute separator,
 					// since the builder is no longer empty.
-					text = (UIText)this.modifierHeader.Current;
+					text = this.modifierHeader.Current;
 					if (text.IsEmpty == false)
 					{
 						text.ReplaceContent(setting);
@@ -97,7 +97,7 @@ namespace VeldaRia.ORKFramework
 						if (info.attackModifier[i].bonus[j] < 0)
 						{
 							// negative change
-							text = (UIText)bonusTexts.negativeChange.Current;
+							text = bonusTexts.negativeChange.Current;
 							if (text.IsEmpty == true)
 								continue;
 							if (b.Length > 0)
@@ -113,7 +113,7 @@ namespace VeldaRia.ORKFramework
 						if (info.attackModifier[i].bonus[j] > 0)
 						{
 							// positive change
-							text = (UIText)bonusTexts.positiveChange.Current;
+							text = bonusTexts.positiveChange.Current;
 							if (text.IsEmpty == true)
 								continue;
 							if (b.Length > 0)
@@ -129,7 +129,7 @@ namespace VeldaRia.ORKFramework
 						if (bonusTexts.showNoValueChange == true)
 						{
 							// no change
-							text = (UIText)bonusTexts.noChange.Current;
+							text = bonusTexts.noChange.Current;
 							if (text.IsEmpty == true)
 								continue;
 							if (b.Length > 0)
@@ -152,7 +152,7 @@ namespace VeldaRia.ORKFramework
 						if (info.attackModifier[i].factor[j] == 0f)
 						{
 							// immunity
-							text = (UIText)bonusTexts.immunity.Current;
+							text = bonusTexts.immunity.Current;
 							if (text.IsEmpty == true)
 								continue;
 							if (b.Length > 0)
@@ -168,7 +168,7 @@ namespace VeldaRia.ORKFramework
 						if (info.attackModifier[i].factor[j] != 1)
 						{
 							// factor
-							text = (UIText)bonusTexts.factorValue.Current;
+							text = bonusTexts.factorValue.Current;
 							if (text.IsEmpty == true)
 								continue;
 							if (b.Length > 0)
@@ -187,7 +187,7 @@ namespace VeldaRia.ORKFramework
 			if (b.Length > 0)
 			{
 				// insert info text
-				UIText infoText = (UIText)this.infoText.Current;
+				UIText infoText = this.infoText.Current;
 				if (infoText.IsEmpty == false)
 				{
 					b.Insert(0, infoText.Text);
@@ -220,7 +220,7 @@ namespace VeldaRia.ORKFramework
 							b.Append("\n");
 						}
 					}
-					text = (UIText)this.modifierHeader.Current;
+					text = this.modifierHeader.Current;
 					if (text.IsEmpty == false)
 					{
 						text.ReplaceContent(setting);
@@ -232,7 +232,7 @@ namespace VeldaRia.ORKFramework
 						if (info.defenceModifier[i].bonus[j] < 0)
 						{
 							// negative change
-							text = (UIText)bonusTexts.negativeChange.Current;
+							text = bonusTexts.negativeChange.Current;
 							if (text.IsEmpty == true)
 								continue;
 							if (b.Length > 0)
@@ -248,7 +248,7 @@ namespace VeldaRia.ORKFramework
 						if (info.defenceModifier[i].bonus[j] > 0)
 						{
 							// positive change
-							text = (UIText)bonusTexts.positiveChange.Current;
+							text = bonusTexts.positiveChange.Current;
 							if (text.IsEmpty == true)
 								continue;
 							if (b.Length > 0)
@@ -264,7 +264,7 @@ namespace VeldaRia.ORKFramework
 						if (bonusTexts.showNoValueChange == true)
 						{
 							// no change
-							text = (UIText)bonusTexts.noChange.Current;
+							text = bonusTexts.noChange.Current;
 							if (text.IsEmpty == true)
 								continue;
 							if (b.Length > 0)
@@ -283,7 +283,7 @@ namespace VeldaRia.ORKFramework
 						if (info.defenceModifier[i].factor[j] == 0f)
 						{
 							// immunity
-							text = (UIText)bonusTexts.immunity.Current;
+							text = bonusTexts.immunity.Current;
 							if (text.IsEmpty == true)
 								continue;
 							if (b.Length > 0)
@@ -297,7 +297,7 @@ namespace VeldaRia.ORKFramework
 						if (info.defenceModifier[i].factor[j] != 1)
 						{
 							// factor
-							text = (UIText)bonusTexts.factorValue.Current;
+							text = bonusTexts.factorValue.Current;
 							if (text.IsEmpty == true)
 								continue;
 							if (b.Length > 0)
@@ -314,7 +314,7 @@ namespace VeldaRia.ORKFramework
 			if (b.Length > 0)
 			{
 				// insert info
-				UIText infoText = (UIText)this.infoText.Current;
+				UIText infoText = this.infoText.Current;
 				if (infoText.IsEmpty == false)
 				{
 					b.Insert(0, infoText.Text);
@@ -437,7 +437,7 @@ namespace VeldaRia.ORKFramework
 		{
 			// <statuspercent> is replaced before <status>, so the shorter code is not matched
 			// inside the longer one.
-			UIText text = (UIText)this.text.Current;
+			UIText text = this.text.Current;
 			text.Replace("<statuspercent>", this.svBonusPercentDisplay.GetPercentText(info));
 			text.Replace("<status>", this.svBonusDisplay.GetValueText(info));
 			// All codes are built even when the text does not use them, so each call runs every
@@ -474,7 +474,7 @@ namespace VeldaRia.ORKFramework
 					{
 						continue;
 					}
-					UIText text = (UIText)bonusTexts.negativeChange.Current;
+					UIText text = bonusTexts.negativeChange.Current;
 					// An empty value text skips only the value line; the percent part below still
 					// runs for this status value.
 					if (text.IsEmpty == false)
@@ -495,7 +495,7 @@ namespace VeldaRia.ORKFramework
 					{
 						continue;
 					}
-					UIText text = (UIText)bonusTexts.positiveChange.Current;
+					UIText text = bonusTexts.positiveChange.Current;
 					if (text.IsEmpty == false)
 					{
 						if (b.Length > 0)
@@ -514,7 +514,7 @@ namespace VeldaRia.ORKFramework
 					{
 						continue;
 					}
-					UIText text = (UIText)bonusTexts.noChange.Current;
+					UIText text = bonusTexts.noChange.Current;
 					if (text.IsEmpty == false)
 					{
 						if (b.Length > 0)
@@ -538,7 +538,7 @@ namespace VeldaRia.ORKFramework
 					{
 						continue;
 					}
-					UIText text = (UIText)bonusPercentTexts.negativeChange.Current;
+					UIText text = bonusPercentTexts.negativeChange.Current;
 					if (text.IsEmpty == true)
 						continue;
 					if (b.Length > 0)
@@ -556,7 +556,7 @@ namespace VeldaRia.ORKFramework
 					{
 						continue;
 					}
-					UIText text = (UIText)bonusPercentTexts.positiveChange.Current;
+					UIText text = bonusPercentTexts.positiveChange.Current;
 					if (text.IsEmpty == true)
 						continue;
 					if (b.Length > 0)
@@ -574,7 +574,7 @@ namespace VeldaRia.ORKFramework
 					{
 						continue;
 					}
-					UIText text = (UIText)bonusPercentTexts.noChange.Current;
+					UIText text = bonusPercentTexts.noChange.Current;
 					if (text.IsEmpty == true)
 						continue;
 					if (b.Length > 0)
@@ -589,7 +589,7 @@ namespace VeldaRia.ORKFramework
 			if (b.Length > 0)
 			{
 				// insert info text
-				UIText infoText = (UIText)this.svCombinedInfoText.Current;
+				UIText infoText = this.svCombinedInfoText.Current;
 				if (infoText.IsEmpty == false)
 				{
 					b.Insert(0, infoText.Text);

@@ -91,16 +91,16 @@ namespace VeldaRia.ORKFramework
 		/// <returns>The bonus instance.</returns>
 		public static ModifierChange[] CreateAttackModifier()
 		{
-			ModifierChange[] sort = new ModifierChange[ORK.AttackModifiers.Count];
+			ModifierChange[] changes = new ModifierChange[ORK.AttackModifiers.Count];
 
-			for (int i = 0; i < sort.Length; i++)
+			for (int i = 0; i < changes.Length; i++)
 			{
 				// Each entry is sized to its modifier's attribute count, which LoadGame and the
 				// modifier bonuses index into.
-				sort[i] = new ModifierChange(ORK.AttackModifiers.Get(i).attribute.Length);
+				changes[i] = new ModifierChange(ORK.AttackModifiers.Get(i).attribute.Length);
 			}
 
-			return sort;
+			return changes;
 		}
 
 		/// <summary>
@@ -109,14 +109,14 @@ namespace VeldaRia.ORKFramework
 		/// <returns>The bonus instance.</returns>
 		public static ModifierChange[] CreateDefenceModifier()
 		{
-			ModifierChange[] sort = new ModifierChange[ORK.DefenceModifiers.Count];
+			ModifierChange[] changes = new ModifierChange[ORK.DefenceModifiers.Count];
 
-			for (int i = 0; i < sort.Length; i++)
+			for (int i = 0; i < changes.Length; i++)
 			{
-				sort[i] = new ModifierChange(ORK.DefenceModifiers.Get(i).attribute.Length);
+				changes[i] = new ModifierChange(ORK.DefenceModifiers.Get(i).attribute.Length);
 			}
 
-			return sort;
+			return changes;
 		}
 		#endregion --- Static ---
 

@@ -551,10 +551,10 @@ namespace VeldaRia.ORKFramework
 				// The grid cell is only consulted when no combatant component was found anywhere
 				// in the hierarchy. For a cell that has occupants, the main occupant stands in for
 				// the object.
-				BattleGridCellComponent c = gameObject.GetComponent<BattleGridCellComponent>();
-				if (c != null && c.HasOccupant)
+				BattleGridCellComponent cell = gameObject.GetComponent<BattleGridCellComponent>();
+				if (cell != null && cell.HasOccupant)
 				{
-					return c.MainOccupant;
+					return cell.MainOccupant;
 				}
 			}
 			return null;
@@ -590,12 +590,12 @@ namespace VeldaRia.ORKFramework
 							// of its occupants.
 							continue;
 						}
-						BattleGridCellComponent c = gameObjects[i].GetComponent<BattleGridCellComponent>();
-						if (c != null && !c.IsEmpty)
+						BattleGridCellComponent cell = gameObjects[i].GetComponent<BattleGridCellComponent>();
+						if (cell != null && !cell.IsEmpty)
 						{
 							// The cell appends directly into the result list. The same combatant
 							// may appear more than once if several objects resolve to it.
-							c.GetCombatants(ref combatants, null);
+							cell.GetCombatants(ref combatants, null);
 						}
 					}
 				}
@@ -627,10 +627,10 @@ namespace VeldaRia.ORKFramework
 						{
 							return component.Combatant;
 						}
-						BattleGridCellComponent c = gameObjects[i].GetComponent<BattleGridCellComponent>();
-						if (c != null && c.HasOccupant)
+						BattleGridCellComponent cell = gameObjects[i].GetComponent<BattleGridCellComponent>();
+						if (cell != null && cell.HasOccupant)
 						{
-							return c.MainOccupant;
+							return cell.MainOccupant;
 						}
 					}
 				}	
@@ -692,10 +692,10 @@ namespace VeldaRia.ORKFramework
 				}
 				else
 				{
-					BattleGridCellComponent c = ComponentHelper.Get<BattleGridCellComponent>(gameObject, scope);
-					if (c != null && c.HasOccupant)
+					BattleGridCellComponent cell = ComponentHelper.Get<BattleGridCellComponent>(gameObject, scope);
+					if (cell != null && cell.HasOccupant)
 					{
-						return c.MainOccupant;
+						return cell.MainOccupant;
 					}
 				}
 			}

@@ -658,7 +658,7 @@ namespace VeldaRia.ORKFramework
 			// The previous state is captured first so the start and end handling below runs only
 			// when the counter crosses between zero and positive. Nested calls such as +1, +1, -1
 			// fire nothing on the inner steps.
-			bool InBattle = this.InBattle;
+			bool wasInBattle = this.InBattle;
 			// In real-time battles limited to a battle area, the player group is spawned only on
 			// the first entry, when the counter is still 0 and add is positive, and before the
 			// counter changes.
@@ -670,7 +670,7 @@ namespace VeldaRia.ORKFramework
 			// This counter is not clamped here. Any drop to zero or below ends the battle, and
 			// ClearInBattle then sets it back to 0.
 			this.inBattle = this.inBattle + add;
-			if (InBattle != this.InBattle)
+			if (wasInBattle != this.InBattle)
 			{
 				if (this.InBattle == true)
 				{
@@ -806,9 +806,9 @@ namespace VeldaRia.ORKFramework
 		{
 			if (ORK.Battle.IsRealTime() && switchPlayerRealTime == true)
 			{
-				Combatant togo = ORK.Game.ActiveGroup.GetOffsetControllable(
+				Combatant newPlayer = ORK.Game.ActiveGroup.GetOffsetControllable(
 					player, change, onlyBattle, notDead);
-				if (togo != null && togo != player)
+				if (newPlayer != null && newPlayer != player)
 				{
 					// Player action blocks move with control. The old player in an action releases
 					// one block, and the new one, if in an action, takes one.
@@ -816,16 +816,16 @@ namespace VeldaRia.ORKFramework
 					{
 						ORK.Battle.DoPlayerActionsBlock(-1);
 					}
-					if (togo.Actions.ActionState == CombatantActionState.InAction)
+					if (newPlayer.Actions.ActionState == CombatantActionState.InAction)
 					{
 						ORK.Battle.DoPlayerActionsBlock(1);
 					}
 					player.Battle.EndBattleMenu(true);
 					
 					// Moving forward (change > 0) moves the old player back in the group order.
-					ORK.Game.PlayerHandler.SetPlayer(togo, (change > 0));
+					ORK.Game.PlayerHandler.SetPlayer(newPlayer, (change > 0));
 					
-					togo.Actions.ChooseAccess(true, true);
+					newPlayer.Actions.ChooseAccess(true, true);
 				}
 			}
 			else
@@ -846,11 +846,11 @@ namespace VeldaRia.ORKFramework
 		/// <param name="notDead">If set to <c>true</c> not dead.</param>
 		public virtual void SwitchMember(int change, Combatant player, bool onlyBattle, bool notDead)
 		{
-			Combatant togo = ORK.Game.ActiveGroup.GetOffsetControllable(
+			Combatant newPlayer = ORK.Game.ActiveGroup.GetOffsetControllable(
 				player, change, onlyBattle, notDead);
-			if (togo != null && togo != player)
+			if (newPlayer != null && newPlayer != player)
 			{
-				this.DoSwitchMember(player, togo, (change > 0));
+				this.DoSwitchMember(player, newPlayer, (change > 0));
 			}
 		}
 		
@@ -896,14 +896,14 @@ namespace VeldaRia.ORKFramework
 					if (player != null)
 					{
 						// target selection
-						bool siDisplayed = (ORK.Menu.AnyMenu == true || ORK.Menu.AnyShop == true ||
+						bool uiControlled = (ORK.Menu.AnyMenu == true || ORK.Menu.AnyShop == true ||
 							ORK.Battle.MenuActive);
 						if (ORK.TargetSettings.groupTargetSelection.Length > 0)
 						{
 							for (int i = 0; i < ORK.TargetSettings.groupTargetSelection.Length; i++)
 							{
 								ORK.TargetSettings.groupTargetSelection[i].Tick(
-									player, siDisplayed, i, player.Group.SelectedTargets);
+									player, uiControlled, i, player.Group.SelectedTargets);
 							}
 						}
 						if (ORK.TargetSettings.individualTargetSelection.Length > 0)
@@ -934,7 +934,7 @@ namespace VeldaRia.ORKFramework
 							for (int i = 0; i < ORK.TargetSettings.individualTargetSelection.Length; i++)
 							{
 								ORK.TargetSettings.individualTargetSelection[i].Tick(
-									user, siDisplayed, i, user.SelectedTargets);
+									user, uiControlled, i, user.SelectedTargets);
 							}
 						}
 						// battle menu level
@@ -1241,13 +1241,13 @@ namespace VeldaRia.ORKFramework
 				if (type != null)
 				{
 					// before last line
-					UIText label = (UIText)type.Settings.beforeLineText.Current;
+					UIText label = type.Settings.beforeLineText.Current;
 					if (label.IsEmpty == false)
 					{
 						text = label.Text + text;
 					}
 					// after last line
-					label = (UIText)type.Settings.afterLineText.Current;
+					label = type.Settings.afterLineText.Current;
 					if (label.IsEmpty == false)
 					{
 						text = text + label.Text;

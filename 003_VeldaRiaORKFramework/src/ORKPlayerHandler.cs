@@ -305,10 +305,10 @@ namespace VeldaRia.ORKFramework
             {
                 if (entry.Key != this.activeID)
                 {
-                    var c = entry.Value.GetMember (combatant);
-                    if (c != null)
+                    var member = entry.Value.GetMember (combatant);
+                    if (member != null)
                     {
-                        return c;
+                        return member;
                     }
                 }
             }
@@ -369,28 +369,28 @@ namespace VeldaRia.ORKFramework
                 bool setScale = false;
                 Vector3 scale = Vector3.one;
 
-                var oldFleader = this.ActiveGroup.FieldLeader;
-                if (oldFleader != null)
+                var oldFieldLeader = this.ActiveGroup.FieldLeader;
+                if (oldFieldLeader != null)
                 {
                     // Only the field leader shows inventory notifications; the flag moves to the
                     // new player below.
-                    oldFleader.Inventory.showNotifications = false;
-                    if (oldFleader.GameObject != null)
+                    oldFieldLeader.Inventory.showNotifications = false;
+                    if (oldFieldLeader.GameObject != null)
                     {
-                        Maki.Game.Interactions.RemoveInteractionControllersFrom (oldFleader.GameObject);
+                        Maki.Game.Interactions.RemoveInteractionControllersFrom (oldFieldLeader.GameObject);
 
                         hasGameObject = true;
                         if (newPlayer.GameObject == null)
                         {
-                            pos = oldFleader.GameObject.transform.position;
-                            rot = oldFleader.GameObject.transform.eulerAngles;
-                            scale = oldFleader.GameObject.transform.localScale;
+                            pos = oldFieldLeader.GameObject.transform.position;
+                            rot = oldFieldLeader.GameObject.transform.eulerAngles;
+                            scale = oldFieldLeader.GameObject.transform.localScale;
 
                             if (ORK.GameControls.switchKeepScale)
                             {
                                 setScale = true;
                             }
-                            oldFleader.Object.DestroyPrefabAccess ();
+                            oldFieldLeader.Object.DestroyPrefabAccess ();
                         }
                     }
                 }
@@ -407,7 +407,7 @@ namespace VeldaRia.ORKFramework
 
                 newPlayer.Inventory.showNotifications = true;
 
-                this.FirePlayerChanged (newPlayer, oldFleader);
+                this.FirePlayerChanged (newPlayer, oldFieldLeader);
             }
         }
         

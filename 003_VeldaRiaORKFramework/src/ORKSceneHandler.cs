@@ -393,13 +393,13 @@ namespace VeldaRia.ORKFramework
 								// If origin is inside the area, the target itself is clamped to
 								// the area's edge; if origin is outside, the area point nearest
 								// origin is used instead.
-								Vector3 closetPoint = this.moveAIArea[i].IsWithin(origin) ? minPoint : origin;
-								this.moveAIArea[i].ClosestPoint(ref closetPoint);
-								float distance = Vector3.Distance(origin, closetPoint);
+								Vector3 closestPoint = this.moveAIArea[i].IsWithin(origin) ? minPoint : origin;
+								this.moveAIArea[i].ClosestPoint(ref closestPoint);
+								float distance = Vector3.Distance(origin, closestPoint);
 								if (distance < minDistance)
 								{
 									minDistance = distance;
-									minPoint = closetPoint;
+									minPoint = closestPoint;
 								}
 							}
 						}
@@ -428,13 +428,13 @@ namespace VeldaRia.ORKFramework
 						}
 						else
 						{
-							Vector3 closetPoint = this.moveAIArea[i].IsWithin(origin) ? point : origin;
-							this.moveAIArea[i].ClosestPoint(ref closetPoint);
-							float distance = Vector3.Distance(origin, closetPoint);
+							Vector3 closestPoint = this.moveAIArea[i].IsWithin(origin) ? point : origin;
+							this.moveAIArea[i].ClosestPoint(ref closestPoint);
+							float distance = Vector3.Distance(origin, closestPoint);
 							if (distance < minDistance)
 							{
 								minDistance = distance;
-								minPoint = closetPoint;
+								minPoint = closestPoint;
 							}
 						}
 					}
@@ -1268,12 +1268,12 @@ namespace VeldaRia.ORKFramework
 					SaveOption.Game == ORK.SaveGameSettings.battlesSaveOption ||
 					ORK.SaveGameSettings.saveSpawnedCombatants != CombatantSaveOption.None)
 				{
-					DataObject remove = data.GetFile("globalScene");
-					if (remove != null)
+					DataObject globalSceneData = data.GetFile("globalScene");
+					if (globalSceneData != null)
 					{
 						// The global scene is replaced only if present in the save; otherwise the
 						// instance cleared by Clear() is kept.
-						this.globalScene = new ORKSceneData(remove);
+						this.globalScene = new ORKSceneData(globalSceneData);
 					}
 					
 					DataObject[] sceneData = data.GetFileArray("scenes");

@@ -51,9 +51,9 @@ namespace VeldaRia.ORKFramework
 				// create new cost setting
 				CostSetting cs = new CostSetting();
 				cs.type = CostType.Item;
-				var s = new CurrencyItemSelection();
-				s.currency.SetAsset(ORK.Currencies.GetAsset(0));
-				cs.item = new ItemGain<GameObjectSelection>(s);
+				var item = new CurrencyItemSelection();
+				item.currency.SetAsset(ORK.Currencies.GetAsset(0));
+				cs.item = new ItemGain<GameObjectSelection>(item);
 				cs.item.quantityValue.SetData(priceData);
 				// The array may be null, so it is replaced with an empty one before it is resized.
 				if (this.cost == null)
@@ -102,10 +102,10 @@ namespace VeldaRia.ORKFramework
 			var shortcuts = new List<IShortcut>();
 			for (int i = 0; i < this.cost.Length; i++)
 			{
-				var sc = this.cost[i].CreateShortcut(call);
-				if (sc != null)
+				var shortcut = this.cost[i].CreateShortcut(call);
+				if (shortcut != null)
 				{
-					shortcuts.Add(sc);
+					shortcuts.Add(shortcut);
 				}
 			}
 			return shortcuts;

@@ -754,7 +754,7 @@ namespace VeldaRia.ORKFramework
 		{
 			// The text starts with the quest's own text and then goes through the non-inactive
 			// tasks in dictionary order; a replacing task drops everything gathered before it.
-			string questText = (string)this.setting.text.Current;
+			string questText = this.setting.text.Current;
 			foreach(KeyValuePair<QuestTaskSetting, QuestTask> keyValue in this.tasks)
 			{
 				// Finished and failed tasks still add to the text, because only inactive tasks are
@@ -763,7 +763,7 @@ namespace VeldaRia.ORKFramework
 				{
 					if(keyValue.Value.Setting.replaceTexts)
 					{
-						questText = (string)keyValue.Value.Setting.text.Current;
+						questText = keyValue.Value.Setting.text.Current;
 					}
 					else
 					{

@@ -300,12 +300,12 @@ namespace VeldaRia.ORKFramework
 		/// <param name="quest">Quest.</param>
 		public bool CanAddQuest(QuestSetting quest)
 		{
-			Quest dq = null;
-			if (this.quests.TryGetValue(quest, out dq))
+			Quest playerQuest = null;
+			if (this.quests.TryGetValue(quest, out playerQuest))
 			{
 				// An existing quest can only be added again when its setting is repeatable and it
 				// is finished; a failed or active one blocks re-adding.
-				return (dq.Setting.repeatable && dq.IsFinished());
+				return (playerQuest.Setting.repeatable && playerQuest.IsFinished());
 			}
 			return true;
 		}
@@ -321,10 +321,10 @@ namespace VeldaRia.ORKFramework
 			// a null key.
 			if (quest != null)
 			{
-				Quest dq = null;
-				if (this.quests.TryGetValue(quest, out dq))
+				Quest playerQuest = null;
+				if (this.quests.TryGetValue(quest, out playerQuest))
 				{
-					return dq;
+					return playerQuest;
 				}
 			}
 			return null;
@@ -363,56 +363,56 @@ namespace VeldaRia.ORKFramework
 			    (ignoreRequirements ||
 			    quest.CheckConditions(leader)))
 			{
-				var nq = new Quest(quest, true, false, false, false);
+				var newQuest = new Quest(quest, true, false, false, false);
 				
 				// addedQuests remembers every quest ever added, so a repeat add gets the each-add
 				// new-content mark and only the first add gets the first-add mark.
 				if (this.addedQuests.Contains(quest))
 				{
-					MarkNewContent.Quests.MarkEachAdd(nq);
+					MarkNewContent.Quests.MarkEachAdd(newQuest);
 				}
 				else
 				{
 					this.addedQuests.Add(quest);
-					MarkNewContent.Quests.MarkFirstAdd(nq);
+					MarkNewContent.Quests.MarkFirstAdd(newQuest);
 				}
 				
 				// Indexer assignment replaces the finished instance of a repeatable quest rather
 				// than throwing on the duplicate key.
-				this.quests[quest] = nq;
+				this.quests[quest] = newQuest;
 				
 				if (showNotification)
 				{
-					nq.Notifications.questAdded.Show(nq);
+					newQuest.Notifications.questAdded.Show(newQuest);
 				}
 				if (showConsole && ORK.ConsoleSettings.displayQuests)
 				{
 					// Console text falls back from the quest's own text, to its type's text, to
 					// the global text.
-					if (nq.Setting.ownConsoleAdd)
+					if (newQuest.Setting.ownConsoleAdd)
 					{
-						nq.Setting.addQuest.PrintNoRange(leader, nq);
+						newQuest.Setting.addQuest.PrintNoRange(leader, newQuest);
 					}
-					else if (nq.Setting.TypeData != null && nq.Setting.TypeData.ownConsoleAdd)
+					else if (newQuest.Setting.TypeData != null && newQuest.Setting.TypeData.ownConsoleAdd)
 					{
-						nq.Setting.TypeData.addQuest.PrintNoRange(leader, nq);
+						newQuest.Setting.TypeData.addQuest.PrintNoRange(leader, newQuest);
 					}
 					else
 					{
-						ORK.ConsoleSettings.addQuest.PrintNoRange(leader, nq);
+						ORK.ConsoleSettings.addQuest.PrintNoRange(leader, newQuest);
 					}
 				}
 				
 				// Initial checks run before SetActive so the quest starts from its checked state
 				// when it becomes active.
-				nq.InitialChecks(true, true);
-				nq.SetActive(leader, showNotification, showConsole);
+				newQuest.InitialChecks(true, true);
+				newQuest.SetActive(leader, showNotification, showConsole);
 				
-				for(int n = 0; n < nq.Setting.addLogText.Length; n++)
+				for(int n = 0; n < newQuest.Setting.addLogText.Length; n++)
 				{
-					if (nq.Setting.addLogText[n].StoredAsset != null)
+					if (newQuest.Setting.addLogText[n].StoredAsset != null)
 					{
-						ORK.Game.Logs.LearnText(nq.Setting.addLogText[n].StoredAsset.Settings, showNotification, showConsole);
+						ORK.Game.Logs.LearnText(newQuest.Setting.addLogText[n].StoredAsset.Settings, showNotification, showConsole);
 					}
 				}
 				
@@ -430,36 +430,36 @@ namespace VeldaRia.ORKFramework
 		/// <param name="showConsole">Show console log text.</param>
 		public void RemoveQuest(QuestSetting quest, bool showConsole)
 		{
-			Quest rq = null;
-			if (this.quests.TryGetValue(quest, out rq))
+			Quest playerQuest = null;
+			if (this.quests.TryGetValue(quest, out playerQuest))
 			{
 				var leader = ORK.Game.ActiveGroup.Leader;
 				// Removed from the dictionary before QuestInactivated, so the active-list update
 				// and marker rebuild no longer see it.
 				this.quests.Remove(quest);
-				rq.Unregister(leader);
+				playerQuest.Unregister(leader);
 				
 				if (showConsole && ORK.ConsoleSettings.displayQuests)
 				{
-					if (rq.Setting.ownConsoleRemove)
+					if (playerQuest.Setting.ownConsoleRemove)
 					{
-						rq.Setting.removeQuest.PrintNoRange(leader, rq);
+						playerQuest.Setting.removeQuest.PrintNoRange(leader, playerQuest);
 					}
-					else if (rq.Setting.TypeData != null && rq.Setting.TypeData.ownConsoleRemove)
+					else if (playerQuest.Setting.TypeData != null && playerQuest.Setting.TypeData.ownConsoleRemove)
 					{
-						rq.Setting.TypeData.removeQuest.PrintNoRange(leader, rq);
+						playerQuest.Setting.TypeData.removeQuest.PrintNoRange(leader, playerQuest);
 					}
 					else
 					{
-						ORK.ConsoleSettings.removeQuest.PrintNoRange(leader, rq);
+						ORK.ConsoleSettings.removeQuest.PrintNoRange(leader, playerQuest);
 					}
 				}
 				
 				// QuestInactivated already marks the data changed, so the else branch only covers
 				// quests that were not active.
-				if (rq.IsActive())
+				if (playerQuest.IsActive())
 				{
-					this.QuestInactivated(rq);
+					this.QuestInactivated(playerQuest);
 				}
 				else
 				{
@@ -906,10 +906,10 @@ namespace VeldaRia.ORKFramework
 		/// <param name="task">Task.</param>
 		public Texture GetTaskIcon(QuestTaskSetting task)
 		{
-			var pt = this.GetTask(task);
-			if (pt != null)
+			var playerTask = this.GetTask(task);
+			if (playerTask != null)
 			{
-				return pt.GetIconTexture();
+				return playerTask.GetIconTexture();
 			}
 			return task.GetIconTexture();
 		}
@@ -953,15 +953,15 @@ namespace VeldaRia.ORKFramework
 		/// <returns>Savegame class object (DataObject).</returns>
 		public DataObject SaveGame()
 		{
-			var d = new DataObject();
+			var data = new DataObject();
 			
-			var qs = new Dictionary<string, DataObject>();
+			var questData = new Dictionary<string, DataObject>();
 			foreach (var quest in this.quests)
 			{
 				// Quests are keyed by setting GUID; Add would throw if two settings shared a GUID.
-				qs.Add(quest.Key.GUID, quest.Value.SaveGame());
+				questData.Add(quest.Key.GUID, quest.Value.SaveGame());
 			}
-			d.SetData(qs, typeof(DataObject));
+			data.SetData(questData, typeof(DataObject));
 			
 			// The key is only written when there are entries; LoadGame accepts a missing key.
 			if (this.addedQuests.Count > 0)
@@ -971,10 +971,10 @@ namespace VeldaRia.ORKFramework
 				{
 					guids[n] = this.addedQuests[n].GUID;
 				}
-				d.Set("addedQuests", guids);
+				data.Set("addedQuests", guids);
 			}
 			
-			return d;
+			return data;
 		}
 		
 		/// <summary>
@@ -994,28 +994,28 @@ namespace VeldaRia.ORKFramework
 				{
 					for(int n = 0; n < guids.Length; n++)
 					{
-						var q = ORK.Quests.Get(guids[n]);
+						var quest = ORK.Quests.Get(guids[n]);
 						// GUIDs no longer found in the settings are dropped silently.
-						if (q != null)
+						if (quest != null)
 						{
-							this.addedQuests.Add(q);
+							this.addedQuests.Add(quest);
 						}
 					}
 				}
 				
-				var qs = data.GetData<DataObject>(typeof(DataObject));
-				if (qs != null && qs.Count > 0)
+				var questData = data.GetData<DataObject>(typeof(DataObject));
+				if (questData != null && questData.Count > 0)
 				{
-					foreach(var q in qs)
+					foreach(var entry in questData)
 					{
-						var nq = ORK.Quests.Get(q.Key);
-						if (nq != null)
+						var quest = ORK.Quests.Get(entry.Key);
+						if (quest != null)
 						{
-							this.quests.Add(nq, new Quest(nq, q.Value));
+							this.quests.Add(quest, new Quest(quest, entry.Value));
 							// backup for missing added quests
-							if (!this.addedQuests.Contains(nq))
+							if (!this.addedQuests.Contains(quest))
 							{
-								this.addedQuests.Add(nq);
+								this.addedQuests.Add(quest);
 							}
 						}
 					}

@@ -1111,15 +1111,15 @@ namespace VeldaRia.ORKFramework
 						this.enemyKill[i]++;
 						if (this.isFinishRequirement) {
 							if (last != this.enemyKill[i]) {
-								IContent fa = null;
+								IContent content = null;
 								// The notification shows the combatant type or the single
 								// combatant; it can be null when neither is set.
 								if (this.setting.enemyKill[i].useCombatantType) {
-									fa = this.setting.enemyKill[i].CombatantType;
+									content = this.setting.enemyKill[i].CombatantType;
 								} else if (this.setting.enemyKill[i].combatant.StoredAsset != null) {
-									fa = this.setting.enemyKill[i].combatant.StoredAsset.Settings;
+									content = this.setting.enemyKill[i].combatant.StoredAsset.Settings;
 								}
-								this.task.quest.Notifications.enemyRequirement.Show(fa,
+								this.task.quest.Notifications.enemyRequirement.Show(content,
 									this.enemyKill[i], this.setting.enemyKill[i].quantity,
 									this.task, this.task.quest);
 							}
@@ -1153,13 +1153,13 @@ namespace VeldaRia.ORKFramework
 						}
 						if (this.isFinishRequirement) {
 							if (last != this.enemyKill[i]) {
-								IContent fa = null;
+								IContent content = null;
 								if (this.setting.enemyKill[i].useCombatantType) {
-									fa = this.setting.enemyKill[i].CombatantType;
+									content = this.setting.enemyKill[i].CombatantType;
 								} else if (this.setting.enemyKill[i].combatant.StoredAsset != null) {
-									fa = this.setting.enemyKill[i].combatant.StoredAsset.Settings;
+									content = this.setting.enemyKill[i].combatant.StoredAsset.Settings;
 								}
-								this.task.quest.Notifications.enemyRequirement.Show(fa,
+								this.task.quest.Notifications.enemyRequirement.Show(content,
 									this.enemyKill[i], this.setting.enemyKill[i].quantity,
 									this.task, this.task.quest);
 							}
@@ -1248,40 +1248,40 @@ namespace VeldaRia.ORKFramework
 				this.Init();
 
 				if (data != null) {
-					bool[] ft = null;
-					data.Get("finishedTask", out ft);
+					bool[] savedFinished = null;
+					data.Get("finishedTask", out savedFinished);
 					// Same length: the loaded array is used as it is. Otherwise the overlap is
 					// copied: saved [1,2,3] into a length-2 array gives [1,2], and saved [1] into
 					// length 3 gives [1,0,0].
-					if (ft.Length == this.finishedTask.Length) {
-						this.finishedTask = ft;
+					if (savedFinished.Length == this.finishedTask.Length) {
+						this.finishedTask = savedFinished;
 					} else {
-						Array.Copy(ft, this.finishedTask, Mathf.Min(ft.Length, this.finishedTask.Length));
+						Array.Copy(savedFinished, this.finishedTask, Mathf.Min(savedFinished.Length, this.finishedTask.Length));
 					}
 
-					int[] it = null;
-					data.Get("item", out it);
-					if (it.Length == this.item.Length) {
-						this.item = it;
+					int[] savedCounts = null;
+					data.Get("item", out savedCounts);
+					if (savedCounts.Length == this.item.Length) {
+						this.item = savedCounts;
 					} else {
-						Array.Copy(it, this.item, Mathf.Min(it.Length, this.item.Length));
+						Array.Copy(savedCounts, this.item, Mathf.Min(savedCounts.Length, this.item.Length));
 					}
 
 					// Cleared for reuse with the next key.
-					it = null;
-					data.Get("enemyKill", out it);
-					if (it.Length == this.enemyKill.Length) {
-						this.enemyKill = it;
+					savedCounts = null;
+					data.Get("enemyKill", out savedCounts);
+					if (savedCounts.Length == this.enemyKill.Length) {
+						this.enemyKill = savedCounts;
 					} else {
-						Array.Copy(it, this.enemyKill, Mathf.Min(it.Length, this.enemyKill.Length));
+						Array.Copy(savedCounts, this.enemyKill, Mathf.Min(savedCounts.Length, this.enemyKill.Length));
 					}
 
-					it = null;
-					data.Get("count", out it);
-					if (it.Length == this.count.Length) {
-						this.count = it;
+					savedCounts = null;
+					data.Get("count", out savedCounts);
+					if (savedCounts.Length == this.count.Length) {
+						this.count = savedCounts;
 					} else {
-						Array.Copy(it, this.count, Mathf.Min(it.Length, this.count.Length));
+						Array.Copy(savedCounts, this.count, Mathf.Min(savedCounts.Length, this.count.Length));
 					}
 				}
 			}

@@ -48,12 +48,12 @@ namespace VeldaRia.ORKFramework
 				return content;
 			}
 
-			UIFloatInputContent content2 = this.CreateContent<UIFloatInputContent>();
+			UIFloatInputContent floatContent = this.CreateContent<UIFloatInputContent>();
 			// The float path keeps the exact chance and uses the formatting string for the
 			// displayed values.
-			content2.InitValue(ORK.Game.RandomBattleChance, 0, this.maxRandomBattleChance.GetValue(call), this.valueChange.GetValue(call));
-			content2.Formatting = this.formatting.GetValue(call);
-			return content2;
+			floatContent.InitValue(ORK.Game.RandomBattleChance, 0, this.maxRandomBattleChance.GetValue(call), this.valueChange.GetValue(call));
+			floatContent.Formatting = this.formatting.GetValue(call);
+			return floatContent;
 		}
 
 		/// <summary>

@@ -179,15 +179,15 @@ namespace VeldaRia.ORKFramework
 						// percent bonus.
 						if (ValueSetter.Value == set)
 						{
-							var money = new StatusValueRandomBonusType();
-							money.SetData(files[i]);
-							bonus.Add(Create(money));
+							var svBonus = new StatusValueRandomBonusType();
+							svBonus.SetData(files[i]);
+							bonus.Add(Create(svBonus));
 						}
 						else
 						{
-							var money = new StatusValuePercentRandomBonusType();
-							money.SetData(files[i]);
-							bonus.Add(Create(money));
+							var svBonus = new StatusValuePercentRandomBonusType();
+							svBonus.SetData(files[i]);
+							bonus.Add(Create(svBonus));
 						}
 					}
 					if (bonus.Count > 0)
@@ -219,9 +219,9 @@ namespace VeldaRia.ORKFramework
 					var bonus = new List<RandomStatusBonusSelection>();
 					for (int i = 0; i < files.Length; i++)
 					{
-						var amb = new AttackModifierRandomBonusType();
-						amb.SetData(files[i]);
-						bonus.Add(Create(amb));
+						var attackModifierBonus = new AttackModifierRandomBonusType();
+						attackModifierBonus.SetData(files[i]);
+						bonus.Add(Create(attackModifierBonus));
 					}
 					if (bonus.Count > 0)
 					{
@@ -250,9 +250,9 @@ namespace VeldaRia.ORKFramework
 					var bonus = new List<RandomStatusBonusSelection>();
 					for (int i = 0; i < files.Length; i++)
 					{
-						var amb = new DefenceModifierRandomBonusType();
-						amb.SetData(files[i]);
-						bonus.Add(Create(amb));
+						var defenceModifierBonus = new DefenceModifierRandomBonusType();
+						defenceModifierBonus.SetData(files[i]);
+						bonus.Add(Create(defenceModifierBonus));
 					}
 					if (bonus.Count > 0)
 					{

@@ -81,7 +81,7 @@ namespace VeldaRia.ORKFramework
 		/// </summary>
 		public virtual float GetTime(IDataCall call)
 		{
-			return ReuseType.Turn == type || ReuseType.Time == type ? reuseAfter.GetValue(call) : (float)0;
+			return ReuseType.Turn == type || ReuseType.Time == type ? reuseAfter.GetValue(call) : 0;
 		}
 
 		

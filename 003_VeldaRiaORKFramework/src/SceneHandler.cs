@@ -1074,10 +1074,10 @@ namespace VeldaRia.ORKFramework
 				}
 				
 				// store combatant added by added combatant
-				AddCombatant[] acomp = GameObject.FindObjectsOfType<AddCombatant>();
-				for (int i = 0; i < acomp.Length; i ++)
+				AddCombatant[] addCombatants = GameObject.FindObjectsOfType<AddCombatant>();
+				for (int i = 0; i < addCombatants.Length; i ++)
 				{
-					acomp[i].StoreSpawned();
+					addCombatants[i].StoreSpawned();
 				}
 			}
 			

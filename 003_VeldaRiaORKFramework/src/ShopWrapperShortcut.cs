@@ -222,15 +222,15 @@ namespace VeldaRia.ORKFramework
 			}
 			else if (this.IsAIBehaviour)
 			{
-				AIBehaviourShortcut aIB = (AIBehaviourShortcut)this.shortcut;
+				AIBehaviourShortcut aiBehaviour = (AIBehaviourShortcut)this.shortcut;
 				AIBehaviourShortcut other = shortcut as AIBehaviourShortcut;
-				return other != null && aIB.Setting == other.Setting;
+				return other != null && aiBehaviour.Setting == other.Setting;
 			}
 			else if (this.IsAIRuleset)
 			{
-				AIRulesetShortcut aIR = (AIRulesetShortcut)this.shortcut;
+				AIRulesetShortcut aiRuleset = (AIRulesetShortcut)this.shortcut;
 				AIRulesetShortcut other = shortcut as AIRulesetShortcut;
-				return other != null && aIR.Setting == other.Setting;
+				return other != null && aiRuleset.Setting == other.Setting;
 			}
 			else if (this.IsCraftingRecipe)
 			{
@@ -501,7 +501,7 @@ namespace VeldaRia.ORKFramework
 			get
 			{
 				return  this.shortcut is IInventoryShortcut ? 
-					((IPriceShortcut)(IInventoryShortcut)this.shortcut).Sellable : false;
+					this.shortcut.Sellable : false;
 			}
 		}
 
@@ -1033,15 +1033,15 @@ namespace VeldaRia.ORKFramework
 			}
 			else if (this.IsAIBehaviour)
 			{
-				AIBehaviourShortcut aIB = (AIBehaviourShortcut)this.shortcut;
+				AIBehaviourShortcut aiBehaviour = (AIBehaviourShortcut)this.shortcut;
 				// Entries without quantities can be owned only once, so they are offered only
 				// while the character does not have them yet.
-				return (aIB.Setting.useQuantity || combatant.Inventory.AIBehaviours.Contains(aIB.Setting) == false);
+				return (aiBehaviour.Setting.useQuantity || combatant.Inventory.AIBehaviours.Contains(aiBehaviour.Setting) == false);
 			}
 			else if (this.IsAIRuleset)
 			{
-				AIRulesetShortcut aIR = (AIRulesetShortcut)this.shortcut;
-				return (aIR.Setting.useQuantity || combatant.Inventory.AIRulesets.Contains(aIR.Setting) == false);
+				AIRulesetShortcut aiRuleset = (AIRulesetShortcut)this.shortcut;
+				return (aiRuleset.Setting.useQuantity || combatant.Inventory.AIRulesets.Contains(aiRuleset.Setting) == false);
 			}
 			else if (this.IsCraftingRecipe)
 			{

@@ -500,7 +500,7 @@ namespace VeldaRia.ORKFramework
 				// above the configured level matches.
 				return (abilityShortcut != null 
 					&& this.ability.Is(abilityShortcut.Setting)
-					&& !(((AbilityShortcut)shortcut).Level < this.level));
+					&& !(abilityShortcut.Level < this.level));
 			}
 			else if(ShortcutType.Attack == this.type)
 			{

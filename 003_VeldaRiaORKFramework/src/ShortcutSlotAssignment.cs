@@ -45,11 +45,11 @@ namespace VeldaRia.ORKFramework
 		/// <param name="combatant">Combatant.</param>
 		public bool Check(Combatant combatant)
 		{
-			Combatant final = null;
+			Combatant owner = null;
 			// The slot may resolve to another combatant, and the selection is checked against that
 			// one.
-			var shortcut = this.slot.GetShortcut(combatant, out final);
-			return this.shortcut.Check(final, shortcut);
+			var shortcut = this.slot.GetShortcut(combatant, out owner);
+			return this.shortcut.Check(owner, shortcut);
 		}
 
 		#region Operators

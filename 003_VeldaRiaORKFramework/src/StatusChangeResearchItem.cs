@@ -85,7 +85,7 @@ namespace VeldaRia.ORKFramework
 		{
 			// All content getters read the current language entry, so results change with the
 			// active language.
-			return (Sprite) this.languageContent.Current.icon.image.sprite;
+			return this.languageContent.Current.icon.image.sprite;
 		}
 		
 		/// <summary>
@@ -93,7 +93,7 @@ namespace VeldaRia.ORKFramework
 		/// </summary>
 		public override Texture GetIconTexture()
 		{
-			return (Texture) this.languageContent.Current.icon.image.texture;
+			return this.languageContent.Current.icon.image.texture;
 		}
 		
 		/// <summary>

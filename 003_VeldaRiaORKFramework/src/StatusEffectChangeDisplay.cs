@@ -66,7 +66,7 @@ namespace VeldaRia.ORKFramework
             if (statusEffect != null &&
                 (statusEffect.Count > 0 || this.showNoChange))
             {
-                UIText infoText = (UIText)this.infoText.Current;
+                UIText infoText = this.infoText.Current;
                 // The info text seeds the builder, so the first effect gets a separator only when
                 // the info text is not empty.
                 StringBuilder builder = new StringBuilder(infoText.Text);
@@ -78,7 +78,7 @@ namespace VeldaRia.ORKFramework
                     }
                     // The text is fetched again for each effect so each entry starts from the
                     // unreplaced template rather than the previous entry's result.
-                    UIText effectText = (UIText)this.effectText.Current;
+                    UIText effectText = this.effectText.Current;
                     effectText.ReplaceContent(statusEffect[i]);
                     // This overload has no hit chance, so the hit chance placeholders are removed
                     // rather than left visible in the text.
@@ -102,7 +102,7 @@ namespace VeldaRia.ORKFramework
             if (statusEffect != null &&
                 (statusEffect.Count > 0 || this.showNoChange))
             {
-                UIText infoText = (UIText)this.infoText.Current;
+                UIText infoText = this.infoText.Current;
                 StringBuilder builder = new StringBuilder(infoText.Text);
                 for (int i = 0; i < statusEffect.Count; ++i)
                 {
@@ -110,7 +110,7 @@ namespace VeldaRia.ORKFramework
                     {
                         builder.Append(this.lineSeparation ? "\n" : this.separation);
                     }
-                    UIText effectText = (UIText)this.effectText.Current;
+                    UIText effectText = this.effectText.Current;
                     effectText.ReplaceContent(statusEffect[i].Key);
                     // Hit chance uses fixed formats; a value of 45.678 shows as "46", "45.7" and
                     // "45.68" for the three placeholders.

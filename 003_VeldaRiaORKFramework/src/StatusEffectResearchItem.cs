@@ -182,7 +182,7 @@ namespace VeldaRia.ORKFramework
 			
 			if(this.overrideContent.ownIcon)
 			{
-				tex = (Texture) this.overrideContent.icon.Current.image.texture;
+				tex = this.overrideContent.icon.Current.image.texture;
 			}
 			return tex;
 		}
@@ -197,7 +197,7 @@ namespace VeldaRia.ORKFramework
 			
 			if(this.overrideContent.ownIcon)
 			{
-				icon = (Sprite) this.overrideContent.icon.Current.image.sprite;
+				icon = this.overrideContent.icon.Current.image.sprite;
 			}
 			return icon;
 		}

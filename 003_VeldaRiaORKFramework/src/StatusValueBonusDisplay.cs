@@ -58,7 +58,7 @@ namespace VeldaRia.ORKFramework
 					}
 					// Zero values fall through to the no-change branch below, so a value is never
 					// listed twice.
-					UIText text = (UIText)bonusTexts.negativeChange.Current;
+					UIText text = bonusTexts.negativeChange.Current;
 					if (text.IsEmpty == true)
 						continue;
 					// The separator goes in only between entries, so the list neither starts nor
@@ -80,7 +80,7 @@ namespace VeldaRia.ORKFramework
 					{
 						continue;
 					}
-					UIText text = (UIText)bonusTexts.positiveChange.Current;
+					UIText text = bonusTexts.positiveChange.Current;
 					if (text.IsEmpty == true)
 						continue;
 					if (b.Length > 0)
@@ -100,7 +100,7 @@ namespace VeldaRia.ORKFramework
 					{
 						continue;
 					}
-					UIText text = (UIText)bonusTexts.noChange.Current;
+					UIText text = bonusTexts.noChange.Current;
 					if (text.IsEmpty == true)
 						continue;
 					if (b.Length > 0)
@@ -118,7 +118,7 @@ namespace VeldaRia.ORKFramework
 			if (b.Length > 0)
 			{
 				// insert info text
-				UIText infoText = (UIText)this.infoText.Current;
+				UIText infoText = this.infoText.Current;
 				if (infoText.IsEmpty == false)
 				{
 					b.Insert(0, infoText.Text);
@@ -149,7 +149,7 @@ namespace VeldaRia.ORKFramework
 					{
 						continue;
 					}
-					UIText text = (UIText)bonusTexts.negativeChange.Current;
+					UIText text = bonusTexts.negativeChange.Current;
 					if (text.IsEmpty == true)
 						continue;
 					if (b.Length > 0)
@@ -169,7 +169,7 @@ namespace VeldaRia.ORKFramework
 					{
 						continue;
 					}
-					UIText text = (UIText)bonusTexts.positiveChange.Current;
+					UIText text = bonusTexts.positiveChange.Current;
 					if (text.IsEmpty == true)
 						continue;
 					if (b.Length > 0)
@@ -189,7 +189,7 @@ namespace VeldaRia.ORKFramework
 					{
 						continue;
 					}
-					UIText text = (UIText)bonusTexts.noChange.Current;
+					UIText text = bonusTexts.noChange.Current;
 					if (text.IsEmpty == true)
 						continue;
 					if (b.Length > 0)
@@ -205,7 +205,7 @@ namespace VeldaRia.ORKFramework
 			if (b.Length > 0)
 			{
 				// insert info text
-				UIText infoText = (UIText)this.infoText.Current;
+				UIText infoText = this.infoText.Current;
 				if (infoText.IsEmpty == false)
 				{
 					b.Insert(0, infoText.Text);

@@ -147,7 +147,7 @@ namespace VeldaRia.ORKFramework
             if (info != null &&
                 (this.showNoChange || info.HasStatusValueChanges))
             {
-                UIText infoText = (UIText)this.infoText.Current;
+                UIText infoText = this.infoText.Current;
                 StringBuilder builder = new StringBuilder(infoText.Text);
                 // statusValueMin, statusValueMax and combatant.Status are indexed by the same
                 // position, so they must have matching lengths and order.
@@ -165,7 +165,7 @@ namespace VeldaRia.ORKFramework
                         {
                             this.AddTextRange(
                                 builder,
-                                (UIText)this.negativeChangeRange.Current,
+                                this.negativeChangeRange.Current,
                                 combatant.Status[i],
                                 info.statusValueMin[i],
                                 info.statusValueMax[i],
@@ -180,7 +180,7 @@ namespace VeldaRia.ORKFramework
                             // false.
                             this.AddTextRange(
                                 builder,
-                                (UIText)this.positiveChangeRange.Current,
+                                this.positiveChangeRange.Current,
                                 combatant.Status[i],
                                 info.statusValueMin[i],
                                 info.statusValueMax[i],
@@ -200,7 +200,7 @@ namespace VeldaRia.ORKFramework
                         {
                             this.AddText(
                                 builder,
-                                (UIText)this.negativeChange.Current,
+                                this.negativeChange.Current,
                                 combatant.Status[i],
                                 info.statusValueMin[i],
                                 newValue,
@@ -211,7 +211,7 @@ namespace VeldaRia.ORKFramework
                         {
                             this.AddText(
                                 builder,
-                                (UIText)this.positiveChange.Current,
+                                this.positiveChange.Current,
                                 combatant.Status[i],
                                 info.statusValueMin[i],
                                 newValue,
@@ -224,7 +224,7 @@ namespace VeldaRia.ORKFramework
                             // zero here.
                             this.AddText(
                                 builder,
-                                (UIText)this.noChange.Current,
+                                this.noChange.Current,
                                 combatant.Status[i],
                                 0,
                                 newValue,
@@ -266,7 +266,7 @@ namespace VeldaRia.ORKFramework
             }
             // In the bestiary, every placeholder that reveals a current, new, minimum or maximum
             // value is replaced by the unknown text; only the change itself stays visible.
-            string unkownText = (string)ORK.Game.Bestiary.Settings.statusValue.unknownText.Current;
+            string unkownText = ORK.Game.Bestiary.Settings.statusValue.unknownText.Current;
             // Name, type and custom content placeholders are replaced first, before the value
             // placeholders.
             text.ReplaceContent(sv.Setting);
@@ -327,7 +327,7 @@ namespace VeldaRia.ORKFramework
             }
             // As with single changes, the bestiary hides every value except the change range
             // itself.
-            string unkownText = (string)ORK.Game.Bestiary.Settings.statusValue.unknownText.Current;
+            string unkownText = ORK.Game.Bestiary.Settings.statusValue.unknownText.Current;
             text.ReplaceContent(sv.Setting);
             // Only the change ends are swapped above; the new minimum and maximum are shown as
             // given, unswapped.

@@ -68,13 +68,13 @@ namespace VeldaRia.ORKFramework
                 if (this.useAttributeSourceContent && source.attackModifierAttribute != null)
                 {
                     VeldaRia.Makinom.IContent sourceContentObject = (VeldaRia.Makinom.IContent)source.source;
-                    VeldaRia.Makinom.UI.UIContent uIContent = this.attributeSourceContent.GetContent();
+                    VeldaRia.Makinom.UI.UIContent uiContent = this.attributeSourceContent.GetContent();
                     // Status value tags are replaced first, then the source-prefixed tags, then
                     // the attribute-prefixed tags. Each uses its own prefix, so one object's
                     // values don't fill another's tags.
-                    uIContent.ReplaceContent(contentInformation);
-                    uIContent.ReplaceContent(sourceContentObject, "<sourcename>", "<sourceshortname>", "<sourcedescription>", "<sourceicon>", "<sourcetypecustomcontent=", "<sourcetypename>", "<sourcetypeshortname>", "<sourcetypedescription>", "<sourcetypeicon>", "<sourcetypecustomcontent=");
-                    uIContent.ReplaceContent(source.attackModifierAttribute, "<attributename>", "<attributeshortname>", "<attributedescription>", "<attributeicon>", "<attributetypecustomcontent=", "<attributetypename>", "<attributetypeshortname>", "<attributetypedescription>", "<attributetypeicon>", "<attributetypecustomcontent=");
+                    uiContent.ReplaceContent(contentInformation);
+                    uiContent.ReplaceContent(sourceContentObject, "<sourcename>", "<sourceshortname>", "<sourcedescription>", "<sourceicon>", "<sourcetypecustomcontent=", "<sourcetypename>", "<sourcetypeshortname>", "<sourcetypedescription>", "<sourcetypeicon>", "<sourcetypecustomcontent=");
+                    uiContent.ReplaceContent(source.attackModifierAttribute, "<attributename>", "<attributeshortname>", "<attributedescription>", "<attributeicon>", "<attributetypecustomcontent=", "<attributetypename>", "<attributetypeshortname>", "<attributetypedescription>", "<attributetypeicon>", "<attributetypecustomcontent=");
                     VeldaRia.Makinom.IContent mainIconContent = null;
                     // Defined leaves mainIconContent null, keeping the icon defined in
                     // attributeSourceContent.
@@ -92,28 +92,27 @@ namespace VeldaRia.ORKFramework
                     }
                     if (mainIconContent != null)
                     {
-                        UnityEngine.Sprite n = mainIconContent.GetIconSprite();
+                        UnityEngine.Sprite sprite = mainIconContent.GetIconSprite();
                         // Sprite and texture are set independently; a missing one leaves the
                         // defined value in place rather than clearing it.
-                        if (n != null)
+                        if (sprite != null)
                         {
-                            uIContent.mainContent.sprite = n;
+                            uiContent.mainContent.sprite = sprite;
                         }
                         UnityEngine.Texture texture = mainIconContent.GetIconTexture();
                         if (texture != null)
                         {
-                            uIContent.mainContent.texture = texture;
+                            uiContent.mainContent.texture = texture;
                         }
                     }
-                    UIContent result = uIContent;
-                    return result;
+                    return uiContent;
                 }
                 if (this.useSourceContent)
                 {
                     VeldaRia.Makinom.IContent sourceContentObject = (VeldaRia.Makinom.IContent)source.source;
-                    VeldaRia.Makinom.UI.UIContent uIContent = this.sourceContent.GetContent();
-                    uIContent.ReplaceContent(contentInformation);
-                    uIContent.ReplaceContent(sourceContentObject, "<sourcename>", "<sourceshortname>", "<sourcedescription>", "<sourceicon>", "<sourcetypecustomcontent=", "<sourcetypename>", "<sourcetypeshortname>", "<sourcetypedescription>", "<sourcetypeicon>", "<sourcetypecustomcontent=");
+                    VeldaRia.Makinom.UI.UIContent uiContent = this.sourceContent.GetContent();
+                    uiContent.ReplaceContent(contentInformation);
+                    uiContent.ReplaceContent(sourceContentObject, "<sourcename>", "<sourceshortname>", "<sourcedescription>", "<sourceicon>", "<sourcetypecustomcontent=", "<sourcetypename>", "<sourcetypeshortname>", "<sourcetypedescription>", "<sourcetypeicon>", "<sourcetypecustomcontent=");
                     VeldaRia.Makinom.IContent mainIconContent = null;
                     // Defined leaves mainIconContent null, keeping the icon defined in
                     // sourceContent.
@@ -127,19 +126,18 @@ namespace VeldaRia.ORKFramework
                     }
                     if (mainIconContent != null)
                     {
-                        UnityEngine.Sprite n = mainIconContent.GetIconSprite();
-                        if (n != null)
+                        UnityEngine.Sprite sprite = mainIconContent.GetIconSprite();
+                        if (sprite != null)
                         {
-                            uIContent.mainContent.sprite = n;
+                            uiContent.mainContent.sprite = sprite;
                         }
                         UnityEngine.Texture texture = mainIconContent.GetIconTexture();
                         if (texture != null)
                         {
-                            uIContent.mainContent.texture = texture;
+                            uiContent.mainContent.texture = texture;
                         }
                     }
-                    UIContent result = uIContent;
-                    return result;
+                    return uiContent;
                 }
             }
             // Plain content is used when no source content applies or its flag is off.
@@ -149,10 +147,10 @@ namespace VeldaRia.ORKFramework
             // acts as the fallback.
             if (this.useContentIcon && contentInformation != null && u.mainContent != null)
             {
-                UnityEngine.Sprite n = contentInformation.GetIconSprite();
-                if (n != null)
+                UnityEngine.Sprite sprite = contentInformation.GetIconSprite();
+                if (sprite != null)
                 {
-                    u.mainContent.sprite = n;
+                    u.mainContent.sprite = sprite;
                 }
                 UnityEngine.Texture texture = contentInformation.GetIconTexture();
                 if (texture != null)

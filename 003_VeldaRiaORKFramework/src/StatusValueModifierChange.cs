@@ -96,7 +96,7 @@ namespace VeldaRia.ORKFramework
 			{
 				// Collects the modifier settings already defined here, so effects may only add
 				// modifiers not yet set by this change.
-				HashSet<AttackModifierSetting> findex = new HashSet<AttackModifierSetting>();
+				HashSet<AttackModifierSetting> definedModifiers = new HashSet<AttackModifierSetting>();
 				for (int n = 0; n < this.attackModifier.Length; n++)
 				{
 					if (this.attackModifier[n].Is(modifier, attributeID))
@@ -107,11 +107,11 @@ namespace VeldaRia.ORKFramework
 					// modifier.
 					if (this.attackModifier[n].modifier.StoredAsset != null)
 					{
-						findex.Add(this.attackModifier[n].modifier.StoredAsset.Settings);
+						definedModifiers.Add(this.attackModifier[n].modifier.StoredAsset.Settings);
 					}
 				}
 				// add only: add if modifier has not been set yet
-				return user.Status.ContainsEffectAttackModifier(modifier, attributeID, findex);
+				return user.Status.ContainsEffectAttackModifier(modifier, attributeID, definedModifiers);
 			}
 			else
 			{

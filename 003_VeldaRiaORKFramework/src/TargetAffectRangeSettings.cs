@@ -215,17 +215,17 @@ namespace VeldaRia.ORKFramework
 					{
 						// Each target gets its own range, chosen by conditions against that target
 						// and measured from it.
-						var arr = this.GetConditionalRangeInternal(user, targets[i], variableSource)
+						var inRange = this.GetConditionalRangeInternal(user, targets[i], variableSource)
 							.GetTargets(targets[i], user, Consider.No, isDead, (user.Battle.InBattle ? Consider.Yes : Consider.Ignore));
-						for (var j = 0; j < arr.Count; ++j)
+						for (var j = 0; j < inRange.Count; ++j)
 						{
 							// Contains skips duplicates, and canTarget filters only added
 							// combatants, so chosen targets stay. For example, targets [A, B],
 							// where A's range finds [A, C] and B's finds [C, D], give [A, B, C, D]
 							// when C and D pass canTarget.
-							if (!rangeTargets.Contains(arr[j]) && canTarget(user, arr[j]))
+							if (!rangeTargets.Contains(inRange[j]) && canTarget(user, inRange[j]))
 							{
-								rangeTargets.Add(arr[j]);
+								rangeTargets.Add(inRange[j]);
 							}
 						}
 					}

@@ -294,7 +294,7 @@ namespace VeldaRia.ORKFramework
 							{
 								// The separation text is read for every appended target, so it
 								// follows the current language.
-								UIText separatorText = (UIText)this.targetSeparation.Current;
+								UIText separatorText = this.targetSeparation.Current;
 								targets.Add(target, separatorText.Text);
 							}
 						}

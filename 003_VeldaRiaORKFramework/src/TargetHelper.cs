@@ -553,10 +553,10 @@ namespace VeldaRia.ORKFramework
 				// through to the user's own position.
 				if (list.Count > 0)
 				{
-					Combatant ai = list[UnityWrapper.Range(0, list.Count)];
-					if (ai != null && ai.GameObject != null)
+					Combatant target = list[UnityWrapper.Range(0, list.Count)];
+					if (target != null && target.GameObject != null)
 					{
-						return ai.GameObject.transform.position;
+						return target.GameObject.transform.position;
 					}
 				}
 			}

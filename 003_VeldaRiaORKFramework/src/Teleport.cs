@@ -85,17 +85,17 @@ namespace VeldaRia.ORKFramework
 		// Creates a new SceneChanger object and starts the scene change straight away.
 		public void Use()
 		{
-			SceneChanger c = new GameObject().AddComponent<SceneChanger>();
-			if (c != null)
+			SceneChanger sceneChanger = new GameObject().AddComponent<SceneChanger>();
+			if (sceneChanger != null)
 			{
 				// Range(0, Length) selects one of the targets at random; with three targets the
 				// index is 0, 1 or 2. The leader must exist.
-				c.Target = target[UnityWrapper.Range(0, this.target.Length)].Create(ORK.Game.ActiveGroup.Leader.Call);
+				sceneChanger.Target = target[UnityWrapper.Range(0, this.target.Length)].Create(ORK.Game.ActiveGroup.Leader.Call);
 				// Both fade fields are copied so the changer decides between its own fade and the
 				// default one.
-				c.settings.ownScreenFade = this.ownScreenFade;
-				c.settings.screenFade = this.screenFade;
-				c.StartInteraction(null);
+				sceneChanger.settings.ownScreenFade = this.ownScreenFade;
+				sceneChanger.settings.screenFade = this.screenFade;
+				sceneChanger.StartInteraction(null);
 			}
 		}
 		

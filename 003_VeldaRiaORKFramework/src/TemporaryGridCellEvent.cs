@@ -161,15 +161,15 @@ namespace VeldaRia.ORKFramework
 			// end, including when no target passes CheckCombatant.
 			bool started = false;
 
-			List<Combatant> t = new List<Combatant> ();
+			List<Combatant> validTargets = new List<Combatant> ();
 			for (int i = 0; i < targets.Count; i++)
 			{
 				if (CheckCombatant (targets[i]))
 				{
-					t.Add (targets[i]);
+					validTargets.Add (targets[i]);
 				}
 			}
-			if (t.Count > 0)
+			if (validTargets.Count > 0)
 			{
 				if (this.type == GridCellEventType.Ability)
 				{
@@ -196,7 +196,7 @@ namespace VeldaRia.ORKFramework
 						if (shortcut != null)
 						{
 							ActiveAbility active = shortcut.GetActiveLevel ();
-							if (active.TargetSelection.CanTargetAny (combatant, t))
+							if (active.TargetSelection.CanTargetAny (combatant, validTargets))
 							{
 								if (this.animateAbility)
 								{
@@ -212,11 +212,11 @@ namespace VeldaRia.ORKFramework
 										action.rayTargetSet = true;
 										action.rayPoint = cell.transform.position;
 										action.rayObject = cell.gameObject;
-										action.target = t;
+										action.target = validTargets;
 									}
 									else
 									{
-										active.TargetSelection.SetTargets (action, combatant, t);
+										active.TargetSelection.SetTargets (action, combatant, validTargets);
 									}
 									// The callback runs only when the action finishes, not when it
 									// starts.
@@ -235,14 +235,14 @@ namespace VeldaRia.ORKFramework
 									// Use ability
 									active.TargetSelection.CheckTargets (
 										combatant,
-										ref t,
+										ref validTargets,
 										shortcut
 									);
 
 									active.UseAccess (
 										shortcut,
 										combatant,
-										t,
+										validTargets,
 										null,
 										false,
 										false,
@@ -267,15 +267,15 @@ namespace VeldaRia.ORKFramework
 				{
 					// Change status effect
 
-					for (int i = 0; i < t.Count; i++)
+					for (int i = 0; i < validTargets.Count; i++)
 					{
-						if (t[i] != null)
+						if (validTargets[i] != null)
 						{
 							// The user is the source if set, otherwise each target changes its own
 							// effect.
 							this.statusEffect.ChangeEffect (
-								this.user != null ? this.user : t[i],
-								t[i],
+								this.user != null ? this.user : validTargets[i],
+								validTargets[i],
 								false,
 								null,
 								null,
@@ -297,7 +297,7 @@ namespace VeldaRia.ORKFramework
 						// Registered before playing, so the schematic reports its end to the
 						// caller.
 						schematic.Notify (finishedCallback);
-						schematic.PlaySchematic (this, null, cell.gameObject, t,
+						schematic.PlaySchematic (this, null, cell.gameObject, validTargets,
 							false, MachineUpdateType.Update, Maki.Control.InputID);
 					}
 				}

@@ -25,9 +25,9 @@ namespace VeldaRia.ORKFramework.Components
 			if(combatant != null)
 			{
 				if(!this.gameObject.activeSelf) this.gameObject.SetActive(true);
-				// Every slot fills one prefab, so z ends equal to slots.Count.
+				// Every slot fills one prefab, so index ends equal to slots.Count.
 				var slots = this.settings.setting.GetSlots(combatant);
-				int z = 0;
+				int index = 0;
 				for(int i = 0; i < slots.Count; i ++)
 				{
 					// Equipped slots pass the ruleset as content and may use its custom prefab for
@@ -35,15 +35,15 @@ namespace VeldaRia.ORKFramework.Components
 					if(slots[i].Equipped == true)
 					{
 						var custom = slots[i].AIRuleset.GetUISettings().Get(this.settings.setting.uiKey).Get() as GameObject;
-						this.CreatePrefab(z ++, custom, slots[i].AIRuleset);
+						this.CreatePrefab(index ++, custom, slots[i].AIRuleset);
 					}
 					else
 					{
 						// Unequipped slots pass the slot object itself with the default prefab.
-						this.CreatePrefab(z ++, null, slots[i]);
+						this.CreatePrefab(index ++, null, slots[i]);
 					}
 				}
-				this.DisablePrefabs(z);
+				this.DisablePrefabs(index);
 			}
 			else
 			{

@@ -385,7 +385,7 @@ namespace VeldaRia.ORKFramework.Components
 		public virtual void OnPointerClick(PointerEventData data)
 		{
 			// clickType!=none, assigned, button is clickable
-			if (this.settings.slotInput.clickUseType != 0 &&
+			if (this.settings.slotInput.clickUseType != AIRulesetSlotHUDClickUseType.None &&
 				this.aiRulesetSlot != null &&
 				this.contentProvider != null &&
 				this.settings.slotInput.clickCount == data.clickCount)

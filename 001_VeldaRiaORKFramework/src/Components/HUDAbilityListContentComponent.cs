@@ -27,9 +27,9 @@ namespace VeldaRia.ORKFramework.Components
 			{
 				if(!this.gameObject.activeSelf) this.gameObject.SetActive(true);
 				var abilities = this.settings.setting.GetAbilities(combatant);
-				// z counts prefab slots used, separate from i, because null entries are skipped
+				// index counts prefab slots used, separate from i, because null entries are skipped
 				// unless a default prefab exists.
-				int z = 0;
+				int index = 0;
 				for(int i = 0; i < abilities.Count; i ++)
 				{
 					if(abilities[i] != null)
@@ -37,17 +37,17 @@ namespace VeldaRia.ORKFramework.Components
 						// The ability's own UI settings may supply a custom prefab for this UI
 						// key; a non-GameObject result becomes null.
 						var custom = abilities[i].GetUISettings().Get(this.settings.setting.uiKey).Get() as GameObject;
-						this.CreatePrefab(z ++, custom, abilities[i]);
+						this.CreatePrefab(index ++, custom, abilities[i]);
 					}
 					else if(this.settings.prefab != null)
 					{
-						z ++;
-						this.CreatePrefab(z ++, null, abilities[i]);
+						index ++;
+						this.CreatePrefab(index ++, null, abilities[i]);
 					}
 				}
-				// Prefabs from index z onward are disabled, so z must match the slots actually
+				// Prefabs from index onward are disabled, so index must match the slots actually
 				// filled.
-				this.DisablePrefabs(z);
+				this.DisablePrefabs(index);
 			}
 			else
 			{

@@ -449,7 +449,7 @@ namespace VeldaRia.ORKFramework.Components
 				//shortcut slots can be performed and dropped on
 				if (this.settings.slotInput.CanAssign == true && this.contentProvider != null)
 				{
-					HUDComponent hudComp = this.contentProvider.RootHUD as HUDComponent;
+					HUDComponent hudComp = this.contentProvider.RootHUD;
 					if (hudComp == null)
 					{
 						hudComp = this.GetComponentInParent<HUDComponent> ();
@@ -469,7 +469,7 @@ namespace VeldaRia.ORKFramework.Components
 				//shortcut slots can be performed and dropped on
 				if (this.settings.slotInput.CanAssign == true && this.contentProvider != null)
 				{
-					HUDComponent hudComp = this.contentProvider.RootHUD as HUDComponent;
+					HUDComponent hudComp = this.contentProvider.RootHUD;
 					if (hudComp == null)
 					{
 						hudComp = this.GetComponentInParent<HUDComponent> ();

@@ -27,14 +27,14 @@ namespace VeldaRia.ORKFramework.UI
 		/// <summary>
 		/// Enable the game object.
 		/// </summary>
-		/// <param name="isHighlighed">Bool <c>true</c> if is highlighed otherwise <c>false</c>.</param>
+		/// <param name="isHighlighted">Bool <c>true</c> if is highlighted otherwise <c>false</c>.</param>
 		/// <param name="colorChangers">Color changers.</param>
-		public virtual void Enable(bool isHighlighed, List<UIColorChanger> colorChangers)
+		public virtual void Enable(bool isHighlighted, List<UIColorChanger> colorChangers)
 		{
 			// A highlighted slot shows only the highlighted object and hides the normal one; a
 			// plain slot does the reverse. The activeSelf checks make SetActive run only when the
 			// state actually changes.
-			if(isHighlighed == true)
+			if(isHighlighted == true)
 			{
 				if(this.gameObject != null && this.gameObject.activeSelf == true)
 				{

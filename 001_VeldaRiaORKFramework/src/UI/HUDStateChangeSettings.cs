@@ -57,13 +57,13 @@ namespace VeldaRia.ORKFramework.UI
 		/// <summary>
 		/// Set the state to enabled.
 		/// </summary>
-		/// <param name="isHighlighed">If set to <c>true</c> the object is highlighted.</param>
+		/// <param name="isHighlighted">If set to <c>true</c> the object is highlighted.</param>
 		/// <param name="colorChangers">The UI color changers.</param>
-		public virtual void Enable(bool isHighlighed, List<UIColorChanger> colorChangers)
+		public virtual void Enable(bool isHighlighted, List<UIColorChanger> colorChangers)
 		{
 			// Only one of the normal and highlighted objects is left active. The inactive one is
 			// turned off before the other is turned on.
-			if (isHighlighed == true)
+			if (isHighlighted == true)
 			{
 				// The activeSelf checks skip redundant SetActive calls. Either object may be null.
 				if (this.gameObject != null && this.gameObject.activeSelf == true)

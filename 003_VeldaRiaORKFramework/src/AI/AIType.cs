@@ -105,7 +105,7 @@ namespace VeldaRia.ORKFramework.AI
 		{
 			for (int i = 0; i < ORK.AITypes.Count; i++)
 			{
-				if ((object)ORK.AITypes.Get(i).ParentType == (object)this)
+				if (ORK.AITypes.Get(i).ParentType == this)
 				{
 					return true;
 				}

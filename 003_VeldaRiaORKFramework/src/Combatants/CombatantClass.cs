@@ -754,15 +754,15 @@ MarkNewContent.Ability.MarkFirstAdd(this.currentClass);
 			this.InitSlots();
 			ClassSlot current = null;
 			//copy to new item list
-			ClassSlot[] newClass = new ClassSlot[this.slot.Length];
-			for (int i = 0; i < newClass.Length; i++)
+			ClassSlot[] fake = new ClassSlot[this.slot.Length];
+			for (int i = 0; i < fake.Length; i++)
 			{
 				// Every slot is copied, so the returned array is independent of the live slots and
 				// can be passed as a preview without touching the fighter.
-				newClass[i] = (ClassSlot)this.slot[i].GetCopy();
-				if (newClass[i].Settings == slotSettings)
+				fake[i] = this.slot[i].GetCopy();
+				if (fake[i].Settings == slotSettings)
 				{
-					current = newClass[i];
+					current = fake[i];
 				}
 			}
 			
@@ -773,13 +773,13 @@ MarkNewContent.Ability.MarkFirstAdd(this.currentClass);
 				if (current == null)
 				{
 					//find first
-					for (int i = 0; i < newClass.Length; i++)
+					for (int i = 0; i < fake.Length; i++)
 					{
-						if (newClass[i].Available && 
-						    newClass[i].Equipped &&
-						    (settings == null || newClass[i].Class == oldClass))
+						if (fake[i].Available && 
+						    fake[i].Equipped &&
+						    (settings == null || fake[i].Class == oldClass))
 						{
-							current = newClass[i];
+							current = fake[i];
 							break;
 						}
 					}
@@ -803,25 +803,25 @@ MarkNewContent.Ability.MarkFirstAdd(this.currentClass);
 					if (current == null)
 					{
 						//find first empty
-						for (int i = 0; i < newClass.Length; i++)
+						for (int i = 0; i < fake.Length; i++)
 						{
-							if (newClass[i].Available && 
-							    !newClass[i].Equipped &&
-							    newClass[i].CanEquip(instance))
+							if (fake[i].Available && 
+							    !fake[i].Equipped &&
+							    fake[i].CanEquip(instance))
 							{
-								current = newClass[i];
+								current = fake[i];
 								break;
 							}
 						}
 						//find first replace
 						if (current == null)
 						{
-							for (int i = 0; i < newClass.Length; i++)
+							for (int i = 0; i < fake.Length; i++)
 							{
-								if (newClass[i].Available && 
-								    newClass[i].CanEquip(instance))
+								if (fake[i].Available && 
+								    fake[i].CanEquip(instance))
 								{
-									current = newClass[i];
+									current = fake[i];
 									break;
 								}
 							}
@@ -846,7 +846,7 @@ MarkNewContent.Ability.MarkFirstAdd(this.currentClass);
 					}
 				}
 			}
-			return newClass;
+			return fake;
 		}
 
 		/// <summary>
@@ -2286,12 +2286,12 @@ instance.UseRemoveSchematic();
 			{
 				data.Set("currentClassGUID", this.currentClass.Settings.GUID);
 			}
-			DataObject chars = new DataObject();
+			DataObject classes = new DataObject();
 			foreach (KeyValuePair<Class, ClassShortcut> cs in this.classes)
 			{
-				chars.Set(cs.Key.GUID, cs.Value.SaveGame());
+				classes.Set(cs.Key.GUID, cs.Value.SaveGame());
 			}
-			data.Set("classes", chars);
+			data.Set("classes", classes);
 			//class slots
 			if (this.slot != null)
 			{

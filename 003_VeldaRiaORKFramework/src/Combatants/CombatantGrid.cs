@@ -80,7 +80,7 @@ namespace VeldaRia.ORKFramework.Combatants
                      // back into this setter sees no current cell and does not try to leave it a
                      // second time.
                      BattleGridCellComponent gridCell = this.gridCell;
-                     this.gridCell = (BattleGridCellComponent)null;
+                     this.gridCell = null;
                      gridCell.SetCombatant(this.owner, false, true);
                   }
                   else if (this.gridCell.HasOccupant)
@@ -127,13 +127,13 @@ namespace VeldaRia.ORKFramework.Combatants
             {
                // Only a mark that still points to this owner is cleared; if another combatant has
                // since marked the cell, its mark is left alone.
-               if (this.cellMarkedForAI != null && (object)this.cellMarkedForAI.MarkedForAI == (object)this.owner)
+               if (this.cellMarkedForAI != null && this.cellMarkedForAI.MarkedForAI == this.owner)
                {
                   // The field is nulled before MarkedForAI is cleared so any callback from the
                   // cell sees this combatant as no longer holding a mark.
                   BattleGridCellComponent markedForAi = this.cellMarkedForAI;
-                  this.cellMarkedForAI = (BattleGridCellComponent)null;
-                  markedForAi.MarkedForAI = (Combatant)null;
+                  this.cellMarkedForAI = null;
+                  markedForAi.MarkedForAI = null;
                }
                this.cellMarkedForAI = value;
                if (this.cellMarkedForAI != null)
@@ -161,7 +161,7 @@ namespace VeldaRia.ORKFramework.Combatants
                }
                // The cell field is cleared in every case so the new cell is treated as a fresh
                // entry.
-               this.gridCell = (BattleGridCellComponent)null;
+               this.gridCell = null;
             }
             // A free cell is taken through the cell itself, which is expected to call back into
             // Cell; otherwise the combatant only joins it as a guest and the follow-up steps are
@@ -216,7 +216,7 @@ namespace VeldaRia.ORKFramework.Combatants
             {
                return ORK.Combatants.gridCellSize;
             }
-            return (GridCellAreaSettings)null;
+            return null;
          }
       }
 
@@ -230,7 +230,7 @@ namespace VeldaRia.ORKFramework.Combatants
             }
             // Passing -1 as direction asks for the default orientation; the list is filled by
             // reference and reused between calls.
-            GridCellSize.GetCells(this.owner, (IDataCall)this.owner.Call, this.gridCell, -1, (GridCellCheck)null, true, ref this.sizeGridCells);
+            GridCellSize.GetCells(this.owner, this.owner.Call, this.gridCell, -1, null, true, ref this.sizeGridCells);
             // The main cell may be returned among the size cells; it is removed so it is not
             // occupied twice or counted twice.
             this.sizeGridCells.Remove(this.gridCell);
@@ -387,7 +387,7 @@ namespace VeldaRia.ORKFramework.Combatants
                // A new list is built each call so the occupied size cells stay unchanged while a
                // prospective position is previewed.
                List<BattleGridCellComponent> battleGridCellComponentList = new List<BattleGridCellComponent>();
-               GridCellSize.GetCells(this.owner, (IDataCall)this.owner.Call, cell, direction, (GridCellCheck)null, true, ref battleGridCellComponentList);
+               GridCellSize.GetCells(this.owner, this.owner.Call, cell, direction, null, true, ref battleGridCellComponentList);
                // The origin cell is added if GetCells did not return it, so the whole footprint is
                // highlighted.
                if (!battleGridCellComponentList.Contains(cell))
@@ -410,7 +410,7 @@ namespace VeldaRia.ORKFramework.Combatants
             if (this.UseGridCellSize)
             {
                List<BattleGridCellComponent> battleGridCellComponentList = new List<BattleGridCellComponent>();
-               GridCellSize.GetCells(this.owner, (IDataCall)this.owner.Call, cell, direction, (GridCellCheck)null, true, ref battleGridCellComponentList);
+               GridCellSize.GetCells(this.owner, this.owner.Call, cell, direction, null, true, ref battleGridCellComponentList);
                if (!battleGridCellComponentList.Contains(cell))
                {
                   battleGridCellComponentList.Add(cell);
@@ -771,7 +771,7 @@ namespace VeldaRia.ORKFramework.Combatants
                return this.sizeGridCells[index];
             }
          }
-         return (BattleGridCellComponent)null;
+         return null;
       }
 
       /// <summary>

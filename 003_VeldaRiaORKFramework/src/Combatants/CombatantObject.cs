@@ -200,30 +200,30 @@ namespace VeldaRia.ORKFramework.Combatants
 						this.owner.Animations.UpdateGameObject();
 						if (this.owner.Setting.ObjectVariables.useObjectVariables)
 						{
-							var var = this.owner.Setting.ObjectVariables.objectVariables.AddComponent(this.prefabInstance);
-							if (var != null)
+							var component = this.owner.Setting.ObjectVariables.objectVariables.AddComponent(this.prefabInstance);
+							if (component != null)
 							{
 								// A local component, or one with an empty object ID, shares the
 								// combatant's existing variables and selected data. In every case
 								// the combatant adopts the component's handler if it has none yet.
-								if (var.settings.isLocal || var.settings.objectID == "")
+								if (component.settings.isLocal || component.settings.objectID == "")
 								{
 									if (this.owner.HasVariables)
 									{
-										var.Handler = owner.Variables;
+										component.Handler = owner.Variables;
 									}
 									if (this.owner.HasSelectedData)
 									{
-										var.SelectedData = owner.SelectedData;
+										component.SelectedData = owner.SelectedData;
 									}
 								}
 								if (!this.owner.HasVariables)
 								{
-									this.owner.Variables = var.Handler;
+									this.owner.Variables = component.Handler;
 								}
 								if (!this.owner.HasSelectedData)
 								{
-									this.owner.SelectedData = var.SelectedData;
+									this.owner.SelectedData = component.SelectedData;
 								}
 							}
 						}
@@ -494,12 +494,12 @@ namespace VeldaRia.ORKFramework.Combatants
 		/// <summary>
 		/// Sets the battle spot rotation.
 		/// </summary>
-		/// <param name="position">rotation to set.</param>
-		public virtual void SetBattleSpotRotation(Vector3 position)
+		/// <param name="rotation">rotation to set.</param>
+		public virtual void SetBattleSpotRotation(Vector3 rotation)
 		{
 			if (this.battleSpot != null)
 			{
-				this.battleSpot.transform.eulerAngles = position;
+				this.battleSpot.transform.eulerAngles = rotation;
 			}
 		}
 		

@@ -271,12 +271,12 @@ namespace VeldaRia.ORKFramework.Combatants
 					&& ((CombatantObjectHUDSetting)hud.settings).CheckFaction(
 						this.lastFaction)) {
 
-					CombatantObjectHUDInstance combatant
+					CombatantObjectHUDInstance hudInstance
 						= (CombatantObjectHUDInstance)hud.CreateInstance();
 
-					combatant.SetCombatant(this.owner);
+					hudInstance.SetCombatant(this.owner);
 
-					this.hudInstances.Add(combatant);
+					this.hudInstances.Add(hudInstance);
 				}
 			}
 		}
@@ -292,16 +292,16 @@ namespace VeldaRia.ORKFramework.Combatants
 				|| !this.owner.Object.Renderer.enabled
 				|| !this.owner.Object.Renderer.gameObject.activeInHierarchy) { // check for disabled
 				
-				Renderer[] rens = this.owner.Object.GameObject.transform.root
+				Renderer[] renderers = this.owner.Object.GameObject.transform.root
 					.GetComponentsInChildren<Renderer>(false);
 
-				if (rens != null) {
-					for (int i = 0; i < rens.Length; i++) {
+				if (renderers != null) {
+					for (int i = 0; i < renderers.Length; i++) {
 						// The first enabled, active renderer other than the current one wins; if
 						// none qualifies the old renderer is kept.
-						if (rens[i] != null && rens[i] != this.owner.Object.Renderer 
-							&& rens[i].enabled && rens[i].gameObject.activeInHierarchy) {
-							this.owner.Object.Renderer = rens[i];
+						if (renderers[i] != null && renderers[i] != this.owner.Object.Renderer 
+							&& renderers[i].enabled && renderers[i].gameObject.activeInHierarchy) {
+							this.owner.Object.Renderer = renderers[i];
 							break;
 						}
 					}
@@ -320,13 +320,13 @@ namespace VeldaRia.ORKFramework.Combatants
 		{
 			// A change of either the group faction or the enemy relation to the active group's
 			// leader rebuilds all HUDs.
-			bool isE = this.owner.IsEnemy(ORK.Game.ActiveGroup.Leader);
+			bool isEnemy = this.owner.IsEnemy(ORK.Game.ActiveGroup.Leader);
 			
 			if (this.lastFaction != this.owner.Group.Faction
-				|| this.isEnemyOfPlayer != isE) {
+				|| this.isEnemyOfPlayer != isEnemy) {
 				
 				this.lastFaction = this.owner.Group.Faction;
-				this.isEnemyOfPlayer = isE;
+				this.isEnemyOfPlayer = isEnemy;
 				// The bestiary reference is dropped so it is looked up again for the new relation.
 				this.owner.Bestiary = null;
 

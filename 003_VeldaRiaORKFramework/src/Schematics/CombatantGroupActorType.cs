@@ -203,7 +203,7 @@ namespace VeldaRia.ORKFramework.Schematics
 			}
 			// After the members, the runtime actor's own game objects and objects are appended.
 			list.AddRange (runtimeActor.GameObjects);
-			list.AddRange ((List<object>)runtimeActor.Objects);
+			list.AddRange (runtimeActor.Objects);
 			return list;
 		}
 		

@@ -295,7 +295,7 @@ namespace VeldaRia.ORKFramework.Schematics
 			var group = this.GetGroup();
 			// Unlike Get, this returns combatants rather than game objects, so members without a
 			// game object still count.
-			var objs = ((ListPool<object>)Maki.Pooling.ObjectLists).Get();
+			var objs = Maki.Pooling.ObjectLists.Get();
 			if (this.combatantScope == MenuCombatantScope.Current)
 			{
 				if (this.memberType == MemberType.Leader)
@@ -363,7 +363,7 @@ namespace VeldaRia.ORKFramework.Schematics
 		public override List<object> GetAllAsObjects(SchematicRuntimeActor runtimeActor, Schematic schematic)
 		{
 			var group = this.GetGroup();
-			var objs = ((ListPool<object>)Maki.Pooling.ObjectLists).Get();
+			var objs = Maki.Pooling.ObjectLists.Get();
 			if (this.combatantScope == MenuCombatantScope.Current)
 			{
 				if (this.memberType == MemberType.Leader)
@@ -420,7 +420,7 @@ namespace VeldaRia.ORKFramework.Schematics
 			// The runtime actor's own game objects and objects are appended after the group
 			// members, so the result may hold both combatants and game objects.
 			objs.AddRange(runtimeActor.GameObjects);
-			objs.AddRange((List<object>)runtimeActor.Objects);
+			objs.AddRange(runtimeActor.Objects);
 			return objs;
 		}
 	}

@@ -160,7 +160,7 @@ namespace VeldaRia.ORKFramework.Schematics
 		/// <param name="schematic">Schematic.</param>
 		public override List<object> GetAllAsObjects(SchematicRuntimeActor runtimeActor, Schematic schematic)
 		{
-			var objects = ((ListPool<object>)Maki.Pooling.ObjectLists).Get();
+			var objects = Maki.Pooling.ObjectLists.Get();
 			var battleAction = schematic.GetBattleAction();
 			if (battleAction != null && battleAction.target != null)
 			{
@@ -204,7 +204,7 @@ namespace VeldaRia.ORKFramework.Schematics
 			// The runtime actor's stored game objects and objects are appended after the battle
 			// spots.
 			objects.AddRange(runtimeActor.GameObjects);
-			objects.AddRange((List<object>)runtimeActor.Objects);
+			objects.AddRange(runtimeActor.Objects);
 			return objects;
 		}
 	}

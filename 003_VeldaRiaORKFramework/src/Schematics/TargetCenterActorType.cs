@@ -94,7 +94,7 @@ namespace VeldaRia.ORKFramework.Schematics
 		/// <param name="schematic">Schematic.</param>
 		public override List<object> GetAllAsObjects(SchematicRuntimeActor runtimeActor, Schematic schematic)
 		{
-			var objects = ((ListPool<object>)Maki.Pooling.ObjectLists).Get();
+			var objects = Maki.Pooling.ObjectLists.Get();
 			var battleAction = schematic.GetBattleAction();
 			if (battleAction != null && battleAction.target != null)
 			{
@@ -111,7 +111,7 @@ namespace VeldaRia.ORKFramework.Schematics
 			}
 			// The runtime actor's game objects and objects follow the center object in the result.
 			objects.AddRange(runtimeActor.GameObjects);
-			objects.AddRange((List<object>)runtimeActor.Objects);
+			objects.AddRange(runtimeActor.Objects);
 			return objects;
 		}
 	}

@@ -91,7 +91,7 @@ namespace VeldaRia.ORKFramework.Schematics
 		/// <param name="schematic">Schematic.</param>
 		public override List<object> GetAllAsObjects(SchematicRuntimeActor runtimeActor, Schematic schematic)
 		{
-			var objects = ((ListPool<object>)Maki.Pooling.ObjectLists).Get();
+			var objects = Maki.Pooling.ObjectLists.Get();
 			var first = GetFirst(runtimeActor, schematic);
 			if (first != null)
 			{
@@ -99,7 +99,7 @@ namespace VeldaRia.ORKFramework.Schematics
 			}
 			// The runtime actor's game objects and objects are appended after the user base.
 			objects.AddRange(runtimeActor.GameObjects);
-			objects.AddRange((List<object>)runtimeActor.Objects);
+			objects.AddRange(runtimeActor.Objects);
 			return objects;
 		}
 	}

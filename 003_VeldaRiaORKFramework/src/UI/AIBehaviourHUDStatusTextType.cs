@@ -59,7 +59,7 @@ namespace VeldaRia.ORKFramework.UI
             AI.AIBehaviourSlot slot = call.User as AI.AIBehaviourSlot;
             if (slot != null)
             {
-                global::VeldaRia.Makinom.UIText result = (global::VeldaRia.Makinom.UIText)this.text.Current;
+                global::VeldaRia.Makinom.UIText result = this.text.Current;
                 // An empty slot shows the configured empty content and a blank quantity, so
                 // placeholders never stay in the text.
                 if (slot.Equipped)
@@ -98,7 +98,7 @@ namespace VeldaRia.ORKFramework.UI
                 AIBehaviourShortcut shortcut = call.User.ToShortcut() as AIBehaviourShortcut;
                 if (shortcut != null)
                 {
-                    global::VeldaRia.Makinom.UIText result = (global::VeldaRia.Makinom.UIText)this.text.Current;
+                    global::VeldaRia.Makinom.UIText result = this.text.Current;
                     result.ReplaceContent(shortcut);
                     if (this.useContentIcon)
                     {

@@ -59,7 +59,7 @@ namespace VeldaRia.ORKFramework.UI
             AI.AIRulesetSlot slot = call.User as AI.AIRulesetSlot;
             if (slot != null)
             {
-                global::VeldaRia.Makinom.UIText result = (global::VeldaRia.Makinom.UIText)this.text.Current;
+                global::VeldaRia.Makinom.UIText result = this.text.Current;
                 // An empty slot shows the configured empty content and a blank quantity, so
                 // placeholders never stay in the text.
                 if (slot.Equipped)
@@ -98,7 +98,7 @@ namespace VeldaRia.ORKFramework.UI
                 AIRulesetShortcut shortcut = call.User.ToShortcut() as AIRulesetShortcut;
                 if (shortcut != null)
                 {
-                    global::VeldaRia.Makinom.UIText result = (global::VeldaRia.Makinom.UIText)this.text.Current;
+                    global::VeldaRia.Makinom.UIText result = this.text.Current;
                     result.ReplaceContent(shortcut);
                     if (this.useContentIcon)
                     {

@@ -467,9 +467,9 @@ namespace VeldaRia.ORKFramework.UI
 						// Sorting happens before the loop, so equippedIndex and the actions list
 						// follow the sorted order that the UI box shows.
 						parent.Screen.Sort(contentSorter, ref items);
-						for(int i2 = 0; i2 < items.Count; ++i2)
+						for(int i = 0; i < items.Count; ++i)
 						{
-							AIRulesetShortcut s = items[i2] as AIRulesetShortcut;
+							AIRulesetShortcut s = items[i] as AIRulesetShortcut;
 							if(s != null)
 							{
 								var dragWrapper = s.GetDrag(parent.Screen.Combatant);
@@ -482,7 +482,7 @@ namespace VeldaRia.ORKFramework.UI
 								// matches the index in choices.
 								if(addEquipped && slot.AIRuleset == s)
 								{
-									equippedIndex = i2;
+									equippedIndex = i;
 									content.HighlightColor = equippedHighlightColor;
 								}
 								else
@@ -499,9 +499,9 @@ namespace VeldaRia.ORKFramework.UI
 							{
 								// Entries that are not AI ruleset shortcuts are dropped here so
 								// that choices, actions and items stay the same length and
-								// index-aligned. Decrementing i2 re-checks the entry that shifts
+								// index-aligned. Decrementing i re-checks the entry that shifts
 								// into the freed position, so no element is skipped.
-								items.RemoveAt(i2--);
+								items.RemoveAt(i--);
 							}
 						}
 					}

@@ -87,20 +87,20 @@ namespace VeldaRia.ORKFramework.UI
 				{
 					// The cast makes a fresh UIText from the current language's text, so the
 					// replacements below do not alter the stored text.
-					UIText local = (UIText)this.text.Current;
+					UIText uiText = this.text.Current;
 					// The parent type fills the type placeholders such as <typename>.
-					local.ReplaceContent(aiType, aiType.ParentType);
+					uiText.ReplaceContent(aiType, aiType.ParentType);
 
 					if (this.useContentIcon)
 					{
-						local.UseContentIcons(aiType);
+						uiText.UseContentIcons(aiType);
 					}
 
 					// Specials are replaced last, after content and icons, using the first
 					// variable handler of the configured origin.
-					local.ReplaceSpecials(this.variableOrigin.GetFirstHandler(call));
+					uiText.ReplaceSpecials(this.variableOrigin.GetFirstHandler(call));
 
-					return local;
+					return uiText;
 				}
 			}
 			else if (call.User is AIType)
@@ -109,17 +109,17 @@ namespace VeldaRia.ORKFramework.UI
 				// secondaryTypeIndex do not apply to it.
 				AIType aiType = (AIType)call.User;
 
-				UIText local = (UIText)this.text.Current;
-				local.ReplaceContent(aiType, aiType.ParentType);
+				UIText uiText = this.text.Current;
+				uiText.ReplaceContent(aiType, aiType.ParentType);
 
 				if (this.useContentIcon)
 				{
-					local.UseContentIcons(aiType);
+					uiText.UseContentIcons(aiType);
 				}
 
-				local.ReplaceSpecials(this.variableOrigin.GetFirstHandler(call));
+				uiText.ReplaceSpecials(this.variableOrigin.GetFirstHandler(call));
 
-				return local;
+				return uiText;
 			}
 
 			return null;

@@ -71,7 +71,7 @@ namespace VeldaRia.ORKFramework.UI
                 {
                     // The cast yields a fresh text each call, so the placeholder replacements
                     // below do not alter the stored language data.
-                    global::VeldaRia.Makinom.UIText result = (global::VeldaRia.Makinom.UIText)this.text.Current;
+                    global::VeldaRia.Makinom.UIText result = this.text.Current;
                     result.Replace("<value>", actionCost.ToString(this.format));
                     if (this.useContentVariables)
                     {

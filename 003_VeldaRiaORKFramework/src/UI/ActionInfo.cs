@@ -44,7 +44,7 @@ namespace VeldaRia.ORKFramework.UI
                 {
                     // The current language's text is cast to UIText so its placeholders can be
                     // replaced in place before display.
-                    UIText text = (UIText)this.text.Current;
+                    UIText text = this.text.Current;
                     // User placeholders are filled first; the custom content tags end in "="
                     // because they carry a key up to the closing bracket.
                     text.ReplaceContent(user, "<username>", "<usershortname>", "<userdescription>", "<usericon>", "<usercustomcontent=", "<usertypename>", "<usertypeshortname>", "<usertypedescription>", "<usertypeicon>", "<usertypecustomcontent=");
@@ -113,7 +113,7 @@ namespace VeldaRia.ORKFramework.UI
             {
                 if (this.enable && !Maki.UI.NotificationsBlocked && settings.DisplayInfoTexts() && user != null)
                 {
-                    UIText text = (UIText)this.text.Current;
+                    UIText text = this.text.Current;
                     text.ReplaceContent(user, "<username>", "<usershortname>", "<userdescription>", "<usericon>", "<usercustomcontent=", "<usertypename>", "<usertypeshortname>", "<usertypedescription>", "<usertypeicon>", "<usertypecustomcontent=");
                     text.ReplaceContent(content);
 
@@ -181,7 +181,7 @@ namespace VeldaRia.ORKFramework.UI
             {
                 if (this.enable && !Maki.UI.NotificationsBlocked && settings.DisplayInfoTexts() && user != null)
                 {
-                    UIText text = (UIText)this.text.Current;
+                    UIText text = this.text.Current;
                     text.ReplaceContent(user, "<username>", "<usershortname>", "<userdescription>", "<usericon>", "<usercustomcontent=", "<usertypename>", "<usertypeshortname>", "<usertypedescription>", "<usertypeicon>", "<usertypecustomcontent=");
                     text.ReplaceContent(content);
 

@@ -63,7 +63,7 @@ namespace VeldaRia.ORKFramework.UI
             BaseAction action = call.User as BaseAction;
             if (action != null)
             {
-                global::VeldaRia.Makinom.UIText result = (global::VeldaRia.Makinom.UIText)this.text.Current;
+                global::VeldaRia.Makinom.UIText result = this.text.Current;
                 global::VeldaRia.Makinom.IContent content = action.GetContent();
                 // The action's own content fills the plain placeholders first, before the user and
                 // target prefixed ones.

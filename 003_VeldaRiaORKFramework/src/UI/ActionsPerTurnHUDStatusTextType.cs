@@ -75,24 +75,24 @@ namespace VeldaRia.ORKFramework.UI
 				Combatant combatant = call.User.ToCombatant();
 				if (combatant != null)
 				{
-					int arrow = 0;
-					float preview = 0f;
-					bool forceShow = false;
-					// When the origin reports no value, null is returned. On success, arrow
+					int change = 0;
+					float usedValue = 0f;
+					bool isPreview = false;
+					// When the origin reports no value, null is returned. On success, change
 					// selects the preview text: above 0 picks positive, below 0 picks negative,
 					// and 0 picks the normal text.
-					if (this.valueOrigin.GetActionsPerTurn(combatant, this.invertUsedActions, ref arrow, ref preview, ref forceShow))
+					if (this.valueOrigin.GetActionsPerTurn(combatant, this.invertUsedActions, ref change, ref usedValue, ref isPreview))
 					{
 						// Remaining is ActionBar minus the used value. For example, an ActionBar
 						// of 2 with 0.5 used gives 1.5.
-						float remaining = combatant.Battle.ActionBar - preview;
-						UIText txt = (UIText)(arrow > 0 ? this.positivePreviewText.Current : arrow < 0 ? this.negativePreviewText.Current : this.text.Current);
+						float remaining = combatant.Battle.ActionBar - usedValue;
+						UIText txt = (change > 0 ? this.positivePreviewText.Current : change < 0 ? this.negativePreviewText.Current : this.text.Current);
 						// Codes are replaced in this order so that <value> comes last. Replacing
 						// it first would corrupt the <valuemax>, <valueremaining> and <valueused>
 						// codes, which begin with "<value".
 						txt.Replace("<valuemax>", combatant.Battle.MaxActionBar.ToString(this.format));
 						txt.Replace("<valueremaining>", remaining.ToString(this.format));
-						txt.Replace("<valueused>", preview.ToString(this.format));
+						txt.Replace("<valueused>", usedValue.ToString(this.format));
 						txt.Replace("<value>", combatant.Battle.ActionBar.ToString(this.format));
 						txt.ReplaceSpecials(this.variableOrigin.GetFirstHandler(call));
 						return txt;

@@ -46,10 +46,10 @@ namespace VeldaRia.ORKFramework.UI
 				Combatant combatant = ORKComponentHelper.ToCombatant(call.User);
 				if (combatant != null)
 				{
-					int setValue = 0;
+					int change = 0;
 					float value = 0.0f;
 					bool isPreview = false;
-					if (this.valueOrigin.GetActionsPerTurn(combatant, this.invertUsedActions, ref setValue, ref value, ref isPreview))
+					if (this.valueOrigin.GetActionsPerTurn(combatant, this.invertUsedActions, ref change, ref value, ref isPreview))
 					{
 						// During a preview the bar's value is the current used or remaining
 						// actions, while the displayed value is the previewed count. For example,
@@ -82,15 +82,15 @@ namespace VeldaRia.ORKFramework.UI
 				Combatant combatant = ORKComponentHelper.ToCombatant(call.User);
 				if (combatant != null)
 				{
-					int setValue = 0;
-					float avalue = 0.0f;
+					int change = 0;
+					float usedValue = 0.0f;
 					bool isPreview = false;
-					if (this.valueOrigin.GetActionsPerTurn(combatant, this.invertUsedActions, ref setValue, ref avalue, ref isPreview))
+					if (this.valueOrigin.GetActionsPerTurn(combatant, this.invertUsedActions, ref change, ref usedValue, ref isPreview))
 					{
 						// This must use the same value rules as Update so the text and the bar
 						// agree.
-						value = (isPreview) ? ((this.invertUsedActions) ? combatant.Battle.ActionBar - combatant.Battle.UsedActionBar : combatant.Battle.UsedActionBar) : avalue;
-						displayedValue = avalue;
+						value = (isPreview) ? ((this.invertUsedActions) ? combatant.Battle.ActionBar - combatant.Battle.UsedActionBar : combatant.Battle.UsedActionBar) : usedValue;
+						displayedValue = usedValue;
 						minValue = 0.0f;
 						maxValue = ((this.useMax) ? combatant.Battle.MaxActionBar : combatant.Battle.ActionBar);
 						return true;

@@ -137,26 +137,26 @@ namespace VeldaRia.ORKFramework.UI
 			{
 				int changeValue = 0;
 				float valueCheck = 0f;
-				bool hasChange = false;
+				bool isPreview = false;
 
-				// The origin fills changeValue, valueCheck and hasChange; the check runs on
+				// The origin fills changeValue, valueCheck and isPreview; the check runs on
 				// valueCheck, so a failed origin or failed check returns null and the element
 				// stays hidden.
 				if (valueOrigin.GetAttackModifierAttribute(
 						wrapper.Modifier, wrapper.SubIndex, 
-						ref changeValue, ref valueCheck, ref hasChange) && 
+						ref changeValue, ref valueCheck, ref isPreview) && 
 					(!checkValue || check.Check(valueCheck, wrapper.Modifier.Owner.Call)))
 				{
 					// Change is preview minus current, e.g. preview 30 and current 20 give +10;
 					// without a preview it stays 0.
-					float change = hasChange ? 
+					float change = isPreview ? 
 						wrapper.Modifier.GetPreviewValue(wrapper.SubIndex) - 
 						wrapper.Modifier.GetValue(wrapper.SubIndex) : 0f;
 
 					// The text is picked by the sign of changeValue from the origin, not by the
 					// computed change, so both must agree for the matching text to show.
 					UIText content = 
-							(UIText)(changeValue > 0 ? positivePreviewText.Current : 
+							(changeValue > 0 ? positivePreviewText.Current : 
 											changeValue < 0 ? negativePreviewText.Current :
 											text.Current);
 
@@ -175,9 +175,9 @@ namespace VeldaRia.ORKFramework.UI
 						bestiary.IsComplete ||
 						bestiary.status.attackModifier[wrapper.Modifier.ID].attribute[wrapper.ID])
 					{
-						content.Replace("<change>", GetChangeText(wrapper.Modifier, wrapper.SubIndex, change, hasChange));
-						content.Replace("<changeabs>", GetChangeText(wrapper.Modifier, wrapper.SubIndex, Mathf.Abs(change), hasChange));
-						content.Replace("<value>", GetCurrentValueText(wrapper.Modifier, wrapper.SubIndex, valueCheck, hasChange));
+						content.Replace("<change>", GetChangeText(wrapper.Modifier, wrapper.SubIndex, change, isPreview));
+						content.Replace("<changeabs>", GetChangeText(wrapper.Modifier, wrapper.SubIndex, Mathf.Abs(change), isPreview));
+						content.Replace("<value>", GetCurrentValueText(wrapper.Modifier, wrapper.SubIndex, valueCheck, isPreview));
 					}
 					else
 					{
@@ -220,7 +220,7 @@ namespace VeldaRia.ORKFramework.UI
 				{
 					if (modifier.Setting.previewUseNoChangeValueText)
 					{
-						UIText content = (UIText)modifier.Setting.previewNoChangeValueText.Current;
+						UIText content = modifier.Setting.previewNoChangeValueText.Current;
 						content.Replace("<value>", useCustomFormat ?
 							value.ToString(valueFormat) : 
 							modifier.Setting.FormatValue(value));
@@ -230,7 +230,7 @@ namespace VeldaRia.ORKFramework.UI
 				else if (ORK.TextDisplaySettings.preview.attackModifierUseNoChangeValueText)
 				{
 					UIText content =
-						(UIText)ORK.TextDisplaySettings.preview.attackModifierNoChangeValueText.Current;
+						ORK.TextDisplaySettings.preview.attackModifierNoChangeValueText.Current;
 					content.Replace("<value>", useCustomFormat ?
 						value.ToString(valueFormat) :
 						modifier.Setting.FormatValue(value));
@@ -258,7 +258,7 @@ namespace VeldaRia.ORKFramework.UI
 				{
 					if (modifier.Setting.previewUseNoChangeChangeText)
 					{
-						UIText content = (UIText)modifier.Setting.previewNoChangeChangeText.Current;
+						UIText content = modifier.Setting.previewNoChangeChangeText.Current;
 						content.Replace("<change>", useCustomFormat ?
 							value.ToString(changeFormat) : 
 							modifier.Setting.FormatChangeValue(value));
@@ -271,7 +271,7 @@ namespace VeldaRia.ORKFramework.UI
 				else if (ORK.TextDisplaySettings.preview.attackModifierUseNoChangeChangeText)
 				{
 					UIText content = 
-							(UIText)ORK.TextDisplaySettings.preview.attackModifierNoChangeChangeText.Current;
+							ORK.TextDisplaySettings.preview.attackModifierNoChangeChangeText.Current;
 					content.Replace("<change>", useCustomFormat ?
 						value.ToString(changeFormat) : 
 						modifier.Setting.FormatChangeValue(value));

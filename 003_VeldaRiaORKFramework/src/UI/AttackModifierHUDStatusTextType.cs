@@ -35,7 +35,7 @@ namespace VeldaRia.ORKFramework.UI
 			var modifierValues = call.User as AttackModifierValues;
 			if (modifierValues != null)
 			{
-				UIText content = (UIText)text.Current;
+				UIText content = text.Current;
 				content.ReplaceContent(modifierValues.Setting);
 				if (useContentIcon)
 				{
@@ -51,7 +51,7 @@ namespace VeldaRia.ORKFramework.UI
 			var preview = call.User as PreviewAttackModifierChange;
 			if (preview != null)
 			{
-				UIText content = (UIText)text.Current;
+				UIText content = text.Current;
 				content.ReplaceContent(preview.setting);
 				if (useContentIcon)
 				{

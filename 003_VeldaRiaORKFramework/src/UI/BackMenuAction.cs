@@ -34,10 +34,9 @@ namespace VeldaRia.ORKFramework.UI
 		{
 			// The item's own button content wins over the default 'Back' button; it is never set
 			// inactive.
-			UIButtonInputContent result = item.ownContent ?
+			return item.ownContent ?
 				item.button.GetContent() :
 				ORK.UISettings.defaultButtons.backButton.GetContent();
-			return result;
 		}
 	}
 }

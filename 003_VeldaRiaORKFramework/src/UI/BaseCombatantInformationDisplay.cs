@@ -25,14 +25,14 @@ namespace VeldaRia.ORKFramework.UI
 		/// </summary>
 		public virtual void SetContent(IUIBox box, Combatant combatant, int pageIndex)
 		{
-			(this.page[pageIndex] as CombatantPage).SetContent(
-				       box, combatant, (UIPortrait)null);
+			this.page[pageIndex].SetContent(
+				       box, combatant, null);
 		}
 		
 		public virtual void SetContent(IUIBox box, Combatant combatant,
 			UIPortrait portrait, int pageIndex)
 		{
-			(this.page[pageIndex] as CombatantPage).SetContent(
+			this.page[pageIndex].SetContent(
 				       box, combatant, portrait);
 		}
 	}

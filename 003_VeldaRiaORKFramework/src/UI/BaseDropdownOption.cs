@@ -20,7 +20,7 @@ namespace VeldaRia.ORKFramework.UI
 		{
 			// The cast assumes the current language entry is a UIText; any other content type
 			// throws an InvalidCastException here.
-			UIText uiText = (UIText) this.optionContent.Current;
+			UIText uiText = this.optionContent.Current;
 			// Tooltip title and text slots are passed empty; only the label text, sprite and
 			// texture carry over.
 			return new TooltipContent(uiText.Text, "", "", uiText.sprite, uiText.texture);

@@ -135,7 +135,7 @@ namespace VeldaRia.ORKFramework.UI
 		{
 			// The title is only read when useTitle is set, so an unused title never has to be
 			// filled in. Callers get null instead of an empty content and must handle that case.
-			return this.useTitle ? (UIContent)this.title.GetContent() : null;
+			return this.useTitle ? this.title.GetContent() : null;
 		}
 
 		/// <summary>
@@ -189,7 +189,7 @@ namespace VeldaRia.ORKFramework.UI
 			// The item's own content tags (name, type, icon, custom content) are replaced first.
 			// The combatant's data uses the "combatant" prefixed tags. Because "<name>" never
 			// occurs inside "<combatantname>", the two sets cannot replace each other's values.
-			UIText uiText = (UIText)this.itemText.Current;
+			UIText uiText = this.itemText.Current;
 			uiText.ReplaceContent(item);
 			// The quantity comes from the item itself through QuantityFormatted. The quantity
 			// parameter is not used to build this text.
@@ -215,7 +215,7 @@ namespace VeldaRia.ORKFramework.UI
 			// The currency is looked up by its ID on every call. Unlike items and status values,
 			// there is no hidden check here, so every currency drop always produces a line.
 			Currency currency = ORK.Currencies.Get(currencyID);
-			UIText uiText = (UIText)this.currencyText.Current;
+			UIText uiText = this.currencyText.Current;
 			uiText.ReplaceContent(currency);
 			// The quantity is formatted by the currency from the given count. The same count can
 			// therefore read differently for different currencies.
@@ -240,7 +240,7 @@ namespace VeldaRia.ORKFramework.UI
 			{
 				return "";
 			}
-			UIText uiText = (UIText)this.experienceTotalText.Current;
+			UIText uiText = this.experienceTotalText.Current;
 			uiText.ReplaceContent(status);
 			// Only the change is shown in the total text. No combatant exists at this level, so
 			// the template offers no old or new value tags.
@@ -266,7 +266,7 @@ namespace VeldaRia.ORKFramework.UI
 			{
 				return "";
 			}
-			UIText uiText = (UIText)this.experienceText.Current;
+			UIText uiText = this.experienceText.Current;
 			uiText.ReplaceContent(status);
 			// The change, old value and new value all go through the status value's own
 			// formatting. This way they match the way that value is shown elsewhere. For example,
@@ -295,7 +295,7 @@ namespace VeldaRia.ORKFramework.UI
 			{
 				return "";
 			}
-			UIText uiText = (UIText)this.normalSVTotalText.Current;
+			UIText uiText = this.normalSVTotalText.Current;
 			uiText.ReplaceContent(status);
 			uiText.Replace("<value>", status.FormatValue(change));
 
@@ -320,7 +320,7 @@ namespace VeldaRia.ORKFramework.UI
 			{
 				return "";
 			}
-			UIText uiText = (UIText)this.normalSVText.Current;
+			UIText uiText = this.normalSVText.Current;
 			uiText.ReplaceContent(status);
 			// The base values are separate from the current values. The old and new base values
 			// are formatted the same way as the others, so a template can show both kinds side by

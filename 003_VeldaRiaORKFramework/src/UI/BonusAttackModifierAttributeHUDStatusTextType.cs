@@ -123,13 +123,13 @@ namespace VeldaRia.ORKFramework.UI
 		{
 			// A bonus above 0 or a factor above 1 counts as positive, and this is tested first, so
 			// a bonus of -5 with a factor of 1.2 still picks the positive text.
-			if (value > 0 || factor > 1f) return (UIText)(this.usePositiveText ? this.positiveText.Current : this.text.Current);
+			if (value > 0 || factor > 1f) return (this.usePositiveText ? this.positiveText.Current : this.text.Current);
 			// Only reached when nothing is positive: a bonus below 0 or a factor below 1 picks the
 			// negative text, e.g. bonus 0 with factor 0.8.
-			if (value < 0f || factor < 1f) return (UIText)(this.useNegativeText ? this.negativeText.Current : this.text.Current);
+			if (value < 0f || factor < 1f) return (this.useNegativeText ? this.negativeText.Current : this.text.Current);
 			// A bonus of 0 with a factor of exactly 1 is neither positive nor negative and always
 			// uses the base text.
-			return (UIText)this.text.Current;
+			return this.text.Current;
 		}
 		
 		/// <summary>

@@ -53,7 +53,7 @@ namespace VeldaRia.ORKFramework.UI
 			{
 				// Only content codes and special codes are replaced, so value codes in this text
 				// stay as they are.
-				UIText uiText = (UIText)this.text.Current;
+				UIText uiText = this.text.Current;
 				uiText.ReplaceContent(preview);
 				if (this.useContentIcon)
 				{

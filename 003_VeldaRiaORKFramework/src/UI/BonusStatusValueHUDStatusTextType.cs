@@ -109,9 +109,9 @@ namespace VeldaRia.ORKFramework.UI
 		/// <param name="percentBonus">Percent bonus.</param>
 		protected virtual UIText GetText(int value, float percentBonus)
 		{
-			if (value > 0 || percentBonus > 0f) return (UIText)(this.usePositiveText ? this.positiveText.Current : this.text.Current);
-			if (value < 0 || percentBonus < 0f) return (UIText)(this.useNegativeText ? this.negativeText.Current : this.text.Current);
-			return (UIText)this.text.Current;
+			if (value > 0 || percentBonus > 0f) return (this.usePositiveText ? this.positiveText.Current : this.text.Current);
+			if (value < 0 || percentBonus < 0f) return (this.useNegativeText ? this.negativeText.Current : this.text.Current);
+			return this.text.Current;
 		}
 		
 		/// <summary>

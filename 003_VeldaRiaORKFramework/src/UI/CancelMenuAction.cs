@@ -32,10 +32,9 @@ namespace VeldaRia.ORKFramework.UI
 			SubMenu subMenu, SubMenuItem item, IShortcut shortcut)
 		{
 			// Unlike 'Back', the default button comes from the Makinom UI settings.
-			UIButtonInputContent result = item.ownContent ?
+			return item.ownContent ?
 				item.button.GetContent() :
 				Maki.UISettings.defaultButtons.cancelButton.GetContent();
-			return result;
 		}
 	}
 }

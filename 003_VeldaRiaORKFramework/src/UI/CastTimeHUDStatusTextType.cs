@@ -81,7 +81,7 @@ namespace VeldaRia.ORKFramework.UI
 					// to 0; e.g. 1.5 of 3 gives 50.
 					float castPercent = (ValueHelper.GetPercent(castTime, 0f, castTimeMax)) * 100f;
 					
-					UIText content = (UIText)text.Current;
+					UIText content = text.Current;
 					content.ReplaceContent(shortcut);
 					if (useContentIcon)
 					{
@@ -115,7 +115,7 @@ namespace VeldaRia.ORKFramework.UI
 						combatant.Actions.CastTime;
 					float castPercent = (ValueHelper.GetPercent(castTime, 0f, castTimeMax)) * 100f;
 	
-					UIText content = (UIText)text.Current;
+					UIText content = text.Current;
 					// Content comes from the active casting action's shortcut rather than from the
 					// user.
 					var casting = combatant.Actions.GetCastingAction();

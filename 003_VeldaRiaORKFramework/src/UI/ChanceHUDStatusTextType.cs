@@ -25,15 +25,15 @@ namespace VeldaRia.ORKFramework.UI
 
 		public override UIText GetContent(DataCall call)
 		{
-			var behaviour = call.User.ToCombatant();
-			if (behaviour != null &&
-				behaviour.Status.PreviewAvailable &&
-				behaviour.Status.Preview.isChanceAvailable)
+			var combatant = call.User.ToCombatant();
+			if (combatant != null &&
+				combatant.Status.PreviewAvailable &&
+				combatant.Status.Preview.isChanceAvailable)
 			{
-				bool useValue = isCritical ? behaviour.Status.Preview.hasCritical : 
-								behaviour.Status.Preview.useHitChance;
-				float chance = isCritical ? behaviour.Status.Preview.criticalChance : 
-								behaviour.Status.Preview.hitChance;
+				bool useValue = isCritical ? combatant.Status.Preview.hasCritical : 
+								combatant.Status.Preview.useHitChance;
+				float chance = isCritical ? combatant.Status.Preview.criticalChance : 
+								combatant.Status.Preview.hitChance;
 				// When the chance is not in use the full random range is shown, i.e. a certain
 				// result.
 				chance = useValue ? chance : Maki.GameSettings.maxRandomRange;

@@ -58,10 +58,10 @@ namespace VeldaRia.ORKFramework.UI
 			if (combatant != null && combatant.Status.PreviewAvailable && combatant.Status.Preview.isChanceAvailable)
 			{
 				bool usesChance = (this.isCritical ? combatant.Status.Preview.hasCritical : combatant.Status.Preview.useHitChance);
-				float value2 = (this.isCritical ? combatant.Status.Preview.criticalChance : combatant.Status.Preview.hitChance);
+				float chance = (this.isCritical ? combatant.Status.Preview.criticalChance : combatant.Status.Preview.hitChance);
 				if (usesChance || this.showNoChance)
 				{
-					value = (usesChance ? value2 : Maki.GameSettings.maxRandomRange);
+					value = (usesChance ? chance : Maki.GameSettings.maxRandomRange);
 					displayedValue = value;
 					minValue = Maki.GameSettings.minRandomRange;
 					maxValue = Maki.GameSettings.maxRandomRange;

@@ -65,15 +65,15 @@ namespace VeldaRia.ORKFramework.UI
 			// With combatant consoles disabled nothing is shown and no events are registered.
 			if (ORK.ConsoleSettings.useCombatantConsoles)
 			{
-				var behaviour = call.User.ToCombatant();
-				if (behaviour != null)
+				var combatant = call.User.ToCombatant();
+				if (combatant != null)
 				{
 					string text = "";
 					if (allConsoleTypes)
 					{
 						// -1 is passed when lines are not limited, deferring to the limit from the
 						// console settings.
-						text = behaviour.Console.GetLines(consoleInvert, limitLines ? maxLines : -1);
+						text = combatant.Console.GetLines(consoleInvert, limitLines ? maxLines : -1);
 					}
 					else
 					{
@@ -87,7 +87,7 @@ namespace VeldaRia.ORKFramework.UI
 								selected.Add(consoleType[i].StoredAsset);
 							}
 						}
-						text = behaviour.Console.GetLines(selected, consoleInvert, 
+						text = combatant.Console.GetLines(selected, consoleInvert, 
 							limitLines ? maxLines : -1);
 					}
 					
@@ -110,10 +110,10 @@ namespace VeldaRia.ORKFramework.UI
 			// registered, the Changed handler is never removed.
 			if (ORK.ConsoleSettings.useCombatantConsoles)
 			{
-				var behaviour = call.User.ToCombatant();
-				if (behaviour != null)
+				var combatant = call.User.ToCombatant();
+				if (combatant != null)
 				{
-					behaviour.Console.Changed += notify;
+					combatant.Console.Changed += notify;
 				}
 			}
 		}
@@ -125,10 +125,10 @@ namespace VeldaRia.ORKFramework.UI
 
 			if (ORK.ConsoleSettings.useCombatantConsoles)
 			{
-				var behaviour = call.User.ToCombatant();
-				if (behaviour != null)
+				var combatant = call.User.ToCombatant();
+				if (combatant != null)
 				{
-					behaviour.Console.Changed -= notify;
+					combatant.Console.Changed -= notify;
 				}
 			}
 		}

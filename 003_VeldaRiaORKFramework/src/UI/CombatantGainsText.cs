@@ -155,7 +155,7 @@ namespace VeldaRia.ORKFramework.UI
 			}
 			// The status value tags are replaced first. The prefixed combatant tags come next, and
 			// the level tags come last.
-			UIText uiText = (UIText)this.experienceText.Current;
+			UIText uiText = this.experienceText.Current;
 			uiText.ReplaceContent(status);
 			uiText.Replace("<value>", status.FormatValue(change));
 			uiText.Replace("<oldvalue>", status.FormatValue(oldValue));
@@ -189,7 +189,7 @@ namespace VeldaRia.ORKFramework.UI
 			{
 				return "";
 			}
-			UIText uiText = (UIText)this.normalSVText.Current;
+			UIText uiText = this.normalSVText.Current;
 			uiText.ReplaceContent(status);
 			// All values use the status value's own formatting. The change, the current values and
 			// the base values are passed in separately and are never derived from one another

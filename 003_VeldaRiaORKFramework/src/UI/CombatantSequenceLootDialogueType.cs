@@ -139,23 +139,23 @@ namespace VeldaRia.ORKFramework.UI
 					}
 					if (this.settings.display.ShowMultiple)
 					{
-						// i counts boxes opened in this call, while i2 is stepped back after each
+						// opened counts boxes opened in this call, while i is stepped back after each
 						// removal so it stays at zero.
-						int i = 0;
+						int opened = 0;
 						UIBaseLayout screen = this.settings.display.layout.GetScreen();
-						for (int i2 = 0; i2 < this.contentList.Count; i2++)
+						for (int i = 0; i < this.contentList.Count; i++)
 						{
-							i++;
+							opened++;
 							UIContent header;
 							UIContent description = null;
 							IPortrait portrait;
 							var box = this.settings.gainsText.box.box.Create();
 							this.settings.gainsText.box.GetDialogueContent(
-								this.contentList[i2].Item2, out header, out portrait);
-							description = this.contentList[i2].Item3;
+								this.contentList[i].Item2, out header, out portrait);
+							description = this.contentList[i].Item3;
 							if (this.settings.gainsText.box.showTooltip)
 							{
-								box.Tooltip = this.contentList[i2].Item2;
+								box.Tooltip = this.contentList[i].Item2;
 							}
 							box.Control = control;
 							box.IsFocusable = false;
@@ -173,11 +173,11 @@ namespace VeldaRia.ORKFramework.UI
 								delay += this.settings.display.timeBetween;
 							}
 							boxes.Add(box);
-							this.contentList.RemoveAt(i2--);
+							this.contentList.RemoveAt(i--);
 							// With the Defined type and displayCount 3, three boxes open and the
 							// loop stops.
 							if (SequenceLootDialogueDisplayType.Defined ==
-								this.settings.display.type && i >= this.settings.display.displayCount)
+								this.settings.display.type && opened >= this.settings.display.displayCount)
 							{
 								break;
 							}

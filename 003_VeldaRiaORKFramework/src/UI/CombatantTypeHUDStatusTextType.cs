@@ -78,7 +78,7 @@ namespace VeldaRia.ORKFramework.UI
                 CombatantType type = this.useSecondaryType ? user.Setting.GetSecondaryType(this.secondaryTypeIndex) : user.CombatantType;
                 if (type != null)
                 {
-                    global::VeldaRia.Makinom.UIText result = (global::VeldaRia.Makinom.UIText)this.text.Current;
+                    global::VeldaRia.Makinom.UIText result = this.text.Current;
                     // The parent type fills the type-prefixed placeholders.
                     result.ReplaceContent(type, type.ParentType);
                     if (this.useContentIcon)
@@ -101,7 +101,7 @@ namespace VeldaRia.ORKFramework.UI
             else if (call.User is CombatantType)
             {
                 CombatantType type = call.User as CombatantType;
-                global::VeldaRia.Makinom.UIText result = (global::VeldaRia.Makinom.UIText)this.text.Current;
+                global::VeldaRia.Makinom.UIText result = this.text.Current;
                 result.ReplaceContent(type, type.ParentType);
                 if (this.useContentIcon)
                 {

@@ -137,11 +137,11 @@ namespace VeldaRia.ORKFramework.UI
 		public override bool IsInputDisplayed(IDataCall call, UIInputContent inputContent, UIInputContent filterContent)
 		{
 			// An input without a combatant context is always hidden, even when isValid is false.
-			var asset = ORKComponentHelper.ToCombatant(inputContent.SchematicContext);
+			var combatant = ORKComponentHelper.ToCombatant(inputContent.SchematicContext);
 			// Example: with isValid false and useSubTypes true, a combatant of a sub-type gives
 			// IsType true. That differs from false, so the input is hidden.
-			return asset != null &&
-				asset.Setting.IsType(this.combatantType.StoredAsset.Settings, this.useSubTypes) == this.isValid;
+			return combatant != null &&
+				combatant.Setting.IsType(this.combatantType.StoredAsset.Settings, this.useSubTypes) == this.isValid;
 		}
 
 		#endregion

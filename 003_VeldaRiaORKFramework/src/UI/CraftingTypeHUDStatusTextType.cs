@@ -71,17 +71,17 @@ namespace VeldaRia.ORKFramework.UI
 				{
 					// The cast builds a separate UIText for the current language, leaving the
 					// stored text untouched.
-					UIText local = (UIText)this.text.Current;
-					local.ReplaceContent(ct, ct.ParentType);
+					UIText uiText = this.text.Current;
+					uiText.ReplaceContent(ct, ct.ParentType);
 
 					if (this.useContentIcon)
 					{
-						local.UseContentIcons(ct);
+						uiText.UseContentIcons(ct);
 					}
 
-					local.ReplaceSpecials(this.variableOrigin.GetFirstHandler(call));
+					uiText.ReplaceSpecials(this.variableOrigin.GetFirstHandler(call));
 
-					return local;
+					return uiText;
 				}
 			}
 			else if (call.User is CraftingType)
@@ -89,17 +89,17 @@ namespace VeldaRia.ORKFramework.UI
 				// Secondary type settings are ignored for a plain crafting type.
 				CraftingType ct = (CraftingType)call.User;
 
-				UIText local = (UIText)this.text.Current;
-				local.ReplaceContent(ct, ct.ParentType);
+				UIText uiText = this.text.Current;
+				uiText.ReplaceContent(ct, ct.ParentType);
 
 				if (this.useContentIcon)
 				{
-					local.UseContentIcons(ct);
+					uiText.UseContentIcons(ct);
 				}
 
-				local.ReplaceSpecials(this.variableOrigin.GetFirstHandler(call));
+				uiText.ReplaceSpecials(this.variableOrigin.GetFirstHandler(call));
 
-				return local;
+				return uiText;
 			}
 
 			return null;

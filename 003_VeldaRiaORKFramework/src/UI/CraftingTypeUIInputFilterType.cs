@@ -138,9 +138,9 @@ namespace VeldaRia.ORKFramework.UI
 		{
 			// Only crafting recipe shortcuts pass the cast. Any other shortcut kind becomes null
 			// and is hidden, even when isValid is false.
-			var asset = ORKComponentHelper.ToShortcut(inputContent.SchematicContext) as CraftingRecipeShortcut;
-			return asset != null &&
-				asset.Setting.IsType(this.craftingType.StoredAsset.Settings, this.useSubTypes) == this.isValid;
+			var recipe = ORKComponentHelper.ToShortcut(inputContent.SchematicContext) as CraftingRecipeShortcut;
+			return recipe != null &&
+				recipe.Setting.IsType(this.craftingType.StoredAsset.Settings, this.useSubTypes) == this.isValid;
 		}
 
 		#endregion

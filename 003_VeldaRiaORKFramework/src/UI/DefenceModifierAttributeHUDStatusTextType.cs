@@ -113,24 +113,24 @@ namespace VeldaRia.ORKFramework.UI
 			var defenceModifierWrapper = call.User as HUDDefenceModifierAttributeWrapper;
 			if (defenceModifierWrapper != null)
 			{
-				int preview = 0;
+				int change = 0;
 				float value = 0f;
-				bool previewIsCurrent = false;
+				bool isPreview = false;
 				// The value check runs on the value returned by the origin, so a preview value can
 				// hide or show the attribute.
 				if (this.valueOrigin.GetDefenceModifierAttribute(defenceModifierWrapper.Modifier,
-					defenceModifierWrapper.SubIndex, ref preview, ref value,ref previewIsCurrent) &&
+					defenceModifierWrapper.SubIndex, ref change, ref value,ref isPreview) &&
 					(!this.checkValue || this.check.Check(value, defenceModifierWrapper.Modifier.Owner.Call)))
 				{
 					// change
-					float changeValue = previewIsCurrent
+					float changeValue = isPreview
 						? defenceModifierWrapper.Modifier.GetPreviewValue(defenceModifierWrapper.SubIndex)
 							- defenceModifierWrapper.Modifier.GetValue(defenceModifierWrapper.SubIndex)
 						: 0f;
-					// The sign of preview picks the text: above zero the positive text, below zero
+					// The sign of change picks the text: above zero the positive text, below zero
 					// the negative text, zero the normal text.
-					UIText newText = (UIText)(preview > 0 ? this.positivePreviewText.Current :
-						preview < 0 ? this.negativePreviewText.Current : this.text.Current);
+					UIText newText = (change > 0 ? this.positivePreviewText.Current :
+						change < 0 ? this.negativePreviewText.Current : this.text.Current);
 					// fill in content
 					newText.ReplaceContent(defenceModifierWrapper);
 					if (this.useContentIcon)
@@ -147,18 +147,18 @@ namespace VeldaRia.ORKFramework.UI
 						// content known
 						newText.Replace("<change>", this.GetChangeText(defenceModifierWrapper.Modifier,
 							defenceModifierWrapper.SubIndex, changeValue,
-							previewIsCurrent));
+							isPreview));
 						newText.Replace("<changeabs>", this.GetChangeText(defenceModifierWrapper.Modifier,
 							defenceModifierWrapper.SubIndex, Mathf.Abs(changeValue),
-							previewIsCurrent));
+							isPreview));
 						newText.Replace("<value>", this.GetCurrentValueText(defenceModifierWrapper.Modifier,
 							defenceModifierWrapper.SubIndex, value,
-							previewIsCurrent));
+							isPreview));
 					}
 					else
 					{
 						// Unknown values are shown as if there were no preview.
-						preview = 0;
+						change = 0;
 						// content not known
 						newText.Replace("<change>", this.useCustomFormat
 							? changeValue.ToString(this.changeFormat)
@@ -166,7 +166,7 @@ namespace VeldaRia.ORKFramework.UI
 						newText.Replace("<changeabs>", this.useCustomFormat
 							? Mathf.Abs(changeValue).ToString(this.changeFormat)
 							: defenceModifierWrapper.Modifier.Setting.FormatChangeValue(Mathf.Abs(changeValue)));
-						newText.Replace("<value>", (string)ORK.Game.Bestiary.Settings.defenceModifier.unknownText.Current);
+						newText.Replace("<value>", ORK.Game.Bestiary.Settings.defenceModifier.unknownText.Current);
 					}
 					// fill in special content
 					newText.ReplaceSpecials(this.variableOrigin.GetFirstHandler(call));

@@ -48,7 +48,7 @@ namespace VeldaRia.ORKFramework.UI
 				var preview = call.User as DefenceModifierValues;
 				if (preview != null)
 				{
-					UIText uiText = (UIText)this.text.Current;
+					UIText uiText = this.text.Current;
 					// Here the setting comes from the Setting property, but in the change preview
 					// below it comes from the setting field.
 					uiText.ReplaceContent(preview.Setting);
@@ -65,7 +65,7 @@ namespace VeldaRia.ORKFramework.UI
 				var preview = call.User as PreviewDefenceModifierChange;
 				if (preview != null)
 				{
-					UIText uiText = (UIText)this.text.Current;
+					UIText uiText = this.text.Current;
 					uiText.ReplaceContent(preview.setting);
 					if (this.useContentIcon)
 					{

@@ -59,7 +59,7 @@ namespace VeldaRia.ORKFramework.UI
 				{
 					// A preview differing from the current ID selects the preview text, otherwise
 					// the normal text is used.
-					UIText newText = (UIText)(preview != defenceModifierID.GetID() ? this.previewText.Current : this.text.Current);
+					UIText newText = (preview != defenceModifierID.GetID() ? this.previewText.Current : this.text.Current);
 					// check bestiary
 					var bestiary = this.ignoreBestiary ? null : defenceModifierID.Owner.Bestiary;
 					// The bestiary is consulted only for combatants that have one; a null bestiary
@@ -76,8 +76,8 @@ namespace VeldaRia.ORKFramework.UI
 					else
 					{
 						// content not known
-						newText.Replace("<name>", (string)ORK.Game.Bestiary.Settings.defenceModifierID.unknownText.Current);
-						newText.Replace("<shortname>", (string)ORK.Game.Bestiary.Settings.defenceModifierID.unknownText.Current);
+						newText.Replace("<name>", ORK.Game.Bestiary.Settings.defenceModifierID.unknownText.Current);
+						newText.Replace("<shortname>", ORK.Game.Bestiary.Settings.defenceModifierID.unknownText.Current);
 						// Clears description, icon and custom content codes before the parent
 						// codes are filled from the attribute.
 						newText.ReplaceContent(null, "", "", "<description>", "<icon>",

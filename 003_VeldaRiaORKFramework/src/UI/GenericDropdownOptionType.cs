@@ -39,10 +39,10 @@ namespace VeldaRia.ORKFramework.UI
 		{
 			base.UpdateContent(menu, input);
 			
-			UIDropdownInputContent i = input as UIDropdownInputContent;
-			if(i != null)
+			UIDropdownInputContent dropdown = input as UIDropdownInputContent;
+			if(dropdown != null)
 			{
-				i.Value = this.GetCurrentIndex();
+				dropdown.Value = this.GetCurrentIndex();
 			}
 		}
 		

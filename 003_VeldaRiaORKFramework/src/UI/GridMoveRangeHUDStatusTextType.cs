@@ -65,18 +65,18 @@ namespace VeldaRia.ORKFramework.UI
 				{
 					int diff = 0;
 					float value = 0;
-					bool equal = false;
+					bool isPreview = false;
 
 					// The origin fills in the range value and its preview difference. False means
 					// there is nothing to display.
-					if(this.valueOrigin.GetGridMoveRange(combatant, ref diff, ref value, ref equal))
+					if(this.valueOrigin.GetGridMoveRange(combatant, ref diff, ref value, ref isPreview))
 					{
 						// Percent of the maximum, e.g. a value of 3 with a maximum of 5 gives 60.
 						float percent = ValueHelper.GetPercent(value, 0, combatant.Battle.GridMoveRangeMax) * 100f;
 
 						// A positive difference picks the positive preview text, a negative one
 						// the negative preview text, and zero the normal text.
-						UIText contentText = (UIText)(diff > 0 ? this.positivePreviewText.Current : diff < 0 ? this.negativePreviewText.Current : this.text.Current);
+						UIText contentText = (diff > 0 ? this.positivePreviewText.Current : diff < 0 ? this.negativePreviewText.Current : this.text.Current);
 						
 						// <rangemax> and <rangepercent> must be replaced before <range>; otherwise
 						// the Replace would match the start of those longer codes.

@@ -37,10 +37,10 @@ namespace VeldaRia.ORKFramework.UI
 				Combatant combatant = ORKComponentHelper.ToCombatant(call.User);
 				if (combatant != null)
 				{
-					int tmpMax = 0;
+					int change = 0;
 					float tmpValue = 0f;
 					bool useCurrent = false;
-					if (this.valueOrigin.GetGridMoveRange(combatant, ref tmpMax, ref tmpValue, ref useCurrent))
+					if (this.valueOrigin.GetGridMoveRange(combatant, ref change, ref tmpValue, ref useCurrent))
 					{
 						// The bar value and the displayed value can differ: the bar may use the
 						// current range while the text shows the origin value.
@@ -60,10 +60,10 @@ namespace VeldaRia.ORKFramework.UI
 				Combatant combatant = ORKComponentHelper.ToCombatant(call.User);
 				if (combatant != null)
 				{
-					int tmpMax = 0;
+					int change = 0;
 					float tmpValue = 0f;
 					bool useCurrent = false;
-					if (this.valueOrigin.GetGridMoveRange(combatant, ref tmpMax, ref tmpValue, ref useCurrent))
+					if (this.valueOrigin.GetGridMoveRange(combatant, ref change, ref tmpValue, ref useCurrent))
 					{
 						value = (useCurrent ? combatant.Battle.GridMoveRange : tmpValue);
 						displayedValue = tmpValue;

@@ -141,10 +141,10 @@ namespace VeldaRia.ORKFramework.UI
 					}
 					else
 					{
-						var es2 = EquipShortcut.GetEquipShortcut(user);
-						if (es2 != null)
+						var equip = EquipShortcut.GetEquipShortcut(user);
+						if (equip != null)
 						{
-							var list = es2.GetAbilities(this.addAttacks, this.addCounter, this.addActive || this.addPassive);
+							var list = equip.GetAbilities(this.addAttacks, this.addCounter, this.addActive || this.addPassive);
 							this.Filter(list);
 
 							return list;

@@ -123,25 +123,25 @@ namespace VeldaRia.ORKFramework.UI
 				// Two kinds of content are accepted: a plain class shortcut, or a wrapper around
 				// another class slot. Both need a slot that allows the class and an owner who has
 				// it.
-				if (wrapper.Shortcut is ClassShortcut shortcut1 &&
-					current.CanEquip(shortcut1) && current.Owner.Class.HasClass(shortcut1.Settings)) {
+				if (wrapper.Shortcut is ClassShortcut classShortcut &&
+					current.CanEquip(classShortcut) && current.Owner.Class.HasClass(classShortcut.Settings)) {
 					// Only when moving within the same combatant is the class unequipped first, so
 					// it ends up in the new slot instead of two slots. A drag from another
 					// combatant leaves the source untouched.
 					if (wrapper.User == current.Owner) {
-						wrapper.User.Class.UnequipAccess(shortcut1.Settings);
+						wrapper.User.Class.UnequipAccess(classShortcut.Settings);
 					}
 					// Unlike the other slot types, this returns the result of the equip call, so a
 					// refused equip reports false.
-					return current.Owner.Class.EquipAccess(current.Settings, shortcut1.Settings);
+					return current.Owner.Class.EquipAccess(current.Settings, classShortcut.Settings);
 				}
-				else if (wrapper.Shortcut is ClassSlotWrapperShortcut shortcut2 &&
-					shortcut2.Class != null && current.CanEquip(shortcut2.Class) &&
-					current.Owner.Class.HasClass(shortcut2.Class.Settings)) {
+				else if (wrapper.Shortcut is ClassSlotWrapperShortcut slotShortcut &&
+					slotShortcut.Class != null && current.CanEquip(slotShortcut.Class) &&
+					current.Owner.Class.HasClass(slotShortcut.Class.Settings)) {
 					if (wrapper.User == current.Owner) {
-						wrapper.User.Class.UnequipAccess(shortcut2.Class.Settings);
+						wrapper.User.Class.UnequipAccess(slotShortcut.Class.Settings);
 					}
-					return current.Owner.Class.EquipAccess(current.Settings, shortcut2.Class.Settings);
+					return current.Owner.Class.EquipAccess(current.Settings, slotShortcut.Class.Settings);
 				}
 			}
 			return false;

@@ -85,29 +85,29 @@ namespace VeldaRia.ORKFramework.UI
 			else
 			{
 				// Get the default data
-				Combatant user2 = ORKComponentHelper.ToCombatant(user);
+				Combatant combatant = ORKComponentHelper.ToCombatant(user);
 				// If the user is not a combatant, the active group's leader is used instead. Costs
 				// still have a combatant to be checked against when the user is a plain shortcut
 				// or other content.
-				if (user2 == null) user2 = ORK.Game.ActiveGroup.Leader;
+				if (combatant == null) combatant = ORK.Game.ActiveGroup.Leader;
 				// With no combatant and no group leader, nothing is added, and the method returns
 				// an empty list.
-				if (user2 != null)
+				if (combatant != null)
 				{
 					IShortcut shortcut = ORKComponentHelper.ToShortcut(user);
 					if (Type.UpgradeCost == this.type)
 					{
 						// get upgrade cost
 						if (shortcut is ILevelUpgrade)
-							((ILevelUpgrade)shortcut).GetHUDCost(user2, list);
+							((ILevelUpgrade)shortcut).GetHUDCost(combatant, list);
 					}
 					else if (this.type == Type.UseCost)
 					{
 						// get use cost
 						if (shortcut is AbilityShortcut)
-							((AbilityShortcut)shortcut).GetHUDUseCost(user2, list);
+							((AbilityShortcut)shortcut).GetHUDUseCost(combatant, list);
 						else if (shortcut is ItemShortcut)
-							((ItemShortcut)shortcut).GetHUDUseCost(user2, list);
+							((ItemShortcut)shortcut).GetHUDUseCost(combatant, list);
 					}
 					else if (Type.BuyPriceCost == this.type)
 					{
@@ -117,10 +117,10 @@ namespace VeldaRia.ORKFramework.UI
 						// combatant shortcut so it can still be priced.
 						if (priceShortcut == null)
 						{
-							Combatant user3 = ORKComponentHelper.ToCombatant(user);
-							if (user3 != null)
+							Combatant userCombatant = ORKComponentHelper.ToCombatant(user);
+							if (userCombatant != null)
 							{
-								priceShortcut = new CombatantShortcut(user3, 1);
+								priceShortcut = new CombatantShortcut(userCombatant, 1);
 								// shortcut is reassigned as well, so the Quantity read below comes
 								// from the wrapper. Otherwise it could be null for a combatant
 								// user.
@@ -134,7 +134,7 @@ namespace VeldaRia.ORKFramework.UI
 							// combatant. Total price multiplies by at least 1, so a shortcut with
 							// quantity 0 still shows the single-unit price, e.g. quantity 0 gives
 							// 1 and quantity 3 gives 3.
-							priceShortcut.GetHUDBuyPriceCost(list, ORK.Menu.GetOpenShopCurrency(), shopUser != null ? shopUser : user2, this.totalPrice ? Mathf.Max(1, shortcut.Quantity) : 1, null);
+							priceShortcut.GetHUDBuyPriceCost(list, ORK.Menu.GetOpenShopCurrency(), shopUser != null ? shopUser : combatant, this.totalPrice ? Mathf.Max(1, shortcut.Quantity) : 1, null);
 						}
 					}
 					else if (Type.SellPriceCost == this.type)
@@ -145,10 +145,10 @@ namespace VeldaRia.ORKFramework.UI
 						// quantity-1 price shortcut.
 						if (priceShortcut == null)
 						{
-							Combatant user3 = ORKComponentHelper.ToCombatant(user);
-							if (user3 != null)
+							Combatant userCombatant = ORKComponentHelper.ToCombatant(user);
+							if (userCombatant != null)
 							{
-								priceShortcut = new CombatantShortcut(user3, 1);
+								priceShortcut = new CombatantShortcut(userCombatant, 1);
 								shortcut = priceShortcut;
 							}
 						}
@@ -157,7 +157,7 @@ namespace VeldaRia.ORKFramework.UI
 							Combatant shopUser = ORK.Menu.GetShopUser();
 							// Same rules as the buy price: the shop user wins over the combatant,
 							// and the total-price quantity is clamped to at least 1.
-							priceShortcut.GetHUDSellPriceCost(list, ORK.Menu.GetOpenShopCurrency(), shopUser != null ? shopUser : user2, this.totalPrice ? Mathf.Max(1, shortcut.Quantity) : 1, null);
+							priceShortcut.GetHUDSellPriceCost(list, ORK.Menu.GetOpenShopCurrency(), shopUser != null ? shopUser : combatant, this.totalPrice ? Mathf.Max(1, shortcut.Quantity) : 1, null);
 						}
 					}
 				}

@@ -81,7 +81,7 @@ namespace VeldaRia.ORKFramework.UI
 			
 			if (reward != null && this.CheckRequirement(reward))
 			{
-				UIText c = (UIText)this.text.Current;
+				UIText c = this.text.Current;
 
 				// Content placeholders are replaced before <quantity> and the special text codes,
 				// so those are still present while ReplaceContent runs.

@@ -108,7 +108,7 @@ namespace VeldaRia.ORKFramework.UI
 				// Requirement codes are replaced before the task codes. The task codes carry a
 				// "task" prefix so they don't collide with the requirement's own <name> and
 				// similar codes.
-				UIText text = (UIText)this.text.Current;
+				UIText text = this.text.Current;
 				text.ReplaceContent(taskReq);
 				text.ReplaceContent(taskReq.Task,
 					"<taskname>",

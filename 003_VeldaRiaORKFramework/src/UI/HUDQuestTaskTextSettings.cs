@@ -97,20 +97,20 @@ namespace VeldaRia.ORKFramework.UI
 		{
 			// Returns null when the user isn't a QuestTask or the task's state isn't selected for
 			// display.
-			QuestTask quest = call.User as QuestTask;
-			if (quest != null && this.CheckQuestTask(quest))
+			QuestTask task = call.User as QuestTask;
+			if (task != null && this.CheckQuestTask(task))
 			{
-				UIText text = (UIText)this.text.Current;
-				text.ReplaceContent(quest);
+				UIText text = this.text.Current;
+				text.ReplaceContent(task);
 				if (this.useContentIcon)
 				{
-					text.UseContentIcons(quest);
+					text.UseContentIcons(task);
 				}
 				text.ReplaceSpecials(this.variableOrigin.GetFirstHandler(call));
-				if (quest != null)
+				if (task != null)
 				{
-					text.texture = quest.GetIconTexture();
-					text.sprite = quest.GetIconSprite();
+					text.texture = task.GetIconTexture();
+					text.sprite = task.GetIconSprite();
 				}
 				return text;
 			}

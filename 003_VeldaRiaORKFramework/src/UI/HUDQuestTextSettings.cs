@@ -100,7 +100,7 @@ namespace VeldaRia.ORKFramework.UI
 			Quest quest = call.User as Quest;
 			if (quest != null && this.CheckQuest(quest))
 			{
-				UIText text = (UIText)this.text.Current;
+				UIText text = this.text.Current;
 				text.ReplaceContent(quest);
 				if (this.useContentIcon)
 				{

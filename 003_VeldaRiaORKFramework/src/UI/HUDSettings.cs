@@ -28,7 +28,7 @@ namespace VeldaRia.ORKFramework.UI
 		             "<quantity> = cost quantity (needed) (0), <quantityavailable> = available quantity\n" +
 		             "<quantityadd> = available quantity + cost quantity, <quantitysub> = available quantity - cost quantity")]
 		[EditorLanguageExport("HUDText")]
-		public LanguageData<TextContent> text = new LanguageData<TextContent>((TextContent)"<name> <quantity>/<quantityavailable>");
+		public LanguageData<TextContent> text = new LanguageData<TextContent>("<name> <quantity>/<quantityavailable>");
 		[EditorHelp("Cost Fail Text", "The text that will be displayed if the cost quantity exceeds the available quantity.")]
 		[EditorFoldout("Cost Fail Text", "The text that will be displayed if the cost quantity exceeds the available quantity.")]
 		[EditorEndFoldout]
@@ -39,7 +39,7 @@ namespace VeldaRia.ORKFramework.UI
 					 "<quantity> = cost quantity (needed) (0), <quantityavailable> = available quantity\n" +
 					 "<quantityadd> = available quantity + cost quantity, <quantitysub> = available quantity - cost quantity")]
 		[EditorLanguageExport("HUDText")]
-		public LanguageData<TextContent> costFailText = new LanguageData<TextContent>((TextContent)"<name> <quantity>/<quantityavailable>");
+		public LanguageData<TextContent> costFailText = new LanguageData<TextContent>("<name> <quantity>/<quantityavailable>");
 
 		public CostHUDStatusTextType()
 		{}
@@ -108,7 +108,7 @@ namespace VeldaRia.ORKFramework.UI
 		             "<freeslots> = number of free slots, <occupiedslots> = number of occupied slots, <totalslots> = number of slots\n" +
 					 "<filledpercent> = filled percent value")]
 		[EditorLanguageExport("HUDText")]
-		public LanguageData<TextContent> text = new LanguageData<TextContent>((TextContent)"<space>");
+		public LanguageData<TextContent> text = new LanguageData<TextContent>("<space>");
 
         /// <summary>
         /// Init the class.

@@ -190,7 +190,7 @@ namespace VeldaRia.ORKFramework.UI
 				{
 					// The remove sound plays before the list lookup, so it also plays when the
 					// slot list isn't found.
-					Makinom.Maki.Audio.GetSoundChannel(this.channel).PlayOneShot((AudioClip)this.removeClip, this.removeVolume);
+					Makinom.Maki.Audio.GetSoundChannel(this.channel).PlayOneShot(this.removeClip, this.removeVolume);
 					if (dragShortcut.SlotOrigin.IsGroupShortcut)
 					{
 						GroupShortcutList slotList = dragShortcut.User.Group.Shortcuts.GetList(dragShortcut.SlotOrigin.ListIndex);

@@ -218,17 +218,17 @@ namespace VeldaRia.ORKFramework.UI {
                 // Unlike the combatant overload, the type filter is applied here while counting,
                 // so count limits how many matching effects are taken.
                 var typeAssets = limitDisplay ? this.GetTypes() : null;
-                // from counts matching effects taken so far, not a start index; there is no time
+                // taken counts the matching effects added so far; there is no start index or time
                 // cycling here.
-                int from = 0;
+                int taken = 0;
                 for (int i = 0; i < effects.Count; i++) {
-                    if (from >= count) {
+                    if (taken >= count) {
                         break;
                     }
-                    // The cast assumes every effect's type is a StatusEffectTypeAsset.
-                    if (typeAssets == null || typeAssets.Contains((StatusEffectTypeAsset)effects[i].Setting.type)) {
+                    // The effect's type selection is looked up by its stored asset.
+                    if (typeAssets == null || typeAssets.Contains(effects[i].Setting.type)) {
                         result.Add(effects[i]);
-                        from++;
+                        taken++;
                     }
                 }
             }

@@ -37,7 +37,7 @@ namespace VeldaRia.ORKFramework.UI
 			DragShortcutWrapper wrapper = (call.User as DragShortcutWrapper);
 			if (wrapper != null && wrapper.InventoryContainerSlot != null)
 			{
-				UIText local = (UIText)this.text.Current;
+				UIText local = this.text.Current;
 				// The raw index is formatted by the inventory container settings rather than
 				// written as a plain number.
 				local.Replace("<slotindex>", ORK.InventoryContainers.FormatSlotIndex(wrapper.InventoryContainerSlot.SlotIndex));

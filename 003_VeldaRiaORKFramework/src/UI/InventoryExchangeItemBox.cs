@@ -517,11 +517,11 @@ namespace VeldaRia.ORKFramework.UI
 				{
 					for(int i = 0; i < types.Count; i++)
 					{
-						if((object)types[i] != currentParentType
+						if(types[i] != currentParentType
 							|| !this.inventoryAccess.HasItemType(this.inventory, false, currentParentType, 
 								this.parent.IsShop && !this.addUnsellable, false))
 						{
-							if((object)types[i].ParentType != currentParentType)
+							if(types[i].ParentType != currentParentType)
 							{
 								// The index is stepped back after removal so the following entry
 								// is checked.
@@ -661,14 +661,14 @@ namespace VeldaRia.ORKFramework.UI
 					this.parent.Screen.Sort<IInventoryShortcut>(this.contentSorter, ref this.items);
 					// The other item box of the parent is the target of a transfer, so its
 					// inventory decides whether a button is active through CanCollect.
-					var nextItemBox = (object)this.parent.itemBox == this ? this.parent.itemBox2 : this.parent.itemBox;
+					var nextItemBox = this.parent.itemBox == this ? this.parent.itemBox2 : this.parent.itemBox;
 					for(int i = 0; i < this.items.Count; i++)
 					{
 						if(this.items[i] != null)
 						{
 							// Hidden items are removed here, after sorting; the index is stepped
 							// back so the next item is not skipped.
-							if(this.items[i] is ItemShortcut && ((ItemShortcut)(object)this.items[i]).Setting.hidden)
+							if(this.items[i] is ItemShortcut && ((ItemShortcut)this.items[i]).Setting.hidden)
 							{
 								this.items.RemoveAt(i--);
 								continue;
@@ -819,8 +819,8 @@ namespace VeldaRia.ORKFramework.UI
 				{
 					// Tab buttons are only added to the box that the parent configured to show
 					// them.
-					if((this.parent.tabsBox1 && (object)this.parent.itemBox == this)
-						|| (this.parent.tabsBox2 && (object)this.parent.itemBox2 == this))
+					if((this.parent.tabsBox1 && this.parent.itemBox == this)
+						|| (this.parent.tabsBox2 && this.parent.itemBox2 == this))
 					{
 						this.box.SetTabButtons(this.parent.TypeChoice);
 						this.box.SelectTab(this.parent.typeSettings.CurrentIndex, false);

@@ -86,7 +86,7 @@ namespace VeldaRia.ORKFramework.UI
 
 				if (type != null)
 				{
-					UIText local = (UIText)this.text.Current;
+					UIText local = this.text.Current;
 					local.ReplaceContent(type, type.ParentType);
 
 					if (this.useContentIcon)
@@ -114,7 +114,7 @@ namespace VeldaRia.ORKFramework.UI
 				// A plain item type never uses secondary types.
 				ItemType type = (ItemType)call.User;
 
-				UIText local = (UIText)this.text.Current;
+				UIText local = this.text.Current;
 				local.ReplaceContent(type, type.ParentType);
 
 				if (this.useContentIcon)

@@ -386,7 +386,7 @@ namespace VeldaRia.ORKFramework.UI
 								var value = expParty[i].Status.Get(gain.Key);
 								// Both the current and base values are read before the gain is
 								// applied, so the text can show old and new values for each.
-								int oldSense = value.GetValue();
+								int oldValue = value.GetValue();
 								int oldBase = value.GetBaseValue();
 								// The gain goes to the base value and the current value alike, so
 								// the current value rises by the same amount.
@@ -395,7 +395,7 @@ namespace VeldaRia.ORKFramework.UI
 	            				if (showCombatantGains && !isHidden)
 	            				{
 									string text = combatantGains.GetNormalStatusValueText(expParty[i],
-										gain.Key, gain.Value, oldSense, value.GetValue(),
+										gain.Key, gain.Value, oldValue, value.GetValue(),
 										oldBase, value.GetBaseValue());
 	            					if (text != "")
 		            				{

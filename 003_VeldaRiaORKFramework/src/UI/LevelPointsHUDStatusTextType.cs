@@ -73,7 +73,7 @@ namespace VeldaRia.ORKFramework.UI
 				// maximum level.
 				if (equip.CanLevelUp())
 				{
-					UIText local = (UIText)this.text.Current;
+					UIText local = this.text.Current;
 					local.ReplaceContent(equip);
 
 					if (this.useContentIcon)
@@ -127,7 +127,7 @@ namespace VeldaRia.ORKFramework.UI
 				AbilityShortcut ability = AbilityShortcut.GetAbilityShortcut(shortcut);
 				if (ability != null && ability.CanLevelUp())
 				{
-					UIText local = (UIText)this.text.Current;
+					UIText local = this.text.Current;
 					local.ReplaceContent(ability);
 
 					if (this.useContentIcon)

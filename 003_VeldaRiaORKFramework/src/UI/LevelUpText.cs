@@ -185,7 +185,7 @@ namespace VeldaRia.ORKFramework.UI
 		{
 			// The current language's text is cast to UIText so that placeholders can be replaced
 			// on it.
-			UIText text = (UIText)this.levelUpSeparator.Current;
+			UIText text = this.levelUpSeparator.Current;
 			// The cast to IContent picks the generic content overload, so only the plain combatant
 			// tags listed in the editor label are replaced.
 			text.ReplaceContent((IContent)combatant);
@@ -201,7 +201,7 @@ namespace VeldaRia.ORKFramework.UI
 		public string GetLevelUpText(Combatant combatant, int level)
 		{
 			// The text comes from the current language of the LanguageData.
-			UIText text = (UIText)this.levelUpText.Current;
+			UIText text = this.levelUpText.Current;
 			// Combatant tags go first, then <level> is filled with the level formatted by the
 			// combatant's own settings.
 			text.ReplaceContent(combatant);
@@ -222,7 +222,7 @@ namespace VeldaRia.ORKFramework.UI
 		{
 			// The combatant tags and the class tags are replaced separately, and the class tags
 			// use their own prefixed names.
-			UIText text = (UIText)this.classLevelUpText.Current;
+			UIText text = this.classLevelUpText.Current;
 			text.ReplaceContent(combatant);
 			// The class is only given name, short name, description, icon and custom content tags;
 			// the empty strings leave the type tags out.
@@ -255,7 +255,7 @@ namespace VeldaRia.ORKFramework.UI
 			{
 				// Status tags use the plain names such as <name>, so the combatant has to use the
 				// prefixed <combatant...> tags.
-				UIText text = (UIText)this.statusValueText.Current;
+				UIText text = this.statusValueText.Current;
 				text.ReplaceContent(status);
 				// Every number goes through the status value's own FormatValue, so the value
 				// change and the old and new values all share that status value's format.
@@ -321,7 +321,7 @@ namespace VeldaRia.ORKFramework.UI
 			{
 				return "";
 			}
-			UIText text = (UIText)this.abilityText.Current;
+			UIText text = this.abilityText.Current;
 			// The ability fills the plain tags and the combatant fills the <combatant...> prefixed
 			// tags, so the two never overlap.
 			text.ReplaceContent(ability);
@@ -349,7 +349,7 @@ namespace VeldaRia.ORKFramework.UI
 			}
 			// This text is kept separate so that abilities learned by the group can be worded
 			// differently from personal ones.
-			UIText text = (UIText)this.groupAbilityText.Current;
+			UIText text = this.groupAbilityText.Current;
 			text.ReplaceContent(ability);
 			text.ReplaceContent(combatant, "<combatantname>", "<combatantshortname>",
 				"<combatantdescription>", "<combatanticon>", "<combatantcustomcontent=",
@@ -368,7 +368,7 @@ namespace VeldaRia.ORKFramework.UI
 		public string GetResearchTreeText(Combatant combatant, ResearchTreeSetting tree)
 		{
 			// Research trees have no hidden check, so every tree passed in produces text.
-			UIText text = (UIText)this.researchTreeText.Current;
+			UIText text = this.researchTreeText.Current;
 			// The tree fills the plain tags, and the combatant fills the prefixed tags.
 			text.ReplaceContent(tree);
 			text.ReplaceContent(combatant, "<combatantname>", "<combatantshortname>",

@@ -121,8 +121,7 @@ namespace VeldaRia.ORKFramework.UI
 			ICustomTextCodes content2 = content as ICustomTextCodes;
 			if(content2 != null)
 			{
-				var vars = Maki.Game.Variables;
-				content2.ReplaceCustomTextCodes(ref uiText.text, vars);
+				content2.ReplaceCustomTextCodes(ref uiText.text, Maki.Game.Variables);
 			}
 
 			// Combatant-dependent codes such as use costs, changes and inventory counts fall back

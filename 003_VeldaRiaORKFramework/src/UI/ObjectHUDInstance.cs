@@ -229,12 +229,12 @@ namespace VeldaRia.ORKFramework.UI
 				{
 					// With cursorOverHUD the HUD stays shown while the cursor is on the HUD
 					// itself, not only on the user.
-					var objectisOver = (this.typeSettings.cursorOverHUD == true && Maki.UI.CursorOverBox != null && Maki.UI.CursorOverBox == this.hud);
+					var overHUD = (this.typeSettings.cursorOverHUD == true && Maki.UI.CursorOverBox != null && Maki.UI.CursorOverBox == this.hud);
 					// Blocking UI under the cursor hides the HUD unless that UI is this HUD; hits
 					// are compared by transform root, so any child of the user counts.
 					return (this.user != null && Maki.UI.CursorTransform != null && 
-					        ((this.typeSettings.cursorOverUIBlocks && Maki.UI.IsCursorOver == true) == false || objectisOver == true) && 
-					        (objectisOver || this.user.transform.root == Maki.UI.CursorTransform.root));
+					        ((this.typeSettings.cursorOverUIBlocks && Maki.UI.IsCursorOver == true) == false || overHUD == true) && 
+					        (overHUD || this.user.transform.root == Maki.UI.CursorTransform.root));
 				}
 			}
 			// With cursor checks off the HUD is never hidden by the cursor.

@@ -62,13 +62,13 @@ public class QuantityData
 	
 	public bool CanExecute () {
 		if (this.shortcut is IPriceShortcut) {
-			IPriceShortcut us = ((IPriceShortcut)shortcut);
+			IPriceShortcut priceShortcut = ((IPriceShortcut)shortcut);
 			if (QuantitySelectionMode.Buy == this.mode) {
 				// Checks at least one unit, so a quantity of 0 still tests whether a single item
 				// can be bought.
-				return us.CanBuy(this.currency, this.combatant, Mathf.Max(1, this.quantity), null);
+				return priceShortcut.CanBuy(this.currency, this.combatant, Mathf.Max(1, this.quantity), null);
 			} else if (QuantitySelectionMode.Sell == this.mode) {
-				return us.CanSell(this.combatant);
+				return priceShortcut.CanSell(this.combatant);
 			}
 		}
 		return true;
@@ -107,13 +107,13 @@ public class QuantityData
 				}
 			}
 			if (ok == true && this.shortcut is IPriceShortcut) {
-				IPriceShortcut us = ((IPriceShortcut)shortcut);
+				IPriceShortcut priceShortcut = ((IPriceShortcut)shortcut);
 				if (QuantitySelectionMode.Buy == this.mode) {
 					// Price is paid only after a successful add, so a failed add never costs
 					// currency.
-					us.UseBuyPrice(this.currency, this.combatant, this.quantity, null);
+					priceShortcut.UseBuyPrice(this.currency, this.combatant, this.quantity, null);
 				} else if (QuantitySelectionMode.Sell == this.mode) {
-					us.UseSellPrice(this.currency, this.combatant, this.quantity, null);
+					priceShortcut.UseSellPrice(this.currency, this.combatant, this.quantity, null);
 				}
 			}
 			// Remove runs last and only when add succeeded or there was no add.
@@ -161,16 +161,16 @@ public class QuantityData
 		content.Replace("<quantitymax>", this.shortcut.FormatQuantity(this.maxQuantity));
 		// Replaced after the longer quantity placeholders, which all start with the same text.
 		content.Replace("<quantity>", this.shortcut.FormatQuantity(this.quantity));
-		IPriceShortcut us = (this.shortcut as IPriceShortcut);
-		if (us != null) {
+		IPriceShortcut priceShortcut = (this.shortcut as IPriceShortcut);
+		if (priceShortcut != null) {
 			if (QuantitySelectionMode.Sell == this.mode) {
 				// Price is the unit price of one item; pricetotal uses the chosen quantity. Any
 				// mode other than Sell shows buy prices.
-				content.Replace("<price>", us.GetSellPriceText(this.currency, this.combatant, 1, null));
-				content.Replace("<pricetotal>", us.GetSellPriceText(this.currency, this.combatant, this.quantity, null));
+				content.Replace("<price>", priceShortcut.GetSellPriceText(this.currency, this.combatant, 1, null));
+				content.Replace("<pricetotal>", priceShortcut.GetSellPriceText(this.currency, this.combatant, this.quantity, null));
 			} else {
-				content.Replace("<price>", us.GetBuyPriceText(this.currency, this.combatant, 1, null));
-				content.Replace("<pricetotal>", us.GetBuyPriceText(this.currency, this.combatant, this.quantity, null));
+				content.Replace("<price>", priceShortcut.GetBuyPriceText(this.currency, this.combatant, 1, null));
+				content.Replace("<pricetotal>", priceShortcut.GetBuyPriceText(this.currency, this.combatant, this.quantity, null));
 			}
 		} else {
 			// Items without a price show empty text instead of the raw placeholder.

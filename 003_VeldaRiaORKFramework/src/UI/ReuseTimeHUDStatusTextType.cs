@@ -97,7 +97,7 @@ namespace VeldaRia.ORKFramework.UI
 					// The percent runs from 0 to 100, e.g. 7 of 10 gives 70.
 					float percent = ValueHelper.GetPercent(time, 0, maxTime) * 100;
 
-					UIText rv = (UIText)this.text.Current;
+					UIText rv = this.text.Current;
 					rv.ReplaceContent(shortcut);
 
 					if (this.useContentIcon)

@@ -89,19 +89,19 @@ namespace VeldaRia.ORKFramework.UI
 					{
 						// Ability buttons get the own layout only when it is enabled; null tells
 						// the button to use the battle menu's layout.
-						list.Add(new AbilityBMItem(((AbilityLinkShortcut)(Object)entries[i]).Shortcut,
+						list.Add(new AbilityBMItem(((AbilityLinkShortcut)entries[i]).Shortcut,
 							content, false, ownShortcutLayout == true ? this.shortcutLayout : null, parent));
 					}
 					else if (entries[i] is AbilityShortcut)
 					{
-						list.Add(new AbilityBMItem(((AbilityShortcut)(Object)entries[i]),
+						list.Add(new AbilityBMItem(((AbilityShortcut)entries[i]),
 							content, false, ownShortcutLayout == true ? this.shortcutLayout : null, parent));
 					}
 					else if (entries[i] is ItemShortcut)
 					{
 						// Item buttons always use the content built above and are given no layout
 						// of their own.
-						list.Add(new ItemBMItem(((ItemShortcut)(Object)entries[i]),
+						list.Add(new ItemBMItem(((ItemShortcut)entries[i]),
 							content, parent));
 					}
 					else if (entries[i] is DefendShortcut)
@@ -124,7 +124,7 @@ namespace VeldaRia.ORKFramework.UI
 					{
 						// The equipment shortcut object is passed on, so the button acts on that
 						// specific equipment.
-						list.Add(new EquipmentBMItem(((EquipShortcut)(Object)entries[i]),
+						list.Add(new EquipmentBMItem(((EquipShortcut)entries[i]),
 							content, parent));
 					}
 					else if (entries[i] is GridExamineShortcut)

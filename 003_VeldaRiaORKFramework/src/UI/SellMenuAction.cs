@@ -143,8 +143,8 @@ namespace VeldaRia.ORKFramework.UI
 					{
 						// The faction lookup fills a second modifier as well, but only the first
 						// one (priceModifier) is kept here.
-						float para = 1;
-						ORK.Game.Faction.GetPriceModifiers(this.faction.StoredAsset.Settings, parent.Screen.Combatant.Faction, ref priceModifier, ref para);
+						float buyModifier = 1;
+						ORK.Game.Faction.GetPriceModifiers(this.faction.StoredAsset.Settings, parent.Screen.Combatant.Faction, ref priceModifier, ref buyModifier);
 					}
 					// The question control is passed only when it is enabled; null means no
 					// confirmation is shown. The combatant's owned count and currency are captured

@@ -44,13 +44,13 @@ namespace VeldaRia.ORKFramework.UI
 
 
 		/// <summary>
-		/// True for every type other than One, since that value must be zero in the enum.
+		/// True for every type other than One.
 		/// </summary>
 		public virtual bool ShowMultiple
 		{
 			get
 			{
-				return 0 != (uint)this.type;
+				return SequenceLootDialogueDisplayType.One != this.type;
 			}
 		}
 	}

@@ -190,7 +190,7 @@ namespace VeldaRia.ORKFramework.UI
 			if (collectExp)
 			{
 				// create party list
-				var party = null as List<Combatant>;
+				List<Combatant> party = null;
 				// The whole group or only battle members get gains, based on the battle end
 				// setting.
 				if (ORK.BattleEnd.wholePartyExp)

@@ -513,13 +513,13 @@ namespace VeldaRia.ORKFramework.UI
 			{
 				if(this.layout.prevKey.GetButton(origin, this.InputID))
 				{
-					MenuCombatantScope by = this.layout.changeOnlyBattle ? MenuCombatantScope.BattleParty : this.layout.changeBattleSorted ? MenuCombatantScope.BattleAllSorted : MenuCombatantScope.Group;
-					this.User = ORK.Game.ActiveGroup.GetOffset(this.combatant, -1, by);
+					MenuCombatantScope scope = this.layout.changeOnlyBattle ? MenuCombatantScope.BattleParty : this.layout.changeBattleSorted ? MenuCombatantScope.BattleAllSorted : MenuCombatantScope.Group;
+					this.User = ORK.Game.ActiveGroup.GetOffset(this.combatant, -1, scope);
 				}
 				else if(this.layout.nextKey.GetButton(origin, this.InputID))
 				{
-					MenuCombatantScope @do = this.layout.changeOnlyBattle ? MenuCombatantScope.BattleParty : this.layout.changeBattleSorted ? MenuCombatantScope.BattleAllSorted : MenuCombatantScope.Group;
-					this.User = ORK.Game.ActiveGroup.GetOffset(this.combatant, 1, @do);
+					MenuCombatantScope scope = this.layout.changeOnlyBattle ? MenuCombatantScope.BattleParty : this.layout.changeBattleSorted ? MenuCombatantScope.BattleAllSorted : MenuCombatantScope.Group;
+					this.User = ORK.Game.ActiveGroup.GetOffset(this.combatant, 1, scope);
 				}
 			}
 			return false;
@@ -2733,18 +2733,18 @@ namespace VeldaRia.ORKFramework.UI
 			//get items
 			if(this.layout.typePart.mergeSubTypes)
 			{
-				List<ItemType> itemShortcut = new List<ItemType>();
+				List<ItemType> shortcutTypes = new List<ItemType>();
 				for(int i = 0; i < list.Count; i++)
 				{
-					itemShortcut.Clear();
-					list[i].GetItemType(itemShortcut);
-					for(int j = 0; j < itemShortcut.Count; j++)
+					shortcutTypes.Clear();
+					list[i].GetItemType(shortcutTypes);
+					for(int j = 0; j < shortcutTypes.Count; j++)
 					{
 						// Merged types are checked for duplicates before AddTypeToList, so a type
 						// appears only once.
-						if(!this.itemTypes.Contains(itemShortcut[j]))
+						if(!this.itemTypes.Contains(shortcutTypes[j]))
 						{
-							itemShortcut[j].AddTypeToList(null, ref this.itemTypes);
+							shortcutTypes[j].AddTypeToList(null, ref this.itemTypes);
 						}
 					}
 				}
@@ -2897,10 +2897,10 @@ namespace VeldaRia.ORKFramework.UI
 					//portrait
 					if(this.layout.listPart.showPortraits)
 					{
-						IPortrait content2 = list[i].GetPortrait(this.layout.listPart.portraitType.StoredAsset);
-						if(content2 != null)
+						IPortrait portrait = list[i].GetPortrait(this.layout.listPart.portraitType.StoredAsset);
+						if(portrait != null)
 						{
-							content.Portrait = new UIPortrait(content2);
+							content.Portrait = new UIPortrait(portrait);
 						}
 					}
 					this.itemChoice.Add(content);
@@ -3017,10 +3017,10 @@ namespace VeldaRia.ORKFramework.UI
 						//portrait
 						if(this.shoppingCart.Settings.showPortraits)
 						{
-							IPortrait content2 = item.GetPortrait(this.shoppingCart.Settings.portraitType.StoredAsset);
-							if(content2 != null)
+							IPortrait portrait = item.GetPortrait(this.shoppingCart.Settings.portraitType.StoredAsset);
+							if(portrait != null)
 							{
-								content.Portrait = new UIPortrait(content2);
+								content.Portrait = new UIPortrait(portrait);
 							}
 						}
 						this.cartChoice.Add(content);

@@ -38,7 +38,7 @@ namespace VeldaRia.ORKFramework.UI
 			DragShortcutWrapper wrapper = (call.User as DragShortcutWrapper);
 			if (wrapper != null && wrapper.SlotOrigin != null)
 			{
-				UIText local = (UIText)this.text.Current;
+				UIText local = this.text.Current;
 				// Slot name, description, icon, custom content and index placeholders are all
 				// replaced by the shortcut settings.
 				ORK.ShortcutSettings.ReplaceSlotContent(local, wrapper.SlotOrigin);

@@ -74,11 +74,11 @@ namespace VeldaRia.ORKFramework.UI
 				{
 					int calcMin = sv.GetDisplayMinValue();
 					
-					BestiaryEntry bp = this.ignoreBestiary ? null : sv.Owner.Bestiary;
+					BestiaryEntry entry = this.ignoreBestiary ? null : sv.Owner.Bestiary;
 					
 					// The bar is shown when the bestiary is ignored or complete, when status
 					// values are known, or when the settings don't hide value bars.
-					if (bp == null || bp.IsComplete || bp.status.statusValues || !ORK.Game.Bestiary.Settings.statusValue.noValueBars)
+					if (entry == null || entry.IsComplete || entry.status.statusValues || !ORK.Game.Bestiary.Settings.statusValue.noValueBars)
 					{
 						if (this.limitBarDisplay)
 						{
@@ -129,9 +129,9 @@ namespace VeldaRia.ORKFramework.UI
 				{
 					int calcMin = sv.GetDisplayMinValue();
 					
-					BestiaryEntry bp = this.ignoreBestiary ? null : sv.Owner.Bestiary;
+					BestiaryEntry entry = this.ignoreBestiary ? null : sv.Owner.Bestiary;
 					
-					if (bp == null || bp.IsComplete || bp.status.statusValues || !ORK.Game.Bestiary.Settings.statusValue.noValueBars)
+					if (entry == null || entry.IsComplete || entry.status.statusValues || !ORK.Game.Bestiary.Settings.statusValue.noValueBars)
 					{
 						if (this.limitBarDisplay)
 						{

@@ -71,7 +71,7 @@ namespace VeldaRia.ORKFramework.UI
 				{
 					// The used timebar shows how much the already selected actions will consume;
 					// otherwise the actual gauge is shown.
-					float time = (this.usedTimebar) ? (float)combatant.Battle.UsedActionBar : (float)combatant.Battle.ActionBar;
+					float time = (this.usedTimebar) ? combatant.Battle.UsedActionBar : combatant.Battle.ActionBar;
 					// Percent runs from 0 to the system's maximum timebar. For example, 50 of 200
 					// gives 25.0.
 					float percent = ValueHelper.GetPercent(time, 0.0f, ORK.Battle.System.settings.TimebarMax) * 100.0f;

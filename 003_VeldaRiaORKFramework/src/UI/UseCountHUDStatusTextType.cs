@@ -67,7 +67,7 @@ namespace VeldaRia.ORKFramework.UI
 				// Text is only shown when a use count applies to the item.
 				if (item.HasUseCount)
 				{
-					UIText local = (UIText)this.text.Current;
+					UIText local = this.text.Current;
 					local.ReplaceContent(item);
 
 					if (this.useContentIcon)
@@ -101,7 +101,7 @@ namespace VeldaRia.ORKFramework.UI
 				{
 					if (ability.HasUseCount)
 					{
-						UIText local = (UIText)this.text.Current;
+						UIText local = this.text.Current;
 						local.ReplaceContent(ability);
 
 						if (this.useContentIcon)

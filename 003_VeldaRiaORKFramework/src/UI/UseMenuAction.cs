@@ -173,10 +173,10 @@ namespace VeldaRia.ORKFramework.UI
 					if(parent.TargetRange == MenuTargetRange.User
 						|| MenuTargetSelection.IsOnScreenCombatant(shortcut) == true)
 					{
-						ITargetRange ert = shortcut as ITargetRange;
+						ITargetRange targetRange = shortcut as ITargetRange;
 						// Group targets hit the combatant's whole battle group; everything else
 						// targets only the screen's combatant.
-						if(ert != null && ert.IsGroupTarget() == true)
+						if(targetRange != null && targetRange.IsGroupTarget() == true)
 						{
 							ORK.Access.Action.UseShortcut(
 								shortcut,

@@ -41,7 +41,7 @@ namespace Elsewhere.Battle
                 // There is no timeout while waiting. Because of the return, a press in this same
                 // frame is not seen.
                 _state = ChargeState.WaitingForPress;
-                Variables.Set("qte_result", 2); // 입력 전 비활성 초기값
+                Variables.Set("qte_result", (int)MoveResult.Miss); // 입력 전 비활성 초기값
                 return;
             }
 

@@ -96,8 +96,7 @@ namespace Elsewhere.Spine
         private void Start()
         {
             // 첫 재생 전까지 Setup Pose에 잠시 머문다.
-            var initSkeleton = _skeleton.Skeleton;
-            initSkeleton.SetToSetupPose();
+            _skeleton.Skeleton.SetToSetupPose();
             _skeleton.AnimationState.ClearTracks();
 
             // 배틀 씬 시작 시 즉시 대기 애니메이션 재생

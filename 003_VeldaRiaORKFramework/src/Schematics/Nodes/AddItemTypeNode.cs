@@ -123,13 +123,13 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
 						{
 							for (int ai = 0; ai < ORK.AIBehaviours.Count; ai++)
 							{
-								var aibs = ORK.AIBehaviours.Get(ai);
+								var aiBehaviour = ORK.AIBehaviours.Get(ai);
 								// AI behaviours, AI rulesets and crafting recipes are matched by
 								// their item type through IsItemType rather than IsType.
-								if (aibs.IsItemType(type, this.addSubTypes) == true)
+								if (aiBehaviour.IsItemType(type, this.addSubTypes) == true)
 								{
 									results[i].Inventory.AddAccess(
-										new AIBehaviourShortcut(aibs, amount),
+										new AIBehaviourShortcut(aiBehaviour, amount),
 										this.showNotification, this.showConsole, this.markAsNew);
 								}
 							}
@@ -138,11 +138,11 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
 						{
 							for (int ai = 0; ai < ORK.AIRulesets.Count; ai++)
 							{
-								var aibs = ORK.AIRulesets.Get(ai);
-								if (aibs.IsItemType(type, this.addSubTypes) == true)
+								var aiRuleset = ORK.AIRulesets.Get(ai);
+								if (aiRuleset.IsItemType(type, this.addSubTypes) == true)
 								{
 									results[i].Inventory.AddAccess(
-										new AIRulesetShortcut(aibs, amount),
+										new AIRulesetShortcut(aiRuleset, amount),
 										this.showNotification, this.showConsole, this.markAsNew);
 								}
 							}

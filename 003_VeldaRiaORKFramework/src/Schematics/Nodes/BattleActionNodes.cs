@@ -541,32 +541,32 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
             if (ab != null) {
                 // The use range comes from the target selection settings of the ability, evaluated
                 // with conditions for this combatant.
-                TargetSelectionSettings sub = TargetSelectionSettings.Get(ab);
-                UseRange u = sub.useRange.GetConditionalRange(combatant, ab);
-                if (u != null) {
-                    return u.GetRangeValue(combatant);
+                TargetSelectionSettings targetSettings = TargetSelectionSettings.Get(ab);
+                UseRange useRange = targetSettings.useRange.GetConditionalRange(combatant, ab);
+                if (useRange != null) {
+                    return useRange.GetRangeValue(combatant);
                 }
             } else {
                 ItemShortcut item = this.selectedData.GetSelectedDataSingle<ItemShortcut>(
                     schematic, SelectedDataHelper.GetFirst<ItemShortcut>
                 );
                 if (item != null) {
-                    TargetSelectionSettings sub = TargetSelectionSettings.Get(item);
-                    UseRange u = sub.useRange.GetConditionalRange(combatant, item);
-                    if (u != null) {
-                        return u.GetRangeValue(combatant);
+                    TargetSelectionSettings targetSettings = TargetSelectionSettings.Get(item);
+                    UseRange useRange = targetSettings.useRange.GetConditionalRange(combatant, item);
+                    if (useRange != null) {
+                        return useRange.GetRangeValue(combatant);
                     }
                 } else {
                     BaseAction action = this.selectedData.GetSelectedDataSingle<BaseAction>(
                         schematic, SelectedDataHelper.GetFirst<BaseAction>
                     );
                     if (action != null) {
-                        TargetSelectionSettings sub = TargetSelectionSettings.Get(action);
+                        TargetSelectionSettings targetSettings = TargetSelectionSettings.Get(action);
                         // The action's shortcut is passed as the variable source. If it is not an
                         // IVariableSource, null is passed instead.
-                        UseRange u = sub.useRange.GetConditionalRange(combatant, action.Shortcut as IVariableSource);
-                        if (u != null) {
-                            return u.GetRangeValue(combatant);
+                        UseRange useRange = targetSettings.useRange.GetConditionalRange(combatant, action.Shortcut as IVariableSource);
+                        if (useRange != null) {
+                            return useRange.GetRangeValue(combatant);
                         }
                     }
                 }

@@ -720,8 +720,8 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes {
             // Both values are evaluated on each run with the schematic as data source, so
             // variable-based values can differ between runs.
             ORK.Game.SetRandomBattleFactor(
-                this.factor.GetValue((VeldaRia.Makinom.IDataCall)schematic),
-                this.time.GetValue((VeldaRia.Makinom.IDataCall)schematic)
+                this.factor.GetValue(schematic),
+                this.time.GetValue(schematic)
                 );
             
             // The node doesn't wait for the reset time to pass; the schematic continues at once.

@@ -64,7 +64,7 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
 			{
 				if (useLanguage)
 				{
-					value = (string) this.languageDescription.Current;
+					value = this.languageDescription.Current;
 				}
 				else
 				{

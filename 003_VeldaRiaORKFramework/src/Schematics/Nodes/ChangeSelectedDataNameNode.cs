@@ -64,7 +64,7 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
 			{
 				if(this.useLanguage == true)
 				{
-					text = (string) this.languageName.Current;
+					text = this.languageName.Current;
 				}
 				else
 				{

@@ -289,18 +289,18 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
 		public override void Execute(Schematic schematic)
 		{
 			var list = this.useObject.GetCombatants(schematic);
-			var lInv = new List<Inventory>();
+			var inventories = new List<Inventory>();
 			for (var i = 0; i < list.Count; i++)
 			{
 				// Combatants sharing one inventory, such as group members with a group inventory,
 				// add it only once, so each inventory is checked a single time under Needed.All
 				// and Needed.One.
-				if (list[i] != null && !lInv.Contains(list[i].Inventory))
+				if (list[i] != null && !inventories.Contains(list[i].Inventory))
 				{
-					lInv.Add(list[i].Inventory);
+					inventories.Add(list[i].Inventory);
 				}
 			}
-			if (this.DoCheck(schematic, lInv))
+			if (this.DoCheck(schematic, inventories))
 			{
 				schematic.NodeFinished(this.next);
 			}
@@ -662,15 +662,15 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
 							// With a set quantity each sellable entry is replaced by a copy with
 							// that quantity; the quantity value is evaluated once per entry, so a
 							// changing value may give each copy a different quantity.
-							var lsc = new List<IInventoryShortcut>();
+							var copies = new List<IInventoryShortcut>();
 							for (var j = 0; j < items.Count; j++)
 							{
 								if (items[j].Sellable && items[j].CanSell(combatant))
 								{
-									lsc.Add((IInventoryShortcut)items[j].GetCopy((int)this.selectedDataQuantity.GetValue(schematic)));
+									copies.Add((IInventoryShortcut)items[j].GetCopy((int)this.selectedDataQuantity.GetValue(schematic)));
 								}
 							}
-							items = lsc;
+							items = copies;
 						}
 						for (var i = 0; i < items.Count; i++)
 						{
@@ -721,9 +721,9 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
 					// The price is scaled by the modifier, converted, then rounded and cut to int,
 					// e.g. a price of 10 with modifier 1.45 gives 14.5, which Floor turns into 14
 					// and Ceil into 15.
-					return (int)ValueHelper.GetRounded(this.ExchangeCurrency(currency2, ((float)quantity) * priceModifier), this.priceRounding);
+					return (int)ValueHelper.GetRounded(this.ExchangeCurrency(currency2, quantity * priceModifier), this.priceRounding);
 				}
-				return (int)ValueHelper.GetRounded(((float)quantity) * priceModifier, this.priceRounding);
+				return (int)ValueHelper.GetRounded(quantity * priceModifier, this.priceRounding);
 			});
 		}
 

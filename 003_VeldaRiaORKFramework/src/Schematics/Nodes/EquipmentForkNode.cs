@@ -57,10 +57,10 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
 					{
 						// With "Check Blocking Slot", the slot that is blocking the selected one
 						// is checked instead.
-						var eq = combatants[ic].Equipment.GetRealSlot(this.equipmentSlot.StoredAsset.Settings,
+						var slot = combatants[ic].Equipment.GetRealSlot(this.equipmentSlot.StoredAsset.Settings,
 							this.checkBlockingSlot);
 
-						if (eq != null)
+						if (slot != null)
 						{
 							// Conditions are tried in order for each combatant before moving on to
 							// the next combatant.
@@ -77,7 +77,7 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
 										{
 											// This is a reference comparison, so only the stored
 											// instance matches, not an equal copy.
-											if (eq.Equipped && eq.Equipment == equips[j])
+											if (slot.Equipped && slot.Equipment == equips[j])
 											{
 												return this.condition[i].next;
 											}
@@ -86,14 +86,14 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
 								}
 								else if (this.condition[i].isUnequipped == true)
 								{
-									if (eq.Equipped == false)
+									if (slot.Equipped == false)
 									{
 										return this.condition[i].next;
 									}
 								}
 								else
 								{
-									if (eq.Equipped == true)
+									if (slot.Equipped == true)
 									{
 										// An item-type condition with no type selected never
 										// matches.
@@ -103,7 +103,7 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
 											{
 												var itemType = this.condition[i].itemType.StoredAsset.Settings;
 
-												if (eq.Equipment.IsItemType(itemType, this.condition[i].useSubTypes))
+												if (slot.Equipment.IsItemType(itemType, this.condition[i].useSubTypes))
 												{
 													return this.condition[i].next;
 												}
@@ -111,7 +111,7 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
 										}
 										else
 										{
-											if (this.condition[i].equipment.Is(eq.Equipment.Setting))
+											if (this.condition[i].equipment.Is(slot.Equipment.Setting))
 											{
 												return this.condition[i].next;
 											}

@@ -111,10 +111,10 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
 			// check below.
 			if (this.storeUsers || this.storeTargets)
 			{
-				var storeUsers = new List<Combatant>();
+				var storedUsers = new List<Combatant>();
 				// All in-range cells from all users are collected in this one list, so a cell
 				// reached by two users may be added more than once.
-				var storeTargets = new List<BattleGridCellComponent>();
+				var storedTargets = new List<BattleGridCellComponent>();
 				
 				// Every user is checked, even after one succeeds, so that all users and targets
 				// are found.
@@ -123,11 +123,11 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
 					if (userCombatants[i] != null && GridActionRangeHelper
 						.GetInRange(this.moveRangeType, this.gridMoveSelectionAware,
 							userCombatants[i], this.useRangeCheck.GetRange(userCombatants[i], schematic),
-							targetCells, ref storeTargets))
+							targetCells, ref storedTargets))
 					{
 						success = true;
 						
-						storeUsers.Add(userCombatants[i]);
+						storedUsers.Add(userCombatants[i]);
 					}
 				}
 				
@@ -138,15 +138,15 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
 					{
 						this.userDataChange.Change(null, schematic);
 					}
-					else if (storeUsers.Count == 1)
+					else if (storedUsers.Count == 1)
 					{
-						this.userDataChange.Change(storeUsers[0], schematic);
+						this.userDataChange.Change(storedUsers[0], schematic);
 					}
 					else
 					{
 						// This list may be empty, so the selected data is still changed when no
 						// user is in range.
-						this.userDataChange.Change(storeUsers, schematic);
+						this.userDataChange.Change(storedUsers, schematic);
 					}
 				}
 				
@@ -158,11 +158,11 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
 						// combatant adds nothing.
 						var cc = new List<Combatant>();
 						
-						for (int i = 0; i < storeTargets.Count; ++i)
+						for (int i = 0; i < storedTargets.Count; ++i)
 						{
 							// The null argument is passed as is; what it filters is decided inside
 							// the cell.
-							storeTargets[i].GetCombatants(ref cc, null);
+							storedTargets[i].GetCombatants(ref cc, null);
 						}
 
 						if (ListChangeType.Clear == this.targetDataChange.changeType)
@@ -184,13 +184,13 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
 						{
 							this.targetDataChange.Change(null, schematic);
 						}
-						else if (storeTargets.Count == 1)
+						else if (storedTargets.Count == 1)
 						{
-							this.targetDataChange.Change(storeTargets[0], schematic);
+							this.targetDataChange.Change(storedTargets[0], schematic);
 						}
 						else
 						{
-							this.targetDataChange.Change(storeTargets, schematic);
+							this.targetDataChange.Change(storedTargets, schematic);
 						}
 					}
 				}

@@ -154,7 +154,7 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
 				{
 					// Decryption happens before parsing, so the flag must match the one used when
 					// saving.
-					data.LoadGame(new XMLParser((this.decryptData == true ? SecurityHandler.LoadGame(xml) : xml), (AssetLookUp)null).Parse());
+					data.LoadGame(new XMLParser((this.decryptData == true ? SecurityHandler.LoadGame(xml) : xml), null).Parse());
 				}
 			}
 			schematic.NodeFinished(this.next);
@@ -185,16 +185,16 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
 
 		public override void Execute(Schematic schematic)
 		{
-			ItemBoxData item = ORK.Game.Scene.GetItemBox(this.boxID.GetValue(schematic), false);
-			if(item != null)
+			ItemBoxData data = ORK.Game.Scene.GetItemBox(this.boxID.GetValue(schematic), false);
+			if(data != null)
 			{
 				// The operator works on the current limit, so with an add operator a limit of 10
 				// and a value of 2.5 gives 12.5, which Ceil rounds to 13.
-				float val = item.SpaceLimit;
+				float val = data.SpaceLimit;
 				op.Use(ref val, this.value.GetValue(schematic));
 				// Rounding is applied only to the final result, not to the value before the
 				// operator uses it.
-				item.SpaceLimit = ValueHelper.GetRounded(val, this.rounding);
+				data.SpaceLimit = ValueHelper.GetRounded(val, this.rounding);
 			}
 			schematic.NodeFinished(this.next);
 		}
@@ -218,9 +218,9 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
 
 		public override void Execute(Schematic schematic)
 		{
-			ItemBoxData item = ORK.Game.Scene.GetItemBox(this.boxID.GetValue(schematic), false);
+			ItemBoxData data = ORK.Game.Scene.GetItemBox(this.boxID.GetValue(schematic), false);
 			// A missing box always takes the 'Failed' branch, whatever the check would say.
-			if(item != null && this.check.Check(item.SpaceLimit, schematic) == true)
+			if(data != null && this.check.Check(data.SpaceLimit, schematic) == true)
 			{
 				schematic.NodeFinished(this.next);
 			}

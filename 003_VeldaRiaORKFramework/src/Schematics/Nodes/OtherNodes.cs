@@ -371,7 +371,7 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
 					{
 						// The default operator sets the variable. Other operators combine the
 						// stored value with the existing variable.
-						this.variable.ChangeInt(schematic, list[i], key, (int)value, this.floatOperator);
+						this.variable.ChangeInt(schematic, list[i], key, value, this.floatOperator);
 					}
 					// Returns the handler list to the pool after use. The list must not be touched
 					// after this line.

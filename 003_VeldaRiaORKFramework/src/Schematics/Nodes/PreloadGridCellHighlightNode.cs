@@ -72,11 +72,11 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
                     var highlights = ORK.BattleGridHighlights.GetHighlights();
                     // Every set-up highlight is preloaded on every cell. For example, 3 highlights
                     // on 50 cells means 150 Preload calls.
-                    foreach (var key in highlights)
+                    foreach (var kvp in highlights)
                     {
                         for (int i = 0; i < cells.Count; i++)
                         {
-                            key.Value.HighlightSetting.Preload(key.Key, cells[i]);
+                            kvp.Value.HighlightSetting.Preload(kvp.Key, cells[i]);
                         }
                     }
                 }

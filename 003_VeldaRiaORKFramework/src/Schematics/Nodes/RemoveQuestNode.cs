@@ -76,15 +76,15 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
             }
             else if (QuestRemoveType.QuestType == this.type)
             {
-                // The asset selection is assigned to a QuestTypeAsset here, so qta is null when no
+                // The asset selection is assigned to a QuestTypeAsset here, so asset is null when no
                 // quest type is selected.
-                QuestTypeAsset qta = this.questType;
-                if (qta != null)
+                QuestTypeAsset asset = this.questType;
+                if (asset != null)
                 {
                     // removeSubTypes is passed first, before the settings, so the argument order
                     // here differs from RemoveQuest.
                     ORK.Game.Quests.RemoveQuestType(
-                        this.removeSubTypes, qta.Settings, this.showConsole);
+                        this.removeSubTypes, asset.Settings, this.showConsole);
                 }
             }
             else if (QuestRemoveType.All == this.type)

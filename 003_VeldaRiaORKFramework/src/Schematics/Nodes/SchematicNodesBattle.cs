@@ -256,7 +256,7 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
             var pList = new List<Combatant>();
             // Collects the combatants the AI may consider, within battle range, for the current
             // user.
-            ORK.Game.Combatants.Get(ref cList, ref pList, this.userList[this.index], true, Battle.BattleRange, Consider.Ignore, Consider.Ignore, (CheckCombatant2)null);
+            ORK.Game.Combatants.Get(ref cList, ref pList, this.userList[this.index], true, Battle.BattleRange, Consider.Ignore, Consider.Ignore, null);
             action = this.settings.onlyAIOutcome ? this.userList[this.index].AI.GetBattleAIOutcome(cList, pList, this.settings.checkTime, this.settings.checkCanUse) : this.userList[this.index].AI.GetAction(cList, pList, this.settings.checkTime, this.settings.checkCanUse);
           }
           else if (ActionOrigin.SelectedData == this.settings.origin)

@@ -477,7 +477,7 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
 			else if(MapType.Defined == this.type)
 			{
 				// Without a selected asset nothing is changed and the node still continues.
-				ControlMapAsset asset = (ControlMapAsset)this.controlMap;
+				ControlMapAsset asset = this.controlMap;
 				if(asset != null)
 				{
 					asset.Settings.Blocked = this.block;

@@ -75,7 +75,7 @@ If disabled, only the first available class will be set as selected data.", @"")
 			if (ListChangeType.Clear == this.dataChange.changeType)
 			{
 				// Passing a null object with the clear change type empties the selected data.
-				this.dataChange.Change(null as object, schematic as IDataCall, true);
+				this.dataChange.Change(null, schematic, true);
 			}
 			else
 			{
@@ -135,7 +135,7 @@ If disabled, only the first available class will be set as selected data.", @"")
 					}
 					// Always written, so an empty list still reaches the selected data when
 					// nothing matched.
-					this.dataChange.Change(classList, schematic as IDataCall, true);
+					this.dataChange.Change(classList, schematic, true);
 				}
 				else
 				{
@@ -153,7 +153,7 @@ If disabled, only the first available class will be set as selected data.", @"")
 								CheckClass(classList, list[j], tmpType);
 							}
 							// The list is written even when the filter leaves it empty.
-							this.dataChange.Change(classList, schematic as IDataCall, true);
+							this.dataChange.Change(classList, schematic, true);
 						}
 						else if (this.useCurrentClass == true)
 						{
@@ -162,7 +162,7 @@ If disabled, only the first available class will be set as selected data.", @"")
 							// unchanged rather than cleared.
 							if (tmp != null && (limitItemType == false || tmp.ItemType != null && tmp.ItemType.IsType(tmpType, useSubTypes)))
 							{
-								this.dataChange.Change(tmp, schematic as IDataCall, true);
+								this.dataChange.Change(tmp, schematic, true);
 							}
 						}
 						else if (this.useClass.StoredAsset != null)
@@ -172,7 +172,7 @@ If disabled, only the first available class will be set as selected data.", @"")
 							// unchanged.
 							if (tmp != null && (limitItemType == false || tmp.ItemType != null && tmp.ItemType.IsType(tmpType, useSubTypes) == true))
 							{
-								this.dataChange.Change(tmp, schematic as IDataCall, true);
+								this.dataChange.Change(tmp, schematic, true);
 							}
 						}
 					}

@@ -54,13 +54,13 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
                             {
                                 // IsBodyPart alone isn't enough here. The cast result is also
                                 // checked before its Parent is used.
-                                CombatantBodyPart comp = list[i] as CombatantBodyPart;
+                                CombatantBodyPart bodyPart = list[i] as CombatantBodyPart;
                                 // The Contains check means several parts of one parent add that
                                 // parent only once. The conditions are tested against the parent,
                                 // not the part.
-                                if (comp != null && !combatants.Contains(comp.Parent) && conditions.Check(comp.Parent))
+                                if (bodyPart != null && !combatants.Contains(bodyPart.Parent) && conditions.Check(bodyPart.Parent))
                                 {
-                                    combatants.Add(comp.Parent);
+                                    combatants.Add(bodyPart.Parent);
                                 }
                             }
                         }

@@ -22,9 +22,6 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
 		/// </summary>
 		public enum Type
 		{
-			/// <summary>
-			/// The values are relied on by SetData, where 0 is All and 1 is Combatant.
-			/// </summary>
 			All,
 			Combatant,
 			SelectedData
@@ -69,11 +66,9 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
 			if (data.Contains<bool>("all")) // bool to type conversion
 			{
 				// The default of true means a key present but unreadable results in All.
-				var dummy = true;
-				data.Get("all", ref dummy);
-				// Casting by number ties this line to the enum order: reordering Type would change
-				// how old data loads.
-				this.type = (Type)(dummy ? 0 : 1);
+				var all = true;
+				data.Get("all", ref all);
+				this.type = all ? Type.All : Type.Combatant;
 			}
 		}
 

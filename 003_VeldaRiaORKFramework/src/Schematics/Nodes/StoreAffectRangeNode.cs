@@ -70,8 +70,8 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
 		{
 			// User and target may be null if the selection holds no combatant; they are passed on
 			// as they are.
-			Combatant user = this.userObject.GetCombatant (schematic) as Combatant;
-			Combatant target = this.targetObject.GetCombatant (schematic) as Combatant;
+			Combatant user = this.userObject.GetCombatant (schematic);
+			Combatant target = this.targetObject.GetCombatant (schematic);
 			
 			AbilityShortcut abilityShortcut = this.selectedData.GetSelectedDataSingle<AbilityShortcut>
 				(schematic, SelectedDataHelper.GetFirst<AbilityShortcut>);

@@ -63,9 +63,9 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
 
 		private string GetContent(IContent content)
 		{
-			// The current language's text is cast to a UI text so the content codes can be
+			// The current language's text is converted to a UI text so the content codes can be
 			// replaced, e.g. "<name>" becomes the content's name.
-			UIText uitext = (UIText)this.text.Current;
+			UIText uitext = this.text.Current;
 			uitext.ReplaceContent(content);
 			return uitext.Text;
 		}

@@ -37,7 +37,7 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
 				{
 					// The key is read again for each handler, and entries that are not shortcuts
 					// are expected to be dropped by the helper, leaving a null or shorter list.
-					List<IShortcut> list2 = ORKSelectedDataHelper.GetShortcuts((List<object>)list[i].Get(this.selectedData.key.GetValue(schematic)));
+					List<IShortcut> list2 = ORKSelectedDataHelper.GetShortcuts(list[i].Get(this.selectedData.key.GetValue(schematic)));
 					if (list2 != null)
 					{
 						for (int j = 0; j < list2.Count; j++)

@@ -734,12 +734,12 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
 		{
 			// The details show the condition settings' own needed mode, followed by one line per
 			// condition.
-			var det = this.usedObject.ToString() + ": " + this.statusConditions.needed;
+			var details = this.usedObject.ToString() + ": " + this.statusConditions.needed;
 			for(int i = 0; i < this.statusConditions.condition.Length; i++)
 			{
-				det += "\n- " + this.statusConditions.condition[i].ToString();
+				details += "\n- " + this.statusConditions.condition[i].ToString();
 			}
-			return det;
+			return details;
 		}
 	}
 

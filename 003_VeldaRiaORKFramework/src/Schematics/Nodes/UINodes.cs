@@ -44,7 +44,7 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
 		public override void Execute(Schematic schematic)
 		{
 			// get UIText
-			UIText uiText = new UIText((string)this.text.Current, schematic, -1, this.variable.GetFirstHandler(schematic));
+			UIText uiText = new UIText(this.text.Current, schematic, -1, this.variable.GetFirstHandler(schematic));
 			// check consoletype
 			if (this.useCombatantConsole && ORK.ConsoleSettings.useCombatantConsoles)
 			{

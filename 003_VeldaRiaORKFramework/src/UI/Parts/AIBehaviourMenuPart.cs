@@ -414,28 +414,28 @@ namespace VeldaRia.ORKFramework.UI.Parts
 		/// <param name="origin">Origin.</param>
 		protected bool CheckChangeTypeKeys(IUIBox origin)
 		{
-			var d = this.typeSettings.UseTypeChangeKeys(origin, this.InputID);
-			if (d != 0)
+			var change = this.typeSettings.UseTypeChangeKeys(origin, this.InputID);
+			if (change != 0)
 			{
 				if (MenuTypeDisplay.UIBox == typeDisplay)
 				{
 					// Type change keys wrap around: with 4 type buttons, index 0 minus 1 gives 3,
 					// and 3 plus 1 gives 0. typeChoice may include the Back button, so it is
 					// counted in the wrap.
-					var ind = typeSettings.CurrentIndex + d;
-					if (ind < 0)
+					var index = typeSettings.CurrentIndex + change;
+					if (index < 0)
 					{
-						ind = this.typeChoice.Count - 1;
+						index = this.typeChoice.Count - 1;
 					}
-					else if (ind >= this.typeChoice.Count)
+					else if (index >= this.typeChoice.Count)
 					{
-						ind = 0;
+						index = 0;
 					}
 					// Setting the selected index is expected to raise InputSelected on the type
 					// box, which updates the behaviour box in 'Multi' mode.
 					if (typeBox != null)
 					{
-						typeBox.SelectedIndex = ind;
+						typeBox.SelectedIndex = index;
 					}
 					if (behaviourBox == origin)
 					{
@@ -447,7 +447,7 @@ namespace VeldaRia.ORKFramework.UI.Parts
 					// Without a type box the type list is rebuilt first so Types.Count reflects
 					// the combatant's current AI types before the index wraps.
 					CreateTypeList();
-					typeSettings.CurrentIndex += d;
+					typeSettings.CurrentIndex += change;
 					if (typeSettings.CurrentIndex < 0)
 					{
 						typeSettings.CurrentIndex = (typeSettings.Types.Count - 1);
@@ -1444,7 +1444,7 @@ namespace VeldaRia.ORKFramework.UI.Parts
 							ORK.AIBehaviours.GetSlotContent(i),
 							this.screen.Combatant.AI.AIBehaviourSlot[i].AIBehaviour, screen.Combatant, dragData);
 						this.dragSlot.Use(content, dragData);
-						((UIInputContent)content).SchematicContext = this.screen.Combatant.AI.AIBehaviourSlot[i].AIBehaviour;
+						content.SchematicContext = this.screen.Combatant.AI.AIBehaviourSlot[i].AIBehaviour;
 						slotPortrait.SetButtonPortrait(content, this.screen.Combatant.AI.AIBehaviourSlot[i].AIBehaviour, screen.Combatant);
 					}
 					else if (useEmptyLayout)

@@ -310,14 +310,14 @@ namespace VeldaRia.ORKFramework.UI.Parts
 		{
 			// A non-zero result is the step requested by the type change keys, negative for the
 			// previous type.
-			int type = this.typeSettings.UseTypeChangeKeys(origin, this.InputID);
-			if (type != 0)
+			int change = this.typeSettings.UseTypeChangeKeys(origin, this.InputID);
+			if (change != 0)
 			{
 				if (MenuTypeDisplay.UIBox == this.typeDisplay)
 				{
 					// The index wraps at both ends; with 4 type buttons, stepping back from 0
 					// gives 3 and stepping forward from 3 gives 0.
-					int index = this.typeSettings.CurrentIndex + type;
+					int index = this.typeSettings.CurrentIndex + change;
 					if (index < 0)
 					{
 						index = this.typeChoice.Count - 1;
@@ -338,7 +338,7 @@ namespace VeldaRia.ORKFramework.UI.Parts
 				else if (this.rulesetBox == origin)
 				{
 					this.CreateTypeList();
-					this.typeSettings.CurrentIndex += type;
+					this.typeSettings.CurrentIndex += change;
 					if (this.typeSettings.CurrentIndex < 0)
 					{
 						this.typeSettings.CurrentIndex = this.typeSettings.Types.Count - 1;

@@ -515,11 +515,11 @@ namespace VeldaRia.ORKFramework.UI.Parts
                             UIButtonInputContent layout = null;
                             if (this.useNewContentLayout == true && this.classes[i].IsNewContent == true)
                             {
-                                layout = this.newContentLayout.GetContent((IShortcut) this.classes[i], this.screen.Combatant, drag);
+                                layout = this.newContentLayout.GetContent(this.classes[i], this.screen.Combatant, drag);
                             }
                             else
                             {
-                                layout = this.contentLayout.GetContent((IShortcut) this.classes[i], this.screen.Combatant, drag);
+                                layout = this.contentLayout.GetContent(this.classes[i], this.screen.Combatant, drag);
                             }
 
                             layout.SchematicContext = this.classes[i];

@@ -960,11 +960,11 @@ namespace VeldaRia.ORKFramework.UI.Parts
 
 					for (int i = 0; i < this.classes.Count; i++)
 					{
-						bool eql = (slot != null && slot.IsEquipped(this.classes[i]));
+						bool isEquipped = (slot != null && slot.IsEquipped(this.classes[i]));
 						// The equipped class appears only when addEquipped is on. Other classes
 						// appear if allClasses is on or the class can be used.
 						if (this.classes[i] != null
-							&& (eql == true
+							&& (isEquipped == true
 								? this.addEquipped
 								: (this.allClasses || this.classes[i].CanUse(this.screen.Combatant, false, true))))
 						{
@@ -976,7 +976,7 @@ namespace VeldaRia.ORKFramework.UI.Parts
 									this.screen.Combatant, dragClass));
 							this.dragClass.Use(button, dragClass);
 							button.SchematicContext = this.classes[i];
-							if (eql == true)
+							if (isEquipped == true)
 							{
 								// The equipped entry stays clickable only if it can be unequipped,
 								// since accepting it unequips.
@@ -1176,8 +1176,8 @@ namespace VeldaRia.ORKFramework.UI.Parts
 
 		protected virtual void ShowComparison()
 		{
-			IContent current = null;
-			IContent current2 = null;
+			IContent currentContent = null;
+			IContent selectedContent = null;
 			if (this.classSlots != null
 				&& this.current >= 0 && this.current < this.classSlots.Count)
 			{
@@ -1185,7 +1185,7 @@ namespace VeldaRia.ORKFramework.UI.Parts
 				// An empty or missing slot compares as the slot itself. An equipped slot compares
 				// as its class's drag content, to match what is used for classes in the class
 				// list.
-				current = (slot == null || slot.Equipped == false
+				currentContent = (slot == null || slot.Equipped == false
 					? (IContent)slot
 					: slot.Class.GetDrag(this.screen.Combatant));
 			}
@@ -1194,12 +1194,12 @@ namespace VeldaRia.ORKFramework.UI.Parts
 				&& this.classes != null
 				&& this.current2 >= 0 && this.current2 < this.classes.Count)
 			{
-				current2 = (this.classes[this.current2] != null)
+				selectedContent = (this.classes[this.current2] != null)
 					? this.classes[this.current2].GetDrag(this.screen.Combatant)
 					: null;
 			}
 
-			this.screen.ShowComparison(current, current2);
+			this.screen.ShowComparison(currentContent, selectedContent);
 		}
 
 		public override void Refresh()
@@ -1321,28 +1321,28 @@ namespace VeldaRia.ORKFramework.UI.Parts
 					ValueHelper.Limit(ref this.current2, 0, this.classChoice.Count - 1);
 				}
 
-				UIContent t = this.useTitle ? this.screen.GetUserContent(this.title.GetContent()) : null;
-				UIContent c = this.screen.GetUserContent(this.message.GetContent());
+				UIContent title = this.useTitle ? this.screen.GetUserContent(this.title.GetContent()) : null;
+				UIContent message = this.screen.GetUserContent(this.message.GetContent());
 				if (this.typeChoice != null && this.current >= 0 && this.current < this.typeChoice.Count
 					&& this.classSlots[this.current] != null)
 				{
 					if (this.useTitle == true)
 					{
-						t.ReplaceContent(this.classSlots[this.current]);
+						title.ReplaceContent(this.classSlots[this.current]);
 					}
-					c.ReplaceContent(this.classSlots[this.current]);
+					message.ReplaceContent(this.classSlots[this.current]);
 				}
 				else
 				{
 					if (this.useTitle == true)
 					{
-						t.ReplaceContent(null);
+						title.ReplaceContent(null);
 					}
-					c.ReplaceContent(null);
+					message.ReplaceContent(null);
 				}
 
 				this.box2.SchematicContext = this.screen.Combatant;
-				this.box2.SetContent(t, c);
+				this.box2.SetContent(title, message);
 				this.box2.SetHeaderContent(this.headers.GetContent());
 				
 				this.classPortrait.SetBoxPortrait(this.box2, this.screen.Combatant);

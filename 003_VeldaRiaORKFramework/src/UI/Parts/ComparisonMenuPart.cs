@@ -108,11 +108,11 @@ namespace VeldaRia.ORKFramework.UI.Parts
 				// still forwards the state to any existing box.
 				if(this.box is IUIBox)
 				{
-					((IUIBox)this.box).IsControlable = value;
+					this.box.IsControlable = value;
 				}
 				if(this.box2 is IUIBox)
 				{
-					((IUIBox)this.box2).IsControlable = value;
+					this.box2.IsControlable = value;
 				}
 			}
 		}
@@ -316,18 +316,17 @@ namespace VeldaRia.ORKFramework.UI.Parts
 				}
 				if(this.box != null)
 				{
-					UIContent content1;
-					UIContent content2object;
+					UIContent message;
+					UIContent title;
 					UIPortrait portrait;
 					// Outside a menu screen the active group's leader is used as the combatant the
 					// content is described for.
 					this.content.GetContent(this.screen != null ? this.screen.Combatant :
 					                        ORK.Game.ActiveGroup.Leader, currentContent,
-					                        out content1, out content2object, out portrait);
+					                        out message, out title, out portrait);
 					this.box.SetPortrait(portrait);
-					// The description is passed before the title content, matching the order
-					// SetContent expects here.
-					this.box.SetContent(content2object, content1);
+					// The title is passed before the message, the order SetContent takes.
+					this.box.SetContent(title, message);
 					this.box.Open();
 				}
 			}
@@ -354,14 +353,14 @@ namespace VeldaRia.ORKFramework.UI.Parts
 				}
 				if(this.box2 != null)
 				{
-					UIContent content1;
-					UIContent content2object;
+					UIContent message;
+					UIContent title;
 					UIPortrait portrait;
 					this.content2.GetContent(this.screen != null ? this.screen.Combatant :
 					                         ORK.Game.ActiveGroup.Leader, selectedContent,
-					                         out content1, out content2object, out portrait);
+					                         out message, out title, out portrait);
 					this.box2.SetPortrait(portrait);
-					this.box2.SetContent(content2object, content1);
+					this.box2.SetContent(title, message);
 					this.box2.Open();
 				}
 			}

@@ -405,13 +405,13 @@ namespace VeldaRia.ORKFramework.UI.Parts
 					
 					// get content
 					Combatant combatant = (this.screen != null ? this.screen.Combatant : ORK.Game.ActiveGroup.Leader);
-					UIContent normal = null;
-					UIContent highlited = null;
+					UIContent message = null;
+					UIContent title = null;
 					UIPortrait portrait = null;
-					this.content.GetContent(combatant, button, content, out normal, out highlited, out portrait);
+					this.content.GetContent(combatant, button, content, out message, out title, out portrait);
 					
 					this.box.SetPortrait(portrait);
-					this.box.SetContent(highlited, normal);
+					this.box.SetContent(title, message);
 					
 					// The position is set before Open so the box does not appear at its old place
 					// for one frame when it follows the input.

@@ -2086,7 +2086,7 @@ namespace VeldaRia.ORKFramework.UI.Parts
                                     EquipShortcut copy = this.upgradeEquip;
                                     List<CostCombined> totalCost = new List<CostCombined>();
                                     this.upgradeLevels.Add(new UpgradeShortcut<EquipShortcut>(copy, this.upgradeEquip, totalCost));
-                                    UpgradeShortcut<EquipShortcut> shortcut = null;
+                                    UpgradeShortcut<EquipShortcut> last = null;
                                     for (int i = this.upgradeEquip.Level; i < this.upgradeEquip.MaxLevel; i++)
                                     {
                                         if (copy.HasLevelUpgrade())
@@ -2095,15 +2095,15 @@ namespace VeldaRia.ORKFramework.UI.Parts
                                             copy.UpgradeLevel(this.screen.Combatant, false, false);
                                             EquipmentLevel level = copy.GetEquipmentLevel();
                                             level.upgradeSettings.CombineCost(totalCost, this.screen.Combatant);
-                                            UpgradeShortcut<EquipShortcut> short2 = new UpgradeShortcut<EquipShortcut>(copy, this.upgradeEquip, totalCost);
+                                            UpgradeShortcut<EquipShortcut> shortcut = new UpgradeShortcut<EquipShortcut>(copy, this.upgradeEquip, totalCost);
                                             // The first level after the current one is always
                                             // kept, even if it can't be paid. The loop stops at
                                             // the first unpayable level after that, so the last
                                             // kept shortcut is the highest level that can be paid
                                             // in one go.
-                                            if (i == this.upgradeEquip.Level || short2.CanUpgradeLevel(this.screen.Combatant))
+                                            if (i == this.upgradeEquip.Level || shortcut.CanUpgradeLevel(this.screen.Combatant))
                                             {
-                                                shortcut = short2;
+                                                last = shortcut;
                                             }
                                             else
                                             {
@@ -2118,9 +2118,9 @@ namespace VeldaRia.ORKFramework.UI.Parts
                                     // When upgrading to max level, upgradeLevels ends up with only
                                     // two entries: the current state at 0 and the highest reached
                                     // level at 1. currentUpgrade points at the last one.
-                                    if (null != shortcut)
+                                    if (null != last)
                                     {
-                                        this.upgradeLevels.Add(shortcut);
+                                        this.upgradeLevels.Add(last);
                                         this.currentUpgrade = this.upgradeLevels.Count - 1;
                                     }
                                     else

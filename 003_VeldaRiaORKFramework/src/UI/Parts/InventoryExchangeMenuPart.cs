@@ -418,25 +418,25 @@ namespace VeldaRia.ORKFramework.UI.Parts
 		/// </summary>
 		protected bool CheckChangeTypeKeys(IUIBox origin)
 		{
-			int ret = this.typeSettings.UseTypeChangeKeys(origin, this.InputID);
-			if (ret != 0)
+			int change = this.typeSettings.UseTypeChangeKeys(origin, this.InputID);
+			if (change != 0)
 			{
 				if (MenuTypeDisplay.UIBox == this.typeDisplay)
 				{
 					// Type change keys step through the choices with wrap-around, e.g. stepping
 					// back from index 0 with 5 choices selects index 4.
-					int i = this.typeSettings.CurrentIndex + ret;
-					if (i < 0)
+					int index = this.typeSettings.CurrentIndex + change;
+					if (index < 0)
 					{
-						i = this.typeChoice.Count - 1;
+						index = this.typeChoice.Count - 1;
 					}
-					else if (i >= this.typeChoice.Count)
+					else if (index >= this.typeChoice.Count)
 					{
-						i = 0;
+						index = 0;
 					}
 					if (this.box != null)
 					{
-						this.box.SelectedIndex = i;
+						this.box.SelectedIndex = index;
 					}
 					if (this.itemBox.Box == origin || this.itemBox2.Box == origin)
 					{
@@ -448,7 +448,7 @@ namespace VeldaRia.ORKFramework.UI.Parts
 					// Without a type box the type list is rebuilt first, so the wrap-around uses
 					// the current type count.
 					this.CreateTypeList();
-					this.typeSettings.CurrentIndex += ret;
+					this.typeSettings.CurrentIndex += change;
 					if (this.typeSettings.CurrentIndex < 0)
 					{
 						this.typeSettings.CurrentIndex = this.typeSettings.Types.Count - 1;
@@ -1018,11 +1018,11 @@ namespace VeldaRia.ORKFramework.UI.Parts
 			types = this.itemBox2.GetItemTypes(this.typeSettings.CurrentParentType);
 			// Types from box 2 are only appended when missing, so a type held by both inventories
 			// appears once; sorting afterwards hides which box supplied it.
-			for (int i1 = 0; i1 < types.Count; i1++)
+			for (int i = 0; i < types.Count; i++)
 			{
-				if (!this.typeSettings.Types.Contains(types[i1]))
+				if (!this.typeSettings.Types.Contains(types[i]))
 				{
-					this.typeSettings.Types.Add(types[i1]);
+					this.typeSettings.Types.Add(types[i]);
 				}
 			}
 			this.typeSettings.SortTypes();
@@ -1048,10 +1048,10 @@ namespace VeldaRia.ORKFramework.UI.Parts
 					!this.itemBox2.Inventory.IsEmpty;
 
 				//create choice button contents
-				for (int i1 = 0; i1 < this.typeSettings.Types.Count; i1++)
+				for (int i = 0; i < this.typeSettings.Types.Count; i++)
 				{
 					UIButtonInputContent content = null;
-					if (this.typeSettings.IsAllType(this.typeSettings.Types[i1]))
+					if (this.typeSettings.IsAllType(this.typeSettings.Types[i]))
 					{
 						if (this.useNewTypeContentLayout && newContents)
 						{
@@ -1077,28 +1077,28 @@ namespace VeldaRia.ORKFramework.UI.Parts
 						//new content -> special layout
 
 						if (this.useNewTypeContentLayout && (
-							this.itemBox.HasItemType(this.typeSettings.Types[i1], true) ||
-							this.itemBox2.HasItemType(this.typeSettings.Types[i1], true)))
+							this.itemBox.HasItemType(this.typeSettings.Types[i], true) ||
+							this.itemBox2.HasItemType(this.typeSettings.Types[i], true)))
 						{
-							content = this.newTypeContentLayout.GetContent(this.typeSettings.Types[i1]);
+							content = this.newTypeContentLayout.GetContent(this.typeSettings.Types[i]);
 						}
 						else
 						{
 							//normal 
-							content = this.typeContentLayout.GetContent(this.typeSettings.Types[i1]);
+							content = this.typeContentLayout.GetContent(this.typeSettings.Types[i]);
 						}
 						
 						if (this.typeSettings.showEmptyTypes && !this.typeSettings.activeEmptyTypes)
 						{
 							content.IsActive = (
-								this.itemBox.HasItemType(this.typeSettings.Types[i1], false) ||
-								this.itemBox2.HasItemType(this.typeSettings.Types[i1], false));
+								this.itemBox.HasItemType(this.typeSettings.Types[i], false) ||
+								this.itemBox2.HasItemType(this.typeSettings.Types[i], false));
 						}
 
 						//tooltip
 						if (this.typeSettings.enableTypeTooltip)
 						{
-							content.Tooltip = this.typeSettings.Types[i1];
+							content.Tooltip = this.typeSettings.Types[i];
 						}
 					}
 					this.typeChoice.Add(content);
@@ -1582,15 +1582,15 @@ namespace VeldaRia.ORKFramework.UI.Parts
 			this.lastFocus = (this.itemBox == from ? 1 : 2);
 
 			//all items
-			for (int i1 = 0; i1 < items.Count; i1++)
+			for (int i = 0; i < items.Count; i++)
 			{
-				if (items[i1] != null)
+				if (items[i] != null)
 				{
 					QuantityData data = null;
 					//buy item: computed quantity, max to merge stacks
 					if (from.IsShop)
 					{
-						ShopWrapperShortcut item = items[i1] as ShopWrapperShortcut;
+						ShopWrapperShortcut item = items[i] as ShopWrapperShortcut;
 						if (item != null)
 						{
 							int max = item.GetMaxBuyQuantity(this.usedCurrency, to.Combatant);
@@ -1653,16 +1653,16 @@ namespace VeldaRia.ORKFramework.UI.Parts
 					{
 						// The cast assumes every item shown in a non-shop box implements
 						// IPriceShortcut; only sellable items are queued.
-						if (((IPriceShortcut)items[i1]).Sellable)
+						if (((IPriceShortcut)items[i]).Sellable)
 						{
-							if (shop != null && shop.Setting.buybackPrice && items[i1] is ShopWrapperShortcut)
+							if (shop != null && shop.Setting.buybackPrice && items[i] is ShopWrapperShortcut)
 							{
-								ShopWrapperShortcut item = (ShopWrapperShortcut)items[i1];
+								ShopWrapperShortcut item = (ShopWrapperShortcut)items[i];
 								item.SetBuybackPrice(item.GetSellPriceShortcuts(
 									this.usedCurrency, from.Combatant));
 							}
 							data = new QuantityData(from.Combatant, this.screen.pauseGame,
-								null, items[i1], items[i1].Quantity, from.Inventory.GetCount(items[i1]),
+								null, items[i], items[i].Quantity, from.Inventory.GetCount(items[i]),
 								this.usedCurrency, from.Inventory.GetCurrency(this.usedCurrency),
 								QuantitySelectionMode.Sell,
 								new AddQuantity(to.Inventory.AddAccess),
@@ -1674,7 +1674,7 @@ namespace VeldaRia.ORKFramework.UI.Parts
 					else
 					{
 						data = new QuantityData(from.Combatant, this.screen.pauseGame, null,
-							items[i1], to.Inventory.GetAllowedQuantity(items[i1], -1), to.Inventory.GetCount(items[i1]),
+							items[i], to.Inventory.GetAllowedQuantity(items[i], -1), to.Inventory.GetCount(items[i]),
 							this.usedCurrency, to.Inventory.GetCurrency(this.usedCurrency),
 							QuantitySelectionMode.Give,
 							new AddQuantity(to.Inventory.AddAccess),

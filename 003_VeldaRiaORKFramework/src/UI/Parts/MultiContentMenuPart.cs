@@ -618,15 +618,15 @@ namespace VeldaRia.ORKFramework.UI.Parts
 		/// <param name="origin">Origin.</param>
 		protected virtual bool CheckChangeTypeKeys(IUIBox origin)
 		{
-			int tValue = UseTypeChangeKeys(origin);
-			if (tValue != 0)
+			int change = UseTypeChangeKeys(origin);
+			if (change != 0)
 			{
 				// In UI box mode the new index wraps within typeChoice. Example: with 4 choices,
 				// going back from 0 gives 3 and going forward from 3 gives 0. Setting
 				// SelectedIndex lets the box report the selection itself.
 				if (MenuTypeDisplay.UIBox == typeDisplay)
 				{
-					int nextType = currentType + tValue;
+					int nextType = currentType + change;
 					if (nextType < 0)
 					{
 						// The type back button can be part of typeChoice, so the wrap range can
@@ -649,7 +649,7 @@ namespace VeldaRia.ORKFramework.UI.Parts
 				else if (box2 == origin)
 				{
 					CreateTypeList();
-					currentType = currentType + tValue;
+					currentType = currentType + change;
 					if (currentType < 0)
 					{
 						currentType = types.Count - 1;

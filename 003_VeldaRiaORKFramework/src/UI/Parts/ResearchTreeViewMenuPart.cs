@@ -834,11 +834,11 @@ namespace VeldaRia.ORKFramework.UI.Parts
 			else
 			{
 				// Sub types are checked too when types have their own box or sub types are merged.
-				var m = MenuTypeDisplay.UIBox == this.typeDisplay || this.typeSettings.mergeSubTypes;
+				var checkParent = MenuTypeDisplay.UIBox == this.typeDisplay || this.typeSettings.mergeSubTypes;
 				for (var n = 0; n < this.typeSettings.availableType.Length; n++)
 				{
 					if (this.typeSettings.availableType[n].StoredAsset != null
-						&& combatant.Research.HasType(m, this.typeSettings.availableType[n].StoredAsset.Settings,
+						&& combatant.Research.HasType(checkParent, this.typeSettings.availableType[n].StoredAsset.Settings,
 							this.addResearchable, this.addNotResearchableLimit, this.addNotResearchableCosts,
 							this.addNotResearchableRequirements, this.addInResearch, this.addComplete))
 					{
@@ -989,29 +989,29 @@ namespace VeldaRia.ORKFramework.UI.Parts
 		/// <param name="origin">Origin.</param>
 		protected virtual bool CheckChangeTypeKeys(IUIBox origin)
 		{
-			// v is the direction from the type change keys: non-zero when pressed, 0 otherwise.
-			int v = this.typeSettings.UseTypeChangeKeys(origin, this.InputID);
-			if (v != 0)
+			// The change is the direction from the type change keys: non-zero when pressed, 0 otherwise.
+			int change = this.typeSettings.UseTypeChangeKeys(origin, this.InputID);
+			if (change != 0)
 			{
 				if (MenuTypeDisplay.UIBox == this.typeDisplay)
 				{
 					// The new type index wraps around the ends. For example, with 4 type choices,
-					// index 0 with v = -1 becomes 3. The count includes a possible back button
+					// index 0 with change = -1 becomes 3. The count includes a possible back button
 					// entry.
-					int k = this.typeSettings.CurrentIndex + v;
-					if (k < 0)
+					int index = this.typeSettings.CurrentIndex + change;
+					if (index < 0)
 					{
-						k = this.typeChoice.Count - 1;
+						index = this.typeChoice.Count - 1;
 					}
-					else if (k >= this.typeChoice.Count)
+					else if (index >= this.typeChoice.Count)
 					{
-						k = 0;
+						index = 0;
 					}
 					if (this.box != null)
 					{
 						// Setting the selected index triggers the selection logic, which rebuilds
 						// the trees in 'Multi' display.
-						this.box.SelectedIndex = k;
+						this.box.SelectedIndex = index;
 					}
 					if (this.box2 == origin)
 					{
@@ -1023,7 +1023,7 @@ namespace VeldaRia.ORKFramework.UI.Parts
 					// The type list is rebuilt first, so the wrap uses the current number of
 					// types.
 					this.CreateTypeList();
-					this.typeSettings.CurrentIndex += v;
+					this.typeSettings.CurrentIndex += change;
 					if (this.typeSettings.CurrentIndex < 0)
 					{
 						this.typeSettings.CurrentIndex = this.typeSettings.Types.Count - 1;
@@ -1053,35 +1053,35 @@ namespace VeldaRia.ORKFramework.UI.Parts
 		/// <param name="origin">Origin.</param>
 		protected virtual bool CheckChangeTreeKeys(IUIBox origin)
 		{
-			var v = 0;
+			var change = 0;
 			if (this.useTreeKeys)
 			{
 				if (this.nextTreeKey.GetButton(origin, this.InputID))
 				{
-					v = 1;
+					change = 1;
 				}
 				else if (this.prevTreeKey.GetButton(origin, this.InputID))
 				{
-					v = -1;
+					change = -1;
 				}
 			}
-			if (v != 0)
+			if (change != 0)
 			{
 				if (MenuTypeDisplay.UIBox == this.treeDisplay)
 				{
-					// With 3 tree choices, index 2 with v = 1 wraps to 0.
-					int k = this.current2 + v;
-					if (k < 0)
+					// With 3 tree choices, index 2 with change = 1 wraps to 0.
+					int index = this.current2 + change;
+					if (index < 0)
 					{
-						k = this.treeChoice.Count - 1;
+						index = this.treeChoice.Count - 1;
 					}
-					else if (k >= this.treeChoice.Count)
+					else if (index >= this.treeChoice.Count)
 					{
-						k = 0;
+						index = 0;
 					}
 					if (box2 != null)
 					{
-						box2.SelectedIndex = k;
+						box2.SelectedIndex = index;
 					}
 					if (this.box3 == origin)
 					{
@@ -1093,7 +1093,7 @@ namespace VeldaRia.ORKFramework.UI.Parts
 				{
 					// Without a tree box, trees are cycled inside the tree view box.
 					this.CreateTypeList();
-					this.current2 += v;
+					this.current2 += change;
 					if (this.current2 < 0)
 					{
 						this.current2 = this.trees.Count - 1;
@@ -1106,7 +1106,7 @@ namespace VeldaRia.ORKFramework.UI.Parts
 					// stepping once more in the same direction.
 					if (current2 >= 0 && current2 < this.trees.Count && this.trees[this.current2] == null)
 					{
-						this.current2 += v;
+						this.current2 += change;
 						if (this.current2 < 0)
 						{
 							this.current2 = this.trees.Count - 1;
@@ -2529,16 +2529,16 @@ namespace VeldaRia.ORKFramework.UI.Parts
 		{
 			if (item != null)
 			{
-				var t = item.GetResearchDisplayType();
+				var displayType = item.GetResearchDisplayType();
 				// Only items whose display type is enabled in the 'Research Item Display' settings
 				// get a button. Others return null and are left out of items and itemChoice,
 				// keeping both lists in step.
-				if ((this.addResearchable && ResearchDisplayType.Normal == t)
-				|| (this.addNotResearchableLimit && ResearchDisplayType.LimitFail == t)
-				|| (this.addNotResearchableCosts && ResearchDisplayType.CostsFail == t)
-				|| (this.addNotResearchableRequirements && ResearchDisplayType.RequirementsFail == t)
-				|| (this.addInResearch && ResearchDisplayType.InResearch == t)
-				|| (this.addComplete && ResearchDisplayType.Complete == t))
+				if ((this.addResearchable && ResearchDisplayType.Normal == displayType)
+				|| (this.addNotResearchableLimit && ResearchDisplayType.LimitFail == displayType)
+				|| (this.addNotResearchableCosts && ResearchDisplayType.CostsFail == displayType)
+				|| (this.addNotResearchableRequirements && ResearchDisplayType.RequirementsFail == displayType)
+				|| (this.addInResearch && ResearchDisplayType.InResearch == displayType)
+				|| (this.addComplete && ResearchDisplayType.Complete == displayType))
 				{
 					var uiInputContent = new UIButtonInputContent();
 
@@ -2549,16 +2549,16 @@ namespace VeldaRia.ORKFramework.UI.Parts
 						// When accepting in the tree view box starts or cancels research, only
 						// researchable items and cancellable in-research items are active. '&&'
 						// binds tighter than '||' here.
-						uiInputContent.IsActive = ResearchDisplayType.Normal == t || ResearchDisplayType.InResearch == t && item.CanCancel();
+						uiInputContent.IsActive = ResearchDisplayType.Normal == displayType || ResearchDisplayType.InResearch == displayType && item.CanCancel();
 					}
 
 					// Items whose research result is already usable by the combatant provide a
 					// shortcut that can be dragged. Otherwise only a tooltip is set, and only if
 					// enabled.
-					var s = item.Setting.settings.GetShortcutFromUser(this.screen.Combatant);
-					if (s != null)
+					var shortcut = item.Setting.settings.GetShortcutFromUser(this.screen.Combatant);
+					if (shortcut != null)
 					{
-						var drag = s.GetDrag(this.screen.Combatant);
+						var drag = shortcut.GetDrag(this.screen.Combatant);
 						this.drag.Use(uiInputContent, drag);
 					}
 					else if (this.drag.enableTooltip)
@@ -2588,27 +2588,27 @@ namespace VeldaRia.ORKFramework.UI.Parts
 				this.detailsAction = new List<int>();
 				if (MenuDetailsBoxMode.Use == this.detailsBoxMode)
 				{
-					var r = this.items[this.current3].GetResearchDisplayType();
-					var t = this.items[this.current3].CanResearch();
-					var c = this.items[this.current3].CanCancel();
+					var type = this.items[this.current3].GetResearchDisplayType();
+					var canResearch = this.items[this.current3].CanResearch();
+					var canCancel = this.items[this.current3].CanCancel();
 					// With Show All Buttons the start button is shown even when unavailable, but
 					// inactive. Hide For Completed removes it for completed items. Without Show
 					// All Buttons it appears only when research can start.
 					if (this.showStartResearchButton && (this.detailsShowAllButtons ? (
-							!this.detailsHideButtonsCompleted || !(ResearchDisplayType.Complete == r)
-						) : t))
+							!this.detailsHideButtonsCompleted || !(ResearchDisplayType.Complete == type)
+						) : canResearch))
 					{
 						var uiInputContent = this.startResearchButton.GetContent();
-						uiInputContent.IsActive = t;
+						uiInputContent.IsActive = canResearch;
 						this.detailsChoice.Add(uiInputContent);
 						this.detailsAction.Add(0);
 					}
 					if (this.showCancelResearchButton && (this.detailsShowAllButtons ? (
-							!this.detailsHideButtonsCompleted || !(ResearchDisplayType.Complete == r)
-						) : c))
+							!this.detailsHideButtonsCompleted || !(ResearchDisplayType.Complete == type)
+						) : canCancel))
 					{
 						var uiInputContent = this.cancelResearchButton.GetContent();
-						uiInputContent.IsActive = c;
+						uiInputContent.IsActive = canCancel;
 						// Cancel First inserts at index 0 in both lists, so the button and its
 						// action code stay aligned.
 						if (this.detailsCancelFirst)
@@ -3118,9 +3118,9 @@ namespace VeldaRia.ORKFramework.UI.Parts
 				{
 					if (this.useTitleItem)
 					{
-						titleContent.ReplaceContent((IContent)null);
+						titleContent.ReplaceContent(null);
 					}
-					messageContent.ReplaceContent((IContent)null);
+					messageContent.ReplaceContent(null);
 				}
 
 				this.box3.SchematicContext = this.screen.Combatant;
@@ -3254,7 +3254,7 @@ namespace VeldaRia.ORKFramework.UI.Parts
 						}
 						else
 						{
-							title.ReplaceContent((IContent)null);
+							title.ReplaceContent(null);
 						}
 					}
 

@@ -626,18 +626,18 @@ namespace VeldaRia.ORKFramework.UI.Parts
 						// Wraps around: stepping back from 0 goes to the last type button, and
 						// stepping past the end goes to 0. For example, with 4 choices, 0 - 1
 						// becomes 3. Counting typeChoice includes an added back button.
-						int c = this.currentType + change;
-						if (c < 0)
+						int index = this.currentType + change;
+						if (index < 0)
 						{
-							c = this.typeChoice.Count - 1;
+							index = this.typeChoice.Count - 1;
 						}
-						else if (c >= this.typeChoice.Count)
+						else if (index >= this.typeChoice.Count)
 						{
-							c = 0;
+							index = 0;
 						}
 						if (this.typeBox != null)
 						{
-							this.typeBox.SelectedIndex = c;
+							this.typeBox.SelectedIndex = index;
 						}
 						// Setting SelectedIndex on the type box refreshes the list through
 						// InputSelected. The list is only rebuilt directly when the key was
@@ -1353,19 +1353,19 @@ namespace VeldaRia.ORKFramework.UI.Parts
 		/// </summary>
 		protected virtual void ShowComparison()
 		{
-			IContent body = this.slotSettings.settings.GetComparisonContent(this);
-			IContent other = null;
+			IContent currentContent = this.slotSettings.settings.GetComparisonContent(this);
+			IContent selectedContent = null;
 			if (UIBoxSetting.IsActive(this.listBox) && 
 			    this.listItems != null && this.currentListContent >= 0 && 
 			    this.currentListContent < this.listItems.Count)
 			{
 				// Button entries have a null item, so their comparison side is null, and the
 				// comparison shows only the slot's current content.
-				other = (this.listItems[this.currentListContent] != null) ? 
+				selectedContent = (this.listItems[this.currentListContent] != null) ? 
 					this.listItems[this.currentListContent].GetDrag(
 						this.screen.Combatant) : null;
 			}
-			this.screen.ShowComparison(body, other);
+			this.screen.ShowComparison(currentContent, selectedContent);
 		}
 		
 		/// <summary>

@@ -526,8 +526,8 @@ namespace VeldaRia.ORKFramework.UI.Parts
 			// The title and message placeholders are filled from the combatant, its current class,
 			// and the point counts. pointsspent is maxPoints minus availablePoints, so 10 max with
 			// 3 left shows 7.
-			content.ReplaceContent((IContent)screen.Combatant);
-			content.ReplaceContent((IContent)screen.Combatant.Class.Current, "<classname>","<classshortname>",
+			content.ReplaceContent(screen.Combatant);
+			content.ReplaceContent(screen.Combatant.Class.Current, "<classname>","<classshortname>",
 									"<classdescription>","<classicon>","<classcustomcontent=","","","","","");
 			content.Replace("<level>", screen.Combatant.Status.LevelFormatted);
 			content.Replace("<classlevel>", screen.Combatant.Class.LevelFormatted);

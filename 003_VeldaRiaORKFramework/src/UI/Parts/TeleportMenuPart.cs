@@ -237,26 +237,26 @@ namespace VeldaRia.ORKFramework.UI.Parts
 		/// </summary>
 		protected virtual bool CheckChangeTypeKeys(IUIBox origin)
 		{
-			int index = typeSettings.UseTypeChangeKeys(origin,InputID);
-			if(index!=0)
+			int change = typeSettings.UseTypeChangeKeys(origin,InputID);
+			if(change!=0)
 			{
 				if(MenuTypeDisplay.UIBox==typeDisplay)
 				{
 					// Type change keys cycle through the type box with wrap-around: e.g. with 4
 					// types and current index 3, a step of +1 gives 4, which wraps to 0; a step of
 					// -1 from 0 wraps to 3.
-					int i = typeSettings.CurrentIndex+index;
-					if(i<0)
+					int index = typeSettings.CurrentIndex+change;
+					if(index<0)
 					{
-						i = this.typeChoice.Count-1;
+						index = this.typeChoice.Count-1;
 					}
-					else if(i>=this.typeChoice.Count)
+					else if(index>=this.typeChoice.Count)
 					{
-						i = 0;
+						index = 0;
 					}
 					if(this.box!=null)
 					{
-						this.box.SelectedIndex = i;
+						this.box.SelectedIndex = index;
 					}
 					// Setting box.SelectedIndex already refreshes the teleports through
 					// InputSelected in some display modes; when the keys were used in the teleport
@@ -271,7 +271,7 @@ namespace VeldaRia.ORKFramework.UI.Parts
 					// Without a type box the type list may be stale, so it is rebuilt before the
 					// index is stepped and wrapped against its count.
 					this.CreateTypeList();
-					typeSettings.CurrentIndex += index;
+					typeSettings.CurrentIndex += change;
 					if(typeSettings.CurrentIndex<0)
 					{
 						typeSettings.CurrentIndex = typeSettings.Types.Count-1;
@@ -703,30 +703,30 @@ namespace VeldaRia.ORKFramework.UI.Parts
 				this.CreateTypeList();
 				for(int i=0;i<this.typeSettings.Types.Count;i++)
 				{
-					UIButtonInputContent b = null;
+					UIButtonInputContent button = null;
 					if(typeSettings.IsAllType(typeSettings.Types[i]))
 					{
-						b = this.typeContentLayout.GetContent(typeSettings.allTypeButton.GetContent());
+						button = this.typeContentLayout.GetContent(typeSettings.allTypeButton.GetContent());
 						// Empty types are only shown inactive when they are displayed but not set
 						// as active; otherwise IsActive keeps the layout's value.
 						if(this.typeSettings.showEmptyTypes==true && this.typeSettings.activeEmptyTypes==false)
 						{
-							b.IsActive = ORK.Teleports.HasAnyAreaType(this.showUnavailableTeleports);
+							button.IsActive = ORK.Teleports.HasAnyAreaType(this.showUnavailableTeleports);
 						}
 					}
 					else
 					{
-						b = this.typeContentLayout.GetContent(this.typeSettings.Types[i]);
+						button = this.typeContentLayout.GetContent(this.typeSettings.Types[i]);
 						if(this.typeSettings.showEmptyTypes==true && this.typeSettings.activeEmptyTypes==false)
 						{
-							b.IsActive = ORK.Teleports.HasAreaType(MenuTypeDisplay.UIBox == this.typeDisplay || this.typeSettings.mergeSubTypes,this.typeSettings.Types[i],this.showUnavailableTeleports);
+							button.IsActive = ORK.Teleports.HasAreaType(MenuTypeDisplay.UIBox == this.typeDisplay || this.typeSettings.mergeSubTypes,this.typeSettings.Types[i],this.showUnavailableTeleports);
 						}
 						if(typeSettings.enableTypeTooltip == true)
 						{
-							b.Tooltip = this.typeSettings.Types[i];
+							button.Tooltip = this.typeSettings.Types[i];
 						}
 					}
-					typeChoice.Add(b);
+					typeChoice.Add(button);
 				}
 				if(MenuTypeDisplay.UIBox == this.typeDisplay)
 				{
@@ -788,14 +788,14 @@ namespace VeldaRia.ORKFramework.UI.Parts
 						// teleports; the index pairing assumes no nulls before the back button.
 						if(this.teleports[i]!=null)
 						{
-							UIButtonInputContent b = this.contentLayout.GetContent(this.teleports[i]);
+							UIButtonInputContent button = this.contentLayout.GetContent(this.teleports[i]);
 							if(this.showUnavailableTeleports==true)
 							{
-								b.IsActive = this.teleports[i].Available();
+								button.IsActive = this.teleports[i].Available();
 							}
-							this.teleportPortrait.SetButtonPortrait(b,this.teleports[i],this.screen.Combatant);
-							b.SchematicContext = this.teleports[i];
-							this.teleportChoice.Add(b);
+							this.teleportPortrait.SetButtonPortrait(button,this.teleports[i],this.screen.Combatant);
+							button.SchematicContext = this.teleports[i];
+							this.teleportChoice.Add(button);
 						}
 					}
 				}
@@ -1025,12 +1025,12 @@ namespace VeldaRia.ORKFramework.UI.Parts
 					// list limits against -1.
 					ValueHelper.Limit(ref this.current2,0,this.teleportChoice.Count-1);
 				}
-				UIContent t = this.useTitle?this.screen.GetUserContent(this.title.GetContent()):null;
-				UIContent m = this.screen.GetUserContent(this.message.GetContent());
+				UIContent title = this.useTitle?this.screen.GetUserContent(this.title.GetContent()):null;
+				UIContent message = this.screen.GetUserContent(this.message.GetContent());
 				// The type replacement in title and message depends on whether types are merged.
-				typeSettings.ReplaceTypeContent(MenuTypeDisplay.Merged==this.typeDisplay,t,m);
+				typeSettings.ReplaceTypeContent(MenuTypeDisplay.Merged==this.typeDisplay,title,message);
 				this.box2.SchematicContext = this.screen.Combatant;
-				this.box2.SetContent(t,m);
+				this.box2.SetContent(title,message);
 				this.box2.SetHeaderContent(this.headers.GetContent());
 				this.teleportPortrait.SetBoxPortrait(this.box2,this.screen.Combatant);
 				this.box2.SetInputs<UIButtonInputContent>(this.teleportChoice);

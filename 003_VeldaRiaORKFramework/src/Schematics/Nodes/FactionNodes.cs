@@ -113,7 +113,7 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
 		/// is shown.
 		/// </summary>
 		[EditorTitleLabel("Combatant")]
-		[EditorCondition("useGameObject", (object) true)]
+		[EditorCondition("useGameObject", true)]
 		public SchematicObjectSelection usedObject = new SchematicObjectSelection();
 		
 		[EditorHelp("Faction", "Select the faction that will be checked.", "")]
@@ -130,7 +130,7 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
 		/// This field is only shown when 'useGameObject2' is set; otherwise 'faction2' is shown.
 		/// </summary>
 		[EditorTitleLabel("Combatant")]
-		[EditorCondition("useGameObject2", (object) true)]
+		[EditorCondition("useGameObject2", true)]
 		public SchematicObjectSelection usedObject2 = new SchematicObjectSelection();
 		
 		[EditorHelp("Faction", "Select the faction that will be checked for.", "")]

@@ -76,7 +76,7 @@ namespace VeldaRia.ORKFramework
 					ORK.ConsoleSettings.actionRange.InRange(user))
 				{
 					// text settings	
-					UIText ct = (UIText)this.text.Current;
+					UIText ct = this.text.Current;
 					// parse placeholders
 					ct.ReplaceContent(user,
 						"<username>", "<usershortname>", "<userdescription>", "<usericon>", "<usercustomcontent=",
@@ -91,17 +91,17 @@ namespace VeldaRia.ORKFramework
 					{
 						// The shared console and each combatant console receive the same resolved
 						// text.
-						ORK.Game.Console.AddLine(ct.Text, (ConsoleTypeAsset)this.type);
+						ORK.Game.Console.AddLine(ct.Text, this.type);
 					}
 					// combatant console
 					if (ORK.ConsoleSettings.useCombatantConsoles)
 					{
 						// user is non-null here, since InRange returns false for a null user.
-						user.Console.AddLine(ct.Text, (ConsoleTypeAsset)this.type);
+						user.Console.AddLine(ct.Text, this.type);
 						// Acting on oneself adds the line only once to that combatant's console.
 						if (target != user)
 						{
-							target.Console.AddLine(ct.Text, (ConsoleTypeAsset)this.type);
+							target.Console.AddLine(ct.Text, this.type);
 						}
 					}
 				}

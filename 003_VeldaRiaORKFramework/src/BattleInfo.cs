@@ -43,7 +43,7 @@ namespace VeldaRia.ORKFramework {
                 return;
             }
 
-            UIText display = (UIText)this.text.Current;
+            UIText display = this.text.Current;
 
             // insert user shortcuts
             display.ReplaceContent(user, "<username>", "<usershortname>", "<userdescription>", 

@@ -67,7 +67,7 @@ namespace VeldaRia.ORKFramework
 				ORK.Game.Console.Enabled))
 			{
 				// text settings	
-				UIText ct = (UIText)this.text.Current;
+				UIText ct = this.text.Current;
 				// parse placeholders
 				ct.ReplaceContent(shortcut);
 				// ownInventoryOwnerNames picks the console's own name settings for <usernames>
@@ -81,12 +81,12 @@ namespace VeldaRia.ORKFramework
 				// battle console
 				if (ORK.Game.Console.Enabled)
 				{
-					ORK.Game.Console.AddLine(ct.Text, (ConsoleTypeAsset)this.type);
+					ORK.Game.Console.AddLine(ct.Text, this.type);
 				}
 				// combatant console
 				if (ORK.ConsoleSettings.useCombatantConsoles)
 				{
-					owner.Console.AddLine(ct.Text, (ConsoleTypeAsset)this.type);
+					owner.Console.AddLine(ct.Text, this.type);
 				}
 			}
 		}
@@ -103,7 +103,7 @@ namespace VeldaRia.ORKFramework
 				ORK.Game.Console.Enabled))
 			{
 				// text settings	
-				UIText ct = (UIText)this.text.Current;
+				UIText ct = this.text.Current;
 				// parse placeholders
 				ct.ReplaceContent(shortcut);
 				// Same choice of name source as the single-owner overload, applied to the whole
@@ -115,7 +115,7 @@ namespace VeldaRia.ORKFramework
 				// battle console
 				if (ORK.Game.Console.Enabled)
 				{
-					ORK.Game.Console.AddLine(ct.Text, (ConsoleTypeAsset)this.type);
+					ORK.Game.Console.AddLine(ct.Text, this.type);
 				}
 				// combatant console
 				if (ORK.ConsoleSettings.useCombatantConsoles && owners != null)
@@ -126,7 +126,7 @@ namespace VeldaRia.ORKFramework
 						{
 							// Every listed owner gets the same line, so an owner listed twice gets
 							// it twice.
-							owners[n].Console.AddLine(ct.Text, (ConsoleTypeAsset)this.type);
+							owners[n].Console.AddLine(ct.Text, this.type);
 						}
 					}
 				}

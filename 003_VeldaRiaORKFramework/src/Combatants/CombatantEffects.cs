@@ -1640,11 +1640,11 @@ namespace VeldaRia.ORKFramework.Combatants
 		/// <param name="change">Change.</param>
 		public void CheckStatusValueChange(StatusValueSetting status, int change)
 		{
-			bool c = false;
+			bool checkStatusBounds = false;
 			List<StatusEffect> effectList = this.effect.Values;
 			for (int i = 0; i < effectList.Count; i++)
 			{
-				if (effectList[i].StatusValueChangeCheck(status, change, ref c))
+				if (effectList[i].StatusValueChangeCheck(status, change, ref checkStatusBounds))
 				{
 					this.removeList.Add(effectList[i]);
 				}
@@ -1661,7 +1661,7 @@ namespace VeldaRia.ORKFramework.Combatants
 				}
 			}
 			
-			if (c)
+			if (checkStatusBounds)
 			{
 				this.owner.Status.CheckStatusBounds();
 			}
