@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Elsewhere.Host;
 using UnityEngine;
 using VeldaRia.Makinom;
+using VeldaRia.Makinom.UI;
 using VeldaRia.ORKFramework;
 using VeldaRia.ORKFramework.Components;
 using Xunit;
@@ -62,6 +63,47 @@ namespace Elsewhere.Tests
 			Assert.NotNull(hero.Status.Effects.Get(ORK.StatusEffects.Get(1)));
 			// sorted by priority: Regen (0) before Poison (1)
 			Assert.Same(ORK.StatusEffects.Get(1), hero.Status.Effects.GetEffects()[0].Setting);
+		}
+
+		[Fact]
+		public void AStatusEffectsAddFlyingTextIsChosenByTheCombatantsAlliedState()
+		{
+			MakinomProjectAsset project = ProjectData.Create();
+			StatusEffectSetting burn = new StatusEffectSetting("Burn");
+			burn.ownFlyingText = true;
+			burn.flyingText = new AlliedStateSettings<StatusEffectFlyingTextSettings>[] {
+				InventoryEffectTests.CreateAddText("player burns", true, false),
+				InventoryEffectTests.CreateAddText("enemy burns", false, true) };
+			ProjectData.Add<StatusEffectAsset, StatusEffectSetting>(project, burn);
+			Core.Start(project);
+			ORK.Game.Faction.Init();
+			ORK.Game.Faction.ChangeSympathy(ORK.Factions.Get(1), ORK.Factions.Get(0), -50, SimpleOperator.Set);
+			ORK.Game.ActiveGroup.Faction = ORK.Factions.Get(0);
+			ORK.Access.Combatant.CreateInstance(ORK.Combatants.Get(0), ORK.Game.ActiveGroup, false, false);
+			Combatant monster = ORK.Access.Combatant.CreateInstance(ORK.Combatants.Get(1), new Group(ORK.Factions.Get(1)), false, false);
+			Combatant ally = ORK.Access.Combatant.CreateInstance(ORK.Combatants.Get(1), new Group(), false, false);
+			FlyingTextSettings.Shown.Clear();
+
+			// the enemy gets the enemy's text, the ally of another group none
+			monster.Status.Effects.Add(ORK.StatusEffects.Get(0), monster, null, false, false, null, null, null);
+			ally.Status.Effects.Add(ORK.StatusEffects.Get(0), ally, null, false, false, null, null, null);
+			Assert.Single(FlyingTextSettings.Shown);
+			Assert.Equal("enemy burns", FlyingTextSettings.Shown[0].Text.text);
+		}
+
+		/// <summary>
+		/// A status effect add flying text for players and enemies.
+		/// </summary>
+		private static AlliedStateSettings<StatusEffectFlyingTextSettings> CreateAddText(string text, bool player, bool enemy)
+		{
+			AlliedStateSettings<StatusEffectFlyingTextSettings> flyingText = new AlliedStateSettings<StatusEffectFlyingTextSettings>();
+			flyingText.player = player;
+			flyingText.ally = false;
+			flyingText.enemy = enemy;
+			flyingText.settings.useAddFlyingText = true;
+			flyingText.settings.addTextSettings = new FlyingTextContent();
+			flyingText.settings.addTextSettings.content = new VeldaRia.Makinom.UI.Content(text);
+			return flyingText;
 		}
 
 		/// <summary>

@@ -2134,7 +2134,7 @@ namespace VeldaRia.ORKFramework
 							// The first flying text entry that matches the combatant is shown. The
 							// lookup order is the effect's own texts, then its type's texts, then
 							// the global texts.
-							if(flyingText[i].CheckCombatant(i))
+							if(flyingText[i].CheckCombatant(group))
 							{
 								flyingText[i].settings.ShowAdd(GetName(), combatant, this, isRecast);
 								
@@ -2194,7 +2194,7 @@ namespace VeldaRia.ORKFramework
 					{
 						for(int i = 0; i < flyingText.Length; ++i)
 						{
-							if(flyingText[i].CheckCombatant(i))
+							if(flyingText[i].CheckCombatant(group))
 							{
 								flyingText[i].settings.ShowRemove(GetName(), combatant, this);
 								
@@ -2251,7 +2251,7 @@ namespace VeldaRia.ORKFramework
 					{
 						for(int i = 0; i < flyingText.Length; ++i)
 						{
-							if(flyingText[i].CheckCombatant(i))
+							if(flyingText[i].CheckCombatant(group))
 							{
 								flyingText[i].settings.ShowMiss(GetName(), combatant, this);
 								
@@ -2308,7 +2308,7 @@ namespace VeldaRia.ORKFramework
 					{
 						for(int i = 0; i < flyingText.Length; ++i)
 						{
-							if(flyingText[i].CheckCombatant(i))
+							if(flyingText[i].CheckCombatant(group))
 							{
 								flyingText[i].settings.ShowImmune(GetName(), combatant, this);
 								
