@@ -345,6 +345,13 @@ namespace Elsewhere.Tests
 			Assert.True(monster.Status.IsDead);
 			Assert.Equal(-60, ORK.Game.Faction.GetSympathy(monsters, heroes));
 			Assert.True(ORK.Game.Bestiary.IsKnown(monster));
+
+			// with faction separation and no default faction, an entry without a faction is the first faction's
+			ORK.GameSettings.bestiary.factionSeparation = true;
+			BestiaryLearnSetting learn = new BestiaryLearnSetting();
+			learn.combatant.SetAsset(ORK.Combatants.GetAsset(1));
+			learn.Add(false, new List<Area>(), false, false);
+			Assert.True(ORK.Game.Bestiary.IsKnown(new Combatant(ORK.Combatants.Get(1), new Group(heroes), false, false)));
 		}
 
 		[Fact]

@@ -239,7 +239,7 @@ namespace VeldaRia.ORKFramework
 				{
 					key += ";" + this.settings.faction.StoredAsset.Settings.GUID;
 				}
-				else if (this.settings.faction.StoredAsset != null)
+				else
 				{
 					key += ";" + ORK.Factions.Get(0).GUID;
 				}
@@ -276,7 +276,7 @@ namespace VeldaRia.ORKFramework
 				{
 					key += ";" + this.settings.faction.StoredAsset.Settings.GUID;
 				}
-				else if (this.settings.faction.StoredAsset != null)
+				else
 				{
 					key += ";" + ORK.Factions.Get(0).GUID;
 				}
