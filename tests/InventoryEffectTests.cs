@@ -102,7 +102,7 @@ namespace Elsewhere.Tests
 			flyingText.enemy = enemy;
 			flyingText.settings.useAddFlyingText = true;
 			flyingText.settings.addTextSettings = new FlyingTextContent();
-			flyingText.settings.addTextSettings.content = new VeldaRia.Makinom.UI.Content(text);
+			flyingText.settings.addTextSettings.content = new Content(text);
 			return flyingText;
 		}
 
