@@ -304,6 +304,7 @@ namespace VeldaRia.ORKFramework.Components
 							prefabContentProvider = null;
 							prefabInstance = null;
 						}
+						currentPrefab = null;
 
 						// get child color changers
 						FindColorChangers();
