@@ -244,6 +244,8 @@ namespace VeldaRia.ORKFramework.Components
 							this.prefabInstance = null;
 						}
 
+						this.currentPrefab = null;
+
 						// The search also runs with no prefab, so changers that belonged to the
 						// destroyed instance are not kept in the buffer.
 						this.FindColorChangers();
@@ -483,8 +485,7 @@ namespace VeldaRia.ORKFramework.Components
 		{
 			if (this.isDragging == true)
 			{
-				// isDragging is never reset here, so a later rejected drag start still sends
-				// OnDrag and OnEndDrag on to the drag handler.
+				this.isDragging = false;
 				Maki.UI.Drag.EndDrag();
 			}
 		}
