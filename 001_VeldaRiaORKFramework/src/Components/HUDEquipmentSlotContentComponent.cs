@@ -236,6 +236,7 @@ namespace VeldaRia.ORKFramework.Components
 							this.prefabContentProvider = null;
 							this.prefabInstance = null;
 						}
+						this.currentPrefab = null;
 						// re-find color changers
 						this.FindColorChangers();
 					}
@@ -422,6 +423,7 @@ namespace VeldaRia.ORKFramework.Components
 		{
 			if (this.isDragging)
 			{
+				this.isDragging = false;
 				Maki.UI.Drag.EndDrag();
 			}
 		}
