@@ -77,11 +77,8 @@ namespace VeldaRia.ORKFramework.Components
 		public virtual void UpdateContent()
 		{
 			var quest = this.settings.GetQuest();
-			// A null quest leaves the previous content in place; nothing is cleared here.
-			if(quest != null)
-			{
-				base.Init(quest, Maki.Control.InputID);
-			}
+			// A null quest reinitialises the provider without content, clearing the previous quest.
+			base.Init(quest, Maki.Control.InputID);
 		}
 		
 		// MARK: Events
