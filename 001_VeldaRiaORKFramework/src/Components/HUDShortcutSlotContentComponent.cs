@@ -180,6 +180,7 @@ namespace VeldaRia.ORKFramework.Components
 						this.prefabContentProvider = null;
 						this.prefabInstance = null;
 					}
+					this.currentPrefab = null;
 					
 					//find new color changer
 					this.FindColorChangers ();
@@ -272,10 +273,12 @@ namespace VeldaRia.ORKFramework.Components
 							if (abilityShortcut.IsPassiveEnabled == true)
 							{
 								this.settings.passiveAbilityEnabledState.Enable (this.shortcutWrapper.IsHighlighted, this.colorChangers);
+								this.settings.passiveAbilityDisabledState.Disable ();
 							}
 							else
 							{
 								this.settings.passiveAbilityDisabledState.Enable (this.shortcutWrapper.IsHighlighted, this.colorChangers);
+								this.settings.passiveAbilityEnabledState.Disable ();
 							}
 							this.settings.useableState.Disable ();
 						}
@@ -422,6 +425,7 @@ namespace VeldaRia.ORKFramework.Components
 		{
 			if (this.isDragging == true)
 			{
+				this.isDragging = false;
 				Maki.UI.Drag.EndDrag ();
 			}
 		}
