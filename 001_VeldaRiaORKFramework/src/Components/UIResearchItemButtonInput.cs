@@ -292,6 +292,7 @@ namespace VeldaRia.ORKFramework.Components
 		{
 			if(this.isDragging)
 			{
+				this.isDragging = false;
 				Maki.UI.Drag.EndDrag();
 			}
 			else if(this.box != null && this.box.settings.contentScrollRect != null)
@@ -444,7 +445,7 @@ namespace VeldaRia.ORKFramework.Components
 		protected HUDContentProviderComponent spawnedContentProvider;
 		
 		/// <summary>
-		/// True only for drags started by this input; once set, it isn't cleared in the code shown.
+		/// True only for drags started by this input; cleared when the drag ends.
 		/// </summary>
 		protected bool isDragging = false;
 		#endregion
