@@ -284,9 +284,9 @@ namespace Elsewhere.Battle
             Vector3 startPos = anchor.position + _displayOffset + new Vector3(randomX, 0f, 0f);
             Quaternion facing = Camera.main != null ? Camera.main.transform.rotation : Quaternion.identity;
             GameObject go = Object.Instantiate(_yapTextPrefab, startPos, facing);
-            // The prefab needs a TextMeshPro in its children. Otherwise the instance is destroyed
+            // The prefab needs a TMP_Text in its children. Otherwise the instance is destroyed
             // and nothing shows.
-            TextMeshPro tmp = go.GetComponentInChildren<TextMeshPro>();
+            TMP_Text tmp = go.GetComponentInChildren<TMP_Text>();
             if (tmp == null) { Object.Destroy(go); yield break; }
 
             tmp.text = phrase;
