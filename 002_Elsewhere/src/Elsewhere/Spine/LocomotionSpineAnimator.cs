@@ -277,10 +277,10 @@ namespace Elsewhere.Spine
             _locked = false;
             _customHold = false;
             _wasControlBlocked = false;
-            // Resetting direction and motion forces the next Update to reapply an animation
-            // instead of assuming the old one is still on track 0.
+            // Resetting direction and marking motion as stale forces the next Update to reapply an
+            // animation instead of assuming the old one is still on track 0.
             _currentDir = MoveDir.Default;
-            _isMoving  = false;
+            _isMoving  = true;
         }
 
         private void TraceWrite(string message)
