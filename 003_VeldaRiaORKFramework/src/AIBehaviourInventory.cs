@@ -340,12 +340,12 @@ namespace VeldaRia.ORKFramework
 		
 		public virtual void RemoveAIType(AIType aiType, bool checkParent, int quantity, bool showNotification, bool showConsole)
 		{
-			for (int i = 0; i < this.itemList.Count; ++i)
+			for (int i = this.itemList.Count - 1; i >= 0; --i)
 			{
 				if (this.itemList[i].Setting.IsType(aiType, checkParent))
 				{
 					// The parent may remove this entry from itemList while the loop runs, so the
-					// entry after a removed one can be skipped.
+					// list is walked from the end.
 					this.parent.RemoveAccess(this.itemList[i], quantity, showNotification, showConsole);	
 				}
 			}
