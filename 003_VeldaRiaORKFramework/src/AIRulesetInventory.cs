@@ -338,11 +338,11 @@ namespace VeldaRia.ORKFramework
 		}
 		
 		/// <summary>
-		/// The parent may remove this entry during the loop, so the following entry can be skipped.
+		/// The parent may remove this entry during the loop, so the list is walked from the end.
 		/// </summary>
 		public virtual void RemoveAIType(AIType aiType, bool checkParent, int quantity, bool showNotification, bool showConsole)
 		{
-			for (int i = 0; i < this.itemList.Count; ++i)
+			for (int i = this.itemList.Count - 1; i >= 0; --i)
 			{
                 if (this.itemList[i].Setting.IsType(aiType, checkParent))
                 {
