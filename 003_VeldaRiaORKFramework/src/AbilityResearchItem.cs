@@ -186,8 +186,8 @@ namespace VeldaRia.ORKFramework
 			{
 				// The managed count is the level the owner already has. For example, if level 2 is
 				// learned, the next level is 3 and the count is 2.
-				var nextLevel = this.GetNextLevel(owner);
-				return nextLevel - 1;
+				var shortcut = owner.Abilities.GetLearned(this.ability.StoredAsset.Settings);
+				return (shortcut != null) ? shortcut.Level : 0;
 			}
 			return 0;
 		}
@@ -278,7 +278,8 @@ namespace VeldaRia.ORKFramework
 				var shortcut = (combatant.Abilities.GetLearned(this.ability.StoredAsset.Settings));
 				// A missing shortcut means the ability isn't learned yet, so the first level (1)
 				// is returned.
-				return (shortcut != null) ? shortcut.Level + 1 : 1;
+				return (shortcut != null) ?
+					Mathf.Min(shortcut.Level + 1, this.ability.StoredAsset.Settings.level.Length) : 1;
 			}
 			return 1;
 		}
