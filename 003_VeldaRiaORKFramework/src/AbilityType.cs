@@ -206,9 +206,9 @@ namespace VeldaRia.ORKFramework
 				if (own)
 				{
 					AlliedStateSettings<ActionInfo> asettings = new AlliedStateSettings<ActionInfo>();
-					// The old info fields sit at the top level of data, so the whole object is
+					// The old info fields sit in the "battleInfoText" sub-object, which is
 					// handed to the new entry's settings.
-					asettings.settings.SetData(data);
+					asettings.settings.SetData(data.GetFile("battleInfoText"));
 					this.actionInfo = new AlliedStateSettings<ActionInfo>[]{asettings};
 				}
 			}
