@@ -914,10 +914,10 @@ namespace VeldaRia.ORKFramework
 					// blocked
 					if ((predetermined == CombatantBattleActionResult.None ?
 						(this.targetIgnoreStatusChangeBlocks == false &&
-						(AbilityState.BaseAttack == ability.State ||
+						((AbilityState.BaseAttack == ability.State ||
 							AbilityState.CounterAttack == ability.State) ?
 							target[i].Status.Effects.IsAttackChangesBlocked() == true :
-							target[i].Status.Effects.IsAbilityChangesBlocked(ability) == true) :
+							target[i].Status.Effects.IsAbilityChangesBlocked(ability) == true)) :
 						CombatantBattleActionResult.Block == predetermined) == true)
 					{
 						results.block++;
@@ -1218,7 +1218,10 @@ namespace VeldaRia.ORKFramework
 			if (reuseTime.multiUse == true)
 			{
 				call = new DataCall(user, localVariables, selectedData);
-				reuseTime.SetAbility(user, startType, forceStart, ability.ID, call);
+				if (ability != null)
+				{
+					reuseTime.SetAbility(user, startType, forceStart, ability.ID, call);
+				}
 			}
 			else
 			{
@@ -1227,7 +1230,7 @@ namespace VeldaRia.ORKFramework
 				{
 					call = new DataCall(user, localVariables, selectedData);
 				}
-				if (reuse != null)
+				if (reuse != null && ability != null)
 				{
 					reuse.reuse.SetAbility(user, ability.ID, call);
 				}
@@ -1289,10 +1292,10 @@ namespace VeldaRia.ORKFramework
 				
 				// blocked
 				if (this.targetIgnoreStatusChangeBlocks == false &&
-					(AbilityState.BaseAttack == ability.State ||
+					((AbilityState.BaseAttack == ability.State ||
 						AbilityState.CounterAttack == ability.State) ?
 						actionTarget.Status.Effects.IsAttackChangesBlocked() == true :
-					actionTarget.Status.Effects.IsAbilityChangesBlocked(ability) == true)
+					actionTarget.Status.Effects.IsAbilityChangesBlocked(ability) == true))
 				{
 					results.Add(actionTarget, CombatantBattleActionResult.Block);
 				}
