@@ -210,10 +210,9 @@ namespace VeldaRia.ORKFramework
 						{
 							if (this.attribute[attributeID].immunityFlyingText[i].CheckCombatant(group))
 							{
-								// The attribute's own texts receive the modifier's name here,
-								// while the modifier's shared texts below receive the attribute's
-								// name.
-								this.attribute[attributeID].immunityFlyingText[i].settings.ShowText(this.GetName(), combatant, flyingTextTargetObject, this.attribute[attributeID]);
+								// The attribute's own texts receive the attribute's name here,
+								// as do the modifier's shared texts below.
+								this.attribute[attributeID].immunityFlyingText[i].settings.ShowText(this.attribute[attributeID].GetName(), combatant, flyingTextTargetObject, this.attribute[attributeID]);
 								break;
 							}
 						}
