@@ -349,6 +349,7 @@ namespace VeldaRia.ORKFramework
 					// new-type list.
 					if (kvp.Value.IsNewContent && !this.newAreas.Contains(kvp.Value.newAreas[i]))
 					{
+						this.newAreas.Add(kvp.Value.newAreas[i]);
 						if (kvp.Value.newAreas[i].HasType)
 						{
 							this.areaTypes.AddNew(kvp.Value.newAreas[i].TypeData);
