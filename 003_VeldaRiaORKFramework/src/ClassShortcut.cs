@@ -111,6 +111,7 @@ namespace VeldaRia.ORKFramework
 
 			this.classAbility = null;
 			this.addedStatusValue = null;
+			this.statusBonus = null;
 
 			if (this.experience != null)
 			{
