@@ -249,24 +249,29 @@ namespace VeldaRia.ORKFramework
 				// The limit formula gets a call carrying the class's selected data only when it
 				// needs one; otherwise the combatant's own call is used. The float result is
 				// truncated, so a value of 10.7 gives level 10.
-				return (int)this.abilityDevelopmentLevelLimit.GetValue(this.abilityDevelopmentLevelLimit.NeedsCall ? new DataCall(combatant, null, instance.GetSelectedData()) : combatant.Call);
+				int limit = (int)this.abilityDevelopmentLevelLimit.GetValue(this.abilityDevelopmentLevelLimit.NeedsCall ? new DataCall(combatant, null, instance.GetSelectedData()) : combatant.Call);
+				if (limit < 1)
+				{
+					limit = 1;
+				}
+				return limit < combatant.Status.Level ? limit : combatant.Status.Level;
 			}
 			else
 			{
-				// Without an active limit the real combatant level is used, so the limit replaces
-				// that level rather than clamping it.
+				// Without an active limit the real combatant level is used.
 				return combatant.Status.Level;
 			}
 		}
 		
-		// Returns the class level that ability development should use, or the configured limit
-		// when one is set.
+		// Returns the class level that ability development should use, capped by the configured
+		// limit when one is set.
 		public virtual int GetAbilityDevelopmentClassLevel(Combatant combatant, ClassShortcut instance)
 		{
 			if (this.useAbilityDevelopment && this.useAbilityDevelopmentClassLevelLimit)
 			{
 				// Truncated like the level limit, so 3.9 becomes class level 3.
-				return (int)this.abilityDevelopmentClassLevelLimit.GetValue(this.abilityDevelopmentClassLevelLimit.NeedsCall ? new DataCall(combatant, null, instance.GetSelectedData()) : combatant.Call);
+				int limit = (int)this.abilityDevelopmentClassLevelLimit.GetValue(this.abilityDevelopmentClassLevelLimit.NeedsCall ? new DataCall(combatant, null, instance.GetSelectedData()) : combatant.Call);
+				return limit < instance.Level ? limit : instance.Level;
 			}
 			else
 			{
