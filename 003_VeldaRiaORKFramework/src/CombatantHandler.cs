@@ -59,6 +59,14 @@ namespace VeldaRia.ORKFramework
 		/// <param name="clearLocked">If set to <c>true</c> include locked combatants.</param>
 		public virtual void Clear(bool clearLocked)
 		{
+			List<Combatant> cleared = this.combatants.Values;
+			for(int i = 0; i < cleared.Count; i++)
+			{
+				if(clearLocked == true || this.locked.Contains(cleared[i]) == false)
+				{
+					Maki.Game.Variables.Changed -= cleared[i].VariablesHaveChanged;
+				}
+			}
 			// The combatant, battle and group collections are all emptied before locked combatants
 			// are added back. Without that, the group counts would double count them.
 			this.combatants.Clear();
