@@ -886,10 +886,8 @@ MarkNewContent.Ability.MarkFirstAdd(this.currentClass);
 		/// <param name="showConsole">Show console texts.</param>
 		public virtual void AddClass(Class settings, int level, bool showNotification, bool showConsole)
 		{
-			// Returns at once for a class already owned, so the level-raise branch below is never
-			// reached from here.
-			if (settings != null &&
-			    !this.classes.ContainsKey(settings))
+			// A class already owned has its level raised when the start level is higher.
+			if (settings != null)
 			{
 				bool fireEvent = false;
 				ClassShortcut instance = null;
