@@ -65,9 +65,9 @@ namespace VeldaRia.ORKFramework
 				tx.ReplaceContent(statusValue);
 				tx.ReplaceContent(user, "<username>", "<usershortname>", "<userdescription>", "<usericon>", "<usercustomcontent=", 
 					"<usertypename>", "<usertypeshortname>", "<usertypedescription>", "<usertypeicon>", "<usertypecustomcontent="); 
-				// The change is formatted by the status value setting, not by this class. Its sign
-				// and style therefore follow that setting's FormatValue.
-				tx.Replace("<value>", statusValue.FormatValue(change));
+				// The change is formatted by the status value setting, not by this class. Its
+				// style therefore follows that setting's FormatValue, while the value stays positive.
+				tx.Replace("<value>", statusValue.FormatValue(change < 0 ? -change : change));
 
 				if (ORK.Game.Console.Enabled == true)
 				{
