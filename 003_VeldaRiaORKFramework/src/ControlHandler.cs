@@ -150,10 +150,9 @@ namespace VeldaRia.ORKFramework {
                         this.overridePlayerControl = true;
                         ORK.GameControls.playerControl.AddControlComponent(this.controlledPlayer);
                     } else {
-                        // With no controlled player, only the value is stored. The override flag
-                        // stays unset, so the getter keeps returning the global type until an
-                        // override is made with a player present.
+                        // With no controlled player, only the value and the override flag are set.
                         this.playerControlType = value;
+                        this.overridePlayerControl = true;
                     }
                 }
             }
@@ -195,13 +194,14 @@ namespace VeldaRia.ORKFramework {
                 if(this.CameraControlType != value) {
                     // first remove controls on the controled object, so that the new components 
                     // can be added afterwards and do not affect the old ones
-                    if(this.controlledPlayer != null) {
+                    if(Maki.Game.Camera != null) {
                         ORK.GameControls.cameraControl.RemoveControlComponent(Maki.Game.Camera.gameObject);
                         this.cameraControlType = value;
                         this.overrideCameraControl = true;
                         ORK.GameControls.cameraControl.AddControlComponent(Maki.Game.Camera.gameObject);
                     } else {
                         this.cameraControlType = value;
+                        this.overrideCameraControl = true;
                     }
                 }
             }
