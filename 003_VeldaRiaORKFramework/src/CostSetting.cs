@@ -207,14 +207,14 @@ namespace VeldaRia.ORKFramework
 				{
 					if(this.status.StoredAsset != null)
 					{
-						// Negated before the modifier runs, so the modifier receives a negative
-						// price here and a positive one in the check and refund paths.
-						var v = -(int)this.costValue.GetValue(call);
+						// Negated after the modifier runs, so the modifier receives the same
+						// positive price here as in the check and refund paths.
+						var v = (int)this.costValue.GetValue(call);
 						if(priceModifier != null)
 						{
 							v = priceModifier(null, v);
 						}
-						v *= quantity;
+						v *= -quantity;
 						var sv = combatant.Status.Get(this.status.StoredAsset.Settings);
 						// For 'Normal' status values the base value is lowered too, otherwise the
 						// change would not persist in the base.
