@@ -344,9 +344,9 @@ namespace VeldaRia.ORKFramework
 		/// <param name="showConsole">Remove with console display?</param>
 		public virtual void RemoveCraftingType(CraftingType craftingType, bool checkParent, int quantity, bool showNotification, bool showConsole)
 		{
-			// RemoveAccess may shrink itemList while this loop runs, so an entry right after a
-			// removed one can be skipped.
-			for (int i = 0; i < this.itemList.Count; i++)
+			// RemoveAccess may shrink itemList while this loop runs, so the loop walks from the
+			// end and no entry is skipped.
+			for (int i = this.itemList.Count - 1; i >= 0; i--)
 			{
 				if (this.itemList[i].Setting.IsType(craftingType, checkParent) == true)
 				{
