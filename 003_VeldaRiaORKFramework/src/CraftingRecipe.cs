@@ -875,7 +875,7 @@ namespace VeldaRia.ORKFramework
 					for (int i = 0; i < this.ingredient.Length; i++)
 					{
 						//remove items
-						IShortcut invShortcut = ingredient[i].CreateShortcut(combatant.Call);
+						IShortcut invShortcut = ingredient[i].CreateShortcutChance(combatant, combatant);
 						//remove all these items from the shortcut list
 						if (invShortcut != null)
 						{
@@ -1118,7 +1118,7 @@ namespace VeldaRia.ORKFramework
 						});
 					}
 					//add
-					if (perItem == true)
+					if (perItem == true && items.Count > 0)
 					{
 						//for each
 						for (int i = 0; i < items.Count; i++)
