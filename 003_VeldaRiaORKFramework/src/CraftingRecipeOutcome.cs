@@ -134,9 +134,12 @@ namespace VeldaRia.ORKFramework
 						// earlier item. A roll above the sum of all chances adds nothing.
 						if (chance >= actchance && chance <= actchance + output)
 						{
-							quantity += shortcut.Quantity;
-							ORK.Statistic.ItemCreated(shortcut);
-							items.Add(shortcut);
+							if (shortcut != null)
+							{
+								quantity += shortcut.Quantity;
+								ORK.Statistic.ItemCreated(shortcut);
+								items.Add(shortcut);
+							}
 							break;
 						}
 						else
@@ -150,7 +153,7 @@ namespace VeldaRia.ORKFramework
 					// Here an entry is picked by index alone and its chance setting is not used to
 					// choose it.
 					var rand = UnityWrapper.Range(0, this.outcome.Length);
-					IShortcut shortcut = this.outcome[rand].CreateShortcut(combatant.Call);
+					IShortcut shortcut = this.outcome.Length > 0 ? this.outcome[rand].CreateShortcut(combatant.Call) : null;
 					if(shortcut != null)
 					{
 						quantity += shortcut.Quantity;
@@ -200,7 +203,10 @@ namespace VeldaRia.ORKFramework
 						var output = this.outcome[i].GetChance(combatant, combatant, shortcut);
 						if (chance >= actchance && chance <= actchance + output)
 						{
-							items.Add(shortcut);
+							if (shortcut != null)
+							{
+								items.Add(shortcut);
+							}
 							break;
 						}
 						else
@@ -212,7 +218,7 @@ namespace VeldaRia.ORKFramework
 				else
 				{
 					var rand = UnityWrapper.Range(0, this.outcome.Length);
-					IShortcut shortcut = this.outcome[rand].CreateShortcut(combatant.Call);
+					IShortcut shortcut = this.outcome.Length > 0 ? this.outcome[rand].CreateShortcut(combatant.Call) : null;
 					if (shortcut != null)
 					{
 						items.Add(shortcut);
