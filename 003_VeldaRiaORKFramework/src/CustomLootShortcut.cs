@@ -65,7 +65,7 @@ namespace VeldaRia.ORKFramework
 		
 		public IShortcut GetCopy(int quantity)
 		{
-			return new CustomLootShortcut(this.settings, this.quantity);
+			return new CustomLootShortcut(this.settings, quantity);
 		}
 		
 		public string GetDescription()
