@@ -309,13 +309,13 @@ namespace VeldaRia.ORKFramework
 			found = current;
 			// Vector3.negativeInfinity marks "no current position"; it bypasses the timeout and
 			// starts the search at the screen center.
-			if (this.timeout <= Time.realtimeSinceStartup || current == Vector3.negativeInfinity)
+			if (this.timeout <= Time.realtimeSinceStartup || current.Equals(Vector3.negativeInfinity))
 			{
 				float horizontal = this.horizontalInput.GetAxis(false);
 				float vertical = this.verticalInput.GetAxis(false);
 				if (horizontal != 0.0f || vertical != 0.0f)
 				{
-					Vector3 screenPosition = current != Vector3.negativeInfinity ? 
+					Vector3 screenPosition = !current.Equals(Vector3.negativeInfinity) ? 
 						VectorHelper.WorldToScreenPosition(current) : 
 						VectorHelper.GetScreenCenter();
 					if (!this.Find(horizontal, vertical, screenPosition, current, available, out found) && this.loop)
@@ -340,13 +340,13 @@ namespace VeldaRia.ORKFramework
 					}
 				}
 				
-				if (found != current)
+				if (found != current && !found.Equals(current))
 				{
 					this.timeout = Time.realtimeSinceStartup + this.selectionTimeout;
 				}
 			}
 			
-			return found != current;
+			return found != current && !found.Equals(current);
 		}
 		
 		/// <summary>
