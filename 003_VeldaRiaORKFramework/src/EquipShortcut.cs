@@ -1230,7 +1230,7 @@ namespace VeldaRia.ORKFramework
 		public void CheckLevelUp(Combatant combatant, int points)
 		{
 			// Points are gained only below max level, so a maxed shortcut ignores further
-			// experience. The check through DurabilityCanUse always passes.
+			// experience. Worn-out equipment is blocked through DurabilityCanUse.
 			if (this.equipment != null && this.DurabilityCanUse() && this.level < this.equipment.level.Length)
 			{
 				this.lvlPoints += points;
@@ -2357,7 +2357,7 @@ namespace VeldaRia.ORKFramework
 		/// </summary>
 		public bool DurabilityCanUse()
 		{
-			// Both paths return true, so durability never blocks level up or upgrades here.
+			// Worn-out equipment blocks level up and upgrades unless its durability type is None.
 			if (!this.IsDurable)
 			{
 				EquipmentLevel equipmentLevel = this.GetEquipmentLevel();
@@ -2365,6 +2365,7 @@ namespace VeldaRia.ORKFramework
 				{
 					return true;
 				}
+				return false;
 			}
 			return true;
 		}
