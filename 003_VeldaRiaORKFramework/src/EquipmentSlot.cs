@@ -239,8 +239,8 @@ namespace VeldaRia.ORKFramework
 		/// </summary>
 		public virtual bool IsEquipped(EquipShortcut equip)
 		{
-			// An equipment reference in a slot that is not available does not count as equipped.
-			return this.available && this.equipment == equip;
+			// Compares against the stored equipment reference, regardless of the available flag.
+			return this.equipment == equip;
 		}
 
 		/// <summary>
