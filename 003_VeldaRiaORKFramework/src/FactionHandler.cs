@@ -196,7 +196,7 @@ namespace VeldaRia.ORKFramework
 		/// </summary>
 		public void ChangeSympathy(FactionSetting faction, FactionSetting faction2, float change, SimpleOperator op)
 		{
-			if(this.Contains(faction, faction2))
+			if(this.Contains(faction, faction2) && this.Contains(faction2, faction))
 			{
 				float value = this.sympathy[faction][faction2];
 				ValueHelper.UseSimpleOperator(ref value, change, op);
