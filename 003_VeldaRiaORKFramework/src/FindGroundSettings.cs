@@ -107,10 +107,9 @@ namespace VeldaRia.ORKFramework
 		{
 			RaycastOutput output;
 			// The ray starts at the child object's position plus the offset; with local space, the
-			// offset is passed through TransformPoint, so the root's world position is added on
-			// top of the child position.
+			// offset is rotated into the combatant's orientation.
 			if (RaycastHelper.Raycast(this.rayChildObject.GetChild(transform).position + 
-			    (this.rayOffsetLocalSpace ? transform.TransformPoint(this.rayOffset) : this.rayOffset), 
+			    (this.rayOffsetLocalSpace ? transform.TransformDirection(this.rayOffset) : this.rayOffset), 
 				this.rayDirectionLocalSpace ? transform.TransformDirection(this.rayDirection) : this.rayDirection,
 				out output, this.rayDistance, this.rayLayerMask))
 			{
