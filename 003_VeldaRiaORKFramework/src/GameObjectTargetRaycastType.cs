@@ -326,12 +326,6 @@ namespace VeldaRia.ORKFramework
 			screenPoint.y = Screen.height - screenPoint.y;
 			screenPoint = this.GetRayPoint(user.GameObject, screenPoint);
 			this.lastFound = TransformHelper.GetNearest(screenPoint, this.foundObjects);
-			if (this.lastFound == null)
-			{
-				// Falling back to the user means lastFound is only null here when the user has no
-				// game object.
-				this.lastFound = user.GameObject;
-			}
 			if (this.lastFound != null)
 			{
 				parent.UpdateRayPosition(user, true, this.lastFound.transform.position);
