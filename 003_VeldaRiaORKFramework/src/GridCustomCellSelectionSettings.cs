@@ -380,7 +380,7 @@ namespace VeldaRia.ORKFramework
 						ORK.BattleGridSettings.RotateToSelectedCell(this.gridRotation);
 						if(this.availableCells != null && this.availableCells.Count > 0)
 						{
-							BattleGridHelper.StopHighlight(this.availableCells, GridCellHighlight.UseRange);
+							BattleGridHelper.Highlight(this.availableCells, GridCellHighlight.UseRange);
 						}
 					}
 
