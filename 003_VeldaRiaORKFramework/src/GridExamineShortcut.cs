@@ -108,10 +108,9 @@ namespace VeldaRia.ORKFramework
 			{
 				if(this.CanTarget(user, available[i]))
 				{
-					// Adds the user, not the checked combatant, once per valid target; with three
-					// valid combatants the list holds the user three times, and it is empty when
+					// Adds the checked combatant once per valid target; the list is empty when
 					// none qualify.
-					targets.Add(user);
+					targets.Add(available[i]);
 				}
 			}
 			return targets;
