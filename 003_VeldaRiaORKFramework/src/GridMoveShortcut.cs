@@ -156,9 +156,8 @@ namespace VeldaRia.ORKFramework
 			{
 				if(this.CanTarget(user, available[i]))
 				{
-					// Adds the user once per valid combatant, not the combatant itself, so the
-					// list may hold duplicates of the user.
-					targets.Add(user);
+					// Adds each valid combatant.
+					targets.Add(available[i]);
 				}
 			}
 			return targets;
