@@ -122,9 +122,8 @@ namespace VeldaRia.ORKFramework
 			{
 				if(this.CanTarget(user, available[i]))
 				{
-					// Adds the user once per valid combatant, so the result can hold the user
-					// several times.
-					targets.Add(user);
+					// Adds each valid combatant once.
+					targets.Add(available[i]);
 				}
 			}
 			return targets;
