@@ -547,9 +547,9 @@ namespace VeldaRia.ORKFramework
 					usedValue = invertUsedActions == true ? 
 						combatant.Battle.ActionBar - combatant.Status.Preview.usedActionBar : 
 						combatant.Status.Preview.usedActionBar;
-					// usedValue can be inverted, but it is compared with the raw UsedActionBar, so
-					// with inversion this test is not a used-to-used comparison.
-					if (usedValue == combatant.Battle.UsedActionBar)
+					// usedValue can be inverted, so the raw preview used count is compared with
+					// the raw UsedActionBar to keep this a used-to-used comparison.
+					if (combatant.Status.Preview.usedActionBar == combatant.Battle.UsedActionBar)
 					{
 						return false;
 					}			
@@ -568,7 +568,7 @@ namespace VeldaRia.ORKFramework
 					usedValue = invertUsedActions == true ? 
 						combatant.Battle.ActionBar - combatant.Status.Preview.usedActionBar : 
 						combatant.Status.Preview.usedActionBar;
-					if (usedValue != combatant.Battle.UsedActionBar)
+					if (combatant.Status.Preview.usedActionBar != combatant.Battle.UsedActionBar)
 					{
 						return false;
 					}
