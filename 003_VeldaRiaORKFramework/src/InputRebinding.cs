@@ -390,8 +390,8 @@ namespace VeldaRia.ORKFramework
 		
 		protected virtual void CloseInfo()
 		{
-			// This assumes boxInstance was set by ShowInfo whenever the dialogue is enabled.
-			if (this.showRebindDialogue && this.boxInstance.IsActive())
+			// boxInstance may be null if creation failed or the box was already closed.
+			if (this.showRebindDialogue && null != this.boxInstance && this.boxInstance.IsActive())
 			{
 				this.boxInstance.Close();
 				Maki.UI.FocusBlocked = false;
