@@ -802,6 +802,7 @@ namespace VeldaRia.ORKFramework
 							else if (otherContainer.Settings == null || otherContainer.Settings.IsAllowed(shortcut))
 							{
 								this.Set(otherShortcut, index);
+								this.parent.RemoveAccess(shortcut, -1, true, true);
 								otherContainer.parent.AddAccess(shortcut, true, true, true);
 								shortcut = otherContainer.parent.Get<IInventoryShortcut>(shortcut.GUID);
 								if (shortcut != null)
