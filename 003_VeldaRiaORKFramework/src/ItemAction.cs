@@ -538,7 +538,7 @@ namespace VeldaRia.ORKFramework
 			// false. Unless the item targets none, at least one target is needed.
 			return this.ignoreCanUse || (null != this.user && !this.user.Status.IsDead &&
 				this.item.CanUse(this.user, false, !this.userConsumeDone)
-				&& (this.item.IsNoneTarget() || this.target.Count > 0));
+				&& (this.item.IsNoneTarget() || (null != this.target && this.target.Count > 0)));
 		}
 		/// <summary>
 		/// Informs that the action has been added.
