@@ -311,9 +311,9 @@ namespace VeldaRia.ORKFramework
 			//combatant
 			if(item is CombatantShortcut)
 			{
-				// Combatants are only accepted when the collection already exists; otherwise the
-				// add fails and nothing is created here.
-				if(this.combatants != null)
+				// The collection is created through the property when the first combatant is
+				// added.
+				if(this.Combatants != null)
 				{
 					return this.Combatants.Add((CombatantShortcut)item, showNotification, showConsole, markNewContent);
 				}
