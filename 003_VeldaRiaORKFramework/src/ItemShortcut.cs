@@ -1915,15 +1915,15 @@ namespace VeldaRia.ORKFramework
 
 					// add possible chance hit
 					preview.isChanceAvailable = true;
-					// This is an else-if, so a critical chance is only shown when the item has no
-					// hit chance setting.
+					// The critical chance is checked after the hit chance, so it can use the hit
+					// chance set above.
 					if (this.Setting.hitChance.useHitChance)
 					{
 						preview.useHitChance = true;
 						preview.hitChance = this.Setting.hitChance.GetChance(selectedPreview.User, 
 							this.Setting.hitChance.NeedsCall ? new DataCall(selectedPreview.User, combatant) : null);
 					}
-					else if (this.Setting.criticalChance.hasCritical)
+					if (this.Setting.criticalChance.hasCritical)
 					{
 						preview.hasCritical = true;
 						preview.criticalChance = (!preview.useHitChance || Maki.GameSettings.minRandomRange < preview.hitChance) ? 
