@@ -214,10 +214,11 @@ namespace VeldaRia.ORKFramework
 					list.RemoveAt(rndIndex);
 					// Each stack loses at most the remaining quantity, e.g. 5 requested from a
 					// stack of 3 removes 3 and leaves 2 for the next stack.
-					inventory.RemoveAccess(shortcut, Mathf.Min(shortcut.Quantity, quantity), showNotification, showConsole);
-					// Subtracts the stack's quantity as read after removal; once this reaches zero
+					int removeQuantity = Mathf.Min(shortcut.Quantity, quantity);
+					inventory.RemoveAccess(shortcut, removeQuantity, showNotification, showConsole);
+					// Subtracts the quantity taken from this stack; once this reaches zero
 					// or below the loop ends.
-					quantity -= shortcut.Quantity;
+					quantity -= removeQuantity;
 				}
 			}
 		}
