@@ -662,7 +662,7 @@ namespace VeldaRia.ORKFramework
 		/// <param name="instance">The instance that stores this setting.</param>
 		public virtual void ForgetCurrentLevel(ClassShortcut instance)
 		{
-			if (!this.classLevel && this.atLevel == instance.Level)
+			if (!this.classLevel && this.atLevel == instance.Owner.Status.Level)
 			{
 				this.ability.Forget(instance, this.atLevel, this.classLevel, this.isGroupAbility, this.showNotification,
 					this.showConsole);
