@@ -15,6 +15,7 @@ namespace VeldaRia.ORKFramework
 		[EditorCondition("type", CombatantLevelInitType.Formula)]
 		[EditorHelp("Formula", "Select the formula that will be used.\nUses the player as both user and target of the formula.", "")]
 		[EditorAutoInit]
+		[EditorEndCondition]
 		public AssetSelection<FormulaAsset> formula;
 
 		[EditorHelp("Set Level", "Select which level this combatant will have:\n- Default: The level will be set according to it's start level in the combatant settings.\n- Player: The level will be set to match the average level of the player's group.\n- Random: The level will be set randomly between a minimum and maximum.\n- Variable: The level will be set using the value of a variable (int).\n- Formula: The level will be set using the result of a formula calculation.", "")]
@@ -48,6 +49,7 @@ namespace VeldaRia.ORKFramework
 		[EditorEndCondition]
 		public string key = "";
 
+		[EditorCondition("type", CombatantLevelInitType.Formula)]
 		[EditorHelp("Initial Value", "The initial value used when calling the formula.", "")]
 		[EditorIndent]
 		[EditorEndCondition]
