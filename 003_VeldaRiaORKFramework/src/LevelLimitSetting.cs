@@ -36,7 +36,7 @@ namespace VeldaRia.ORKFramework
 		/// <param name="combatant">Combatant.</param>
 		public virtual bool ExceedsLimit(Combatant combatant)
 		{
-			// A limit without break conditions can always be exceeded, so it does not cap the
+			// A limit without break conditions can never be exceeded, so it always caps the
 			// level.
 			if(this.conditions.Has)
 			{
@@ -44,7 +44,7 @@ namespace VeldaRia.ORKFramework
 			}
 			else
 			{
-				return true;
+				return false;
 			}
 		}
 	}
