@@ -111,7 +111,7 @@ namespace VeldaRia.ORKFramework
 		/// <returns>The description content of a type.</returns>
 		/// <param name="index">The index.</param>
 		public virtual V GetDescriptionContent(int index) {
-			if (types[index] == null || !this.IsAllType(types[index]))
+			if (types[index] == null || this.IsAllType(types[index]))
 				return default(V);
 
 			return types[index];
