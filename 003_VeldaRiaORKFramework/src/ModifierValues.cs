@@ -319,8 +319,17 @@ namespace VeldaRia.ORKFramework
 			this.baseValue = baseValue;
 			this.currentValue = currentValue;
 
-			// The change event compares against last current values, which this method doesn't
-			// touch.
+			// The change event compares against last current values, which are resized to match;
+			// new entries start equal to their current values.
+			if (this.lastCurrentValue.Length != this.currentValue.Length)
+			{
+				int oldLength = this.lastCurrentValue.Length;
+				Array.Resize(ref this.lastCurrentValue, this.currentValue.Length);
+				for (int n = oldLength; n < this.currentValue.Length; n++)
+				{
+					this.lastCurrentValue[n] = this.currentValue[n];
+				}
+			}
 			this.FireValueChanged();
 		}
 
