@@ -271,6 +271,7 @@ namespace VeldaRia.ORKFramework
 					else
 					{
 						this.playerControlType = value;
+						this.overridePlayerControl = true;
 					}
 				}
 			}
@@ -316,7 +317,7 @@ namespace VeldaRia.ORKFramework
 			{
 				if (this.CameraControlType != value)
 				{
-					if (this.controlledPlayer != null)
+					if (Maki.Game.Camera != null)
 					{
 						// The camera component is removed before the type changes so it matches
 						// the component currently attached, then the component for the new type is
@@ -329,6 +330,7 @@ namespace VeldaRia.ORKFramework
 					else
 					{
 						this.cameraControlType = value;
+						this.overrideCameraControl = true;
 					}
 				}
 			}
