@@ -90,9 +90,8 @@ public class ORKGameHandler : ISaveData
         //Start Game
         //currency
         exchangeRate.Clear();
-        // The loop starts at index 1, so the currency at index 0 gets no entry. GetExchangeRate
-        // then returns 1 for it, and ExchangeCurrency leaves amounts in it unconverted.
-        for(int i = 1; i < ORK.Currencies.Count; ++i){
+        // Every currency gets an entry with its configured exchange rate.
+        for(int i = 0; i < ORK.Currencies.Count; ++i){
             Currency currency = ORK.Currencies.Get(i);
             exchangeRate.Add(currency, currency.exchangeRate);
         }
