@@ -237,9 +237,6 @@ namespace VeldaRia.ORKFramework
             {
                 if (this.activeID == groupID) this.SetActiveGroup (0, true, true);
                 this.playerGroup.Remove (groupID);
-                // Also called when the removed group was not active. When group 0 is already
-                // active this returns without any effect.
-                this.SetActiveGroup (0, true, true);
             }
         }
         /// <summary>
