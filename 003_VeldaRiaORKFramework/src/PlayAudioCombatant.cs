@@ -63,7 +63,7 @@ namespace VeldaRia.ORKFramework
 					if (audioSource != null)
 					{
 						// Volume is limited to 0 to 1 in the editor.
-						audioSource.gameObject.PlayOneShot(clip, this.volume);
+						audioSource.PlayOneShot(clip, this.volume);
 					}
 				}
 			}
