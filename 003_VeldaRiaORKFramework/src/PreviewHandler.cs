@@ -328,14 +328,14 @@ namespace VeldaRia.ORKFramework
 				allycombatants[i].Status.SelectedShortcutChanged(shortcut);
 			}
 
-			// Other combatants are only updated for a non-null preview whose content type is
-			// enabled for them, so they are not cleared when the preview becomes null.
+			// Other combatants are updated for a preview whose content type is enabled for them,
+			// and are cleared when the preview becomes null.
 			if(!ORK.TextDisplaySettings.preview.onlyPlayerGroup
-				&& shortcut != null && (
+				&& (shortcut == null || (
 					(shortcut.Content is AbilityShortcut && ORK.TextDisplaySettings.preview.othersPreviewAbilities
 						|| shortcut.Content is ItemShortcut && ORK.TextDisplaySettings.preview.othersPreviewItems
 						|| (shortcut.Content is EquipShortcut || shortcut.Content is EquipSlotWrapperShortcut)
-							&& ORK.TextDisplaySettings.preview.othersPreviewEquipment)))
+							&& ORK.TextDisplaySettings.preview.othersPreviewEquipment))))
 			{
 				// non active party
 				var otherCombatants = ORK.Game.Combatants.Get(ORK.Game.ActiveGroup.Leader, false, null,
