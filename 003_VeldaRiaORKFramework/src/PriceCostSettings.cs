@@ -279,6 +279,10 @@ namespace VeldaRia.ORKFramework
 			{
 				var available = this.cost[i].GetAvailableQuantity(combatant);
 				var quantity = this.cost[i].GetQuantity(call, priceModifier);
+				if (quantity == 0)
+				{
+					continue;
+				}
 				int maxpossible = available / quantity;
 				if (maxpossible < max)
 				{
