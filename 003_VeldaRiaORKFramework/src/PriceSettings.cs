@@ -520,7 +520,7 @@ namespace VeldaRia.ORKFramework
 
 		/// <summary>
 		/// Integer division gives the number of whole units affordable, e.g. 230 currency at price
-		/// 50 gives 4. A price of 0 after modification throws a division by zero.
+		/// 50 gives 4. A price of 0 after modification gives int.MaxValue.
 		/// </summary>
 		public virtual int GetMaxBuyQuantity (Currency currency, Combatant combatant,
 			VariableHandler localVariables, SelectedDataHandler selectedData, GetModifiedPrice priceModifier)
@@ -536,6 +536,11 @@ namespace VeldaRia.ORKFramework
 			if (priceModifier != null)
 			{
 				price = priceModifier (currency, price);
+			}
+
+			if (price == 0)
+			{
+				return int.MaxValue;
 			}
 
 			return combatant.Inventory.GetCurrency (currency) / price;
