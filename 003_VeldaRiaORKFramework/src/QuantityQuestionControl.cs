@@ -314,6 +314,7 @@ namespace VeldaRia.ORKFramework
 		{
 			this.data = data;
 			this.parent = parent;
+			this.current = -1;
 
 			this.box = this.uiBox.Create();
 			if (this.box != null)
