@@ -360,7 +360,7 @@ namespace VeldaRia.ORKFramework
             }
             this.box = this.uiBox.Create();
             // If no box is created or no quest is resolved, nothing is shown and the callback
-            // fires at once with true, since canceled was just reset.
+            // fires at once with false, as the quest was never shown.
             if (this.box != null &&
                 _quest != null)
             {
@@ -420,7 +420,7 @@ namespace VeldaRia.ORKFramework
             {
                 QuestionClosed _callback = this.callback;
                 this.callback = null;
-                _callback(!this.canceled);
+                _callback(false);
             }
         }
         #endregion
