@@ -119,9 +119,9 @@ namespace VeldaRia.ORKFramework
 		/// <param name="schematicAsset">Schematic.</param>
 		private void StartSchematic(MakinomSchematicAsset schematicAsset)
 		{
-			// Schematics are skipped when the quest suppresses them, and the quest must not be
-			// null here because it is dereferenced.
-			if (schematicAsset != null && this.quest.NoSchematics == false) {
+			// Schematics are skipped when the quest suppresses them; a task without a quest
+			// plays them.
+			if (schematicAsset != null && (this.quest == null || this.quest.NoSchematics == false)) {
 				Schematic.Play(schematicAsset, this, null, ORK.Game.ActiveGroup.Leader, ORK.Game.ActiveGroup.Leader);
 			}
 		}
@@ -405,6 +405,8 @@ namespace VeldaRia.ORKFramework
 				// Fired after the status change so that listeners asking GetTask(...).IsFinished()
 				// see this task as finished; this chains activation in tasks that depend on it.
 				ORK.Game.Quests.FireTaskFinished(this.setting);
+
+				ORK.Game.Quests.MarkDataChanged(true);
 				
 				for (int i = 0; i < this.setting.finishLogText.Length; i++) {
 					if (this.setting.finishLogText[i].StoredAsset != null) {
