@@ -299,6 +299,7 @@ namespace VeldaRia.ORKFramework
 			this.item = item;
 			this.parent = parent;
 			this.combatant = combatant;
+			this.current = -1;
 
 			// Show does not check for a box that is still open; a second call replaces the box and
 			// callback, so the earlier caller is not called back.
