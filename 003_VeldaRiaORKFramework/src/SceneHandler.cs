@@ -84,12 +84,11 @@ namespace VeldaRia.ORKFramework
 		/// <param name="spawner">If set to <c>true</c> the combatant spawn data will removed.</param>
 		public virtual void ClearScene(string name, bool drops, bool collects, bool battles, bool spawner)
 		{
-			// An empty name targets every stored scene; with drops, collects and battles all set
-			// the whole table is replaced, so the spawner flag is ignored and spawner data is
-			// dropped too.
+			// An empty name targets every stored scene; with drops, collects, battles and spawner
+			// all set the whole table is replaced.
 			if (name == "")
 			{
-				if (drops && collects && battles)
+				if (drops && collects && battles && spawner)
 				{
 					this.scenes = new Dictionary<string, SceneData>();
 				}
@@ -107,9 +106,8 @@ namespace VeldaRia.ORKFramework
 			{
 				if (this.scenes.ContainsKey(name))
 				{
-					// Full removal only needs drops, collects and battles; spawner data goes with
-					// the entry regardless of the spawner flag.
-					if (drops && collects && battles)
+					// Full removal needs drops, collects, battles and spawner.
+					if (drops && collects && battles && spawner)
 					{
 						this.scenes.Remove(name);
 					}
