@@ -61,7 +61,7 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
 		/// <param name="schematic">The schematic the node is computed in.</param>
 		public override void Execute(Schematic schematic)
 		{
-			// Neither branch checks this for null before using it.
+			// Only the asset lookups check this for null before using it.
 			Group group = this.groupSelection.GetGroup(schematic);
 			
 			Combatant c1 = null;
@@ -72,7 +72,7 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
 			{
 				c1 = this.usedObject.GetCombatant(schematic);
 			}
-			else if (this.combatant.StoredAsset != null)
+			else if (group != null && this.combatant.StoredAsset != null)
 			{
 				// The asset path takes the group member created from these settings, so the asset
 				// only works for a combatant that already belongs to the group.
@@ -84,7 +84,7 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
 				{
 					c2 = this.usedObject2.GetCombatant(schematic);
 				}
-				else if (this.combatant2.StoredAsset != null)
+				else if (group != null && this.combatant2.StoredAsset != null)
 				{
 					// The joining combatant is also looked up among the group's members, so it
 					// must already be in the group, just not in the battle group.
@@ -265,7 +265,7 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
 					}
 				}
 			}
-			else if (this.combatant.StoredAsset != null)
+			else if (group != null && this.combatant.StoredAsset != null)
 			{
 				// Only a combatant that is already a member of the group can be locked through the
 				// asset path.
