@@ -183,7 +183,10 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
 				else
 				{
 					screen.ShowInventoryExchange(null, inv, inv2);
-					schematic.NodeFinished(this.next);
+					if (this.setUser == false || this.selectCombatant == false)
+					{
+						schematic.NodeFinished(this.next);
+					}
 				}
 			}
 			else
@@ -196,7 +199,10 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
 				else
 				{
 					screen.Show(false);
-					schematic.NodeFinished(this.next);
+					if (this.setUser == false || this.selectCombatant == false)
+					{
+						schematic.NodeFinished(this.next);
+					}
 				}
 			}
 		}
