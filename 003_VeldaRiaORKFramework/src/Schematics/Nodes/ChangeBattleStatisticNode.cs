@@ -94,9 +94,8 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
 		private void Change(ValueStatistic statistic, Schematic schematic)
 		{
 			var value = statistic.GetValue(this.valueSource);
-			// The value is cast to int, which drops the fraction: 2.7 becomes 2, and -2.7 becomes
-			// -2.
-			this.floatOperator.Use(ref value, (int)this.value.GetValue(schematic));
+			// The value is used as a float, so its fraction is kept.
+			this.floatOperator.Use(ref value, this.value.GetValue(schematic));
 			// The result is written back to the same source it was read from.
 			statistic.SetValue(this.valueSource, value);
 		}
