@@ -45,7 +45,7 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
 
 		/// <summary>
 		/// With selected data, only the first stored class is used. Null targets are skipped there,
-		/// but not in the asset branch below.
+		/// and in the asset branch below.
 		/// </summary>
 		public override void Execute(Schematic schematic)
 		{
@@ -70,7 +70,10 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
 			{
 				for (int i = 0; i < targets.Count; i++)
 				{
-					changeOptions.Change(targets[i], newClass.StoredAsset.Settings);
+					if (targets[i] != null)
+					{
+						changeOptions.Change(targets[i], newClass.StoredAsset.Settings);
+					}
 				}
 			}
 
