@@ -74,13 +74,24 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes {
 			if (index >= 0 && index < selection.Length)
 			{
 				var users = this.user.GetCombatants(schematic);
-				// The target selection is read even when remove is set, and nothing in this method
-				// looks at remove.
+				// The target selection is read even when remove is set, but it is not used then.
 				var newTargets = this.target.GetCombatants(schematic);
 				for (int i = 0; i < users.Count; ++i)
 				{
 					if (users[i] != null)
 					{
+						if (this.remove)
+						{
+							if (this.changeGroupTarget)
+							{
+								users[i].Group.SelectedTargets[index] = null;
+							}
+							else
+							{
+								users[i].SelectedTargets[index] = null;
+							}
+							continue;
+						}
 						// Only the first valid target is used per user: the first non-null
 						// combatant that passes the requirements, when those are enabled.
 						for (int k = 0; k < newTargets.Count; ++k)
