@@ -445,8 +445,20 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
 							// In the game object branch below, each user's results are sorted
 							// separately before merging, so the final order is only fully
 							// distance-sorted for a single user.
+							Vector3 sortPosition = position;
+							if(!(this.checkRange && this.checkPosition))
+							{
+								for(int i = 0; i < userList.Count; i++)
+								{
+									if(null != userList[i] && null != userList[i].GameObject)
+									{
+										sortPosition = userList[i].GameObject.transform.position;
+										break;
+									}
+								}
+							}
 							tempList.Sort(
-								new CombatantPositionDistanceSorter(position,
+								new CombatantPositionDistanceSorter(sortPosition,
 									this.sortIgnoreDistance, this.sortInvertOrder)
 							);
 						}
@@ -481,7 +493,9 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
 								if(this.distanceSort)
 								{
 									list.Sort(
-										new CombatantPositionDistanceSorter(position,
+										new CombatantPositionDistanceSorter(
+											(this.checkRange && this.checkPosition) || null == userList[i].GameObject ?
+												position : userList[i].GameObject.transform.position,
 											this.sortIgnoreDistance, this.sortInvertOrder)
 									);
 								}
