@@ -106,9 +106,9 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
 						if (center)
 						{
 							TransformHelper.GetCenterPosRot(objects, ref pos, ref rot);
-							// When the drop rotation setting is on, the center rotation is reset
+							// When the drop rotation setting is off, the center rotation is reset
 							// to zero.
-							if (ORK.InventorySettings.dropUseRotation)
+							if (!ORK.InventorySettings.dropUseRotation)
 							{
 								rot = Vector3.zero;
 							}
@@ -161,7 +161,7 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
 						Vector3 rot = Vector3.zero;
 						TransformHelper.GetCenterPosRot(objects, ref pos, ref rot);
 
-						if (ORK.InventorySettings.dropUseRotation)
+						if (!ORK.InventorySettings.dropUseRotation)
 						{
 							rot = Vector3.zero;
 						}
