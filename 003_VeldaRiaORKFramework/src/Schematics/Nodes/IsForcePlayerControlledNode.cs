@@ -34,8 +34,8 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
 			{
 				for (var i = 0; i < list.Count; i++)
 				{
-					// Entries are not null-checked here, unlike in the other nodes.
-					if (list[i].Group.ForcePlayerControlled == true)
+					// Null entries count as not forced.
+					if (list[i] != null && list[i].Group.ForcePlayerControlled == true)
 					{
 						if (Needed.One == this.needed)
 						{
