@@ -80,7 +80,7 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
 						// The cell records the combatant before Place moves it, so the cell is
 						// claimed ahead of the next search in this loop.
 						cell.SetCombatant(combatants[i], false);
-						cell.Place(combatants[i], true, true);
+						cell.Place(combatants[i], true, this.useSpawnRotation);
 					}
 				}
 			}
