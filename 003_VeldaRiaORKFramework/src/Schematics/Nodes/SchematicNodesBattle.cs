@@ -108,26 +108,11 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
     {
       var userList = userObject.GetCombatants(schematic);
       
-      // Waiting on sub actions forces waiting. Otherwise the node would move on in Execute and
-      // then finish a second time once the sub actions end.
-      var wait = this.waitBetween;
-      if (BattleActionAddType.SubAction == this.addType)
-      {
-        if (this.subActionWait || this.subActionWaitBetween)
-        {
-          wait = true;
-        }
-      }
-
       if (userList.Count > 0)
       {
+        // Without waiting, the runtime moves the node on once the first user has been handled,
+        // while it keeps adding actions.
         new Runtime(this, schematic, userList);
-        // Without waiting, the node moves on at once while the runtime keeps adding actions. With
-        // 'Failed' enabled, this branch always takes 'Failed', as the field help describes.
-        if (!wait)
-        {
-          schematic.NodeFinished(this.useNextFail ? this.nextFail : this.next);
-        }
       }
       else
       {
@@ -213,8 +198,8 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
         // same call.
         this.timeBetween = this.settings.timeBetweenValue.GetValue(schematic);
 
-        // Mirrors the wait decision made in Execute, so that exactly one of them finishes the
-        // node.
+        // Decides whether the node finishes at the end of the run, or once the first user has
+        // been handled. Waiting on sub actions forces waiting.
         this.tmpWait = this.settings.waitBetween;
 
         if (BattleActionAddType.SubAction == this.settings.addType)
@@ -225,14 +210,16 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
             // being non-null to track them.
             this.firedSubActions = new List<BaseAction>();
 
-            if (this.settings.subActionWait)
-            {
-              this.tmpWait = true;
-            }
+            this.tmpWait = true;
           }
         }
 
         this.Continue();
+
+        if (!this.tmpWait)
+        {
+          schematic.NodeFinished(!this.settings.useNextFail || this.firedCounter != 0 ? this.settings.next : this.settings.nextFail);
+        }
       }
 
       public override void Continue()
@@ -406,7 +393,7 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
             this.index = 0;
 
             // Only a waiting node finishes here. A non-waiting node already called NodeFinished in
-            // Execute, and calling it again would advance the schematic twice.
+            // the constructor, and calling it again would advance the schematic twice.
             if (this.tmpWait)
             {
               // Takes 'Failed' only when the slot is enabled and no action passed the checks. The
@@ -436,7 +423,7 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
 
             this.schematic.NodeFinished(!this.settings.useNextFail || this.firedCounter != 0 ? this.settings.next : this.settings.nextFail);
           }
-          else if (this.settings.subActionWaitBetween && this.index < this.userList.Count)
+          else if (this.settings.subActionWaitBetween && this.userList != null && this.index < this.userList.Count)
           {
             if (timeBetween > 0)
             {
@@ -768,16 +755,6 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
       if (this.useSelectedData)
       {
         var actions = this.selectedData.GetSelectedData<BaseAction>(schematic, ORKSelectedDataHelper.GetBattleActions);
-
-        for (int i = 0; i < actions.Count; ++i)
-        {
-          if (actions[i] != null)
-          {
-            // Every stored action loses its remaining schematics, even actions whose user isn't in
-            // the combatant list.
-            actions[i].ClearSchematics();
-          }
-        }
 
         var userList = this.usedObject.GetCombatants(schematic);
         // Iterates the users from last to first.
