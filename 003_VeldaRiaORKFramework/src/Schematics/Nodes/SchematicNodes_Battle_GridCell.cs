@@ -610,7 +610,9 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
 						// cells.
 						this.Set(ORK.Battle.Grid.GetNearestCell(combatant.GameObject.transform.position, 
 						                                        float.PositiveInfinity, 
-						                                        BattleGridHelper.IsUnblockedCell), 
+						                                        c => BattleGridHelper.IsUnblockedCell(c) && 
+						                                             (SetCellCombatantType.Combatant != this.setType || 
+						                                              BattleGridHelper.IsEmptyCell(c))), 
 						         combatant);
 					}
 					else
@@ -761,7 +763,7 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
 						var cell = BattleGridHelper.GetCell(list[i]);
 						// Cells already using the chosen type are skipped, so no prefab is
 						// respawned for them.
-						if (cell != null && !this.gridCellType.Is(cell.CellType))
+						if (cell != null && (this.reset || !this.gridCellType.Is(cell.CellType)))
 						{
 							if (this.reset)
 							{
