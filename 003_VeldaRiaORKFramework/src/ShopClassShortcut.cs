@@ -39,6 +39,7 @@ namespace VeldaRia.ORKFramework
 		{
 			ShopClassShortcut shortcut = new ShopClassShortcut();
 			shortcut.settings = this.settings;
+			shortcut.level = this.level;
 			shortcut.quantity = quantity;
 			return shortcut;
 		}
