@@ -730,9 +730,8 @@ namespace VeldaRia.ORKFramework
 					if (this.buyPrice[n] is StatusValueCostShortcut)
 					{
 						StatusValueCostShortcut statusCost = (StatusValueCostShortcut)this.buyPrice[n];
-						// The cost is added as given, so the sign of the stored quantity decides
-						// whether the status value goes down or up.
-						int value = statusCost.Quantity * quantity;
+						// The cost is taken from the status value for each unit bought.
+						int value = -statusCost.Quantity * quantity;
 						StatusValue status = combatant.Status.Get(statusCost.Settings);
 						// For normal status values the base value is changed as well as the
 						// current value. Other kinds only get the current value changed.
