@@ -558,14 +558,14 @@ namespace VeldaRia.ORKFramework
 				// Grid move and grid orientation are compared by value against a fresh instance
 				// built from these settings, not by type as the other commands are. Unlike the
 				// other branches this calls a method on the passed shortcut, so a null shortcut is
-				// not handled here.
-				return (shortcut.Equals(new GridMoveShortcut(this.gridMove)));
+				// checked first and never matches.
+				return (shortcut != null && shortcut.Equals(new GridMoveShortcut(this.gridMove)));
 			}
 			else if (ShortcutType.GridOrientation == this.type)
 			{
 				// Matches only when the orientation shortcut was built with the same useCenter
 				// value.
-				return (shortcut.Equals(new GridOrientationShortcut(this.useCenter)));
+				return (shortcut != null && shortcut.Equals(new GridOrientationShortcut(this.useCenter)));
 			}
 			else if (ShortcutType.GridExamine == this.type)
 			{
