@@ -111,11 +111,12 @@ namespace VeldaRia.ORKFramework
 		public ModifierChangeInstance[] defenceModifier;
 
 		/// <summary>
-		/// Clears the status value and modifier bonuses.
+		/// Clears the chance, status value and modifier bonuses.
 		/// </summary>
 		public virtual void Clear()
 		{
-			// chanceBonus is not reset here, so chance and speed bonuses outlive a Clear.
+			// chanceBonus is reset here as well, so chance and speed bonuses do not outlive a Clear.
+			this.chanceBonus = null;
 			this.statusValue = null;
 			this.attackModifier = null;
 			this.defenceModifier = null;
@@ -460,6 +461,7 @@ namespace VeldaRia.ORKFramework
 				var dataStatusValue = data.GetFile("statusValue");
 				if (dataStatusValue != null)
 				{
+					this.statusValue = null;
 					this.InitStatusValues();
 					// Status values missing from the save keep their fresh default values.
 					for (int i = 0; i < ORK.StatusValues.Count; i++)
