@@ -327,14 +327,14 @@ namespace VeldaRia.ORKFramework
                     }
                     else
                     {
-                        // Seeding min and max with the target's current values, then subtracting
-                        // them afterwards, leaves only the change. Example: value 50, result range
+                        // Adding the target's current values to min and max, then subtracting
+                        // them afterwards, leaves only the accumulated change. Example: value 50, result range
                         // 30 to 40, stored as -20 to -10.
                         for (int i = 0; i < info.statusValueMin.Length; i++)
                         {
                             int value = target.Status[i].GetValue();
-                            info.statusValueMin[i] = value;
-                            info.statusValueMax[i] = value;
+                            info.statusValueMin[i] += value;
+                            info.statusValueMax[i] += value;
                         }
 
                         statusChange.GetChangeInfo(info, user, target, damageFactor, null, selectedData);
