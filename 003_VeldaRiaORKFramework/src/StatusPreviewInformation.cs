@@ -149,6 +149,8 @@ namespace VeldaRia.ORKFramework
 			{
 				this.statusValue[i].Clear();
 			}
+			this.effectAuto.Clear();
+			this.effectImmunity.Clear();
 		}
 
 		/// <summary>
