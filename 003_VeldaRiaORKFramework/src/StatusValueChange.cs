@@ -132,17 +132,17 @@ namespace VeldaRia.ORKFramework
 				// error.
 				if (statusValue.IsConsumable ())
 				{
-					// The value is cut to an int before any percent math, so 12.9 percent is used
-					// as 12.
-					int changeValue = (int)this.value.GetValue (target.Call);
-					int newValue = changeValue;
+					// The value keeps its fraction for the percent math, so 12.9 percent is used
+					// as 12.9.
+					float changeValue = this.value.GetValue (target.Call);
+					int newValue = (int)changeValue;
 					if (this.setIn == ValueSetter.Percent)
 					{
 						// Percent uses the maximum value, not the current one. For example, a
 						// maximum of 250 at 12 percent gives 30, and at 15 percent gives 37.5,
 						// which the rounding setting then turns into an int.
 						float fPer = (float)statusValue.GetMaxValue ();
-						fPer *= (float)changeValue;
+						fPer *= changeValue;
 						fPer /= 100f;
 						newValue = (int)ValueHelper.GetRounded (fPer, this.rounding);
 					}
