@@ -209,12 +209,12 @@ namespace VeldaRia.ORKFramework
             }
             else
             {
-                // An unknown or null source passes only when every source filter is Ignore; a
-                // single Yes or No on any of them rejects it.
-                return this.fromAbility == Consider.Ignore
-                    && this.fromItem == Consider.Ignore
-                    && this.fromStatusEffect == Consider.Ignore
-                    && this.fromSchematic == Consider.Ignore;
+                // An unknown or null source passes only when no source filter is Yes; a
+                // single Yes on any of them rejects it.
+                return this.fromAbility != Consider.Yes
+                    && this.fromItem != Consider.Yes
+                    && this.fromStatusEffect != Consider.Yes
+                    && this.fromSchematic != Consider.Yes;
             }
         }
 
