@@ -85,7 +85,7 @@ namespace VeldaRia.ORKFramework
 							SimpleOperator.Sub == this.typeSettings.simpleOperator)
 						{
 							// undo change
-							value.AddValueAccess(this.changeDone,
+							value.AddValueAccess(-this.changeDone,
 								false, false, false, true, true, false, false);
 						}
 						// setting value
@@ -122,9 +122,9 @@ namespace VeldaRia.ORKFramework
 							SimpleOperator.Sub == this.typeSettings.simpleOperator)
 						{
 							// Min and max move together because an undone change is a fixed
-							// amount. For example, a changeDone of -15 lowers both bounds by 15.
-							preview.statusChanges.statusValueMin[value.ID] += this.changeDone;
-							preview.statusChanges.statusValueMax[value.ID] += this.changeDone;
+							// amount. For example, a changeDone of -15 raises both bounds by 15.
+							preview.statusChanges.statusValueMin[value.ID] -= this.changeDone;
+							preview.statusChanges.statusValueMax[value.ID] -= this.changeDone;
 						}
 						// setting value
 						else if (SimpleOperator.Set == this.typeSettings.simpleOperator)
