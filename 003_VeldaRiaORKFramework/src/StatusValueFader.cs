@@ -133,8 +133,8 @@ namespace VeldaRia.ORKFramework{
 		/// <param name="max">Max.</param>
 		public virtual void Start(float startValue, float endValue, int min, int max){
 			// For experience counted from the level minimum while a fade runs and a level-up is
-			// queued, the target is raised by the span of each finished level so the fade passes
-			// through them.
+			// queued, the target is raised by the max of each finished level (what the level-up
+			// subtracts) so the fade passes through them.
 			if(this.statusValue.IsExperience()&&this.statusValue.Setting.expFromMinimum&&this.isFading&&this.minMaxValues.Count>0&&(this.minMaxValues.Count>1||this.minMaxValues[0].Value!=max)){
 				// Queues the new level range unless it is already the last one.
 				if(this.minMaxValues[this.minMaxValues.Count-1].Value!=max){
@@ -144,7 +144,7 @@ namespace VeldaRia.ORKFramework{
 				// Example: ranges (0,100) and (100,250) with endValue 30 give a target of 30 + 100
 				// = 130 in the current level's terms.
 				for(int i=0;i<this.minMaxValues.Count-1;i++){
-					endValue+=this.minMaxValues[i].Value-this.minMaxValues[i].Key;
+					endValue+=this.minMaxValues[i].Value;
 				}
 				
 				// With continueTime the running fade just retargets; otherwise the interpolation
