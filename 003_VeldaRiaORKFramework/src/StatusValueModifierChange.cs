@@ -81,15 +81,26 @@ namespace VeldaRia.ORKFramework
 		/// <returns>true, if attack modifier was contained, false otherwise.</returns>
 		public virtual bool ContainsAttackModifier(Combatant user, AttackModifierSetting modifier, int attributeID)
 		{
-			// Replace/AddReplace: an effect that sets this modifier and attribute counts as used
+			// AddReplace: an effect that sets this modifier and attribute counts as used
 			// even if it is not in the defined list.
-			if (EffectModifierUseType.Replace == this.useEffectModifiers ||
-			    EffectModifierUseType.AddReplace == this.useEffectModifiers)
+			if (EffectModifierUseType.AddReplace == this.useEffectModifiers)
 			{
 				// effects replace defined modifiers
 				if (user.Status.ContainsEffectAttackModifier(modifier, attributeID, null))
 				{
 					return true;
+				}
+			}
+			// Replace: only when this modifier is defined here.
+			else if (EffectModifierUseType.Replace == this.useEffectModifiers &&
+				user.Status.ContainsEffectAttackModifier(modifier, attributeID, null))
+			{
+				for (int i = 0; i < this.attackModifier.Length; i++)
+				{
+					if (this.attackModifier[i].modifier.Is(modifier))
+					{
+						return true;
+					}
 				}
 			}
 			if (EffectModifierUseType.Add == this.useEffectModifiers)
