@@ -154,7 +154,7 @@ namespace VeldaRia.ORKFramework
 					//value
 					statusValue.AddValueAccess(
 						value,
-						ignoreStatusChangeModifier: false,
+						ignoreStatusChangeModifier: this.ignoreStatusChangeModifier,
 						onlyBaseValue: false,
 						notSource: false,
 						ignoreLimit: this.ignoreLimit,
@@ -175,7 +175,7 @@ namespace VeldaRia.ORKFramework
 					//value
 					statusValue.AddValueAccess(
 						-value,
-						ignoreStatusChangeModifier: false,
+						ignoreStatusChangeModifier: this.ignoreStatusChangeModifier,
 						onlyBaseValue: false,
 						notSource: false,
 						ignoreLimit: this.ignoreLimit,
