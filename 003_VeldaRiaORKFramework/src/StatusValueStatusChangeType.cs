@@ -364,7 +364,7 @@ namespace VeldaRia.ORKFramework
 		/// <param name="selectedData"></param>
 		public override void GetHUDCost(Combatant user, List<HUDBaseCostWrapper> list, VariableHandler localVariables, SelectedDataHandler selectedData)
 		{
-			if (this.CheckConditions(user, user, localVariables, selectedData))
+			if (this.status.StoredAsset != null && this.CheckConditions(user, user, localVariables, selectedData))
 			{
 				StatusValue statusValue = user.Status.Get(this.status.StoredAsset.Settings);
 
