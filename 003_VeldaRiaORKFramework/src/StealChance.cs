@@ -87,9 +87,11 @@ namespace VeldaRia.ORKFramework
                         Maki.GameSettings.CheckRandom((itemChance.GetValue(call) + user.Status.GetItemStealBonus() + itemBonus) * 
                         sStealContent.stealItemFactor)))
                     {
-                        // A fixed item on the action ignores stealable flags, but must be in the
-                        // target's inventory.
-                        if (this.fixItem)
+                        // A fixed item on the action ignores stealable flags; it must be in the
+                        // target's inventory only when taken from it.
+                        if (this.fixItem && !this.itemFromInventory)
+                            shortcut = this.fixItemSelection.CreateShortcut(1) as IInventoryShortcut;
+                        else if (this.fixItem)
                         {
                             shortcut = this.fixItemSelection.GetFromInventory(target.Inventory) as IInventoryShortcut;
                             if (shortcut != null)
