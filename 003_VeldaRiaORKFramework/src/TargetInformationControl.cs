@@ -241,7 +241,7 @@ namespace VeldaRia.ORKFramework
 			// belongs to the user and target boxes start at 1.
 			get
 			{
-				return this.userBox.box.StoredAsset == this.targetBox.box.StoredAsset && this.atUserObject == false && this.atTargetObject == false && this.showTargetChanges == true && this.targetUseOneBox == false;
+				return this.showUserChanges == true && this.userBox.box.StoredAsset == this.targetBox.box.StoredAsset && this.atUserObject == false && this.atTargetObject == false && this.showTargetChanges == true && this.targetUseOneBox == false;
 			}
 		}
 		/// <summary>
@@ -311,13 +311,16 @@ namespace VeldaRia.ORKFramework
 			}
 			if (this.targetCursorOver == true && this.targetUseOneBox == false && this.boxTarget != null && (changed == true || (this.targetCursorMoveOnly == true && Maki.Control.MouseMoved == true)))
 			{
-				// Skips the user's box at index 0 so box i lines up with target i - first.
+				// Skips the user's box at index 0 so boxes line up with the non-null targets.
 				var first = (this.UserBoxInTargetList == true ? 1 : 0);
-				for (int i = first; i < this.boxTarget.Count; ++i)
+				var index = first;
+				for (int i = 0; index < this.boxTarget.Count && i < this.targets.Count; ++i)
 				{
-					// Relies on the boxes matching the targets list one to one; null targets get
-					// no box, so the indices shift when targets contains nulls.
-					this.boxTarget[i].IsHidden = (this.targets[i - first] != combatant);
+					// Null targets get no box, so they are skipped without advancing the box index.
+					if (this.targets[i] != null)
+					{
+						this.boxTarget[index++].IsHidden = (this.targets[i] != combatant);
+					}
 				}
 			}
 		}
@@ -595,10 +598,13 @@ namespace VeldaRia.ORKFramework
 		{
 			this.user = null;
 			this.targets = null;
-			// A closing or closed user box is not closed again and stays referenced.
-			if (this.boxUser != null && this.boxUser.IsClosingOrClosed == false)
+			// A closing or closed user box is not closed again.
+			if (this.boxUser != null)
 			{
-				this.boxUser.Close();
+				if (this.boxUser.IsClosingOrClosed == false)
+				{
+					this.boxUser.Close();
+				}
 				this.boxUser = null;
 			}
 			if (this.boxTarget != null && this.boxTarget.Count > 0)
