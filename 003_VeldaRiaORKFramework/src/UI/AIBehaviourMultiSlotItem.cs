@@ -197,7 +197,7 @@ namespace VeldaRia.ORKFramework.UI
 		{
 			// Sub types are only opened for an AI type that has sub types and is not already the
 			// current parent; setting it as parent stops the same type from being opened again.
-			if ((this.typeSettings.mergeSubTypes || parent.IsAllType(parent.CurrentType)) &&
+			if (!this.typeSettings.mergeSubTypes && !parent.IsAllType(parent.CurrentType) &&
 				parent.CurrentType is AIType && parent.CurrentType != parent.CurrentParentType &&
 				(parent.CurrentType as AIType).HasSubTypes())
 			{
