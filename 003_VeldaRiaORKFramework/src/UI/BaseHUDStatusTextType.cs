@@ -202,6 +202,8 @@ namespace VeldaRia.ORKFramework.UI
 				{
 					unregisterHandlers[i].Changed -= notify;
 				}
+				Maki.Pooling.VariableHandlerLists.Add(unregisterHandlers);
+				unregisterHandlers = null;
 			}
 		}
 		#endregion
