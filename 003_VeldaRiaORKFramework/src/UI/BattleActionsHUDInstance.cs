@@ -311,6 +311,7 @@ namespace VeldaRia.ORKFramework.UI
 				this.hudList[n].Close();
 			}
 			this.hudList.Clear();
+			this.changed = true;
 		}
 		
 		/// <summary>
