@@ -99,11 +99,13 @@ namespace VeldaRia.ORKFramework.UI
                 {
                     textObj.Replace("<level>", slot.Class.LevelFormatted);
                     textObj.Replace("<levelmax>", slot.Class.MaxLevelFormatted);
+                    textObj.Replace("<bonus>", slot.Class.GetBonusText());
                 }
                 else
                 {
                     textObj.Replace("<level>", "");
                     textObj.Replace("<levelmax>", "");
+                    textObj.Replace("<bonus>", "");
                 }
                 
                 textObj.ReplaceContent(slot, "<slotname>", "<slotshortname>", "<slotdescription>", "<sloticon>", "<slotcustomcontent=");
