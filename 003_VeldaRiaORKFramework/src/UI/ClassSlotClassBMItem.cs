@@ -116,9 +116,11 @@ namespace VeldaRia.ORKFramework.UI
 			else {
 				// Equipping into a slot is checked by the slot itself; without a slot the class
 				// checks the combatant.
-				this.content.IsActive = this.classSlot != null
+				this.content.IsActive = this.CheckUseConditions(owner)
+					&& !owner.Status.Effects.BlockClassSlotChange
+					&& (this.classSlot != null
 					? this.classSlot.CanEquip(this.instance)
-					: this.instance.CanEquip(owner);
+					: this.instance.CanEquip(owner));
 			}
 
 			return oldActive != this.content.IsActive;
