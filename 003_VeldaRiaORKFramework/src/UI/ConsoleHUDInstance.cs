@@ -219,7 +219,8 @@ namespace VeldaRia.ORKFramework.UI
                 var message = "";
                 // The all-types view or the null all tab gets every line; the selected tab indexes
                 // consoleTypes and must stay in range.
-                if (this.typeSettings.allConsoleTypes || (this.typeSettings.showTabs && this.consoleTypes[this.box.SelectedTab] == null))
+                if ((this.typeSettings.showTabs && this.consoleTypes[this.box.SelectedTab] == null) ||
+                    (!this.typeSettings.showTabs && this.typeSettings.allConsoleTypes))
                 {
                     message = ORK.Game.Console.GetLines(
                         this.typeSettings.invert, (this.typeSettings.limitLines ? this.typeSettings.maxLines : -1));
