@@ -322,6 +322,17 @@ namespace VeldaRia.ORKFramework.UI
 		/// <param name="inputID">Input ID.</param>
 		public virtual void Show(Notify cancelCallback, Notify acceptCallback, int inputID)
 		{
+			// A still open box from a previous call is closed; its events are ignored from now on.
+			if(UIBoxSetting.IsActive(this.box))
+			{
+				IUIBox oldBox = this.box;
+				this.box = null;
+				if(this.lockFocus)
+				{
+					Maki.UI.FocusBlocked = false;
+				}
+				oldBox.Close();
+			}
 			// If a previous dialogue still has a pending cancel callback, it is fired first so its
 			// caller is not left waiting when this call replaces it.
 			if(this.cancelCallback != null)
