@@ -70,7 +70,7 @@ namespace VeldaRia.ORKFramework.UI
 			}
 			else
 			{
-				content.IsActive = equip.CanEquip(owner);
+				content.IsActive = CheckUseConditions(owner) && equip.CanEquip(owner);
 			}
 			return oldActive != content.IsActive;
 		}
