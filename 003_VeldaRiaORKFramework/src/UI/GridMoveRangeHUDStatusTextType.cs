@@ -29,7 +29,7 @@ namespace VeldaRia.ORKFramework.UI
 		[EditorEndFoldout]
 		[EditorLabel("<range> = remaining move range, <rangemax> = maximum move range, <rangepercent> = percent value")]
 		[EditorLanguageExport("HUDText")]
-		public LanguageData<TextContent> text = "<value>";
+		public LanguageData<TextContent> text = "<range>";
 
 		[EditorHelp("Positive Preview Text", "The text that will be displayed for positive preview changes.")]
 		[EditorFoldout("Positive Preview Text", "The text that will be displayed for positive preview changes.")]
@@ -38,7 +38,7 @@ namespace VeldaRia.ORKFramework.UI
 		[EditorLanguageExport("PositivePreviewText")]
 		[EditorCondition("valueOrigin.origin", HUDStatusOriginType.Current)]
 		[EditorElseCondition]
-		public LanguageData<TextContent> positivePreviewText = "<value>";
+		public LanguageData<TextContent> positivePreviewText = "<range>";
 
 		[EditorHelp("Negative Preview Text", "The text that will be displayed for negative preview changes.")]
 		[EditorFoldout("Negative Preview Text", "The text that will be displayed for negative preview changes.")]
@@ -46,7 +46,7 @@ namespace VeldaRia.ORKFramework.UI
 		[EditorLabel("<range> = remaining move range, <rangemax> = maximum move range, <rangepercent> = percent value")]
 		[EditorLanguageExport("NegativePreviewText")]
 		[EditorEndCondition]
-		public LanguageData<TextContent> negativePreviewText = "<value>";
+		public LanguageData<TextContent> negativePreviewText = "<range>";
 
 		protected override string Text
 		{
