@@ -67,8 +67,7 @@ namespace VeldaRia.ORKFramework.UI
 								{
 									if(list[i].modifierID == modifier.ID)
 									{
-										// Each matching target change adds the attribute again, so
-										// one attribute can show up more than once if several
+										// The attribute is added once, even if several target
 										// changes contain it.
 										for(int t = 0; t < tcs.Length; t++)
 										{
@@ -76,6 +75,7 @@ namespace VeldaRia.ORKFramework.UI
 												list[i].attributeID) == true)
 											{
 												attrList.Add(new HUDAttackModifierAttributeWrapper(modifier, list[i].attributeID));
+												break;
 											}
 										}
 									}
@@ -119,12 +119,12 @@ namespace VeldaRia.ORKFramework.UI
 		}
 
 		/// <summary>
-		/// Shares the shortcut-change event with the modifier list. The onlyWithBonus test keeps
-		/// bonus-style setups from subscribing.
+		/// Shares the shortcut-change event with the modifier list. Trait lists that follow the
+		/// target action subscribe.
 		/// </summary>
 		public virtual void Register(Notify notify)
 		{
-			if(this.listType != ModifierAttributeListType.All && this.targetActionTrait == true && this.onlyWithBonus == false)
+			if(this.listType != ModifierAttributeListType.All && this.targetActionTrait == true)
 			{
 				TargetHighlight.ActiveShortcutChangedSimple += notify;
 			}
@@ -135,7 +135,7 @@ namespace VeldaRia.ORKFramework.UI
 		/// </summary>
 		public virtual void Unregister(Notify notify)
 		{
-			if(this.listType != ModifierAttributeListType.All && this.targetActionTrait == true && this.onlyWithBonus == false)
+			if(this.listType != ModifierAttributeListType.All && this.targetActionTrait == true)
 			{
 				TargetHighlight.ActiveShortcutChangedSimple -= notify;
 			}
