@@ -101,14 +101,14 @@ namespace VeldaRia.ORKFramework.UI
 									
 									if(modList.Contains(modifier) == false)
 									{
-										// The Contains check runs before this loop, not inside it.
-										// If several target changes match the same modifier, it is
-										// added once per match.
+										// The loop stops at the first matching target change, so
+										// the modifier is added once.
 										for(int t = 0; t < tcs.Length; t++)
 										{
 											if(tcs[t].ContainsAttackModifier(TargetHighlight.ActiveUser, combatant, modifier.Setting, list[i].attributeID) == true)
 											{
 												modList.Add(modifier);
+												break;
 											}
 										}
 									}
