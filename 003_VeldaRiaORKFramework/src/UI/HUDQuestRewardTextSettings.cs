@@ -93,9 +93,9 @@ namespace VeldaRia.ORKFramework.UI
 				c.Replace("<quantity>", reward.Quantity);
 				c.ReplaceSpecials(this.variableOrigin.GetFirstHandler(call));
 				
-				// This always holds here, so the icon texture and sprite are always taken from the
-				// reward, whatever useContentIcon is set to.
-				if (reward != null)
+				// The icon texture and sprite are only taken from the reward when useContentIcon
+				// is enabled.
+				if (this.useContentIcon)
 				{
 					c.texture = reward.GetIconTexture();
 					c.sprite = reward.GetIconSprite();
@@ -159,8 +159,8 @@ namespace VeldaRia.ORKFramework.UI
 		}
 
 		/// <summary>
-		/// Removes notify from every handler in the list and from quest changes. Clearing the list
-		/// is left to the caller.
+		/// Removes notify from every handler in the list and from quest changes, and empties the
+		/// list.
 		/// </summary>
 		public virtual void Unregister(DataCall call, Notify notify, ref List<VariableHandler> unregisterHandlers)
 		{
@@ -170,6 +170,7 @@ namespace VeldaRia.ORKFramework.UI
 				{
 					unregisterHandlers[n].Changed -= notify;
 				}
+				unregisterHandlers.Clear();
 			}
 			
 			ORK.Game.Quests.Changed -= notify;
