@@ -109,7 +109,7 @@ namespace VeldaRia.ORKFramework.UI
 				// The <text> code is replaced after the content codes, with the quest's text.
 				text.Replace("<text>", quest.GetText());
 				text.ReplaceSpecials(this.variableOrigin.GetFirstHandler(call));
-				if (quest != null)
+				if (this.useContentIcon)
 				{
 					text.texture = quest.GetIconTexture();
 					text.sprite = quest.GetIconSprite();
@@ -181,6 +181,7 @@ namespace VeldaRia.ORKFramework.UI
 				{
 					unregisterHandlers[i].Changed -= notify;
 				}
+				unregisterHandlers.Clear();
 			}
 			ORK.Game.Quests.Changed -= notify;
 		}
