@@ -262,14 +262,14 @@ namespace VeldaRia.ORKFramework.UI
 						}
 					}
 				}
-				else if (dragShortcut.SlotOrigin != null && (!this.noOuterAssign || drag.Origin == origin) && 
+				else if (dragShortcut.SlotOrigin != null && (!this.noOuterAssign || drag.Origin == this || drag.Origin == origin) && 
 					((dragShortcut.SlotOrigin.IsGroupShortcut && current.User.Group.IsMember(dragShortcut.User)) || current.User == dragShortcut.User) && 
 					dragShortcut.Shortcut != null && 
 					(current.SlotOrigin.ListIndex != dragShortcut.SlotOrigin.ListIndex || current.SlotOrigin.SlotIndex != dragShortcut.SlotOrigin.SlotIndex))
 				{
 					// Slot to slot move. The source must be a group slot of a member of this group
 					// or belong to the same user, must hold a shortcut and must not be the target
-					// slot. With noOuterAssign, only drags from this same UI box are accepted.
+					// slot. With noOuterAssign, only drags from this same HUD element are accepted.
 					if (current.SlotOrigin.IsGroupShortcut)
 					{
 						GroupShortcutList currentShortcutList = current.User.Group.Shortcuts.GetList(current.SlotOrigin.ListIndex);
