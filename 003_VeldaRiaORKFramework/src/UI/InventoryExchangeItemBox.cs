@@ -803,9 +803,9 @@ namespace VeldaRia.ORKFramework.UI
 					title = this.parent.Screen.GetUserContent(this.title.GetContent());
 					this.UpdateContent(title, sourceContent, per);
 				}
-				// The empty message uses the item count after buttons were added, so transfer-all
-				// or back placeholders prevent it from showing.
-				var message = this.useEmptyMessage && this.items.Count == 0
+				// The empty message is used when no actual items are listed; the null placeholders
+				// of the transfer-all and back buttons are not counted.
+				var message = this.useEmptyMessage && !this.items.Exists(x => x != null)
 					? this.parent.Screen.GetUserContent(this.emptyMessage.GetContent())
 					: this.parent.Screen.GetUserContent(this.message.GetContent());
 				this.UpdateContent(message, sourceContent, per);
