@@ -5,8 +5,7 @@ using VeldaRia.Makinom.UI;
 namespace VeldaRia.ORKFramework.UI
 {
 	/// <summary>
-	/// Yes fails for a non-combatant, but No falls through to the final true when there is no
-	/// combatant.
+	/// Yes and No both fail for a non-combatant.
 	/// </summary>
 	[EditorSettingInfo("Is In Bestiary", "Checks if the HUD user is added to the bestiary (requires a combatant).\n" +
 	                                     "Bestiary is only used for enemies of the player.")]
@@ -59,10 +58,10 @@ namespace VeldaRia.ORKFramework.UI
 				{
 					return combatant.Bestiary == null;
 				}
+				return false;
 			}
 			
-			// Reached for Ignore and also for No without a combatant, so a non-combatant passes
-			// No.
+			// Reached only for Ignore.
 			return true;
 		}
 
