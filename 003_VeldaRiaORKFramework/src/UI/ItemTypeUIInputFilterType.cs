@@ -139,7 +139,7 @@ namespace VeldaRia.ORKFramework.UI
 			// An input whose context is not an inventory shortcut is always hidden, even when
 			// isValid is false.
 			var asset = ORKComponentHelper.ToInventoryShortcut(inputContent.SchematicContext);
-			return asset != null &&
+			return asset != null && this.itemType.StoredAsset != null &&
 				asset.IsItemType(this.itemType.StoredAsset.Settings, this.useSubTypes) == this.isValid;
 		}
 
