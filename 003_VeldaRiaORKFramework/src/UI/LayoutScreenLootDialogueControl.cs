@@ -304,6 +304,7 @@ namespace VeldaRia.ORKFramework.UI
 			this.combatantTexts = texts;
 			this.customLoot = customLoot;
 			this.autoClose = autoClose;
+			this.autoCloseTime = -1f;
 			this.autoCloseBlockAccept = autoCloseBlockAccept;
 			this.notifyFinished = notifyFinished;
 			
