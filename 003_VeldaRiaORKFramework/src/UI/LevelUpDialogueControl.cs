@@ -414,6 +414,12 @@ namespace VeldaRia.ORKFramework.UI
 			// while a page is open only enqueues, so each +1 has exactly one matching -1.
 			if (this.box == null || this.box.State == VeldaRia.Makinom.UI.UIBoxState.Closed)
 			{
+				if (this.nextTexts.Count == 0)
+				{
+					this.NotifyFinished();
+					return;
+				}
+
 				if (this.pauseGame)
 				{
 					Makinom.Maki.Game.PauseGame(true, this.pauseTime, this.freezePause);
@@ -443,7 +449,7 @@ namespace VeldaRia.ORKFramework.UI
 		public virtual void Show()
 		{
 			// An empty queue does nothing here. With an empty texts list, Show(List, Notify)
-			// therefore pauses and blocks with no box that would later close and undo it.
+			// notifies directly instead of pausing and blocking.
 			if (this.nextTexts.Count > 0)
 			{
 				KeyValuePair<Combatant, VeldaRia.Makinom.UI.UIContent> text = this.nextTexts.Dequeue();
