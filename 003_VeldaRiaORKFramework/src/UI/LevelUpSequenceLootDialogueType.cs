@@ -172,8 +172,6 @@ namespace VeldaRia.ORKFramework.UI
 								break;
 							}
 						}
-						// Level ups not shown before a Defined break are thrown away.
-						this.contentList.Clear();
 					}
 					else
 					{
