@@ -598,11 +598,10 @@ namespace VeldaRia.ORKFramework.UI
 									if (this.availableItemType[b].StoredAsset != null
 										&& itemType.IsSubTypeOf(this.availableItemType[b].StoredAsset.Settings))
 									{
-										// The inner loop keeps running after a removal and reads
-										// list[a] only through the cached itemType, so a type
-										// under several listed parents can decrement a more than
-										// once; this branch depends on that loop shape.
+										// The inner loop stops after a removal, so a type under
+										// several listed parents steps the index back only once.
 										list.RemoveAt(a--);
+										break;
 									}
 								}
 							}
@@ -624,10 +623,11 @@ namespace VeldaRia.ORKFramework.UI
 									if (this.availableAbilityType[b].StoredAsset != null
 										&& abilityType.IsSubTypeOf(this.availableAbilityType[b].StoredAsset.Settings))
 									{
-										// Same as the item branch: removal happens inside the
-										// inner loop, so a type matching several listed parents
-										// can step the index back more than once.
+										// Same as the item branch: the inner loop stops after a
+										// removal, so a type matching several listed parents
+										// steps the index back only once.
 										list.RemoveAt(a--);
+										break;
 									}
 								}
 							}
