@@ -214,6 +214,7 @@ namespace VeldaRia.ORKFramework.UI
 										// Decrements i so the next element, shifted into this
 										// index, is not skipped.
 										parent.Types.RemoveAt(i--);
+										break;
 									}
 								}
 							}
