@@ -542,11 +542,13 @@ namespace VeldaRia.ORKFramework.UI
 				uiText.Replace("<quantitymax>", "");
 				uiText.Replace("<info>", "");
 				
-				// "<reuseF>" and "<reusemaxF>" are not cleared here and stay in the text when
-				// there is no shortcut.
+				// Without a shortcut all reuse codes are cleared, including "<reuseF>" and
+				// "<reusemaxF>".
+				uiText.Replace("<reusemaxF>", "");
 				uiText.Replace("<reusemax2>", "");
 				uiText.Replace("<reusemax1>", "");
 				uiText.Replace("<reusemax>", "");
+				uiText.Replace("<reuseF>", "");
 				uiText.Replace("<reuse2>", "");
 				uiText.Replace("<reuse1>", "");
 				uiText.Replace("<reuse>", "");
@@ -706,14 +708,16 @@ namespace VeldaRia.ORKFramework.UI
 		/// <param name="unregisterHandlers">The unregister handlers.</param>
 		public virtual void Unregister(DataCall call, Notify notify, ref List<VariableHandler> unregisterHandlers)
 		{
-			// Only the handler subscriptions are removed here; the list itself is left for the
-			// caller to return or reuse.
+			// The handler subscriptions are removed and the emptied list goes back to the pool,
+			// so a later Register subscribes the handlers again.
 			if(unregisterHandlers != null)
 			{
 				for(int i = 0; i < unregisterHandlers.Count; i++)
 				{
 					unregisterHandlers[i].Changed -= notify;
 				}
+				Maki.Pooling.VariableHandlerLists.Add(unregisterHandlers);
+				unregisterHandlers = null;
 			}
 
 			Combatant user = ORKComponentHelper.ToCombatant(call.User);
