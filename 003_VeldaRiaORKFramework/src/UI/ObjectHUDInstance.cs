@@ -32,8 +32,7 @@ namespace VeldaRia.ORKFramework.UI
 			
 			this.isCalled = true;
 			
-			// Unlike the other panels, the HUD is created up front, so SetUser and Open can use it
-			// without a null check in SetUser.
+			// Unlike the other panels, the HUD is created up front, so SetUser and Open can use it.
 			this.hud = this.CreateHUD();
 			
 			this.Register();
@@ -135,6 +134,10 @@ namespace VeldaRia.ORKFramework.UI
 			if (this.user != gameObject)
 			{
 				this.user = gameObject;
+				if (this.hud == null)
+				{
+					return;
+				}
 				this.hud.User = this.user;
 				if (this.user != null)
 				{
