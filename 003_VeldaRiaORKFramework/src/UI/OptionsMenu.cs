@@ -396,6 +396,10 @@ namespace VeldaRia.ORKFramework.UI
 					{
 						this.box.SelectedIndex = next;
 					}
+					else
+					{
+						this.current = next;
+					}
 					// The option list is only rebuilt here when the keys were pressed in it; in
 					// the category box, the selection change handles the update.
 					if(this.box2 == origin)
@@ -654,7 +658,14 @@ namespace VeldaRia.ORKFramework.UI
 			if(this.box2 == origin)
 			{
 				this.AcceptChanges();
-				this.box2.Close();
+				if(MenuTypeDisplayNoMerge.UIBox != this.categoryDisplay || MenuBoxDisplay.Same == this.display)
+				{
+					this.box2.Close(MenuScreen.ClosingInfo.Exit);
+				}
+				else
+				{
+					this.box2.Close();
+				}
 			}
 		}
 		
