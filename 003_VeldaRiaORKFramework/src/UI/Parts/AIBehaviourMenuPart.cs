@@ -1165,7 +1165,7 @@ namespace VeldaRia.ORKFramework.UI.Parts
 					ShowDescription(origin);
 				}
 				// In 'Multi' mode the next box follows the slot selection live; in 'Sequence' mode
-				// only while the slot box is open.
+				// only while the next box is already open.
 				if (MenuBoxDisplay.Multi == displayType)
 				{
 					if (MenuTypeDisplay.UIBox == typeDisplay)
@@ -1177,7 +1177,8 @@ namespace VeldaRia.ORKFramework.UI.Parts
 						ShowBehaviours(false);
 					}
 				}
-				else if (MenuBoxDisplay.Sequence == displayType && slotBox.IsActive())
+				else if (MenuBoxDisplay.Sequence == displayType &&
+					(MenuTypeDisplay.UIBox == typeDisplay ? UIBoxSetting.IsActive(typeBox) : UIBoxSetting.IsActive(behaviourBox)))
 				{
 					if (MenuTypeDisplay.UIBox == typeDisplay)
 					{
@@ -1584,10 +1585,10 @@ namespace VeldaRia.ORKFramework.UI.Parts
 
 				if (behaviours.Count > 0)
 				{
-					// The slot index comes from slotAction[currentSlot], so a selected Back entry
-					// (-1) would index out of range here; this only runs when behaviours exist,
-					// and callers reach it after a real slot was accepted or selected.
-					var curSlot = this.screen.Combatant.AI.AIBehaviourSlot[slotAction[currentSlot]];
+					// The slot index comes from slotAction[currentSlot]; a selected Back entry
+					// (-1) has no slot, so no equipped behaviour is used.
+					var curSlot = (slotAction[currentSlot] >= 0 ?
+						this.screen.Combatant.AI.AIBehaviourSlot[slotAction[currentSlot]] : null);
 					if (this.addEquipped && curSlot != null &&
 						curSlot.AIBehaviour != null && !this.behaviours.Contains(curSlot.AIBehaviour))
 					{
