@@ -1004,7 +1004,8 @@ namespace VeldaRia.ORKFramework.UI.Parts
 						this.ShowRulesets(false);
 					}
 				}
-				else if (MenuBoxDisplay.Sequence == this.displayType && UIBoxSetting.IsActive(this.slotBox))
+				else if (MenuBoxDisplay.Sequence == this.displayType &&
+					(MenuTypeDisplay.UIBox == this.typeDisplay ? UIBoxSetting.IsActive(this.typeBox) : UIBoxSetting.IsActive(this.rulesetBox)))
 				{
 					if (MenuTypeDisplay.UIBox == this.typeDisplay)
 					{
@@ -1273,8 +1274,9 @@ namespace VeldaRia.ORKFramework.UI.Parts
 				{
 					// slotAction is indexed by currentSlot, so the slot list must have been built
 					// before rulesets are listed; a back button entry in slotAction holds -1 and
-					// would fail as an array index here.
-					AIRulesetSlot slot = this.screen.Combatant.AI.AIRulesetSlot[this.slotAction[this.currentSlot]];
+					// gives no slot here.
+					AIRulesetSlot slot = this.slotAction[this.currentSlot] >= 0 ?
+						this.screen.Combatant.AI.AIRulesetSlot[this.slotAction[this.currentSlot]] : null;
 					// 'Add Equipped' keeps the slot's current ruleset in the list even if the
 					// chosen type filter would leave it out; Contains avoids a duplicate entry.
 					if (this.addEquipped && slot != null && slot.AIRuleset != null && this.rulesets.Contains(slot.AIRuleset) == false)
