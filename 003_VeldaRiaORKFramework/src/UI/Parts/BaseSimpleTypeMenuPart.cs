@@ -79,9 +79,9 @@ namespace VeldaRia.ORKFramework.UI.Parts
 
         public virtual BaseLanguageData GetDescriptionContent(int index)
         {
-            // Only the all-type entry yields description content; every other entry gives null.
+            // Only ordinary type entries yield description content; the all-type entry gives null.
             // The index is not range checked, so an out-of-range index throws.
-            if ((object)this.types[index] != null && this.IsAllType(this.types[index]) == true)
+            if ((object)this.types[index] != null && this.IsAllType(this.types[index]) == false)
             {
                 return this.types[index];
             }
