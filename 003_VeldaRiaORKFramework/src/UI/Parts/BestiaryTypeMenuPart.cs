@@ -494,10 +494,10 @@ public class BestiaryTypeMenuPart : BaseMenuPart, UI.IUIBoxControl, UI.IUIBoxInp
         if (box3 == origin) {
             box3 = null;
             if (MenuBoxDisplay.One == displayText) {
-                // A 'Root' close redraws the entry and returns focus to the type box, if still
-                // open; a cancel returns to the bestiary list.
+                // A 'Root' close redraws the bestiary list and returns focus to the type box, if
+                // still open; a cancel returns to the bestiary list.
                 if (MenuScreen.ClosingInfo.Root == origin.ClosingInfo) {
-                    ShowEntry(false);
+                    ShowBestiary(false);
                     if (box != null) {
                         box.RequestFocus();
                     }
