@@ -675,7 +675,7 @@ namespace VeldaRia.ORKFramework.UI.Parts
 		
 		public virtual void InputSelected(IUIBox origin, int index)
 		{
-			if (origin.IsFocused == true)
+			if (origin.IsFocused == true || this.box == origin)
 			{
 				if (this.box == origin)
 				{
@@ -879,8 +879,8 @@ namespace VeldaRia.ORKFramework.UI.Parts
 				CreateTypeList();
 				for (int i = 0; i < this.classSlots.Count; i++)
 				{
-					// Hidden slots get no button but stay in classSlots. From that point on,
-					// typeChoice indexes and classSlots indexes no longer match.
+					// Hidden slots get no button and are removed from classSlots, so typeChoice
+					// indexes and classSlots indexes stay matched.
 					if (this.classSlots[i].hidden == false)
 					{
 						ClassSlot slot = this.screen.Combatant.Class.GetSlot(this.classSlots[i]);
@@ -919,6 +919,10 @@ namespace VeldaRia.ORKFramework.UI.Parts
 							&& this.screen.Combatant.Status.Effects.BlockClassSlotChange == false;
 
 						this.typeChoice.Add(button);
+					}
+					else
+					{
+						this.classSlots.RemoveAt(i--);
 					}
 				}
 				this.typeBackButton.AddButton<ClassSlotSetting>(this.typeChoice, this.classSlots);
@@ -1066,9 +1070,20 @@ namespace VeldaRia.ORKFramework.UI.Parts
 							}
 						}
 						// AddButton is handed both lists, so it is expected to keep them aligned.
-						// equippedIndex is not adjusted here, so any front insert it makes would
-						// leave equippedIndex pointing one entry too early.
+						// A front insert it makes moves the equipped and unequip entries down one
+						// place, so both indexes are adjusted after it.
 						this.backButton.AddButton<ClassShortcut>(this.classChoice, this.classes);
+						if (this.backButton.First == true)
+						{
+							if (this.unequipButtonIndex >= 0)
+							{
+								this.unequipButtonIndex++;
+							}
+							if (this.equippedIndex >= 0)
+							{
+								this.equippedIndex++;
+							}
+						}
 						if (this.unequipButton.UnequipLast == true)
 						{
 							var button = GetUnequipButton();
@@ -1099,10 +1114,10 @@ namespace VeldaRia.ORKFramework.UI.Parts
 				{
 					this.unequipAdded = true;
 					UIButtonInputContent button = this.unequipButton.GetButton();
-					// This checks BlockEquipmentChange, not the BlockClassSlotChange flag checked
-					// by the other class buttons.
+					// This checks the same BlockClassSlotChange flag checked by the other class
+					// buttons.
 					button.IsActive = slot != null && this.current >= 0 && this.current < this.classSlots.Count
-						&& this.classSlots[this.current] != null && this.screen.Combatant.Status.Effects.BlockEquipmentChange == false
+						&& this.classSlots[this.current] != null && this.screen.Combatant.Status.Effects.BlockClassSlotChange == false
 						&& slot.Available == true && slot.Equipped == true && slot.Settings.allowUnequip == true;
 
 					return button;
