@@ -475,7 +475,7 @@ If disabled, all crafting recipes will be checked. An unknown recipe will be lea
 		/// <param name="drag">Drag.</param>
 		public virtual bool DropReceived(IUIBox origin, int index, DragInfo drag)
 		{
-			if(this.box == origin && this.screen.Combatant != null && drag != null && drag.Content is DragShortcutWrapper)
+			if(this.receiveDrops && this.box == origin && this.screen.Combatant != null && drag != null && drag.Content is DragShortcutWrapper)
 			{
 				DragShortcutWrapper wrapper = (DragShortcutWrapper)drag.Content;
 				// Only inventory shortcuts are accepted; any other dragged content is declined.
