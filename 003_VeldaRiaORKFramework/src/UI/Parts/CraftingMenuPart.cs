@@ -616,13 +616,13 @@ namespace VeldaRia.ORKFramework.UI.Parts
 		/// <param name="origin">The calling box.</param>
 		public virtual bool IsOkButtonActive(IUIBox origin)
 		{
-			// 'Ok' is active only in the create box in 'Use' mode, for a valid, non-null recipe
-			// that the combatant can use right now.
-			return this.box3 == origin
-				&& MenuDetailsBoxMode.Use == this.createBoxMode
+			// In the create box, 'Ok' is active only in 'Use' mode, for a valid, non-null recipe
+			// that the combatant can use right now. All other boxes always have it active.
+			return this.box3 != origin
+				|| (MenuDetailsBoxMode.Use == this.createBoxMode
 				&& this.current2 >= 0 && this.current2 < this.recipes.Count
 				&& this.recipes[this.current2] != null
-				&& this.recipes[this.current2].CanUse(this.screen.Combatant, false, false);
+				&& this.recipes[this.current2].CanUse(this.screen.Combatant, false, false));
 		}
 		
 		/// <summary>
