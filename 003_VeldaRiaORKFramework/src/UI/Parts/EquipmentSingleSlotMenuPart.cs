@@ -814,13 +814,6 @@ namespace VeldaRia.ORKFramework.UI.Parts
 		/// <param name="index">Index of the selected input.</param>
 		public virtual void InputSelected(IUIBox origin, int index)
 		{
-			// Selections on an unfocused box are ignored, so opening or refreshing the box in the
-			// background does not change the preview.
-			if (origin.IsFocused == false)
-			{
-				return;
-			}
-
 			if (this.box == origin)
 			{
 				this.current = index;
@@ -1113,6 +1106,10 @@ namespace VeldaRia.ORKFramework.UI.Parts
 
 						// back button
 						this.backButton.AddButton(this.equipChoice, this.equips);
+						if (this.backButton.First == true && this.equippedIndex >= 0)
+						{
+							this.equippedIndex++;
+						}
 						
 						// unequip button last if first not
 						if (this.unequipButton.UnequipLast == true)
