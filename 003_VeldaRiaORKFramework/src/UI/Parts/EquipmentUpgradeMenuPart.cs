@@ -1813,9 +1813,23 @@ namespace VeldaRia.ORKFramework.UI.Parts
         {
             if (null != this.screen && null != this.screen.Combatant)
             {
-                // Only the inventory handler is removed here. The equipment changed handlers added
-                // in Show stay on the combatants.
+                // The handlers added in Show are removed from the combatants here.
                 this.screen.Combatant.Inventory.Changed -= this.MarkRefresh;
+                if (this.addEquipped)
+                {
+                    if (this.addEquippedGroup)
+                    {
+                        List<Combatant> group = this.screen.Combatant.Group.GetGroup();
+                        for (int i = 0; i < group.Count; i++)
+                        {
+                            group[i].Events.EquipmentChangedSimple -= this.MarkRefresh;
+                        }
+                    }
+                    else
+                    {
+                        this.screen.Combatant.Events.EquipmentChangedSimple -= this.MarkRefresh;
+                    }
+                }
             }
             if (UIBoxSetting.IsActive(this.box))
             {
