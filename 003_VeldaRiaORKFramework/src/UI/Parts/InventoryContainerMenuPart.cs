@@ -1292,9 +1292,9 @@ namespace VeldaRia.ORKFramework.UI.Parts
 				{
 					this.CreateTypeChoices();
 				}
-				// containers[current] is read only after HasContainers, because CreateTypeList
-				// leaves the list empty otherwise.
-				if(this.screen.Combatant.Inventory.HasContainers && this.containers[this.current] != null)
+				// containers[current] is read only in range, because CreateTypeList can leave the
+				// list empty.
+				if(this.screen.Combatant.Inventory.HasContainers && this.current >= 0 && this.current < this.containers.Count && this.containers[this.current] != null)
 				{
                     InventoryContainer container = this.screen.Combatant.Inventory.Container[this.containers[this.current].ID];
                     if (container.TotalSlots > 0)
@@ -1563,7 +1563,8 @@ namespace VeldaRia.ORKFramework.UI.Parts
 					}
 					message.ReplaceContent(this.containers[this.current]);
 				}
-                else if (this.typeDisplay == MenuTypeDisplayNoMerge.None)
+                else if (this.typeDisplay == MenuTypeDisplayNoMerge.None &&
+                    this.current >= 0 && this.current < this.containers.Count && this.containers[this.current] != null)
                 {
                     if (useTitle)
                     {
