@@ -636,11 +636,11 @@ namespace VeldaRia.ORKFramework.UI.Parts
 		/// </summary>
 		public void ShowSlotInfo()
 		{
-			if (this.showSlotInfo)
+			if (this.showSlotInfo && this.choiceAction != null &&
+			    this.current >= 0 && this.current < this.choiceAction.Count)
 			{
-				// Looks up the slot through the selected button's item index, so choiceAction must
-				// already hold an entry for current; an empty choice list or a stale current would
-				// index out of range here.
+				// Looks up the slot through the selected button's item index; nothing is looked up
+				// while current has no entry in choiceAction.
 				IContent current = this.item[this.choiceAction[this.current]].settings.GetSlotShortcut(this);
 				// An empty shortcut slot falls back to the empty-slot content only when enabled;
 				// any button that yields no shortcut and is not a slot manager item uses the
@@ -653,7 +653,7 @@ namespace VeldaRia.ORKFramework.UI.Parts
 						current = this.slotInfoEmptySlotContent;
 					}
 				}
-				else if (this.slotInfoShowOtherButtons)
+				else if (current == null && this.slotInfoShowOtherButtons)
 				{
 					current = this.slotInfoOtherButtonContent;
 				}
