@@ -491,8 +491,8 @@ namespace VeldaRia.ORKFramework.UI.Parts
 		/// </summary>
 		public virtual BaseLanguageData GetDescriptionContent(int index)
 		{
-			// This returns the type data only for the "all" entry. All other types pass null.
-			return types[index] != null && IsAllType(types[index]) ? types[index] : null;
+			// This returns the type data for real types. The "all" entry passes null.
+			return types[index] != null && !IsAllType(types[index]) ? types[index] : null;
 		}
 
 		/// <summary>
