@@ -1691,7 +1691,7 @@ namespace VeldaRia.ORKFramework.UI.Parts
 						}
 						else if(MenuBoxDisplay.Sequence == this.displayItems)
 						{
-							this.box3.Close();
+							this.box3.Close(MenuScreen.ClosingInfo.None);
 							if(UIBoxSetting.IsActive(this.box4))
 							{
 								this.box4.Close(MenuScreen.ClosingInfo.None);
@@ -1723,7 +1723,7 @@ namespace VeldaRia.ORKFramework.UI.Parts
 						}
 						else if(MenuBoxDisplay.Sequence == this.displayTree)
 						{
-							this.box3.Close();
+							this.box3.Close(MenuScreen.ClosingInfo.None);
 							if(UIBoxSetting.IsActive(this.box4))
 							{
 								this.box4.Close(MenuScreen.ClosingInfo.None);
@@ -2501,7 +2501,13 @@ namespace VeldaRia.ORKFramework.UI.Parts
 					if(this.typeSettings.showEmptyTypes
 						&& !this.typeSettings.activeEmptyTypes)
 					{
-						choice.IsActive = !this.screen.Combatant.Research.HasResearch;
+						choice.IsActive = this.screen.Combatant.Research.HasTypes(
+							this.addResearchable,
+							this.addNotResearchableLimit,
+							this.addNotResearchableCosts,
+							this.addNotResearchableRequirements,
+							this.addInResearch,
+							this.addComplete);
 					}
 				}
 				else
