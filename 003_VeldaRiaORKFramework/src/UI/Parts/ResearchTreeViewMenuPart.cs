@@ -1439,10 +1439,10 @@ namespace VeldaRia.ORKFramework.UI.Parts
 						}
 						else if (MenuBoxDisplay.Sequence == this.displayItems)
 						{
-							// In 'Sequence' display the tree view box is closed with its default
-							// info. In 'One' display the Root info makes BoxClosed reopen the
+							// In 'Sequence' display the tree view box is closed without
+							// navigation. In 'One' display the Root info makes BoxClosed reopen the
 							// parent level unfocused.
-							this.box3.Close();
+							this.box3.Close(MenuScreen.ClosingInfo.None);
 							if (UIBoxSetting.IsActive(this.box4))
 							{
 								this.box4.Close(MenuScreen.ClosingInfo.None);
@@ -1474,7 +1474,7 @@ namespace VeldaRia.ORKFramework.UI.Parts
 						}
 						else if (MenuBoxDisplay.Sequence == this.displayTree)
 						{
-							this.box3.Close();
+							this.box3.Close(MenuScreen.ClosingInfo.None);
 							if (UIBoxSetting.IsActive(this.box4))
 							{
 								this.box4.Close(MenuScreen.ClosingInfo.None);
@@ -2363,9 +2363,8 @@ namespace VeldaRia.ORKFramework.UI.Parts
 			this.CreateTypeList();
 			for (var n = 0; n < this.typeSettings.Types.Count; n++)
 			{
-				// The 'all types' entry uses the all-type button content. Its active state is the
-				// inverse of HasResearch, while each real type is active only when it has matching
-				// research.
+				// The 'all types' entry uses the all-type button content. Like each real type, it
+				// is active only when there is matching research.
 				UIButtonInputContent uiInputContent = null;
 				if (this.typeSettings.IsAllType(this.typeSettings.Types[n]))
 				{
@@ -2382,7 +2381,9 @@ namespace VeldaRia.ORKFramework.UI.Parts
 					// active. Otherwise the content layout's default active state stands.
 					if (this.typeSettings.showEmptyTypes && !this.typeSettings.activeEmptyTypes)
 					{
-						uiInputContent.IsActive = !this.screen.Combatant.Research.HasResearch;
+						uiInputContent.IsActive = this.screen.Combatant.Research.HasTypes(this.addResearchable,
+							this.addNotResearchableLimit, this.addNotResearchableCosts,
+							this.addNotResearchableRequirements, this.addInResearch, this.addComplete);
 					}
 				}
 				else
