@@ -750,8 +750,8 @@ namespace VeldaRia.ORKFramework.UI.Parts
 					this.CreateTypeChoices();
 				}
 				// All teleports are collected at once when the types are merged, or when the 'all'
-				// type is current and no type box or tabs show the types.
-				if(MenuTypeDisplay.Merged == this.typeDisplay || (typeSettings.IsAllType(typeSettings.CurrentType) && (MenuTypeDisplay.UIBox != typeDisplay && MenuTypeDisplay.Tabs != typeDisplay || typeDisplay == MenuTypeDisplay.None)))
+				// type is current.
+				if(MenuTypeDisplay.Merged == this.typeDisplay || typeSettings.IsAllType(typeSettings.CurrentType))
 				{
 					// With allTypes set, one call covers the current parent type; otherwise each
 					// listed type is queried separately, skipping null and the 'all' entry.
