@@ -38,6 +38,7 @@ namespace VeldaRia.ORKFramework.UI
 				// The background is placed relative to the target (the spawned prefab), so it
 				// follows the spawn slot that target occupies.
 				instance.transform.position = this.localSpace.GetOffsetPosition(target, this.offset);
+				instance.transform.rotation = Quaternion.Euler(this.rotation);
 				instance.transform.SetParent(ORK.UISettings.prefabView.Parent);
 				// The background takes the prefab view layer so the same view camera that renders
 				// the prefab also renders it.
