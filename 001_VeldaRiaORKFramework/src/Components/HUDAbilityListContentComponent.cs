@@ -41,7 +41,6 @@ namespace VeldaRia.ORKFramework.Components
 					}
 					else if(this.settings.prefab != null)
 					{
-						index ++;
 						this.CreatePrefab(index ++, null, abilities[i]);
 					}
 				}
