@@ -372,9 +372,8 @@ namespace VeldaRia.ORKFramework
 				if(own)
 				{
 					AlliedStateSettings<UI.ActionInfo> ai = new AlliedStateSettings<UI.ActionInfo>();
-					// The whole data object is passed rather than the "battleInfoText" section
-					// alone.
-					ai.settings.SetData(data);
+					// Only the "battleInfoText" section is passed.
+					ai.settings.SetData(data.GetFile("battleInfoText"));
 					this.actionInfo = new[] { ai };
 				}
 			}
