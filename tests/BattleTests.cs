@@ -84,6 +84,28 @@ namespace Elsewhere.Tests
 		}
 
 		[Fact]
+		public void AnAbilityIgnoringStatusChangeBlocksDamagesATargetBlockingAbilityChanges()
+		{
+			FactionSetting heroes, monsters;
+			BattleTests.Start(out heroes, out monsters);
+			Combatant hero = BattleTests.Create(heroes);
+			Combatant monster = BattleTests.Create(monsters);
+			StatusEffectSetting shield = new StatusEffectSetting("Shield");
+			shield.bonus.useCustomBonus = true;
+			shield.bonus.custom = new StatusBonusSetting();
+			shield.bonus.custom.blockChange.blockChangesAbilities = true;
+			monster.Status.Effects.Add(shield, monster, null, false, false, null, null, null);
+			AbilityShortcut ability = BattleTests.DamageAbility(10);
+			ability.Setting.level[0].active.targetIgnoreStatusChangeBlocks = true;
+
+			AbilityAction action = new AbilityAction(hero, ability);
+			action.SetTarget(monster);
+			action.Calculate(action.target, 1, null, null, results => { });
+
+			Assert.Equal(40, monster.Status.Get(ORK.StatusValues.Get(0)).GetValue());
+		}
+
+		[Fact]
 		public void TurnBasedBattleEndsWhenOneSideIsDead()
 		{
 			FactionSetting heroes, monsters;
