@@ -4,6 +4,7 @@ using UnityEngine;
 using VeldaRia.Makinom;
 using VeldaRia.Makinom.UI;
 using VeldaRia.ORKFramework;
+using VeldaRia.ORKFramework.AI;
 using VeldaRia.ORKFramework.Components;
 using Xunit;
 
@@ -44,6 +45,31 @@ namespace Elsewhere.Tests
 			Assert.True(hero.Inventory.Merge(split, fangs));
 			Assert.Equal(3, split.Quantity);
 			Assert.Equal(3, hero.Inventory.GetCount(fangs));
+		}
+
+		[Fact]
+		public void RemovingAnAITypeRemovesEachOfItsBehavioursAndRulesets()
+		{
+			MakinomProjectAsset project = ProjectData.Create();
+			AITypeAsset offence = ProjectData.Add<AITypeAsset, AIType>(project, new AIType("Offence"));
+			Core.Start(project);
+			Combatant hero = ORK.Access.Combatant.CreateInstance(ORK.Combatants.Get(0), new Group(), false, false);
+			for (int i = 0; i < 2; i++)
+			{
+				AIBehaviour behaviour = new AIBehaviour("Behaviour " + i);
+				behaviour.aiType.SetAsset(offence);
+				AIRuleset ruleset = new AIRuleset("Ruleset " + i);
+				ruleset.aiType.SetAsset(offence);
+				hero.Inventory.Add(new AIBehaviourShortcut(behaviour, 1), false, false, false);
+				hero.Inventory.Add(new AIRulesetShortcut(ruleset, 1), false, false, false);
+			}
+			Assert.Equal(2, hero.Inventory.AIBehaviours.Count);
+			Assert.Equal(2, hero.Inventory.AIRulesets.Count);
+
+			hero.Inventory.AIBehaviours.RemoveAIType(offence.Settings, false, 1, false, false);
+			hero.Inventory.AIRulesets.RemoveAIType(offence.Settings, false, 1, false, false);
+			Assert.Equal(0, hero.Inventory.AIBehaviours.Count);
+			Assert.Equal(0, hero.Inventory.AIRulesets.Count);
 		}
 
 		[Fact]
