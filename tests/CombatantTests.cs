@@ -355,6 +355,40 @@ namespace Elsewhere.Tests
 		}
 
 		[Fact]
+		public void AKillAfterLoadingASaveWithoutAFactionsRowLeavesTheSympathyAsItWas()
+		{
+			Core.Start(ProjectData.Create());
+			FactionSetting heroes = ORK.Factions.Get(0);
+			FactionSetting monsters = ORK.Factions.Get(1);
+			ORK.Game.Faction.Init();
+			ORK.Game.Faction.ChangeSympathy(heroes, monsters, -50, SimpleOperator.Set);
+			// a save made before the monsters' faction was added holds only the heroes' row
+			DataObject save = new DataObject();
+			save.Set(heroes.GUID, ORK.Game.Faction.SaveGame().GetFile(heroes.GUID));
+			ORK.Game.Faction.LoadGame(save);
+
+			Assert.Null(Record.Exception(() => ORK.Game.Faction.MemberKilled(heroes, monsters, 0)));
+			Assert.Equal(-50, ORK.Game.Faction.GetSympathy(heroes, monsters));
+		}
+
+		[Fact]
+		public void ACombatantRegisteredAgainAfterASceneChangeHearsAGlobalVariableChangeOnce()
+		{
+			Core.Start(ProjectData.Create());
+			Combatant hero = ORK.Access.Combatant.CreateInstance(ORK.Combatants.Get(0), ORK.Game.ActiveGroup, false, false);
+			Assert.Same(hero, ORK.Game.Combatants.Get(hero.GUID));
+			// a scene change clears the scene's combatants, the hero is registered again in the new scene
+			ORK.Game.Combatants.Clear(false);
+			ORK.Game.Combatants.Add(hero, false);
+			int changes = 0;
+			hero.Events.VariablesChanged += c => changes++;
+
+			Maki.Game.Variables.Set("gold", 7);
+
+			Assert.Equal(1, changes);
+		}
+
+		[Fact]
 		public void AnItemUsedFromTheCurrentShortcutListIsPerformedInTheFieldAndUsedUp()
 		{
 			Core.Start(ProjectData.Create());

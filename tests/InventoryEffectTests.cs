@@ -17,6 +17,23 @@ namespace Elsewhere.Tests
 	public class InventoryEffectTests
 	{
 		[Fact]
+		public void ARandomCraftingOutcomeWithoutOutcomeItemsCreatesNothing()
+		{
+			Core.Start(ProjectData.Create());
+			Combatant hero = ORK.Access.Combatant.CreateInstance(ORK.Combatants.Get(0), new Group(), false, false);
+			// a loot-only recipe's outcome: one random item without chance selection, no outcome items
+			CraftingRecipeOutcome outcome = new CraftingRecipeOutcome();
+			outcome.getRandom = true;
+			List<IShortcut> items = new List<IShortcut>();
+			int quantity = 0;
+
+			outcome.Create(hero, items, ref quantity);
+
+			Assert.Empty(items);
+			Assert.Equal(0, quantity);
+		}
+
+		[Fact]
 		public void UsingRemovingSplittingAndMergingFindTheRightStack()
 		{
 			MakinomProjectAsset project = ProjectData.Create();
