@@ -687,7 +687,7 @@ namespace VeldaRia.ORKFramework
 				if (b)
 				{
 					AlliedStateSettings<ActionInfo> info = new AlliedStateSettings<ActionInfo>();
-					info.settings.SetData(data);
+					info.settings.SetData(data.GetFile("battleInfoText"));
 					this.actionInfo = new AlliedStateSettings<ActionInfo>[] { info };
 				}
 			}
