@@ -108,6 +108,36 @@ namespace Elsewhere.Tests
 		}
 
 		[Fact]
+		public void ALevelLimitWithoutBreakConditionsCapsTheLevel()
+		{
+			Core.Start(ProjectData.Create());
+
+			// The hero's status development over 10 levels, limited to level 2 with no break conditions.
+			StatusDevelopment development = new StatusDevelopment("Hero Development");
+			LearnStatusValue experienceCurve = new LearnStatusValue(development.maxLevel, 0, 1000);
+			experienceCurve.type = StatDevType.Curve;
+			experienceCurve.status.Source.EditorAsset = ORK.StatusValues.GetAsset(1);
+			development.statusValue = new LearnStatusValue[] { experienceCurve };
+			LevelLimitSetting limit = new LevelLimitSetting();
+			limit.maxLevel = 2;
+			development.levelLimit = new LevelLimitSetting[] { limit };
+			StatusDevelopmentAsset developmentAsset = ScriptableObject.CreateInstance<StatusDevelopmentAsset>();
+			developmentAsset.Settings = development;
+			CombatantSetting heroSetting = ORK.Combatants.Get(0);
+			heroSetting.statusDevelopment.Source.EditorAsset = developmentAsset;
+
+			Combatant hero = new Combatant(heroSetting, new Group(), false, false);
+			hero.Init(1, 1, null, false, false, false, false, false, false);
+			StatusValueSetting levelSetting = ORK.StatusValues.Get(1);
+			StatusValue experience = hero.Status.Get(levelSetting);
+
+			// The experience of level 4 raises the level only to the limit.
+			experience.AddValueAccess(development.GetValueAtLevel(hero, levelSetting, 4, true, false) - experience.GetValue(), checkLevelUp: true);
+
+			Assert.Equal(2, hero.Status.Level);
+		}
+
+		[Fact]
 		public void ReachingTheDeathValueKillsTheCombatant()
 		{
 			// A consumable "Life" bound by the project's HP, the combatant dying at its minimum.

@@ -90,6 +90,33 @@ namespace Elsewhere.Tests
 		}
 
 		[Fact]
+		public void SwappingFilledSlotsOfTwoInventoriesMovesEachItemOnce()
+		{
+			MakinomProjectAsset project = ProjectData.Create();
+			ProjectData.Add<ItemAsset, Item>(project, new Item("Fang"));
+			InventoryContainerSetting bag = new InventoryContainerSetting();
+			bag.slots = new FloatValue<GameObjectSelection>(4);
+			ProjectData.Add<InventoryContainerAsset, InventoryContainerSetting>(project, bag);
+			Core.Start(project);
+			ORK.InventoryContainers.type = SlotInventoryType.Enable;
+			Combatant hero = ORK.Access.Combatant.CreateInstance(ORK.Combatants.Get(0), new Group(), false, false);
+			Combatant other = ORK.Access.Combatant.CreateInstance(ORK.Combatants.Get(0), new Group(), false, false);
+			hero.Inventory.Add(new ItemShortcut(ORK.Items.Get(0), 1), false, false, false);
+			other.Inventory.Add(new ItemShortcut(ORK.Items.Get(1), 1), false, false, false);
+			InventoryContainer heroBag = hero.Inventory.Container[0];
+			InventoryContainer otherBag = other.Inventory.Container[0];
+
+			Assert.True(heroBag.Swap(0, otherBag, 0));
+
+			Assert.Equal(0, hero.Inventory.Items.GetCount(ORK.Items.Get(0)));
+			Assert.Equal(1, hero.Inventory.Items.GetCount(ORK.Items.Get(1)));
+			Assert.Equal(1, other.Inventory.Items.GetCount(ORK.Items.Get(0)));
+			Assert.Equal(0, other.Inventory.Items.GetCount(ORK.Items.Get(1)));
+			Assert.Same(ORK.Items.Get(1), ((ItemShortcut)heroBag.GetAtSlot(0)).Setting);
+			Assert.Same(ORK.Items.Get(0), ((ItemShortcut)otherBag.GetAtSlot(0)).Setting);
+		}
+
+		[Fact]
 		public void ACombatantHoldsTwoStatusEffectsAtOnce()
 		{
 			MakinomProjectAsset project = ProjectData.Create();
