@@ -180,6 +180,18 @@ namespace Elsewhere.Tests
 		}
 
 		[Fact]
+		public void RemovingAnInactivePlayerGroupKeepsTheActiveGroup()
+		{
+			Core.Start(ProjectData.Create());
+			ORK.Game.PlayerHandler.SetActiveGroup(1, false, false);
+			ORK.Game.PlayerHandler.AddGroup(2);
+
+			ORK.Game.PlayerHandler.RemoveGroup(2);
+
+			Assert.True(ORK.Game.PlayerHandler.IsActiveGroup(1));
+		}
+
+		[Fact]
 		public void ASpawnCombatantNodeWithoutACombatantGoesOn()
 		{
 			Core.Start(ProjectData.Create());

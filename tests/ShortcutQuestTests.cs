@@ -102,6 +102,19 @@ namespace Elsewhere.Tests
 		}
 
 		[Fact]
+		public void AFreeItemCanBeBoughtInAnyQuantity()
+		{
+			MakinomProjectAsset project = ProjectData.Create();
+			ProjectData.Add<CurrencyAsset, Currency>(project, new Currency("Gold"));
+			Core.Start(project);
+			Combatant hero = ShortcutQuestTests.CreateHero();
+			Item potion = ORK.Items.Get(0);
+			potion.price.buyPriceValue = new FloatValue<GameObjectSelection>(0);
+
+			Assert.Equal(int.MaxValue, new ItemShortcut(potion, 1).GetMaxBuyQuantity(ORK.Currencies.Get(0), hero, null));
+		}
+
+		[Fact]
 		public void AnItemCanOnlyBeUsedInTheFieldWhenItsUseableInTheField()
 		{
 			Core.Start(ProjectData.Create());

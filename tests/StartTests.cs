@@ -70,6 +70,21 @@ namespace Elsewhere.Tests
 		}
 
 		[Fact]
+		public void ANewGameConvertsTheFirstCurrencyByItsExchangeRate()
+		{
+			MakinomProjectAsset project = ProjectData.Create();
+			ProjectData.Add<CurrencyAsset, Currency>(project, new Currency("Gold"));
+			Currency silver = new Currency("Silver");
+			silver.exchangeRate = 10;
+			ProjectData.Add<CurrencyAsset, Currency>(project, silver);
+			Core.Start(project);
+
+			Maki.Game.NewGame(true, false);
+
+			Assert.Equal(50, ORK.Game.ExchangeCurrency(ORK.Currencies.Get(0), 5, ORK.Currencies.Get(1)));
+		}
+
+		[Fact]
 		public void StatisticCountsReplaceTheirTextCodesAndLoadFromTheSaveGame()
 		{
 			Core.Start(ProjectData.Create());
