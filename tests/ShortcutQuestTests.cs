@@ -128,5 +128,20 @@ namespace Elsewhere.Tests
 			Assert.False(shortcut.Use(hero, new List<Combatant> { hero }, false));
 			Assert.Equal(1, hero.Inventory.GetCount(shortcut));
 		}
+
+		[Fact]
+		public void BuyingAShopEntryWithAStatusValuePricePaysItFromTheBuyersStatusValue()
+		{
+			Core.Start(ProjectData.Create());
+			Combatant hero = ShortcutQuestTests.CreateHero();
+			StatusValue hp = hero.Status.Get(ORK.StatusValues.Get(0));
+			hp.AddValueAccess(-50);
+			ShopWrapperShortcut entry = new ShopWrapperShortcut(new ItemShortcut(ShortcutQuestTests.GetPotion(), 1),
+				new List<IShortcut> { new StatusValueCostShortcut(ORK.StatusValues.Get(0), 10) });
+
+			entry.UseBuyPrice(null, hero, 2);
+
+			Assert.Equal(30, hp.GetValue());
+		}
 	}
 }
