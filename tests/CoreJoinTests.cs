@@ -219,5 +219,30 @@ namespace Elsewhere.Tests
 			Assert.NotNull(kept.Shortcut);
 			Assert.False(kept.UseOn(hero, true));
 		}
+
+		[Fact]
+		public void AUseBattleActionNodeThatDoesNotWaitGoesOnToNextWhenItsActionIsUsed()
+		{
+			Core.Start(ProjectData.Create());
+			Combatant hero = ORK.Access.Combatant.CreateInstance(ORK.Combatants.Get(0), new Group(), false, false);
+			List<BaseSchematicNode> nodes = new List<BaseSchematicNode>();
+			for (int i = 0; i < 2; i++)
+			{
+				UseBattleActionNode node = new UseBattleActionNode();
+				node.actionSettings.type = ActionSelectType.Defend;
+				node.checkTime = false;
+				node.addType = BattleActionAddType.NextAction;
+				node.waitBetween = false;
+				node.useNextFail = true;
+				node.next = i == 0 ? 1 : -1;
+				nodes.Add(node);
+			}
+			Schematic schematic = new Schematic(nodes);
+
+			schematic.PlaySchematic(null, null, hero, null, false, MachineUpdateType.Default, 0);
+
+			Assert.Equal(SchematicState.Finished, schematic.State);
+			Assert.Equal(2, hero.Actions.NextActionCount);
+		}
 	}
 }
