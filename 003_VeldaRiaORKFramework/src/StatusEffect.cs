@@ -185,8 +185,13 @@ namespace VeldaRia.ORKFramework
 			this.displayOnly	=	!ORK.Access.Combatant.HasStatusAuthority;
 			
 			// LoadGame resolves the setting from the saved GUID. If the setting is not found, the
-			// setting stays null, and the following AddAppliedToOthers call dereferences it.
+			// setting stays null, and the following calls are skipped.
 			LoadGame(data);
+			
+			if(this.setting == null)
+			{
+				return;
+			}
 			
 			// add to system
 			AddAppliedToOthers();
