@@ -196,7 +196,7 @@ namespace VeldaRia.ORKFramework
 						if (shortcut != null)
 						{
 							ActiveAbility active = shortcut.GetActiveLevel ();
-							if (active.TargetSelection.CanTargetAny (combatant, validTargets))
+							if (active != null && active.TargetSelection.CanTargetAny (combatant, validTargets))
 							{
 								if (this.animateAbility)
 								{
