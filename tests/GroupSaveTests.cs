@@ -47,5 +47,22 @@ namespace Elsewhere.Tests
 			Assert.Equal(2, loaded.Variables.GetInt("quest"));
 			Assert.Equal(7, Maki.Game.Variables.GetInt("gold"));
 		}
+
+		[Fact]
+		public void AnEffectWhoseSettingLeftTheProjectIsDroppedOnLoad()
+		{
+			MakinomProjectAsset project = ProjectData.Create();
+			ProjectData.Add<StatusEffectAsset, StatusEffectSetting>(project, new StatusEffectSetting("Poison"));
+			Core.Start(project);
+			Combatant hero = ORK.Access.Combatant.CreateInstance(ORK.Combatants.Get(0), ORK.Game.ActiveGroup, false, false);
+			hero.Status.Effects.Add(ORK.StatusEffects.Get(0), hero, null, false, false, null, null, null);
+			DataObject saved = hero.Status.Effects.SaveGame();
+
+			// the project no longer has the effect when the save is loaded
+			Core.Start(ProjectData.Create());
+			Combatant loaded = ORK.Access.Combatant.CreateInstance(ORK.Combatants.Get(0), ORK.Game.ActiveGroup, false, false);
+			loaded.Status.Effects.LoadGame(saved);
+			Assert.Equal(0, loaded.Status.Effects.GetHUDEffectsCount());
+		}
 	}
 }
