@@ -141,6 +141,7 @@ namespace VeldaRia.ORKFramework.UI
 			// Example: with isValid false and useSubTypes true, a combatant of a sub-type gives
 			// IsType true. That differs from false, so the input is hidden.
 			return combatant != null &&
+				this.combatantType.StoredAsset != null &&
 				combatant.Setting.IsType(this.combatantType.StoredAsset.Settings, this.useSubTypes) == this.isValid;
 		}
 
