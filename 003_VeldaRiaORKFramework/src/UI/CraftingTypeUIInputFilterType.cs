@@ -140,6 +140,7 @@ namespace VeldaRia.ORKFramework.UI
 			// and is hidden, even when isValid is false.
 			var recipe = ORKComponentHelper.ToShortcut(inputContent.SchematicContext) as CraftingRecipeShortcut;
 			return recipe != null &&
+				this.craftingType.StoredAsset != null &&
 				recipe.Setting.IsType(this.craftingType.StoredAsset.Settings, this.useSubTypes) == this.isValid;
 		}
 
