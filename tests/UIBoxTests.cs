@@ -126,6 +126,27 @@ namespace Elsewhere.Tests
 			Assert.Equal(new[] { "Ether", "Potion" }, Displayed());
 		}
 
+		[Fact]
+		public void AnItemTypeFilterWithNoTypeSelectedHidesTheInventoryBoxsInputs()
+		{
+			MakinomProjectAsset project = ProjectData.Create();
+			UIBoxSetting boxSetting = new UIBoxSetting();
+			boxSetting.inputFilter = new BaseUIInputFilterType[] { new ItemTypeUIInputFilterType() };
+			Core.Start(project);
+			InventoryQuestRun.Run();
+			MultiContentMenuPart part = new MultiContentMenuPart();
+			part.typeDisplay = MenuTypeDisplay.Merged;
+			part.uiBox2.box.box.SetAsset(ProjectData.Add<UIBoxAsset, UIBoxSetting>(project, boxSetting));
+			MenuScreen screen = new MenuScreen("Inventory");
+			screen.part = new BaseMenuPart[] { part };
+			screen.Show();
+			UIBoxComponent box = (UIBoxComponent)Maki.UI.Focus;
+
+			Assert.Equal(new[] { "Potion" }, box.Inputs.Where(input => !input.IsHidden).Select(input => input.ToString()).ToArray());
+			box.ToggleFilter(0);
+			Assert.DoesNotContain(box.Inputs, input => !input.IsHidden);
+		}
+
 		[Theory]
 		[InlineData(false)]
 		[InlineData(true)]
