@@ -1018,7 +1018,7 @@ namespace VeldaRia.ORKFramework.UI.Parts
 			types = this.itemBox2.GetItemTypes(this.typeSettings.CurrentParentType);
 			// Types from box 2 are only appended when missing, so a type held by both inventories
 			// appears once; sorting afterwards hides which box supplied it.
-			for (int i = 0; i < types.Count; i++)
+			for (int i = 0; types != null && i < types.Count; i++)
 			{
 				if (!this.typeSettings.Types.Contains(types[i]))
 				{
