@@ -197,5 +197,21 @@ namespace Elsewhere.Tests
 			UIBoxTests.Press(KeyCode.Return);
 			Assert.Equal(0, player.Inventory.GetCount(new ItemShortcut(ether, 1)));
 		}
+
+		[Fact]
+		public void AnInventoryContainerMenuOpensItsItemBoxForAPlayerWithoutContainers()
+		{
+			Core.Start(ProjectData.Create());
+			InventoryQuestRun.Run();
+			// the containers shown by no type box, the player's inventory holding none
+			InventoryContainerMenuPart part = new InventoryContainerMenuPart();
+			part.typeDisplay = MenuTypeDisplayNoMerge.None;
+			MenuScreen screen = new MenuScreen("Containers");
+			screen.part = new BaseMenuPart[] { part };
+			Assert.False(ORK.Game.ActiveGroup.Leader.Inventory.HasContainers);
+
+			screen.Show();
+			Assert.True(((UIBoxComponent)Maki.UI.Focus).IsOpen);
+		}
 	}
 }
