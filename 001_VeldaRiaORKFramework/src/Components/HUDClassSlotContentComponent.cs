@@ -194,6 +194,7 @@ namespace VeldaRia.ORKFramework.Components
                                 prefabContentProvider = null;
                                 prefabInstance = null;
                             }
+                            currentPrefab = null;
                             // With no prefab the old instance is gone, so its color changers must
                             // be dropped from the list.
                             FindColorChangers();
@@ -413,6 +414,7 @@ namespace VeldaRia.ORKFramework.Components
         {
             if (isDragging)
             {
+                isDragging = false;
                 Maki.UI.Drag.EndDrag();
             }
         }
