@@ -107,7 +107,7 @@ namespace VeldaRia.ORKFramework.UI
 					text.UseContentIcons(task);
 				}
 				text.ReplaceSpecials(this.variableOrigin.GetFirstHandler(call));
-				if (task != null)
+				if (this.useContentIcon)
 				{
 					text.texture = task.GetIconTexture();
 					text.sprite = task.GetIconSprite();
@@ -179,6 +179,7 @@ namespace VeldaRia.ORKFramework.UI
 				{
 					unregisterHandlers[i].Changed -= notify;
 				}
+				unregisterHandlers.Clear();
 			}
 			ORK.Game.Quests.Changed -= notify;
 		}
