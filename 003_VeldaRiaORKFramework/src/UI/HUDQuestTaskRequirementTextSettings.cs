@@ -130,7 +130,7 @@ namespace VeldaRia.ORKFramework.UI
 				text.Replace("<count>", shortcut != null ? shortcut.FormatQuantity(taskReq.Count) : ORK.TextDisplaySettings.numberFormatting.FormatInt(taskReq.Count));
 				text.Replace("<countmax>", shortcut != null ? shortcut.FormatQuantity(taskReq.MaxCount) : ORK.TextDisplaySettings.numberFormatting.FormatInt(taskReq.MaxCount));
 				text.ReplaceSpecials(this.variableOrigin.GetFirstHandler(call));
-				if (taskReq != null)
+				if (this.useContentIcon)
 				{
 					text.texture = taskReq.GetIconTexture();
 					text.sprite = taskReq.GetIconSprite();
@@ -207,6 +207,7 @@ namespace VeldaRia.ORKFramework.UI
 				{
 					unregisterHandlers[i].Changed -= notify;
 				}
+				unregisterHandlers.Clear();
 			}
 			ORK.Game.Quests.Changed -= notify;
 		}
