@@ -34,7 +34,7 @@ namespace VeldaRia.ORKFramework.UI
 			"<researchcount> = research count, <researchcountmax> = max research count (limit)\n" +
 			"<usecosts> = research costs")]
 		[EditorLanguageExport("HUDText")]
-		public LanguageData<TextContent> text = new LanguageData<TextContent>("<value>");
+		public LanguageData<TextContent> text = new LanguageData<TextContent>("<name>");
 		
 
 		/// <summary>
