@@ -260,8 +260,7 @@ namespace VeldaRia.ORKFramework
 			{
 				if (attributeID >= 0 && attributeID < this.attribute.Length)
 				{
-					// An attribute with its own texts shows the modifier name; otherwise the
-					// modifier texts show the attribute name.
+					// The attribute's own texts and the modifier texts both show the attribute name.
 					if (this.attribute[attributeID].ownImmunityFlyingText == true)
 					{
 						int group = combatant.GetGroup();
@@ -270,7 +269,7 @@ namespace VeldaRia.ORKFramework
 						{
 							if (this.attribute[attributeID].immunityFlyingText[n].CheckCombatant(group) == true)
 							{
-								this.attribute[attributeID].immunityFlyingText[n].settings.ShowText(this.GetName(), combatant, flyingTextTargetObject, this.attribute[attributeID]);
+								this.attribute[attributeID].immunityFlyingText[n].settings.ShowText(this.attribute[attributeID].GetName(), combatant, flyingTextTargetObject, this.attribute[attributeID]);
 								// Only the first flying text whose group check passes is shown.
 								break;
 							}
