@@ -192,7 +192,7 @@ namespace VeldaRia.ORKFramework
 
 					// Without a pick, follow the mouse; otherwise keep the pick, which CreateGrid
 					// has already moved to the nearest new cell.
-					if(this.lastFound == Vector3.negativeInfinity)
+					if(this.lastFound.Equals(Vector3.negativeInfinity))
 					{
 						this.UpdateMouseCursorPosition(parent, user);
 					}
@@ -507,7 +507,7 @@ namespace VeldaRia.ORKFramework
 
 			// Moves an earlier pick to the nearest cell of the new grid, so the pick stays on a
 			// valid, in-range cell.
-			if (this.lastFound != Vector3.negativeInfinity)
+			if (!this.lastFound.Equals(Vector3.negativeInfinity))
 			{
 				// refresh lastfound position
 				this.lastFound = TransformHelper.GetNearest(this.lastFound, this.foundPositions);
