@@ -175,13 +175,13 @@ namespace VeldaRia.ORKFramework
 		}
 
 		/// <summary>
-		/// Forgets the research tree of a class if it's learned at the class's current level.
+		/// Forgets the research tree of a class if it's learned at the owner's current base level.
 		/// </summary>
 		/// <param name="instance">The class.</param>
 		public virtual void ForgetCurrentLevel(ClassShortcut instance)
 		{
 			if (this.researchTree.StoredAsset != null &&
-				!this.classLevel && this.atLevel == instance.Level)
+				!this.classLevel && this.atLevel == instance.Owner.Status.Level)
 			{
 				instance.Owner.Research.RemoveTree(this.researchTree.StoredAsset.Settings, instance,
 					this.showNotification, this.showConsole);
