@@ -3389,14 +3389,12 @@ namespace VeldaRia.ORKFramework
 						if(level.hitChance.useHitChance)
 						{
 							preview.useHitChance = true;
-							// Hit chance takes precedence, and critical chance is only filled in
-							// when no hit chance is used.
 							preview.hitChance = level.hitChance.GetChance(selectedPreview.User,
 								level.hitChance.NeedsCall
 								? new DataCall(selectedPreview.User, combatant) : null);
 						}
 						//get critical
-						else if(level.criticalChance.hasCritical)
+						if(level.criticalChance.hasCritical)
 						{
 							preview.hasCritical = true;
 							preview.criticalChance
