@@ -242,7 +242,7 @@ namespace VeldaRia.ORKFramework
 					{
 						// This ignores limit and barrier, shows no text or console entry, and
 						// passes no source.
-						statusValue.AddValueAccess(this.changeDone, false, false, false, true, true, false, false, null);
+						statusValue.AddValueAccess(-this.changeDone, false, false, false, true, true, false, false, null);
 					}
 					else if(SimpleOperator.Set == this.setting.simpleOperator)
 					{
@@ -265,8 +265,8 @@ namespace VeldaRia.ORKFramework
 					if(SimpleOperator.Add == this.setting.simpleOperator ||
 					   SimpleOperator.Sub == this.setting.simpleOperator)
 					{
-						preview.statusChanges.statusValueMin[statusValue.ID] += this.changeDone;
-						preview.statusChanges.statusValueMax[statusValue.ID] += this.changeDone;
+						preview.statusChanges.statusValueMin[statusValue.ID] -= this.changeDone;
+						preview.statusChanges.statusValueMax[statusValue.ID] -= this.changeDone;
 					}
 					else if(SimpleOperator.Set == this.setting.simpleOperator)
 					{
