@@ -203,6 +203,7 @@ namespace VeldaRia.ORKFramework
 			this.content = content;
 			this.parent = parent;
 			this.combatant = combatant;
+			this.current = -1;
 			this.box = this.uiBox.Create();
 			if (this.box != null)
 			{
