@@ -367,6 +367,7 @@ namespace VeldaRia.ORKFramework
 
 			this.parent = parent;
 			this.combatant = combatant;
+			this.current = -1;
 
 			// The UI box is created anew on every Show; the content, callback and combatant are
 			// stored before this, so they are already set if the box fails to be created.
