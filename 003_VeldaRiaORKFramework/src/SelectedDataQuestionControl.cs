@@ -197,6 +197,7 @@ namespace VeldaRia.ORKFramework
         {
             this.call = call;
             this.parent = parent;
+            this.current = -1;
             this.boxInstance = this.box.Create();
             if (this.boxInstance != null)
             {
