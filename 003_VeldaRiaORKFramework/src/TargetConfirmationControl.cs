@@ -251,6 +251,7 @@ namespace VeldaRia.ORKFramework
 			// if the box closes during setup.
 			this.action = action;
 			this.callback = callback;
+			this.current = -1;
 
 			// If no box can be created, the callback is answered with false at the end of this
 			// method, so the action is treated as not confirmed.
