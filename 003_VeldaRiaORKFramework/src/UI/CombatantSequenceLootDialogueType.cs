@@ -182,9 +182,6 @@ namespace VeldaRia.ORKFramework.UI
 								break;
 							}
 						}
-						// Entries left over after a Defined break are dropped here, not kept for a
-						// later call.
-						this.contentList.Clear();
 					}
 					else
 					{
