@@ -148,9 +148,10 @@ namespace VeldaRia.ORKFramework.UI
 			// isValid is false.
 			Quest quest = inputContent.SchematicContext as Quest;
 			// Setting isValid to false inverts the check; a quest of a different type passes, for
-			// example IsType false == isValid false gives true. A quest type must be selected,
-			// because StoredAsset.Settings is dereferenced here without a check.
+			// example IsType false == isValid false gives true. With no quest type selected, the
+			// input is hidden.
 			return quest != null &&
+					this.questType.StoredAsset != null &&
 					quest.Setting.IsType(this.questType.StoredAsset.Settings, this.useSubTypes) == this.isValid;
 		}
 	}
