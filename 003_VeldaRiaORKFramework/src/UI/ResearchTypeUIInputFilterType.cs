@@ -145,14 +145,14 @@ namespace VeldaRia.ORKFramework.UI
 			if (inputContent.SchematicContext is ResearchTree)
 			{
 				// This uses the same inversion rule: with isValid false, a tree that is not of the
-				// type is displayed. The selected type's asset must be set.
-				return ((ResearchTree)inputContent.SchematicContext).Setting.IsType(this.researchType.StoredAsset.Settings, this.useSubTypes) == this.isValid;
+				// type is displayed. With no type selected, the input is hidden.
+				return this.researchType.StoredAsset != null && ((ResearchTree)inputContent.SchematicContext).Setting.IsType(this.researchType.StoredAsset.Settings, this.useSubTypes) == this.isValid;
 			}
 			else if (inputContent.SchematicContext is ResearchItem)
 			{
 				// A research item is checked through its owning tree's type, so every item in a
 				// tree passes or fails together.
-				return ((ResearchItem)inputContent.SchematicContext).ResearchTree.Setting.IsType(this.researchType.StoredAsset.Settings, this.useSubTypes) == this.isValid;
+				return this.researchType.StoredAsset != null && ((ResearchItem)inputContent.SchematicContext).ResearchTree.Setting.IsType(this.researchType.StoredAsset.Settings, this.useSubTypes) == this.isValid;
 			}
 			else return false;
 		}
