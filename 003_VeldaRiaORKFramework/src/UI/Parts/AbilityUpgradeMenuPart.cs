@@ -810,14 +810,14 @@ namespace VeldaRia.ORKFramework.UI.Parts
 		}
 		public virtual bool IsOkButtonActive(IUIBox origin)
 		{
-			// Ok is only active for the details box in Use mode when the selected ability can be
-			// upgraded. It is inactive in every other box.
-			return this.box3 == origin 
-				&& MenuDetailsBoxMode.Use == this.upgradeBoxMode 
+			// In the details box, Ok is only active in Use mode when the selected ability can be
+			// upgraded. All other boxes always have it active.
+			return this.box3 != origin 
+				|| (MenuDetailsBoxMode.Use == this.upgradeBoxMode 
 				&& this.current2 >= 0 
 				&& this.current2 < this.abilities.Count 
 				&& this.abilities[this.current2] != null 
-				&& this.abilities[this.current2].CanUpgradeLevel(this.screen.Combatant);
+				&& this.abilities[this.current2].CanUpgradeLevel(this.screen.Combatant));
 		}
 		public virtual void Accepted(IUIBox origin)
 		{
