@@ -220,8 +220,8 @@ namespace VeldaRia.ORKFramework.UI
 							}
 							boxes.Add(box);
 							this.contentList.RemoveAt(i2--);
-							// Unlike the combatant and level up types, items left after a Defined
-							// break stay queued and show on the next call.
+							// Items left after a Defined break stay queued and show on the next
+							// call.
 							if (SequenceLootDialogueDisplayType.Defined ==
 								this.settings.display.type && i >= this.settings.display.displayCount)
 							{
