@@ -82,7 +82,7 @@ namespace VeldaRia.ORKFramework.UI
                 priceText.Replace("<pricevalue>", price.ToString());
             }
 
-            return priceText.Text;
+            return priceText != null ? priceText.Text : "";
         }
     }
 }
