@@ -182,7 +182,10 @@ namespace VeldaRia.ORKFramework.UI
 			// The flag is reset so a later close of a reused control executes by default.
 			this.cancelFlag = false;
 			
-			this.box = null;
+			if (this.box == origin)
+			{
+				this.box = null;
+			}
 		}
 		/// <summary>
 		/// Focuses the gained.
@@ -418,8 +421,8 @@ namespace VeldaRia.ORKFramework.UI
 					this.input = this.settings.quantityContent.GetContent<UIIntInputContent>();
 					// The allowed range is 1 to maxQuantity; horizontal steps are 0, meaning off,
 					// unless enabled.
-					this.input.InitValue(this.data.quantity, 1, this.data.maxQuantity, this.settings.useHorizontalChange ? (int)this.settings.horizontalChange.GetValue(this.data.combatant.Call) : 0);
-					this.input.ChangeVertical = this.settings.useVerticalChange ? (int)this.settings.verticalChange.GetValue(this.data.combatant.Call) : 0;
+					this.input.InitValue(this.data.quantity, 1, this.data.maxQuantity, this.settings.useHorizontalChange ? (int)this.settings.horizontalChange.GetValue(this.data.combatant != null ? this.data.combatant.Call : null) : 0);
+					this.input.ChangeVertical = this.settings.useVerticalChange ? (int)this.settings.verticalChange.GetValue(this.data.combatant != null ? this.data.combatant.Call : null) : 0;
 					this.input.LoopHorizontal = this.settings.loopHorizontal;
 					this.input.LoopVertical = this.settings.loopVertical;
 					this.settings.customInput.Use(this.input);
