@@ -90,8 +90,8 @@ namespace VeldaRia.ORKFramework.UI
 				text.Replace("<quantity>", shortcut.FormatQuantity(q));
 			}
 
-			// If text is null here, reading Text throws rather than returning an empty string.
-			return text.Text;
+			// If text is null here, an empty string is returned.
+			return text != null ? text.Text : "";
 		}
 	}
 
