@@ -99,9 +99,10 @@ namespace VeldaRia.ORKFramework.UI
 			ResearchItem researchItem = call.User as ResearchItem;
 			if(researchItem != null)
 			{
-				// Only progress and count codes change with the item, so other texts do not
-				// subscribe.
-				if(this.text.Current.text.Contains("<progress") || this.text.Current.text.Contains("<researchcount"))
+				// Only progress and count codes and the state-dependent visibility change with the item,
+				// so other texts do not subscribe.
+				if(this.text.Current.text.Contains("<progress") || this.text.Current.text.Contains("<researchcount") ||
+					!this.showUnresearched || !this.showInResearch || !this.showResearched || !this.showComplete)
 				{
 					researchItem.Changed += notify;
 				}
@@ -124,7 +125,8 @@ namespace VeldaRia.ORKFramework.UI
 			{
 				// Uses the same condition as Register so that the subscription is removed exactly
 				// when it was added.
-				if(this.text.Current.text.Contains("<progress") || this.text.Current.text.Contains("<researchcount"))
+				if(this.text.Current.text.Contains("<progress") || this.text.Current.text.Contains("<researchcount") ||
+					!this.showUnresearched || !this.showInResearch || !this.showResearched || !this.showComplete)
 				{
 					researchItem.Changed -= notify;
 				}
