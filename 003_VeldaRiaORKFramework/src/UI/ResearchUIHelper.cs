@@ -102,8 +102,8 @@ namespace VeldaRia.ORKFramework.UI
 					int tier = 1;
 					int parentTier = 0;
 
-					// An item already visited still counts as one step, but its parents are not
-					// walked again; this ends cycles.
+					// An item already on the current chain still counts as one step, but its parents
+					// are not walked again; this ends cycles.
 					if (!contains.Contains(this.item))
 					{
 						contains.Add(this.item);
@@ -116,6 +116,8 @@ namespace VeldaRia.ORKFramework.UI
 								parentTier = pTier;
 							}
 						}
+
+						contains.Remove(this.item);
 					}
 
 					return tier + parentTier;
