@@ -2630,8 +2630,8 @@ namespace VeldaRia.ORKFramework.UI
 				}
 				if(this.buyCombatantInfoBox != null)
 				{
-					// Uses userInfoPage, not buyCombatantInfoPage.
-					this.layout.buyCombatantInfo.SetContent(this.buyCombatantInfoBox, ((CombatantShortcut)this.items[this.currentItem].Shortcut).Combatant, this.userInfoPage);
+					// Uses buyCombatantInfoPage, not userInfoPage.
+					this.layout.buyCombatantInfo.SetContent(this.buyCombatantInfoBox, ((CombatantShortcut)this.items[this.currentItem].Shortcut).Combatant, this.buyCombatantInfoPage);
 					this.buyCombatantInfoBox.Open();
 				}
 			}
