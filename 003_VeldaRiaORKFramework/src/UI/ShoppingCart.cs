@@ -140,10 +140,10 @@ namespace VeldaRia.ORKFramework.UI
 			if (this.useTitle)
 			{
 				UIContent uicontent = this.title.GetContent();
-				// Shop placeholders use the 'shop' prefix here, e.g. '<shopname>'.
-				uicontent.ReplaceContent(shop, "<shopname>", "<shopshortname>",
-					"<shopdescription>", "<shopicon>",
-					"<shopcustomcontent=", "");
+				// Shop placeholders use no prefix here, e.g. '<name>'.
+				uicontent.ReplaceContent(shop, "<name>", "<shortname>",
+					"<description>", "<icon>",
+					"<customcontent=", "");
 				return uicontent;
 			}
 			return null;
@@ -158,9 +158,9 @@ namespace VeldaRia.ORKFramework.UI
 			// gets the cart's combined data.
 			DragShortcutWrapper dragShortcut = cart.GetDrag(shop.User);
 			UIContent uicontent = this.messageHUD.GetContent(dragShortcut, dragShortcut);
-			uicontent.ReplaceContent(shop.Setting, "<shopname>", "<shopshortname>",
-				"<shopdescription>", "<shopicon>",
-				"<shopcustomcontent=", "");
+			uicontent.ReplaceContent(shop.Setting, "<name>", "<shortname>",
+				"<description>", "<icon>",
+				"<customcontent=", "");
 			// Fills '<quantity>' with the cart's total quantity; the shop placeholders are filled
 			// first.
 			uicontent.Replace("<quantity>", cart.QuantityFormatted);
