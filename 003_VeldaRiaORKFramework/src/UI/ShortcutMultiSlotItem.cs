@@ -258,8 +258,7 @@ namespace VeldaRia.ORKFramework.UI
 				UIButtonInputContent choice = null;
 				if (parent.IsAllType(parent.Types[i]) == true)
 				{
-					if (slotItem.UseNewTypeContentLayout(useNewLayout) == true && parent.Screen.Combatant.Inventory.AIRulesets.AITypes
-						.HasNewTypes(true, parent.Types) == true)
+					if (slotItem.UseNewTypeContentLayout(useNewLayout) == true && this.contentSettings.HasNewTypes(parent, parent.Types) == true)
 					{
 						choice = slotItem.GetNewTypeContentLayout(newLayout).GetContent(this.contentSettings.allTypeButton.GetContent());
 					}
@@ -271,7 +270,10 @@ namespace VeldaRia.ORKFramework.UI
 					{
 						// The "All" entry is only inactive when there is nothing at all, and stays
 						// active when activeEmptyTypes is set.
-						choice.IsActive = (parent.Screen.Combatant.Inventory.AIRulesets.IsEmpty == false);
+						List<IShortcut> allContent = new List<IShortcut>();
+						this.contentSettings.GetContent(parent, true, parent.Types, parent.Types[i], allContent);
+						ShortcutHelper.RemoveHidden(allContent);
+						choice.IsActive = allContent.Count > 0;
 					}
 				}
 				else if (parent.Types[i] is ItemType)
