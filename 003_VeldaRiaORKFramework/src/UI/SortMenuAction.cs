@@ -66,8 +66,8 @@ namespace VeldaRia.ORKFramework.UI
 			if (this.CanUse(shortcut, parent))
 			{
 				((ISortableMenu)parent).SortContent(this.contentSorter);
+				return true;
 			}
-			// Always false, whether or not any sorting took place.
 			return false;
 		}
 
