@@ -89,9 +89,8 @@ namespace VeldaRia.ORKFramework.UI
 		
 		protected override float GetValue()
 		{
-			// Reads RealVolume rather than Volume, so the shown value may differ from what
-			// SetValue writes to Volume.
-			return (this.useSoundChannel ? Maki.Audio.GetSoundChannel(this.soundChannel).RealVolume : Maki.Audio.RealSoundVolume);
+			// Reads the same raw volume that SetValue writes, so the shown value matches the stored one.
+			return (this.useSoundChannel ? Maki.Audio.GetSoundChannel(this.soundChannel).Volume : Maki.Audio.SoundVolume);
 		}
 		
 		protected override void SetValue()
