@@ -79,9 +79,9 @@ namespace VeldaRia.ORKFramework.UI
 					shortcut.Quantity - 1,
 					shortcut.Quantity,
 					currency, parent.Screen.Combatant.Inventory.GetCurrency(currency), QuantitySelectionMode.Give);
-				// With the preset quantity of Quantity - 1, at most one item is left in the
+				// With the maximum quantity of Quantity - 1, at least one item is left in the
 				// original stack, so neither stack ends up empty. For example, a stack of 5 starts
-				// at 4 moved and at most 5.
+				// at 1 moved and at most 4.
 				if (this.quantity != null)
 				{
 					this.quantity.Call(quantityData);
