@@ -68,7 +68,7 @@ namespace VeldaRia.ORKFramework.UI
 
 		[EditorCondition("ownStatusChangeDisplay", true)]
 		[EditorEndCondition()]
-		public StatusChangeDisplaySettings statusChangeDisplay;
+		public StatusChangeDisplaySettings statusChangeDisplay = new StatusChangeDisplaySettings();
 
 		[EditorHelp("Own Status Change Display", "Override the default 'Status Change Display' texts defined in 'UI > Text Display Settings'.")]
 		public bool ownStatusChangeDisplay = false;
@@ -87,8 +87,8 @@ namespace VeldaRia.ORKFramework.UI
 			{
 				// by default enabled for existing settings
 				this.ownStatusChangeDisplay = true;
-				// A fresh instance is needed because the field has no initializer and would
-				// otherwise stay null when read from old data.
+				// A fresh instance takes the display's texts, which old data keeps in the same data
+				// object.
 				this.statusChangeDisplay = new StatusChangeDisplaySettings();
 				this.statusChangeDisplay.SetData(data);
 			}
