@@ -143,7 +143,7 @@ namespace VeldaRia.ORKFramework.UI
 			if(this.CanUse(shortcut, parent) == true)
 			{
 				// unequipping.
-				if(this.CanUnequip(shortcut, parent) == true)
+				if(this.allowUnequipping == true && this.CanUnequip(shortcut, parent) == true)
 				{
 					if(shortcut is EquipShortcut)
 					{
