@@ -21,7 +21,7 @@ namespace VeldaRia.ORKFramework
 		/// </summary>
 		public override BaseInputIDKeySetting FindInput()
 		{
-			if (Input.anyKeyDown)
+			if (Input.anyKeyDown || this.HasJoypadAxis())
 			{
 				for (int i = 0; i < this.input.Length; i++)
 				{
@@ -47,6 +47,18 @@ namespace VeldaRia.ORKFramework
 				}
 			}
 			return null;
+		}
+
+		private bool HasJoypadAxis()
+		{
+			for (int i = 0; i < this.input.Length; i++)
+			{
+				if (this.input[i].isJoypadAxis)
+				{
+					return true;
+				}
+			}
+			return false;
 		}
 	}
 }
