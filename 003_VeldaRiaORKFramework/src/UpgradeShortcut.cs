@@ -400,7 +400,8 @@ namespace VeldaRia.ORKFramework
 				for (int i = 0; i < info.statusValue.Length; i++)
 				{
 					info.statusValue[i].compareValue = bonus.statusValue[i].value;
-					info.statusValue[i].comparePercentAdd = bonus.statusValue[i].comparePercentAdd;
+					info.statusValue[i].comparePercentAdd = bonus.statusValue[i].percentAdd;
+					info.statusValue[i].comparePercentMultiply = bonus.statusValue[i].percentMultiply;
 				}
 			}
 		}
