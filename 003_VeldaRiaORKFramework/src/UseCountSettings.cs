@@ -58,9 +58,9 @@ namespace VeldaRia.ORKFramework
         {
             if (this.use)
             {
-                // Ignore never resets; any other type resets only when its own toggle is on.
-                if (UseCountResetType.Ignore != resetType
-                    && ((this.resetOnBattleStart && UseCountResetType.BattleStart == resetType)
+                // All always resets, Ignore never; any other type resets only when its own toggle is on.
+                if (UseCountResetType.All == resetType
+                    || ((this.resetOnBattleStart && UseCountResetType.BattleStart == resetType)
                         || (this.resetOnBattleEnd && UseCountResetType.BattleEnd == resetType)
                         || (this.resetOnTurnStart && UseCountResetType.TurnStart == resetType)
                         || (this.resetOnTurnEnd && UseCountResetType.TurnEnd == resetType)))
