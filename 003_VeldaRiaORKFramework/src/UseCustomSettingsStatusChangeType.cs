@@ -32,10 +32,9 @@ namespace VeldaRia.ORKFramework
 		/// <param name="damageType">Damage type.</param>
 		public override void Use(StatusChange parentChange, Combatant user, Combatant target, UnityEngine.GameObject flyingTextTargetObject, float damageFactor, float damageMultiplier, object changeSource, ActionResults results, bool isCritical, DamageType damageType, VariableHandler localVariables, SelectedDataHandler selectedData)
 		{
-			// The source must implement ICustomSettings even when the settings come from the user
-			// or target. If the source is anything else, nothing happens and the conditions are
-			// not checked.
-			if (changeSource is ICustomSettings && CheckConditions(user, target, localVariables, selectedData))
+			// The conditions are checked first; the settings then come from the source, user or
+			// target, as selected.
+			if (CheckConditions(user, target, localVariables, selectedData))
 			{
 				ICustomSettings settings = null;
 				// Exactly one of the source, user or target is chosen. If the chosen object does
