@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using Elsewhere.Host;
 using Elsewhere.UI;
@@ -141,6 +142,55 @@ namespace Elsewhere.Tests
 			StandingPortraitSlot slot = box.GetComponentInChildren<StandingPortraitSlot>();
 			Assert.Same(portrait, slot.CurrentPortrait);
 			Assert.Same(portrait.portrait.sprite, slot.sprite.sprite);
+		}
+
+		/// <summary>
+		/// The quantity data of 3 Potions, up to 3 chosen, the choice going to the callback only.
+		/// </summary>
+		private static QuantityData PotionQuantity(Combatant combatant, QuantityCallback callback)
+		{
+			return new QuantityData(combatant, false, callback, new ItemShortcut(ORK.Items.Get(0), 3), 3, 3,
+				ORK.Currencies.Get(0), 0, QuantitySelectionMode.Remove);
+		}
+
+		[Fact]
+		public void AQuantitySelectionReopenedByItsCallbackIsAcceptedInItsNewBox()
+		{
+			MakinomProjectAsset project = ProjectData.Create();
+			ProjectData.Add<CurrencyAsset, Currency>(project, new Currency("Gold"));
+			Core.Start(project);
+			InventoryQuestRun.Run();
+			Combatant player = ORK.Game.ActiveGroup.Leader;
+			List<int> chosen = new List<int>();
+			QuantitySelectionControl control = null;
+			QuantityCallback callback = null;
+			callback = delegate(IShortcut shortcut, int quantity, QuantitySelectionMode mode)
+			{
+				chosen.Add(quantity);
+				if(chosen.Count == 1)
+				{
+					control.Show(UITests.PotionQuantity(player, callback));
+				}
+			};
+			control = new QuantitySelection("Quantity").Show(UITests.PotionQuantity(player, callback));
+
+			((UIBoxComponent)Maki.UI.Focus).InputAccepted(0);
+			((UIBoxComponent)Maki.UI.Focus).InputAccepted(0);
+			Assert.Equal(new int[] { 1, 1 }, chosen);
+		}
+
+		[Fact]
+		public void AQuantitySelectionWithoutACombatantOpensAndIsAccepted()
+		{
+			MakinomProjectAsset project = ProjectData.Create();
+			ProjectData.Add<CurrencyAsset, Currency>(project, new Currency("Gold"));
+			Core.Start(project);
+			List<int> chosen = new List<int>();
+
+			new QuantitySelection("Quantity").Show(UITests.PotionQuantity(null,
+				delegate(IShortcut shortcut, int quantity, QuantitySelectionMode mode) { chosen.Add(quantity); }));
+			((UIBoxComponent)Maki.UI.Focus).InputAccepted(0);
+			Assert.Equal(new int[] { 1 }, chosen);
 		}
 	}
 }
