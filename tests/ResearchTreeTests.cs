@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 using Elsewhere.Host;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -80,6 +82,59 @@ namespace Elsewhere.Tests
 			Assert.True(tree.GetItem(1).IsComplete);
 			((UIResearchItemButtonInput)box.InputComponents[0]).OnPointerClick(new PointerEventData(null) { clickCount = 1 });
 			Assert.True(tree.GetItem(0).IsComplete);
+		}
+
+		[Fact]
+		public void AResearchItemsTierIsItsLongestChainOfPrerequisitesWhenTwoChainsShareAnAncestor()
+		{
+			Core.Start(ProjectData.Create());
+			// 0 <- 1 <- 2 and 1 <- 3 <- 4; item 5 needs 2 (the shorter chain) and 4
+			ResearchTreeSetting setting = new ResearchTreeSetting("Magic");
+			int[][] needs = { new int[0], new[] { 0 }, new[] { 1 }, new[] { 1 }, new[] { 3 }, new[] { 2, 4 } };
+			setting.item = new ResearchItemSetting[needs.Length];
+			for (int i = 0; i < needs.Length; i++)
+			{
+				setting.item[i] = new ResearchItemSetting();
+				setting.item[i].requirement = new ResearchItemRequirement[needs[i].Length];
+				for (int j = 0; j < needs[i].Length; j++)
+				{
+					setting.item[i].requirement[j] = new ResearchItemRequirement();
+					setting.item[i].requirement[j].index = needs[i][j];
+				}
+			}
+
+			List<ResearchUIHelper.Info> tiers = ResearchUIHelper.CreateTiers(setting);
+			Assert.Equal(new[] { 0, 1, 2, 2, 3, 4 }, tiers.Select(info => info.tier));
+		}
+
+		[Fact]
+		public void AResearchItemHUDTextHidesWhenTheItemMovesIntoAStateNotShown()
+		{
+			Core.Start(ProjectData.Create());
+			ResearchTreeSetting setting = new ResearchTreeSetting("Magic");
+			setting.item = new ResearchItemSetting[] { new ResearchItemSetting() };
+			ProjectData.Add<ResearchTreeAsset, ResearchTreeSetting>(Maki.Data.ProjectAsset, setting);
+			Combatant player = ORK.Access.Combatant.CreateInstance(ORK.Combatants.Get(0), ORK.Game.ActiveGroup, false, false);
+			ORK.Game.ActiveGroup.Join(player, false, false);
+			Assert.True(player.Research.AddTree(setting, false, false, false));
+			ResearchItem item = player.Research.GetFirstTree(setting).GetItem(0);
+			GameObject hud = new GameObject("Research Item HUD");
+			HUDContentProviderComponent provider = hud.AddComponent<HUDContentProviderComponent>();
+			ORK_HUDStatusTextContentComponent text = hud.AddComponent<ORK_HUDStatusTextContentComponent>();
+			text.settings.settings = new ResearchItemHUDStatusTextType()
+			{
+				showComplete = false,
+				text = new LanguageData<TextContent>("Fire")
+			};
+			EngineHost.Frame(0.1f);
+			provider.User = item;
+			Assert.Equal("Fire", text.text);
+
+			// researched at once, so complete: a state the text is not shown in
+			Assert.True(item.StartResearch(false, false));
+			Assert.True(item.IsComplete);
+			Assert.Equal("", text.text);
+			Object.Destroy(hud);
 		}
 	}
 }
