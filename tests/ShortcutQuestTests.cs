@@ -2,6 +2,8 @@ using System.Collections.Generic;
 using Elsewhere.Host;
 using UnityEngine;
 using VeldaRia.Makinom;
+using VeldaRia.Makinom.Components;
+using VeldaRia.Makinom.UI;
 using VeldaRia.ORKFramework;
 using VeldaRia.ORKFramework.UI;
 using Xunit;
@@ -142,6 +144,52 @@ namespace Elsewhere.Tests
 			entry.UseBuyPrice(null, hero, 2);
 
 			Assert.Equal(30, hp.GetValue());
+		}
+
+		[Fact]
+		public void TheShoppingCartsTitleShowsTheShopsName()
+		{
+			Core.Start(ProjectData.Create());
+			ShoppingCart cart = new ShoppingCart();
+			cart.useTitle = true;
+			cart.title = new Content("<name> cart");
+
+			Assert.Equal("Armory cart", cart.GetTitle(new ShopSetting("Armory")).mainContent.text);
+		}
+
+		[Fact]
+		public void ThePageKeyTurnsTheBuyCombatantInfoToItsNextPage()
+		{
+			MakinomProjectAsset project = ProjectData.Create();
+			ProjectData.Add<CurrencyAsset, Currency>(project, new Currency("Gold"));
+			InputKeyAsset next = ProjectData.Add<InputKeyAsset, InputKey>(project, new InputKey());
+			next.Settings.binding = new KeyCodeInputIDKeySetting { positiveKey = KeyCode.PageDown };
+			Core.Start(project);
+			InventoryQuestRun.Run();
+			// a shop selling the project's hero, its buy combatant info of two pages
+			ShopLayout layout = new ShopLayout();
+			layout.typePart = new ShopTypePart();
+			layout.showBuyCombatantInfo = true;
+			layout.buyCombatantInfo = new ShopBuyCombatantInfo();
+			layout.buyCombatantInfo.page = new CombatantPage[] { new CombatantPage(), new CombatantPage() };
+			layout.buyCombatantInfo.page[0].message = new ContentWithHUD("Page 1");
+			layout.buyCombatantInfo.page[1].message = new ContentWithHUD("Page 2");
+			layout.buyCombatantInfo.pageKeys.usePageKeys = true;
+			layout.buyCombatantInfo.pageKeys.nextPageKey.inputKey.SetAsset(next);
+			ShopSetting shop = new ShopSetting("Inn");
+			// the player control left free, as the block would outlast the test
+			shop.blockControl = false;
+			shop.layout.SetAsset(ProjectData.Add<ShopLayoutAsset, ShopLayout>(project, layout));
+			shop.combatant = new ShopCombatant[] { new ShopCombatant() };
+			shop.combatant[0].combatant.combatant.SetAsset(project.GetAssets<CombatantAsset>()[0]);
+			ORK.Access.Inventory.OpenShop(null, null, shop, "", null, null);
+			EngineHost.Frame(Program.FrameTime);
+
+			EngineHost.PressKey(KeyCode.PageDown);
+			EngineHost.Frame(Program.FrameTime);
+			EngineHost.ReleaseKey(KeyCode.PageDown);
+
+			Assert.Contains(Object.FindObjectsOfType<UIBoxComponent>(), box => box.Content != null && box.Content.mainContent.text == "Page 2");
 		}
 	}
 }
