@@ -7,6 +7,7 @@ using VeldaRia.Makinom;
 using VeldaRia.Makinom.Components;
 using VeldaRia.Makinom.UI;
 using VeldaRia.ORKFramework;
+using VeldaRia.ORKFramework.AI;
 using VeldaRia.ORKFramework.UI;
 using VeldaRia.ORKFramework.UI.Parts;
 using Xunit;
@@ -196,6 +197,55 @@ namespace Elsewhere.Tests
 			// the accept key uses the Ether left
 			UIBoxTests.Press(KeyCode.Return);
 			Assert.Equal(0, player.Inventory.GetCount(new ItemShortcut(ether, 1)));
+		}
+
+		[Fact]
+		public void TheUseActionWithoutUnequippingLeavesAnEquippedAIRulesetEquipped()
+		{
+			MakinomProjectAsset project = ProjectData.Create();
+			AIRulesetAsset careful = ProjectData.Add<AIRulesetAsset, AIRuleset>(project, new AIRuleset("Careful"));
+			Core.Start(project);
+			InventoryQuestRun.Run();
+			Combatant player = ORK.Game.ActiveGroup.Leader;
+			player.AI.AddAIRulesetSlots(new AIRulesetSlotSetting[] { new AIRulesetSlotSetting() });
+			player.AI.EquipAIRulesetAccess(careful.Settings, 0, false, false, false);
+			MultiContentMenuPart part = new MultiContentMenuPart();
+			part.targetRange = MenuTargetRange.User;
+			MenuScreen screen = new MenuScreen("AI");
+			screen.part = new BaseMenuPart[] { part };
+			screen.Show();
+
+			// the 'Use' action (its button showing 'Equip') on the equipped ruleset
+			new UseMenuAction().Use(player.AI.AIRulesetSlot[0].AIRuleset, part, null, false);
+			Assert.True(player.AI.IsAIRulesetEquipped(careful.Settings));
+		}
+
+		[Fact]
+		public void AShortcutSlotsAllTypeIsActiveForAPlayerWithItemsAndNoAIRulesets()
+		{
+			MakinomProjectAsset project = ProjectData.Create();
+			project.GetAssets<ItemAsset>()[0].Settings.itemType.SetAsset(
+				ProjectData.Add<ItemTypeAsset, ItemType>(project, new ItemType("Medicine")));
+			Core.Start(project);
+			InventoryQuestRun.Run();
+			// a shortcut slot's types: empty ones shown inactive, an 'All' type first
+			ShortcutMultiSlotItem shortcutSlot = new ShortcutMultiSlotItem();
+			shortcutSlot.contentSettings.showEmptyTypes = true;
+			shortcutSlot.contentSettings.addAllTypeChoice = true;
+			shortcutSlot.contentSettings.allTypeButton = new ContentInputCustom("All");
+			MultiSlotMenuPart part = new MultiSlotMenuPart();
+			part.slotItem = new MultiSlotMenuItem[] { new MultiSlotMenuItem() };
+			part.slotItem[0].type = typeof(ShortcutMultiSlotItem).ToString();
+			part.slotItem[0].settings = shortcutSlot;
+			MenuScreen screen = new MenuScreen("Shortcuts");
+			screen.part = new BaseMenuPart[] { part };
+			screen.Show();
+
+			// the slot accepted, its type box shows 'All' first
+			((UIBoxComponent)Maki.UI.Focus).InputAccepted(0);
+			UIBoxComponent types = (UIBoxComponent)Maki.UI.Focus;
+			Assert.Equal("All", types.Inputs[0].ToString());
+			Assert.True(types.Inputs[0].IsActive);
 		}
 
 		[Fact]
