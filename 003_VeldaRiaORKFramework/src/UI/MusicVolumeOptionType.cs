@@ -90,9 +90,8 @@ namespace VeldaRia.ORKFramework.UI
 		
 		protected override float GetValue()
 		{
-			// Reads RealVolume rather than Volume, so the shown value may differ from what
-			// SetValue writes to Volume.
-			return (this.useMusicChannel ? Maki.Audio.GetMusicChannel(this.musicChannel).RealVolume : Maki.Audio.RealMusicVolume);
+			// Reads the same raw volume that SetValue writes, so the shown value matches the stored one.
+			return (this.useMusicChannel ? Maki.Audio.GetMusicChannel(this.musicChannel).Volume : Maki.Audio.MusicVolume);
 		}
 		
 		protected override void SetValue()
