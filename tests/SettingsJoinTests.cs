@@ -12,7 +12,7 @@ namespace Elsewhere.Tests
 	/// <summary>
 	/// The first commit's settings classes as the core's jobs use them: the shortcut slots' contents
 	/// in a HUD text, a loot drop's replacement loot after a victory, the project's save game settings
-	/// keeping the options in the player prefs.
+	/// keeping the options in the player prefs, volume options, input rebinding, target information.
 	/// </summary>
 	public class SettingsJoinTests
 	{
@@ -105,6 +105,78 @@ namespace Elsewhere.Tests
 
 			Assert.False(ORK.Game.RememberSelections);
 			Assert.Equal(40, ORK.Game.RandomBattleChance);
+		}
+
+		[Fact]
+		public void VolumeOptionsOpenedAndAcceptedUnderAGlobalVolumeBelowOneKeepTheirVolumes()
+		{
+			MakinomProjectAsset project = ProjectData.Create();
+			SoundVolumeOptionType sound = new SoundVolumeOptionType();
+			sound.useSoundChannel = true;
+			Option soundOption = new Option();
+			soundOption.settings = sound;
+			OptionCategorySetting category = new OptionCategorySetting();
+			// the sound channel 0 and the music volume (an option's default type)
+			category.inputOption = new Option[] { soundOption, new Option() };
+			ProjectData.Add<OptionCategoryAsset, OptionCategorySetting>(project, category);
+			Core.Start(project);
+			Maki.Audio.GlobalVolume = 0.5f;
+			Maki.Audio.GetSoundChannel(0).Volume = 0.8f;
+			Maki.Audio.MusicVolume = 0.6f;
+
+			try
+			{
+				// the options menu opened and accepted unchanged
+				ORK.Options.SetInitialValues(ORK.Options.optionsMenu);
+				ORK.Options.AcceptChanges(ORK.Options.optionsMenu);
+
+				Assert.Equal(0.8f, Maki.Audio.GetSoundChannel(0).Volume);
+				Assert.Equal(0.6f, Maki.Audio.MusicVolume);
+			}
+			finally
+			{
+				Maki.Audio.GlobalVolume = 1;
+				Maki.Audio.GetSoundChannel(0).Volume = 1;
+				Maki.Audio.MusicVolume = 1;
+			}
+		}
+
+		[Fact]
+		public void RebindingFindsAJoypadAxisMovedWithoutAnyKeyPressed()
+		{
+			Core.Start(ProjectData.Create());
+			UnityInputManagerInputSearchType search = new UnityInputManagerInputSearchType();
+			UnityInputManagerInputIDKeySetting axis = new UnityInputManagerInputIDKeySetting();
+			axis.keyName = "Joystick X";
+			axis.isJoypadAxis = true;
+			search.input = new UnityInputManagerInputIDKeySetting[] { axis };
+			InputSearch inputSearch = new InputSearch();
+			inputSearch.settings = search;
+			ORK.Options.inputRebinding.inputSearch = new InputSearch[] { inputSearch };
+			BaseInputIDKeySetting found = null;
+			ORK.Options.inputRebinding.Start(0, new InputKey("Move"), new NoneInputIDKeySetting(), binding => found = binding);
+
+			EngineHost.SetAxis("Joystick X", 0.5f);
+			ORK.Options.inputRebinding.Tick();
+			Maki.InputKeys.ResetInputAxes(true);
+
+			Assert.Equal("Joystick X", found?.GetInputInfo());
+		}
+
+		[Fact]
+		public void TargetInformationWithItsOwnStatusChangeDisplayShowsTheTargetsText()
+		{
+			Core.Start(ProjectData.Create());
+			InventoryQuestRun.Run();
+			ORK.Game.ActiveGroup.Faction = ORK.Factions.Get(0);
+			Combatant player = ORK.Game.ActiveGroup.Leader;
+			ItemShortcut item = new ItemShortcut(ORK.Items.Get(0), 1);
+			TargetInformationLayout layout = new TargetInformationLayout();
+			layout.ownStatusChangeDisplay = true;
+
+			UIContent text = layout.GetText(player, new StatusChangeInformation(item, player, player), item);
+
+			Assert.StartsWith(player.GetName(), text.mainContent.text);
 		}
 	}
 }
