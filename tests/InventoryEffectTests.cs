@@ -65,6 +65,25 @@ namespace Elsewhere.Tests
 		}
 
 		[Fact]
+		public void AnItemWithTwoUsesIsConsumedAfterItsSecondUse()
+		{
+			Core.Start(ProjectData.Create());
+			Combatant hero = ORK.Access.Combatant.CreateInstance(ORK.Combatants.Get(0), new Group(), false, false);
+			Item potion = ORK.Items.Get(0);
+			potion.targetSelection.type = TargetSelectionType.Custom;
+			potion.targetSelection.custom = new TargetSelectionSettings(TargetType.Ally, TargetRange.Single);
+			potion.useCount.use = true;
+			potion.useCount.maxUses = new FloatValue<GameObjectSelection>(2);
+			hero.Inventory.Add(new ItemShortcut(potion, 1), false, false, false);
+			IShortcut potions = hero.Inventory.Items.Get(potion);
+
+			Assert.True(potions.Use(hero, new List<Combatant> { hero }, false));
+			Assert.Equal(1, hero.Inventory.GetCount(potions));
+			Assert.True(potions.Use(hero, new List<Combatant> { hero }, false));
+			Assert.Equal(0, hero.Inventory.GetCount(potions));
+		}
+
+		[Fact]
 		public void RemovingAnAITypeRemovesEachOfItsBehavioursAndRulesets()
 		{
 			MakinomProjectAsset project = ProjectData.Create();
@@ -133,6 +152,55 @@ namespace Elsewhere.Tests
 			Assert.NotNull(hero.Status.Effects.Get(ORK.StatusEffects.Get(1)));
 			// sorted by priority: Regen (0) before Poison (1)
 			Assert.Same(ORK.StatusEffects.Get(1), hero.Status.Effects.GetEffects()[0].Setting);
+		}
+
+		[Fact]
+		public void AnAbilityUpgradesPreviewComparesWithTheOriginalLevelsPercentBonus()
+		{
+			MakinomProjectAsset project = ProjectData.Create();
+			StatusValueAsset strength = ProjectData.Add<StatusValueAsset, StatusValueSetting>(project, new StatusValueSetting("Strength", 0, 999));
+			Core.Start(project);
+			// level 1: +10 % and * 1.5, level 2: +20 % and * 2
+			Ability might = new Ability("Might");
+			might.level = new AbilityLevel[] { new AbilityLevel(), new AbilityLevel() };
+			for (int i = 0; i < 2; i++)
+			{
+				StatusValuePercentBonusType add = new StatusValuePercentBonusType { bonusPercent = 10 * (i + 1) };
+				StatusValuePercentBonusType multiply = new StatusValuePercentBonusType { bonusPercent = 50 * (i + 1), percentMultiply = true };
+				add.status.SetAsset(strength);
+				multiply.status.SetAsset(strength);
+				might.level[i].passive = new PassiveAbility();
+				might.level[i].passive.bonus.useCustomBonus = true;
+				might.level[i].passive.bonus.custom = new StatusBonusSetting();
+				might.level[i].passive.bonus.custom.bonus = new StatusBonusSelection[] {
+					new StatusBonusSelection { settings = add }, new StatusBonusSelection { settings = multiply } };
+			}
+			UpgradeShortcut<AbilityShortcut> upgrade = new UpgradeShortcut<AbilityShortcut>(new AbilityShortcut(might, 2, AbilityState.Learned),
+				new AbilityShortcut(might, 1, AbilityState.Learned), new List<CostCombined>());
+
+			PreviewStatusValue preview = upgrade.GetStatusBonus().statusValue[strength.Settings.ID];
+
+			Assert.Equal(1.1 * 1.5, preview.GetTotalCompareModifier(), 5);
+		}
+
+		[Fact]
+		public void AUseCustomSettingsChangeUsesTheTargetsSettingsWhateverItsSource()
+		{
+			MakinomProjectAsset project = ProjectData.Create();
+			CustomSettingsEntry cheer = new CustomSettingsEntry { name = "Cheer" };
+			project.GetAssets<CombatantAsset>()[0].Settings.customSettings.entry = new CustomSettingsEntry[] { cheer };
+			Core.Start(project);
+			Combatant hero = ORK.Access.Combatant.CreateInstance(ORK.Combatants.Get(0), new Group(), false, false);
+			UseCustomSettingsStatusChangeType change = new UseCustomSettingsStatusChangeType();
+			change.useSource = CustomSettingsUseSource.Target;
+			change.key = new StringValue<GameObjectSelection>("Cheer");
+
+			// the change comes from a schematic, not from an item or ability
+			change.Use(null, hero, hero, null, 1, 1, null, null, false, null, null, null);
+
+			int count = 0;
+			((ISaveData)hero.GetCustomSettingsInstance("Cheer")).SaveGame().Get("count", ref count);
+			Assert.Equal(1, count);
 		}
 
 		[Fact]
