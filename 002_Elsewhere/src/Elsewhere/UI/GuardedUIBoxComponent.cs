@@ -23,8 +23,6 @@ namespace Elsewhere.UI
 
         protected override void InternalAccept()
         {
-            SubmitLockMinigame();
-
             Control.ResetHoldAccept(false);
             InputKeys.ResetInputAxes(boxSettings.resetUnityInput);
 
@@ -36,6 +34,7 @@ namespace Elsewhere.UI
                 boxSettings.Audio.PlayFail();
                 return;
             }
+            SubmitLockMinigame();
             base.InternalAccept();
         }
 
