@@ -21,9 +21,8 @@ namespace VeldaRia.ORKFramework
 		/// uses the current crafting user.
 		/// </summary>
 		[EditorFoldout("After Schematic Conditions", "Define conditions that must be valid after the schematic in order to use the crafting recipe.", "")]
-		[EditorEndCondition]
 		[EditorAutoInit]
-		[EditorEndFoldout(2)]
+		[EditorEndFoldout]
 		public CombatantGeneralConditionSettings preSchematicConditions;
 
 		/// <summary>
@@ -71,6 +70,8 @@ namespace VeldaRia.ORKFramework
 		[EditorHelp("Per Item", "The schematic will be started per item (ingredient).\n" +
 			"The item is available as (local) selected data using the 'action' key.", "")]
 		[EditorSeparator]
+		[EditorEndFoldout]
+		[EditorEndCondition]
 		public bool preSchematicPerItem = false;
 
 		/// <summary>
