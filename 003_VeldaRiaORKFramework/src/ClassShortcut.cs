@@ -1391,9 +1391,8 @@ namespace VeldaRia.ORKFramework
 					int level = this.currentLevel;
 					if (this.isEquippedOn.Settings.useStatusDevelopmentClassLevelLimit)
 					{
-						// The slot's limit replaces the class level instead of capping it, and
-						// values below 1 are raised to 1.
-						level = (int)this.isEquippedOn.Settings.statusDevelopmentClassLevelLimit.GetValue(this.owner.Call);
+						// The slot's limit caps the class level, and values below 1 are raised to 1.
+						level = Mathf.Min(level, (int)this.isEquippedOn.Settings.statusDevelopmentClassLevelLimit.GetValue(this.owner.Call));
 					}
 					if (level < 1)
 					{
