@@ -389,8 +389,7 @@ namespace VeldaRia.ORKFramework
 		public override void Tick(float time, float battleTime)
 		{
 			this.abilities.CheckAbilityChanges();
-			// Status ticks use unscaled frame time, not the passed game time.
-			this.status.Tick(Time.unscaledDeltaTime);
+			this.status.Tick(time);
 			if (this.console!=null)
 			{
 				this.console.Tick();
