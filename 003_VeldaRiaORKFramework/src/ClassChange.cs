@@ -60,7 +60,7 @@ namespace VeldaRia.ORKFramework
 				// new class.
 				c.Class.Change(this.newClass.StoredAsset.Settings, this.unequipAll,
 					this.forget, this.learn, this.reset, this.rem, this.add,
-					this.resetAttackModifierStart, this.resetDefenceModifierStart);
+					true, true);
 			}
 		}
 
