@@ -457,5 +457,84 @@ namespace Elsewhere.Tests
 			Program.RunFrames(1);
 			Assert.Equal(60, hp.GetValue());
 		}
+
+		[Fact]
+		public void AClassChangeSettingReportsTheAddedClassInTheConsole()
+		{
+			MakinomProjectAsset project = ProjectData.Create();
+			ClassAsset mage = ProjectData.Add<ClassAsset, Class>(project, new Class("Mage"));
+			Core.Start(project);
+			Combatant hero = ORK.Access.Combatant.CreateInstance(ORK.Combatants.Get(0), ORK.Game.ActiveGroup, false, false);
+			// the change's own flags as they come (no modifier reset)
+			ClassChange change = new ClassChange();
+			change.newClass.SetAsset(mage);
+
+			change.Change(hero);
+
+			Assert.Same(mage.Settings, hero.Class.Current.Settings);
+			Assert.Contains("gained the class Mage.", ORK.Game.Console.GetLines(false, 100));
+		}
+
+		[Fact]
+		public void AClassSlotsLevelLimitAboveTheClassLevelUsesTheDevelopmentOfTheClassLevel()
+		{
+			MakinomProjectAsset project = ProjectData.Create();
+			StatusValueAsset strength = ProjectData.Add<StatusValueAsset, StatusValueSetting>(project,
+				new StatusValueSetting("Strength", 0, 999));
+			// the class's development: Strength 10 at class level 1 up to 100 at level 10
+			StatusDevelopment development = new StatusDevelopment("Mage Development");
+			LearnStatusValue curve = new LearnStatusValue(development.maxLevel, 10, 100);
+			curve.type = StatDevType.Curve;
+			curve.status.Source.EditorAsset = strength;
+			development.statusValue = new LearnStatusValue[] { curve };
+			StatusDevelopmentAsset developmentAsset = ScriptableObject.CreateInstance<StatusDevelopmentAsset>();
+			developmentAsset.Settings = development;
+			Class mage = new Class("Mage");
+			mage.statusDevelopment.SetAsset(developmentAsset);
+			ProjectData.Add<ClassAsset, Class>(project, mage);
+			// a slot using the class's status development up to class level 10
+			ClassSlotSetting slotSetting = new ClassSlotSetting("Job");
+			slotSetting.useStatusDevelopmentClassLevelLimit = true;
+			slotSetting.statusDevelopmentClassLevelLimit = new FloatValue<GameObjectSelection>(10);
+			ProjectData.Add<ClassSlotAsset, ClassSlotSetting>(project, slotSetting);
+			Core.Start(project);
+			Combatant hero = ORK.Access.Combatant.CreateInstance(ORK.Combatants.Get(0), ORK.Game.ActiveGroup, false, false);
+			hero.Class.GetSlot(slotSetting).Available = true;
+			// the class reached level 3 and went down to level 2, its status values kept
+			hero.Class.AddClassAccess(mage, 3, false, false);
+			hero.Class.GetClass(mage).LevelDown(false, false);
+			int before = hero.Status.Get(strength.Settings).GetValue();
+
+			Assert.True(hero.Class.Equip(slotSetting, mage));
+			Program.RunFrames(1);
+
+			Assert.Equal(before + development.GetValueAtLevel(hero, strength.Settings, 2, false, false),
+				hero.Status.Get(strength.Settings).GetValue());
+		}
+
+		[Fact]
+		public void ABodyPartsDisplayedValueDoesNotCountWhileTheGamesTimeIsPaused()
+		{
+			Core.Start(ProjectData.Create());
+			// HP counted to their value over 1 second
+			StatusValueSetting hpSetting = ORK.StatusValues.Get(0);
+			hpSetting.countToValue = true;
+			hpSetting.countTime = 1;
+			Combatant hero = ORK.Access.Combatant.CreateInstance(ORK.Combatants.Get(0), ORK.Game.ActiveGroup, false, false);
+			CombatantBodyPartSetting partSetting = new CombatantBodyPartSetting();
+			partSetting.combatant.SetAsset(ORK.Combatants.GetAsset(1));
+			hero.AddBodyParts(new CombatantBodyPartSetting[] { partSetting });
+			StatusValue hp = hero.GetBodyParts()[0].Status.Get(hpSetting);
+			int shown = hp.GetDisplayValue();
+
+			// the game's time stands while the frames run
+			Maki.Game.PauseGame(true, true, false);
+			hp.AddValueAccess(-50);
+			Program.RunFrames(10);
+			int paused = hp.GetDisplayValue();
+			Maki.Game.PauseGame(false, false, false);
+
+			Assert.Equal(shown, paused);
+		}
 	}
 }
