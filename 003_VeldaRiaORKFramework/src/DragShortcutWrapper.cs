@@ -477,14 +477,10 @@ namespace VeldaRia.ORKFramework
 	        if (obj is DragShortcutWrapper)
 	        {
 	            var wrapper = (DragShortcutWrapper)obj;
-	            // Equality includes the cached useable state and its timestamp, so two wrappers
-	            // for the same shortcut compare unequal once their caches were refreshed at
-	            // different times. The container origin is not compared.
+	            // The cached useable state and the container origin are not compared.
 	            return wrapper.user == this.user
 	                && wrapper.shortcut == this.shortcut
 	                && wrapper.aiSlot == this.aiSlot
-	                && wrapper.isUseable == this.isUseable
-	                && wrapper.useableTimestamp == this.useableTimestamp
 	                && wrapper.slotOrigin == this.slotOrigin;
 	        }
 	        return false;
@@ -510,8 +506,6 @@ namespace VeldaRia.ORKFramework
 	        return wrapper1.user == wrapper2.user
 	                && wrapper1.shortcut == wrapper2.shortcut
 	                && wrapper1.aiSlot == wrapper2.aiSlot
-	                && wrapper1.isUseable == wrapper2.isUseable
-	                && wrapper1.useableTimestamp == wrapper2.useableTimestamp
 	                && wrapper1.slotOrigin == wrapper2.slotOrigin;
 		}
 		
@@ -534,8 +528,6 @@ namespace VeldaRia.ORKFramework
 	        return wrapper1.user != wrapper2.user
 	                || wrapper1.shortcut != wrapper2.shortcut
 	                || wrapper1.aiSlot != wrapper2.aiSlot
-	                || wrapper1.isUseable != wrapper2.isUseable
-	                || wrapper1.useableTimestamp != wrapper2.useableTimestamp
 	                || wrapper1.slotOrigin != wrapper2.slotOrigin;
 		}
 	}
