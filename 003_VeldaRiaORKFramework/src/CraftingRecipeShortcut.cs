@@ -153,11 +153,10 @@ namespace VeldaRia.ORKFramework
 		public bool IsEqual(IShortcut shortcut)
 		{
 			CraftingRecipeShortcut craftingRecipeShortcut = shortcut as CraftingRecipeShortcut;
-			// Unlike combatant shortcuts, equality also needs the same stored quantity, name and
-			// description, so renamed recipes or stacks with different counts never merge.
+			// Unlike combatant shortcuts, equality also needs the same name and description, so
+			// renamed recipes never merge; the quantity is not compared.
 			return craftingRecipeShortcut != null &&
 				this.recipe == craftingRecipeShortcut.recipe &&
-				this.quantity == craftingRecipeShortcut.quantity &&
 				this.name == craftingRecipeShortcut.name &&
 				this.description == craftingRecipeShortcut.description;
 		}
