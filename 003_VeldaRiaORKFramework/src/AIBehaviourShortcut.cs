@@ -138,10 +138,10 @@ namespace VeldaRia.ORKFramework
 		{
 			var other = shortcut as AIBehaviourShortcut;
 			
-			// The behaviour is compared by reference, along with the raw quantity field and the
-			// custom name and description. The guid, timestamp and new flag are ignored, so two
-			// separately created stacks of the same behaviour and size count as equal.
-			return other != null && this.aiBehaviour == other.aiBehaviour && this.quantity == other.quantity &&
+			// The behaviour is compared by reference, along with the custom name and description.
+			// The quantity, guid, timestamp and new flag are ignored, so two separately created
+			// stacks of the same behaviour count as equal.
+			return other != null && this.aiBehaviour == other.aiBehaviour &&
 				this.name == other.name && this.description == other.description;
 		}
 		/// <summary>
