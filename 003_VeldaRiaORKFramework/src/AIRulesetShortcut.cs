@@ -158,10 +158,8 @@ namespace VeldaRia.ORKFramework
         public bool IsEqual(IShortcut shortcut)
         {
             AIRulesetShortcut other = (shortcut as AIRulesetShortcut);
-            // Compares the raw quantity field, not Quantity. Two entries of a non-quantity ruleset
-            // with different stored counts are therefore unequal. GUID and timestamp do not take
-            // part in equality.
-            return (other != null && this.aiRuleset == other.aiRuleset && this.quantity == other.quantity && this.name == other.name && this.description == other.description);
+            // Quantity, GUID and timestamp do not take part in equality.
+            return (other != null && this.aiRuleset == other.aiRuleset && this.name == other.name && this.description == other.description);
         }
         
         /// <summary>
