@@ -191,5 +191,37 @@ namespace Elsewhere.Tests
 
 			Assert.Contains(Object.FindObjectsOfType<UIBoxComponent>(), box => box.Content != null && box.Content.mainContent.text == "Page 2");
 		}
+
+		[Fact]
+		public void TwoStacksOfAConsumedRecipeWithDifferentQuantitiesMerge()
+		{
+			MakinomProjectAsset project = ProjectData.Create();
+			CraftingRecipe recipe = new CraftingRecipe("Stew");
+			recipe.consume = true;
+			ProjectData.Add<CraftingRecipeAsset, CraftingRecipe>(project, recipe);
+			Core.Start(project);
+			Combatant hero = ShortcutQuestTests.CreateHero();
+			CraftingRecipeShortcut stew = new CraftingRecipeShortcut(ORK.CraftingRecipes.Get(0), 4);
+			Assert.True(hero.Inventory.Add(stew, false, false, false));
+			IShortcut split = hero.Inventory.Split(stew, 1);
+
+			Assert.True(hero.Inventory.Merge(stew, split));
+			Assert.Equal(4, stew.Quantity);
+		}
+
+		[Fact]
+		public void TwoWrappersOfTheSameSlotAreEqualAfterOneReadItsUseableState()
+		{
+			Core.Start(ProjectData.Create());
+			Combatant hero = ShortcutQuestTests.CreateHero();
+			Item potion = ShortcutQuestTests.GetPotion();
+			hero.Inventory.Add(new ItemShortcut(potion, 1), false, false, false);
+			ShortcutSlot slot = new ShortcutSlot();
+			slot.SetShortcut(hero, hero.Inventory.Items.Get(potion));
+			DragShortcutWrapper wrapper = slot.GetSlotWrapper(hero, false);
+
+			Assert.True(wrapper.IsUseable);
+			Assert.True(wrapper == slot.GetSlotWrapper(hero, false));
+		}
 	}
 }
