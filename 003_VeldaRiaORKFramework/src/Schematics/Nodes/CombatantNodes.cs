@@ -186,7 +186,7 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
 					if (list[i] != null)
 					{
 						// Only an item action counts; a combatant casting any other action, or
-						// casting nothing, yields null here and is skipped as if it had no item.
+						// casting nothing, yields null here and fails like a non-matching item.
 						var action = list[i].Actions.GetCastingAction() as ItemAction;
 						if (action != null && action.Item != null)
 						{
@@ -209,6 +209,10 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
 							{
 								return false;
 							}
+						}
+						else if (this.needed == Needed.All)
+						{
+							return false;
 						}
 					}
 				}
@@ -863,12 +867,14 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
 			{
 				var list = this.onObject.GetCombatants(schematic);
 				// Without selected data every item in each combatant's inventory is changed or
-				// reset, and shared inventories may be processed more than once.
+				// reset, a shared inventory only once.
 				var value = this.reset ? 0 : (int)this.changeValue.GetValue(schematic);
+				var inventories = new List<Inventory>();
 				for (var i = 0; i < list.Count; i++)
 				{
-					if (list[i] != null)
+					if (list[i] != null && !inventories.Contains(list[i].Inventory))
 					{
+						inventories.Add(list[i].Inventory);
 						if (this.reset)
 						{
 							list[i].Inventory.Items.ResetUseCounts(this.resetType);
