@@ -92,7 +92,7 @@ namespace VeldaRia.ORKFramework
 						else if (SimpleOperator.Set == this.typeSettings.simpleOperator)
 						{
 							// reset value
-							value.SetValueAccess(this.changeDone,
+							value.SetValueAccess(value.GetValue() - this.changeDone,
 								false, true, true);
 						}
 					}
@@ -129,10 +129,10 @@ namespace VeldaRia.ORKFramework
 						// setting value
 						else if (SimpleOperator.Set == this.typeSettings.simpleOperator)
 						{
-							// For Set the preview is given changeDone, the last value set, rather
-							// than an offset.
-							preview.statusChanges.statusValueMin[value.ID] = this.changeDone;
-							preview.statusChanges.statusValueMax[value.ID] = this.changeDone;
+							// For Set changeDone is the offset the sets made, undone like an
+							// added change.
+							preview.statusChanges.statusValueMin[value.ID] -= this.changeDone;
+							preview.statusChanges.statusValueMax[value.ID] -= this.changeDone;
 						}
 					}
 				}
@@ -255,8 +255,8 @@ namespace VeldaRia.ORKFramework
 							this.typeSettings.showConsole,
 							changeSource
 						);
-						// For Set only the final value counts, not a running total.
-						this.changeDone = change;
+						// For Set the running total keeps what the sets moved the value by.
+						this.changeDone += value.GetValue() - oldValue;
 						
 						// damage
 						if (0 > (change - oldValue))
