@@ -213,8 +213,8 @@ namespace VeldaRia.ORKFramework
 					statusValue.SetValueAccess(change, false, 
 					                           this.setting.ignoreLimit, this.setting.ignoreBarrier,
 					                           this.setting.showText, this.setting.showConsole, source);
-					// For Set, changeDone is the value last set, not a difference.
-					this.changeDone = change;
+					// For Set, changeDone adds what the set moved the value by.
+					this.changeDone += statusValue.GetValue() - before;
 					// The damage animation plays only when the set value is lower than the value
 					// before it.
 					if((change - before) < 0)
@@ -246,7 +246,7 @@ namespace VeldaRia.ORKFramework
 					}
 					else if(SimpleOperator.Set == this.setting.simpleOperator)
 					{
-						statusValue.SetValueAccess(this.changeDone, false, true, true, false, false, null);
+						statusValue.SetValueAccess(statusValue.GetValue() - this.changeDone, false, true, true, false, false, null);
 					}
 				}
 			}
@@ -270,8 +270,8 @@ namespace VeldaRia.ORKFramework
 					}
 					else if(SimpleOperator.Set == this.setting.simpleOperator)
 					{
-						preview.statusChanges.statusValueMin[statusValue.ID] = this.changeDone;
-						preview.statusChanges.statusValueMax[statusValue.ID] = this.changeDone;
+						preview.statusChanges.statusValueMin[statusValue.ID] -= this.changeDone;
+						preview.statusChanges.statusValueMax[statusValue.ID] -= this.changeDone;
 					}
 				}
 			}
