@@ -244,5 +244,70 @@ namespace Elsewhere.Tests
 			Assert.Equal(SchematicState.Finished, schematic.State);
 			Assert.Equal(2, hero.Actions.NextActionCount);
 		}
+
+		[Fact]
+		public void AnIsCastingItemNodeNeedingAllGoesToNotCastingWhenNobodyCastsAnItem()
+		{
+			Core.Start(ProjectData.Create());
+			Combatant hero = ORK.Access.Combatant.CreateInstance(ORK.Combatants.Get(0), new Group(), false, false);
+			IsCastingItemNode check = new IsCastingItemNode();
+			check.nextFail = 1;
+			// 'Not Casting' goes on to a defend action of the hero
+			UseBattleActionNode defend = new UseBattleActionNode();
+			defend.actionSettings.type = ActionSelectType.Defend;
+			defend.checkTime = false;
+			defend.addType = BattleActionAddType.NextAction;
+			defend.waitBetween = false;
+
+			new Schematic(new List<BaseSchematicNode> { check, defend }).PlaySchematic(
+				null, null, hero, null, false, MachineUpdateType.Default, 0);
+
+			Assert.Equal(1, hero.Actions.NextActionCount);
+		}
+
+		[Fact]
+		public void AChangeItemUseCountNodeChangesAGroupInventorySharedByItsMembersOnce()
+		{
+			Core.Start(ProjectData.Create());
+			Group group = new Group();
+			List<Combatant> members = new List<Combatant> {
+				ORK.Access.Combatant.CreateInstance(ORK.Combatants.Get(0), group, false, false),
+				ORK.Access.Combatant.CreateInstance(ORK.Combatants.Get(0), group, false, false) };
+			Item potion = ORK.Items.Get(0);
+			potion.useCount.use = true;
+			potion.useCount.maxUses = new FloatValue<GameObjectSelection>(5);
+			group.Inventory.Add(new ItemShortcut(potion, 1), false, false, false);
+			ChangeItemUseCountNode change = new ChangeItemUseCountNode();
+			change.changeValue = new FloatValue<SchematicObjectSelection>(1);
+			change.floatOperator = new FloatOperator(new SubFloatOperator());
+
+			new Schematic(new List<BaseSchematicNode> { change }).PlaySchematic(
+				null, null, members, null, false, MachineUpdateType.Default, 0);
+
+			Assert.Equal(4, ((ItemShortcut)group.Inventory.Items.Get(potion)).UseCount);
+		}
+
+		[Fact]
+		public void ResettingASetStatusEffectChangeRestoresTheNormalValue()
+		{
+			MakinomProjectAsset project = ProjectData.Create();
+			StatusValueAsset strength = ProjectData.Add<StatusValueAsset, StatusValueSetting>(project, new StatusValueSetting("Strength", 0, 999));
+			Core.Start(project);
+			Combatant hero = ORK.Access.Combatant.CreateInstance(ORK.Combatants.Get(0), new Group(), false, false);
+			// Weak sets Strength (1 at the start) to 5 while applied
+			StatusValueEffectStatusChangeType set = new StatusValueEffectStatusChangeType();
+			set.status.SetAsset(strength);
+			set.simpleOperator = SimpleOperator.Set;
+			set.setter = ValueSetter.Value;
+			set.value = new FloatValue<GameObjectSelection>(5);
+			StatusEffectSetting weak = new StatusEffectSetting("Weak");
+			weak.statusChange = new EffectStatusChange[] { new EffectStatusChange { settings = set } };
+			hero.Status.Effects.Add(weak, hero, null, false, false, null, null, null);
+			Assert.Equal(5, hero.Status.Get(strength.Settings).GetValue());
+
+			hero.Status.Effects.ResetChange(false);
+
+			Assert.Equal(1, hero.Status.Get(strength.Settings).GetValue());
+		}
 	}
 }
