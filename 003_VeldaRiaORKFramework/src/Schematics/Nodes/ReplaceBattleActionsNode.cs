@@ -209,8 +209,7 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
 							// asked below.
 							action.PerformCheckTargets();
 						}
-						// A failed CanUse or range test only skips the ignore flag; the
-						// replacement still goes ahead below.
+						// A failed CanUse or range test leaves the scheduled actions as they are.
 						if ((!this.checkCanUse || action.CanUse()) && (!this.checkInRange || action.InRange()))
 						{
 							// Ignore Can Use is honoured only when Can Use checking is off,
@@ -219,26 +218,26 @@ namespace VeldaRia.ORKFramework.Schematics.Nodes
 							{
 								action.IgnoreCanUse = true;
 							}
-						}
-						// Starts at 1 because index 0 is kept for the replacement below.
-						for (int i = 1; i < replace.Count; i++)
-						{
-							ORK.Battle.Actions.RemoveScheduledAction(replace[i]);
-						}
-						// Removals happen first so that only the replaced slot is left holding the
-						// new action.
-						ORK.Battle.Actions.ReplaceScheduledAction(replace[0], action);
-						if (this.storeAction)
-						{
-							// A clearing data change empties the stored data instead of storing
-							// the new action.
-							if (this.dataChange.IsClear)
+							// Starts at 1 because index 0 is kept for the replacement below.
+							for (int i = 1; i < replace.Count; i++)
 							{
-								this.dataChange.Change(null, schematic, true);
+								ORK.Battle.Actions.RemoveScheduledAction(replace[i]);
 							}
-							else
+							// Removals happen first so that only the replaced slot is left holding the
+							// new action.
+							ORK.Battle.Actions.ReplaceScheduledAction(replace[0], action);
+							if (this.storeAction)
 							{
-								this.dataChange.Change(action, schematic, true);
+								// A clearing data change empties the stored data instead of storing
+								// the new action.
+								if (this.dataChange.IsClear)
+								{
+									this.dataChange.Change(null, schematic, true);
+								}
+								else
+								{
+									this.dataChange.Change(action, schematic, true);
+								}
 							}
 						}
 					}
