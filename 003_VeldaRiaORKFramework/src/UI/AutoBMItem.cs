@@ -36,9 +36,9 @@ namespace VeldaRia.ORKFramework.UI
 		/// <param name="owner">Owner.</param>
 		public override bool Accepted(Combatant owner)
 		{
-			// Group auto is only switched on during a running battle; outside one only the owner
-			// acts.
-			if (wholeGroup && ORK.Battle.IsBattleRunning()) { ORK.Battle.SetGroupAuto(owner); }
+			// Group auto is only switched on during a running battle that isn't real time; else only
+			// the owner acts.
+			if (wholeGroup && ORK.Battle.IsBattleRunning() && !ORK.Battle.IsRealTime()) { ORK.Battle.SetGroupAuto(owner); }
 
 			List<Combatant> targets = new List<Combatant>();
 			List<Combatant> onTarget = new List<Combatant>();
