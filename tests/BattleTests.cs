@@ -3,8 +3,11 @@ using Elsewhere.Host;
 using UnityEngine;
 using VeldaRia.Makinom;
 using VeldaRia.Makinom.Components;
+using VeldaRia.Makinom.Schematics;
+using VeldaRia.Makinom.Schematics.Nodes;
 using VeldaRia.Makinom.UI;
 using VeldaRia.ORKFramework;
+using VeldaRia.ORKFramework.Schematics.Nodes;
 using VeldaRia.ORKFramework.UI;
 using Xunit;
 
@@ -302,6 +305,66 @@ namespace Elsewhere.Tests
 			Assert.Equal(ORK.Battle.Turn, player.Battle.Turn);
 			Assert.False(ORK.Battle.IsBattleRunning());
 			Assert.False(ORK.Game.ActiveGroup.Leader.Status.IsDead);
+		}
+
+		[Fact]
+		public void AReplaceBattleActionNodeKeepsTheScheduledActionWhenTheNewOneCannotBeUsed()
+		{
+			Core.Start(ProjectData.Create());
+			Combatant hero = ORK.Access.Combatant.CreateInstance(ORK.Combatants.Get(0), new Group(), false, false);
+			NoneAction scheduled = new NoneAction(hero, false);
+			ORK.Battle.Actions.AddAccess(scheduled);
+			ORK.Battle.CanEscape = false;
+			ReplaceBattleActionsNode node = new ReplaceBattleActionsNode();
+			node.actionSettings.type = ActionSelectType.Escape;
+			node.checkTime = false;
+			node.checkCanUse = true;
+
+			// escaping is blocked, so the escape action fails the Can Use check
+			new Schematic(new List<BaseSchematicNode> { node }).PlaySchematic(
+				scheduled, null, hero, null, false, MachineUpdateType.Default, 0);
+
+			List<BaseAction> actions = new List<BaseAction>();
+			ORK.Battle.Actions.GetActions(ref actions, true, false, false, false, -1, null, null);
+			Assert.Equal(new List<BaseAction> { scheduled }, actions);
+		}
+
+		/// <summary>
+		/// A real time battle system: it has no turns, timebars or phases.
+		/// </summary>
+		private class RealTimeBattleSystem : BaseBattleSystem
+		{
+			public override BattleSystemType Type { get { return BattleSystemType.RealTime; } }
+			public override void EndBattle() { }
+			public override void Tick() { }
+			public override void CalculateStartValue(Combatant combatant) { }
+			public override bool CanChoose(Combatant combatant) { return true; }
+			public override float GetDefendActionCost(Combatant user) { return 0; }
+			public override float GetEscapeActionCost(Combatant user) { return 0; }
+			public override float GetNoneActionCost(Combatant user) { return 0; }
+			public override float GetChangeMemberActionCost(Combatant user) { return 0; }
+			public override float GetGridMoveActionCost(Combatant user) { return 0; }
+			public override float GetAbilityActionCost(Combatant user, AbilityShortcut ability, VariableHandler localVariables, SelectedDataHandler selectedData) { return 0; }
+			public override float GetDefaultItemActionCost(Combatant user) { return 0; }
+			public override float GetItemActionCost(Combatant user, ItemShortcut item, VariableHandler localVariables, SelectedDataHandler selectedData) { return 0; }
+			public override void AddCombatantAction(Combatant combatant, BaseAction action) { }
+			public override void EndCombatantAction(BaseAction action) { }
+			public override void ActionFinished(BaseAction action) { }
+		}
+
+		[Fact]
+		public void TheWholeGroupAutoCommandLeavesTheGroupAloneInARealTimeBattle()
+		{
+			BattleTests.StartHost();
+			Combatant player = ORK.Game.ActiveGroup.Leader;
+			BattleSystem battleSystem = new BattleSystem("Real Time");
+			battleSystem.settings = new RealTimeBattleSystem();
+			ORK.Battle.StartBattle(null, battleSystem);
+
+			new AutoBMItem(null, true, null).Accepted(player);
+
+			Assert.False(ORK.Battle.IsGroupAuto(player));
+			ORK.Battle.ClearBattle();
 		}
 	}
 }
