@@ -169,11 +169,11 @@ namespace VeldaRia.ORKFramework.UI.Parts
 		}
 		public virtual void BoxClosed(IUIBox origin)
 		{
-            this.infoDisplay.updateSettings.UnregisterChanges();
-			// Only the part's own box is cleared, so a callback from an older box does not drop a
-			// newer one.
+			// Only the part's own box is unregistered and cleared, so a callback from an older box
+			// does not drop a newer one or its change listeners.
 			if (this.box == origin)
 			{
+				this.infoDisplay.updateSettings.UnregisterChanges();
 				this.box = null;
 			}
 		}
