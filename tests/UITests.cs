@@ -9,6 +9,7 @@ using VeldaRia.Makinom.UI;
 using VeldaRia.ORKFramework;
 using VeldaRia.ORKFramework.Components;
 using VeldaRia.ORKFramework.UI;
+using VeldaRia.ORKFramework.UI.Parts;
 using Xunit;
 
 namespace Elsewhere.Tests
@@ -191,6 +192,30 @@ namespace Elsewhere.Tests
 				delegate(IShortcut shortcut, int quantity, QuantitySelectionMode mode) { chosen.Add(quantity); }));
 			((UIBoxComponent)Maki.UI.Focus).InputAccepted(0);
 			Assert.Equal(new int[] { 1 }, chosen);
+		}
+
+		[Fact]
+		public void AnInformationPartKeepsUpdatingWhenItsOldBoxReportsItsCloseAfterANewBoxShows()
+		{
+			Core.Start(ProjectData.Create());
+			InformationMenuPart part = new InformationMenuPart();
+			part.infoDisplay.updateSettings.updateByVariables = true;
+			MenuScreen screen = new MenuScreen("Information");
+			screen.part = new BaseMenuPart[] { part };
+			screen.Show();
+			UIBoxComponent old = Object.FindObjectsOfType<UIBoxComponent>().Single(box => box.IsOpen && box.Control == part);
+			// the old box is still closing when the part shows a new box, and reports its close later
+			old.Control = null;
+			old.Close();
+			part.Refresh();
+			UIBoxComponent shown = Object.FindObjectsOfType<UIBoxComponent>().Single(box => box.IsOpen && box.Control == part);
+			part.BoxClosed(old);
+
+			Maki.Game.Variables.Set("gold", 7);
+			Assert.True(part.IsMarkedRefresh);
+			screen.CloseImmediate();
+			Object.DestroyImmediate(old.gameObject);
+			Object.DestroyImmediate(shown.gameObject);
 		}
 	}
 }
