@@ -624,9 +624,6 @@ namespace VeldaRia.ORKFramework
 						}
 					}
 				}
-				// Any quantity that could not be removed is appended to the list as its own entry,
-				// so the list always receives the rest that was not covered.
-				list.Add(shortcut);
 			}
 		}
 		
