@@ -279,9 +279,7 @@ namespace VeldaRia.ORKFramework
 						combatant.Inventory.Remove(list, this.showFlyingText, this.showConsole);
 						itemsConsumed.AddRange(list);
 					}
-					// Returns false even after items were removed; callers learn what was taken
-					// from itemsConsumed instead.
-					return false;
+					return list.Count > 0;
 				}
 			}
 			return false;
