@@ -145,9 +145,7 @@ namespace VeldaRia.ORKFramework
 						itemsConsumed.AddRange(consumedList);
 					}
 
-					// The item branch returns false even after items were removed; callers see
-					// removal only through itemsConsumed.
-					return false;
+					return consumedList.Count > 0;
 				}
 			}
 
