@@ -65,6 +65,38 @@ namespace Elsewhere.Tests
 		}
 
 		[Fact]
+		public void AnItemCostConsumedIntoAListReportsItConsumed()
+		{
+			Core.Start(ProjectData.Create());
+			Combatant hero = ORK.Access.Combatant.CreateInstance(ORK.Combatants.Get(0), new Group(), false, false);
+			hero.Inventory.Add(new ItemShortcut(ORK.Items.Get(0), 2), false, false, false);
+			ItemItemSelection potion = new ItemItemSelection();
+			potion.item.SetAsset(ORK.Items.GetAsset(0));
+			CostSetting cost = new CostSetting(potion);
+			LearnCost learnCost = new LearnCost { type = LearnCostType.Item, item = new ItemGain<GameObjectSelection>(potion) };
+			List<IShortcut> consumed = null;
+
+			Assert.True(cost.Consume(hero, ref consumed));
+			Assert.True(learnCost.Consume(hero, ref consumed));
+
+			Assert.Equal(2, consumed.Count);
+			Assert.Equal(0, hero.Inventory.GetCount(new ItemShortcut(ORK.Items.Get(0), 1)));
+		}
+
+		[Fact]
+		public void RemovingMoreThanAListHoldsLeavesNothingInIt()
+		{
+			Core.Start(ProjectData.Create());
+			List<IShortcut> list = new List<IShortcut> { new ItemShortcut(ORK.Items.Get(0), 1) };
+
+			// a missing currency and three potions from a list of one potion
+			ShortcutHelper.RemoveInventory(list, new CurrencyShortcut(ORK.Currencies.Get(0), 5));
+			ShortcutHelper.RemoveInventory(list, new ItemShortcut(ORK.Items.Get(0), 3));
+
+			Assert.Empty(list);
+		}
+
+		[Fact]
 		public void AnItemWithTwoUsesIsConsumedAfterItsSecondUse()
 		{
 			Core.Start(ProjectData.Create());
