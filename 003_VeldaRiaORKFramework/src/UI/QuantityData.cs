@@ -17,6 +17,7 @@ public class QuantityData
 	public IShortcut shortcut;
 	public Currency currency;
 	public QuantitySelectionMode mode;
+	public GetModifiedPrice priceModifier;
 	
 	protected AddQuantity add;
 	protected RemoveQuantity remove;
@@ -113,7 +114,7 @@ public class QuantityData
 					// currency.
 					priceShortcut.UseBuyPrice(this.currency, this.combatant, this.quantity, null);
 				} else if (QuantitySelectionMode.Sell == this.mode) {
-					priceShortcut.UseSellPrice(this.currency, this.combatant, this.quantity, null);
+					priceShortcut.UseSellPrice(this.currency, this.combatant, this.quantity, this.priceModifier);
 				}
 			}
 			// Remove runs last and only when add succeeded or there was no add.
@@ -166,8 +167,8 @@ public class QuantityData
 			if (QuantitySelectionMode.Sell == this.mode) {
 				// Price is the unit price of one item; pricetotal uses the chosen quantity. Any
 				// mode other than Sell shows buy prices.
-				content.Replace("<price>", priceShortcut.GetSellPriceText(this.currency, this.combatant, 1, null));
-				content.Replace("<pricetotal>", priceShortcut.GetSellPriceText(this.currency, this.combatant, this.quantity, null));
+				content.Replace("<price>", priceShortcut.GetSellPriceText(this.currency, this.combatant, 1, this.priceModifier));
+				content.Replace("<pricetotal>", priceShortcut.GetSellPriceText(this.currency, this.combatant, this.quantity, this.priceModifier));
 			} else {
 				content.Replace("<price>", priceShortcut.GetBuyPriceText(this.currency, this.combatant, 1, null));
 				content.Replace("<pricetotal>", priceShortcut.GetBuyPriceText(this.currency, this.combatant, this.quantity, null));

@@ -150,6 +150,15 @@ namespace VeldaRia.ORKFramework.UI
 					// confirmation is shown. The combatant's owned count and currency are captured
 					// at this point so the selection can be bounded.
 					QuantityData quantity = new QuantityData(parent.Screen.Combatant, parent.Screen.pauseGame, null, shortcut, shortcut.Quantity, parent.Screen.Combatant.Inventory.GetCount(shortcut), currency, parent.Screen.Combatant.Inventory.GetCurrency(currency), QuantitySelectionMode.Sell, null, new RemoveQuantity(parent.Screen.Combatant.Inventory.RemoveAccess), this.showSellQuestion ? this.sellQuestion : null);
+					// The price is scaled by the modifier, exchanged (when a currency is given) and rounded.
+					quantity.priceModifier = (currency2, price) =>
+					{
+						if (currency2 != null)
+						{
+							return (int)ValueHelper.GetRounded(this.ExchangeCurrency(currency2, price * priceModifier), this.priceRounding);
+						}
+						return (int)ValueHelper.GetRounded(price * priceModifier, this.priceRounding);
+					};
 					if (this.IsSingleQuantity(item))
 					{
 						// The quantity is forced to 1 and executed immediately, skipping both the
