@@ -6,6 +6,8 @@ using VeldaRia.Makinom.UI;
 using VeldaRia.ORKFramework;
 using VeldaRia.ORKFramework.AI;
 using VeldaRia.ORKFramework.Components;
+using VeldaRia.ORKFramework.UI;
+using VeldaRia.ORKFramework.UI.Parts;
 using Xunit;
 
 namespace Elsewhere.Tests
@@ -94,6 +96,34 @@ namespace Elsewhere.Tests
 			ShortcutHelper.RemoveInventory(list, new ItemShortcut(ORK.Items.Get(0), 3));
 
 			Assert.Empty(list);
+		}
+
+		[Fact]
+		public void TheSellActionsPriceModifierOfTwoGivesTwiceTheSellPrice()
+		{
+			MakinomProjectAsset project = ProjectData.Create();
+			ProjectData.Add<CurrencyAsset, Currency>(project, new Currency("Gold"));
+			Core.Start(project);
+			InventoryQuestRun.Run();
+			Combatant player = ORK.Game.ActiveGroup.Leader;
+			Item potion = ORK.Items.Get(0);
+			potion.price.sellable = true;
+			potion.price.sellSetter = ValueSetter.Value;
+			potion.price.sellPriceValue = new FloatValue<GameObjectSelection>(10);
+			MultiContentMenuPart part = new MultiContentMenuPart();
+			MenuScreen screen = new MenuScreen("Inventory");
+			screen.part = new BaseMenuPart[] { part };
+			screen.Show();
+			SellMenuAction sell = new SellMenuAction();
+			sell.usePriceModifier = true;
+			sell.priceModifier = new FloatValue<GameObjectSelection>(2);
+			sell.quantity.type = QuantityType.One;
+
+			// the player's one Potion, worth 10 Gold, sold at twice its price
+			sell.Use(player.Inventory.Items.Get(potion), part, null, false);
+
+			Assert.Equal(0, player.Inventory.GetCount(new ItemShortcut(potion, 1)));
+			Assert.Equal(20, player.Inventory.GetCurrency(ORK.Currencies.Get(0)));
 		}
 
 		[Fact]
